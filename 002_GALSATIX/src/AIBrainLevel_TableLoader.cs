@@ -1,0 +1,83 @@
+using System.Collections.Generic;
+using UnityEngine;
+using MRacingPb;
+
+/// <summary>
+/// Loads AI driving-behaviour rows keyed by the row id; the id comes from the pair key, not column
+/// 0.
+/// </summary>
+public class AIBrainLevel_TableLoader : CTextBaseProcessor
+{
+    private Dictionary<int, Table_AIBrainLevelData> m_data = new Dictionary<int, Table_AIBrainLevelData>();
+    public override string GetTableName()
+    {
+        return "T_AIBrainLevel";
+    }
+    protected override object LoadSingleData(KeyValuePair<int, List<object>> pair)
+    {
+        Table_AIBrainLevelData _temp = new Table_AIBrainLevelData();
+        _temp._iId = pair.Key;
+        // Columns are positional from 1; any unparsable number makes float.Parse throw for the
+        // whole row.
+        _temp._strDebug = pair.Value[1].ToString();
+        _temp._fUsingNitroMinValue = float.Parse(pair.Value[2].ToString());
+        _temp._fNitroCheckInterval = float.Parse(pair.Value[3].ToString());
+        _temp._fUsingNitroPossibility = float.Parse(pair.Value[4].ToString());
+        _temp._fMustUsingNitroBehindDistance = float.Parse(pair.Value[5].ToString());
+
+        _temp._fDecStratDistance = float.Parse(pair.Value[6].ToString());
+        _temp._fDecStopDistance = float.Parse(pair.Value[7].ToString());
+        _temp._fDecPercentage = float.Parse(pair.Value[8].ToString());
+        // Re-reads column 2 into the same field already set above, so the value is unchanged.
+        _temp._fUsingNitroMinValue = float.Parse(pair.Value[2].ToString());
+        _temp._fDecPossibility = float.Parse(pair.Value[9].ToString());
+
+        _temp._fAccStratDistance = float.Parse(pair.Value[10].ToString());
+        _temp._fAccStopDistance = float.Parse(pair.Value[11].ToString());
+        _temp._fAccPercentage = float.Parse(pair.Value[12].ToString());
+        _temp._fAccPossibility = float.Parse(pair.Value[13].ToString());
+
+        _temp._fEvasionPossibility = float.Parse(pair.Value[14].ToString());
+        _temp._fGrabNitroPossibility = float.Parse(pair.Value[15].ToString());
+        _temp._fScrapePossibility = float.Parse(pair.Value[16].ToString());
+
+        // Add throws on a duplicate id, so each id may appear only once in the table.
+        m_data.Add(_temp._iId, _temp);
+        return _temp;
+    }
+    protected override bool checkData(object tmpobj)
+    {
+        Table_AIBrainLevelData tableitem = tmpobj as Table_AIBrainLevelData;
+        if (tableitem == null)
+        {
+            return false;
+        }
+        return true;
+    }
+    public override void Close()
+    {
+        if (this.m_data != null)
+        {
+            m_data.Clear();
+        }
+    }
+
+    /// <summary>
+    /// Returns null instead of throwing when the id is absent.
+    /// </summary>
+    public Table_AIBrainLevelData this[int id]
+    {
+        get
+        {
+            try
+            {
+                return m_data[id];
+            }
+            catch
+            {
+                return null;
+            }
+        }
+    }
+
+}

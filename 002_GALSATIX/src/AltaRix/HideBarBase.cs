@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using UnityEngine;
+namespace AltaRix
+{
+    /// <summary>
+    /// 隐藏浮标
+    /// </summary>
+    public class HideBarBase
+    {
+        public int msg_id = (int)eMessageId.MsgId_HideBarInfo;
+        public HideBarBase() 
+        {
+            msg_id = (int)eMessageId.MsgId_HideBarInfo;
+        }
+
+        /// <summary>
+        /// The payload is only msg_id, which is enough to tell the native side to hide the floating
+        /// bar.
+        /// </summary>
+        public string ToJsonString()
+        {
+            Dictionary<string, object> info = new Dictionary<string, object>();
+            info.Add("msg_id", msg_id);
+            return LitJson.JsonMapper.ToJson(info);
+        }
+    }
+}

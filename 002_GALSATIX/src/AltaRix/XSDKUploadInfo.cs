@@ -1,0 +1,12 @@
+namespace AltaRix
+{
+    /// <summary>
+    /// Empty subclass; upload fields and serialization come from UploadInfoBase.
+    /// </summary>
+    public class XSDKUploadInfo : UploadInfoBase
+    {
+        public XSDKUploadInfo()
+        {
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using CPackets;
+
+namespace CPackets
+{
+    class CC_CarStatesHandler
+    {
+        public static Int32 Execute(CC_CarStates pPacket, Player pPlayer)
+        {
+            // States for players not in the scene are ignored.
+            SceneObjManagerModel carObjMrg = ModelManager.GetModel<SceneObjManagerModel>();
+            if(carObjMrg != null)
+            {
+                Character selfPlayer = carObjMrg.GetCharacter(pPacket.playerId);
+                if(selfPlayer != null)
+                {
+                    // The int is passed to DealCarState unchanged.
+                    selfPlayer._carControl.DealCarState(pPacket.nCarStates);             
+                }              
+            }
+            return (Int32)HandlerResultType.HOLD_PACKET;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using EventManager;
+
+using ProtoTable;
+
+/// <summary>
+/// Event payload carrying one EFuncOpen value.
+/// </summary>
+public class FuncTipParam : EventParamInterface
+{
+    public EFuncOpen funcType;
+    public FuncTipParam(EFuncOpen func)
+    {
+        funcType = func;
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace GALSATIX
+{
+	/// <summary>
+	/// Empty subclass; Notify does nothing unless overridden further down.
+	/// </summary>
+	public class GALSATIXSensorSound : GALSATIXSensorBase
+	{
+	}
+}

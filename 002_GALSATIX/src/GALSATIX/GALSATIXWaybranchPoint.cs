@@ -1,0 +1,4 @@
+using UnityEngine;
+namespace GALSATIX
+{
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using GalvavexCarShared;
+
+namespace GALSATIX
+{
+	/// <summary>
+	/// GALSATIX: Finite State Machine Interface.
+	/// </summary>
+	public class PRKFMSBase : GALSATIXRacerBase
+	{
+	}
+}

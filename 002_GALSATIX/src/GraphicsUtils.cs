@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public class GraphicsUtils
+{
+    public GraphicsUtils()
+    {
+    }
+
+    /// <summary>
+    /// Returns whether the target's collider box intersects the main camera's frustum. The box
+    /// centre is taken relative to the camera position, while the planes come from the camera in
+    /// world space. Requires a Collider on the target's transform, otherwise this throws.
+    /// </summary>
+    public static bool IsCharacterInsideCamera(Character target)
+    {
+        Camera cam = SingletonManagers.InGameMainCamera;
+        Plane[] planes = GeometryUtility.CalculateFrustumPlanes(cam);
+        Bounds bounds;
+        bounds = new Bounds();
+
+        Transform temp = target.GetTransform();
+        bounds.center = new Vector3(temp.position.x - cam.transform.position.x, temp.position.y - cam.transform.position.y, temp.position.z - cam.transform.position.z);
+        Collider collider_characterTarget = temp.GetComponent<Collider>();
+        bounds.extents = collider_characterTarget.bounds.extents;
+        bounds.size = collider_characterTarget.bounds.size;
+        bool isIn = GeometryUtility.TestPlanesAABB(planes, bounds);
+        return isIn;
+    }
+
+    public static bool IsPointInsideCamera(Vector3 point)
+    {
+        Camera cam = SingletonManagers.InGameMainCamera;
+        Plane[] planes = GeometryUtility.CalculateFrustumPlanes(cam);
+        bool isIn = true;
+        for (int i = 0; i < planes.Length; i++)
+        {
+            // A point counts as visible only if it lies on the positive side of all frustum
+            // planes.
+            isIn &= planes[i].GetSide(point);
+        }
+
+        return isIn;
+    }
+}

@@ -1,0 +1,55 @@
+/// <summary>
+/// Adds the amount carried by each car team donation event.
+/// </summary>
+public class TaskLogic_CarTeamDonate : BaseLogic_Task
+{
+    public TaskLogic_CarTeamDonate(string name)
+        : base(name)
+    {
+
+    }
+
+    public override bool Init(GameTask task)
+    {
+        // Only tasks in progress register. The flag keeps OnFinish from unregistering something
+        // never registered.
+        if (task._eStatus != ETaskStatus.Schedule)
+        {
+            task._bIsRegisterEvent = false;
+            return true;
+        }
+        EventManager.RegisterEvent(eEventDefine.EventType_CarTeamDonate, task);
+        task._bIsRegisterEvent = true;
+        return true;
+    }
+
+    public override bool OnFinish(GameTask task)
+    {
+        if (task._bIsRegisterEvent)
+        {
+            EventManager.UnRegisterEvent(eEventDefine.EventType_CarTeamDonate, task);
+            task._bIsRegisterEvent = false;
+        }
+        return true;
+    }
+
+    public override bool Receive(GameTask task)
+    {
+        return true;
+    }
+
+    public override void ProcessEvent(eEventDefine evt, EventManager.EventParamInterface param, GameTask task)
+    {
+        if (evt != eEventDefine.EventType_CarTeamDonate)
+        {
+            return;
+        }
+        TaskItemParam item = param as TaskItemParam;
+        if (item == null)
+        {
+            return;
+        }
+        // iAddParam is added as given, with no check for zero or negative amounts.
+        task.UpdateTask(item.iAddParam);
+    }
+}

@@ -1,0 +1,69 @@
+/// <summary>
+/// Tracks the best engine quality across all cars, stored as the quality value plus 1.
+/// </summary>
+public class TaskLogic_EngineBestQuality : BaseLogic_Task
+{
+    public TaskLogic_EngineBestQuality(string name) : base(name)
+    {
+        
+    }
+    public override bool Init(GameTask task)
+    {
+        if (task._eStatus != ETaskStatus.Schedule)
+        {
+            task._bIsRegisterEvent = false;
+            return true;
+        }
+        // Syncs to the bag's current best quality before registering, so items owned earlier still
+        // count.
+        InitTask(task);
+        EventManager.RegisterEvent(eEventDefine.EventType_EngineBestQuality, task);
+        task._bIsRegisterEvent = true;
+        return true;
+    }
+
+    public override bool OnFinish(GameTask task)
+    {
+        if (task._bIsRegisterEvent)
+        {
+            EventManager.UnRegisterEvent(eEventDefine.EventType_EngineBestQuality, task);
+            task._bIsRegisterEvent = false;
+        }
+        return true;
+    }
+    public override int GetTaskInitValue(GameTask task)
+    {
+        return 1;
+    }
+    public override bool Receive(GameTask task)
+    {
+        return true;
+    }
+
+    public override void ProcessEvent(eEventDefine evt, EventManager.EventParamInterface param, GameTask task)
+    {
+        if (evt != eEventDefine.EventType_EngineBestQuality)
+        {
+            return;
+        }
+        TaskItemParam item = param as TaskItemParam;
+        if (item == null)
+        {
+            return;
+        }
+        // Sets the count to the event's value instead of adding to it.
+        task.UpdataTrueNumTask(item.iAddParam);
+    }
+
+	private void InitTask(GameTask task)
+	{
+		EItem_Quality quality = ModelManager.GetModel<GameBagManagerModel>().GetAllCarsSlotMaxQuality(EEquip_Slot.ESlot_Engine);
+		// The +1 offset means the lowest quality, 0, is stored as 1, which matches the initial
+		// value of 1. Quality 2 becomes 3, for example.
+		int allCount = (int)quality + 1;
+		if(task._iCurrent != allCount)
+		{
+		    task.UpdataTrueNumTask(allCount);
+		}
+	}
+}

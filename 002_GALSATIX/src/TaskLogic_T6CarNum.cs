@@ -1,0 +1,65 @@
+using UnityEngine;
+
+/// <summary>
+/// 拥有T6品质的推荐赛车的数量
+/// </summary>
+public class TaskLogic_T6CarNum : BaseLogic_Task
+{
+    public TaskLogic_T6CarNum(string name) : base(name) { }
+
+    /// <summary>
+    /// Syncs from the bag's T6 count before registering, so cars owned earlier are counted.
+    /// </summary>
+    public override bool Init(GameTask task)
+    {
+        if (task._eStatus != TaskItemStatus.TaskItemStatus_NotRewraded)
+        {
+            task._bIsRegisterEvent = false;
+            return true;
+        }
+        InitTask(task);
+        EventManager.RegisterEvent(eEventDefine.EventType_T6CarNum, task);
+        task._bIsRegisterEvent = true;
+        return true;
+    }
+
+    public override bool OnFinish(GameTask task)
+    {
+        // The flag check keeps OnFinish from unregistering a task that never registered, and
+        // clearing it makes a repeat call a no-op.
+        if (task._bIsRegisterEvent)
+        {
+            EventManager.UnRegisterEvent(eEventDefine.EventType_T6CarNum, task);
+            task._bIsRegisterEvent = false;
+        }
+        return true;
+    }
+
+    public override bool Receive(GameTask task)
+    {
+        return true;
+    }
+
+    public override void ProcessEvent(eEventDefine evt, EventManager.EventParamInterface param, GameTask task)
+    {
+        if (evt != eEventDefine.EventType_T6CarNum)
+            return;
+        TaskItemParam p = param as TaskItemParam;
+        if (p == null)
+            return;
+        // Progress is set to the reported total, not incremented.
+        task.UpdataTrueNumTask(p.iAddParam);
+    }
+
+    /// <summary>
+    /// Writes progress only when it differs from the bag's T6 count.
+    /// </summary>
+    private void InitTask(GameTask task)
+    {
+        var level = ModelManager.GetModel<GameBagManagerModel>().GetNumByQuality(EItem_Quality.EItem_Quality_T6);
+        if (task._iCurrent != level)
+        {
+            task.UpdataTrueNumTask(level);
+        }
+    }
+}

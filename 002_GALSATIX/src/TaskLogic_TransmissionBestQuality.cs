@@ -1,0 +1,70 @@
+using UnityEngine;
+
+/// <summary>
+/// 拥有一辆几品的变速系统
+/// </summary>
+public class TaskLogic_TransmissionBestQuality : BaseLogic_Task
+{
+    public TaskLogic_TransmissionBestQuality(string name) : base(name) { }
+
+    /// <summary>
+    /// Progress is synced from the best transmission across all cars before the listener is added,
+    /// so earlier upgrades count.
+    /// </summary>
+    public override bool Init(GameTask task)
+    {
+        if (task._eStatus != TaskItemStatus.TaskItemStatus_NotRewraded)
+        {
+            task._bIsRegisterEvent = false;
+            return true;
+        }
+        InitTask(task);
+        EventManager.RegisterEvent(eEventDefine.EventType_TransmissionBestQuality, task);
+        task._bIsRegisterEvent = true;
+        return true;
+    }
+
+    public override bool OnFinish(GameTask task)
+    {
+        if (task._bIsRegisterEvent)
+        {
+            EventManager.UnRegisterEvent(eEventDefine.EventType_TransmissionBestQuality, task);
+            task._bIsRegisterEvent = false;
+        }
+        return true;
+    }
+
+    public override bool Receive(GameTask task)
+    {
+        return true;
+    }
+
+    /// <summary>
+    /// Starts at 1 to match the +1 offset on quality in InitTask.
+    /// </summary>
+    public override int GetTaskInitValue(GameTask task)
+    {
+        return 1;
+    }
+
+    public override void ProcessEvent(eEventDefine evt, EventManager.EventParamInterface param, GameTask task)
+    {
+        if (evt != eEventDefine.EventType_TransmissionBestQuality)
+            return;
+        TaskItemParam p = param as TaskItemParam;
+        if (p == null)
+            return;
+        // The event gives an absolute quality value, so progress is replaced, not added to.
+        task.UpdataTrueNumTask(p.iAddParam);
+    }
+
+    private void InitTask(GameTask task)
+    {
+        // Quality is shifted by one: a best quality of 0 maps to progress 1, 4 maps to 5.
+        int level = (int)ModelManager.GetModel<GameBagManagerModel>().GetAllCarsSlotMaxQuality(EEquip_Slot.ESlot_Transmission) + 1;
+        if (task._iCurrent != level)
+        {
+            task.UpdataTrueNumTask(level);
+        }
+    }
+}

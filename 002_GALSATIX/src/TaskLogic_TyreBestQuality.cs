@@ -1,0 +1,69 @@
+using UnityEngine;
+
+/// <summary>
+/// 拥有一辆几品的轮胎
+/// </summary>
+public class TaskLogic_TyreBestQuality : BaseLogic_Task
+{
+    public TaskLogic_TyreBestQuality(string name) : base(name) { }
+
+    /// <summary>
+    /// Syncs from the best tyre across all cars before registering, so earlier upgrades count.
+    /// </summary>
+    public override bool Init(GameTask task)
+    {
+        if (task._eStatus != TaskItemStatus.TaskItemStatus_NotRewraded)
+        {
+            task._bIsRegisterEvent = false;
+            return true;
+        }
+        InitTask(task);
+        EventManager.RegisterEvent(eEventDefine.EventType_TyreBestQuality, task);
+        task._bIsRegisterEvent = true;
+        return true;
+    }
+
+    public override bool OnFinish(GameTask task)
+    {
+        if (task._bIsRegisterEvent)
+        {
+            EventManager.UnRegisterEvent(eEventDefine.EventType_TyreBestQuality, task);
+            task._bIsRegisterEvent = false;
+        }
+        return true;
+    }
+
+    public override bool Receive(GameTask task)
+    {
+        return true;
+    }
+
+    /// <summary>
+    /// Starts at 1 to match the +1 offset on quality in InitTask.
+    /// </summary>
+    public override int GetTaskInitValue(GameTask task)
+    {
+        return 1;
+    }
+
+    public override void ProcessEvent(eEventDefine evt, EventManager.EventParamInterface param, GameTask task)
+    {
+        if (evt != eEventDefine.EventType_TyreBestQuality)
+            return;
+        TaskItemParam p = param as TaskItemParam;
+        if (p == null)
+            return;
+        // The event gives an absolute quality value, so progress is replaced, not added to.
+        task.UpdataTrueNumTask(p.iAddParam);
+    }
+
+    private void InitTask(GameTask task)
+    {
+        // Quality is shifted by one: a best tyre quality of 0 gives progress 1, 3 gives 4.
+        int level = (int) ModelManager.GetModel<GameBagManagerModel>().GetAllCarsSlotMaxQuality(EEquip_Slot.ESlot_Tyre) + 1;
+        if (task._iCurrent != level)
+        {
+            task.UpdataTrueNumTask(level);
+        }
+    }
+}
