@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using MRacingPb;
 
 /// <summary>
 /// Loads AI driving-behaviour rows keyed by the row id; the id comes from the pair key, not column

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using MRacingPb;
 
 /// <summary>
 /// Loads AI opponent rows; rows whose car is not open, or with an empty facade slot, are dropped by

@@ -2,7 +2,7 @@
 /// 所有异步任务基类
 /// 如：异步下载任务，异步ORM同步到数据库，异步图片加载等等。
 /// </summary>
-public abstract class AbsAsynchTask
+public abstract partial class AbsAsynchTask
 {
     /// <summary>
     /// 工作缓冲长度

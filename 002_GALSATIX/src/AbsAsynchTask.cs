@@ -2,7 +2,7 @@ using UnityEngine;
 
 public delegate void AsynchTaskDelegate(AbsAsynchTask asynchTask);
 
-public abstract class AbsAsynchTask
+public abstract partial class AbsAsynchTask
 {
     protected AsynchTaskDelegate asynchTaskDelegate;
     protected bool isOK = false;

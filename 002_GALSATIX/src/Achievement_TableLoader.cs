@@ -1,9 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using System.Collections.Generic;
-using ICSharpCode.SharpZipLib.Zip;
 using System;
-using MRacingPb;
 
 /// <summary>
 /// Loads achievement rows keyed by id; duplicate ids throw on Add.

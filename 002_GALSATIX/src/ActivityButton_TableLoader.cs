@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MRacingPb;
 using System;
 /// <summary>
 /// Fills Table_ActivityButton by reflection, matching each column index to the public field named

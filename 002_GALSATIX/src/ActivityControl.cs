@@ -1,8 +1,6 @@
-using Protocol;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Newbie;
 using System.Text;
 using LitJson;
 using System.Linq;

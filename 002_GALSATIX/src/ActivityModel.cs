@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using Qarth;
 using System;
 /// <summary>
 /// 活动数据模块

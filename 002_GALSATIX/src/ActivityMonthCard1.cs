@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Qarth;
 /// <summary>
 /// 月卡1效果
 /// </summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Qarth;
 /// <summary>
 /// 首充效果,受首充活动影响
 /// </summary>

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ICSharpCode.SharpZipLib.Zip;
 using System;
-using MRacingPb;
 /// <summary>
 /// 活动数据表
 /// </summary>

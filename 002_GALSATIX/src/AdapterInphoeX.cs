@@ -1,5 +1,4 @@
 using UnityEngine;
-using tutorial.consts;
 using UnityEngine.UI;
 
 public class AdapterInphoeX : MonoBehaviour

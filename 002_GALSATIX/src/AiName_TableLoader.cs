@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using ICSharpCode.SharpZipLib.Zip;
 using System;
 
 /// <summary>

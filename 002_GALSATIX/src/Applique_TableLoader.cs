@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ICSharpCode.SharpZipLib.Zip;
-using MRacingPb;
 
 /// <summary>
 /// Loads decal rows keyed by id; columns 1 and 2 are not read.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MRacingPb;
 using System;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Qarth;
 
 /// <summary>
 /// 头像管理类

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ControlHandle;
 public class BaseLogic_Achievement : IAchievementLogic
 {
     public BaseLogic_Achievement(string name)

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using DataTable;
 
 using GameEventID =  System.UInt32;
-using GameLogic;
         /// <summary>
         /// Base for forge operations; constructing one registers it under the given name as
         /// Item_Forge logic.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using CarExpressionDataCtrl;
 
 /// <summary>
 /// Loads store goods rows by table ID, with item, price, currency, shop type and drop settings read

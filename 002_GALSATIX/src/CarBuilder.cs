@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using UnityEngine;
-using DataTable;
 
 //this is indispensable
 using ItemPackName = System.UInt32;

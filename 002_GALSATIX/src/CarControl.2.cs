@@ -3,7 +3,6 @@ using GALSATIX;
 using UnityEngine;
 using System.Collections.Generic;
 using FMOD.Studio;
-using carPool;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public class CarControl : EventManager.EventProcessInterface

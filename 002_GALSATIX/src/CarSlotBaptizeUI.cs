@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Protocol.LogicData;
 
 /// <summary>
 /// One clickable equipment slot on a car, showing the slot name, its icon and the name of what is

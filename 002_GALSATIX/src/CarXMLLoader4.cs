@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ICSharpCode.SharpZipLib.Zip;
 using System;
-using MRacingPb;
 /// <summary>
 /// 连续签到，领取奖励表
 /// </summary>

@@ -1,4 +1,3 @@
-using Ms_CarEliteClub;
 using System.Collections.Generic;
 using UnityEngine;
 using System;

@@ -1,4 +1,3 @@
-using Ms_CarEliteClub;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -7,8 +7,6 @@ using System.Diagnostics;
 using UnityEngine;
 using RacingCar.Game;
 using RacingCar.UI;
-using game.main;
-using Racing.App.UI;
 
 public class CheckUpdateRes : UpdateComponent
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Qarth;
 using System.Linq;
 using System;
 /// <summary>

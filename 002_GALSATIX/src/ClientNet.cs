@@ -3,7 +3,6 @@ using System.Threading;
 using CPackets;
 using System.Net.Sockets;
 using System;
-using cache;
 
 /// <summary>
 /// Runs connect on a background thread. HeartBeat, called periodically (Time.time is read),

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
-using Msg.ClientMessage;
 
 /// <summary>
 /// 通用数据控制：本地模块数据校验、红点配置。

@@ -1,5 +1,4 @@
 using CodeStage.AntiCheat.ObscuredTypes;
-using Engine;
 using GALSATIX;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Msg.ClientMessage;
 
 public class Control : ControlBase, EventManager.EventProcessInterface
 {

@@ -1,7 +1,6 @@
 using System;
 using LitJson;
 using UnityEngine;
-using Msg.ClientMessage;
 
 /// <summary>
 /// 杯赛数据控制(TCupMatch)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Msg.ClientMessage;
 
 /// <summary>
 /// 奖杯数据模型(TCupMatch)

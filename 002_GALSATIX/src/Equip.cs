@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using UnityEngine;
-using DataTable;
 
 //this is indispensable
 using ItemPackName = System.UInt32;

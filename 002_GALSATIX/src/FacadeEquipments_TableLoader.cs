@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using CarExpressionDataCtrl;
 
 /// <summary>
 /// Loads car cosmetic equipment rows by ID, parsing main attributes and an attribute consume pair

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using CarExpressionDataCtrl;
 
 /// <summary>
 /// Loads facade part rows with an optional fixed attribute and a required list of deputy attributes

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-using EventDefine;
 
 /// <summary>
 /// Sound cues for one active driving action. Each threshold's sound plays at most once while the

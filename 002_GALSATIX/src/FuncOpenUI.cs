@@ -1,5 +1,4 @@
 using UnityEngine;
-using Games.City;
 
 /// <summary>
 /// Holds the text and title for a feature-unlock notice.

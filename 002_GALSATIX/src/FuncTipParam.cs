@@ -1,6 +1,5 @@
 using EventManager;
 
-using ProtoTable;
 
 /// <summary>
 /// Event payload carrying one EFuncOpen value.

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BrisaZo.Debug.Log;
-using BrisaZo.Utils;
 
 /// <summary>
 /// Owns every item the player has. There is one GameBagModel per EGameBag_Type, stored at the index

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Pathfinding;
 using UnityEngine;
-using Assets.Scripts.GUILogic.Data;
 
 //每个玩家信息包括
 // 玩家ID

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using EspressoTools.LogModule;
 
 /// <summary>
 /// Tracks the garage view the camera is in and picks the named path between views. Every move

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using CarExpressionDataCtrl;
 
 /// <summary>
 /// Loads store slot rows, keyed by goods ID, giving each one's shop, order and limits.

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using GALSATIX;
-using GameCommon;
 using System.Security.Cryptography;
 using CodeStage.AdvancedFPSCounter;
 using LostPolygon.SwiftShadows;
@@ -925,7 +924,7 @@ public class InGamingControl : ControlBase, EventManager.EventProcessInterface
                 }
                 catch (System.Exception ex)
                 {
-                    GameCommon.CAppLogPrint.logicAnomalyFormatToNet(ex, "Load dynamic for scene id : {0} error!", data._iId);
+                    CAppLogPrint.logicAnomalyFormatToNet(ex, "Load dynamic for scene id : {0} error!", data._iId);
                 }
             }
         }

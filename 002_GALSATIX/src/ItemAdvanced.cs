@@ -1,10 +1,4 @@
 using System.Collections.Generic;
-using carEnum;
-using ItemEnum;
-using TableStruct;
-using carData;
-using carControl;
-using Utility;
 /// <summary>
 /// 进阶Logic
 /// </summary>

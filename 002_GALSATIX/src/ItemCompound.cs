@@ -1,10 +1,4 @@
-using carEnum;
-using ItemEnum;
-using TableStruct;
 using UnityEngine;
-using carData;
-using carControl;
-using Utility;
 /// <summary>
 ///  物品组合Logic
 /// </summary>

@@ -1,11 +1,5 @@
 using System.Collections.Generic;
-using carEnum;
-using ItemEnum;
-using TableStruct;
 using UnityEngine;
-using carData;
-using carControl;
-using Utility;
 /// <summary>
 ///  精炼Logic
 /// </summary>

@@ -1,13 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using carEnum;
-using ItemEnum;
 using System;
-using TableStruct;
 using UnityEngine;
-using carData;
-using carControl;
-using Utility;
 /// <summary>
 ///  物品强化Logic
 /// </summary>

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using TableAsset;
-using vp_Utility;
-using SocketProtocol;
 
 /// <summary>
 /// Client side of the level campaign: builds requests to the server and handles their replies,

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using TableAsset;
-using vp_Utility;
-using SocketProtocol;
 
 /// <summary>
 /// Holds level and chapter state split between a normal manager and a special manager, routing each

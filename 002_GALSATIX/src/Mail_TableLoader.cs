@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
-using ICSharpCode.SharpZipLib.Zip;
 
 /// <summary>
 /// Loads T_Mail rows into money and item reward lists keyed by the mail table id.

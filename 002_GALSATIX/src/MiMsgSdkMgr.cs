@@ -2,17 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using BestHTTP;
-using DG.Tweening;
 using LitJson;
 using MiMsgSDK;
-using UI.CharacterPanel;
-using UI.DialogsPanel;
-using UI.MailPanel;
-using UI.EquipmentPanel;
 using UnityEngine;
-using com.game.module.test;
 using System.Text;
-using com.game.Public.Message;
 using Random = UnityEngine.Random;
 
 public class MiMsgSdkMgr : Singleton<MiMsgSdkMgr>

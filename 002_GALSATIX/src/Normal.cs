@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using DataTable;
 
 //this is indispensable
 using ItemPackName = System.UInt32;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using EventDefine;
 
 /// <summary>
 /// 单人闯关逻辑实现

@@ -1,4 +1,3 @@
-using Ms_CarEliteClub;
 using UnityEngine;
 
 /// <summary>

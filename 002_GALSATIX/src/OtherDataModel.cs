@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using RecvMsgStruct;
 using TableInit;
 
 public enum EPlayerType
@@ -9,6 +8,12 @@ public enum EPlayerType
     EPlayer_Enemy,
     EPlayer_Recent,
     EPlayer_Self,
+    EPlayer_BlackName,
+    EPlayer_Other,
+    EPlayer_HaveSend,
+    EPlayer_RecvList,
+    EPlayer_ToAdd,
+    EPlayer_Commond,
     EPlayer_Max,
 };
 

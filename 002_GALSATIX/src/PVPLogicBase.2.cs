@@ -3,9 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
-using Protocol;
-using ClientNet;
-using driftVR;
 
 /// <summary>
 /// Pvp比赛逻辑基类

@@ -1,8 +1,4 @@
 using System.Collections.Generic;
-using BraleBex.EventSystem;
-using BraleBex.ClientLog;
-using BraleBex;
-using Mix;
 
 public class PVPManagerControl : ControlBase
 {

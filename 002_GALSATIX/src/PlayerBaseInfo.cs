@@ -2,12 +2,6 @@ using System;
 using System.Collections.Generic;
 
 #region 玩家基础信息DB
-public enum EPlayerType
-{
-	ePlayerType_Pair,
-	ePlayerType_Queue,
-};
-
 public class PlayerBaseInfo : DBObject
 {
     #region DB对象属性

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using WeldaNix.ClientClass;
 
 /// <summary>
 /// Holds the players and characters of the current race scene. Server id is the key for both the

@@ -1,7 +1,5 @@
-using WeldaNix;
 using System;
 using System.Collections.Generic;
-using WeldaNix.ClientClass;
 
 
 [Event_Handler_Class("ShopManagerControl ", "Framework.ControlManager")]

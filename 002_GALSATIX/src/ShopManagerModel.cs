@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using WeldaNix.ClientClass;
 
 public class ShopManagerModel : ModelBase
 {

@@ -1,6 +1,4 @@
 using System;
-using WeldaNix;
-using WeldaNix.ClientClass;
 
 
 [Event_Handler_Class("SignInControl", "Framework.ControlManager")]

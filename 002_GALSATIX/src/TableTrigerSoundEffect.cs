@@ -1,4 +1,3 @@
-using GALSATIXEnum;
 
 /// <summary>
 /// 提示表

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using MRacingPb;
-using ICSharpCode.SharpZipLib.Zip;
 
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GALSATIXEnum;
 
 /// <summary>
 /// Row of the level table, one per playable level, read through Table_DataBase.

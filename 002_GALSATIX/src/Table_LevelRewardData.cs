@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GALSATIXEnum;
 
 /// <summary>
 /// Reward row linked from a level through _iRewardId.

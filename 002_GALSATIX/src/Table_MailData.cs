@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GALSATIXEnum;
 
 /// <summary>
 /// Mail template row; money and item attachments start as empty lists.

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GALSATIXEnum;
 
 /// <summary>
 /// Map group row, with three star thresholds each paired with its own item list.

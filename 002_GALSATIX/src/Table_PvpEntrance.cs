@@ -1,4 +1,3 @@
-using GALSATIXEnum;
 
 /// <summary>
 /// Row for one PvP mode entry on the entrance screen; funcType ties it to a feature-open check.

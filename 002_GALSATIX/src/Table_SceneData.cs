@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GALSATIX;
-using GALSATIXEnum;
 
 /// <summary>
 /// Serializable so Unity can store it in assets and inspectors.

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GALSATIXEnum;
 
 /// <summary>
 /// Base skill row; trigger rules live in Table_SkillTrigger and effects in Table_SkillEffect.

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GALSATIXEnum;
 
 /// <summary>
 /// Condition that fires a skill: compares a value by eOperator with fParamValue, then applies

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GALSATIXEnum;
 
 /// <summary>
 /// VIP level perks: resource limits, shop refreshes, feature flags and the level's gift pack.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using BelleniaDC;
 
 /// <summary>
 /// Sends task reward claims and activity point requests and applies the server replies to

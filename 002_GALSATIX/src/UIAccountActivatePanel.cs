@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using com.nucleus.h5.message;
 
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using HedgehogTeam.EasyTouch;
 
 /// <summary>
 /// 创建限时购买礼包页面

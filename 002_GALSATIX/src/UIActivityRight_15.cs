@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using HedgehogTeam.EasyTouch;
 
 /// <summary>
 /// UIActivityRight_15.cs

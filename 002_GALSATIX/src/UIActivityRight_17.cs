@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using HedgehogTeam.EasyTouch;
 
 /// <summary>
 /// UIActivityRight_17.cs

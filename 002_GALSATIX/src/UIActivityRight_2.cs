@@ -1,5 +1,4 @@
 using UnityEngine;
-using HedgehogTeam.EasyTouch;
 
 public class UIActivityRight_2 : UIActivityRight_Base {
 	protected UIActivityRight_Top top;

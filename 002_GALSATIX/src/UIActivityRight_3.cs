@@ -1,4 +1,3 @@
-using Phantom;
 using System.Collections.Generic;
 using UnityEngine;
 

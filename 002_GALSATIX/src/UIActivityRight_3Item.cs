@@ -1,5 +1,4 @@
 using System;
-using Phantom;
 using UnityEngine;
 
 /// <summary>

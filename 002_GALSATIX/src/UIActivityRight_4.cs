@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Phantom;
 using UnityEngine;
 
 /// <summary>

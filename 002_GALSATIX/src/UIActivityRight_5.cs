@@ -1,5 +1,4 @@
 using UnityEngine;
-using Phantom;
 using System.Collections.Generic;
 using System;
 

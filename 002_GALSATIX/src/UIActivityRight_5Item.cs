@@ -1,5 +1,4 @@
 using UnityEngine;
-using Phantom;
 
 /// <summary>
 /// One list row holding two shop cells; row id n shows children 2n and 2n+1.

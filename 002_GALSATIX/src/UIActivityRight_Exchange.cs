@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Torteza.GlobalType;
 
 /// <summary>
 /// Exchange panel: pairs a fixed pool of six row views with the wrap content, which recycles them

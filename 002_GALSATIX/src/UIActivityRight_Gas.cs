@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Torteza.GlobalType;
 
 /// <summary>
 /// Free fuel panel with up to two claim buttons, each bound to one child entry of the style.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Torteza.GlobalType;
 
 /// <summary>
 /// Level-target panel: rows of rewards per level target plus a diamond purchase button priced from

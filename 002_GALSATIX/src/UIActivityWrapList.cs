@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Holoville.HOTween;
 
 /// <summary>
 /// Recycling scroll list; a fixed pool of rows is re-bound to data indices as it scrolls.

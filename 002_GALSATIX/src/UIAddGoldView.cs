@@ -1,11 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using Model.PlayerModel;
-using GameLogic;
-using Model;
 using System.Collections.Generic;
-using Logic_Framework;
-using Config;
 
 public class UIAddGoldView : UIPopBase
 {

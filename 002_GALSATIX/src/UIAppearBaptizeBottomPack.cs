@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using Random = UnityEngine.Random;
-using Protocol.LogicData;
 
 /// <summary>
 /// Bottom list for picking exterior equipment for one slot; row 0 is always an "unequip" entry with

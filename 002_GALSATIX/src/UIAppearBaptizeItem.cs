@@ -1,5 +1,4 @@
 using UnityEngine;
-using Protocol.LogicData;
 using System;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Protocol.LogicData;
 
 /// <summary>
 /// One decal row: icon, name, lock icon and selection mark; id 0 is the clear-decal row.

@@ -1,13 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using Games.GlobeDefine;
-using Games.Item;
-using Games.LogicObj;
-using Games.Table;
 using UnityEngine;
-using Module.Log;
-using Module.DataReport;
-using Module.ServerLog.GameEvent;
 
 /// <summary>
 /// 车辆外观配置部位

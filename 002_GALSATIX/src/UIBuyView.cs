@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using DataAccess;
 
 /// <summary>
 /// Detail dialog for shop goods: single buy, buy-ten, time-limited activity purchase, OK-only view,

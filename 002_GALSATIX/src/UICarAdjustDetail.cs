@@ -1,9 +1,5 @@
-using Games.Item;
-using Games.Table;
 using System;
 using System.Collections.Generic;
-using Protocol;
-using Module.Log;
 using UnityEngine;
 /// <summary>
 /// Re-roll panel for one part: shows current attributes and pending ones, lock toggles and costs

@@ -1,4 +1,3 @@
-using Games.Table;
 using System;
 using UnityEngine;
 /// <summary>

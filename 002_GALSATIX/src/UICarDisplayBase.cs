@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UI;
 
 /// <summary>
 /// UICar界面有“EnterDisplay”的基类

@@ -1,17 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Which sub-view the challenge hub shows; torph is never handled in the switch statements below.
-/// </summary>
-public enum ChallengeState
-{
-    normal,
-    torph,
-    torphy,
-    track,
-    stamina
-}
-
 public class UIChallengePanel : UIPanelBase
 {
     /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Taltevel.Protocol;
 
 /// <summary>
 /// Reward-crate slot: shows a crate as ready, counting down, empty or locked, ticks its timers once

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using U3D_Render.CommonView;
 
 /// <summary>
 /// Item icon shown at one of three sizes; picks a car picture, tire sprite or plain item sprite by

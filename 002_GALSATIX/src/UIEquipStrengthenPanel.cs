@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using ProtoTable;
 
 /// <summary>
 /// Panel for strengthening and advancing the equipment fitted to one car. eViewStatus tracks which

@@ -1,5 +1,4 @@
 using UnityEngine;
-using EventDefine;
 
 public class UIFightPVPPause : UIBase
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using EventSystem;
 
 /// <summary>
 /// Heads-up panel for a race: camera view, boost mask, stunts, skill button, online ranks, skip and

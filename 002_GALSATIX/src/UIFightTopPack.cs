@@ -1,5 +1,4 @@
 using UnityEngine;
-using EventDefine;
 
 /// <summary>
 /// Top strip of the race HUD for the local racer. It holds the nitro gauge with its warning mask,

@@ -1,10 +1,8 @@
-using UIUtil;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Threading;
 using Thread = System.Threading.Thread;
-using UI.Control;
 
 public class UIFriendItem : ComponentBase
 {

@@ -1,4 +1,3 @@
-using UIUtil;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,14 +1,6 @@
 using System;
 using UnityEngine;
-using ScutGame.Core;
-using ScutGame.UI;
-using AppControl;
-using ScutGame;
 using GALSATIX;
-using METoolSolution;
-using HotUpdate;
-using DownloadSpace;
-using AppGUI;
 
 /// <summary>
 /// Settings popup. Every change is saved to player prefs as soon as it is made. Camera view and

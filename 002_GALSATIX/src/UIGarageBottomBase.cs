@@ -1,5 +1,4 @@
 using UnityEngine;
-using ProtoTable;
 
 /// <summary>
 /// Base for garage bottom strips. It binds the scroll view and wrap content at their fixed child

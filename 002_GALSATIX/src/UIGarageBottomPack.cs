@@ -1,5 +1,4 @@
 using UnityEngine;
-using ProtoTable;
 using System;
 using System.Collections.Generic;
 

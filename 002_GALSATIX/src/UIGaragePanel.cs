@@ -1,20 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Games.ExploreObjects;
-using Games.GlobeDefine;
-using Games.BlockBases;
-using Games.Connections.Socket;
-using Games.Item.Bag;
-using Games.Item;
-using Games.Vehicles.Cars;
-using Games.Item.Props;
-using UI.GameMsgBox;
-using Games.Exploles;
-using Games.Missiles;
-using Games.SceneEntitys;
-using Games.SceneEntitys.Projectiles;
-using Games.Vehicles;
 
 /// <summary>
 /// Garage screen for the player's own cars (ECarType.Self) or another player's (ECarType.Other). It

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using carchina;
 using UnityEngine;
 using System.Linq;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using DataAccess;
 
 /// <summary>
 /// One row of the gold-exchange history: diamonds spent, gold received, and a multiplier badge with

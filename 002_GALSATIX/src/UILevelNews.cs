@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Protocol;
 
 /// <summary>
 /// 活动界面

@@ -1,5 +1,3 @@
-using CustomData;
-using Lib.Core;
 using UnityEngine;
 
 public class UILevelReadyPanel : UILevelPopBase
@@ -142,8 +140,8 @@ public class UILevelReadyPanel : UILevelPopBase
         // scene; the English picture has the "_English" suffix.
         if (ConfigData.bisQuik)
         {
-            loadUI.Show("Picture/levelMap/" + TableInit.SceneData[Lib.Core.Tags.scene_TestID]._sIconPath + (Language.useChinesResource ? "" : "_English"), true, false);
-            UIUtils.SetText(label_name, TableInit.SceneData[Lib.Core.Tags.scene_TestID]._sIconPath);
+            loadUI.Show("Picture/levelMap/" + TableInit.SceneData[Tags.scene_TestID]._sIconPath + (Language.useChinesResource ? "" : "_English"), true, false);
+            UIUtils.SetText(label_name, TableInit.SceneData[Tags.scene_TestID]._sIconPath);
         }
         else
         {

@@ -1,16 +1,7 @@
 using System;
 using UnityEngine;
-using Common.ServerConfig;
-using Common.Structs.Proto;
-using Config;
-using Config.UI;
-using Logic_Framework;
-using Logic_Framework.GameMenu;
 using Resource;
 using System.Runtime.InteropServices;
-using GameLogic;
-using Manager;
-using Model;
 using Model.PlayerModel;
 
 /// <summary>

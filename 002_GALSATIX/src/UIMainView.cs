@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Asset.ConvertCarModel;
 using LostPolygon.SwiftShadows;
 using UnityEngine;
 

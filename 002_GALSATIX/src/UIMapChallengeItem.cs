@@ -1,4 +1,3 @@
-using table;
 using UnityEngine;
 
 /// <summary>

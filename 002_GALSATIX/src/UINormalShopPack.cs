@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Welrovo.Game;
 
 /// <summary>
 /// Item list, refresh timer and money display shared by all three shop tabs.

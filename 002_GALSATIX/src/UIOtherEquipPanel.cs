@@ -1,10 +1,6 @@
 using UnityEngine;
 using System.Linq;
 using System.Collections.Generic;
-using Games.Item.Bag;
-using Games.Item;
-using Games.Vehicles.Cars;
-using Games.Item.Props;
 
 /// <summary>
 /// Tip panel listing another player's equipment or appearance parts. Seven pooled rows are recycled

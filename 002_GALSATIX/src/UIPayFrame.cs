@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
-using DataAccess;
 
 /// <summary>
 /// Top-up page: VIP progress bar toward the next level and a recycled list of recharge packs that

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using com.nucleus.h5.message;
 
 /// <summary>
 /// Player portrait with frame and VIP badge; clicking it opens that player's profile, unless a

@@ -1,5 +1,4 @@
 using UnityEngine;
-using carchina;
 using System.Collections.Generic;
 
 /// <summary>

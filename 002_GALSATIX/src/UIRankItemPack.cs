@@ -1,4 +1,3 @@
-using ASObject;
 using UnityEngine;
 
 /// <summary>

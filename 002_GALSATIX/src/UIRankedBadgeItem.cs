@@ -1,4 +1,3 @@
-using ASObject;
 using System.Collections.Generic;
 using UnityEngine;
 /// <summary>

@@ -1,4 +1,3 @@
-using ProtoBuf;
 using System.Collections.Generic;
 using UnityEngine;
 using System;

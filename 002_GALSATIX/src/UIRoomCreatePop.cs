@@ -1,6 +1,4 @@
 using UnityEngine;
-using Protocol;
-using ProtoBuf;
 
 /// <summary>
 /// Room creation popup with match-type tabs, lap tabs shown only for racing, a map button and an

@@ -1,7 +1,4 @@
 using UnityEngine;
-using Protocol;
-using ProtoBuf;
-using Holoville.HOTween;
 
 /// <summary>
 /// Friend popup with two tabs and a wrap-content list. Here it only finds its components and

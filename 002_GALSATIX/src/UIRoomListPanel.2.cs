@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Logic;
 using UnityEngine;
-using CustomData;
 using UnityEngine.UI;
 
 /// <summary>

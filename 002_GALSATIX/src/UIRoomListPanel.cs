@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using UnityEngine;
-using ProtoBuf;
 
 /// <summary>
 /// One map entry with icon, name, difficulty and a selection mark. A table id of 0 or less stands

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Welrovo.Game;
 
 /// <summary>
 /// Shop screen with three tabs; index 0 is the point shop, 1 the exchange shop, 2 the normal

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Taltevel;
-using Taltevel.Protocol;
 
 /// <summary>
 /// Shop slot view: shows one item with its price, discount, VIP gate, owned count and sold-out

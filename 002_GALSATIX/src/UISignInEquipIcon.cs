@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using carcallback;
 
 /// <summary>
 /// Tile for one check-in day. What it shows depends on the ESignInState of that day's _iTimes.

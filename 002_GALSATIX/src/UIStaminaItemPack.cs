@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using table;
 using UnityEngine;
-using brivizo;
 using System;
 
 /// <summary>

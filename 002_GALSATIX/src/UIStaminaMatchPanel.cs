@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using brivizo;
 using UnityEngine;
-using table;
 
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Msg.ResponseMsg.RTaskMsg;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Welrovo.Game;
 
 /// <summary>
 /// VIP gift list; the wrap indices are offset so the chosen level is placed near the start.

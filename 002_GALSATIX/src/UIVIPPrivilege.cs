@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Welrovo.Game;
 
 /// <summary>
 /// VIP privilege list; same layout as the gift list, but levels 1 and 2 share the one-row shift.

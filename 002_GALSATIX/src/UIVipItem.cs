@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Welrovo.Game;
 
 /// <summary>
 /// One recharge pack tile: price, diamond total, bonus or first-purchase badge, and the month-card

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using AppDto;
 
 /// <summary>
 /// 宝箱详细信息面板
@@ -24,8 +23,8 @@ public class UIWharfDetails : UIPanelBase
     private ChouJiangControl chouJiangControl;
     private ChouJiang chouJiang;
     private ChouJiang tenChouJiang;
-    private Table.CGoodsData goodData;
-    private Table.CGoodsData tenGoodData;
+    private CGoodsData goodData;
+    private CGoodsData tenGoodData;
     private GameObject obj_bg;
     private GameObject obj_mask;
     private GameObject obj_bg2;

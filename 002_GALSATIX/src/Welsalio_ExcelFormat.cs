@@ -1619,20 +1619,6 @@ public enum ENUM_LevelStatus
 	UnHoldState
 }
 
-//pop input type
-public enum EPopInput
-{
-	NickName,
-
-	ExchangeNum,
-
-	SingleInput,
-
-	TwoInput,
-
-	DataTranslate
-}
-
 public enum EProto
 {
 	LevelMap,

@@ -1,5 +1,4 @@
 using UnityEngine;
-using HotFix;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 namespace AltaRix

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using client;
-using GameSDK;
 using System.Security.Cryptography;
 
 namespace AltaRix {

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using GameSDK;
-using client;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 namespace AltaRix {

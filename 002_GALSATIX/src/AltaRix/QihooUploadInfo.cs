@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using LitJson;
-using client;
-using GameSDK;
 
 namespace AltaRix {
     public class QihooUploadInfo : UploadInfoBase {

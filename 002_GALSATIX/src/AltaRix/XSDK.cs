@@ -1,4 +1,3 @@
-using Foundation.Tools;
 using UnityEngine;
 
 namespace AltaRix

@@ -1,4 +1,3 @@
-using NetLibrary;
 namespace CPackets 
 {
     public class PC_OtherDisconnectHandler

@@ -3,7 +3,6 @@ namespace GALSATIX
 	using System;
 	using System.Collections.Generic;
 	using UnityEngine;
-	using GALSATIX.Cars;
 	/// <summary>
 	/// 保存所有路径
 	/// </summary>

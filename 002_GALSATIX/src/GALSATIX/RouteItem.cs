@@ -1,6 +1,5 @@
 namespace GALSATIX
 {
-	using GALSATIX.Cars;
 	using System;
 	using System.Collections.Generic;
 	using UnityEngine;

@@ -4,7 +4,6 @@ using System.IO;
 using System.Collections.Generic;
 using System;
 using AssetBundles;
-using CarClient;
 
 namespace Resource
 {
