@@ -1,4 +1,4 @@
-using EventManager;
+using static EventManager;
 
 
 /// <summary>

@@ -1,4 +1,4 @@
-using EventManager;
+using static EventManager;
 using UnityEngine;
 
 public class GameObjectEnabledParam : EventParamInterface

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using EventManager;
+using static EventManager;
 
 public class ListParam<T> : EventParamInterface
 {

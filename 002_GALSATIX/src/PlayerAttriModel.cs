@@ -1,5 +1,5 @@
 using System;
-using EventManager;
+using static EventManager;
 using UnityEngine;
 using System.Collections.Generic;
 

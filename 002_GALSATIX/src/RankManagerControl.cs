@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using EventManager;
+using static EventManager;
 
 public class RankManagerControl : ControlBase
 {

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using EventManager;
+using static EventManager;
 using UnityEngine;
 
 public class SoundEventParam : EventParamInterface

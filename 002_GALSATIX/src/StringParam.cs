@@ -1,4 +1,4 @@
-using EventManager;
+using static EventManager;
 
 public class StringParam : EventParamInterface
 {

@@ -1,4 +1,4 @@
-using EventManager;
+using static EventManager;
 
 /// <summary>
 /// Event payload holding one value, 0 until set.

@@ -1,0 +1,6 @@
+/// <summary>
+/// 日志类别: the key of LogInfoModel's records.
+/// </summary>
+public enum ELogInfo
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// How a skill effect is shown (column 8 of T_SkillEffect).
+/// </summary>
+public enum ESHOWSTYLE
+{
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Text style of a UIScrollText.
+/// </summary>
+public enum EScrollTextType
+{
+    Normal,
+    Gold,
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// How a skill effect ends (column 4 of T_SkillEffect).
+/// </summary>
+public enum ESkillEffectLastsType
+{
+    SKILLEFFECTLASTSTYPE_TIME,
+    SKILLEFFECTLASTSTYPE_NEXTONCE,
+    SKILLEFFECTLASTSTYPE_ALWAYS,
+    SKILLEFFECTLASTSTYPE_CANCELONDIE,
+    SKILLEFFECTLASTSTYPE_CANCELONRELIVE,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Custom tag held in CustomTags.
+/// </summary>
+public enum ETag
+{
+    Untagged = 0,
+}

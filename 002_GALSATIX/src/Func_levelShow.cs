@@ -1,0 +1,8 @@
+/// <summary>
+/// Func table levelShow column.
+/// </summary>
+public enum Func_levelShow
+{
+    False = 0,
+    True = 1,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace GALSATIX
+{
+    public class GALSATIXRacerRegister : MonoBehaviour
+    {
+    }
+}

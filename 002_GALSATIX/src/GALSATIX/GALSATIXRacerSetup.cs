@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace GALSATIX
+{
+    public class GALSATIXRacerSetup : MonoBehaviour
+    {
+    }
+}

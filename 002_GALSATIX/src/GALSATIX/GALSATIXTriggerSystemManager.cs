@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace GALSATIX
+{
+    /// <summary>
+    /// The scene object of the trigger system; each sensor looks it up when it wakes.
+    /// </summary>
+    public class GALSATIXTriggerSystemManager : MonoBehaviour
+    {
+    }
+}

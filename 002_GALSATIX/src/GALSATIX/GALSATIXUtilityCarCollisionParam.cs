@@ -1,0 +1,6 @@
+namespace GALSATIX
+{
+    public class GALSATIXUtilityCarCollisionParam : EventManager.EventParamInterface
+    {
+    }
+}

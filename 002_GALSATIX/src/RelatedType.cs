@@ -1,0 +1,7 @@
+/// <summary>
+/// What an item is bound to.
+/// </summary>
+public enum RelatedType
+{
+    Car = 1,
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// What a GameTaskManager task does when its time comes.
+/// </summary>
+public delegate void TaskCallback();

@@ -1,0 +1,8 @@
+/// <summary>
+/// Kind of effect component on a car model.
+/// </summary>
+public enum eCarComponentType
+{
+    Flare,
+    ChimneySmokeParticle,
+}

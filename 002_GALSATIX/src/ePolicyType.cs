@@ -1,0 +1,7 @@
+/// <summary>
+/// Type of a sign-in table row.
+/// </summary>
+public enum ePolicyType
+{
+    Sign = 1,
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Result of the start-line pre-acceleration.
+/// </summary>
+public enum ePreAccelerateType
+{
+    Invalid,
+    Normal,
+    Perfect,
+}

@@ -1,0 +1,10 @@
+namespace AltaRix
+{
+    /// <summary>
+    /// Values of Table_RechargeData.mType (column 4 of the recharge table).
+    /// </summary>
+    public static class eRechargeType
+    {
+        public const int Package = 2;
+    }
+}

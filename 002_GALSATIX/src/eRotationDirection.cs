@@ -1,0 +1,8 @@
+/// <summary>
+/// Direction of a revolving object.
+/// </summary>
+public enum eRotationDirection
+{
+    ClockWise,
+    AntiClockWise,
+}

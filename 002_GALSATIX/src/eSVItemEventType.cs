@@ -1,0 +1,7 @@
+/// <summary>
+/// Events that a scroll view item passes to its owner.
+/// </summary>
+public enum eSVItemEventType
+{
+    CLICK,
+}
