@@ -15,6 +15,11 @@ public abstract class ControlBase : EventManager.EventProcessInterface
     protected NetPacket m_packet;
 
     /// <summary>
+    /// The url of this control's server, as InitServerUrl found it.
+    /// </summary>
+    protected string _serverUrl = string.Empty;
+
+    /// <summary>
     /// The answer to the request in flight; OnNetActionCall calls it once and clears it.
     /// </summary>
     protected Action<ResponseBase> _NetClientCall;
@@ -62,7 +67,8 @@ public abstract class ControlBase : EventManager.EventProcessInterface
     public virtual void InitServerUrl()
     {
         string name = GetType().Name;
-        m_packet = new NetPacket(name, CUrlManager.GetUrlByLogicName(name));
+        _serverUrl = CUrlManager.GetUrlByLogicName(name);
+        m_packet = new NetPacket(name, _serverUrl);
     }
 
     /// <summary>
@@ -76,6 +82,14 @@ public abstract class ControlBase : EventManager.EventProcessInterface
         {
             call(response);
         }
+    }
+
+    /// <summary>
+    /// Answers the pending caller with success.
+    /// </summary>
+    protected void OnNetActionCall()
+    {
+        OnNetActionCall(new ResponseBase());
     }
 
     /// <summary>

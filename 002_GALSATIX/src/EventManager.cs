@@ -77,7 +77,7 @@ public static class EventManager
     /// <summary>
     /// Delivers the event to each processor registered for it, before returning.
     /// </summary>
-    public static void PostEvent(eEventDefine evt, EventParamInterface param)
+    public static void PostEvent(eEventDefine evt, EventParamInterface param = null)
     {
         List<EventProcessInterface> list;
         if (!_processors.TryGetValue(evt, out list) || list.Count == 0)
@@ -96,7 +96,7 @@ public static class EventManager
         }
     }
 
-    public static void SendEvent(eEventDefine evt, EventParamInterface param)
+    public static void SendEvent(eEventDefine evt, EventParamInterface param = null)
     {
         PostEvent(evt, param);
     }

@@ -72,7 +72,7 @@ public static class GlobalUI
     /// A feature is open once the player reaches its T_FunctionOpen level; features without a row
     /// are always open. With bShowTip a closed feature shows its table text with the level.
     /// </summary>
-    public static bool CheckIsFuncOpen(EFuncOpen func, bool bShowTip)
+    public static bool CheckIsFuncOpen(EFuncOpen func, bool bShowTip = false)
     {
         if (func == EFuncOpen.None)
         {
@@ -107,7 +107,7 @@ public static class GlobalUI
         }
     }
 
-    public static int GetFuncNews(EFuncOpen func)
+    private static int GetFuncNews(EFuncOpen func)
     {
         int count;
         dicFuncNews.TryGetValue(func, out count);
@@ -136,7 +136,7 @@ public static class GlobalUI
 
     #region 金钱文本
 
-    public static string GetMoneyColor(EEconomic_Type type)
+    private static string GetMoneyColor(EEconomic_Type type)
     {
         switch (type)
         {
@@ -278,9 +278,9 @@ public static class GlobalUI
         Table_FuncOpen data = TableInit.FuncOpen[(int)func];
         int vipLevel = ModelManager.GetModel<PlayerAttriModel>().GetPlayerVipLevel();
         string strVip = string.Empty;
-        Table_VIPData nextVip = TableInit.VIP[vipLevel + 1];
-        if (nextVip != null)
+        if (vipLevel < TableInit.VIP.GetVipMaxLevel)
         {
+            Table_VIPData nextVip = TableInit.VIP[vipLevel + 1];
             strVip = Language.ValueForKey("dialog2_buyCount_vip", vipLevel + 1,
                 type == EEconomic_Type.EconomicType_Gas ? nextVip.iGas : nextVip.iTicket);
         }
@@ -744,7 +744,7 @@ public static class GlobalUI
 
     public static bool IsNullOrEmpty(string str)
     {
-        return string.IsNullOrEmpty(str) || str.Trim().Length == 0 || str.Trim() == "0";
+        return string.IsNullOrEmpty(str) || str.Trim().Length == 0;
     }
 
     /// <summary>
@@ -860,7 +860,7 @@ public static class GlobalUI
             info.sCarName = data.sCarName;
             info.sCarNick = data.sCarNick;
             info.sCarLogo = data.sCarLogo;
-            TableCarData carData = TableInit.CarDataInfo[data.iCarTableId];
+            ItemBaseData carData = TableInit.ItemsInfo[data.iCarTableId];
             if (carData != null)
             {
                 info.sCarIcon = carData._strSmallIconID;

@@ -1,22 +1,19 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Net;
-using System.Text;
-using System.Threading;
+using BestHTTP;
 using LitJson;
 
 /// <summary>
-/// The web link to one URL. Requests go out one at a time: the packets waiting are posted
-/// together as JSON {"account","sessionId","index","packets":[...]}; the reply
-/// {"index","ret","packets":[...]} is read on the main thread by HeartBeat_DealRecvPacket, and
-/// each reply packet calls the method "_actionCode" of the control "_moduleName" with the packet
-/// as a RecvMessage.
+/// The web link to one URL. Requests go out one at a time through BestHTTP: the packets waiting
+/// are posted together as the form fields account, sessionId, index and packets (a JSON array).
+/// The reply {"index","ret","packets":[...]} is read by HeartBeat_DealRecvPacket, and each reply
+/// packet calls the method "_actionCode" of the control "_moduleName" with the packet as a
+/// RecvMessage.
 /// </summary>
 public class HttpLink
 {
     public string _url;
-    public HttpStatusCode httpState = HttpStatusCode.OK;
+    public HTTPRequestStates httpState = HTTPRequestStates.Initial;
     /// <summary>
     /// Module and action of the last packet queued, for the net log.
     /// </summary>
@@ -24,14 +21,13 @@ public class HttpLink
 
     private PacketHead m_head;
     private List<string> m_waitPackets = new List<string>();
-    private string m_sendingBody = null;
+    private string m_sendingPackets = null;
     private int m_sendingIndex = 0;
+    private HTTPRequest m_request = null;
     private bool m_offLine = false;
 
-    private object m_lock = new object();
     private bool m_replied = false;
     private string m_reply = null;
-    private EErrorCode m_replyError = EErrorCode.ErrorCode_Success;
 
     public HttpLink(ref PacketHead head, string url)
     {
@@ -54,57 +50,37 @@ public class HttpLink
     /// </summary>
     public void SendPacket()
     {
-        if (m_offLine || m_sendingBody != null || m_waitPackets.Count == 0)
+        if (m_offLine || m_sendingPackets != null || m_waitPackets.Count == 0)
         {
             return;
         }
         m_head._index++;
         m_sendingIndex = m_head._index;
-
-        JsonData body = new JsonData();
-        body["account"] = m_head._account ?? string.Empty;
-        body["sessionId"] = m_head._sessionId ?? string.Empty;
-        body["index"] = m_sendingIndex;
-        JsonData packets = new JsonData();
-        packets.SetJsonType(JsonType.Array);
-        foreach (string json in m_waitPackets)
-        {
-            packets.Add(JsonMapper.ToObject(json));
-        }
-        body["packets"] = packets;
+        m_sendingPackets = "[" + string.Join(",", m_waitPackets.ToArray()) + "]";
         m_waitPackets.Clear();
-
-        m_sendingBody = body.ToJson();
-        Post(m_sendingBody);
+        Post();
     }
 
     /// <summary>
-    /// Runs on the main thread: hands the reply of the request out, or reports its error to
-    /// WebManager.
+    /// Hands out the reply of the request, or reports its error to WebManager.
     /// </summary>
     public void HeartBeat_DealRecvPacket()
     {
-        string reply;
-        EErrorCode error;
-        lock (m_lock)
+        if (!m_replied)
         {
-            if (!m_replied)
-            {
-                return;
-            }
-            m_replied = false;
-            reply = m_reply;
-            error = m_replyError;
+            return;
         }
+        m_replied = false;
 
-        if (error == EErrorCode.ErrorCode_Success)
+        EErrorCode error = EErrorCode.HttpError;
+        if (m_reply != null)
         {
-            error = DealReply(reply);
+            error = DealReply(m_reply);
         }
         // A request that got no answer is kept so that ReConnect can post it again.
         if (error != EErrorCode.HttpError)
         {
-            m_sendingBody = null;
+            m_sendingPackets = null;
         }
         if (error != EErrorCode.ErrorCode_Success)
         {
@@ -120,9 +96,9 @@ public class HttpLink
     public void ReConnect()
     {
         m_offLine = false;
-        if (m_sendingBody != null)
+        if (m_sendingPackets != null)
         {
-            Post(m_sendingBody);
+            Post();
         }
         else
         {
@@ -137,13 +113,14 @@ public class HttpLink
     {
         m_offLine = false;
         m_waitPackets.Clear();
-        m_sendingBody = null;
-        lock (m_lock)
+        m_sendingPackets = null;
+        m_replied = false;
+        m_reply = null;
+        if (m_request != null)
         {
-            m_replied = false;
-            m_reply = null;
+            m_request.Callback = null;
+            m_request = null;
         }
-        m_sendingIndex = -1;
     }
 
     /// <summary>
@@ -161,57 +138,39 @@ public class HttpLink
         m_waitPackets.Clear();
     }
 
-    private void Post(string body)
+    private void Post()
     {
-        int index = m_sendingIndex;
-        string url = _url;
-        ThreadPool.QueueUserWorkItem(delegate(object state)
+        m_replied = false;
+        m_request = new HTTPRequest(new Uri(_url), HTTPMethods.Post, OnRequestFinished);
+        m_request.AddField("account", m_head._account ?? string.Empty);
+        m_request.AddField("sessionId", m_head._sessionId ?? string.Empty);
+        m_request.AddField("index", m_sendingIndex.ToString());
+        m_request.AddField("packets", m_sendingPackets);
+        m_request.Send();
+    }
+
+    private void OnRequestFinished(HTTPRequest request, HTTPResponse response)
+    {
+        if (request != m_request)
         {
-            string reply = null;
-            EErrorCode error = EErrorCode.ErrorCode_Success;
-            try
-            {
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
-                request.Method = "POST";
-                request.ContentType = "application/json; charset=utf-8";
-                byte[] data = Encoding.UTF8.GetBytes(body);
-                request.ContentLength = data.Length;
-                using (Stream stream = request.GetRequestStream())
-                {
-                    stream.Write(data, 0, data.Length);
-                }
-                using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
-                using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
-                {
-                    httpState = response.StatusCode;
-                    reply = reader.ReadToEnd();
-                }
-            }
-            catch (WebException e)
-            {
-                HttpWebResponse response = e.Response as HttpWebResponse;
-                httpState = response != null ? response.StatusCode : 0;
-                error = EErrorCode.HttpError;
-                CAppLogPrint.ErrorFormat("HttpLink {0} error: {1}", url, e.Message);
-            }
-            catch (Exception e)
-            {
-                httpState = 0;
-                error = EErrorCode.HttpError;
-                CAppLogPrint.ErrorFormat("HttpLink {0} error: {1}", url, e.Message);
-            }
-            lock (m_lock)
-            {
-                // A reply to a request dropped by Reset is not handed out.
-                if (index != m_sendingIndex)
-                {
-                    return;
-                }
-                m_reply = reply;
-                m_replyError = error;
-                m_replied = true;
-            }
-        });
+            return;
+        }
+        m_request = null;
+        httpState = request.State;
+        if (request.State == HTTPRequestStates.Finished && response != null && response.IsSuccess)
+        {
+            m_reply = response.DataAsText;
+        }
+        else
+        {
+            m_reply = null;
+            CAppLogPrint.ErrorFormat("HttpLink {0} error: {1} {2}", _url, request.State, response != null ? response.StatusCode.ToString() : (request.Exception != null ? request.Exception.Message : string.Empty));
+            NetStatusParam param = new NetStatusParam();
+            param._url = _url;
+            param._RequestStates = request.State;
+            EventManager.PostEvent(eEventDefine.EventType_Connect_Error, param);
+        }
+        m_replied = true;
     }
 
     private EErrorCode DealReply(string reply)

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TableInit;
 using BestHTTP;
 
 public class NetStatusParam : EventManager.EventParamInterface

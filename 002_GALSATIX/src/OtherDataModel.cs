@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TableInit;
+using static TableInit;
 
 public enum EPlayerType
 {

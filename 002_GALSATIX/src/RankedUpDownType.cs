@@ -1,7 +1,8 @@
 /// <summary>
-/// Rank change shown after a ranked match; compared with the ERankedType number.
+/// Kind of the previous ranked match, compared with the ERankedType number: from Down on the match
+/// belonged to a series (promotion, decline or placement), which counts +1 or -1.
 /// </summary>
 public enum RankedUpDownType
 {
-    Down = 2,
+    Down = 1,
 }

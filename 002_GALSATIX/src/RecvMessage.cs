@@ -84,35 +84,93 @@ public class RecvMessage
         return new RecvMessage(data);
     }
 
-    public string GetDataS(string key)
+    // The getters give defaultValue for a missing key.
+
+    public string GetDataS(string key, string defaultValue = "")
     {
-        return ToText(GetDataJ(key));
+        return ContainsKey(key) ? ToText(GetDataJ(key)) : defaultValue;
     }
 
-    public int GetDataI(string key)
+    public int GetDataI(string key, int defaultValue = 0)
     {
-        return (int)ToLong(GetDataJ(key));
+        return ContainsKey(key) ? (int)ToLong(GetDataJ(key)) : defaultValue;
     }
 
-    public uint GetDataUI(string key)
+    public uint GetDataUI(string key, uint defaultValue = 0)
     {
-        return (uint)ToLong(GetDataJ(key));
+        return ContainsKey(key) ? (uint)ToLong(GetDataJ(key)) : defaultValue;
     }
 
-    public ulong GetDataUL(string key)
+    public ulong GetDataUL(string key, ulong defaultValue = 0)
     {
+        if (!ContainsKey(key))
+        {
+            return defaultValue;
+        }
         JsonData data = GetDataJ(key);
         ulong value;
-        if (data != null && ulong.TryParse(ToText(data), NumberStyles.Integer, CultureInfo.InvariantCulture, out value))
+        if (ulong.TryParse(ToText(data), NumberStyles.Integer, CultureInfo.InvariantCulture, out value))
         {
             return value;
         }
         return (ulong)ToLong(data);
     }
 
-    public float GetDataF(string key)
+    public float GetDataF(string key, float defaultValue = 0f)
     {
-        return (float)ToDouble(GetDataJ(key));
+        return ContainsKey(key) ? (float)ToDouble(GetDataJ(key)) : defaultValue;
+    }
+
+    /// <summary>
+    /// The members of an object under key, keys and values converted (enums by name or number);
+    /// empty when the key is missing.
+    /// </summary>
+    public Dictionary<K, V> GetDataDic<K, V>(string key)
+    {
+        Dictionary<K, V> dic = new Dictionary<K, V>();
+        RecvMessage mes = GetDataR(key);
+        if (mes != null)
+        {
+            foreach (KeyValuePair<string, string> kv in mes.GetDataA())
+            {
+                dic[FromText<K>(kv.Key)] = FromText<V>(kv.Value);
+            }
+        }
+        return dic;
+    }
+
+    /// <summary>
+    /// The items of an array under key, converted; empty when the key is missing.
+    /// </summary>
+    public List<T> GetDataList<T>(string key)
+    {
+        List<T> list = new List<T>();
+        RecvMessage mes = GetDataR(key);
+        if (mes != null)
+        {
+            foreach (KeyValuePair<string, string> kv in mes.GetDataA())
+            {
+                list.Add(FromText<T>(kv.Value));
+            }
+        }
+        return list;
+    }
+
+    /// <summary>
+    /// Decodes text the server sent URL-encoded (names with any characters).
+    /// </summary>
+    public string URLDecode(string text)
+    {
+        if (string.IsNullOrEmpty(text))
+        {
+            return string.Empty;
+        }
+        return Uri.UnescapeDataString(text.Replace('+', ' '));
+    }
+
+    public string MakeString()
+    {
+        return LogInfo();
     }
 
     /// <summary>
@@ -213,6 +271,28 @@ public class RecvMessage
                 return string.Empty;
             default:
                 return data.ToJson();
+        }
+    }
+
+    private static T FromText<T>(string text)
+    {
+        Type type = typeof(T);
+        if (type == typeof(string))
+        {
+            return (T)(object)text;
+        }
+        if (type.IsEnum)
+        {
+            return (T)Enum.Parse(type, text, true);
+        }
+        try
+        {
+            return (T)Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        }
+        catch (FormatException)
+        {
+            // An integer sent as "3.0".
+            return (T)Convert.ChangeType(ToDouble(new JsonData(text)), type, CultureInfo.InvariantCulture);
         }
     }
 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using FMOD.Studio;
 using System;
-using TableInit;
+using static TableInit;
 
 /// <summary>
 /// Fades one FMOD bus fader towards a target level, one step per Update call.

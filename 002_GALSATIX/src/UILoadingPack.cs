@@ -143,6 +143,7 @@ public class UILoadingPack : UILogoPackBase
     {
         CAppLogPrint.InfoFormat("-------------------------------------------> SDK init------------->");
         Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_CloseAcquiesceNotice_46, "点击关闭默认公告事件打点", Utils.GetGameRunningTime());
+        UILogoPanel.Instance.ShowState(ELogoState.EnterHall);
     }
 
 

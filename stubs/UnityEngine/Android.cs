@@ -76,11 +76,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SetStatic<T>(string fieldName, T val)
-        {
-            Record(fieldName, new object[] { val });
-        }
-
         public IntPtr GetRawObject()
         {
             return IntPtr.Zero;
@@ -107,11 +102,11 @@ namespace UnityEngine
     // the method of the same name.
     public class AndroidJavaProxy
     {
-        public readonly string javaInterface;
+        readonly string m_javaInterface;
 
         public AndroidJavaProxy(string javaInterface)
         {
-            this.javaInterface = javaInterface;
+            m_javaInterface = javaInterface;
         }
 
         public virtual AndroidJavaObject Invoke(string methodName, object[] args)
@@ -124,7 +119,7 @@ namespace UnityEngine
                     return m.Invoke(this, args) as AndroidJavaObject;
                 }
             }
-            throw new Exception("No such proxy method: " + javaInterface + "." + methodName);
+            throw new Exception("No such proxy method: " + m_javaInterface + "." + methodName);
         }
     }
 

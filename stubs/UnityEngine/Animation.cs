@@ -30,6 +30,10 @@ namespace UnityEngine
     {
         List<Keyframe> m_keys = new List<Keyframe>();
 
+        public AnimationCurve()
+        {
+        }
+
         public AnimationCurve(params Keyframe[] keys)
         {
             this.keys = keys;
@@ -48,23 +52,6 @@ namespace UnityEngine
         public int length { get { return m_keys.Count; } }
 
         public Keyframe this[int index] { get { return m_keys[index]; } }
-
-        public int AddKey(Keyframe key)
-        {
-            int i = m_keys.FindIndex(k => k.time >= key.time);
-            if (i >= 0 && m_keys[i].time == key.time)
-            {
-                return -1;
-            }
-            i = i < 0 ? m_keys.Count : i;
-            m_keys.Insert(i, key);
-            return i;
-        }
-
-        public int AddKey(float time, float value)
-        {
-            return AddKey(new Keyframe(time, value));
-        }
 
         public float Evaluate(float time)
         {
@@ -100,11 +87,6 @@ namespace UnityEngine
             float tangent = timeEnd == timeStart ? 0 : (valueEnd - valueStart) / (timeEnd - timeStart);
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
         }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-        }
     }
 
     public class RuntimeAnimatorController : Object
@@ -117,7 +99,6 @@ namespace UnityEngine
         public float time { get; set; }
         public string functionName { get; set; }
         public string stringParameter { get; set; }
-        public float floatParameter { get; set; }
         public int intParameter { get; set; }
     }
 
@@ -138,51 +119,36 @@ namespace UnityEngine
     public sealed class Animator : Behaviour
     {
         readonly Dictionary<string, object> m_parameters = new Dictionary<string, object>();
+        string m_state;
+        float m_playedAt;
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public float speed { get; set; } = 1f;
-        public bool applyRootMotion { get; set; }
-        public string currentState { get; private set; }
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
-            currentState = stateName;
+            m_state = stateName;
             m_playedAt = Time.time;
         }
-
-        float m_playedAt;
 
         // The state playing: its time counts from Play, in lengths of a second (no clip is played).
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo(currentState, (Time.time - m_playedAt) * speed);
+            return new AnimatorStateInfo((Time.time - m_playedAt) * speed);
         }
 
         public void SetInteger(string name, int value) { m_parameters[name] = value; }
-        public int GetInteger(string name) { object v; return m_parameters.TryGetValue(name, out v) ? (int)v : 0; }
-        public void SetBool(string name, bool value) { m_parameters[name] = value; }
-        public bool GetBool(string name) { object v; return m_parameters.TryGetValue(name, out v) && (bool)v; }
         public void SetFloat(string name, float value) { m_parameters[name] = value; }
-        public float GetFloat(string name) { object v; return m_parameters.TryGetValue(name, out v) ? (float)v : 0f; }
-        public void SetTrigger(string name) { m_parameters[name] = true; }
     }
 
     public struct AnimatorStateInfo
     {
-        readonly string m_name;
-
-        internal AnimatorStateInfo(string name, float normalizedTime)
+        internal AnimatorStateInfo(float normalizedTime)
         {
-            m_name = name;
             this.normalizedTime = normalizedTime;
         }
 
         public float normalizedTime { get; private set; }
-
-        public bool IsName(string name)
-        {
-            return m_name == name;
-        }
     }
 
     public sealed class ParticleSystem : Component
@@ -204,15 +170,15 @@ namespace UnityEngine
         }
 
         bool m_emissionEnabled = true;
+        int m_particles;
 
         public bool isPlaying { get; private set; }
         public float startSpeed { get; set; } = 5f;
-        public int particleCount { get; private set; }
         public EmissionModule emission { get { return new EmissionModule(this); } }
 
         public void Emit(int count)
         {
-            particleCount += count;
+            m_particles += count;
         }
 
         public void Play(bool withChildren = true)
@@ -227,7 +193,7 @@ namespace UnityEngine
 
         public void Clear(bool withChildren = true)
         {
-            particleCount = 0;
+            m_particles = 0;
         }
     }
 }

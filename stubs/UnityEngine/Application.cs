@@ -15,10 +15,8 @@ namespace UnityEngine
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return true; } }
         public static string identifier { get; set; } = "com.game.client";
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         public static string dataPath { get { return Path.Combine(EngineHost.DataFolder, "data").Replace('\\', '/'); } }
         public static string persistentDataPath { get { return Path.Combine(EngineHost.DataFolder, "persistent").Replace('\\', '/'); } }
         public static string temporaryCachePath { get { return Path.Combine(EngineHost.DataFolder, "cache").Replace('\\', '/'); } }

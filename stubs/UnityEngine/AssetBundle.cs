@@ -22,7 +22,7 @@ namespace UnityEngine
         {
             try
             {
-                return LoadFromMemory(WWW.Read(path, null, null, null));
+                return LoadFromMemory(WWW.Read(path, null, null));
             }
             catch (IOException e)
             {
@@ -208,53 +208,38 @@ namespace UnityEngine
 
     public sealed class AssetBundleManifest : Object
     {
-        readonly Dictionary<string, KeyValuePair<Hash128, string[]>> m_bundles = new Dictionary<string, KeyValuePair<Hash128, string[]>>();
+        readonly Dictionary<string, string[]> m_dependencies = new Dictionary<string, string[]>();
 
         internal AssetBundleManifest(string text)
         {
             foreach (string line in text.Replace("\r", "").Split('\n'))
             {
                 string[] parts = line.Split('\t');
-                if (parts[0].Length == 0)
+                if (parts[0].Length > 0)
                 {
-                    continue;
+                    m_dependencies[parts[0]] = parts.Length > 2 && parts[2].Length > 0 ? parts[2].Split(',') : new string[0];
                 }
-                Hash128 hash = parts.Length > 1 ? Hash128.Parse(parts[1]) : new Hash128();
-                string[] deps = parts.Length > 2 && parts[2].Length > 0 ? parts[2].Split(',') : new string[0];
-                m_bundles[parts[0]] = new KeyValuePair<Hash128, string[]>(hash, deps);
             }
-        }
-
-        public string[] GetAllAssetBundles()
-        {
-            return new List<string>(m_bundles.Keys).ToArray();
-        }
-
-        public Hash128 GetAssetBundleHash(string assetBundleName)
-        {
-            KeyValuePair<Hash128, string[]> b;
-            return m_bundles.TryGetValue(assetBundleName, out b) ? b.Key : new Hash128();
-        }
-
-        public string[] GetDirectDependencies(string assetBundleName)
-        {
-            KeyValuePair<Hash128, string[]> b;
-            return m_bundles.TryGetValue(assetBundleName, out b) ? (string[])b.Value.Clone() : new string[0];
         }
 
         public string[] GetAllDependencies(string assetBundleName)
         {
             List<string> all = new List<string>();
-            Stack<string> todo = new Stack<string>(GetDirectDependencies(assetBundleName));
+            Stack<string> todo = new Stack<string>();
+            todo.Push(assetBundleName);
             while (todo.Count > 0)
             {
-                string d = todo.Pop();
-                if (!all.Contains(d))
+                string[] deps;
+                if (!m_dependencies.TryGetValue(todo.Pop(), out deps))
                 {
-                    all.Add(d);
-                    foreach (string dd in GetDirectDependencies(d))
+                    continue;
+                }
+                foreach (string d in deps)
+                {
+                    if (!all.Contains(d))
                     {
-                        todo.Push(dd);
+                        all.Add(d);
+                        todo.Push(d);
                     }
                 }
             }
@@ -271,8 +256,6 @@ namespace UnityEngine
             m_hex = hex;
         }
 
-        public bool isValid { get { return !string.IsNullOrEmpty(m_hex) && m_hex.Trim('0').Length > 0; } }
-
         public static Hash128 Parse(string hashString)
         {
             return new Hash128((hashString ?? "").ToLowerInvariant());
@@ -281,26 +264,6 @@ namespace UnityEngine
         public override string ToString()
         {
             return (m_hex ?? "").PadLeft(32, '0');
-        }
-
-        public static bool operator ==(Hash128 a, Hash128 b)
-        {
-            return a.ToString() == b.ToString();
-        }
-
-        public static bool operator !=(Hash128 a, Hash128 b)
-        {
-            return !(a == b);
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is Hash128 && this == (Hash128)obj;
-        }
-
-        public override int GetHashCode()
-        {
-            return ToString().GetHashCode();
         }
     }
 }

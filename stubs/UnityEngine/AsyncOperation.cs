@@ -7,7 +7,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         readonly Func<bool> m_work;
-        bool m_allowSceneActivation = true;
 
         public AsyncOperation()
         {
@@ -24,18 +23,12 @@ namespace UnityEngine
 
         public float progress
         {
-            get { return isDone ? 1f : (m_allowSceneActivation ? 0f : 0.9f); }
-        }
-
-        public bool allowSceneActivation
-        {
-            get { return m_allowSceneActivation; }
-            set { m_allowSceneActivation = value; }
+            get { return isDone ? 1f : 0f; }
         }
 
         internal void Advance()
         {
-            if (!isDone && m_allowSceneActivation && (m_work == null || m_work()))
+            if (!isDone && (m_work == null || m_work()))
             {
                 isDone = true;
             }

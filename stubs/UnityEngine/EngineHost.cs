@@ -74,10 +74,10 @@ namespace UnityEngine
                     Call(mb, "Start", null, false);
                 }
             }
-            while (Time.fixedTime + Time.fixedDeltaTime <= Time.time)
+            while (Time.s_fixedTime + Time.fixedDeltaTime <= Time.time)
             {
                 Time.s_inFixedStep = true;
-                Time.fixedTime += Time.fixedDeltaTime;
+                Time.s_fixedTime += Time.fixedDeltaTime;
                 SendToAll("FixedUpdate");
                 Time.s_inFixedStep = false;
             }
@@ -125,6 +125,7 @@ namespace UnityEngine
             SceneManagement.SceneManager.s_loaded.Clear();
             PlayerPrefs.ClearCache();
             Resources.s_cache.Clear();
+            AndroidJavaObject.CallLog.Clear();
             Time.Advance(-1);
             QuitRequested = false;
         }

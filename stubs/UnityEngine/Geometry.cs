@@ -181,36 +181,21 @@ namespace UnityEngine
             return m;
         }
 
+        // The built-in layers, then the project's own (its settings are not here): each new name gets
+        // the next user layer, from 8 to 31.
         public static int NameToLayer(string layerName)
         {
             int layer;
-            return s_layers.TryGetValue(layerName, out layer) ? layer : -1;
-        }
-
-        public static string LayerToName(int layer)
-        {
-            foreach (KeyValuePair<string, int> kv in s_layers)
+            if (!s_layers.TryGetValue(layerName, out layer))
             {
-                if (kv.Value == layer)
+                layer = s_layers.Count - 5 + 8;
+                if (layer > 31)
                 {
-                    return kv.Key;
+                    return -1;
                 }
+                s_layers[layerName] = layer;
             }
-            return "";
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames)
-            {
-                int layer = NameToLayer(n);
-                if (layer >= 0)
-                {
-                    mask |= 1 << layer;
-                }
-            }
-            return mask;
+            return layer;
         }
     }
 }

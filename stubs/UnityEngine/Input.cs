@@ -11,7 +11,6 @@ namespace UnityEngine
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -20,10 +19,8 @@ namespace UnityEngine
         static readonly List<Touch> s_touches = new List<Touch>();
 
         public static int touchCount { get { return s_touches.Count; } }
-        public static Touch[] touches { get { return s_touches.ToArray(); } }
         public static Vector3 mousePosition { get; set; }
         public static Vector3 acceleration { get; set; }
-        public static bool multiTouchEnabled { get; set; } = true;
 
         public static Touch GetTouch(int index)
         {
@@ -43,7 +40,6 @@ namespace UnityEngine
     {
         public int width { get; set; }
         public int height { get; set; }
-        public int refreshRate { get; set; }
     }
 
     public static class Screen
@@ -51,8 +47,6 @@ namespace UnityEngine
         public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
         public static float dpi { get; set; } = 320f;
-        public static bool fullScreen { get; set; } = true;
-        public static int sleepTimeout { get; set; }
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
 
         public static Resolution currentResolution
@@ -62,7 +56,6 @@ namespace UnityEngine
                 Resolution r = new Resolution();
                 r.width = width;
                 r.height = height;
-                r.refreshRate = 60;
                 return r;
             }
         }
@@ -71,19 +64,14 @@ namespace UnityEngine
         {
             Screen.width = width;
             Screen.height = height;
-            fullScreen = fullscreen;
         }
     }
 
     public static class SystemInfo
     {
         public static string operatingSystem { get { return "Android OS (" + Environment.OSVersion + ")"; } }
-        public static string deviceModel { get { return Environment.MachineName; } }
-        public static string deviceName { get { return Environment.MachineName; } }
         public static string deviceUniqueIdentifier { get { return Environment.MachineName.GetHashCode().ToString("x8"); } }
-        public static int processorCount { get { return Environment.ProcessorCount; } }
         public static int systemMemorySize { get; set; } = 2048;
-        public static int graphicsMemorySize { get; set; } = 512;
         public static bool supportsImageEffects { get { return true; } }
         public static Rendering.GraphicsDeviceType graphicsDeviceType { get { return Rendering.GraphicsDeviceType.OpenGLES3; } }
 
@@ -120,20 +108,6 @@ namespace UnityEngine
         public static int Range(int min, int max)
         {
             return max <= min ? min : s_random.Next(min, max);
-        }
-
-        public static Vector3 insideUnitSphere
-        {
-            get
-            {
-                Vector3 v;
-                do
-                {
-                    v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-                }
-                while (v.sqrMagnitude > 1f);
-                return v;
-            }
         }
     }
 }

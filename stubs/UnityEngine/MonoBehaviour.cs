@@ -12,8 +12,6 @@ namespace UnityEngine
         internal bool m_on;
         internal bool m_started;
 
-        public bool useGUILayout { get; set; }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null)
@@ -96,16 +94,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName)
         {
             EngineHost.s_invokes.RemoveAll(i => i.m_owner == this && i.m_method == methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return EngineHost.s_invokes.Exists(i => i.m_owner == this);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return EngineHost.s_invokes.Exists(i => i.m_owner == this && i.m_method == methodName);
         }
 
         public static void print(object message)

@@ -9,7 +9,7 @@ namespace UnityEngine
     public class Object
     {
         static int s_nextId;
-        readonly int m_instanceId = Interlocked.Increment(ref s_nextId);
+        int m_instanceId = Interlocked.Increment(ref s_nextId);
         internal bool m_destroyed;
         string m_name = "";
 
@@ -20,6 +20,11 @@ namespace UnityEngine
         }
 
         public HideFlags hideFlags { get; set; }
+
+        internal void NewInstanceId()
+        {
+            m_instanceId = Interlocked.Increment(ref s_nextId);
+        }
 
         public int GetInstanceID()
         {

@@ -47,7 +47,6 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
     }
 
     public sealed class PhysicMaterial : Object
@@ -76,10 +75,8 @@ namespace UnityEngine
         public float drag { get; set; }
         public float angularDrag { get; set; } = 0.05f;
         public bool useGravity { get; set; } = true;
-        public bool isKinematic { get; set; }
         public Vector3 centerOfMass { get; set; }
         public RigidbodyConstraints constraints { get; set; }
-        public float maxAngularVelocity { get; set; } = 7f;
         public bool detectCollisions { get; set; } = true;
 
         public Vector3 worldCenterOfMass
@@ -104,17 +101,8 @@ namespace UnityEngine
             transform.position = position;
         }
 
-        public void MoveRotation(Quaternion rot)
-        {
-            transform.rotation = rot;
-        }
-
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
-            if (isKinematic)
-            {
-                return;
-            }
             switch (mode)
             {
                 case ForceMode.Force:
@@ -137,11 +125,6 @@ namespace UnityEngine
             AddForce(force, mode);
         }
 
-        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            AddForce(transform.TransformDirection(force), mode);
-        }
-
         public Vector3 GetPointVelocity(Vector3 worldPoint)
         {
             return velocity + Vector3.Cross(angularVelocity, worldPoint - (transform.position + transform.rotation * centerOfMass));
@@ -150,25 +133,18 @@ namespace UnityEngine
         public void Sleep()
         {
         }
-
-        public void WakeUp()
-        {
-        }
     }
 
     public struct ContactPoint
     {
         public Vector3 point { get; set; }
         public Vector3 normal { get; set; }
-        public Collider thisCollider { get; set; }
-        public Collider otherCollider { get; set; }
     }
 
     public class Collision
     {
         public Collider collider { get; set; }
         public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
-        public Vector3 relativeVelocity { get; set; }
         public Rigidbody rigidbody { get { return collider is null ? null : collider.attachedRigidbody; } }
         public Transform transform { get { return collider is null ? null : collider.transform; } }
         public GameObject gameObject { get { return collider is null ? null : collider.gameObject; } }
@@ -226,14 +202,6 @@ namespace UnityEngine
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
         {
             return new Collider[0];
-        }
-
-        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
-        {
-        }
-
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
         }
     }
 }

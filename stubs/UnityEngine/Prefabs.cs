@@ -328,7 +328,9 @@ namespace UnityEngine
             GameObject source = original is Component ? ((Component)original).gameObject : original as GameObject;
             if (source is null)
             {
-                Object copy = (Object)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
+                Object copy = original is Material ? new Material((Material)original)
+                    : (Object)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
+                copy.NewInstanceId();
                 copy.name = original.name + "(Clone)";
                 return copy;
             }
@@ -379,7 +381,6 @@ namespace UnityEngine
             go.m_activeSelf = src.m_activeSelf;
             go.tag = src.tag;
             go.layer = src.layer;
-            go.isStatic = src.isStatic;
             map[src] = go;
             Transform st = src.transform;
             Transform t = go.transform;
@@ -447,7 +448,7 @@ namespace UnityEngine
             {
                 return false;
             }
-            return t.IsValueType || (t.IsSerializable && t.GetConstructor(Type.EmptyTypes) != null);
+            return t.IsValueType || (t.IsSerializable && t.Assembly != typeof(object).Assembly && t.GetConstructor(Type.EmptyTypes) != null);
         }
 
         static object Copy(object value, Dictionary<Object, Object> map, int depth)
@@ -486,7 +487,7 @@ namespace UnityEngine
                 }
                 return copy;
             }
-            if (value.GetType().IsValueType && value.GetType().Namespace == "UnityEngine")
+            if (!Serializable(value.GetType()) || (value.GetType().IsValueType && value.GetType().Namespace == "UnityEngine"))
             {
                 return value;
             }

@@ -11,7 +11,6 @@ namespace UnityEngine
         public virtual int height { get; set; }
         public FilterMode filterMode { get; set; }
         public TextureWrapMode wrapMode { get; set; }
-        public int anisoLevel { get; set; }
     }
 
     public sealed class Texture2D : Texture
@@ -207,7 +206,9 @@ namespace UnityEngine
 
         public Material(Material source)
         {
+            name = source.name;
             shader = source.shader;
+            renderQueue = source.renderQueue;
             m_values = new Dictionary<string, object>(source.m_values);
         }
 
@@ -232,7 +233,6 @@ namespace UnityEngine
             return m_values.TryGetValue(name, out v) && v is T ? (T)v : default(T);
         }
 
-        public bool HasProperty(string name) { return m_values.ContainsKey(name); }
         public void SetFloat(string name, float value) { m_values[name] = value; }
         public float GetFloat(string name) { return Get<float>(name); }
         public void SetInt(string name, int value) { m_values[name] = value; }
@@ -243,21 +243,16 @@ namespace UnityEngine
         public Vector4 GetVector(string name) { return Get<Vector4>(name); }
         public void SetTexture(string name, Texture value) { m_values[name] = value; }
         public Texture GetTexture(string name) { return Get<Texture>(name); }
-        public void SetMatrix(string name, Matrix4x4 value) { m_values[name] = value; }
-        public void EnableKeyword(string keyword) { m_values["#" + keyword] = true; }
         public void DisableKeyword(string keyword) { m_values.Remove("#" + keyword); }
-        public bool IsKeywordEnabled(string keyword) { return m_values.ContainsKey("#" + keyword); }
     }
 
     public sealed class Mesh : Object
     {
         public Vector3[] vertices { get; set; } = new Vector3[0];
         public Vector3[] normals { get; set; } = new Vector3[0];
-        public Vector2[] uv { get; set; } = new Vector2[0];
         public Vector2[] uv2 { get; set; } = new Vector2[0];
         public int subMeshCount { get; set; } = 1;
         public int[] triangles { get; set; } = new int[0];
-        public Color[] colors { get; set; } = new Color[0];
         public Bounds bounds { get; set; }
         public int vertexCount { get { return vertices.Length; } }
 
@@ -265,10 +260,8 @@ namespace UnityEngine
         {
             vertices = new Vector3[0];
             normals = new Vector3[0];
-            uv = new Vector2[0];
             uv2 = new Vector2[0];
             triangles = new int[0];
-            colors = new Color[0];
         }
 
         public void RecalculateBounds()
@@ -279,10 +272,6 @@ namespace UnityEngine
                 b.Encapsulate(v);
             }
             bounds = b;
-        }
-
-        public void RecalculateNormals()
-        {
         }
 
         public void CombineMeshes(CombineInstance[] combine)
@@ -331,12 +320,9 @@ namespace UnityEngine
         public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
         public Rendering.ShadowCastingMode shadowCastingMode { get; set; }
         public bool receiveShadows { get; set; }
-        public int sortingOrder { get; set; }
         public Bounds bounds { get; set; }
         public Rendering.ReflectionProbeUsage reflectionProbeUsage { get; set; }
         public Rendering.LightProbeUsage lightProbeUsage { get; set; }
-        public int lightmapIndex { get; set; } = -1;
-        public Vector4 lightmapScaleOffset { get; set; }
 
         public Material sharedMaterial
         {
@@ -344,10 +330,30 @@ namespace UnityEngine
             set { m_materials = new[] { value }; }
         }
 
+        bool m_instanced;
+
+        // As in Unity, the first use of material or materials gives this renderer its own copies.
+        void Instance()
+        {
+            if (!m_instanced)
+            {
+                m_instanced = true;
+                m_materials = Array.ConvertAll(m_materials, m => m is null ? null : new Material(m));
+            }
+        }
+
         public Material material
         {
-            get { return sharedMaterial; }
-            set { sharedMaterial = value; }
+            get
+            {
+                Instance();
+                return sharedMaterial;
+            }
+            set
+            {
+                sharedMaterial = value;
+                m_instanced = true;
+            }
         }
 
         public Material[] sharedMaterials
@@ -358,8 +364,16 @@ namespace UnityEngine
 
         public Material[] materials
         {
-            get { return sharedMaterials; }
-            set { sharedMaterials = value; }
+            get
+            {
+                Instance();
+                return sharedMaterials;
+            }
+            set
+            {
+                sharedMaterials = value;
+                m_instanced = true;
+            }
         }
     }
 
@@ -408,11 +422,6 @@ namespace UnityEngine
             get { return null; }
         }
 
-        public static Camera[] allCameras
-        {
-            get { return Array.FindAll(FindObjectsOfType<Camera>(), c => c.enabled); }
-        }
-
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
@@ -424,7 +433,6 @@ namespace UnityEngine
         public float orthographicSize { get; set; } = 5f;
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
         public RenderTexture targetTexture { get; set; }
-        public bool useOcclusionCulling { get; set; } = true;
         public int pixelWidth { get { return (int)(Screen.width * rect.width); } }
         public int pixelHeight { get { return (int)(Screen.height * rect.height); } }
         public RenderingPath renderingPath { get; set; } = RenderingPath.UsePlayerSettings;
@@ -466,12 +474,6 @@ namespace UnityEngine
             float h = HalfHeight(position.z);
             Vector3 v = new Vector3((position.x - 0.5f) * 2f * h * aspect, (position.y - 0.5f) * 2f * h, position.z);
             return transform.position + transform.rotation * v;
-        }
-
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Vector3 v = WorldToViewportPoint(position);
-            return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 position)
@@ -594,8 +596,6 @@ namespace UnityEngine
 
     public sealed class LightmapData
     {
-        public Texture2D lightmapColor { get; set; }
-        public Texture2D lightmapDir { get; set; }
     }
 }
 

@@ -5,7 +5,7 @@ namespace UnityEngine
     {
         internal static bool s_inFixedStep;
         static float s_deltaTime;
-        static float s_levelLoadTime;
+        internal static float s_fixedTime;
 
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
@@ -14,8 +14,6 @@ namespace UnityEngine
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime { get; internal set; }
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
 
         public static float deltaTime
         {
@@ -23,19 +21,13 @@ namespace UnityEngine
         }
 
         public static float smoothDeltaTime { get { return s_deltaTime; } }
-        public static float timeSinceLevelLoad { get { return time - s_levelLoadTime; } }
-
-        internal static void LevelLoaded()
-        {
-            s_levelLoadTime = time;
-        }
 
         // One frame of dt seconds; a negative dt puts the clock back to 0.
         internal static void Advance(float dt)
         {
             if (dt < 0)
             {
-                time = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = fixedTime = s_deltaTime = s_levelLoadTime = 0;
+                time = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = s_fixedTime = s_deltaTime = 0;
                 frameCount = 0;
                 timeScale = 1f;
                 return;

@@ -103,6 +103,16 @@ namespace UnityEngine
         }
 
         public static Vector4 zero { get { return new Vector4(0, 0, 0, 0); } }
+        public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z + w * w); } }
+
+        public Vector4 normalized
+        {
+            get
+            {
+                float m = magnitude;
+                return m > 1E-05f ? this / m : zero;
+            }
+        }
         public static Vector4 one { get { return new Vector4(1, 1, 1, 1); } }
 
         public float this[int index]

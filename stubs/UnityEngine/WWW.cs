@@ -28,7 +28,6 @@ namespace UnityEngine
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
-            responseHeaders = new Dictionary<string, string>();
             if (IsHttp(url))
             {
                 ThreadPool.QueueUserWorkItem(_ => Fetch(postData, headers));
@@ -40,10 +39,8 @@ namespace UnityEngine
         }
 
         public string url { get; private set; }
-        public Dictionary<string, string> responseHeaders { get; private set; }
         public bool isDone { get { return m_done; } }
         public float progress { get { return m_done ? 1f : 0f; } }
-        public int bytesDownloaded { get { return m_done ? m_bytes.Length : 0; } }
         public string error { get { return m_done ? m_error : null; } }
         public byte[] bytes { get { return m_done ? m_bytes : new byte[0]; } }
         public string text { get { return m_done ? TextAsset.Decode(m_bytes) : ""; } }
@@ -78,7 +75,7 @@ namespace UnityEngine
         {
             try
             {
-                m_bytes = Read(url, postData, headers, responseHeaders);
+                m_bytes = Read(url, postData, headers);
             }
             catch (Exception e)
             {
@@ -110,7 +107,7 @@ namespace UnityEngine
             return url;
         }
 
-        internal static byte[] Read(string url, byte[] postData, Dictionary<string, string> headers, Dictionary<string, string> responseHeaders)
+        internal static byte[] Read(string url, byte[] postData, Dictionary<string, string> headers)
         {
             if (!IsHttp(url))
             {
@@ -146,21 +143,9 @@ namespace UnityEngine
             using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
             using (MemoryStream ms = new MemoryStream())
             {
-                if (responseHeaders != null)
-                {
-                    foreach (string key in response.Headers.AllKeys)
-                    {
-                        responseHeaders[key.ToUpperInvariant()] = response.Headers[key];
-                    }
-                }
                 response.GetResponseStream().CopyTo(ms);
                 return ms.ToArray();
             }
-        }
-
-        public static string EscapeURL(string s)
-        {
-            return Uri.EscapeDataString(s);
         }
 
         public static string UnEscapeURL(string s)

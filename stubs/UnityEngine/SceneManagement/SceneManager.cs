@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: UnityEngine.SceneManagement. A scene is its name (there are no scene
 // files): loading one alone destroys the objects that DontDestroyOnLoad did not keep.
 using System.Collections.Generic;
-using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
@@ -22,19 +21,11 @@ namespace UnityEngine.SceneManagement
 
         public string name { get { return m_name; } }
         public bool isLoaded { get { return SceneManager.s_loaded.Contains(m_name); } }
-
-        public GameObject[] GetRootGameObjects()
-        {
-            string n = m_name;
-            return System.Array.FindAll(EngineHost.LiveObjects(), go => go.m_scene == n && go.transform.parent is null);
-        }
     }
 
     public static class SceneManager
     {
         internal static readonly List<string> s_loaded = new List<string>();
-
-        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
         public static Scene GetActiveScene()
         {
@@ -66,13 +57,8 @@ namespace UnityEngine.SceneManagement
                     }
                     s_loaded.Clear();
                     EngineHost.s_activeScene = sceneName;
-                    Time.LevelLoaded();
                 }
                 s_loaded.Add(sceneName);
-                if (sceneLoaded != null)
-                {
-                    sceneLoaded(new Scene(sceneName), mode);
-                }
                 return true;
             });
         }
@@ -108,9 +94,3 @@ namespace UnityEngine.SceneManagement
     }
 }
 
-namespace UnityEngine.Events
-{
-    public delegate void UnityAction();
-
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-}

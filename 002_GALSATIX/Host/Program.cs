@@ -1,0 +1,174 @@
+// The host's part: what the Unity player does for the game and no more. It opens the init scene
+// "00_Test_GameInit" (its camera and the object carrying the start class), runs frames, and passes
+// on the player's taps and typing read from standard input, one command a line:
+//   click PATH        OnClick to the object at PATH, as NGUI's camera sends it for a tap
+//   input PATH TEXT   sets the UIInput at PATH to TEXT and submits it
+//   frames N          runs N frames
+//   quit              ends
+// Usage: GALSATIX.Host [--data FOLDER] [--frames N]
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+
+namespace GALSATIX.Host
+{
+    public static class GameHost
+    {
+        public const string InitScene = "00_Test_GameInit";
+
+        public static int FrameCount { get; private set; }
+
+        /// <summary>
+        /// Points the engine at the data folder and at the shipped Resources and StreamingAssets
+        /// beside this program, then opens the init scene.
+        /// </summary>
+        public static void Open(string dataFolder)
+        {
+            string home = Path.GetDirectoryName(typeof(GameHost).Assembly.Location);
+            EngineHost.DataFolder = dataFolder;
+            EngineHost.ResourcesFolder = Path.Combine(home, "Resources");
+            EngineHost.StreamingAssetsFolder = Path.Combine(home, "StreamingAssets");
+            UnityEngine.SceneManagement.SceneManager.LoadScene(InitScene);
+            EngineHost.RunFrame();
+            FrameCount = 0;
+
+            GameObject camera = new GameObject("Camera");
+            camera.tag = "MainCamera";
+            camera.AddComponent<Camera>();
+            GameObject uiRoot = new GameObject("UI Root");
+            uiRoot.AddComponent<UIRoot>();
+            // The screens live under the UI Root through every scene, as the init scene keeps it.
+            uiRoot.AddComponent<DontDestoryGameObject>();
+            new GameObject("GameInit").AddComponent<GameInit>();
+        }
+
+        public static void Frame()
+        {
+            EngineHost.RunFrame();
+            FrameCount++;
+        }
+
+        /// <summary>
+        /// Runs one command line; false for a line that is no command.
+        /// </summary>
+        public static bool Execute(string line, Action<int> frames)
+        {
+            string[] parts = line.Trim().Split(new[] { ' ' }, 2);
+            string arg = parts.Length > 1 ? parts[1].Trim() : string.Empty;
+            switch (parts[0])
+            {
+                case "click":
+                    GameObject target = Find(arg);
+                    if (target != null)
+                    {
+                        UICamera.Notify(target, "OnClick", null);
+                    }
+                    return target != null;
+                case "input":
+                    int space = arg.IndexOf(' ');
+                    GameObject field = Find(space < 0 ? arg : arg.Substring(0, space));
+                    UIInput input = field != null ? field.GetComponent<UIInput>() : null;
+                    if (input == null)
+                    {
+                        return false;
+                    }
+                    input.value = space < 0 ? string.Empty : arg.Substring(space + 1);
+                    field.SendMessage("Submit", SendMessageOptions.DontRequireReceiver);
+                    return true;
+                case "frames":
+                    int n;
+                    if (!int.TryParse(arg, out n))
+                    {
+                        return false;
+                    }
+                    frames(n);
+                    return true;
+                case "quit":
+                    Application.Quit();
+                    return true;
+                default:
+                    return false;
+            }
+        }
+
+        static GameObject Find(string path)
+        {
+            GameObject go = GameObject.Find(path);
+            if (go == null)
+            {
+                Console.Error.WriteLine("no object at " + path);
+            }
+            return go;
+        }
+    }
+
+    static class Program
+    {
+        static int Main(string[] args)
+        {
+            string data = Path.Combine(Path.GetTempPath(), "GALSATIX");
+            int limit = -1;
+            for (int i = 0; i + 1 < args.Length; i += 2)
+            {
+                if (args[i] == "--data")
+                {
+                    data = args[i + 1];
+                }
+                else if (args[i] == "--frames")
+                {
+                    limit = int.Parse(args[i + 1]);
+                }
+            }
+
+            BlockingCollection<string> commands = new BlockingCollection<string>();
+            Thread reader = new Thread(() =>
+            {
+                string line;
+                while ((line = Console.In.ReadLine()) != null)
+                {
+                    commands.Add(line);
+                }
+            });
+            reader.IsBackground = true;
+            reader.Start();
+
+            Stopwatch clock = Stopwatch.StartNew();
+            Func<bool> running = () => !EngineHost.QuitRequested && (limit < 0 || GameHost.FrameCount < limit);
+            Action<int> frames = n =>
+            {
+                for (int i = 0; i < n && running(); i++)
+                {
+                    GameHost.Frame();
+                    // Frames keep the player's pace, so that downloads and timers see real time.
+                    int wait = (int)(GameHost.FrameCount * EngineHost.FrameTime * 1000 - clock.ElapsedMilliseconds);
+                    if (wait > 0)
+                    {
+                        Thread.Sleep(wait);
+                    }
+                }
+            };
+
+            GameHost.Open(data);
+            clock.Restart();
+            while (running())
+            {
+                string line;
+                if (commands.TryTake(out line))
+                {
+                    if (line.Trim().Length > 0 && !GameHost.Execute(line, frames))
+                    {
+                        Console.Error.WriteLine("not done: " + line);
+                    }
+                }
+                else
+                {
+                    frames(1);
+                }
+            }
+            return 0;
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+/// <summary>
+/// The start object of the init scene "00_Test_GameInit": it sets the game going in the order the
+/// callees need, and steps each frame the module updates that no other object calls.
+/// </summary>
+public class GameInit : MonoBehaviour
+{
+    void Start()
+    {
+        // Settings first: the channel, the resource source and the web addresses come from them.
+        ConfigData.InitConfigData();
+        CAppLogPrint.Init();
+        CAppLogPrint.InfoFormat("GameInit.Start");
+        CoroutineManager.Init(this);
+        // The platform exists before the logo panel asks it to hide the splash.
+        Singleton<PlatformManager>.Instance.InitPlatform();
+        // Reads Camera.main, so the scene's camera must exist already.
+        SingletonManagers.Init();
+        Client.StartEngine(this);
+        LoadConfigs.Init();
+        // Opens the logo panel, which goes on to the configs, the resource check and the login.
+        Singleton<SceneManager>.Instance.Init();
+    }
+
+    void Update()
+    {
+        ControlManager.Update();
+        ViewManager.Update();
+    }
+}
