@@ -70,7 +70,7 @@ public class AchievementControl : ControlBase
         foreach (var item in listParam)
         {
             KeyValuePair<string, JsonData> pair = new KeyValuePair<string, JsonData>(item.Key.ToString(), new JsonData(item.Value.ToString()));
-            listValue.object_list.Add(pair);
+            listValue[pair.Key] = pair.Value;
         }
         str = listValue.ToJson();
         m_packet.AddPacket("info", str);

@@ -15,6 +15,12 @@ public abstract class ControlBase : EventManager.EventProcessInterface
     protected NetPacket m_packet;
 
     /// <summary>
+    /// The name the server knows this control by: its type's name unless the control sets another
+    /// before InitServerUrl.
+    /// </summary>
+    protected string _controlName;
+
+    /// <summary>
     /// The url of this control's server, as InitServerUrl found it.
     /// </summary>
     protected string _serverUrl = string.Empty;
@@ -29,6 +35,7 @@ public abstract class ControlBase : EventManager.EventProcessInterface
 
     public ControlBase()
     {
+        _controlName = GetType().Name;
         ControlManager.Register(this);
     }
 
@@ -66,9 +73,8 @@ public abstract class ControlBase : EventManager.EventProcessInterface
     /// </summary>
     public virtual void InitServerUrl()
     {
-        string name = GetType().Name;
-        _serverUrl = CUrlManager.GetUrlByLogicName(name);
-        m_packet = new NetPacket(name, _serverUrl);
+        _serverUrl = CUrlManager.GetUrlByLogicName(_controlName);
+        m_packet = new NetPacket(_controlName, _serverUrl);
     }
 
     /// <summary>
@@ -82,6 +88,14 @@ public abstract class ControlBase : EventManager.EventProcessInterface
         {
             call(response);
         }
+    }
+
+    /// <summary>
+    /// Drops the pending caller, whose answer is no longer wanted.
+    /// </summary>
+    public void ClearNetAction()
+    {
+        _NetClientCall = null;
     }
 
     /// <summary>

@@ -1,7 +1,8 @@
 /// <summary>
-/// Mail status as the server sends it; 0 is unread, as GameEmail.ReadEmail reads it.
+/// Mail status names as the mail screen writes them, standing for the values of EEmailStatus that
+/// GameEmail.m_status holds: status 0 (Process) is unread, as GameEmail.ReadEmail reads it.
 /// </summary>
-public enum EGameEmail_Status
+public static class EGameEmail_Status
 {
-    EGameEmail_Status_Nonread = 0,
+    public const EEmailStatus EGameEmail_Status_Nonread = EEmailStatus.Process;
 }

@@ -1,11 +1,12 @@
 /// <summary>
-/// Tab of the task panel; the value is the index of its toggle, Max means none chosen.
+/// Tab of the task panel; the value is the index of its toggle (Tab_0 to Tab_3), Max means none
+/// chosen.
 /// </summary>
 public enum ETaskPanelState
 {
-    Day = 0,
+    Reward = 0,
     Main,
-    Reward,
+    Day,
     Level,
     Max,
 }

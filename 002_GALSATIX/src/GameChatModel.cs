@@ -77,7 +77,8 @@ public class GameChatModel : ModelBase
     public override void CheckFuncNews()
     {
         base.CheckFuncNews();
-        if (Singleton<GUIManager>.Instance.GetPanel<UIChatPanel>() != null)
+        UIChatPanel chatPanel = Singleton<GUIManager>.Instance.GetPanel<UIChatPanel>();
+        if (chatPanel != null && chatPanel.gameObject.activeInHierarchy)
         {
             _iNewCount = 0;
         }

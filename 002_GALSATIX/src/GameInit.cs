@@ -10,11 +10,12 @@ public class GameInit : MonoBehaviour
     {
         // Settings first: the channel, the resource source and the web addresses come from them.
         ConfigData.InitConfigData();
-        CAppLogPrint.Init();
-        CAppLogPrint.InfoFormat("GameInit.Start");
         CoroutineManager.Init(this);
         // The platform exists before the logo panel asks it to hide the splash.
         Singleton<PlatformManager>.Instance.InitPlatform();
+        // The local folders are named after the platform's package, and the log files go in them.
+        FileUtils.InitDir();
+        CAppLogPrint.Init();
         // Reads Camera.main, so the scene's camera must exist already.
         SingletonManagers.Init();
         Client.StartEngine(this);

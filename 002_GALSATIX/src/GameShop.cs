@@ -373,7 +373,7 @@ public class GameShop : DBObject
             {
                 info = iter.Current;
                 KeyValuePair<string, LitJson.JsonData> keyValue = new KeyValuePair<string, LitJson.JsonData>(info._iItemId.ToString(), new LitJson.JsonData(info._iItemNum));
-                data.object_list.Add(keyValue);
+                data[keyValue.Key] = keyValue.Value;
             }
             tmpRes = data.ToJson();
         }

@@ -24,7 +24,7 @@ public class JingfenControl : ControlBase
         foreach (var v in val)
         {
             KeyValuePair<string, JsonData> kvp = new KeyValuePair<string, JsonData>(v.Key.ToString(), new JsonData(v.Value.ToString()));
-            jd.object_list.Add(kvp);
+            jd[kvp.Key] = kvp.Value;
         }
 
         js = jd.ToJson();

@@ -1,6 +1,7 @@
 using LitJson;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using BestHTTP;
@@ -552,7 +553,7 @@ public class MiChatControl:ControlBase,EventManager.EventProcessInterface
     {
         if (json.IsObject)
         {
-            foreach (KeyValuePair<string, JsonData> tempdic in json.object_list)
+            foreach (KeyValuePair<string, JsonData> tempdic in json.Keys.Select(k => new KeyValuePair<string, JsonData>(k, json[k])))
             {
                 //deal with the null data
                 if (tempdic.Value == null)

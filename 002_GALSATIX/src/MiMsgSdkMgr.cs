@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Diagnostics;
 using BestHTTP;
 using LitJson;
@@ -1309,7 +1310,7 @@ public class MiMsgSdkMgr : Singleton<MiMsgSdkMgr>
             // Object members go through analysisJson one level deep only: scalars land in
             // m_Dicdata, while arrays, objects and strings that themselves hold JSON land in
             // m_complexdata and are not read by AnalyExtraMsg.
-            foreach (KeyValuePair<string, JsonData> item in json.object_list)
+            foreach (KeyValuePair<string, JsonData> item in json.Keys.Select(k => new KeyValuePair<string, JsonData>(k, json[k])))
             {
                 if (item.Value == null)
                 {
@@ -1386,7 +1387,7 @@ public class MiMsgSdkMgr : Singleton<MiMsgSdkMgr>
             JsonData json = JsonMapper.ToObject(jsonStr);
             if (json.IsObject)
             {
-                foreach (KeyValuePair<string, JsonData> item in json.object_list)
+                foreach (KeyValuePair<string, JsonData> item in json.Keys.Select(k => new KeyValuePair<string, JsonData>(k, json[k])))
                 {
                     if (item.Value == null)
                     {

@@ -22,11 +22,6 @@ public static class TableInit
 
     private static Dictionary<string, DBCFile> _dicDBFile = new Dictionary<string, DBCFile>();
 
-    /// <summary>
-    /// The AI name tables of other languages (T_AiName_Korean...), beside the default AiName.
-    /// </summary>
-    private static List<AiName_TableLoader> _listAiNameLan = new List<AiName_TableLoader>();
-
     public static ConstantData_TableLoader ConstantData { get; } = new ConstantData_TableLoader();
     public static Item_TableLoader ItemsInfo { get; } = new Item_TableLoader();
     public static Scene_TableLoader SceneData { get; } = new Scene_TableLoader();
@@ -333,10 +328,7 @@ public static class TableInit
         CTextBaseProcessor[] loaders = AllLoaders;
         for (int i = 0; i < loaders.Length; i++)
         {
-            if (!loaders[i].LoadData())
-            {
-                CAppLogPrint.ErrorFormat("TableInit: {0} failed to load", loaders[i].GetTableName());
-            }
+            loaders[i].LoadData();
             if (callback != null)
             {
                 callback(loaders.Length, i + 1);
@@ -346,9 +338,12 @@ public static class TableInit
         LoadAiNameLanguages();
     }
 
+    /// <summary>
+    /// Each table T_AiName_(language) loads into a loader of its own, which AiName uses for that
+    /// language.
+    /// </summary>
     private static void LoadAiNameLanguages()
     {
-        _listAiNameLan.Clear();
         foreach (string name in _dicDBFile.Keys)
         {
             if (!name.StartsWith(AiNameTablePrefix))
@@ -367,7 +362,6 @@ public static class TableInit
             AiName_TableLoader loader = new AiName_TableLoader();
             loader.SetParam(lan);
             loader.LoadData();
-            _listAiNameLan.Add(loader);
         }
     }
 }

@@ -80,7 +80,7 @@ public class UIItemPutOnTop : ComponentBase
 
     public void PreviewAttribute(MarkItemParam param)
     {
-        if (param.iRetCode != EErrorCode.ErrorCode_SUCCED)
+        if (param.iRetCode != 0)
         {
             return;
         }

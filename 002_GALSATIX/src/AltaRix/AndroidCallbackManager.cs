@@ -630,7 +630,7 @@ namespace AltaRix
         {
             if (json.IsObject == true)
             {
-                foreach (KeyValuePair<string, JsonData> kvp in json.object_list)
+                foreach (KeyValuePair<string, JsonData> kvp in json.Keys.Select(k => new KeyValuePair<string, JsonData>(k, json[k])))
                 {
                     // A null entry is set by indexer and may overwrite a key. All other branches
                     // use Add, which throws on a duplicate key.

@@ -5,6 +5,7 @@ using AltaRix;
 using System.IO;
 using LitJson;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.InteropServices;
 
 namespace AltaRix{
@@ -1512,7 +1513,7 @@ public void clearNotification()
         {
             if (json.IsObject)
             {
-                foreach (KeyValuePair<string, JsonData> each in json.object_list)
+                foreach (KeyValuePair<string, JsonData> each in json.Keys.Select(k => new KeyValuePair<string, JsonData>(k, json[k])))
                 {
                     if (each.Value == null)
                     {
