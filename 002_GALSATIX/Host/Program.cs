@@ -168,6 +168,8 @@ namespace GALSATIX.Host
                     frames(1);
                 }
             }
+            // The player's end takes the game's worker threads with it.
+            Environment.Exit(0);
             return 0;
         }
     }

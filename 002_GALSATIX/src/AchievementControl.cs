@@ -33,7 +33,7 @@ public class AchievementControl : ControlBase
     {
         // Only one callback is kept; a second call before the reply replaces the first.
         _NetClientCall = action;
-        if (ConfigData.NetStatus == EServerType.EServerType_Local)
+        if (ConfigData.NetStatus == ENetStatus.SingleGame)
         {
             ResponseBase responst = new ResponseBase();
             // In local mode the money is added before OnFinish, so it is granted even when

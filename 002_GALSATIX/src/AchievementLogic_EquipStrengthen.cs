@@ -35,7 +35,7 @@ public class AchievementLogic_EquipStrengthen : BaseLogic_Achievement
             return 0;
         }
         //强化成功
-        if (evtParam.iRetCode != ENUM_HandleResult.HR_OK || evtParam.iType != 1 || evtParam.iRecipeTableid != 700004)//强化3的Tableid
+        if (evtParam.iRetCode != EErrorCode.ErrorCode_Success || evtParam.iType != 1 || evtParam.iRecipeTableid != 700004)//强化3的Tableid
         {
             return 0;
         }

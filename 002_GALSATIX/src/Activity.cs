@@ -37,6 +37,7 @@ public enum ActivityStatus
 	Finish,
 	Delete,
 	TimesOut,
+	None,
 }
 
 public enum EActivityButton

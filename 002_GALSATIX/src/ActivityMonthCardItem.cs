@@ -145,7 +145,7 @@ class ActivityMonthCardItem : ComponentBase
 
     private void OnResult_Reward(ResponseBase response)
     {
-        if (response.errorCode != EErrorCode.Success)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
             return;

@@ -254,7 +254,7 @@ public class GameItem : DBObject
             EquipItem item = this as EquipItem;
             if (item != null)
             {
-                List<int> reqSlotsTplId = ModelManager.GetModel<GameBagManagerModel>().GetEquipStrengthMaterialsId();
+                ModelManager.GetModel<GameBagManagerModel>().GetEquipStrengthMaterialsId();
                 CarItem targetCar = item.GetRelatedCar();
                 if (targetCar != null)
                 {

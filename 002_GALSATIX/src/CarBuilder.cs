@@ -25,7 +25,7 @@ public class CarBuilder : BaseLogic_ItemBuilder
     /// </summary>
     public  override bool CheckObject(GameItem item)
     {
-        if (item == null || item.GetItemSort() != GameLogic.EItem_Sort.EItem_Sort_Car)
+        if (item == null || item.GetItemSort() != EItem_Sort.EItem_Sort_Car)
         {
             return false;
         }
@@ -167,7 +167,7 @@ public class CarBuilder : BaseLogic_ItemBuilder
             }
             else if (sectionList[index].CompareTo("CurCarState") == 0)   //车辆当前状态 
             {
-                car._eCarState = (GameLogic.ECarState_Type)Convert.ToInt32(sectionList[index + 1]);
+                car._eCarState = (ECarState_Type)Convert.ToInt32(sectionList[index + 1]);
             }
             else if (sectionList[index].CompareTo("ColourList") == 0)     // 当前拥有的颜色
             {

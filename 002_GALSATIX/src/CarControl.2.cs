@@ -535,7 +535,7 @@ public class CarControl : EventManager.EventProcessInterface
 
         if (GALSATIXCamera.Instance == null) return; 
         if (GALSATIXCamera.Instance.CameraFMS == null) return;
-        if (GALSATIXCamera.Instance.CameraFMS.CurrentStateID == CameraFMS.eCameraFMSStateID.LockState)
+        if (GALSATIXCamera.Instance.CameraFMS.CurrentStateID == GALSATIX.CameraFMS.eCameraFMSStateID.LockState)
         {
             return;
         }
@@ -2494,7 +2494,7 @@ public class CarControl : EventManager.EventProcessInterface
         }
 
         Character_Me characterMe = _ObjCharacterRef as Character_Me;
-        if (actProgress == eActionProgress.Begin)
+        if (actProgress == eActionProgress.Start)
         {
             if (characterMe != null)
             {
@@ -2525,7 +2525,7 @@ public class CarControl : EventManager.EventProcessInterface
             OnBarrelRollAction(actProgress);
         }
 
-        if (actProgress == eActionProgress.Begin)
+        if (actProgress == eActionProgress.Start)
         {
             _renderCar.ShowShadow(false);
         }

@@ -68,7 +68,7 @@ public class CarItem : GameItem
         _dicAttributeScore = new Dictionary<ECarAttributeType, float>();
 
         _dicFacadeAttrInfo = new Dictionary<int, FacadeAttrInfo>();
-        for (ECarAttributeType eAttributeType = ECarAttributeType.EAttribute_MaxSpeed; eAttributeType < ECarAttributeType.EAttribute_Num; eAttributeType++)
+        for (ECarAttributeType eAttributeType = ECarAttributeType.EAttribute_MaxSpeed; eAttributeType < ECarAttributeType.EAttribute_Max; eAttributeType++)
         {
             _dicAttribute.Add(eAttributeType, 0.0f);
             _dicAttributeScore.Add(eAttributeType, 0.0f);
@@ -94,7 +94,7 @@ public class CarItem : GameItem
         _carDefineData = defineData;
         // Equipment parts are created locally only when there is no server connection. Otherwise
         // the server supplies them.
-        if (ConfigData.NetStatus == EServerNet_Type.EServerNet_None)
+        if (ConfigData.NetStatus == ENetStatus.SingleGame)
         {
             CreateCarEquipParts(false);
         }
@@ -111,7 +111,7 @@ public class CarItem : GameItem
     /// 初始化面饰套件设置 主属性 跟 固定属性 以及系统刷新次数
     /// </summary>
     public bool InitFacadeSoltAttri() {
-        for (EEquipFacade_Slot solt=EEquipFacade_Slot.EFacadeSlot_BodyKit; solt < EEquipFacade_Slot.EFacadeSlot_Num;solt++) {
+        for (EEquipFacade_Slot solt=EEquipFacade_Slot.EFacadeSlot_BodyKit; solt < EEquipFacade_Slot.EFacadeSlot_Max;solt++) {
             int key = Singleton<ItemManager>.Instance.GetFacadePartKey(solt, this.GetItemTableId());
             TableFacadePartData data = TableInit.FacadePart[key];
             _dicFacadeSoltMainAttribute.Add(solt, data._carAttriInfo);
@@ -227,7 +227,7 @@ public class CarItem : GameItem
     /// </summary>
     public bool CalculateAttribute()
     {
-        for (ECarAttributeType eAttriType = ECarAttributeType.EAttribute_MaxSpeed; eAttriType < ECarAttributeType.EAttribute_Num; eAttriType++)
+        for (ECarAttributeType eAttriType = ECarAttributeType.EAttribute_MaxSpeed; eAttriType < ECarAttributeType.EAttribute_Max; eAttriType++)
         {
             if (!(eAttriType == ECarAttributeType.EAttribute_ACC
                 || eAttriType == ECarAttributeType.EAttribute_MaxSpeed
@@ -284,7 +284,7 @@ public class CarItem : GameItem
 
             int equipFacadeMaxAttr = 0;
 
-            for (EEquipFacade_Slot solt=EEquipFacade_Slot.EFacadeSlot_BodyKit ; solt < EEquipFacade_Slot.EFacadeSlot_Num;solt++)
+            for (EEquipFacade_Slot solt=EEquipFacade_Slot.EFacadeSlot_BodyKit ; solt < EEquipFacade_Slot.EFacadeSlot_Max;solt++)
             {
                 // When the slot has no main attribute, TryGetValue overwrites this fresh instance
                 // with null, so the null check below is required.
@@ -524,7 +524,7 @@ public class CarItem : GameItem
     /// <returns></returns>
     public void CreateCarEquipParts(bool isNew)
     {
-        for (int i = 0; i < (int)EEquip_Slot.EEquip_MAX; ++i)
+        for (int i = 0; i < (int)EEquip_Slot.ESlot_Max; ++i)
         {
             // A slot gets a new item only when its table defines one and the car does not already
             // hold that slot. This keeps re-running the method from duplicating equipment.
@@ -1134,7 +1134,7 @@ public class CarItem : GameItem
     {
         // Normal and InGame cars are usable. Every other state is treated as locked, and a warning
         // is shown only for HangUp and Stamina.
-        if (this.CurCarState == ECarState_Type.ECarState_Normal)
+        if (this.CurCarState == ECarState_Type.ECarState_Unused)
         {
             return false;
         }
@@ -1218,7 +1218,7 @@ public class CarItem : GameItem
     {
         // EAttribute_Null and anything at or beyond EAttribute_Num are ignored, because they are
         // not valid attribute slots.
-        if (ecarType <= ECarAttributeType.EAttribute_Null || ecarType >= ECarAttributeType.EAttribute_Num) {
+        if (ecarType <= ECarAttributeType.EAttribute_Null || ecarType >= ECarAttributeType.EAttribute_Max) {
             return;
         }
         CarAttriInfo carAribute = null;
@@ -1296,7 +1296,7 @@ public class CarItem : GameItem
     /// <param name="fValue"></param>
     public void ModifyFacadeSoltMainAttribute(EEquipFacade_Slot eslot, ECarAttributeType ecarType, float fValue)
     {
-        if (ecarType <= ECarAttributeType.EAttribute_Null || ecarType >= ECarAttributeType.EAttribute_Num)
+        if (ecarType <= ECarAttributeType.EAttribute_Null || ecarType >= ECarAttributeType.EAttribute_Max)
         {
             return;
         }
@@ -1491,7 +1491,7 @@ public class CarItem : GameItem
     public List<EquipQuickStrengthen> CalNeedStrengthen(int needPref,ref bool limit,ref int pref)
     {
         int iMinQuality = 0;
-        int iMaxQuality = (int)EItem_Quality.EItem_Color_7;
+        int iMaxQuality = (int)EItem_Quality.EItem_Quality_T7;
         EquipItem EquipItem = null;
         List<EquipQuickStrengthen> listInfo = new List<EquipQuickStrengthen>();
         List<EquipQuickStrengthen> retList = null;

@@ -707,7 +707,7 @@ public class CarManager : MonoBehaviour, EventManager.EventProcessInterface
         else
         {
             CarItem curCarItem = GetCrtCarItem();
-            allpartid.AddRange(curCarItem.GetAllPartID());
+            allpartid.AddRange(curCarItem.GetAllPartID(false));
         }
 
         bool destroyCarGo = true;

@@ -12,6 +12,12 @@ using GALSATIX;
 /// </summary>
 public class Character : ObjectBase
 {
+    // 比赛结果; an unfinished race counts as Finish_Lose, which adds no quick ratio
+    public enum ECompetitionDataType
+    {
+        Finish_Lose = 0,
+    }
+
     public enum ENUM_TEAM_COLOR
     {
         TEAM_COLOR_INVALID = 0,
@@ -268,7 +274,7 @@ public class Character : ObjectBase
     
 	public bool IsAICar()
     {
-        return (ECharacterBaseType.Character_Type_Ai == Get_ObjectType());
+        return (ECharacterBaseType.Character_Type_Npc == Get_ObjectType());
     }
 
     public bool IsNetPlayer()

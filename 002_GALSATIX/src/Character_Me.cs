@@ -173,7 +173,7 @@ public class Character_Me : Character
         {
             Data_Me pdata = _CharacterData._DataRef as Data_Me;
             TableAILevels ailevel = TableInit.AILevels[pdata._AiTableId];
-            for (EEquipFacade_Slot i = EEquipFacade_Slot.EFacadeSlot_BodyKit; i < EEquipFacade_Slot.EEquipFacade_Capacity; ++i)
+            for (EEquipFacade_Slot i = EEquipFacade_Slot.EFacadeSlot_BodyKit; i < EEquipFacade_Slot.EFacadeSlot_Max; ++i)
             {
                 if (ailevel._dicEquipFacadeData[i] > 0)
                 {

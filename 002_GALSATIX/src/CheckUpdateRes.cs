@@ -6,7 +6,6 @@ using System.Text;
 using System.Diagnostics;
 using UnityEngine;
 using RacingCar.Game;
-using RacingCar.UI;
 
 public class CheckUpdateRes : UpdateComponent
 {
@@ -356,7 +355,7 @@ public class CheckUpdateRes : UpdateComponent
                 totalTime = 0;
                 isStartStatistics = true;
                 loadSigns ++;
-                Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_LoadTime_52, loadSigns.ToString());
+                Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_LoadTime_52, loadSigns.ToString());
             }
         }
         else
@@ -367,7 +366,7 @@ public class CheckUpdateRes : UpdateComponent
                 if (totalTime > loadSigns * 3)
                 {
                     loadSigns++;
-                    Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_LoadTime_52, loadSigns.ToString());
+                    Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_LoadTime_52, loadSigns.ToString());
                 }
             }
         }
@@ -954,7 +953,7 @@ public class CheckUpdateRes : UpdateComponent
     public IEnumerator CheckResBegin()
     {
         CAppLogPrint.InfoFormat("CheckResBegin!!!!");
-        Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_ResCheck_Begin, "检测资源开始");
+        Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_ResCheck_Begin, "检测资源开始");
 
         // 检测本地文件版本
         // 例如：先安装了0.8.9 版本 然后要将 版本降低
@@ -1030,7 +1029,7 @@ public class CheckUpdateRes : UpdateComponent
         RecordStartTime();
         StatisticsAnalysisManager.getInstance().DownloadAddress();
 
-        Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadAddress_Start_7, "开始下载地址");
+        Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadAddress_Start_7, "开始下载地址");
 
         string url = ConfigData.HttpDataDownLoadPath + ABHelp.GetPlatformFolderForAssetBundles(Application.platform) + FileUtils.DirectorySeparatorString + FileUtils.DirectorySeparatorString + ConfigData.AddressFileName;
         addressDownload = new DownloadFile(url, OnDownloadAddressFinshed);
@@ -1054,14 +1053,14 @@ public class CheckUpdateRes : UpdateComponent
             }
             else
             {
-                Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadAddress_Error_9, "下载地址文件_失败");
+                Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadAddress_Error_9, "下载地址文件_失败");
 
                 DownLoadError(Enum_CheckState.DOWNLOAD_ADDRESS, fileName, error);
             }
         }
         else
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadAddress_End_8, "下载地址文件完成");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadAddress_End_8, "下载地址文件完成");
 
             ByteReader byteReader = new ByteReader(buffer);
 
@@ -1204,7 +1203,7 @@ public class CheckUpdateRes : UpdateComponent
 
         if (!isCorrect)
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_Version_Low, "程序版本过低，需要更新");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_Version_Low, "程序版本过低，需要更新");
 
             //删除本地的version文件 否则出现进度条之后就直接进游戏啦
             string filePath = FileUtils.LocalDataDir + CUrlManager.VersionFileName;
@@ -1230,7 +1229,7 @@ public class CheckUpdateRes : UpdateComponent
     {
         RecordStartTime();
 
-        Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadNoticeStart_16, "下载公告通知");
+        Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadNoticeStart_16, "下载公告通知");
 
         state = Enum_CheckState.DOWNLOAD_NOTICE;
         if(ConfigData.IOS_ShenHe)
@@ -1263,13 +1262,13 @@ public class CheckUpdateRes : UpdateComponent
         CAppLogPrint.InfoFormat("下载文件完成 {0}  状态：{1} error-- {2},", fileName, succeed.ToString(), error);
         if (succeed == false)
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadNoticeError_18, "下载公告通知_失败");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadNoticeError_18, "下载公告通知_失败");
 
             DownLoadError(Enum_CheckState.DOWNLOAD_NOTICE, fileName, error);
         }
         else
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadNoticeEnd_17, "下载公告通知成功");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadNoticeEnd_17, "下载公告通知成功");
 
             RecordCostTime("下载公告花费时间");
 
@@ -1306,13 +1305,13 @@ public class CheckUpdateRes : UpdateComponent
         CAppLogPrint.InfoFormat("下载文件完成 {0}  状态：{1} error-- {2},", fileName, succeed.ToString(), error);
         if (succeed == false)
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadPictureListError_24, "下载图片资源列表_失败");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadPictureListError_24, "下载图片资源列表_失败");
 
             DownLoadError(Enum_CheckState.DOWNLOAD_PictureFileList, fileName, error);
         }
         else
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadPictureListEnd_23, "下载图片资源列表成功");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadPictureListEnd_23, "下载图片资源列表成功");
 
             // 比较本地列表和服务器的列表
             _LocalPictureFileVerList.Clear();
@@ -1381,7 +1380,7 @@ public class CheckUpdateRes : UpdateComponent
     public void StartDownloadUIList()
     {
         RecordStartTime();
-        Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadUIListStart, "下载UI资源列表");
+        Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadUIListStart, "下载UI资源列表");
 
         state = Enum_CheckState.DOWNLOAD_UIFileList;
 
@@ -1397,13 +1396,13 @@ public class CheckUpdateRes : UpdateComponent
         CAppLogPrint.InfoFormat("下载文件完成 {0}  状态：{1} error-- {2},",fileName, succeed.ToString(), error);
         if (succeed == false)
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadUIListError, "下载UI资源列表_失败");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadUIListError, "下载UI资源列表_失败");
 
             DownLoadError(Enum_CheckState.DOWNLOAD_UIFileList, fileName, error);
         }
         else
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadUIListEnd, "下载UI资源列表成功");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadUIListEnd, "下载UI资源列表成功");
             // 比较本地列表和服务器的列表
             _LocalUIFileVerList.Clear();
             _UINeedUpdateVerList.Clear();
@@ -1464,7 +1463,7 @@ public class CheckUpdateRes : UpdateComponent
     public void StartDownloadxracingList()
     {
         RecordStartTime();
-        Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadxracingListStart, "下载资源依赖文件列表");
+        Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadxracingListStart, "下载资源依赖文件列表");
 
         state = Enum_CheckState.DOWNLOAD_xracingFileList;
 
@@ -1480,13 +1479,13 @@ public class CheckUpdateRes : UpdateComponent
         CAppLogPrint.InfoFormat("下载文件完成 {0}  状态：{1} error-- {2},", fileName, succeed.ToString(), error);
         if (succeed == false)
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadxracingListError, "下载资源依赖文件列表_失败");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadxracingListError, "下载资源依赖文件列表_失败");
 
             DownLoadError(Enum_CheckState.DOWNLOAD_xracingFileList, fileName, error);
         }
         else
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadxracingListEnd, "下载资源依赖文件列表");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadxracingListEnd, "下载资源依赖文件列表");
 
             // 比较本地列表和服务器的列表
             _LocalxracingFileVerList.Clear();
@@ -1568,7 +1567,7 @@ public class CheckUpdateRes : UpdateComponent
     {
         RecordStartTime();
 
-        Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadConfigListStart_28, "下载APP数据表配置文件");
+        Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadConfigListStart_28, "下载APP数据表配置文件");
 
         state = Enum_CheckState.DOWNLOAD_ConfigFileList;
 
@@ -1580,13 +1579,13 @@ public class CheckUpdateRes : UpdateComponent
         CAppLogPrint.InfoFormat("下载文件完成 {0}  状态：{1} error-- {2},", fileName, succeed.ToString(), error);
         if (succeed == false)
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadConfigListError_30, "下载APP数据表配置文件_失败");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadConfigListError_30, "下载APP数据表配置文件_失败");
 
             DownLoadError(Enum_CheckState.DOWNLOAD_ConfigFileList, fileName, error);
         }
         else
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadConfigListEnd_29, "下载APP数据表配置文件完成");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadConfigListEnd_29, "下载APP数据表配置文件完成");
 
             // 比较本地列表和服务器的列表
             _LocalConfigFileVerList.Clear();
@@ -1663,7 +1662,7 @@ public class CheckUpdateRes : UpdateComponent
     {
         if (zipFile == CUrlManager.ZipFileName)
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadZipBinStart, "下载压缩包总表文件开始");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadZipBinStart, "下载压缩包总表文件开始");
 
             state = Enum_CheckState.DOWNLOAD_ZipBin;
             zipBinDownload = new DownloadFile(CUrlManager.ZipFileName, ABHelp.GetPlatformFolderForAssetBundles(Application.platform) + FileUtils.DirectorySeparatorString,
@@ -1711,7 +1710,7 @@ public class CheckUpdateRes : UpdateComponent
         {
             if (zipFile == CUrlManager.FileXracingZip)
             {
-                Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadXracingZipStart, "下载总配置压缩文件开始");
+                Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadXracingZipStart, "下载总配置压缩文件开始");
 
                 if (_zipBinFileVerList != null)
                 {
@@ -1736,7 +1735,7 @@ public class CheckUpdateRes : UpdateComponent
             }
             else if (zipFile == CUrlManager.FilePictureZip)
             {
-                Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadPictureZipStart, "下载活动公告图片压缩文件开始");
+                Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadPictureZipStart, "下载活动公告图片压缩文件开始");
 
                 if (_zipBinFileVerList != null)
                 {
@@ -1760,7 +1759,7 @@ public class CheckUpdateRes : UpdateComponent
             }
             else if (zipFile == CUrlManager.FileUIZip)
             {
-                Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadUIZipStart, "下载界面图片压缩文件开始");
+                Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadUIZipStart, "下载界面图片压缩文件开始");
 
                 if (_zipBinFileVerList != null)
                 {
@@ -1862,13 +1861,13 @@ public class CheckUpdateRes : UpdateComponent
         CAppLogPrint.InfoFormat("下载文件完成 {0}  状态：{1} error-- {2},", fileName, succeed.ToString(), error);
         if (succeed == false)
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadZipBinError, "下载压缩包总表文件_失败");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadZipBinError, "下载压缩包总表文件_失败");
 
             DownLoadError(Enum_CheckState.DOWNLOAD_ZipBin, fileName, error);
         }
         else
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadZipBinEnd, "下载压缩包总表文件成功");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadZipBinEnd, "下载压缩包总表文件成功");
 
             MemoryStream ms = new MemoryStream(buffer);
             StreamReader sr = new StreamReader(ms);
@@ -1886,13 +1885,13 @@ public class CheckUpdateRes : UpdateComponent
         CAppLogPrint.InfoFormat("下载文件完成 {0}  状态：{1} error-- {2},", fileName, succeed.ToString(), error);
         if (succeed == false)
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadXracingZipError, "下载总配置压缩文件_失败");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadXracingZipError, "下载总配置压缩文件_失败");
 
             DownLoadError(Enum_CheckState.DOWNLOAD_XracingZip, fileName, error);
         }
         else
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadXracingZipEnd, "下载总配置压缩文件成功");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadXracingZipEnd, "下载总配置压缩文件成功");
 
             FileUtils.CreateFile(FileUtils.LocalPlatformDir + CUrlManager.FileXracingZip, buffer);
 
@@ -1928,13 +1927,13 @@ public class CheckUpdateRes : UpdateComponent
         CAppLogPrint.InfoFormat("下载文件完成 {0}  状态：{1} error-- {2},", fileName, succeed.ToString(), error);
         if (succeed == false)
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadPictureZipError, "下载公告活动图片压缩文件_失败");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadPictureZipError, "下载公告活动图片压缩文件_失败");
 
             DownLoadError(Enum_CheckState.DOWNLOAD_PictureZip, fileName, error);
         }
         else
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadPictureZipEnd, "下载公告活动图片压缩文件成功");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadPictureZipEnd, "下载公告活动图片压缩文件成功");
 
             FileUtils.CreateFile(FileUtils.LocalPlatformDir + CUrlManager.FilePictureZip, buffer);
             if (_zipBinFileVerList != null)
@@ -1968,13 +1967,13 @@ public class CheckUpdateRes : UpdateComponent
         CAppLogPrint.InfoFormat("下载文件完成 {0}  状态：{1} error-- {2},", fileName, succeed.ToString(), error);
         if (succeed == false)
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadUIZipError, "下载界面图片压缩文件_失败");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadUIZipError, "下载界面图片压缩文件_失败");
 
             DownLoadError(Enum_CheckState.DOWNLOAD_UIZip, fileName, error);
         }
         else
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadUIZipEnd, "下载界面图片压缩文件成功");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadUIZipEnd, "下载界面图片压缩文件成功");
 
             FileUtils.CreateFile(FileUtils.LocalPlatformDir + CUrlManager.FileUIZip, buffer);
             if (_zipBinFileVerList != null)
@@ -2030,19 +2029,19 @@ public class CheckUpdateRes : UpdateComponent
         FileUtils.DeleteFile(FileUtils.LocalDataDir + fileName);
         if (fileName == (ABHelp.GetPlatformFolderForAssetBundles(Application.platform) + FileUtils.DirectorySeparatorString + CUrlManager.FileXracingZip))
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DecompressionXracingZipEnd, "解压总配置压缩文件结束");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DecompressionXracingZipEnd, "解压总配置压缩文件结束");
 
             StartDownloadNetZip(CUrlManager.FilePictureZip);
         }
         else if (fileName == (ABHelp.GetPlatformFolderForAssetBundles(Application.platform) + FileUtils.DirectorySeparatorString + CUrlManager.FilePictureZip))
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DecompressionPictureZipEnd, "解压活动公告图片压缩文件结束");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DecompressionPictureZipEnd, "解压活动公告图片压缩文件结束");
 
             StartDownloadNetZip(CUrlManager.FileUIZip);
         }
         else if (fileName == (ABHelp.GetPlatformFolderForAssetBundles(Application.platform) + FileUtils.DirectorySeparatorString + CUrlManager.FileUIZip))
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DecompressionUIZipEnd, "解压界面图片压缩文件结束");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DecompressionUIZipEnd, "解压界面图片压缩文件结束");
 
             StartDownloadNetZip(CUrlManager.FileUIZip);
         }
@@ -2053,7 +2052,7 @@ public class CheckUpdateRes : UpdateComponent
     //------------新的zip下载相关api方法-----------
     public void StartDownloadNetZipAll()
     {
-        Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadZipBinStart, "下载压缩包总表文件开始");
+        Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadZipBinStart, "下载压缩包总表文件开始");
 
         state = Enum_CheckState.DOWNLOAD_ZipBin;
         zipBinDownload = new DownloadFile(CUrlManager.ZipFileName, ABHelp.GetPlatformFolderForAssetBundles(Application.platform) + FileUtils.DirectorySeparatorString,
@@ -2065,13 +2064,13 @@ public class CheckUpdateRes : UpdateComponent
         CAppLogPrint.InfoFormat("下载文件完成 {0}  状态：{1} error-- {2},", fileName, succeed.ToString(), error);
         if (succeed == false)
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadZipBinError, "下载压缩包总表文件_失败");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadZipBinError, "下载压缩包总表文件_失败");
 
             DownLoadError(Enum_CheckState.DOWNLOAD_ZipBin, fileName, error);
         }
         else
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadZipBinEnd, "下载压缩包总表文件成功");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadZipBinEnd, "下载压缩包总表文件成功");
 
             MemoryStream ms = new MemoryStream(buffer);
             StreamReader sr = new StreamReader(ms);
@@ -2142,7 +2141,7 @@ public class CheckUpdateRes : UpdateComponent
         Action okCallback = () =>
         {
             RecordStartTime();
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadStart_34, "开始下载全部差异文件");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadStart_34, "开始下载全部差异文件");
 
             _iCurrent = 0;
             _lCurrentLength = 0;
@@ -2235,7 +2234,7 @@ public class CheckUpdateRes : UpdateComponent
         if (succeed == false)
         {
             // 通知服务器下载失败需要更新
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadError_36, "OnDownloadUnityFileFinshed");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadError_36, "OnDownloadUnityFileFinshed");
             CAppLogPrint.ErrorFormat("|||||| file----{0}, error----{1}", fileName, error);
             if (state == Enum_CheckState.DOWNLOAD_RESOURCE_ZIP)
             {
@@ -2311,7 +2310,7 @@ public class CheckUpdateRes : UpdateComponent
 
             RecordStartTime();
 
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DecompressionStart_37, "Finshed");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DecompressionStart_37, "Finshed");
 
             DecompressionZip();
         }
@@ -2346,7 +2345,7 @@ public class CheckUpdateRes : UpdateComponent
         if (succeed == false)
         {
             // 通知服务器解压失败
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DecompressionError_39, "OnUn7zFileFinshed");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DecompressionError_39, "OnUn7zFileFinshed");
         }
 
         FileUtils.DeleteFile(FileUtils.LocalDataDir + fileName);
@@ -2394,7 +2393,7 @@ public class CheckUpdateRes : UpdateComponent
             }
             else
             {
-                Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadZipBinEnd, "下载压缩包总表文件成功");
+                Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadZipBinEnd, "下载压缩包总表文件成功");
 
                 MemoryStream ms = new MemoryStream(buffer);
                 StreamReader sr = new StreamReader(ms);
@@ -2531,7 +2530,7 @@ public class CheckUpdateRes : UpdateComponent
     }
     public void StartDownloadCarBinList()
     {
-        Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_CheckZipBinStart_54, "StartDownloadFileList");
+        Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_CheckZipBinStart_54, "StartDownloadFileList");
 
         state = Enum_CheckState.CHECK_ZipFileList;
 
@@ -2542,13 +2541,13 @@ public class CheckUpdateRes : UpdateComponent
     {
         if (succeed == false)
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_CheckZipBinError_56, "OnDownloadFileListFinshed");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_CheckZipBinError_56, "OnDownloadFileListFinshed");
 
             DownLoadError(Enum_CheckState.CHECK_ZipFileList, fileName, error);
         }
         else
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_CheckZipBinEnd_55, "OnDownloadFileListFinshed");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_CheckZipBinEnd_55, "OnDownloadFileListFinshed");
 
             /// 下载完成
             /// 比较一下 下载下来的列表
@@ -2839,7 +2838,7 @@ public class CheckUpdateRes : UpdateComponent
             string localDicPath = string.Empty;
             if (strFileName.CompareTo(CUrlManager.ZipFileName) == 0)
             {
-                Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_CopyLocal7zbinEnd, "拷贝完成APP压缩列表文件");
+                Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_CopyLocal7zbinEnd, "拷贝完成APP压缩列表文件");
 
                 localDicPath = Resource.ResourceManager.GetStreamingAssetsRoot() + ABHelp.GetPlatformFolderForAssetBundles(Application.platform) + "/";
             }
@@ -2854,7 +2853,7 @@ public class CheckUpdateRes : UpdateComponent
         state = Enum_CheckState.LOAD_LOCALZIP;
         if (Check7zCopySpace())
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_CopyLocal7zFile, "拷贝APP单个压缩文件");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_CopyLocal7zFile, "拷贝APP单个压缩文件");
             yield return CopyZipFiles(localZipPath, cacheDicPath, binFileName, relativePath);
         }
         else
@@ -3166,7 +3165,7 @@ public class CheckUpdateRes : UpdateComponent
 
             RecordStartTime();
 
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_CopyLocalVersion_Start_10, "检测APP版本文件");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_CopyLocalVersion_Start_10, "检测APP版本文件");
 
             _bVersionFileIsNew = false;
             bisNext = true;
@@ -3185,7 +3184,7 @@ public class CheckUpdateRes : UpdateComponent
         {
             RecordStartTime();
 
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_CopyLocalConfigStart_25, "检测APP数据表配置文件");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_CopyLocalConfigStart_25, "检测APP数据表配置文件");
 
             bisNext = true;
 
@@ -3194,7 +3193,7 @@ public class CheckUpdateRes : UpdateComponent
         }
         else if (strFileName.CompareTo(CUrlManager.ZipFileName) == 0)
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_CopyLocal7zbinStart, "检测APP压缩列表文件");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_CopyLocal7zbinStart, "检测APP压缩列表文件");
 
             bisNext = true;
 
@@ -3282,7 +3281,7 @@ public class CheckUpdateRes : UpdateComponent
             byte[] b = Resource.ResourceManager.GetStreamingAssets_FileBytes(binFilePath);
             FileUtils.CreateFile(FileUtils.LocalDataDir + CUrlManager.VersionFileName, b);
             b = null;
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_CopyLocalVersion_End_11, "拷贝APP版本文件");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_CopyLocalVersion_End_11, "拷贝APP版本文件");
 
             RecordCostTime("拷贝version.txt花费时间");
 
@@ -3336,11 +3335,11 @@ public class CheckUpdateRes : UpdateComponent
         {
             if (binFileName.CompareTo(CUrlManager.PictureFileName) == 0)
             {
-                Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_CopyLoaclPictureError_21, "CopyDifferenceFiles");
+                Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_CopyLoaclPictureError_21, "CopyDifferenceFiles");
             }
             else if (binFileName.CompareTo(CUrlManager.ConfigFileName) == 0)
             {
-                Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_CopyLocalConfigError_27, "CopyDifferenceFiles");
+                Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_CopyLocalConfigError_27, "CopyDifferenceFiles");
             }
             CAppLogPrint.ErrorFormat("ErrorInfo:::: CopyDifferenceFiles is error :{0} error:{1}", localFilePath, www.error);
         }
@@ -3408,14 +3407,14 @@ public class CheckUpdateRes : UpdateComponent
             if (binFileName.CompareTo(CUrlManager.PictureFileName) == 0)
             {
                 RecordCostTime("拷贝图片花费时间");
-                Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_CopyLocalPictureEnd_20, "CopyDifferenceFiles");
+                Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_CopyLocalPictureEnd_20, "CopyDifferenceFiles");
 
                 StartDownloadPictureList();
             }
             else if (binFileName.CompareTo(CUrlManager.ConfigFileName) == 0)
             {
                 RecordCostTime("拷贝配置文件花费时间");
-                Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_CopyLocalConfigEnd_26, "拷贝APP数据表配置文件完成");
+                Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_CopyLocalConfigEnd_26, "拷贝APP数据表配置文件完成");
 
                 StartDownloadConfigList();
             }
@@ -3469,14 +3468,14 @@ public class CheckUpdateRes : UpdateComponent
             if (binFileName.CompareTo(CUrlManager.PictureFileName) == 0)
             {
                 RecordCostTime("拷贝图片花费时间");
-                Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_CopyLocalPictureEnd_20, "CopyDifferenceFiles");
+                Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_CopyLocalPictureEnd_20, "CopyDifferenceFiles");
 
                 StartDownloadPictureList();
             }
             else if (binFileName.CompareTo(CUrlManager.ConfigFileName) == 0)
             {
                 RecordCostTime("拷贝配置文件花费时间");
-                Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_CopyLocalConfigEnd_26, "拷贝APP数据表配置文件完成");
+                Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_CopyLocalConfigEnd_26, "拷贝APP数据表配置文件完成");
 
                 StartDownloadConfigList();
             }
@@ -3541,7 +3540,7 @@ public class CheckUpdateRes : UpdateComponent
         }
 
         RecordStartTime();
-        Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadZipListStart_31, "DownloadZipFileList");
+        Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadZipListStart_31, "DownloadZipFileList");
 
         state = Enum_CheckState.DOWNLOAD_ZipFileList;
 
@@ -3556,13 +3555,13 @@ public class CheckUpdateRes : UpdateComponent
     {
         if (succeed == false)
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadZipListError_33, "OnDownloadFileList7zFinshed");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadZipListError_33, "OnDownloadFileList7zFinshed");
 
             DownLoadError(Enum_CheckState.DOWNLOAD_ZipFileList, fileName, error);
         }
         else
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadZipListEnd_32, "OnDownloadFileList7zFinshed");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadZipListEnd_32, "OnDownloadFileList7zFinshed");
 
             RecordCostTime("下载fileListzip.bin文件花费时间");
 
@@ -3587,9 +3586,9 @@ public class CheckUpdateRes : UpdateComponent
                     continue;
 
                 //zip 的控制打包---------
-                string fileName = Path.GetFileNameWithoutExtension(fi._fileName) + CUrlManager.FileListFileName__Suffix;
+                string listFileName = Path.GetFileNameWithoutExtension(fi._fileName) + CUrlManager.FileListFileName__Suffix;
               
-                string dicPath = Path.GetDirectoryName(fi._path) + "/" + Path.GetFileNameWithoutExtension(fi._fileName) + "/" + fileName;
+                string dicPath = Path.GetDirectoryName(fi._path) + "/" + Path.GetFileNameWithoutExtension(fi._fileName) + "/" + listFileName;
 
                 dicPath = dicPath.Replace(ABHelp.GetPlatformFolderForAssetBundles(Application.platform) + "/", string.Empty);
                 dicZipList.Add(dicPath);
@@ -3644,7 +3643,7 @@ public class CheckUpdateRes : UpdateComponent
     }
     public void StartDownloadFileList()
     {
-        Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_CheckZipBinStart_54, "StartDownloadFileList");
+        Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_CheckZipBinStart_54, "StartDownloadFileList");
 
         state = Enum_CheckState.CHECK_ZipFileList;
 
@@ -3655,13 +3654,13 @@ public class CheckUpdateRes : UpdateComponent
     {
         if (succeed == false)
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_CheckZipBinError_56, "OnDownloadFileListFinshed");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_CheckZipBinError_56, "OnDownloadFileListFinshed");
 
             DownLoadError(Enum_CheckState.CHECK_ZipFileList, fileName, error);
         }
         else
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_CheckZipBinEnd_55, "OnDownloadFileListFinshed");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_CheckZipBinEnd_55, "OnDownloadFileListFinshed");
 
             /// 下载完成
             /// 比较一下 下载下来的列表
@@ -3766,7 +3765,7 @@ public class CheckUpdateRes : UpdateComponent
         {
             RecordStartTime();
             StatisticsAnalysisManager.getInstance().DownloadDiffFile();
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadStart_34, "开始下载全部差异文件");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadStart_34, "开始下载全部差异文件");
 
             _iCurrent = 0;
             _lCurrentLength = 0;
@@ -3904,7 +3903,7 @@ public class CheckUpdateRes : UpdateComponent
         if (succeed == false)
         {
             // 通知服务器下载失败需要更新
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadError_36, "OnDownloadUnityFileFinshed");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadError_36, "OnDownloadUnityFileFinshed");
             CAppLogPrint.ErrorFormat("|||||| file----{0}, error----{1}", fileName, error);
             if (state == Enum_CheckState.DOWNLOAD_RESOURCE)
             {
@@ -3947,7 +3946,7 @@ public class CheckUpdateRes : UpdateComponent
         CAppLogPrint.InfoFormat("需要下载的大小:{0}, 总共已经下载的大小:{1}", _AllCountLength, _lCurrentLength);
 
         RecordCostTime("下载总花费时间");
-        Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DownloadEnd_35, "Finshed");
+        Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DownloadEnd_35, "Finshed");
 
 
         foreach (FileVerInfo fi in _LocalFileVerList)
@@ -3992,7 +3991,7 @@ public class CheckUpdateRes : UpdateComponent
 
             RecordStartTime();
 
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DecompressionStart_37, "Finshed");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DecompressionStart_37, "Finshed");
 
             DoDecompression();
         }
@@ -4087,7 +4086,7 @@ public class CheckUpdateRes : UpdateComponent
         if (succeed == false)
         {
             // 通知服务器解压失败
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DecompressionError_39, "OnUn7zFileFinshed");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DecompressionError_39, "OnUn7zFileFinshed");
         }
 
         FileUtils.DeleteFile(FileUtils.LocalDataDir + fileName);
@@ -4109,7 +4108,7 @@ public class CheckUpdateRes : UpdateComponent
             // finished
 
             RecordCostTime("解压总花费时间");
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_DecompressionEnd_38, "OnUn7zFileFinshed");
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_DecompressionEnd_38, "OnUn7zFileFinshed");
             float endtime = Utils.GetGameRunningTime();
             CAppLogPrint.InfoFormat("un7z end time--{0}, dif:{1}, count--{2}",endtime, (endtime - fun7begin), listneedUnzipres.Count);
 
@@ -4123,7 +4122,7 @@ public class CheckUpdateRes : UpdateComponent
         StatisticsAnalysisManager.getInstance().LoadConfig();
 
         RecordStartTime();
-        Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_LoadConfigStart_40, "检测更新完成后重新加载新配置");
+        Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_LoadConfigStart_40, "检测更新完成后重新加载新配置");
 
         state = Enum_CheckState.LOAD_CONFIG;
 
@@ -4153,8 +4152,8 @@ public class CheckUpdateRes : UpdateComponent
         yield return new WaitUntil(() => loadProgress >= 1);
         RecordCostTime("加载配置表花费时间");
 
-        Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_LoadConfigEnd_41, "检测更新完成后重新加载新配置完成");
-        Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_CheckFinishStatrGame_6, "资源检测完成，开始游戏");
+        Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_LoadConfigEnd_41, "检测更新完成后重新加载新配置完成");
+        Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_CheckFinishStatrGame_6, "资源检测完成，开始游戏");
 
         CAppLogPrint.InfoFormat("检测完成，开始游戏！ 检测完成，开始游戏！ 检测完成，开始游戏！ 检测完成，开始游戏！ ");
         UpdateResult(EUpdateType.EUpdate_Succeed, "检测完成，开始游戏！");

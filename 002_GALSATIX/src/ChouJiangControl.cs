@@ -84,7 +84,7 @@ public class ChouJiangControl : ControlBase
         EErrorCode error = (EErrorCode)mes.GetDataI("ret");
         // On success no callback fires here; the caller is answered through the DrawOpenContainer
         // event instead.
-        if (error == EErrorCode.Success)
+        if (error == EErrorCode.ErrorCode_Success)
         {
             int iTableId = mes.GetDataI("Id");
             ChouJiang choujiang = chouJiangModel.GetChouJiangById(iTableId);

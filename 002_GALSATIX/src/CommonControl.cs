@@ -129,7 +129,7 @@ public class CommonControl : ControlBase
             {
                 models = dicModels[resAction];
             }
-            if (ret == EErrorCode.Success && models.Key != null)
+            if (ret == EErrorCode.ErrorCode_Success && models.Key != null)
             {
                 //重新加载数据
                 foreach (ModelBase res in models.Key)

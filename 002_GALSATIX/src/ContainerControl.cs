@@ -128,7 +128,7 @@ public class ContainerControl : ControlBase
         LogInfo("更新-箱子信息：{0}", mes.LogInfo());
 
         EErrorCode code = (EErrorCode)mes.GetDataI("ret");
-        if (code == EErrorCode.SUCCESS)
+        if (code == EErrorCode.ErrorCode_Success)
         {
             int id = mes.GetDataI("Id");
             GameContainer container = containerModel.GetContainerByTableId(id);
@@ -143,7 +143,7 @@ public class ContainerControl : ControlBase
         if (null == _NetClientCall)
         {
             UITaskPanel pUITaskPanel = Singleton<GUIManager>.Instance.GetPanel<UITaskPanel>();
-            if (null != pUITaskPanel && pUITaskPanel.panelState == EGUIPanelDisplayState.OPENED)
+            if (null != pUITaskPanel && pUITaskPanel.panelState != ETaskPanelState.Max)
             {
                 pUITaskPanel.Refresh();
             } 
@@ -154,7 +154,7 @@ public class ContainerControl : ControlBase
         }
 
         // After a failure the stored sync callback is restored, so later replies still reach it.
-        if (code != EErrorCode.SUCCESS)
+        if (code != EErrorCode.ErrorCode_Success)
         {
             _NetClientCall = cacheSynchroAction;
         }
@@ -184,7 +184,7 @@ public class ContainerControl : ControlBase
         if (null == _NetClientCall)
         {
             UITaskPanel pUITaskPanel = Singleton<GUIManager>.Instance.GetPanel<UITaskPanel>();
-            if (null != pUITaskPanel && pUITaskPanel.panelState == EGUIPanelDisplayState.OPENED)
+            if (null != pUITaskPanel && pUITaskPanel.panelState != ETaskPanelState.Max)
             {
                 pUITaskPanel.Refresh();
             }

@@ -78,7 +78,7 @@ public class CupMatchControl : ControlBase
     {
         LogInfo("接收-杯赛排名:{0}", mes.LogInfo());
         EErrorCode ret = (EErrorCode)mes.GetDataI("ret");
-        if (ret == EErrorCode.Success)
+        if (ret == EErrorCode.ErrorCode_Success)
         {
             // The reply key "CupId" is capitalised here, while the reward reply below reads
             // "cupid".
@@ -104,7 +104,7 @@ public class CupMatchControl : ControlBase
     {
         LogInfo("接收-杯赛获取完成:{0}", mes.LogInfo());
         EErrorCode ret = (EErrorCode)mes.GetDataI("ret");
-        if (ret == EErrorCode.Success)
+        if (ret == EErrorCode.ErrorCode_Success)
         {
             int id = mes.GetDataI("cupid");
             GameCup cupMatch = cupModel.GetCupById(id);
@@ -127,7 +127,7 @@ public class CupMatchControl : ControlBase
         LogInfo("接收-杯赛完成:{0}", mes.LogInfo());
         int id = mes.GetDataI("CupId");
         EErrorCode ret = (EErrorCode)mes.GetDataI("ret");
-        if (ret == EErrorCode.Success)
+        if (ret == EErrorCode.ErrorCode_Success)
         {
             GameCup cupMatch = cupModel.GetCupById(id);
             if (cupMatch != null)

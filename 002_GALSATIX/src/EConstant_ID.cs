@@ -271,8 +271,14 @@ public enum EConstant_ID
      /// </summary>
      WaiGuaJiaSpeed = 304, //外挂加速最大分辨率（WaiGuaJiaSpeed*2）*（WaiGuaJiaSpeed*2）
      NitroException = 305, //氮气异常（1.8.5）
+     CONSTANT_RESET_CAR = 306, //重置车辆等待秒数
+     Constant_ID_SetUI = 307, //对局右侧按钮组是否显示
+     EConstant_FirstContainer = 308, //新手指引的第一个宝箱id
+     TrackBuyCount = 309, //赛道购买次数单价
+     Track_Add_Join = 310, //赛道每次购买增加的次数
+     sound_type = 311, //声音分级配置
      /// <summary>
-     /// Evaluates to 306, one past NitroException, because the ids are sparse. It is not a count of
+     /// Evaluates to 312, one past sound_type, because the ids are sparse. It is not a count of
      /// constants.
      /// </summary>
      ConstantId_Max

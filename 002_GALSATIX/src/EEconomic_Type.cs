@@ -30,5 +30,33 @@ public enum EEconomic_Type
 
     EconomicType_Coupons,//代金券
 
-    EconomicType_Max
+    EconomicType_Max,
+
+    // Kinds that only the shortage dialog names; they stay after Max so loops to Max are unchanged.
+    EconomicType_Card,
+    EconomicType_Score,
+    EconomicType_Bloodstone,
+    EconomicType_Fame,
+    EconomicType_TowerStarsNum,
+    EconomicType_BadWordStage,
+    EconomicType_PowerFragy,
+    EconomicType_PowerFragyN,
+    EconomicType_AdditionalScores,
+    EconomicType_Dust,
+    EconomicType_MasterPoint,
+    EconomicType_TowerKillNum,
+    EconomicType_TowerPartnerPoint,
+    EconomicType_PreciousIron,
+    EconomicType_TowerKillWeekly,
+    EconomicType_SaintVowel,
+    EconomicType_HolyShuyinge,
+    EconomicType_Body,
+    EconomicType_GateKill,
+    EconomicType_BehindCharm,
+    EconomicType_Salt,
+    EconomicType_MoneyShop,
+    EconomicType_NuodiyaScore,
+    EconomicType_ChongStalScore,
+
+    EconomicType_End
 }

@@ -52,4 +52,34 @@ public enum EExtraMarkType
 
     SamePanel=59, //同一个面板
     ImmediaCall=60,              //立即执行氮气速度
+
+    // Guide steps from 61 on.
+    TaskGuide = 61,
+    CourseGuide = 62,
+    UnTurn = 63,
+    ToGuide = 64,
+    BackJiaoLoadGuide = 65,
+    PreNext = 66,
+    NextAfterSaveNoPreload = 67,
+    SaveNoPre = 68,
+    PopNickName = 69,
+    PopPlayerInput = 70,
+    Prefact_N2O = 71,
+    KeepDriving = 72,
+    Wheel_Prefact_N2O = 73,
+    Key_N2O_Prefact_Next = 74,
+    TiltBeginDriving = 75,
+    WheelTiltBeginDriving = 76,
+    BeginDriving = 77,
+    LeftDriftTab = 78,
+    RightDriftTab = 79,
+    MustPre = 80,
+    Rule = 81,
+    FinishCourseGuide = 82,
+    KeepGroup = 83,
+    FinishCourse = 84,
+    NoteTaskGuide = 85,
+    PreNoteTaskGuide = 86,
+    PreNoteTaskGuideNoEdge = 87,
+    AfterFinishCourseOnlyMain = 88,
 };

@@ -19,7 +19,7 @@ public class Equip : BaseLogic_ItemBuilder
 
     public override bool CheckObject(GameItem item)
     {
-        if (item == null || item.GetItemSort() != GameLogic.EItem_Sort.EItem_Sort_Equip)
+        if (item == null || item.GetItemSort() != EItem_Sort.EItem_Sort_Equip)
         {
             return false; 
         }

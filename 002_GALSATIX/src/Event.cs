@@ -220,6 +220,7 @@ public enum ECarSort_Brand
 /// </summary>
 public enum ECarAttributeType
 {
+    EAttribute_Null = 0,
     EAttribute_MaxSpeed = 1,     //最大速度
     EAttribute_ACC,              //加速度
     EAttribute_Controllability,  //操控性

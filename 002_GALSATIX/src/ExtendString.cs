@@ -5,7 +5,7 @@ using UnityEngine;
 public static class ExtendString
 {
     // 被指定的字符分割字符串
-    public static string[] SplitByChar(string primaryString, char splitChar)
+    public static string[] SplitByChar(this string primaryString, char splitChar)
     {
         // Returns null, not an empty array, for null or empty input; callers that enumerate the
         // result must check for it.
@@ -15,7 +15,7 @@ public static class ExtendString
     }
 
     // 被指定字符数组分割字符串
-    public static string[] SplitByChars(string primaryString, char[] splitChar)
+    public static string[] SplitByChars(this string primaryString, params char[] splitChar)
     {
         if (string.IsNullOrEmpty(primaryString))
             return null;

@@ -454,7 +454,7 @@ public class GUIManager : Singleton<GUIManager>
             {
                 UIBase uiBase = listHistory[listHistory.Count - 1];
 
-                if (uiBase.eColliderMode != EColliderMode.None && uiBase.name != "UITipFrame")
+                if (uiBase.eColliderMode != UIWindowColliderMode.None && uiBase.name != "UITipFrame")
                 {
                     bIsLockScreen = true;
                     return;
@@ -677,7 +677,7 @@ public class GUIManager : Singleton<GUIManager>
 
             commonControl.Send_SyncData((response) =>
             {
-                if (response.errorCode == CarErrorCode.OK)
+                if (response.errorCode == EErrorCode.ErrorCode_Success)
                 {
                     finish();
                 }
@@ -757,7 +757,7 @@ public class GUIManager : Singleton<GUIManager>
 
         commonControl.Send_SyncData((response) =>
         {
-            if (response.errorCode == CarErrorCode.OK)
+            if (response.errorCode == EErrorCode.ErrorCode_Success)
             {
                 finish();
             }

@@ -114,12 +114,12 @@ public class GameBagManagerControl : ControlBase, EventManager.EventProcessInter
             makeParam.iType = 0;        //GameItemForge
             makeParam.ulMakeItem = iItemId;
 
-            // Any preview failure is reported as ConfigError, whatever the cause.
-            makeParam.iRetCode = item.ForgePreview(targetItem, forparam) ? EErrorCode.ErrorCode_SUCCED : EErrorCode.ErrorCode_ConfigError;
+            // Any preview failure is reported as TplNull, whatever the cause.
+            makeParam.iRetCode = item.ForgePreview(targetItem, forparam) ? EErrorCode.ErrorCode_Success : EErrorCode.ErrorCode_TplNull;
 
             // Computed values are copied out only on success, so listeners see empty change data
             // on failure.
-            if (makeParam.iRetCode == EErrorCode.ErrorCode_SUCCED)
+            if (makeParam.iRetCode == EErrorCode.ErrorCode_Success)
             {
                 switch (iRecipeTableid)
                 {
@@ -252,7 +252,7 @@ public class GameBagManagerControl : ControlBase, EventManager.EventProcessInter
 
             EventManager.PostEvent(eEventDefine.EventType_CarFacadeOperate, carOperate);
             // Diamonds and gold are refreshed only when the local unlock succeeded.
-            if (carOperate.eRet == EErrorCode.ErrorCode_SUCCED)
+            if (carOperate.eRet == EErrorCode.ErrorCode_Success)
             {
                 List<EPlayerAttributeIndex> lstPlayerAttribute = new List<EPlayerAttributeIndex>();
                 lstPlayerAttribute.Add(EPlayerAttributeIndex.eAttribute_Diamond);
@@ -596,7 +596,7 @@ public class GameBagManagerControl : ControlBase, EventManager.EventProcessInter
         GameItem item = ModelManager.GetModel<GameBagManagerModel>().GetItemByUniqueID(makeParam.ulMakeItem);
 
         // 赛车成功获取
-        if (item.GetItemSort() == EItem_Sort.EItem_Sort_Car && makeParam.iRetCode == EErrorCode.ErrorCode_SUCCED)
+        if (item.GetItemSort() == EItem_Sort.EItem_Sort_Car && makeParam.iRetCode == EErrorCode.ErrorCode_Success)
         {
             var carItem = item as CarItem;
             if (carItem != null)
@@ -885,7 +885,7 @@ public class GameBagManagerControl : ControlBase, EventManager.EventProcessInter
             carOperate.iOperationType = 1;//装备
         }
 
-        if (ret == EErrorCode.ErrorCode_SUCCED)
+        if (ret == EErrorCode.ErrorCode_Success)
         {
             // Only cars in the warehouse bag are looked up. If none is found, the success code is
             // changed to GameItemIsNull before posting.
@@ -946,7 +946,7 @@ public class GameBagManagerControl : ControlBase, EventManager.EventProcessInter
         carOperate.ulOperateCarId = itemId;
         carOperate.iIndex = index;
 
-        if (ret == EErrorCode.ErrorCode_SUCCED)
+        if (ret == EErrorCode.ErrorCode_Success)
         {
             GameItem item = _model.GetItemByBagTypeAndUniqueID(EGameBag_Type.EGameBagType_Warehouse, itemId);
             if (item == null)
@@ -1035,7 +1035,7 @@ public class GameBagManagerControl : ControlBase, EventManager.EventProcessInter
         carOperate.iIndex = mes.GetDataI("SpareId");
         carOperate.iType = 2;
 
-        if (ret == EErrorCode.ErrorCode_SUCCED)
+        if (ret == EErrorCode.ErrorCode_Success)
         {
             GameItem item = _model.GetItemByBagTypeAndUniqueID(EGameBag_Type.EGameBagType_Warehouse, carOperate.ulOperateCarId);
             if (item == null)

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Inventory bag. Items are indexed by unique id, and in the All bag also by sort and by category;
+/// Inventory bag. Items are indexed by unique id, and in the Warehouse bag also by sort and by category;
 /// all three indexes must change together.
 /// </summary>
 public class GameBagModel
@@ -15,9 +15,9 @@ public class GameBagModel
         _dicItemSort = new Dictionary<EItem_Sort, Dictionary<ulong, GameItem>>();
         _dicBagCategory = new Dictionary<EGameBag_Category, Dictionary<ulong, GameItem>>();
         _dicItemById = new Dictionary<ulong, GameItem>();
-        // Only the All bag fills the sort and category indexes, so other bags return null from the
+        // Only the Warehouse bag fills the sort and category indexes, so other bags return null from the
         // grouped lookups.
-        if (ebagType == EGameBag_Type.EGameBagType_All)
+        if (ebagType == EGameBag_Type.EGameBagType_Warehouse)
         {
 
             for (int i = 0; i < (int)EItem_Sort.EItem_Sort_Max; i++)
@@ -103,7 +103,7 @@ public class GameBagModel
             // Set only when a new entry is created; when the item stacks, the caller's value is
             // left unchanged.
             bisAllNew = true;
-            if (_eSelfBagType == EGameBag_Type.EGameBagType_All)
+            if (_eSelfBagType == EGameBag_Type.EGameBagType_Warehouse)
             {
                 AddDicByItemSort(gameItem);
             }
@@ -133,7 +133,7 @@ public class GameBagModel
         {
             _dicItemById.Add(gameItem.UniqueID, gameItem);
 
-            if (_eSelfBagType == EGameBag_Type.EGameBagType_All)
+            if (_eSelfBagType == EGameBag_Type.EGameBagType_Warehouse)
             {
                 AddDicByItemSort(gameItem);
             }
@@ -488,11 +488,11 @@ public class GameBagModel
 
 
     /// <summary>
-    /// A valid sort lies from Weapon up to, but not including, Max.
+    /// A valid sort lies from Car up to, but not including, Max.
     /// </summary>
     private bool CheckItemSort(EItem_Sort eItemSort)
     {
-        if ((int)eItemSort < (int)EItem_Sort.EItem_Sort_Weapon
+        if ((int)eItemSort < (int)EItem_Sort.EItem_Sort_Car
             || (int)eItemSort >= (int)EItem_Sort.EItem_Sort_Max)
         {
             return false;

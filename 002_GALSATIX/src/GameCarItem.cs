@@ -204,7 +204,7 @@ public class GameCarItem
 		foreach (var lodItem in CombinedLODItems)
 		{
             lodItem.ShaderName = CarDataConfig.CarBodyShader();
-            lodItem.SetTextures(base_tp.DynamicTex2D, mask_tp.DynamicTex2D);
+            lodItem.SetTextures(base_tp.DynamicTex2D, mask_tp.DynamicTex2D, null);
             string appliquePath = (null != TableInit.Applique[DecalID]) ? (CarRootPath + "DecalSystem/" + TableInit.Applique[DecalID]._strTex2dName) : string.Empty;
 			Texture2D tex2D = string.IsNullOrEmpty(appliquePath) ? null : ResourceManager.LoadResource<Texture2D>(appliquePath, LoadedAssetType.AssetType_CarTexture);
 			lodItem.SetDecalTexture(tex2D);
@@ -258,7 +258,7 @@ public class GameCarItem
         foreach (var lodItem in CombinedLODItems)
         {
             lodItem.ShaderName = CarDataConfig.CarBodyShader();
-            lodItem.SetTextures(_mainTex2D, _normalTex2D);
+            lodItem.SetTextures(_mainTex2D, _normalTex2D, null);
             string appliquePath = (null != TableInit.Applique[DecalID]) ? (CarRootPath + "DecalSystem/" + TableInit.Applique[DecalID]._strTex2dName) : string.Empty;
             Texture2D tex2D = string.IsNullOrEmpty(appliquePath) ? null : ResourceManager.LoadResource<Texture2D>(appliquePath, LoadedAssetType.AssetType_CarTexture);
             lodItem.SetDecalTexture(tex2D);

@@ -188,8 +188,8 @@ public class GameChat : DBObject
         _eChatType = chatType;
 
         // Fills every slot with the same content string. The second bound stops the loop at the
-        // array size even if EChatDBKey.Length lies further out.
-        for (EChatDBKey i = EChatDBKey.Icon; i < EChatDBKey.Length && i - EChatDBKey.Icon < m_info.Length; ++i)
+        // array size even if EChatDBKey.Max lies further out.
+        for (EChatDBKey i = EChatDBKey.Icon; i < EChatDBKey.Max && i - EChatDBKey.Icon < m_info.Length; ++i)
         {
             m_info[i - EChatDBKey.Icon] = content;
         }

@@ -104,7 +104,7 @@ public class GameEmailModel : ModelBase
                     // Reads through _listEmails, so it relies on every listed id also being a key
                     // in _dicEmails.
                     email = _dicEmails[_listEmails[i]];
-                    if (email.m_status == EEmailStatus.COMM_Email_Status_New)
+                    if (email.m_status == EEmailStatus.Process)
                     {
                         ++newCount;
                     }

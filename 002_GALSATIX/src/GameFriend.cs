@@ -53,19 +53,19 @@ public class GameFriend : DBObject
 
         _eGasStatus = (ERequestGas)GetDataI("eGasStatus");
 
-        _arrInfo[(int)EFriendInfoType.Head] = GetDataS("EBaseInfoDBKey_Head");
+        _arrInfo[(int)EFriendInfoType.Icon] = GetDataS("EBaseInfoDBKey_Head");
 
         _arrInfo[(int)EFriendInfoType.Name] = GetDataS("EBaseInfoDBKey_PlayerName");
 
-        _arrInfo[(int)EFriendInfoType.HeadFrame] = GetDataS("EBaseInfoDBKey_HeadFrame");
+        _arrInfo[(int)EFriendInfoType.IconFrame] = GetDataS("EBaseInfoDBKey_HeadFrame");
 
-        _arrInfo[(int)EFriendInfoType.Grade] = GetDataS("EBaseInfoDBKey_PlayerGrade");
+        _arrInfo[(int)EFriendInfoType.Level] = GetDataS("EBaseInfoDBKey_PlayerGrade");
 
-        _arrInfo[(int)EFriendInfoType.VipLevel] = GetDataS("EBaseInfoDBKey_VipLevel");
+        _arrInfo[(int)EFriendInfoType.Vip] = GetDataS("EBaseInfoDBKey_VipLevel");
 
-        _arrInfo[(int)EFriendInfoType.CardID] = GetDataS("ItemDBKey_TableId");
+        _arrInfo[(int)EFriendInfoType.CarTplId] = GetDataS("ItemDBKey_TableId");
 
-        _arrInfo[(int)EFriendInfoType.Perfor] = GetDataS("Perfor");
+        _arrInfo[(int)EFriendInfoType.CarPerfor] = GetDataS("Perfor");
 
         _arrInfo[(int)EFriendInfoType.OnlineState] = GetDataS("OnlineState");
 
@@ -111,19 +111,19 @@ public class GameFriend : DBObject
     {
         _ulId = info.GetDataUL("Id");
 
-        _arrInfo[(int)EFriendInfoType.Head] = info.GetDataS("EBaseInfoDBKey_Head");
+        _arrInfo[(int)EFriendInfoType.Icon] = info.GetDataS("EBaseInfoDBKey_Head");
 
         _arrInfo[(int)EFriendInfoType.Name] = info.GetDataS("EBaseInfoDBKey_PlayerName");
 
-        _arrInfo[(int)EFriendInfoType.HeadFrame] = info.GetDataS("EBaseInfoDBKey_HeadFrame");
+        _arrInfo[(int)EFriendInfoType.IconFrame] = info.GetDataS("EBaseInfoDBKey_HeadFrame");
 
-        _arrInfo[(int)EFriendInfoType.Grade] = info.GetDataS("EBaseInfoDBKey_PlayerGrade");
+        _arrInfo[(int)EFriendInfoType.Level] = info.GetDataS("EBaseInfoDBKey_PlayerGrade");
 
-        _arrInfo[(int)EFriendInfoType.VipLevel] = info.GetDataS("EBaseInfoDBKey_VipLevel");
+        _arrInfo[(int)EFriendInfoType.Vip] = info.GetDataS("EBaseInfoDBKey_VipLevel");
 
-        _arrInfo[(int)EFriendInfoType.CardID] = info.GetDataS("ItemDBKey_TableId");
+        _arrInfo[(int)EFriendInfoType.CarTplId] = info.GetDataS("ItemDBKey_TableId");
 
-        _arrInfo[(int)EFriendInfoType.Perfor] = info.GetDataS("Perfor");
+        _arrInfo[(int)EFriendInfoType.CarPerfor] = info.GetDataS("Perfor");
 
         _arrInfo[(int)EFriendInfoType.OnlineState] = info.GetDataS("OnlineState");
 
@@ -159,19 +159,19 @@ public class GameFriend : DBObject
     /// </summary>
     public bool UpdateFromNet(RecvMessage info)
     {
-        _arrInfo[(int)EFriendInfoType.Head] = info.GetDataS("EBaseInfoDBKey_Head");
+        _arrInfo[(int)EFriendInfoType.Icon] = info.GetDataS("EBaseInfoDBKey_Head");
 
         _arrInfo[(int)EFriendInfoType.Name] = info.GetDataS("EBaseInfoDBKey_PlayerName");
 
-        _arrInfo[(int)EFriendInfoType.HeadFrame] = info.GetDataS("EBaseInfoDBKey_HeadFrame");
+        _arrInfo[(int)EFriendInfoType.IconFrame] = info.GetDataS("EBaseInfoDBKey_HeadFrame");
 
-        _arrInfo[(int)EFriendInfoType.Grade] = info.GetDataS("EBaseInfoDBKey_PlayerGrade");
+        _arrInfo[(int)EFriendInfoType.Level] = info.GetDataS("EBaseInfoDBKey_PlayerGrade");
 
-        _arrInfo[(int)EFriendInfoType.VipLevel] = info.GetDataS("EBaseInfoDBKey_VipLevel");
+        _arrInfo[(int)EFriendInfoType.Vip] = info.GetDataS("EBaseInfoDBKey_VipLevel");
 
-        _arrInfo[(int)EFriendInfoType.CardID] = info.GetDataS("ItemDBKey_TableId");
+        _arrInfo[(int)EFriendInfoType.CarTplId] = info.GetDataS("ItemDBKey_TableId");
 
-        _arrInfo[(int)EFriendInfoType.Perfor] = info.GetDataS("Perfor");
+        _arrInfo[(int)EFriendInfoType.CarPerfor] = info.GetDataS("Perfor");
 
         _arrInfo[(int)EFriendInfoType.OnlineState] = info.GetDataS("OnlineState");
 

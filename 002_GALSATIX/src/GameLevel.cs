@@ -124,8 +124,8 @@ public class GameLevel : DBObject
         else
             listStar = new List<int> {0,0,0 };
 
-        // A level with at least one star is never left Close, whatever status was saved.
-        if (_iCurStarNum > 0 && _eLevelStatus == ENUM_LevelStatus.Close)
+        // A level with at least one star is never left UnOpen, whatever status was saved.
+        if (_iCurStarNum > 0 && _eLevelStatus == ENUM_LevelStatus.UnOpen)
             _eLevelStatus = ENUM_LevelStatus.Open;
 
         return true;

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// </summary>
 public class GameStatistics : DBObject
 {
-    private int[] m_iStatistics = new int[(int)ENUM_GameStatisticsType.Count];
+    private int[] m_iStatistics = new int[(int)ENUM_GameStatisticsType.Max];
     private Dictionary<ENUM_GameStatisticsClassify,List<ENUM_GameStatisticsType>> _dicType  = new Dictionary<ENUM_GameStatisticsClassify,List<ENUM_GameStatisticsType>>();
 
     public GameStatistics()
@@ -20,7 +20,7 @@ public class GameStatistics : DBObject
 
     public override bool InitDBData()
     {
-        for (ENUM_GameStatisticsType type = ENUM_GameStatisticsType.Start; type < ENUM_GameStatisticsType.Count; type++)
+        for (ENUM_GameStatisticsType type = ENUM_GameStatisticsType.Start; type < ENUM_GameStatisticsType.Max; type++)
         {
             // Each counter is stored under its enum name, so renaming an enum member orphans the
             // saved value.
@@ -31,7 +31,7 @@ public class GameStatistics : DBObject
 
     public override bool InjectDBData()
     {
-        for (ENUM_GameStatisticsType type = ENUM_GameStatisticsType.Start; type < ENUM_GameStatisticsType.Count; type++)
+        for (ENUM_GameStatisticsType type = ENUM_GameStatisticsType.Start; type < ENUM_GameStatisticsType.Max; type++)
         {
             UpdateData(type.ToString(), m_iStatistics[(int)type]);
         }
@@ -79,11 +79,11 @@ public class GameStatistics : DBObject
 
     /// <summary>
     /// Must run exactly once: Add throws on a second call, and the table loop throws if a row's
-    /// category lies outside Star..Count.
+    /// category lies outside None..Max.
     /// </summary>
     public void InitGameStatics()
     {
-        for (int i = (int)ENUM_GameStatisticsClassify.Star; i < (int)ENUM_GameStatisticsClassify.Count; i++)
+        for (int i = (int)ENUM_GameStatisticsClassify.None; i < (int)ENUM_GameStatisticsClassify.Max; i++)
         {
             _dicType.Add((ENUM_GameStatisticsClassify)i,new List<ENUM_GameStatisticsType>());       
         }
@@ -96,7 +96,7 @@ public class GameStatistics : DBObject
 
     bool checkType(ENUM_GameStatisticsType id)
     {
-        if (id < ENUM_GameStatisticsType.Start || id >= ENUM_GameStatisticsType.Count)
+        if (id < ENUM_GameStatisticsType.Start || id >= ENUM_GameStatisticsType.Max)
             return false;
 
         return true;

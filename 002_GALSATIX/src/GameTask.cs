@@ -54,7 +54,7 @@ public class GameTask : DBObject, EventManager.EventProcessInterface
 
         if (_eStatus == ENUM_TaskStatus.Finish || _eStatus == ENUM_TaskStatus.Process)
         {
-            DCTaskType taskType =  _tableData._ETaskType == ETaskType.Daily ? DCTaskType.Daily : DCTaskType.Mainline;
+            DCTaskType taskType =  _tableData._ETaskType == ETaskType.Daily ? DCTaskType.DC_Daily : DCTaskType.DC_MainLine;
             _taskControl.DCTask_Info(this, taskType);
         }
 
@@ -93,7 +93,7 @@ public class GameTask : DBObject, EventManager.EventProcessInterface
             return false;
         }
 
-        DCTaskType taskType = _tableData._ETaskType == ETaskType.Daily ? DCTaskType.Daily : DCTaskType.Mainline;
+        DCTaskType taskType = _tableData._ETaskType == ETaskType.Daily ? DCTaskType.DC_Daily : DCTaskType.DC_MainLine;
         _taskControl.DCTask_Info(this, taskType);
 
         return true;
@@ -245,7 +245,7 @@ public class GameTask : DBObject, EventManager.EventProcessInterface
                         if (m_pUITaskPanel != null && m_pUITaskPanel.IsInitDont)     //当前车库界面绑定的任务界面未加载时判断
                         {
                             m_pUITaskPanel.Refresh();
-                            if (m_pUITaskPanel.panelState == UITaskPanel.EPanelState.TaskFinish)
+                            if (m_pUITaskPanel.panelState == ETaskPanelState.Reward)
                             {
                                 return;
                             }

@@ -51,7 +51,7 @@ public class GlobalParams {
     /// <summary>
     /// Turns 0–255 channel values into the 0–1 range Color expects, e.g. 201 gives about 0.788.
     /// </summary>
-    public static Color GetColor(int R, int G, int B, int A)
+    public static Color GetColor(int R, int G, int B, int A = 255)
     {
         float a = R / 255.0f;
         float b = G / 255.0f;

@@ -203,7 +203,7 @@ public class InGamingControl : ControlBase, EventManager.EventProcessInterface
 					    {
 						    // suppose not AutoTransition scene (which will close itself)
 						    if (Singleton<SceneManager>.Instance.mUILoadingFrame != null) {
-							    Singleton<SceneManager>.Instance.mUILoadingFrame.HideLoadingFrame();
+							    Singleton<SceneManager>.Instance.mUILoadingFrame.HideLoadingFrame(false);
 						    }
 					    }
 				    }
@@ -449,7 +449,7 @@ public class InGamingControl : ControlBase, EventManager.EventProcessInterface
             StartAnimationFinish();
             if(null != GALSATIXCamera.Instance && null != GALSATIXCamera.Instance.CameraFMS)
             {
-                GALSATIXCamera.Instance.CameraFMS.DistributeMessage(CameraFMS.eCameraFMSMessageID.TriggerPreAcc);
+                GALSATIXCamera.Instance.CameraFMS.DistributeMessage(GALSATIX.CameraFMS.eCameraFMSMessageID.TriggerPreAcc);
             }
         }));
     }
@@ -1103,7 +1103,7 @@ public class InGamingControl : ControlBase, EventManager.EventProcessInterface
 
         // Samples are recorded only from countdown through racing, which relies on the enum order
         // of the match states.
-        if (Singleton<SceneManager>.Instance.InGame && GetGameState() >= EMatchState_Type.MatchState_Countdown && GetGameState() <= EMatchState_Type.MatchState_Racing)
+        if (Singleton<SceneManager>.Instance.InGame && GetGameState() >= EMatchState_Type.MatchState_Prepare && GetGameState() <= EMatchState_Type.MatchState_Playing)
         {
             memoryRecordList.Add(curProMemory);
             if (AFPSCounter.Instance != null && AFPSCounter.Instance.fpsCounter != null)

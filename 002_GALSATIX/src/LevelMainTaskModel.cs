@@ -169,7 +169,7 @@ public class LevelMainTaskModel
                     {
                         finishMap[lv]++;
                     }
-                    else if (t._eStatus == ENUM_TaskStatus.Taked)
+                    else if (t._eStatus == ENUM_TaskStatus.Process)
                     {
                         unfinishcount++;
                         if (data._iOrder > 0)

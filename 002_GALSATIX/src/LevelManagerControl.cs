@@ -54,7 +54,7 @@ public class LevelManagerControl : ControlBase
         // The level's own logic validates entry first; when it reports an error no request is sent
         // and no loading dialog is opened.
         ILevelResponseBase response= tableMap._ILogic.Enter(iTableId) as ILevelResponseBase;
-        if (response.errorCode != EErrorCode.None)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             OnNetActionCall(response);
             return;
@@ -110,7 +110,7 @@ public class LevelManagerControl : ControlBase
         // OnNetActionCall handling.
         _NetClientCall = action;
         UIPublicManager.OpenDialogLoading(string.Empty);
-        if (response.errorCode != EErrorCode.None)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             OnNetActionCall(response);
             return;
@@ -194,7 +194,7 @@ public class LevelManagerControl : ControlBase
     {
         LogInfo("接收-关卡挂机 {0}", rmg.LogInfo());
         EErrorCode errCode = (EErrorCode)rmg.GetDataI("ret");
-        if (errCode != EErrorCode.None)
+        if (errCode != EErrorCode.ErrorCode_Success)
         {
             // On a not-enough-attempts error the server may send the remaining count; used count
             // is the table limit minus it, for example limit 5 and left_count 2 gives 3 used.
@@ -358,7 +358,7 @@ public class LevelManagerControl : ControlBase
         ILevelResponseBase resultData = new ILevelResponseBase();
         resultData.iLevelTableId = mes.GetDataI("levelId");
         resultData.errorCode = (EErrorCode)mes.GetDataI("ret");
-        if (resultData.errorCode == EErrorCode.None)
+        if (resultData.errorCode == EErrorCode.ErrorCode_Success)
         {
             GameLevel level = levelModel.GetGameLevelByTableId(resultData.iLevelTableId);
             if (level != null)
@@ -399,7 +399,7 @@ public class LevelManagerControl : ControlBase
         timerHandle = null;
 
         EErrorCode errCode = (EErrorCode)mes.GetDataI("ret");
-        if (errCode != EErrorCode.None)
+        if (errCode != EErrorCode.ErrorCode_Success)
         {
             // On a server error the caller's callback is dropped and only a warning text is shown.
             ClearNetAction();
@@ -432,7 +432,7 @@ public class LevelManagerControl : ControlBase
     public void SendBuyEnterNumRetFromWeb(RecvMessage mes)
     {
         EErrorCode errCode = (EErrorCode)mes.GetDataI("ret");
-        if (errCode == EErrorCode.None)
+        if (errCode == EErrorCode.ErrorCode_Success)
         {
             int levelId = mes.GetDataI("levelId");
             int num = mes.GetDataI("num");
@@ -454,7 +454,7 @@ public class LevelManagerControl : ControlBase
         int chapterId = mes.GetDataI("chapter");
         int index = mes.GetDataI("index");
         resultData.errorCode = (EErrorCode)mes.GetDataI("ret");
-        if (resultData.errorCode == EErrorCode.None)
+        if (resultData.errorCode == EErrorCode.ErrorCode_Success)
         {
             // The server chapter id packs type and number: 1005 gives type 1, the normal chapter
             // 5, while any other type such as 2005 selects special chapter 5.
@@ -494,7 +494,7 @@ public class LevelManagerControl : ControlBase
     {
         LogInfo("接收-首胜奖励 {0}", rmg.LogInfo());
         EErrorCode errCode = (EErrorCode)rmg.GetDataI("ret");
-        if (errCode == EErrorCode.None)
+        if (errCode == EErrorCode.ErrorCode_Success)
         {
             int tableId = rmg.GetDataI("levelId");
             

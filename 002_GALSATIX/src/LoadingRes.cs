@@ -109,10 +109,10 @@ public class LoadingRes
 
     IEnumerator loadLoadingScene()
     {
-        //切换场景开始 eRong_Start_SwitchSceneStart_58
+        //切换场景开始 elveRix_Start_SwitchSceneStart_58
         string strInfo = "切换场景开始打点:当前场景名:" + _mSceneSwitchingItem.CurrentSceneName + ",加载场景名:" + _mSceneSwitchingItem.LoadSceneName
              + ",LoadResourceList:" + _mSceneSwitchingItem.PreAssetList.Count.ToString();
-        Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_SwitchSceneStart_58, strInfo, Utils.GetGameRunningTime());
+        Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_SwitchSceneStart_58, strInfo, Utils.GetGameRunningTime());
 
         //关闭当前场景
         string curScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
@@ -132,10 +132,10 @@ public class LoadingRes
             StartLoadingScene();
         else if (_mTmpLoadList != null && _mTmpLoadList.Count > 0)
         {
-            //切换场景加载资源开始 eRong_Start_SwitchSceneLoadResourceStart_59
+            //切换场景加载资源开始 elveRix_Start_SwitchSceneLoadResourceStart_59
             string strInfo1 = "切换场景加载场景资源开始打点:当前场景名:" + _mSceneSwitchingItem.CurrentSceneName + ",加载场景名:" + _mSceneSwitchingItem.LoadSceneName
                  + ",LoadResourceList:" + _mSceneSwitchingItem.PreAssetList.Count.ToString();
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_SwitchSceneLoadResourceStart_59, strInfo1, Utils.GetGameRunningTime());
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_SwitchSceneLoadResourceStart_59, strInfo1, Utils.GetGameRunningTime());
 
             yield return CoroutineManager.StartCoroutine(StartLoadSceneAsset_impl(_mTmpLoadList, false));
         }
@@ -321,10 +321,10 @@ public class LoadingRes
             ingamecontrol.switchSceneLoadCarTime = (loadCarEndTime - loadCarStartTime)*1000;
         }
 
-        //切换场景异步资源结束 eRong_Start_SwitchSceneLoadResourceEnd_60
+        //切换场景异步资源结束 elveRix_Start_SwitchSceneLoadResourceEnd_60
         string strInfo11 = "切换场景加载场景资源结束打点:当前场景名:" + _mSceneSwitchingItem.CurrentSceneName + ",加载场景名:" + _mSceneSwitchingItem.LoadSceneName 
             + ",LoadResourceList:" + _mSceneSwitchingItem.PreAssetList.Count.ToString();
-        Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_SwitchSceneLoadResourceEnd_60, strInfo11, Utils.GetGameRunningTime());
+        Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_SwitchSceneLoadResourceEnd_60, strInfo11, Utils.GetGameRunningTime());
        
         // Both paths end in SceneLoadComplete: directly after a first scene, otherwise through
         // StartLoadingScene.
@@ -338,7 +338,7 @@ public class LoadingRes
     {
         string strInfo = "切换场景加载场景开始打点:当前场景名:" + _mSceneSwitchingItem.CurrentSceneName + ",加载场景名:" + _mSceneSwitchingItem.LoadSceneName
          + ",LoadResourceList:" + _mSceneSwitchingItem.PreAssetList.Count.ToString();
-        Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_SwitchSceneLoadSceneStart_61, strInfo, Utils.GetGameRunningTime());
+        Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_SwitchSceneLoadSceneStart_61, strInfo, Utils.GetGameRunningTime());
 
         // An empty target scene name skips scene loading and goes straight to completion.
         if (!string.IsNullOrEmpty(_mSceneSwitchingItem.LoadSceneName))
@@ -355,10 +355,10 @@ public class LoadingRes
         yield return new WaitUntil(() => GameCarManager.checkCarRes() == true);
         string strInfo = "切换场景加载场景结束打点:当前场景名:" + _mSceneSwitchingItem.CurrentSceneName + ",加载场景名:" + _mSceneSwitchingItem.LoadSceneName
         + ",LoadResourceList:" + _mSceneSwitchingItem.PreAssetList.Count.ToString();
-        Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_SwitchSceneLoadSceneEnd_62, strInfo, Utils.GetGameRunningTime());
+        Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_SwitchSceneLoadSceneEnd_62, strInfo, Utils.GetGameRunningTime());
       
         string strInfo1 = "切换场景结束打点:当前场景名:" + _mSceneSwitchingItem.CurrentSceneName + ",加载场景名:" + _mSceneSwitchingItem.LoadSceneName + ",LoadResourceList:" + _mSceneSwitchingItem.PreAssetList.Count.ToString();
-        Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_SwitchSceneEnd_63, strInfo1, Utils.GetGameRunningTime());
+        Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_SwitchSceneEnd_63, strInfo1, Utils.GetGameRunningTime());
 
        Singleton<SoundManager>.Instance.SetMusicPaused(false);
         // Audio setup depends on the previous scene type: in-game sound for GameScene, UI music
@@ -485,10 +485,10 @@ public class LoadingRes
 
             if (_mTmpLoadList != null && _mTmpLoadList.Count > 0)
             {
-                //切换场景加载资源开始 eRong_Start_SwitchSceneLoadResourceStart_59
+                //切换场景加载资源开始 elveRix_Start_SwitchSceneLoadResourceStart_59
                 string strInfo1 = "切换场景加载场景资源开始打点:当前场景名:" + _mSceneSwitchingItem.CurrentSceneName + ",加载场景名:" + _mSceneSwitchingItem.LoadSceneName
                      + ",LoadResourceList:" + _mSceneSwitchingItem.PreAssetList.Count.ToString();
-                Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_SwitchSceneLoadResourceStart_59, strInfo1, Utils.GetGameRunningTime());
+                Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_SwitchSceneLoadResourceStart_59, strInfo1, Utils.GetGameRunningTime());
 
                 yield return CoroutineManager.StartCoroutine(StartLoadSceneAsset_impl(_mTmpLoadList, false));
             }

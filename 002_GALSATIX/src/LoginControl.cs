@@ -169,7 +169,7 @@ public class LoginControl : ControlBase, EventManager.EventProcessInterface
         LogInfo("接收-状态检测 : {0}", rmg.LogInfo());
 
         EErrorCode eError = (EErrorCode)rmg.GetDataI("ret");
-        if (eError == EErrorCode.Success)
+        if (eError == EErrorCode.ErrorCode_Success)
         {
             serverState = true;
             movecodeState = rmg.GetDataI("Status");
@@ -256,7 +256,7 @@ public class LoginControl : ControlBase, EventManager.EventProcessInterface
     public void OnRegister(string code, string strAccount, string strPassword)
     {
         //单机状态不用注册
-        if (ConfigData.NetStatus == ENetStatus.SingleMachine)
+        if (ConfigData.NetStatus == ENetStatus.SingleGame)
         {
             error_deal(EErrorCode.SingleNotRegister);
             return;
@@ -345,7 +345,7 @@ public class LoginControl : ControlBase, EventManager.EventProcessInterface
         }
         
         //单机状态不用登录
-        if (ConfigData.NetStatus == ENetStatus.SingleMachine)
+        if (ConfigData.NetStatus == ENetStatus.SingleGame)
         {
             CAppLogPrint.ErrorFormat("单机状态不能进入游戏");
             return;
@@ -408,7 +408,7 @@ public class LoginControl : ControlBase, EventManager.EventProcessInterface
 
         EErrorCode ret = (EErrorCode)mes.GetDataI("ret");
         //登陆失败 退出SDK
-        if (ret != EErrorCode.Success)
+        if (ret != EErrorCode.ErrorCode_Success)
         {
             Reset();
             Singleton<WebManager>.Instance.ResetInit();
@@ -555,7 +555,7 @@ public class LoginControl : ControlBase, EventManager.EventProcessInterface
         }
         serverState = false;
         //登录成功
-        if (ret == EErrorCode.Success)
+        if (ret == EErrorCode.ErrorCode_Success)
         {
             //临时存储账号信息
             InitData(_serverMsg);
@@ -774,7 +774,7 @@ public class LoginControl : ControlBase, EventManager.EventProcessInterface
         }
         StatisticsAnalysisManager.getInstance().Login(playerId, serverName);        
 
-        ModelManager.InitModelData();     
+        ModelManager.InitModelData(false);     
 
         m_packet.SetPlayerId(_playerId);
 
@@ -1184,7 +1184,7 @@ public class LoginControl : ControlBase, EventManager.EventProcessInterface
 
         // 非成功情况下
         UIPublicManager.CloseDialogLoading(false);
-        if (result != EErrorCode.Success)
+        if (result != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(result.ToString());
             return;

@@ -170,7 +170,7 @@ public class NormalPVELogic : PVELogicBase
     {
         // On failure the ready panel is refreshed so it can show current data again, and the scene
         // is not loaded.
-        if (response.errorCode != ErrorCode.Succeed)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UILevelReadyPanel panel = Singleton<GUIManager>.Instance.GetPanel<UILevelReadyPanel>();
             if (panel != null)
@@ -198,7 +198,7 @@ public class NormalPVELogic : PVELogicBase
         int curStar = this.response.curStar;
         List<int> listStar = this.response.listStar;
 
-        if (resp.errorCode != ErrorCode.Succeed)
+        if (resp.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(resp.errorCode.ToString());
         }
@@ -362,7 +362,7 @@ public class NormalPVELogic : PVELogicBase
     /// <returns></returns>
     public override bool CheckBestSingleLap(float fTime)
     {
-        if ((gameLevel == null) || (gameLevel._eLevelStatus == ELevelStatus.LevelStatus_Lock/*玩家未通过*/))
+        if ((gameLevel == null) || (gameLevel._eLevelStatus == ENUM_LevelStatus.NotEnter/*玩家未通过*/))
         {
             return false;
         }

@@ -279,7 +279,7 @@ public abstract class PVPLogicBase : LevelLogicBase {
             }
         }
         // Online: every car goes into one FinishInfo list, sorted by the rules.
-        if (Singleton<ClientNetManager>.Instance.GetProxyServerStatus() == NetStatus.NetWork) {
+        if (Singleton<ClientNetManager>.Instance.GetProxyServerStatus() == ClientNet.NetStatus.NetWork) {
             listCharacter = rulesBase.Sort(sceneModel.GetAllCharacter());
             // The observer is appended with a rank one past the last real car so that it never
             // takes a real rank.

@@ -280,7 +280,7 @@ public class PVPManagerControl : ControlBase
         // A nonzero code leaves the match and shows the code name as the warning key. Success only
         // starts the heartbeat.
         EErrorCode retCode = (EErrorCode)rmg.GetDataI("ret");
-        if (retCode != EErrorCode.Success)
+        if (retCode != EErrorCode.ErrorCode_Success)
         {
             exitGame();
             UIPublicManager.OpenDialogWarnText(retCode.ToString());
@@ -295,7 +295,7 @@ public class PVPManagerControl : ControlBase
     {
         LogInfo("接收-匹配结果 {0}", rmg.LogInfo());
         EErrorCode retCode = (EErrorCode)rmg.GetDataI("ret");
-        if(retCode != EErrorCode.Success){
+        if(retCode != EErrorCode.ErrorCode_Success){
             exitGame();
             UIPublicManager.OpenDialogWarnText(retCode.ToString());
             return;

@@ -442,7 +442,7 @@ public class PlayerAttriControl : ControlBase
     public void ChangeNickName(string key, Action<ResponseBase> action)
     {
         _NetClientCall = action;
-        if (ConfigData.NetStatus == ENetStatus.NoNetWorking)
+        if (ConfigData.NetStatus == ENetStatus.SingleGame)
         {
             m_model.SetPlayerName(key);
             OnNetActionCall(new ResponseBase());
@@ -490,7 +490,7 @@ public class PlayerAttriControl : ControlBase
     public void ChangeHeadIcon(string key, Action<ResponseBase> action)
     {
         _NetClientCall = action;
-        if (ConfigData.NetStatus == ENetStatus.NoNetWorking)
+        if (ConfigData.NetStatus == ENetStatus.SingleGame)
         {
             m_model.SetPlayerIcon(key);
             OnNetActionCall(new ResponseBase());
@@ -505,7 +505,7 @@ public class PlayerAttriControl : ControlBase
     public void ChangeHeadIconFrame(string key, Action<ResponseBase> action)
     {
         _NetClientCall = action;
-        if (ConfigData.NetStatus == ENetStatus.NoNetWorking)
+        if (ConfigData.NetStatus == ENetStatus.SingleGame)
         {
             m_model.SetPlayerIconFrame(key);
             OnNetActionCall(new ResponseBase());
@@ -637,7 +637,7 @@ public class PlayerAttriControl : ControlBase
                 UIPublicManager.OpenDialogOK(eError.ToString());
             }
         }
-        else if (ConfigData.NetStatus == ENetStatus.NoNetWorking)
+        else if (ConfigData.NetStatus == ENetStatus.SingleGame)
         {
 
             int iGasCount = TableInit.ConstantData.GetIntConstantById(EConstant_ID.CupMatchTicketBaseCost);
@@ -682,7 +682,7 @@ public class PlayerAttriControl : ControlBase
     public void GetSystemNotice(Action<ResponseBase> action)
     {
         _NetClientCall = action;
-        if (ConfigData.NetStatus == ENetStatus.NoNetWorking)
+        if (ConfigData.NetStatus == ENetStatus.SingleGame)
         {
             OnNetActionCall(new ResponseBase());
         }
@@ -875,7 +875,7 @@ public class PlayerAttriControl : ControlBase
     {
         CAppLogPrint.InfoFormat("ChangeAttr:{0}", string.Format("EBaseInfoDBKey_Head-{0}|EBaseInfoDBKey_HeadFrame-{1}", head, avatar));
         _NetClientCall = action;
-        if (ConfigData.NetStatus == ENetStatus.NoNetWorking)
+        if (ConfigData.NetStatus == ENetStatus.SingleGame)
         {
             m_model.SetPlayerIcon(head);
             m_model.SetPlayerIconFrame(avatar);
@@ -929,7 +929,7 @@ public class PlayerAttriControl : ControlBase
     //修改玩家信息
     public void SyncPlayerInfo(Dictionary<EBaseInfoDBKey, string> dicAttr)
     {
-        if (ConfigData.NetStatus == ENetStatus.NoNetWorking)
+        if (ConfigData.NetStatus == ENetStatus.SingleGame)
             return;
 
         foreach (var item in dicAttr)
@@ -1038,7 +1038,7 @@ public class PlayerAttriControl : ControlBase
             {
                 attrStruct.m_strValue = item.Value;
             }
-            else if (attrStruct.m_attrIdx == (int)EPlayerAttributeIndex.eAttribute_CurrentCarUniqueID)
+            else if (attrStruct.m_attrIdx == (int)EPlayerAttributeIndex.eAttribute_CurrentCarId)
             {
                 attrStruct.m_RealValue._uLval = Convert.ToUInt64(item.Value);
             }
@@ -1065,7 +1065,7 @@ public class PlayerAttriControl : ControlBase
 
             // Any VIP value that arrives is logged as a VIP rise, even when it equals the old
             // value.
-            if (attrStruct.m_attrIdx == (int)EPlayerAttributeIndex.eAttribute_Vip)
+            if (attrStruct.m_attrIdx == (int)EPlayerAttributeIndex.eAttribute_VipLevel)
             {
                 PlayerVipUp(attrStruct.m_RealValue._ival);
             }

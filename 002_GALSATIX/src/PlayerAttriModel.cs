@@ -158,7 +158,7 @@ public partial class PlayerAttriModel : ModelBase
 	public void SetCurrentCarUniqueID(ulong guid)
 	{
 		stAttrStruct attr = new stAttrStruct();
-		attr.m_attrIdx = (int)EPlayerAttributeIndex.CurCarUId;
+		attr.m_attrIdx = (int)EPlayerAttributeIndex.eAttribute_CurrentCarId;
 		attr.m_RealValue._uLval = (ulong)guid;
 
 		SetPlayBaseInfoByIndex(attr);
@@ -368,7 +368,7 @@ public partial class PlayerAttriModel : ModelBase
 	public void SetPlayerVipLevel(int iValue)
 	{
 		stAttrStruct attr = new stAttrStruct();
-		attr.m_attrIdx = (int)EPlayerAttributeIndex.VipLevel;
+		attr.m_attrIdx = (int)EPlayerAttributeIndex.eAttribute_VipLevel;
 		attr.m_RealValue._ival = iValue;
 		
 		SetPlayBaseInfoByIndex(attr);
@@ -387,7 +387,7 @@ public partial class PlayerAttriModel : ModelBase
 	public void SetFirstChongZhi(int iValue)
 	{
 		stAttrStruct attr = new stAttrStruct();
-		attr.m_attrIdx = (int)EPlayerAttributeIndex.FirstChongZhi;
+		attr.m_attrIdx = (int)EPlayerAttributeIndex.eAttribute_FirstChongZhi;
 		attr.m_RealValue._ival = iValue;
 		
 		SetPlayBaseInfoByIndex(attr);
@@ -446,7 +446,7 @@ public partial class PlayerAttriModel : ModelBase
 	public void SetHaveBuyGasCount(int iValue)
 	{
 		stAttrStruct attr = new stAttrStruct();
-		attr.m_attrIdx = (int)EPlayerAttributeIndex.BuyGasCount;
+		attr.m_attrIdx = (int)EPlayerAttributeIndex.eAttribute_BuyGasCount;
 		attr.m_RealValue._ival = iValue;
 		SetPlayBaseInfoByIndex(attr);
 	}	
@@ -516,7 +516,7 @@ public partial class PlayerAttriModel : ModelBase
 	public void SetHaveBuyGameCoinCount(int iValue)
 	{
 		stAttrStruct attr = new stAttrStruct();
-		attr.m_attrIdx = (int)EPlayerAttributeIndex.HaveBuyGameCoinCount;
+		attr.m_attrIdx = (int)EPlayerAttributeIndex.eAttribute_BuyGameCoinCount;
 		attr.m_RealValue._ival = iValue;
 		SetPlayBaseInfoByIndex(attr);
 	}

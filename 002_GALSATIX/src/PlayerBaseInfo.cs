@@ -4,6 +4,12 @@ using System.Collections.Generic;
 #region 玩家基础信息DB
 public class PlayerBaseInfo : DBObject
 {
+    // 属性存储的数组类型
+    public enum ePlayerArray
+    {
+        iValArray,
+    }
+
     #region DB对象属性
     public ulong _playerId { get; set; }		//玩家id
     public string _playerName { get; set; }		//玩家名字

@@ -286,7 +286,7 @@ public class PlayerPrefsData : Singleton<PlayerPrefsData>
 
         return defaultValue;
     }
-    public float GetPlayerFloatPrefs(ePlayerPrefs index, int defaultValue = 0)
+    public float GetPlayerFloatPrefs(ePlayerPrefs index, float defaultValue = 0)
     {
         if (_playerPrefs.ContainsKey(index))
         {

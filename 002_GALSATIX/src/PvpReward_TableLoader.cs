@@ -20,7 +20,7 @@ public class PVPReward_TableLoader : CTextBaseProcessor
         string strValue = string.Empty;
         // Reads five consecutive reward columns starting at EPVPReward_Item1; empty or single-part
         // cells are skipped, so the list can hold fewer than five items.
-        for (int i = (int)EPVPReward.EPVPReward_Item1; i < (int)EPVPReward.EPVPReward_Item1 + 5; i++)
+        for (int i = (int)EPVPReward.ItemId1; i < (int)EPVPReward.ItemId1 + 5; i++)
         {
             strValue = pair.Value[i].ToString();
             if (string.IsNullOrEmpty(strValue))

@@ -90,7 +90,7 @@ public class PvpSceneParam_TableLoader : CTextBaseProcessor
         }
         else
         {
-            decaySpeed = pvpSceneParam.maxSpeedDecay.ToFloat();
+            decaySpeed = Utils.ToFloat(pvpSceneParam.maxSpeedDecay);
         }
         return decaySpeed;
     }
@@ -114,7 +114,7 @@ public class PvpSceneParam_TableLoader : CTextBaseProcessor
         }
         else
         {
-            decaySpeed = pvpSceneParam.accDecay.ToFloat();
+            decaySpeed = Utils.ToFloat(pvpSceneParam.accDecay);
         }
         return decaySpeed;
     }
@@ -137,7 +137,7 @@ public class PvpSceneParam_TableLoader : CTextBaseProcessor
         }
         else
         {
-            decaySpeed = pvpSceneParam.controlDecay.ToFloat();
+            decaySpeed = Utils.ToFloat(pvpSceneParam.controlDecay);
         }
         return decaySpeed;
     }
@@ -160,7 +160,7 @@ public class PvpSceneParam_TableLoader : CTextBaseProcessor
         }
         else
         {
-            decaySpeed = pvpSceneParam.n2oDecay.ToFloat();
+            decaySpeed = Utils.ToFloat(pvpSceneParam.n2oDecay);
         }
         return decaySpeed;
     }

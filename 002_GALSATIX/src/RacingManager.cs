@@ -386,7 +386,7 @@ public class RacingManager : GALSATIXBaseItem, EventManager.EventProcessInterfac
                     nWayPointIndex++;
                 }
             }
-            else if(ECharacterBaseType.Character_Type_Robot == player.Get_ObjectType())
+            else if(ECharacterBaseType.Character_Type_Npc == player.Get_ObjectType())
             {
                 //机器人车辆初始化
                 GameObject playerInstance = player._carControl._renderCar._carHandle;

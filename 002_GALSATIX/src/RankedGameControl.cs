@@ -46,7 +46,7 @@ public class RankedGameControl : ControlBase
         LogInfo("接收-排位赛数据 {0}", rmg.LogInfo());
         EErrorCode errorCode = (EErrorCode)rmg.GetDataI("ret");
         // SynDataSame also counts as success, and the info block is still applied to the model.
-        if (errorCode == EErrorCode.Sucesss || errorCode == EErrorCode.SynDataSame)
+        if (errorCode == EErrorCode.ErrorCode_Success || errorCode == EErrorCode.SynDataSame)
         {
             IsServerData = true;
             rankedModel.InitData_S(new RecvMessage(rmg.GetDataJ("info")));
@@ -58,7 +58,7 @@ public class RankedGameControl : ControlBase
     {
         LogInfo("接收-排位赛结算 {0}", rmg.LogInfo());
         EErrorCode errorCode = (EErrorCode)rmg.GetDataI("ret");
-        if (errorCode == EErrorCode.Sucesss)
+        if (errorCode == EErrorCode.ErrorCode_Success)
         {
             rankedModel.InitAttr_S(new RecvMessage(rmg.GetDataJ("info")));
         }
@@ -77,7 +77,7 @@ public class RankedGameControl : ControlBase
 
     private void OnResult_RankedRank(ResponseBase response)
     {
-        if (response.errorCode != EErrorCode.Sucesss)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogWarnText(response.errorCode.ToString());
         }
@@ -107,7 +107,7 @@ public class RankedGameControl : ControlBase
     /// </summary>
     private void OnResult_RankedGame(ResponseBase response)
     {
-        if (response.errorCode != EErrorCode.Sucesss)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             string time = TableInit.rankedSeason.GetNearRankedGame();
             UIPublicManager.OpenDialogWarnText(Language.ValueForKey("rankedGame_Next_Game", time));

@@ -27,17 +27,17 @@ public class Recharge_TableLoader : CTextBaseProcessor
         Table_RechargeData rechargeData = new Table_RechargeData();
         // The row key is the table id, and a repeat throws on Add.
         rechargeData.mTableID = pair.Key;
-        rechargeData.mAddDiamond = pair.Value[6].ToString().ToInt32();
-        rechargeData.mADDpercent = pair.Value[7].ToString().ToInt32();
+        rechargeData.mAddDiamond = Utils.ToInt32(pair.Value[6].ToString());
+        rechargeData.mADDpercent = Utils.ToInt32(pair.Value[7].ToString());
         rechargeData.mDebug = pair.Value[1].ToString();
-        rechargeData.mDiamond = pair.Value[5].ToString().ToInt32();
+        rechargeData.mDiamond = Utils.ToInt32(pair.Value[5].ToString());
         rechargeData.mMarket = pair.Value[9].ToString();
         rechargeData.mNamekey = pair.Value[2].ToString();
         rechargeData.mPicture = pair.Value[8].ToString();
-        rechargeData.mRMB = pair.Value[3].ToString().ToFloat();
-        rechargeData.mType = pair.Value[4].ToString().ToInt32();
-        rechargeData.mHotSale = pair.Value[10].ToString().ToBoolean();
-        rechargeData.iOpen = pair.Value[11].ToString().ToInt32();
+        rechargeData.mRMB = Utils.ToFloat(pair.Value[3].ToString());
+        rechargeData.mType = Utils.ToInt32(pair.Value[4].ToString());
+        rechargeData.mHotSale = Utils.ToBoolean(pair.Value[10].ToString());
+        rechargeData.iOpen = Utils.ToInt32(pair.Value[11].ToString());
         rechargeData.mIsoIs = pair.Value[12].ToString();
         rechargeData.mIsoDebug = pair.Value[13].ToString();
 
@@ -45,16 +45,16 @@ public class Recharge_TableLoader : CTextBaseProcessor
         // Each deeper read runs only after the outer count checks pass.
         if (pair.Value.Count > 16)
         {
-            rechargeData.lianXiang = pair.Value[16].ToString().ToInt32();
+            rechargeData.lianXiang = Utils.ToInt32(pair.Value[16].ToString());
             if (pair.Value.Count > 17)
             {
-                rechargeData.kuPai = pair.Value[17].ToString().ToInt32();
+                rechargeData.kuPai = Utils.ToInt32(pair.Value[17].ToString());
                 if (pair.Value.Count > 19)
                 {
-                    rechargeData.mTWD = pair.Value[19].ToString().ToFloat();
+                    rechargeData.mTWD = Utils.ToFloat(pair.Value[19].ToString());
                     if (pair.Value.Count > 18)
                     {
-                        rechargeData.mUSD = pair.Value[18].ToString().ToFloat();
+                        rechargeData.mUSD = Utils.ToFloat(pair.Value[18].ToString());
                         if (pair.Value.Count > 20)
                         {
                             rechargeData.mProductID = pair.Value[20].ToString();

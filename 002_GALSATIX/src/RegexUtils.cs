@@ -80,7 +80,7 @@ public static class RegexUtils
         }
     }
 
-    public static string GetSimpleNodeName(string name)
+    public static string GetSimpleNodeName(this string name)
     {
         // Keeps only the text after the last "/", so "a/b/c" gives "c".
         return Regex.Replace(name, @"^([\s\S]*(/))*", string.Empty);

@@ -155,7 +155,7 @@ public class RenderCar
         // The sensitivity pref is divided by 50, so a stored 50 gives 1.0 and the default of 1
         // gives 0.02.
         _carPhysics.SetSensitivityValue((float)playerIntPrefs / 50f);
-        if (_ObjCharacterRef.Get_ObjectType() == EObject_Type.OE_AI)
+        if (_ObjCharacterRef.Get_ObjectType() == ECharacterBaseType.Character_Type_Npc)
         {
         }
         else

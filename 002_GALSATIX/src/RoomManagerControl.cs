@@ -128,7 +128,7 @@ public class RoomManagerControl : ControlBase
         }
         // The callback always runs, even on failure, so the caller can close its dialog and react
         // to the error code.
-        OnNetActionCall(new ResponseBase((int)eRet));
+        OnNetActionCall(new ResponseBase(eRet));
     }
 
     /// <summary>
@@ -166,7 +166,7 @@ public class RoomManagerControl : ControlBase
                 EventManager.PostEvent(eEventDefine.EventType_TriggerSoundEffect, new SoundTriggerParam("加入成功", 56, true));
             }
         }
-        OnNetActionCall(new ResponseBase((int)eRet));
+        OnNetActionCall(new ResponseBase(eRet));
     }
 
     /// <summary>
@@ -205,7 +205,7 @@ public class RoomManagerControl : ControlBase
                 EventManager.PostEvent(eEventDefine.EventType_TriggerSoundEffect, new SoundTriggerParam("快速加入失败", 57, true));
             }
         }
-        OnNetActionCall(new ResponseBase((int)eRet));
+        OnNetActionCall(new ResponseBase(eRet));
     }
 
     /// <summary>
@@ -452,7 +452,7 @@ public class RoomManagerControl : ControlBase
                 roomModel.SetCurCreateRoom(room);
             }
         }
-        OnNetActionCall(new ResponseBase((int)eRet));
+        OnNetActionCall(new ResponseBase(eRet));
     }
 
     /// <summary>

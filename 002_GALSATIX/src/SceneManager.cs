@@ -277,7 +277,7 @@ public class SceneManager : Singleton<SceneManager>, EventManager.EventProcessIn
     /// </summary>
     public void EnterBalanceScene()
     {
-        Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_EnterBalanceScene_64, "进入结算场景打点", Utils.GetGameRunningTime());
+        Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_EnterBalanceScene_64, "进入结算场景打点", Utils.GetGameRunningTime());
         GameCarManager.Clear();
         RouteManager.Clear();
         DealInGameCamera();

@@ -57,7 +57,7 @@ public class ShopManagerControl : ControlBase
         }
 
         //刷新
-        if (ConfigData.NetStatus == ENetStatus.ENetStatus_Off)
+        if (ConfigData.NetStatus == ENetStatus.SingleGame)
         {
             OnNetActionCall(response);
         }
@@ -101,7 +101,7 @@ public class ShopManagerControl : ControlBase
 
         GameShop shop = _model.GetShop(type);
 
-        if (ConfigData.NetStatus == ENetStatus.ENetStatus_Off)
+        if (ConfigData.NetStatus == ENetStatus.SingleGame)
         {
             if (shop.SetItemCount(index, count) != EErrorCode.ErrorCode_Success)
             {

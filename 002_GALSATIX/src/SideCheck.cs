@@ -21,7 +21,7 @@ public class SideCheck : MonoBehaviour
         {
             return;
         }
-        if (cPhy == null || cPhy.DriveState == EDiveState.eNoDrive)
+        if (cPhy == null || cPhy.DriveState == eDriveState.Locked)
         {
             return;
         }

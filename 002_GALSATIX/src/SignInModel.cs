@@ -248,7 +248,7 @@ public class SignInModel : ModelBase
             iBit = Utils.SetBitOfValue(_signData._iSignInHistory, NetTime.GetDay() - 1, true);
         }
 
-        if (ConfigData.NetStatus == ENUM_NetStatus.NetStatus_Local)
+        if (ConfigData.NetStatus == ENetStatus.SingleGame)
         {
             //放入 背包.
             TableSignIn table_SignIn = TableInit.SignIn.GetSignInJiangLi(NetTime.GetDay());
@@ -299,7 +299,7 @@ public class SignInModel : ModelBase
             return ret;
         }
 
-        if (ConfigData.NetStatus == ENUM_NetStatus.NetStatus_Local)
+        if (ConfigData.NetStatus == ENetStatus.SingleGame)
         {
             GameBagManagerModel gameBagMgrModel = ModelManager.GetModel<GameBagManagerModel>();
             if (gameBagMgrModel == null)
@@ -351,7 +351,7 @@ public class SignInModel : ModelBase
 
         // Local mode checks the diamond balance before deducting, so an early return leaves the
         // money untouched.
-        if (ConfigData.NetStatus == ENUM_NetStatus.NetStatus_Local)
+        if (ConfigData.NetStatus == ENetStatus.SingleGame)
         {
             PlayerAttriModel playerAttriModel = ModelManager.GetModel<PlayerAttriModel>();
             if (playerAttriModel == null)

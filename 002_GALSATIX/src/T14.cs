@@ -176,7 +176,7 @@ public class UITaskDayPop : UITaskPopBase {
 	}
 
 	private void OnGetGiftResponse(ResponseBase response) {
-		if (response.errorCode != ErrorCode.SUCCESS) {
+		if (response.errorCode != EErrorCode.ErrorCode_Success) {
 			UIPublicManager.OpenDialogOK(response.errorCode.ToString());
 		} else {
 			CloseEff();

@@ -58,7 +58,7 @@ public class Table_TaskData : Table_DataBase
 		for (int i=0, cnt = _iRewardItem.Count; i < cnt; i++)
 		{
 			// A missing id may throw inside the indexer rather than give null.
-			Rebuild.ItemBaseData item =  TableInit.ItemsInfo[_iRewardItem[i]._iItemId];
+			ItemBaseData item =  TableInit.ItemsInfo[_iRewardItem[i]._iItemId];
 			if(item!=null)
 			{
 				itemList.Add(_iRewardItem[i]);

@@ -12,7 +12,7 @@ public class TaskLogic_AlamChapterLevel : BaseLogic_Task
     {
         // Only tasks that are still in progress listen for events. Any other status clears the
         // flag, so OnFinish skips the unregister.
-        if (task._eStatus != ETaskStatus.Schedule)
+        if (task._eStatus != ENUM_TaskStatus.Process)
         {
             task._bIsRegisterEvent = false;
             return true;
@@ -68,7 +68,7 @@ public class TaskLogic_AlamChapterLevel : BaseLogic_Task
 		if(lvmodel != null)
 		{
 			GameLevel level = lvmodel.GetGameLevelByTableId(task._tableData._iLevelTableId);
-			if(level != null && level._eLevelStatus != GameLevel.eGameLevelStatus.NULL)
+			if(level != null && level._eLevelStatus != ENUM_LevelStatus.UnOpen)
 			{
 				task.UpdateTask(1);
 			}

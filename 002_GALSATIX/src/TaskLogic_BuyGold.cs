@@ -13,7 +13,7 @@ public class TaskLogic_BuyGold : BaseLogic_Task
     {
         // Only tasks in progress register. The flag keeps OnFinish from unregistering something
         // never registered.
-        if (task._eStatus != ETaskStatus.Schedule)
+        if (task._eStatus != ENUM_TaskStatus.Process)
         {
             task._bIsRegisterEvent = false;
             return true;

@@ -9,7 +9,7 @@ public class TaskLogic_ChapterLevel : BaseLogic_Task
     }
     public override bool Init(GameTask task)
     {
-        if (task._eStatus != ETaskStatus.Schedule)
+        if (task._eStatus != ENUM_TaskStatus.Process)
         {
             task._bIsRegisterEvent = false;
             return true;
@@ -64,7 +64,7 @@ public class TaskLogic_ChapterLevel : BaseLogic_Task
 		if(lvmodel != null)
 		{
 			GameLevel level = lvmodel.GetGameLevelByTableId(task._tableData._iLevelTableId);
-			if(level != null && level._eLevelStatus != GameLevel.eGameLevelStatus.NULL)
+			if(level != null && level._eLevelStatus != ENUM_LevelStatus.UnOpen)
 			{
 				task.UpdateTask(1);
 			}

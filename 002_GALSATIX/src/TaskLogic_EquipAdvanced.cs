@@ -11,7 +11,7 @@ public class TaskLogic_EquipAdvanced : BaseLogic_Task
 
     public override bool Init(GameTask task)
     {
-        if (task._eStatus != ETaskStatus.Schedule)
+        if (task._eStatus != ENUM_TaskStatus.Process)
         {
             task._bIsRegisterEvent = false;
             return true;
@@ -48,7 +48,7 @@ public class TaskLogic_EquipAdvanced : BaseLogic_Task
             return;
         }
         // Failed makes never count. Each success adds exactly 1.
-        if (item.iRetCode != EItemSystemRetCode.EItemSystem_Success)
+        if (item.iRetCode != EErrorCode.ErrorCode_Success)
         {
             return;
         }

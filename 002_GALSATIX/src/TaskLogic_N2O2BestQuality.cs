@@ -10,7 +10,7 @@ public class TaskLogic_N2O2BestQuality : BaseLogic_Task
     }
     public override bool Init(GameTask task)
     {
-        if (task._eStatus != ETaskStatus.Schedule)
+        if (task._eStatus != ENUM_TaskStatus.Process)
         {
             task._bIsRegisterEvent = false;
             return true;

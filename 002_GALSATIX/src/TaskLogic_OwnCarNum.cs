@@ -11,7 +11,7 @@ public class TaskLogic_OwnCarNum : BaseLogic_Task
 
     public override bool Init(GameTask task)
     {
-        if (task._eStatus != ETaskStatus.Schedule)
+        if (task._eStatus != ENUM_TaskStatus.Process)
         {
             task._bIsRegisterEvent = false;
             return true;

@@ -13,7 +13,7 @@ public class TaskLogic_PowerBestQuality : BaseLogic_Task
     /// </summary>
     public override bool Init(GameTask task)
     {
-        if (task._eStatus != TaskItemStatus.TaskItemStatus_NotRewraded)
+        if (task._eStatus != ENUM_TaskStatus.Process)
         {
             task._bIsRegisterEvent = false;
             return true;

@@ -12,7 +12,7 @@ public class TaskLogic_T7CarNum : BaseLogic_Task
     /// </summary>
     public override bool Init(GameTask task)
     {
-        if (task._eStatus != TaskItemStatus.TaskItemStatus_NotRewraded)
+        if (task._eStatus != ENUM_TaskStatus.Process)
         {
             task._bIsRegisterEvent = false;
             return true;

@@ -54,7 +54,7 @@ public class TaskManagerControl : ControlBase
             logInfo = "任务ID:" + task._tableData._iTaskId.ToString() + " 任务类型:" + type.ToString() + " 任务状态：" + task._eStatus.ToString();
 
             // Taken and Finish both report a task begin; Received and Reset report completion.
-            if(task._eStatus == ENUM_TaskStatus.Taked)
+            if(task._eStatus == ENUM_TaskStatus.Process)
             {
                 StatisticsAnalysisManager.getInstance().TaskBegin(taskInfo, type);
 
@@ -80,7 +80,7 @@ public class TaskManagerControl : ControlBase
     public void OnSubmintTask(int taskId, System.Action<ResponseBase> response)
     {
         _NetClientCall = response;
-        if (ConfigData.NetStatus == ENUM_NetStatus.NetStatus_Local)
+        if (ConfigData.NetStatus == ENetStatus.SingleGame)
         {
             OnNetActionCall(new ResponseBase());
         }
@@ -94,7 +94,7 @@ public class TaskManagerControl : ControlBase
     public void OnOneKeySubmitTask(List<int> idList, System.Action<ResponseBase> response)
     {
         _NetClientCall = response;
-        if (ConfigData.NetStatus == ENUM_NetStatus.NetStatus_Local)
+        if (ConfigData.NetStatus == ENetStatus.SingleGame)
         {
             OnNetActionCall(new ResponseBase());
         }

@@ -674,7 +674,7 @@ public class TaskManagerModel : ModelBase
     {
         // Main rows are grouped by prerequisite id so successors of a task can be found in one
         // lookup.
-        List<Table_TaskData> all = TableInit.TaskData.GetTaskData();
+        List<Table_TaskData> all = new List<Table_TaskData>(TableInit.TaskData.GetTaskData());
         for (int i = 0; i < all.Count; ++i)
         {
             Table_TaskData temp = all[i];

@@ -34,7 +34,7 @@ public class TrackControl : ControlBase
     private void OnResponse(ResponseBase response)
     {
         EErrorCode errorCode = response.errorCode;
-        if (errorCode != EErrorCode.Success)
+        if (errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogWarnText(response.errorCode.ToString());
         }
@@ -72,7 +72,7 @@ public class TrackControl : ControlBase
             rmg.LogInfo()
         });
         EErrorCode eErrorCode = (EErrorCode)rmg.GetDataI("ret");
-        if (EErrorCode.Success == eErrorCode)
+        if (EErrorCode.ErrorCode_Success == eErrorCode)
         {
             int dataI = rmg.GetDataI("id");
             TrackData byId = this.trackModel.GetById(dataI);
@@ -160,7 +160,7 @@ public class TrackControl : ControlBase
 
         // This reply uses the key "retCode", not "ret" like the other replies.
         EErrorCode eErrorCode = (EErrorCode)rmg.GetDataI("retCode");
-        if (EErrorCode.Success == eErrorCode)
+        if (EErrorCode.ErrorCode_Success == eErrorCode)
         {
             int dataI = rmg.GetDataI("id");
             TrackData byId = this.trackModel.GetById(dataI);
@@ -203,7 +203,7 @@ public class TrackControl : ControlBase
             rmg.LogInfo()
         });
         EErrorCode eErrorCode = (EErrorCode)rmg.GetDataI("ret");
-        if (EErrorCode.Success == eErrorCode)
+        if (EErrorCode.ErrorCode_Success == eErrorCode)
         {
             this.trackModel._trackDB.iEnterCount = rmg.GetDataI("Enter_Count");
             this.trackModel._trackDB.iEnterBuyCount = rmg.GetDataI("Enter_BuyCount");

@@ -249,7 +249,7 @@ public sealed class TrackData : DBObject
         historyBestScore = (float)rmg.GetDataI("HistoryBestTime") / 1000;
         curRank = rmg.GetDataI("CurrentMingCi");
         bestRank = rmg.GetDataI("HistoryMingCi");
-        newRecord = rmg.GetDataS("NewBestTime").ToBoolean();
+        newRecord = Utils.ToBoolean(rmg.GetDataS("NewBestTime"));
         //记录上升名次
         if (curRank > 0 && historyBestRank > 0)
             upRank = historyBestRank - curRank;
@@ -366,7 +366,7 @@ public sealed class TrackData : DBObject
         {
             foreach (KeyValuePair<string, string> limitItem in this.tableData.dicOpenLimit)
             {
-                switch (limitItem.Key.ToInt32())
+                switch (Utils.ToInt32(limitItem.Key))
                 {
                     case 1:
                         this.isTimer = true;

@@ -118,7 +118,7 @@ public class UIActivityFirstRecharge : UIBase
         {
             activityControl.Send_RewardItem((ResponseBase response) =>
             {
-                if (response.errorCode != ErrorCode.Success)
+                if (response.errorCode != EErrorCode.ErrorCode_Success)
                 {
                     UIPublicManager.OpenDialogOK(response.errorCode.ToString());
                     return;

@@ -298,7 +298,7 @@ public class UIActivityNewGift : UIPopBase
 
         private void OnResult_Action(ResponseBase response)
         {
-            if (response.errorCode != ErrorCode.Success)
+            if (response.errorCode != EErrorCode.ErrorCode_Success)
             {
                 UIPublicManager.OpenDialogOK(response.errorCode.ToString());
                 return;

@@ -37,7 +37,7 @@ public class UIActivityRight_1 : UIActivityRight_Base
         base.OnShow();
         // Only the activity's first id is used for this page.
         int id = styleBase.GetId(0);
-        dataBase = activityModel.GetData(id);
+        dataBase = afy.GetData(id);
 
         Refresh();
     }

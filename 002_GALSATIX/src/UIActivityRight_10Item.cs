@@ -138,7 +138,7 @@ internal class UIActivityRight_10Item : UIActivityRight_List_Item
 
     private void OnResult_Reward(ResponseBase response)
     {
-        if (response.errorCode != ErrorCode.Success)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
         }

@@ -67,7 +67,7 @@ public class UIActivityRight_13 : UIActivityRight_Base
         this.list.Show(this.styleBase, false);
         // listChildId must be non-empty; the last child id is looked up here.
         int key = this.styleBase.listChildId[this.styleBase.listChildId.Count - 1];
-        ActivityDataBase base3 = this.moneyModel.GetData(key);
+        ActivityDataBase base3 = this.afy.GetData(key);
         // The accumulated value extendValue is formatted into the description; an ampersand
         // becomes a line break.
         UIUtils.SetText(this.label_des, string.Format(Language.ValueForKey(this.styleBase.activityData.accuDes).Replace("&", "\n"), this.styleBase.extendValue));

@@ -125,7 +125,7 @@ class UIActivityRight_14Item : UIActivityRight_List_Item {
 
 	private void OnResult_Reward(ResponseBase response) {
 
-		if(response.errorCode != ErrorCode.Success) {
+		if(response.errorCode != EErrorCode.ErrorCode_Success) {
 			UIPublicManager.OpenDialogOK(response.errorCode.ToString());
 			return;
 		}

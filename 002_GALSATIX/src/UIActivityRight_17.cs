@@ -185,7 +185,7 @@ class UIActivityRight_17Item : UIActivityRight_List_Item {
     }
 
     private void OnResult_Reward(ResponseBase response) {
-        if (response.errorCode != ErrorCode.Success) {
+        if (response.errorCode != EErrorCode.ErrorCode_Success) {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
             return;
         }

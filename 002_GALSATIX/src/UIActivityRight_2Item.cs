@@ -138,7 +138,7 @@ class UIActivityRight_2Item : UIActivityRight_List_Item
 
     void OnResult_Reward(ResponseBase response)
     {
-        if (response.errorCode != ErrorCodeType.OK)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
             return;

@@ -130,7 +130,7 @@ class UIActivityRight_4Item : UIActivityRight_List_Item
 
     private void OnAction(ResponseBase response)
     {
-        if (response.errorCode != ErrorCodeType.OK)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
             return;

@@ -258,7 +258,7 @@ class UIActivityRight_5ItemCell : ComponentBase
 
     void OnResult_Reward(ResponseBase response)
     {
-        if (response.errorCode != ErrorCodeType.OK)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
             return;

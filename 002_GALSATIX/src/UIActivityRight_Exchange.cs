@@ -238,13 +238,13 @@ public class UIActivityRight_Exchange : UIActivityRight_Mulite
                 {
                     icon1.ShowSmallIcon(pair.Key, pair.Value);
                     SetCount(icon1, pair.Key, pair.Value);
-                    icon1.SetShowDetails();
+                    icon1.SetShowDetails(true);
                 }
                 if (index == 2)
                 {
                     icon2.ShowSmallIcon(pair.Key, pair.Value);
                     SetCount(icon2, pair.Key, pair.Value);
-                    icon2.SetShowDetails();
+                    icon2.SetShowDetails(true);
                 }
             }
 
@@ -266,7 +266,7 @@ public class UIActivityRight_Exchange : UIActivityRight_Mulite
                     UIUtils.SetData(label_eq, (object)string.Empty);
                     icon3.ShowSmallIcon(pair.Key, pair.Value);
                     UIUtils.SetActive(obj_arrow, true);
-                    icon3.SetShowDetails();
+                    icon3.SetShowDetails(true);
                     InitPos2();
                 }
                 if (index >= 2)
@@ -275,7 +275,7 @@ public class UIActivityRight_Exchange : UIActivityRight_Mulite
                     UIUtils.SetData(label_eq, (object)"=");
                     icon3.ShowSmallIcon(pair.Key, pair.Value);
                     UIUtils.SetActive(obj_arrow, false);
-                    icon3.SetShowDetails();
+                    icon3.SetShowDetails(true);
                     InitPos3();
                 }
                 break;

@@ -160,7 +160,7 @@ class LevelTargetItem : ComponentBase
         {
             var tableId = pair.Key;
             iconBase.ShowSmallIcon(pair.Key, pair.Value);
-            iconBase.SetShowDetails();
+            iconBase.SetShowDetails(true);
             // Only the first prize entry is shown; the loop breaks after one pass.
             itemInfo = TableInit.ItemsInfo[tableId];
             if (itemInfo != null)

@@ -66,7 +66,7 @@ public class UIActivityRight_MonthCard : UIActivityRight_Base
         // Chinese resources use the base picture; other languages add an underscore and the
         // default language suffix.
         string bgName = "Picture/activity/ui-huodong-yue02" + (Language.useChinesResource ? string.Empty : "_" + ConfigData.defaultLan) + ".png";
-        bgTexture.mainTexture = Resource.ResourceManager.LoadResource<Texture2D>(bgName, Resource.LoadedAssetType.AssetType_Picture_Picture);
+        bgTexture.mainTexture = Resource.ResourceManager.LoadResource<Texture2D>(bgName, LoadedAssetType.AssetType_Picture_Picture);
     }
 
     protected override void OnTweenFinish()

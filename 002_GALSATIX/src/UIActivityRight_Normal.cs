@@ -81,7 +81,7 @@ public class UIActivityRight_Normal : UIActivityRight_Base
     {
         base.OnShow();
         int _id = styleBase.GetId(0);
-        dataBase = base.activityControl.GetData(_id);
+        dataBase = afy.GetData(_id);
         Refresh();
 
     }
@@ -225,7 +225,7 @@ public class UIActivityRight_Normal : UIActivityRight_Base
     /// </summary>
     private void OnResult_Reward(ResponseBase response)
     {
-        if (response.errorCode != EErrorCode.Success)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
             return;

@@ -66,7 +66,7 @@ public class UIActivityRight_PerformanceRank : UIActivityRight_Base
             UIPerformanceRankItem item = _list[i];
             if (i >= styleBase.listChildId.Count)
                 continue;
-            item.Show(activityControl.GetData(styleBase.listChildId[i]),styleBase);
+            item.Show(afy.GetData(styleBase.listChildId[i]),styleBase);
         }
 
         // "&" in the localised description marks a line break.

@@ -56,7 +56,7 @@ public class UIActivityRight_Reward : UIActivityRight_Mulite
         }
         UIUtils.SetActive(go, true);
         int childId = styleBase.listChildId[_realIndex];
-        ActivityDataBase data = activityControl.GetData(childId);
+        ActivityDataBase data = afy.GetData(childId);
         // wrapIndex picks the row object. It assumes the row order matches item_0 to item_5.
         listItemUI[wrapIndex].Show(data, styleBase);
     }
@@ -181,7 +181,7 @@ public class UIActivityRight_Reward : UIActivityRight_Mulite
         //领取结果响应
         private void OnResult_Reward(ResponseBase response)
         {
-            if (response.errorCode != EErrorCode.Success)
+            if (response.errorCode != EErrorCode.ErrorCode_Success)
             {
                 UIPublicManager.OpenDialogOK(response.errorCode.ToString());
                 return;

@@ -136,7 +136,7 @@ public class UIActivityRight_SignIn : UIActivityRight_Base
 
     private void OnActivityCall(ResponseBase response)
     {
-        if (response.errorCode != EErrorCode.Success)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
             return;

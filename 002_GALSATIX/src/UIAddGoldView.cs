@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Model.PlayerModel;
 using System.Collections.Generic;
 
 public class UIAddGoldView : UIPopBase
@@ -166,7 +165,7 @@ public class UIAddGoldView : UIPopBase
     //历史记录请求
     void OnHistoryCall(ResponseBase response)
     {
-        if (response.errorCode != ErrorCodeEnum.OK)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
             return;
@@ -190,7 +189,7 @@ public class UIAddGoldView : UIPopBase
     //创建滚动条网络回调
     void OnPageNet(ResponseBase response)
     {
-        if (response.errorCode != ErrorCodeEnum.OK)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
             return;
@@ -206,7 +205,7 @@ public class UIAddGoldView : UIPopBase
     //金币兑换请求回调
     void OnResponse(ResponseBase response)
     {
-        if (response.errorCode != ErrorCodeEnum.OK)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             if (!UIPublicManager.OpenDialogOK(response.errorCode))
             {

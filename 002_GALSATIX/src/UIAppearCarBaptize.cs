@@ -274,7 +274,7 @@ public class UIAppearCarBaptize : UIPopBase
         {
             MarkItemParam p = param as MarkItemParam;
             // Any failed roll or save shows the error code and leaves the current state untouched.
-            if (p.iRetCode != ErrorCode.ItemOpSuccess)
+            if (p.iRetCode != EErrorCode.ErrorCode_Success)
             {
                 UIPublicManager.OpenDialogOK(p.iRetCode.ToString());
                 return;

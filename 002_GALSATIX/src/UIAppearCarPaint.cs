@@ -138,7 +138,7 @@ public class UIAppearCarPaint : UICarDisplayBase
         // when they succeed.
         if (p.iOperationType == 0 && p.iType == 0)
         {
-            if (p.eRet != ErrorCode.ItemOpSuccess)
+            if (p.eRet != EErrorCode.ErrorCode_Success)
             {
                 UIPublicManager.OpenDialogOK(p.eRet.ToString());
             }
@@ -149,7 +149,7 @@ public class UIAppearCarPaint : UICarDisplayBase
         }
         else if (p.iOperationType == 1 && p.iType == 0)
         {
-            if (p.eRet != ErrorCode.ItemOpSuccess)
+            if (p.eRet != EErrorCode.ErrorCode_Success)
             {
                 UIPublicManager.OpenDialogOK(p.eRet.ToString());
             }

@@ -134,7 +134,7 @@ public class UIAppearEquip : UICarDisplayBase
         // every result, failures included.
         Singleton<GUIManager>.Instance.SetCurViewCollider(true);
         CarFacadeOperateParam facadeParam = param as CarFacadeOperateParam;
-        if (facadeParam.eRet != NetProcess.ERespond_Result.NetProcess_Success)
+        if (facadeParam.eRet != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(facadeParam.eRet.ToString());
             return;

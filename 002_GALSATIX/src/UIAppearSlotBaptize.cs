@@ -170,7 +170,7 @@ public class UIAppearSlotBaptize : UICarDisplayBase
         if (evt == eEventDefine.EventType_ItemMakeGameItem)
         {
             MarkItemParam eq = param as MarkItemParam;
-            if (eq.iRetCode != NetProcess.ERespond_Result.NetProcess_Success)
+            if (eq.iRetCode != EErrorCode.ErrorCode_Success)
             {
                 UIPublicManager.OpenDialogOK(eq.iRetCode.ToString());
                 return;

@@ -450,7 +450,7 @@ public class UIAppearSlotEquip : UICarDisplayBase
                 Singleton<GUIManager>.Instance.SetCurViewCollider(true);
                 CarFacadeOperateParam carParam = param as CarFacadeOperateParam;
                 //有错误
-                if (carParam.eRet != EErroCode.ErrorCode_Succeed)
+                if (carParam.eRet != EErrorCode.ErrorCode_Success)
                 {
                     UIPublicManager.OpenDialogOK(carParam.eRet.ToString());
                     return;
@@ -463,7 +463,7 @@ public class UIAppearSlotEquip : UICarDisplayBase
                 //装备并且设置最新值
                 if (carParam.iOperationType == 0 && carParam.iType == 2)
                 {
-                    if (carParam.eRet != EErroCode.ErrorCode_Succeed)
+                    if (carParam.eRet != EErrorCode.ErrorCode_Success)
                     {
                         //返回错误值
                         UIPublicManager.OpenDialogOK(carParam.eRet.ToString());

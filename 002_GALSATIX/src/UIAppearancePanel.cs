@@ -42,7 +42,7 @@ public class UIAppearancePanel : UICarDisplayBase
         if (curCarItem == null)
             return;
         curCarInfo.Show(curCarItem);
-        bottomPack.SetPrevSelectState(curCarItem.GetCarMinTableId());
+        bottomPack.SetPrevSelectState(curCarItem.GetCarMinTableId(), null);
 
         bottomPack.Show(ECarType.MyOwn);
     }
@@ -55,7 +55,7 @@ public class UIAppearancePanel : UICarDisplayBase
         if (curCarItem == null)
             return;
         curCarInfo.Show(curCarItem);
-        bottomPack.SetPrevSelectState(curCarItem.GetCarMinTableId());
+        bottomPack.SetPrevSelectState(curCarItem.GetCarMinTableId(), null);
 
         bottomPack.Show(ECarType.MyOwn);
     }
@@ -128,7 +128,7 @@ public class UIAppearancePanel : UICarDisplayBase
         curCarItem = item.carItem;
         curCarInfo.Show(item.carItem);
         bottomPack.SetPrevSelectState(tableId, item);
-        CarManager.Instance.SwitchingCarWithULongID(item.carItem.UniqueID);
+        CarManager.Instance.SwitchingCarWithULongID(item.carItem.UniqueID, 0, null);
         playerControl.SetCurrentCarUniqueID(item.carItem.UniqueID);
     }
 }

@@ -75,7 +75,7 @@ public class UIBalanceLevelUp : UITipBase
 					if (roomControl != null)
 					{
 						
-						roomControl.SendExitScene();
+						roomControl.SendExitScene(null, 1);
 					}
 				}
 				
@@ -446,7 +446,7 @@ public class UIBalanceLevelUp : UITipBase
 						var control = ControlManager.GetControl<RankedGameControl>();
 						// The result of GetControl is used without a null check, unlike the other
 						// controls in this method.
-						control.EnterRanked();
+						control.EnterRanked(null);
 						break;
 					case EFuncOpen.NormalActivity: //普通充值活动
 						break;
@@ -795,7 +795,7 @@ public class UIBalanceLevelUp : UITipBase
 	{
 
 		// Runs on every click, before the button name is checked.
-		CUrlManager.SetMainViewHandTick();
+		CUrlManager.SetMainViewHandTick(true);
 		switch (go.name)
 		{
 			case "Btn_Empty":

@@ -5,6 +5,12 @@ using UnityEngine;
 /// </summary>
 public class UICarDisplay : UIBase
 {
+    // Show state (args[0]); 0 shows the car without animation
+    public enum DisplayMode
+    {
+        FromUICarDisplayBase = 1,
+    }
+
     CameraOrbit mCamOrbit;
     GameObject _obj_view;
 

@@ -43,7 +43,7 @@ public class UICarItemInfo : UICarItemBase
         CalCarStatus();
         RefreshStatus();
         // The used-car overlay is loaded and attached once, then only toggled on later refreshes.
-        if (carItem != null && ((carType == ECarType.Normal || (carType == ECarType.MyOwn))) && carItem.IsLocked(false))
+        if (carItem != null && ((carType == ECarType.MySelf || (carType == ECarType.MyOwn))) && carItem.IsLocked(false))
         {
             if (null == objUsedCar)
             {
@@ -180,7 +180,7 @@ public class UICarItemInfo : UICarItemBase
 		UIUtils.SetActive(icon_strengthen, false);
         UIUtils.SetActive(icon_comb, false);
         UIUtils.SetActive(icon_advance, false);
-        if (ECarType.Normal == carType)
+        if (ECarType.MySelf == carType)
         {
             // Missing fragment item counts as zero owned, e.g. "0/80".
             GameItem itemDebris = bagModel.GetItemByTableId(EGameBag_Type.EGameBagType_Warehouse, carData._iDebirsId);
@@ -210,7 +210,7 @@ public class UICarItemInfo : UICarItemBase
 		UIUtils.SetActive(icon_strengthen, false);
 		UIUtils.SetActive(icon_comb, true);
         UIUtils.SetActive(icon_advance, false);
-        if (ECarType.Normal == carType)
+        if (ECarType.MySelf == carType)
         {
             GameItem itemDebris = bagModel.GetItemByTableId(EGameBag_Type.EGameBagType_Warehouse, carData._iDebirsId);
             int own = 0;
@@ -237,7 +237,7 @@ public class UICarItemInfo : UICarItemBase
         UIUtils.SetActive(icon_strengthen, false);
         UIUtils.SetActive(icon_comb, false);
         UIUtils.SetActive(icon_advance, false);
-        if (ECarType.Normal == carType)
+        if (ECarType.MySelf == carType)
         {
             GameItem itemDebris = bagModel.GetItemByTableId(EGameBag_Type.EGameBagType_Warehouse, carData._iDebirsId);
             int own = 0;
@@ -283,7 +283,7 @@ public class UICarItemInfo : UICarItemBase
         {
             UIUtils.SetActive(icon_strengthen, false);
         }
-        if (ECarType.Normal == carType)
+        if (ECarType.MySelf == carType)
         {
             GameItem itemDebris = bagModel.GetItemByTableId(EGameBag_Type.EGameBagType_Warehouse, carData._iDebirsId);
             int own = 0;
@@ -316,7 +316,7 @@ public class UICarItemInfo : UICarItemBase
         UIUtils.SetActive(icon_strengthen, false);
         UIUtils.SetActive(icon_comb, false);
         UIUtils.SetActive(icon_advance, true);
-        if (ECarType.Normal == carType)
+        if (ECarType.MySelf == carType)
         {
             GameItem itemDebris = bagModel.GetItemByTableId(EGameBag_Type.EGameBagType_Warehouse, carData._iDebirsId);
             int own = 0;

@@ -290,7 +290,7 @@ public class UIChallengePanel : UIPanelBase
 
     void OnResult_challenge(ResponseBase response)
     {
-        if (response.errorCode != ERROR_TYPE.ENUM_NORMAL)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
         }

@@ -418,7 +418,7 @@ public class UIChapterPanel : UIPanelBase
 
         InGamingControl inGame = ControlManager.GetControl<InGamingControl>();
         GameLevel level = levelModel.GetGameLevelByTableId(inGame._iTablelId);
-        if(level != null && level._bSuccess && level._eLevelStatus != EBuf_Effect_Type.EBuf_Effect_Type_None
+        if(level != null && level._bSuccess && level._eLevelStatus != ENUM_LevelStatus.UnOpen
             && !level._bTalkNext && level._tableLevelData._iDialogAfter > 0)
         {
             GUIManager.Instance.ShowPanel<UILevelStoryPop>(new object[] { level._tableLevelData._iDialogAfter,

@@ -490,7 +490,7 @@ public class UIContainerItem : ComponentBase
     {
         // SynDataSame is not shown as an error: it means client and server differ, so the task
         // panel is refreshed instead.
-        if (response.errorCode != EErrorCode.Success && response.errorCode != EErrorCode.SynDataSame)
+        if (response.errorCode != EErrorCode.ErrorCode_Success && response.errorCode != EErrorCode.SynDataSame)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
             return;
@@ -528,7 +528,7 @@ public class UIContainerItem : ComponentBase
     /// <param name="response"></param>
     private void OnRewardFromWeb(ResponseBase response)
     {
-        if (response.errorCode != EErrorCode.Success && response.errorCode != EErrorCode.SynDataSame)
+        if (response.errorCode != EErrorCode.ErrorCode_Success && response.errorCode != EErrorCode.SynDataSame)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
             return;

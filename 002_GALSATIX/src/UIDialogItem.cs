@@ -83,7 +83,7 @@ public class UIDialogItem : UITipBase
 			// The prefab must hold grid children item_0 to item_3; the loop count caps the grid at
 			// four.
 			icon = new UIEquipIconBase(UIUtils.FindComponentByChild<Transform>(transform, "adapter/frame/center/grid/item_{0}", i));
-			icon.SetStyle(EEquipStyle.Normal, uiPanel.startingRenderQueue);
+			icon.SetStyle(EEquipStyle.Normal, uiPanel.startingRenderQueue, 1f);
 			listCount.Add(icon);
 		}
 
@@ -93,7 +93,7 @@ public class UIDialogItem : UITipBase
 		{
 			// Seven recycled cells serve any list length through OnInitItem.
 			icon = new UIEquipIconBase(UIUtils.FindComponentByChild<Transform>(transform, "adapter/frame/center/scroll_view/wrapcontent/item_{0}", i));
-			icon.SetStyle(EEquipStyle.Normal, uiPanel.startingRenderQueue);
+			icon.SetStyle(EEquipStyle.Normal, uiPanel.startingRenderQueue, 1f);
 			listCount2.Add(icon);
 		}
 

@@ -159,7 +159,7 @@ public class UIDialogSelectGuide : UITipBase
     }
     void GuideTypeCallBack(ResponseBase rb)
     {
-        if (rb.errorCode != EErrorCode.Success)
+        if (rb.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(rb.errorCode);
             return;

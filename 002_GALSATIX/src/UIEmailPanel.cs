@@ -434,7 +434,7 @@ public class UIEmailPanel : UIPanelBase
 
     private void OnDeleteGameEmail(ResponseBase response)
     {
-        if (response.errorCode != EErrorCode.Success)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
         }
@@ -452,7 +452,7 @@ public class UIEmailPanel : UIPanelBase
 
     private void OnFastRewardEmail(ResponseBase response)
     {
-        if (response.errorCode != EErrorCode.Success)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
         }
@@ -466,7 +466,7 @@ public class UIEmailPanel : UIPanelBase
 
     private void OnRewardEmail(ResponseBase response)
     {
-        if (response.errorCode != EErrorCode.Success)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
         }
@@ -482,7 +482,7 @@ public class UIEmailPanel : UIPanelBase
 
     private void OnReadEmail(ResponseBase response)
     {
-        if (response.errorCode != EErrorCode.Success)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             // A missing email means the local list is out of date, so it is redrawn before the
             // error is shown.

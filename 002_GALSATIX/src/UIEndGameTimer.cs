@@ -8,7 +8,12 @@ public enum WarnType
 {
     None,
     Normal,
-    Terrible
+    Terrible,
+    // A later kind has priority over an earlier one (OpenTimerNotTimer).
+    WrongWay1,
+    WrongWay2,
+    OverTime,
+    PVPEnd
 }
 
 public struct GameWarnInfo

@@ -245,7 +245,7 @@ public class UIEnterHall : UILogoPackBase, EventManager.EventProcessInterface
             }
         };
 
-        UIPublicManager.OpenDialogOK(call, call, EDialogOK.Timer, "Dialog_normalOk_ChannelFullTitle");
+        UIPublicManager.OpenDialogOK(call, call, EDialogOK.Timer, "Dialog_normalOk_ChannelFullTitle", string.Empty);
     }
 
     /// <summary>

@@ -87,7 +87,7 @@ public class UIEquipInstanll : UIPopBase
 					OnResponse_Strengthen(markParam);
 					// The guide only advances after a successful install, and is not reopened at
 					// the unlock step.
-					if(markParam.iRetCode == EErrorCode.Success)
+					if(markParam.iRetCode == EErrorCode.ErrorCode_Success)
                     {
 						int step = GuideStatic.CallBackAfterSave();
 						if (step != (int)GlobalStaticParameters.GuideStep.Step_UnLock)
@@ -134,7 +134,7 @@ public class UIEquipInstanll : UIPopBase
 
     private void OnResponse_Strengthen(MarkItemParam param)
     {
-        if (param.iRetCode != EErrorCode.Success)
+        if (param.iRetCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(param.iRetCode.ToString());
             return;

@@ -252,7 +252,7 @@ public class UIEquipStrengthenPanel : UIPanelBase {
                 {
                     Singleton<GUIManager>.Instance.ShowPanel<UIEquipStrengthenResult>(new object[] { _advPrevItem, curEquipItem, false });
                 }
-                else if (_param.iRetCode != EErrorCode.SUCCESS)
+                else if (_param.iRetCode != EErrorCode.ErrorCode_Success)
                 {
                     // If the code has no localized dialog, the raw error code is shown as text.
                     if (!UIPublicManager.OpenDialogOK(_param.iRetCode))
@@ -269,7 +269,7 @@ public class UIEquipStrengthenPanel : UIPanelBase {
             // Strengthen results are matched only by type and recipe, not by item id.
             if (_param.iType == EquipMakeType && _param.iRecipeTableid == (int)ECreate.ECreate_EquipStreng)
             {
-                if (_param.iRetCode == EErrorCode.SUCCESS)
+                if (_param.iRetCode == EErrorCode.ErrorCode_Success)
                 {
                     this.OnChangeView();
                     int guideId = GuideStatic.CallBackAfterSave();
@@ -554,7 +554,7 @@ public class UIEquipStrengthenPanel : UIPanelBase {
             {
                 UIPublicManager.OpenDialogWarnText(advancedPack._sWarnMsg);
             }
-            else if (advancedPack._code != EErrorCode.SUCCESS)
+            else if (advancedPack._code != EErrorCode.ErrorCode_Success)
             {
                 UIPublicManager.OpenDialogOK(advancedPack._code);
             }

@@ -290,7 +290,7 @@ public class UIFightPanel : UIBase
             SkillEventParam sp = param as SkillEventParam;
             // The event parameter is cast without a null check, so every skill event must carry a
             // SkillEventParam. Only skills granted by the server enable the button.
-            if (sp.eSKillFrom == EAddSkillState.eAddSkillFrom_Server)
+            if (sp.eSKillFrom == SkillEventParam.eSkillEventFrom.eSKillFrom_Add)
             {
                 btn_skill.isEnabled = true;
             }

@@ -349,7 +349,7 @@ public class UIFriendItem : ComponentBase
     private void OnHelpCall(ResponseBase response)
     {
         // On success only this row is redrawn, since one player's fuel state changed.
-        if (response.errorCode != EErrorCode.Success)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
         }
@@ -454,7 +454,7 @@ public class UIFriendItem : ComponentBase
     {
         // Accept, refuse and re-add can change which list the player belongs to, so the whole
         // panel refreshes even after an error.
-        if (response.errorCode != EErrorCode.Success)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode);
         }
@@ -467,7 +467,7 @@ public class UIFriendItem : ComponentBase
     /// <param name="response"></param>
     private void AddCommondFriendResponse(ResponseBase response)
     {
-        if (response.errorCode != EErrorCode.Success)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             // These server codes are mapped to specific warnings about the player already being a
             // friend, blocked, or in a pending request; any other error shows its raw code.

@@ -344,7 +344,7 @@ public class UIFriendPanel : UIPanelBase
     /// <param name="response"></param>
     private void OnResponse(ResponseBase response)
     {
-        if (response.errorCode != EErrorCode.Success)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
             return;
@@ -495,7 +495,7 @@ public class UIFriendPanel : UIPanelBase
 
     private void OnNetCall(ResponseBase response)
     {
-        if (response.errorCode != EErrorCode.Success)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
         }
@@ -512,7 +512,7 @@ public class UIFriendPanel : UIPanelBase
         {
             return;
         }
-        else if (response.errorCode != EErrorCode.Success)
+        else if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
         }

@@ -136,7 +136,7 @@ public class UIGarageBottomPack : ComponentBase
         // list index from 0.
         int curIndex = realIndex + iOffsetX;
         int _iTableId = 0;
-        if (eCarType == ECarType.Normal)
+        if (eCarType == ECarType.MySelf)
         {
             _iTableId = bagModel.GetCarTplId(curIndex);
         }
@@ -185,7 +185,7 @@ public class UIGarageBottomPack : ComponentBase
     {
         int _iCurIndex = GetCurCarIndex();
 
-        if (eCarType == ECarType.Normal)
+        if (eCarType == ECarType.MySelf)
         {
             iMaxCount = TableInit.CarDataInfo.GetCarCount();
         }
@@ -235,7 +235,7 @@ public class UIGarageBottomPack : ComponentBase
     /// </summary>
     private int GetCurCarIndex() {
         int _iCurIndex = 0;
-        if (eCarType == ECarType.Normal)
+        if (eCarType == ECarType.MySelf)
         {
             int _iTableId = playerModel.GetCurCarItem().GetCarMinTableId();
             _iCurIndex = bagModel.GetSortIndex(_iTableId);

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Garage screen for the player's own cars (ECarType.Self) or another player's (ECarType.Other). It
+/// Garage screen for the player's own cars (ECarType.MySelf) or another player's (ECarType.Other). It
 /// shows the selected car's stats, or its shard count and combine button when the car is not owned
 /// yet.
 /// </summary>
@@ -123,7 +123,7 @@ public class UIGaragePanel : UICarDisplayBase
 
         // During the guide on the player's own garage, the guide car becomes the current car if it
         // exists and is unlocked. Otherwise only an error is logged.
-        if (GuideStatic.IsGuiding() && eCarType == ECarType.Self)
+        if (GuideStatic.IsGuiding() && eCarType == ECarType.MySelf)
         {
             CarItem item = null;
             bagModel.TryGetPlayerByTableId(100010, out item);
@@ -139,7 +139,7 @@ public class UIGaragePanel : UICarDisplayBase
         CheckLock();
 
         iOpenCount = 0;
-        if (eCarType == ECarType.Self)
+        if (eCarType == ECarType.MySelf)
         {
             bagModel.CheckFuncNews();
             bagModel.TryGetPlayerByTableId(selectCarId, out curCarItem);
@@ -228,7 +228,7 @@ public class UIGaragePanel : UICarDisplayBase
             return;
         }
         base.OnShow(args);
-        if (eCarType == ECarType.Self)
+        if (eCarType == ECarType.MySelf)
         {
             if (curCarItem == null)
             {
@@ -375,7 +375,7 @@ public class UIGaragePanel : UICarDisplayBase
     /// </summary>
     protected override void OnBack()
     {
-        if (eCarType == ECarType.Self)
+        if (eCarType == ECarType.MySelf)
         {
             CarManager.Instance.SwitchingCarWithULongID(this._playerModel.GetCurrentCarUniqueID(), 0, (a) =>
             {
@@ -430,7 +430,7 @@ public class UIGaragePanel : UICarDisplayBase
                     // the result.
                     UICamera.onClick = OnAnyClick;
                     MarkItemParam ServerRet = param as MarkItemParam;
-                    if (ServerRet.iRetCode != (int)ERROR_CODE.ERROR_SUCCESS)
+                    if (ServerRet.iRetCode != EErrorCode.ErrorCode_Success)
                     {
                         UIPublicManager.OpenDialogOK(ServerRet.iRetCode.ToString());
                         return;
@@ -462,7 +462,7 @@ public class UIGaragePanel : UICarDisplayBase
         selectCarId = tableId;
         bottomPack.SetPrevSelectState(selectCarId, item);
         Singleton<GUIManager>.Instance.SetCur2Collider(false);
-        if (eCarType == ECarType.Self)
+        if (eCarType == ECarType.MySelf)
         {
             bagModel.TryGetPlayerByTableId(selectCarId, out curCarItem);
 
@@ -532,7 +532,7 @@ public class UIGaragePanel : UICarDisplayBase
             return;
         }
 
-        if (eCarType == ECarType.Self)
+        if (eCarType == ECarType.MySelf)
         {
             playerControl.SetCurrentCarUniqueID(curCarItem.UniqueID);
             // The star-up popup opens automatically only outside the guide, with iOpenCount above
@@ -551,7 +551,7 @@ public class UIGaragePanel : UICarDisplayBase
 
     void ShowAppearCarSlot()
     {
-        if (eCarType == ECarType.Self)
+        if (eCarType == ECarType.MySelf)
         {
             if (GlobalUI.CheckIsFuncOpen(EFuncOpen.BuySlotEquip, true))
             {

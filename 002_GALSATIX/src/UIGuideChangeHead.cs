@@ -171,7 +171,7 @@ public class UIGuideChangeHead : UITipBase {
 	}
 
 	void OnRefreshInput(ResponseBase response) {
-		if (response.errorCode != EErrorCode.Success) {
+		if (response.errorCode != EErrorCode.ErrorCode_Success) {
 			UIPublicManager.OpenDialogOK(response.errorCode.ToString());
 			return;
 		}
@@ -231,7 +231,7 @@ public class UIGuideChangeHead : UITipBase {
 	void OnBack_Action(ResponseBase response) {
 		// Cleared before checking the result so a failed request lets the player retry.
 		_bSend = false;
-		if (response.errorCode != EErrorCode.Success) {
+		if (response.errorCode != EErrorCode.ErrorCode_Success) {
 			UIPublicManager.OpenDialogOK(Language.ValueForKey(response.errorCode.ToString()));
 			return;
 		}

@@ -61,7 +61,7 @@ public class UILevelIconBoss : UILevelIconKey
                 UIPublicManager.OpenDialogItem(
                     () => {
                         levelControl.Send_BossFirstReward((ResponseBase response) => {
-                            if (response.errorCode == ERROR.NONE)
+                            if (response.errorCode == EErrorCode.ErrorCode_Success)
                             {
                                 RefreshBossIcon();
                                 UIPublicManager.OpenDialogWarnText(NoticeMsgType.Reward, Language.ValueForKey("level_boss_reward_Finish"));

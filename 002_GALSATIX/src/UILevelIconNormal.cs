@@ -74,7 +74,7 @@ public class UILevelIconNormal : UILevelIconBase
         gameLevel = levelModel.GetGameLevelByTableId(levelData._iLevelId);
 
         //关卡不被开启
-        if (gameLevel == null || gameLevel._eLevelStatus == ENUM_LevelStatus.Lock)
+        if (gameLevel == null || gameLevel._eLevelStatus == ENUM_LevelStatus.UnOpen)
         {
             UnLock();
             return;

@@ -250,7 +250,7 @@ public class UILevelPopBase : UIFixedPop
     /// <param name="response"></param>
     private void OnResponse(ResponseBase response)
     {
-        if (response.errorCode != ERROR_CODE.SUCCESS)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
             return;

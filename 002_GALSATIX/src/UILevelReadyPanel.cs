@@ -236,7 +236,7 @@ public class UILevelReadyPanel : UILevelPopBase
             UIUtils.SetText(label_Open_money, "#gas00#[ff0000]{0}[-]", need_gas);
         }
 
-        if (levelData._eLevelType == ELevelType.TYPE_NORMAL)
+        if (levelData._eLevelType == ELevelType.Level_Normal)
         {
             UIUtils.SetActive(obj_ord, false);
             refreshNormal();

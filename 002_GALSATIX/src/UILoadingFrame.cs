@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Resource;
 using System.Runtime.InteropServices;
-using Model.PlayerModel;
 
 /// <summary>
 /// loading的进度条

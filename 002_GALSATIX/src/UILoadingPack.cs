@@ -39,8 +39,8 @@ public class UILoadingPack : UILogoPackBase
         {
             GlobalUI.LoadUIFont(Language.GetFontName());
             StatisticsAnalysisManager.getInstance().ShowNoticePanel();
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_ShowNoticePanel_5, "资源加载完成，显示公告页面", Utils.GetGameRunningTime());
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_OpenAcquiesceNotice_57, "打开默认公告打点", Utils.GetGameRunningTime());
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_ShowNoticePanel_5, "资源加载完成，显示公告页面", Utils.GetGameRunningTime());
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_OpenAcquiesceNotice_57, "打开默认公告打点", Utils.GetGameRunningTime());
             Singleton<GUIManager>.Instance.ShowPanel<UINoticePanel>(new System.Action(NewVerisonPop), checkRes.getNoticeInfo());
         }
         else if (eCheckState == CheckUpdateRes.Enum_CheckState.DOWNLOAD_APP)
@@ -142,7 +142,7 @@ public class UILoadingPack : UILogoPackBase
     private void NewVerisonPop()
     {
         CAppLogPrint.InfoFormat("-------------------------------------------> SDK init------------->");
-        Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_CloseAcquiesceNotice_46, "点击关闭默认公告事件打点", Utils.GetGameRunningTime());
+        Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_CloseAcquiesceNotice_46, "点击关闭默认公告事件打点", Utils.GetGameRunningTime());
         UILogoPanel.Instance.ShowState(ELogoState.EnterHall);
     }
 

@@ -172,7 +172,7 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
                         // These store kits pass their own uid straight to the game login as a
                         // Channel player. Failed results for kits tested together with Success
                         // fall through and are ignored.
-                        if (loginResult.SourceType == eAppChannelSourceType.Xiao_Mi && loginResult.LoginResult == eAppChannelOperateResult.Success)
+                        if (loginResult.SourceType == eAppChannelSourceType.Xiao_Mi && loginResult.LoginResult == eAppLoginResult.Login_Success)
                         {
                             //小米直接使用第三方的id(account_uid)登录游戏
                             CAppLogPrint.InfoFormat("xiao mi login success!");
@@ -181,7 +181,7 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
                         }
                         else if (loginResult.SourceType == eAppChannelSourceType.Xiao_Mi_IOS)//IOS下账密方式登录
                         {
-                            if (loginResult.LoginResult == eAppChannelOperateResult.Success)
+                            if (loginResult.LoginResult == eAppLoginResult.Login_Success)
                             {
                                 CAppLogPrint.InfoFormat("xiao mi ios login success!");
                                 _thirdLoginResult = loginResult;
@@ -194,7 +194,7 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
                                 Get<UIEnterHall>(ELogoState.EnterHall).ShowEnterType();
                             }
                         }
-                        else if (loginResult.SourceType == eAppChannelSourceType.XSDK && loginResult.LoginResult == eAppChannelOperateResult.Success)
+                        else if (loginResult.SourceType == eAppChannelSourceType.XSDK && loginResult.LoginResult == eAppLoginResult.Login_Success)
                         {
                             CAppLogPrint.InfoFormat("m7659 login success!");
                             _thirdLoginResult = loginResult;
@@ -202,7 +202,7 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
                         }
                         else if (loginResult.SourceType == eAppChannelSourceType.DOSDK)
                         {
-                            if (loginResult.LoginResult == eAppChannelOperateResult.Success)
+                            if (loginResult.LoginResult == eAppLoginResult.Login_Success)
                             {
                                 CAppLogPrint.InfoFormat("dosdk login success!");
 
@@ -217,7 +217,7 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
                         }
                         else if (loginResult.SourceType == eAppChannelSourceType.DOSDK_IOS)
                         {
-                            if (loginResult.LoginResult == eAppChannelOperateResult.Success)
+                            if (loginResult.LoginResult == eAppLoginResult.Login_Success)
                             {
                                 CAppLogPrint.InfoFormat("dosdk login success!");
                                 _thirdLoginResult = loginResult;
@@ -254,7 +254,7 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
                             || loginResult.SourceType == eAppChannelSourceType.Gionee
                             || loginResult.SourceType == eAppChannelSourceType.Oppo)
                         {
-                            if (loginResult.LoginResult == eAppChannelOperateResult.Success)
+                            if (loginResult.LoginResult == eAppLoginResult.Login_Success)
                             {
                                 CAppLogPrint.InfoFormat("{0} login success!", loginResult.SourceType.ToString());
 
@@ -268,7 +268,7 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
                                 CAppLogPrint.InfoFormat("{0} login failed!", loginResult.SourceType.ToString());
                             }
                         }
-                        else if (loginResult.SourceType == eAppChannelSourceType.Coolpad && loginResult.LoginResult == eAppChannelOperateResult.Success)
+                        else if (loginResult.SourceType == eAppChannelSourceType.Coolpad && loginResult.LoginResult == eAppLoginResult.Login_Success)
                         {
                             CAppLogPrint.InfoFormat("coolpad login success!");
 
@@ -279,7 +279,7 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
                             // takes the store path.
                             ControlManager.GetControl<LoginControl>().OnSDKLoginSuccess(loginResult);
                         }
-                        else if (loginResult.SourceType == eAppChannelSourceType.Lenovo && loginResult.LoginResult == eAppChannelOperateResult.Success)
+                        else if (loginResult.SourceType == eAppChannelSourceType.Lenovo && loginResult.LoginResult == eAppLoginResult.Login_Success)
                         {
                             CAppLogPrint.InfoFormat("Lenovo login success!");
 
@@ -287,7 +287,7 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
 
                             ControlManager.GetControl<LoginControl>().OnSDKLoginSuccess(loginResult);
                         }
-                        else if (loginResult.SourceType == eAppChannelSourceType.Qihoo && loginResult.LoginResult == eAppChannelOperateResult.Success)
+                        else if (loginResult.SourceType == eAppChannelSourceType.Qihoo && loginResult.LoginResult == eAppLoginResult.Login_Success)
                         {
                             CAppLogPrint.InfoFormat("Qihoo login success!");
 
@@ -295,7 +295,7 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
 
                             ControlManager.GetControl<LoginControl>().OnSDKLoginSuccess(loginResult);
                         }
-                        else if (loginResult.SourceType == eAppChannelSourceType.UC && loginResult.LoginResult == eAppChannelOperateResult.Success)
+                        else if (loginResult.SourceType == eAppChannelSourceType.UC && loginResult.LoginResult == eAppLoginResult.Login_Success)
                         {
                             CAppLogPrint.InfoFormat("UC login success!");
 
@@ -303,7 +303,7 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
 
                             ControlManager.GetControl<LoginControl>().OnSDKLoginSuccess(loginResult);
                         }
-                        else if (loginResult.SourceType == eAppChannelSourceType.Baidu && loginResult.LoginResult == eAppChannelOperateResult.Success)
+                        else if (loginResult.SourceType == eAppChannelSourceType.Baidu && loginResult.LoginResult == eAppLoginResult.Login_Success)
                         {
                             CAppLogPrint.InfoFormat("Baidu login success!");
 
@@ -311,7 +311,7 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
 
                             Login(loginResult.account_uid_str, loginResult.UserPassword, LoginControl.PlayerType.Channel, loginResult.SourceType);
                         }
-                        else if (loginResult.SourceType == eAppChannelSourceType.Meizu && loginResult.LoginResult == eAppChannelOperateResult.Success)
+                        else if (loginResult.SourceType == eAppChannelSourceType.Meizu && loginResult.LoginResult == eAppLoginResult.Login_Success)
                         {
                             CAppLogPrint.InfoFormat("Meizu login success!");
 
@@ -319,7 +319,7 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
 
                             Login(loginResult.account_uid_str, loginResult.UserPassword, LoginControl.PlayerType.Channel, loginResult.SourceType);
                         }
-                        else if (loginResult.SourceType == eAppChannelSourceType.Tencent && loginResult.LoginResult == eAppChannelOperateResult.Success)
+                        else if (loginResult.SourceType == eAppChannelSourceType.Tencent && loginResult.LoginResult == eAppLoginResult.Login_Success)
                         {
                             CAppLogPrint.InfoFormat("Tencent login success!");
 
@@ -329,7 +329,7 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
                         }
                         else if (loginResult.SourceType == eAppChannelSourceType.HuaWei)
                         {
-                            if (loginResult.LoginResult == eAppChannelOperateResult.Success)
+                            if (loginResult.LoginResult == eAppLoginResult.Login_Success)
                             {
                                 CAppLogPrint.InfoFormat("huawei login success!");
 
@@ -345,7 +345,7 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
                         }
                         else if (loginResult.SourceType == eAppChannelSourceType.XiGua)
                         {
-                            if (loginResult.LoginResult == eAppChannelOperateResult.Success)
+                            if (loginResult.LoginResult == eAppLoginResult.Login_Success)
                             {
                                 CAppLogPrint.InfoFormat("xigua login success!");
 
@@ -360,7 +360,7 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
                         }
                         else if (loginResult.SourceType == eAppChannelSourceType.Pritefen)
                         {
-                            if (loginResult.LoginResult == eAppChannelOperateResult.Success)
+                            if (loginResult.LoginResult == eAppLoginResult.Login_Success)
                             {
                                 CAppLogPrint.InfoFormat("pritefen login success!");
 
@@ -376,7 +376,7 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
                         }
                         else if (loginResult.SourceType == eAppChannelSourceType.Pritefen_IOS)//IOS下账密方式登录
                         {
-                            if (loginResult.LoginResult == eAppChannelOperateResult.Success)
+                            if (loginResult.LoginResult == eAppLoginResult.Login_Success)
                             {
                                 CAppLogPrint.InfoFormat("pritefen_ios login success!");
                                 _thirdLoginResult = loginResult;
@@ -626,7 +626,7 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
             logo2Show.Show(delegate
             {
                 logo2Show.Hide();
-                Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_ShowLogoBeforLoadConfig_3, "UILogoPanel,游戏中的logo图标隐藏，uilogo界面显示", Utils.GetGameRunningTime());
+                Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_ShowLogoBeforLoadConfig_3, "UILogoPanel,游戏中的logo图标隐藏，uilogo界面显示", Utils.GetGameRunningTime());
                 StartCoroutine(InitGameConfig());
                 ShowState(ELogoState.Logo);
                 ShowLogo1();
@@ -711,7 +711,7 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
         {
             case "Btn_notice":
                 {
-                    Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_OpenNotice_48, "打开公告事件打点", Utils.GetGameRunningTime());
+                    Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_OpenNotice_48, "打开公告事件打点", Utils.GetGameRunningTime());
                     // If the loading pack or its notice info is unavailable, the notice panel
                     // falls back to ConfigData.dicNotice.
                     try
@@ -758,7 +758,7 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
                         return str;
                     };
 
-                    var panel = GUIManager.Instance.ShowPanel<UIPopPlayerInput>(EPopInput.TwoInput,
+                    GUIManager.Instance.ShowPanel<UIPopPlayerInput>(EPopInput.TwoInput,
                                                                                     "PlayerInput_tip_OK",
                                                                                     "PlayerInput_tip_fbCancel",
                                                                                     "PlayerInput_tip_Accountconnect",
@@ -785,7 +785,7 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
                         }
                         return;
                     }
-                    Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_GameStart_50, "点击开始游戏事件打点", Utils.GetGameRunningTime());
+                    Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_GameStart_50, "点击开始游戏事件打点", Utils.GetGameRunningTime());
                     _iOperType = 1;
                     BindingAddress();
                 }
@@ -800,7 +800,7 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
                 }
                 break;
             case "Btn_channel":
-                Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_OpenGameChannelPanel_47, "打开选服事件打点", Utils.GetGameRunningTime());
+                Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_OpenGameChannelPanel_47, "打开选服事件打点", Utils.GetGameRunningTime());
                 GUIManager.Instance.ShowPanel<UIGameChannelPanel>();
                 break;
             case "Btn_tourist":
@@ -834,13 +834,13 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
                 // QQ and WeChat differ only in the LoginType parameter given to the platform. Both
                 // then start the game through BindingAddress.
                 Singleton<PlatformManager>.Instance.platform.SetParams("LoginType", "qq");
-                Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_GameStart_50, "点击开始游戏事件打点", Utils.GetGameRunningTime());
+                Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_GameStart_50, "点击开始游戏事件打点", Utils.GetGameRunningTime());
                 _iOperType = 1;
                 BindingAddress();
                 break;
             case "Btn_wx":
                 Singleton<PlatformManager>.Instance.platform.SetParams("LoginType", "wx");
-                Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_GameStart_50, "点击开始游戏事件打点", Utils.GetGameRunningTime());
+                Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_GameStart_50, "点击开始游戏事件打点", Utils.GetGameRunningTime());
                 _iOperType = 1;
                 BindingAddress();
                 break;
@@ -864,7 +864,7 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
 
                     // A successful store login with a uid overrides the saved playerId when the
                     // state check is sent.
-                    if(_thirdLoginResult != null && _thirdLoginResult.LoginResult == eAppChannelOperateResult.Success && !string.IsNullOrEmpty(_thirdLoginResult.account_uid_str))
+                    if(_thirdLoginResult != null && _thirdLoginResult.LoginResult == eAppLoginResult.Login_Success && !string.IsNullOrEmpty(_thirdLoginResult.account_uid_str))
                     {
                         CAppLogPrint.InfoFormat("---------> 如果第三方登录成功， 用第三方的account:{0}", _thirdLoginResult.account_uid_str);
                         playerIdStr = _thirdLoginResult.account_uid_str;
@@ -1113,10 +1113,10 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
                     SceneManager.Instance.EnterTestMatchScene(10010001, EGameMatchType.NormalPVE);
                     break;
             }
-        }, ModelManager.GetModel<PlayerAttriModel>(),
+        }, new ModelBase[] { ModelManager.GetModel<PlayerAttriModel>(),
         ModelManager.GetModel<GameBagManagerModel>(),
         ModelManager.GetModel<ActivityModel>(),
-        ModelManager.GetModel<GameFriendModel>());
+        ModelManager.GetModel<GameFriendModel>() });
     }
     /// <summary>
     /// The UI prefabs are requested first and the local configs are loaded from bundles. Only then
@@ -1134,7 +1134,7 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
 
         yield return StartCoroutine(LoadConfigs.LoadConfigFromABLocal());
         _bLoadRes = true;
-        Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_ShowLogoFinishStartCheckConfig_4, "开始加载场景资源", Utils.GetGameRunningTime());
+        Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_ShowLogoFinishStartCheckConfig_4, "开始加载场景资源", Utils.GetGameRunningTime());
         yield return new WaitForEndOfFrame();
         if (ConfigData.eACSType == eAppChannelSourceType.Tencent) //qq微信启动
         {
@@ -1275,7 +1275,7 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
                     // With no usable kit result, one is rebuilt from the saved account. Guest or
                     // normal type follows the saved player type, so the LoginResult event saves it
                     // the same way again.
-                    if (_thirdLoginResult == null || string.IsNullOrEmpty(_thirdLoginResult.account_uid_str) || _thirdLoginResult.LoginResult != eAppChannelOperateResult.Success)
+                    if (_thirdLoginResult == null || string.IsNullOrEmpty(_thirdLoginResult.account_uid_str) || _thirdLoginResult.LoginResult != eAppLoginResult.Login_Success)
                     {
                         PlayerPrefsData.AccountPwd lastAccount = Singleton<PlayerPrefsData>.Instance.GetLatestAccount();
                         if (lastAccount != null)
@@ -1329,7 +1329,7 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
                 else if (ConfigData.eACSType == eAppChannelSourceType.Pritefen_IOS)//IOS下账密方式登录
                 {
                     CAppLogPrint.InfoFormat("PritefenSDK---> ios平台 点击进入游戏...");
-                    if (_thirdLoginResult != null && _thirdLoginResult.LoginResult == eAppChannelOperateResult.Success)
+                    if (_thirdLoginResult != null && _thirdLoginResult.LoginResult == eAppLoginResult.Login_Success)
                     {
                         Login(_thirdLoginResult.account_uid_str, _thirdLoginResult.UserPassword, LoginControl.PlayerType.Channel, _thirdLoginResult.SourceType);
                     }
@@ -1423,7 +1423,7 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
     /// </summary>
     public void IOSLogin()
     {
-        if (_thirdLoginResult == null || string.IsNullOrEmpty(_thirdLoginResult.account_uid_str) || _thirdLoginResult.LoginResult != eAppChannelOperateResult.Success)
+        if (_thirdLoginResult == null || string.IsNullOrEmpty(_thirdLoginResult.account_uid_str) || _thirdLoginResult.LoginResult != eAppLoginResult.Login_Success)
         {
             PlayerPrefsData.AccountPwd lastAccount = Singleton<PlayerPrefsData>.Instance.GetLatestAccount();
             if (lastAccount != null)

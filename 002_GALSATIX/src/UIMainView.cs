@@ -337,7 +337,7 @@ public class UIMainView : UICarDisplayBase
 		// after the car reaches the main sub-state, which keeps them bound to the final camera.
 		if (Singleton<SceneManager>.Instance.isMainAnim && Singleton<SceneManager>.Instance.isFirstMain)
         {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_LoginGameSuccess_51, "登陆游戏成功事件打点", Utils.GetGameRunningTime());
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_LoginGameSuccess_51, "登陆游戏成功事件打点", Utils.GetGameRunningTime());
             CarManager.Instance.SwitchingCarSubStateInGarage(eCarSubStateInGarage.Main, delegate
 			{
 				ShadowManager.Instance.UpdateCameraEvents();
@@ -1046,7 +1046,7 @@ public class UIMainView : UICarDisplayBase
 
 	private void OnResult_ActOther(ResponseBase response)
 	{
-		if (response.errorCode != errorCode.Success)
+		if (response.errorCode != EErrorCode.ErrorCode_Success)
 		{
 			// If building the message throws, the raw error code text is shown instead.
 			try

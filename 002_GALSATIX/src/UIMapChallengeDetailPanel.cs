@@ -246,7 +246,7 @@ public class UIMapChallengeDetailPanel : UIPanelBase
 
     void OnResult_BuyCount(ResponseBase response)
     {
-        if (response.errorCode != ErrorCode.ErrorCodeSuccess)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
             return;

@@ -57,7 +57,7 @@ public class UIMapChallengeItem : ComponentBase
     {
         if (trackData != null)
         {
-            if (trackData.state == ETrackState.UnOpen)
+            if (trackData.state == ETrackState.NoChallenge)
             {
                 UIUtils.SetText(label_Limit, "MapChallenge_tip_OpenLimit", trackData.GetTimeLimit());
             }
@@ -73,7 +73,7 @@ public class UIMapChallengeItem : ComponentBase
     {
         switch (trackData.state)
         {
-            case ETrackState.UnOpen:
+            case ETrackState.NoChallenge:
                 UIUtils.SetActive(obj_challenging, false);
                 UIUtils.SetActive(label_Limit, true);
                 // Cleared here because Update fills the countdown on its next call while the entry
@@ -100,7 +100,7 @@ public class UIMapChallengeItem : ComponentBase
     /// </summary>
     void OnItemClick(GameObject go)
     {
-        if (trackData.state == ETrackState.UnOpen)
+        if (trackData.state == ETrackState.NoChallenge)
         {
             UIPublicManager.OpenDialogWarnText("track_map_list_lock");
             return;

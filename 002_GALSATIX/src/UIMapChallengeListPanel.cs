@@ -110,7 +110,7 @@ public class UIMapChallengeListPanel : UIBase
 
     void OnResponse(ResponseBase response)
     {
-        if (response.errorCode != ErrorCode.ErrorCodeSuccess)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode);
             return;

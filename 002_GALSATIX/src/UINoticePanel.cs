@@ -57,7 +57,7 @@ public class UINoticePanel : UIPopBase
     {
         // Both the back button and the empty background area close the notice.
         if (go.name == "Btn_back" || go.name == "Btn_Empty") {
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_CloseNotice_49, "关闭公告事件打点", Utils.GetGameRunningTime());
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_CloseNotice_49, "关闭公告事件打点", Utils.GetGameRunningTime());
             Singleton<GUIManager>.Instance.RemovePanel<UINoticePanel> ();
 
             UIEnterHall enterHall = UILogoPanel.Instance.Get<UIEnterHall> (ELogoState.EnterHall);

@@ -45,7 +45,7 @@ public class UIOtherNormalInfo : UIPlayerNormalInfoBase {
 		UIUtils.SetActive(obj_other,true);
 		// This is a first pass from the relation sent with the info; the Refresh call at the end
 		// then replaces it with the friend model's current view.
-		if(info._eOtherPlayerRelationType != EPlayerRelation.EPlayerRelation_NoFriend)
+		if(info._eOtherPlayerRelationType != EPlayerType.EPlayer_Other)
 		{
 			UIUtils.SetActive(obj_btnAdd,false);
 		}else
@@ -74,7 +74,7 @@ public class UIOtherNormalInfo : UIPlayerNormalInfoBase {
 		base.Refresh ();
 		// The friend model is checked again so the add button disappears once a request succeeds
 		// while the panel is open.
-		if(friendModel.IsFriend(curInfo._playerId) == EPlayerRelation.EPlayerRelation_NoFriend)
+		if(friendModel.IsFriend(curInfo._playerId) == EPlayerType.EPlayer_Other)
 		{
 			UIUtils.SetActive(obj_btnAdd,true);
 		}else

@@ -113,7 +113,7 @@ public class UIPVEBalance_Lost : UIBase
         UIUtils.SetActive(obj_level, false);
         UIUtils.SetActive(obj_normal, false);
 
-        if (gameLevel.GetLevelType() == ENUM_LevelType.PVE)
+        if (gameLevel.GetLevelType() == ELevelType.Level_Normal)
         {
             Init_normal();
         }
@@ -125,7 +125,7 @@ public class UIPVEBalance_Lost : UIBase
 
         InitReward();
 
-        if (eViewType == UINodesManager.ENUM_View_Type.ENUM_View_Type_Scene)
+        if (eViewType == EUIViewType.ViewUI)
             Singleton<GUIManager>.Instance.SetCurViewCollider(true);
         Singleton<GUIManager>.Instance.SetCur2Collider(true);
     }

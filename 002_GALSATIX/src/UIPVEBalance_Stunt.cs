@@ -76,7 +76,7 @@ public class UIPVEBalance_Stunt : UIBase
             UIUtils.SetText(arrLabel1[i], normalLogic.listStuntInfo[i].value1);
         }
 
-        if (eViewType == UINodesManager.ENUM_View_Type.ENUM_View_Type_Scene)
+        if (eViewType == EUIViewType.ViewUI)
             Singleton<GUIManager>.Instance.SetCurViewCollider(true);
         Singleton<GUIManager>.Instance.SetCur2Collider(true);
     }
@@ -102,7 +102,7 @@ public class UIPVEBalance_Stunt : UIBase
                 {
                     int iTableLevelId = gameLevel._tableLevelData._listUnlockLevels[0];
                     GameLevel nextLvel = levelModel.GetGameLevelByTableId(iTableLevelId);
-                    if (nextLvel != null && nextLvel.GetLevelType() == ENUM_LevelType.PVE && nextLvel._eLevelStatus == ENUM_LevelStatus.Open)
+                    if (nextLvel != null && nextLvel.GetLevelType() == ELevelType.Level_Normal && nextLvel._eLevelStatus == ENUM_LevelStatus.Open)
                     {
                         levelModel.curBalanceStatus = 0;
                     }

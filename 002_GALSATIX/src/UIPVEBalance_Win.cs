@@ -163,7 +163,7 @@ public class UIPVEBalance_Win : UIBase
         UIUtils.SetActive(obj_normal, false);
         // Guide levels show a single task in the "normal" block; all other levels show up to three
         // star tasks.
-        if (gameLevel.GetLevelType() == GameLevelType.GuideLevel)
+        if (gameLevel.GetLevelType() == ELevelType.Level_Guide)
         {
             Init_normal();
         }
@@ -174,7 +174,7 @@ public class UIPVEBalance_Win : UIBase
 
         InitReward();
 
-        if (eViewType == ENUM_VIEW_TYPE.ENUM_VIEW_COMMON)
+        if (eViewType == EUIViewType.ViewUI)
         {
             Singleton<GUIManager>.Instance.SetCurViewCollider(true);
         }
@@ -425,7 +425,7 @@ public class UIPVEBalance_Win : UIBase
             {
                 UIUtils.SetData(mBar, 0f);
                 UIUtils.SetData(labelLV, Language.ValueForKey("balance03_tip_playerLevel", targetLevel));
-                StartCoroutine(UIAnimUtils.SliderTweenAnim(mBar, target));
+                StartCoroutine(UIAnimUtils.SliderTweenAnim(mBar, target, null));
             }));
         }
         else
@@ -448,7 +448,7 @@ public class UIPVEBalance_Win : UIBase
 
             GameLevel nextLevel = levelModel.GetGameLevelByTableId(nextLevelId);
 
-            if (nextLevel != null && nextLevel.GetLevelType() == GameLevelType.GuideLevel && nextLevel._eLevelStatus == ENUM_LevelStatus.Open)
+            if (nextLevel != null && nextLevel.GetLevelType() == ELevelType.Level_Guide && nextLevel._eLevelStatus == ENUM_LevelStatus.Open)
             {
                 levelModel.curBalanceStatus = 0;
             }

@@ -111,7 +111,7 @@ public class UIPerformanceRankItem:ComponentBase
 
     private void OnResult_Reward(ResponseBase response)
     {
-        if (response.errorCode != EErrorCode.Success)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
             return;

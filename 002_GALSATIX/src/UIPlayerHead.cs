@@ -47,7 +47,7 @@ public class UIPlayerHead : ComponentBase
         friendControl = ControlManager.GetControl<GameFriendControl>();
         // Only non-default heads look up VIP parts; the default type leaves icon_vip null, so VIP
         // and grey calls need a non-default type.
-        if (type == EPlayerHeadType.Default)
+        if (type == EPlayerHeadType.Normal)
         {
             //头像框和图片
             icon_frame = UIUtils.FindComponentByChild<UISprite>(transform, "icon_frame");
@@ -234,7 +234,7 @@ public class UIPlayerHead : ComponentBase
     }
     private void OnResult_Find(ResponseBase response)
     {
-        if ((EErrorCode)response.errorCode != EErrorCode.Success)
+        if ((EErrorCode)response.errorCode != EErrorCode.ErrorCode_Success)
             return;
 
         PlayerBaseInfo playerInfo = new PlayerBaseInfo();

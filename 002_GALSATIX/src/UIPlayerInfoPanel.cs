@@ -262,7 +262,7 @@ public class UIPlayerInfoPanel : UITipBase {
 		friendControl.OnRequestAddFriend(curPlayerInfo._playerId,OnApplyFriendBackCall);
 	}
 	private void OnApplyFriendBackCall(ResponseBase response){
-		if (response.errorCode != EErrorCode.Success) {//失败
+		if (response.errorCode != EErrorCode.ErrorCode_Success) {//失败
 			// The server reports friend-request outcomes through these reused error codes; each
 			// maps to its own warning text.
 			if(response.errorCode == EErrorCode.ErrorCode_AchievementRewradFailed){
@@ -309,7 +309,7 @@ public class UIPlayerInfoPanel : UITipBase {
 		friendControl.OnDelFriend(curPlayerInfo._playerId,OnDeleteFriendResponse);
 	}
 	private void OnDeleteFriendResponse(ResponseBase response){
-		if (response.errorCode != EErrorCode.Success) {
+		if (response.errorCode != EErrorCode.ErrorCode_Success) {
 			return;
 		}
 
@@ -329,7 +329,7 @@ public class UIPlayerInfoPanel : UITipBase {
 		friendControl.OnAddblackNameFriend(curPlayerInfo._playerId,0,OnAddBlackCall);
 	}
 	private void OnAddBlackCall(ResponseBase response){
-		if (response.errorCode != EErrorCode.Success) {
+		if (response.errorCode != EErrorCode.ErrorCode_Success) {
 			UIPublicManager.OpenDialogOK(response.errorCode.ToString());
 			return;
 		}

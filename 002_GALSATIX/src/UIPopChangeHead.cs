@@ -613,7 +613,7 @@ public class UIPopChangeHead : UITipBase
     // 购买响应
     private void OnResponse(ResponseBase response)
     {
-        if (response.errorCode != EErrorCode.Success)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
         }
@@ -644,7 +644,7 @@ public class UIPopChangeHead : UITipBase
     /// </summary>
     private void RefreshHead(ResponseBase response)
     {
-        if (response.errorCode != EErrorCode.Success)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
         }

@@ -457,7 +457,7 @@ public class UIPopPlayerInput : UITipBase
     // 获取随机点击响应
     private void RefreshInputName(ResponseBase response)
     {
-        if (response.errorCode != EErrorCode.Success)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
         }
@@ -475,7 +475,7 @@ public class UIPopPlayerInput : UITipBase
     // 兑换响应
     private void OnExchangeNoCall(ResponseBase response)
     {
-        if (response.errorCode != EErrorCode.Success)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
         }
@@ -518,7 +518,7 @@ public class UIPopPlayerInput : UITipBase
 
     private void OnBack_Action(ResponseBase response)
     {
-        if (response.errorCode != EErrorCode.Success)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
         }

@@ -357,7 +357,7 @@ public class UIPublicManager
         {
             BlackCamera cam = UIUtils.GetCustomComponent<BlackCamera>(go);
             if (cam != null)
-                cam.PlayBlack();
+                cam.PlayBlack(1f, 1f);
         }
     }
 
@@ -370,7 +370,7 @@ public class UIPublicManager
             // cam is used here before the null check that follows it.
             cam.SetRect(width, height);
             if (cam != null)
-                cam.PlayBlack();
+                cam.PlayBlack(1f, 1f);
         }
     }
 

@@ -531,7 +531,7 @@ public class UIRankItemPack : ComponentBase
 
     private void OnResult_Find(ResponseBase response)
     {
-        if (response.errorCode != ErrorCode.Success)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             return;
         }

@@ -237,11 +237,11 @@ public class UIRankedBalance : UIBase
         {
             if (rankedModel.rankedGame.isBadgeLevelUp == 1)
             {
-                UIPublicManager.OpenDialogOK(null, EDialogOK.RankedLevelUp, "dialog2_ranked_title");
+                UIPublicManager.OpenDialogOK(null, EDialogOK.RankedLevelUp, "dialog2_ranked_title", string.Empty);
             }
             else
             {
-                UIPublicManager.OpenDialogOK(null, EDialogOK.RankedLevelUp, "dialog2_ranked_title2");
+                UIPublicManager.OpenDialogOK(null, EDialogOK.RankedLevelUp, "dialog2_ranked_title2", string.Empty);
             }
         }
 
@@ -386,7 +386,7 @@ public class UIRankedBalance : UIBase
             icon_progress.fillAmount = fLate;
             icon_progress1.fillAmount = fLate;
             // The tween only starts when play is true, which means after the open animation.
-            if (play) StartCoroutine(UIAnimUtils.IconTweenAnim(icon_progress1, f1));
+            if (play) StartCoroutine(UIAnimUtils.IconTweenAnim(icon_progress1, f1, null));
         }
         else
         {
@@ -395,7 +395,7 @@ public class UIRankedBalance : UIBase
             icon_progress1.color = new Color(192 / 255f, 75 / 255f, 106 / 255f);
             icon_progress1.fillAmount = fLate;
             icon_progress.fillAmount = fLate;
-            if (play) StartCoroutine(UIAnimUtils.IconTweenAnim(icon_progress, f1));
+            if (play) StartCoroutine(UIAnimUtils.IconTweenAnim(icon_progress, f1, null));
         }
     }
 

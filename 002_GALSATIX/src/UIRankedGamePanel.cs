@@ -213,7 +213,7 @@ public class UIRankedGamePanel:UIPanelBase
     {
         rankControl.Send_ListRank((response) =>
         {
-            if (response.errorCode == EGameErrorCode.Success)
+            if (response.errorCode == EErrorCode.ErrorCode_Success)
             {
                 isRank = true;
                 packHead.SetState(false);

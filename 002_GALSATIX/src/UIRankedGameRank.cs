@@ -135,7 +135,7 @@ public class UIRankedGameRank:ComponentBase
                 {
                     rankControl.Send_ListRank((response) =>
                     {
-                        if (response.errorCode == EGameErrorCode.Success)
+                        if (response.errorCode == EErrorCode.ErrorCode_Success)
                         {
                             listRank = rankModel.GetListRank(ERankType.ERankedGameLocalS);
                             mySelf = rankModel.GetMyRankByType(ERankType.ERankedGameLocalS);
@@ -155,7 +155,7 @@ public class UIRankedGameRank:ComponentBase
                 {
                     rankControl.Send_ListRank((response) =>
                     {
-                        if (response.errorCode == EGameErrorCode.Success)
+                        if (response.errorCode == EErrorCode.ErrorCode_Success)
                         {
                             listRank = rankModel.GetListRank(ERankType.ERankedGameFriend);
                             // The friend tab still pins the player's local rank entry.

@@ -125,7 +125,7 @@ public class UIRankedRankItem:ComponentBase
         {
             friendControl.OnRequestAddFriend(rankedInfo.ulPlayerId, (response) =>
             {
-                if (response.errorCode == EGameErrorCode.Success)
+                if (response.errorCode == EErrorCode.ErrorCode_Success)
                 {
                     // After a successful request the row is marked as sent, which hides the
                     // button; the state is kept on the shared info object, so redrawn rows keep

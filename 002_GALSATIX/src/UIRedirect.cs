@@ -103,7 +103,7 @@ public static class UIRedirect
                         // cast throw.
                         int id = (int)param[0];
                         GameCup cup = ModelManager.GetModel<CupMatchModel>().GetCupById(id);
-                        if (cup.eCupState == EcupState.UNFINISH)
+                        if (cup.eCupState == ECupState.Process)
                         {
                             Singleton<GUIManager>.Instance.ShowPanel<UITorphyDetails>(new object[] { cup });
                             // This break leaves the whole switch.
@@ -162,7 +162,7 @@ public static class UIRedirect
                         TrackData data = ModelManager.GetModel<TrackModel>().GetById(id);
                         // A track that is in play or unfinished opens directly; a missing or other
                         // track falls back to the track list.
-                        if ((data != null) && (data.state == ETrackState.Gaming || data.state == ETrackState.UnFinish))
+                        if ((data != null) && (data.state == ETrackState.Gaming || data.state == ETrackState.Open))
                         {
                             ControlManager.GetControl<TrackControl>().SendOpenView(data);
                             break;

@@ -354,7 +354,7 @@ public class UIRoomListPanel : UIPanelBase
 
     private void OnResult_Sreach(ResponseBase response)
     {
-        if (response.errorCode == EErrorCode.Success)
+        if (response.errorCode == EErrorCode.ErrorCode_Success)
         {
             Singleton<GUIManager>.Instance.ShowPanel<UIRoomPanel>();
         }
@@ -374,7 +374,7 @@ public class UIRoomListPanel : UIPanelBase
 
     private void OnResult_EnterRoom(ResponseBase response)
     {
-        if (response.errorCode != EErrorCode.Success)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogWarnText(response.errorCode.ToString());
             // After a failed join from the list, the model is asked to reload from the row that
@@ -392,7 +392,7 @@ public class UIRoomListPanel : UIPanelBase
 
     private void OnResult_QuickEnter(ResponseBase response)
     {
-        if (response.errorCode != EErrorCode.Success)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogWarnText(response.errorCode.ToString());
             return;

@@ -215,7 +215,7 @@ public class UIShopFrame : UIPanelBase
 
     void OnNetBuyItem(ResponseBase response)
     {
-        if (response.errorCode != EErrorCode._OK)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             // Falls back to the raw error code name when no dialog is defined for that code.
             if (!UIPublicManager.OpenDialogOK(response.errorCode))
@@ -256,7 +256,7 @@ public class UIShopFrame : UIPanelBase
 
     void OnNetRefresh(ResponseBase response)
     {
-        if (response.errorCode != EErrorCode._OK)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             if (!UIPublicManager.OpenDialogOK(response.errorCode))
             {

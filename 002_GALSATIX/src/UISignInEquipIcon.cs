@@ -119,7 +119,7 @@ public class UISignInEquipIcon : UIEquipIconBase
 
     void OnSignInCall(ResponseBase response)
     {
-        if (response.errorCode != AltaRix.EErrorCode.None)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             //弹框玩家的信息，如果无法弹出提示就错误信息代号取出
             if (!UIPublicManager.OpenDialogOK(response.errorCode))

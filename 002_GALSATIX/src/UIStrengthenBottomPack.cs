@@ -207,7 +207,7 @@ public class UIStrengthenBottomPack : UIGarageBottomBase
             // 打开成功引导
             GuideStatic.checkOpenGuide();
 
-            TweenUtils.End(transform);
+            TweenUtils.End(transform, 1);
         });
     }
 

@@ -121,7 +121,7 @@ public class UITaskContainer : ComponentBase
 
         UIUtils.SetActive(obj_info, true);
 
-        if (curTask._eStatus == ENUM_TaskStatus.NotFinish)
+        if (curTask._eStatus == ENUM_TaskStatus.Process)
         {
             UIUtils.SetText(label_progress, "Task_tip_taskContainerProgress", curTask._iCurrent, curTask._tableData._iTaskGoal);
             // Remaining count is goal minus current; for 3 of 10 the text gets 7.
@@ -198,7 +198,7 @@ public class UITaskContainer : ComponentBase
 
     void OnResponse(ResponseBase response)
     {
-        if (response.errorCode != ENUM_ERRORTYPE.ENUM_ERRORTYPE_SUCCESS)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode);
             return;

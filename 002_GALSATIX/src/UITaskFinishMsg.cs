@@ -203,7 +203,7 @@ public class UITaskFinishMsg : UITipBase
                     {
                         RoomManagerControl roomControl = ControlManager.GetControl<RoomManagerControl>();
                         if (roomControl != null)
-                            roomControl.SendExitScene(null);
+                            roomControl.SendExitScene(null, 1);
                     }
                 }
                 UITaskPanel.ChangeState((ETaskPanelState)iTaskGoIndex);

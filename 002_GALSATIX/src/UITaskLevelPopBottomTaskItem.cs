@@ -203,7 +203,7 @@ internal class UITaskLevelPopBottomTaskItem : UIActivityRight_List_Item
     /// </summary>
     private void OnRewardFromWeb(ResponseBase response)
     {
-        if (response.errorCode != ErrorCode.RC200)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
             return;

@@ -104,7 +104,7 @@ public class UITaskPopBase : ComponentBase
 
     void OnRewardFromWeb(ResponseBase response)
     {
-        if (response.errorCode != ENUM_ERRORTYPE.ENUM_ERRORTYPE_SUCCESS)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
             return;

@@ -219,7 +219,7 @@ public class UITorphyDetails : UIPanelBase
     /// </summary>
     void OnResult_Rank(ResponseBase response)
     {
-        if (response.errorCode != ErrorCode.None)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
         }

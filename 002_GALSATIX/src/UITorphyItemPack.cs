@@ -170,7 +170,7 @@ public class UITorphyItemPack : ComponentBase
                 // empty list is only logged.
                 cupControl.GetCupBalanceReward(gameCup.tableId, (response) =>
                 {
-                    if (response.errorCode == ErrorCode.None)
+                    if (response.errorCode == EErrorCode.ErrorCode_Success)
                     {
                         List<AddItemInfo> list = gameCup.GetRankReward();
                         if (list != null && list.Count > 0)

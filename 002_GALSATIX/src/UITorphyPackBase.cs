@@ -178,7 +178,7 @@ public class UITorphyPackBase : ComponentBase, EventManager.EventProcessInterfac
     /// <summary> 开启比赛 </summary>
     protected void OnStartGame()
     {
-        if (gameCup.eCupState != eCupState.Open)
+        if (gameCup.eCupState != ECupState.Process)
         {   
             UIPublicManager.OpenDialogWarnText("WarnText_Torphy_NoOpen");
             return;

@@ -194,7 +194,7 @@ public class UITrackItemPack : ComponentBase
     /// </summary>
     public void Update()
     {
-        if (trackData != null && trackData.state == ETrackState.UnOpen)
+        if (trackData != null && trackData.state == ETrackState.NoChallenge)
         {
             UIUtils.SetText(label_lock, 
                 "MapChallenge_tip_OpenLimit",
@@ -218,7 +218,7 @@ public class UITrackItemPack : ComponentBase
         UIUtils.SetActive(this.label_time, false);
         switch (trackData.state)
         {
-            case ETrackState.UnOpen:
+            case ETrackState.NoChallenge:
                 UIUtils.SetActive(obj_lock, true);
                 UIUtils.SetText(label_state, "MapChallenge_tip_stateLock");
                 UIUtils.SetText(label_btn_apply, "Track_View_State01");
@@ -250,7 +250,7 @@ public class UITrackItemPack : ComponentBase
             CAppLogPrint.ErrorFormat("赛道赛数据为空");
             return;
         }
-        if (trackData.state == ETrackState.UnOpen)
+        if (trackData.state == ETrackState.NoChallenge)
         {
             UIPublicManager.OpenDialogWarnText("track_map_list_lock");
             return;
@@ -263,7 +263,7 @@ public class UITrackItemPack : ComponentBase
 
     private void OnResponse(ResponseBase response)
     {
-        if (response.errorCode != eErrorCode.SUCCESS)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode);
             return;

@@ -420,7 +420,7 @@ public class UIViewTopPack : ComponentBase , EventManager.EventProcessInterface
 		ReadNotice();
 		// 实时下载和读取
 		noticeControl.RecvNotice((response) =>{
-			if( response.errorCode == ErrorCode.None ) {
+			if( response.errorCode == EErrorCode.ErrorCode_Success ) {
 				ReadNotice();
 			}
 		} );

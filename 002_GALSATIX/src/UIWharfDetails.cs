@@ -466,7 +466,7 @@ public class UIWharfDetails : UIPanelBase
         if (temp != null)
         {
             EChouJiangType type = EChouJiangType.Normal;
-            if (goodData._eMoneyType == EMoneyType.YuanBao)
+            if (goodData._eMoneyType == EEconomic_Type.EconomicType_Diamond)
             {
                 type = EChouJiangType.Diamond;
             }

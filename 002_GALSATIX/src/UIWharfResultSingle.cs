@@ -44,9 +44,9 @@ public class UIWharfResultSingle : UIWharfResultBase
             _textArray[i] = UIUtils.FindComponentByChild<UIScrollText>(mTransform, "frame/text_row_" + i.ToString());
         }
         _label_ok      = UIUtils.FindComponentByChild<UILabel>(mTransform, "frame/Btn_OK");
-        _equipBigIcon  = new UIEquipIconBase(UIUtils.FindComponentByChild(mTransform, "frame/item/item", typeof(Transform)) as Transform);
+        _equipBigIcon  = new UIEquipIconBase(UIUtils.FindComponentByChild<Transform>(mTransform, "frame/item/item"));
         _icon_bg       = UIUtils.FindComponentByChild<UISprite>(mTransform, "frame/icon_bg");
-        _tranf_icon    = UIUtils.FindComponentByChild(mTransform, "frame/item"        , typeof(Transform)) as Transform;
+        _tranf_icon    = UIUtils.FindComponentByChild<Transform>(mTransform, "frame/item");
         _panel         = mTransform.GetComponent<UIPanel>() as UIPanel;
     }
 

@@ -71,7 +71,7 @@ public class UIWheelMode : UIOperationBase, EventManager.EventProcessInterface
 		GlobalUI.LoadUIFX(this.obj_left_nitro_press, "fx_danqianxia01_ef");
 		GlobalUI.LoadUIFX(this.obj_right_nitro_press, "fx_danqianxia01_ef");
 		this.playerModel = ModelManager.GetModel<PlayerAttriModel>();
-		this.inControl = ControlManager.GetControl<InGamingControl>(null);
+		this.inControl = ControlManager.GetControl<InGamingControl>();
 		this.mySelf = this.inControl.sceneModel.LookCharacter;
 		this.fMaxNitrogen = this.mySelf.GetMaxNitrogen();
 		this.bClickNitro = false;

@@ -41,7 +41,7 @@ public static class WebHeartBeatControl
     public static void Init()
     {
         // In fake network mode Init never sets m_isInit, so both beats stay disabled.
-        if (ConfigData.NetStatus == EConfigNetStatus.NetStatus_Fake)
+        if (ConfigData.NetStatus == ENetStatus.SingleGame)
         {
             return;
         }

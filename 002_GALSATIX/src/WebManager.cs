@@ -43,7 +43,7 @@ public class WebManager : Singleton<WebManager>
 
     public void SendPacket(string url, Dictionary<string, string> packet)
     {
-        if (ConfigData.NetStatus == NetSituation.NOTINITNET)
+        if (ConfigData.NetStatus == ENetStatus.SingleGame)
         {
             return;
         }

@@ -1219,6 +1219,7 @@ public enum EOperationMode
 	Wheel,
 	AutoAcceScreenTouch,
 	Max,
+	Gyroscope,
 }
 
 //player
@@ -1285,6 +1286,9 @@ public enum EPlayerAttributeIndex
 	MigrationPassword,
 	EBaseInfoDBKey_DiamondCardIsFirst,
 	RechargeNumToday,
+	eAttribute_ExpRate,
+	eAttribute_Accelerate,
+	eAttribute_Bonus,
 	/// <summary>
 	/// This stays last and equals the number of attribute slots, including Invalid.
 	/// </summary>
@@ -1335,7 +1339,11 @@ public enum EPlayerCarStatus
 	/// <summary>
 	/// 出战中
 	/// </summary>
-	Fighting
+	Fighting,
+	/// <summary>
+	/// 尚未开放
+	/// </summary>
+	NotYetReached
 }
 
 //挂机表
@@ -1616,7 +1624,17 @@ public enum ENUM_LevelStatus
 	/// <summary>
 	/// 解除状态
 	/// </summary>
-	UnHoldState
+	UnHoldState,
+
+	/// <summary>
+	/// 可进入但未通关 (the first win turns it Open)
+	/// </summary>
+	NotEnter,
+
+	/// <summary>
+	/// 已完成
+	/// </summary>
+	Finish
 }
 
 public enum EProto

@@ -95,6 +95,7 @@ public enum EGarageBtnEffType
 {
 	SopBtnEff,
 	PrefBtnEff,
+	AdvanceBtnEff,
 	Max,
 }
 public enum EGarageShowType
@@ -197,6 +198,7 @@ public enum EItemAction
 	Sell,
 	Used,
 	Comb,
+	Busy,
 }
 /// <summary>
 /// ItemDBKey_Begin and ItemDBKey_ID share 0. Keys index stored item fields from 0, and
@@ -253,6 +255,7 @@ public enum EItem_Quality
 	EItem_Quality_T6,
 	EItem_Quality_T7,
 	EItem_Quality_Max,
+	EItem_Quality_Gold = EItem_Quality_T5, //金色及以上有卡牌特效
 }
 /// <summary>
 /// EItem_Sort_Invalid is -1 and EItem_Sort_Car starts at 1, so the value 0 has no member. The later
@@ -351,6 +354,8 @@ public enum ELevelType
 	Level_PVP,
     Level_Day,
     Level_Guide,
+    Level_Main,
+    ELevelType_Storyline,
 	Max,
 }
 /// <summary>

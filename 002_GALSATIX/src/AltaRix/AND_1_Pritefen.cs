@@ -29,7 +29,7 @@ namespace AltaRix
         public override void SDKLogin ()
         {
             UIPublicManager.OpenDialogLoading(string.Empty);
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_SDKLoginStart_42, "SDK登陆开始打点", Utils.GetGameRunningTime());
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_SDKLoginStart_42, "SDK登陆开始打点", Utils.GetGameRunningTime());
             // Both login overloads end here, so the loading dialog and the login-start record
             // happen before the Java call is made.
             PritefenLogin();
@@ -37,7 +37,7 @@ namespace AltaRix
         public override void SDKLogin (LoginInfoBase loginInfo)
         {
             UIPublicManager.OpenDialogLoading(string.Empty);
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_SDKLoginStart_42, "SDK登陆开始打点", Utils.GetGameRunningTime());
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_SDKLoginStart_42, "SDK登陆开始打点", Utils.GetGameRunningTime());
             PritefenLogin();
         }
 

@@ -105,7 +105,7 @@ namespace AltaRix
         public override void SDKLogin(LoginInfoBase loginInfo)
         {
             // Records the login-start analytics point before the native call.
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_SDKLoginStart_42, "SDK登陆开始打点", Utils.GetGameRunningTime());
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_SDKLoginStart_42, "SDK登陆开始打点", Utils.GetGameRunningTime());
             if (_javaObj != null)
                 _javaObj.Call(ANDROID_METHOD_LOGIN);
             else

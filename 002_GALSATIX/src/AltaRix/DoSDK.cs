@@ -112,7 +112,7 @@ namespace AltaRix
             UIPublicManager.OpenDialogLoading();
             // Records the login-start point with the game running time before the native login is
             // called.
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_SDKLoginStart_42, "SDK登陆开始打点", Utils.GetGameRunningTime());
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_SDKLoginStart_42, "SDK登陆开始打点", Utils.GetGameRunningTime());
             if (null != _javaObj)
             {
                 // loginInfo must be a DoSDKLoginInfo. Any other type makes the cast null, and the

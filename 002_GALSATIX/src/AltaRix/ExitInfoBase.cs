@@ -7,11 +7,11 @@ namespace AltaRix
     /// </summary>
     public class ExitInfoBase
     {
-        public int msg_id = (int)eMessageId.MsgId_ExitInfo;  //马甲包的Sdk传回String
+        public int msg_id = (int)eInfoMsgID.eInfoMsgID_Exit;  //马甲包的Sdk传回String
 
         public ExitInfoBase() 
         {
-            msg_id = (int)eMessageId.MsgId_ExitInfo;
+            msg_id = (int)eInfoMsgID.eInfoMsgID_Exit;
         }
 
         /// <summary>

@@ -5,7 +5,7 @@ namespace AltaRix
 {
     public class FacebookShareBase
     {
-        public int msg_id = (int)eMessageId.MsgId_FacebookShare;
+        public int msg_id = (int)eInfoMsgID.eInfoMsgID_FacebookShare;
         public string picture = string.Empty;
         public string caption = string.Empty;
         public string description = string.Empty;
@@ -16,7 +16,7 @@ namespace AltaRix
 
         public FacebookShareBase()
         {
-            msg_id = (int)eMessageId.MsgId_FacebookShare;
+            msg_id = (int)eInfoMsgID.eInfoMsgID_FacebookShare;
             picture = string.Empty;
             caption = string.Empty;
             description = string.Empty;

@@ -7,10 +7,10 @@ namespace AltaRix
     /// </summary>
     public class HideBarBase
     {
-        public int msg_id = (int)eMessageId.MsgId_HideBarInfo;
+        public int msg_id = (int)eInfoMsgID.eInfoMsgID_HideBar;
         public HideBarBase() 
         {
-            msg_id = (int)eMessageId.MsgId_HideBarInfo;
+            msg_id = (int)eInfoMsgID.eInfoMsgID_HideBar;
         }
 
         /// <summary>

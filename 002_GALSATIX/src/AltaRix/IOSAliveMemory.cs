@@ -7,11 +7,11 @@ namespace AltaRix
     /// </summary>
     public class IOSAliveMemory
     {
-        public int msg_id = (int)eMessageId.MsgId_IOSMemory;  //马甲包的Sdk传回String
+        public int msg_id = (int)eInfoMsgID.eInfoMsgID_AliveMemory;  //马甲包的Sdk传回String
 
         public IOSAliveMemory() 
         {
-            msg_id = (int)eMessageId.MsgId_IOSMemory;
+            msg_id = (int)eInfoMsgID.eInfoMsgID_AliveMemory;
         }
 
         /// <summary>

@@ -9,7 +9,7 @@ namespace AltaRix
     /// </summary>
     public class IOSCommentBase
     {
-        public int msg_id = (int)eMessageId.MsgId_IOSComment;
+        public int msg_id = (int)eInfoMsgID.eInfoMsgID_IOSComment;
         public string commentType = "0";//评论类型(当前区客户端没有打分过再显示评论)
         public string commentUrl = string.Empty;//IOS评论连接
         public string alertTitle = string.Empty;
@@ -20,7 +20,7 @@ namespace AltaRix
 
         public IOSCommentBase()
         {
-            msg_id = (int)eMessageId.MsgId_IOSComment;
+            msg_id = (int)eInfoMsgID.eInfoMsgID_IOSComment;
             commentType = "0";
 
             commentUrl = string.Empty;

@@ -7,11 +7,11 @@ namespace AltaRix
     /// </summary>
     public class InitInfoBase
     {
-        public int msg_id = (int)eMessageId.MsgId_InitInfo;  //马甲包的Sdk传回String
+        public int msg_id = (int)eInfoMsgID.eInfoMsgID_Init;  //马甲包的Sdk传回String
 
         public InitInfoBase() 
         {
-            msg_id = (int)eMessageId.MsgId_InitInfo;
+            msg_id = (int)eInfoMsgID.eInfoMsgID_Init;
         }
 
         /// <summary>

@@ -9,11 +9,11 @@ namespace AltaRix
     /// </summary>
     public class JPushSetAliasInfoBase
     {
-        public int msg_id = (int)eMessageId.MsgId_JPushSetAlias;
+        public int msg_id = (int)eInfoMsgID.eInfoMsgID_JPushSetAlias;
         public string alias = string.Empty;
         public JPushSetAliasInfoBase()
         {
-            msg_id = (int)eMessageId.MsgId_JPushSetAlias;
+            msg_id = (int)eInfoMsgID.eInfoMsgID_JPushSetAlias;
             alias = string.Empty;
         }
 

@@ -9,11 +9,11 @@ namespace AltaRix
     /// </summary>
     public class JPushSetTagsInfoBase
     {
-        public int msg_id = (int)eMessageId.MsgId_JPushSetTag;
+        public int msg_id = (int)eInfoMsgID.eInfoMsgID_JPushSetTags;
         public string tags = string.Empty;
         public JPushSetTagsInfoBase()
         {
-            msg_id = (int)eMessageId.MsgId_JPushSetTag;
+            msg_id = (int)eInfoMsgID.eInfoMsgID_JPushSetTags;
             tags = string.Empty;
         }
 

@@ -7,11 +7,11 @@ namespace AltaRix
     /// </summary>
     public class LoginInfoBase
     {
-        public int msg_id = (int)eMessageId.MsgId_LoginInfo;  //马甲包的Sdk传回String
+        public int msg_id = (int)eInfoMsgID.eInfoMsgID_Login;  //马甲包的Sdk传回String
 
         public LoginInfoBase() 
         {
-            msg_id = (int)eMessageId.MsgId_LoginInfo;
+            msg_id = (int)eInfoMsgID.eInfoMsgID_Login;
         }
 
         /// <summary>

@@ -7,11 +7,11 @@ namespace AltaRix
     /// </summary>
     public class LogoutInfoBase
     {
-        public int msg_id = (int)eMessageId.MsgId_LogoutInfo;  //马甲包的Sdk传回String
+        public int msg_id = (int)eInfoMsgID.eInfoMsgID_LogOut;  //马甲包的Sdk传回String
 
         public LogoutInfoBase() 
         {
-            msg_id = (int)eMessageId.MsgId_LogoutInfo;
+            msg_id = (int)eInfoMsgID.eInfoMsgID_LogOut;
         }
 
         public virtual string ToJsonString()

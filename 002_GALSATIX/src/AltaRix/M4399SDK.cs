@@ -114,7 +114,7 @@ namespace AltaRix {
             // The tracking point is recorded before the native call, so a missing Java object
             // still counts as a login start.
             UIPublicManager.OpenDialogLoading(string.Empty, 0);
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_SDKLoginStart_42, "SDK登陆开始打点", Utils.GetGameRunningTime());
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_SDKLoginStart_42, "SDK登陆开始打点", Utils.GetGameRunningTime());
             if (_javaObj != null)
             {
                 _javaObj.Call(ANDROID_METHOD_LOGIN);

@@ -7,7 +7,7 @@ namespace AltaRix
     /// </summary>
     public class PayInfoBase
     {
-        public int msg_id = (int)eMessageId.MsgId_PayInfo;  //马甲包的Sdk传回String
+        public int msg_id = (int)eInfoMsgID.eInfoMsgID_Pay;  //马甲包的Sdk传回String
 
         public string order_id = string.Empty;//玩家发送的tunnel
         public string product_id = string.Empty;//pandora产品物品的id
@@ -35,7 +35,7 @@ namespace AltaRix
         public string extInfo = string.Empty;
         public PayInfoBase() 
         {
-            msg_id = (int)eMessageId.MsgId_PayInfo;
+            msg_id = (int)eInfoMsgID.eInfoMsgID_Pay;
 
             order_id = string.Empty;
             product_id = string.Empty;

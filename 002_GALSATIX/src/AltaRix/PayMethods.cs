@@ -63,7 +63,7 @@ namespace AltaRix {
 
         public LenovoPayInfo()
         {
-            msg_id = (int)eMessageId.MsgId_PayInfo;  //马甲包的Sdk传回String
+            msg_id = (int)eInfoMsgID.eInfoMsgID_Pay;  //马甲包的Sdk传回String
 
             order_id = string.Empty;//玩家发送的tunnel
             product_id = string.Empty;//pandora产品物品的id
@@ -171,7 +171,7 @@ namespace AltaRix {
         public override void SDKLogin(LoginInfoBase loginInfo)
         {
             //登陆开始
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_SDKLoginStart_42, "SDK登陆开始打点", Utils.GetGameRunningTime());
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_SDKLoginStart_42, "SDK登陆开始打点", Utils.GetGameRunningTime());
 
             if (_javaObj != null)
             {
@@ -290,7 +290,7 @@ namespace AltaRix {
 
             switch (payResult.result)
             {
-                case (int)ePayRet.ePayRet_PaySuccess:
+                case (int)eAppPayResult.Pay_Success:
                     string orderId = payResult.order_serial;
                     // Only a success that has both a user UUID and an order serial is reported and
                     // granted. Reporting happens before the grant request, and double.Parse throws
@@ -328,19 +328,19 @@ namespace AltaRix {
                     }
 
                     break;
-                case (int)ePayRet.ePayRet_PayFailed:
+                case (int)eAppPayResult.Pay_Failed:
                     CAppLogPrint.ErrorFormat("SDK---> pay failed ");
                     break;
-                case (int)ePayRet.ePayRet_PayCancel:
+                case (int)eAppPayResult.Pay_Cancel:
                     CAppLogPrint.ErrorFormat("SDK---> pay cancel ");
                     break;
-                case (int)ePayRet.ePayRet_PayIsExecuting:
+                case (int)eAppPayResult.Pay_Executed:
                     CAppLogPrint.ErrorFormat("SDK---> pay executed ");
                     break;
-                case (int)ePayRet.ePayRet_PayIsRepeat:
+                case (int)eAppPayResult.Pay_Repeat:
                     CAppLogPrint.ErrorFormat("SDK---> pay repeat ");
                     break;
-                case (int)ePayRet.ePayRet_PayNotLogin:
+                case (int)eAppPayResult.Pay_Notlogin:
                     CAppLogPrint.ErrorFormat("SDK---> pay not login ");
                     break;
                 default:

@@ -3,7 +3,7 @@ namespace AltaRix
     public class PayResultInfoBase
     {
         /// <summary>
-        /// Compared against ePayRet values. price must parse as a double for success reporting.
+        /// Compared against eAppPayResult values. price must parse as a double for success reporting.
         /// </summary>
         public int result;
         public string order_serial;

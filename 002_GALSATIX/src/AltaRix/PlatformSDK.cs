@@ -109,7 +109,7 @@ namespace AltaRix{
 
 		public virtual void SDKLogin()
 		{
-			Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_SDKLoginStart_42, "SDK登陆开始打点", Utils.GetGameRunningTime());
+			Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_SDKLoginStart_42, "SDK登陆开始打点", Utils.GetGameRunningTime());
 			if (_javaObj != null)
 			{
 				_javaObj.Call(ANDROID_METHOD_LOGIN);
@@ -128,7 +128,7 @@ namespace AltaRix{
 		#region 简化版登录
 		public virtual void SDKLogin(LoginInfoBase loginInfo)
 		{
-			Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_SDKLoginStart_42, "SDK登陆开始打点", Utils.GetGameRunningTime());
+			Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_SDKLoginStart_42, "SDK登陆开始打点", Utils.GetGameRunningTime());
 			if (_javaObj != null)
 			{
 				_javaObj.Call (ANDROID_METHOD_LOGIN);
@@ -245,11 +245,11 @@ namespace AltaRix{
 			CAppLogPrint.InfoFormat("SDK---> LoginResult length:{0}", string.IsNullOrEmpty(result) ? 0 : result.Length);
 			if (string.IsNullOrEmpty(result))
 			{
-				Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_SDKLoginError_44, "SDK登陆错误打点", Utils.GetGameRunningTime());
+				Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_SDKLoginError_44, "SDK登陆错误打点", Utils.GetGameRunningTime());
 				return;
 			}else
 			{
-				Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_SDKLoginEnd_43, "SDK登陆结束打点", Utils.GetGameRunningTime());
+				Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_SDKLoginEnd_43, "SDK登陆结束打点", Utils.GetGameRunningTime());
 			}
 			m_Dicdata.Clear();
 			loginResult = new LoginResultInfoBase();

@@ -15,7 +15,7 @@ namespace AltaRix
         /// Unlike the other fields, time and IntervalDay are ints here but go out as strings in the
         /// JSON.
         /// </summary>
-        public int msg_id = (int)eMessageId.MsgId_PushInfo;
+        public int msg_id = (int)eInfoMsgID.eInfoMsgID_PushInfo;
 
         //通知标题
         public string title = string.Empty;
@@ -41,7 +41,7 @@ namespace AltaRix
 
         public PushInfoBase()
         {
-            msg_id = (int)eMessageId.MsgId_PushInfo;
+            msg_id = (int)eInfoMsgID.eInfoMsgID_PushInfo;
             title = string.Empty;
             context = string.Empty;
             time = 1;

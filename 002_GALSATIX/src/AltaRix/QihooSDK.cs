@@ -116,7 +116,7 @@ namespace AltaRix {
         //-------------------【登陆】-----------------
         public override void SDKLogin(LoginInfoBase loginInfo) {
             UIPublicManager.OpenDialogLoading(string.Empty, 0);
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_SDKLoginStart_42, "SDK登陆开始打点", Utils.GetGameRunningTime());
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_SDKLoginStart_42, "SDK登陆开始打点", Utils.GetGameRunningTime());
             if (_javaObj != null) {
                 _javaObj.Call(ANDROID_METHOD_LOGIN);
             } else {

@@ -7,7 +7,7 @@ namespace AltaRix
     /// </summary>
     public class SendEmailBase
     {
-        public int msg_id = (int)eMessageId.MsgId_SendEmail;
+        public int msg_id = (int)eInfoMsgID.eInfoMsgID_SendEmail;
 
         //区服ID
         public string serverid = string.Empty;
@@ -22,7 +22,7 @@ namespace AltaRix
 
         public SendEmailBase()
         {
-            msg_id = (int)eMessageId.MsgId_SendEmail;
+            msg_id = (int)eInfoMsgID.eInfoMsgID_SendEmail;
             serverid = string.Empty;
             playerid = string.Empty;
             time = string.Empty;

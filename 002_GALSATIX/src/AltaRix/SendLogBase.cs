@@ -9,7 +9,7 @@ namespace AltaRix
     /// </summary>
     public class SendLogBase
     {
-        public int msg_id = (int)eMessageId.MsgId_SendLog;
+        public int msg_id = (int)eInfoMsgID.eInfoMsgID_LogUpload;
         //log级别（debug|warn|error），debug级别随版本发送，warn及以上级别强制发送
         public string logLevel = string.Empty;
         //参考错误代码md
@@ -23,7 +23,7 @@ namespace AltaRix
 
         public SendLogBase()
         {
-            msg_id = (int)eMessageId.MsgId_SendLog;
+            msg_id = (int)eInfoMsgID.eInfoMsgID_LogUpload;
             logLevel = string.Empty;
             logType = string.Empty;
             status = string.Empty;

@@ -9,11 +9,11 @@ namespace AltaRix
     /// </summary>
     public class SetGoOnlineBase
     {
-        public int msg_id = (int)eMessageId.MsgId_GoOnline;
+        public int msg_id = (int)eInfoMsgID.eInfoMsgID_SetCurrentVersionGoOnline;
 
         public SetGoOnlineBase()
         {
-            msg_id = (int)eMessageId.MsgId_GoOnline;
+            msg_id = (int)eInfoMsgID.eInfoMsgID_SetCurrentVersionGoOnline;
         }
 
         /// <summary>

@@ -7,11 +7,11 @@ namespace AltaRix
     /// </summary>
     public class ShowBarBase
     {
-        public int msg_id = (int)eMessageId.MsgId_ShowBarInfo;
+        public int msg_id = (int)eInfoMsgID.eInfoMsgID_ShowBar;
 
         public ShowBarBase()
         {
-            msg_id = (int)eMessageId.MsgId_ShowBarInfo;
+            msg_id = (int)eInfoMsgID.eInfoMsgID_ShowBar;
         }
 
         /// <summary>

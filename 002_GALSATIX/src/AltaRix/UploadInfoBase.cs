@@ -6,7 +6,7 @@ namespace AltaRix {
     /// </summary>
     public class UploadInfoBase
     {
-        public int msg_id = (int)eMessageId.MsgId_UploadInfo;  //马甲包的Sdk传回String
+        public int msg_id = (int)eInfoMsgID.eInfoMsgID_DataUpLoad;  //马甲包的Sdk传回String
 
         #region 角色信息
         public string role_id = string.Empty;
@@ -23,7 +23,7 @@ namespace AltaRix {
 
         public UploadInfoBase()
         {
-            msg_id = (int)eMessageId.MsgId_UploadInfo;
+            msg_id = (int)eInfoMsgID.eInfoMsgID_DataUpLoad;
 
             #region 角色信息
             role_id = string.Empty;

@@ -119,7 +119,7 @@ namespace AltaRix
         public override void SDKLogin(LoginInfoBase loginInfo)
         {
             UIPublicManager.OpenDialogLoading(string.Empty);
-            Client.DCRecordInfo(Client.eLoginBefore.eRong_Start_SDKLoginStart_42, "SDK登陆开始打点", Utils.GetGameRunningTime());
+            Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_SDKLoginStart_42, "SDK登陆开始打点", Utils.GetGameRunningTime());
 
             if (_javaObj != null)
                 _javaObj.Call(ANDROID_METHOD_LOGIN);

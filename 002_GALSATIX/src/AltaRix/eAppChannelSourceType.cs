@@ -35,5 +35,6 @@ namespace AltaRix
         XiGua = 333,
         Pritefen = 340,
         Pritefen_IOS = 341,
+        LoopMe = 342,
     }
 }

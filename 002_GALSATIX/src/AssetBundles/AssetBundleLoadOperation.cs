@@ -103,9 +103,9 @@ namespace AssetBundles
             if (bundle != null)
             {
                 if (m_IsAdditive)
-                    m_Request = SceneManager.LoadSceneAsync(m_LevelName);
+                    m_Request = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(m_LevelName, LoadSceneMode.Additive);
                 else
-                    m_Request = SceneManager.LoadSceneAsync(m_LevelName);
+                    m_Request = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(m_LevelName);
                 return false;
             }
             else

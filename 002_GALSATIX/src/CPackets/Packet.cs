@@ -12,6 +12,28 @@ namespace CPackets
         /// </summary>
         public static int PACKET_HEADER_SIZE = 8;
         public static int PACKET_MAX_SIZE = 10240;
+
+        // Ids of the packets this client sends; they keep clear of the server ids (12-14, 32-38).
+        public const int CC_DIRECTLOGIN = 40;
+        public const int CC_ENTERSCENE = 41;
+        public const int CC_CARMOVINGSYNCDATA = 42;
+        public const int CC_CARSTATE = 43;
+        public const int CC_CARDAMAGE = 44;
+        public const int CC_CARCOLLIDEROTHER = 45;
+        public const int CC_SKILL_EFFECT = 46;
+        public const int CC_TOOLBOXS = 47;
+        public const int CC_ADDAICAR = 48;
+        public const int CC_ELIMINATIONROLE = 49;
+        public const int CC_FIRSTENDGAME = 50;
+        public const int CC_GAMEENDTIMER = 51;
+        public const int CC_CARLATENCYREQ = 52;
+        public const int CC_CARLATENCYRETURN = 53;
+        public const int CC_TESTNETSPEED = 54;
+        public const int CC_TESTNET_REP = 55;
+        public const int CG_CONNECT = 56;
+        public const int CG_EXCEPTIONQUIT = 57;
+        public const int CP_CONNECT = 58;
+        public const int CP_EXCEPTIONQUIT = 59;
     }
 
     public class Player {

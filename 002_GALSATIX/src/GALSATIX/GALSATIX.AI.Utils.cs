@@ -187,7 +187,7 @@ namespace GALSATIX
         /// Unity layers run 0 to 31; an out-of-range value logs an error and leaves obj unchanged.
         /// Recursion covers every descendant.
         /// </summary>
-        public static void SetLayer(GameObject obj, int layer, bool recursive = false)
+        public static void SetLayer(this GameObject obj, int layer, bool recursive = false)
         {
             if (layer < 0 || layer > 31)
             {

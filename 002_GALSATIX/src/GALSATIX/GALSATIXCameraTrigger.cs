@@ -18,7 +18,7 @@ namespace GALSATIX
             if (null == zoneEvent)
                 return;
             // only switch camera for certain items on or off
-            if ((GALSATIXCamera.Instance.CameraPathTypeMask & (int)eGALSATIXCameraPathType.FixedAchorPointPath) > 0
+            if ((GALSATIXCamera.Instance.CameraPathTypeMask & (int)eGALSATIXCameraPathType.FixedPosition) > 0
             || (GALSATIXCamera.Instance.CameraPathTypeMask & (int)eGALSATIXCameraPathType.StaticAlongPath) > 0
             || (GALSATIXCamera.Instance.CameraPathTypeMask & (int)eGALSATIXCameraPathType.DynamicAlongPath) > 0)
             {
@@ -27,7 +27,7 @@ namespace GALSATIX
                 float dotResult = Vector3.Dot(GALSATIXCamera.Instance.ActiveCarPhysics.VelocityVector, zoneEvent.NormalToZoneOffset());
                 if (dotResult > 0)
                 {
-                    if (zoneEvent.EdgeType == eCameraZoneEdgeType.EdgeInOut || zoneEvent.EdgeType == eCameraZoneEdgeType.OnlyStart)
+                    if (zoneEvent.EdgeType == eCameraZoneEdgeType.Both || zoneEvent.EdgeType == eCameraZoneEdgeType.OnlyStart)
                     {
                         // The time lock stops one edge from firing again straight away, such as on
                         // enter and exit in quick succession.
@@ -50,14 +50,14 @@ namespace GALSATIX
             if (null == zoneEvent)
                 return;
             // only switch camera for certain items on or off
-            if ((GALSATIXCamera.Instance.CameraPathTypeMask & (int)eGALSATIXCameraPathType.FixedAchorPointPath) > 0
+            if ((GALSATIXCamera.Instance.CameraPathTypeMask & (int)eGALSATIXCameraPathType.FixedPosition) > 0
             || (GALSATIXCamera.Instance.CameraPathTypeMask & (int)eGALSATIXCameraPathType.StaticAlongPath) > 0
             || (GALSATIXCamera.Instance.CameraPathTypeMask & (int)eGALSATIXCameraPathType.DynamicAlongPath) > 0)
             {
                 float dotResult = Vector3.Dot(GALSATIXCamera.Instance.ActiveCarPhysics.VelocityVector, zoneEvent.NormalToZoneOffset());
                 if (dotResult <= 0)
                 {
-                    if (zoneEvent.EdgeType == eCameraZoneEdgeType.EdgeInOut || zoneEvent.EdgeType == eCameraZoneEdgeType.OnlyEnd)
+                    if (zoneEvent.EdgeType == eCameraZoneEdgeType.Both || zoneEvent.EdgeType == eCameraZoneEdgeType.OnlyEnd)
                     {
                         if (zoneEvent.IsTimerRelease)
                         {

@@ -93,7 +93,7 @@ namespace GALSATIX
             var fromIndex = Convert.ToInt32(startID) - 1;
             var toIndex = Convert.ToInt32(endID) - 1;
             isReverse = toIndex < fromIndex;
-            var pathDirection = toIndex < fromIndex ? ePathDirection.Backward : ePathDirection.Forward;
+            var pathDirection = toIndex < fromIndex ? ePathDirection.Opposite : ePathDirection.Positive;
             // For a reverse run both indices are mirrored, since backward routes are indexed from
             // the far end; with 10 points, name 8 gives index 7 and becomes 2.
             if (isReverse)

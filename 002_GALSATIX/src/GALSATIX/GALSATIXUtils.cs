@@ -48,7 +48,7 @@ namespace GALSATIX
             return (null == list) || (0 == list.Count);
         }
 
-        public static bool IsArrayNullOrEmpty<T>(T[] array)
+        public static bool IsArrayNullOrEmpty<T>(this T[] array)
         {
             return (null == array) || (0 == array.Length);
         }

@@ -46,9 +46,9 @@ namespace GALSATIX
             EventManager.RegisterEvent(eEventDefine.EventType_PassiiveSkillKey, this);
             foreach (eGALSATIXPassiveSkill item in Enum.GetValues(typeof(eGALSATIXPassiveSkill)))
             {
-                // NONE and MAXCOUNT are markers, not skills. Keys is a copy of the list, so the
+                // INVALID and MAXCOUNT are markers, not skills. Keys is a copy of the list, so the
                 // loop below can change dictionary values safely.
-                if (eGALSATIXPassiveSkill.NONE!=item && eGALSATIXPassiveSkill.MAXCOUNT!=item)
+                if (eGALSATIXPassiveSkill.INVALID!=item && eGALSATIXPassiveSkill.MAXCOUNT!=item)
                 {
                     TriggerCountDic.Add(item, 0);
                 }

@@ -6,6 +6,7 @@ namespace GALSATIX
     public enum eFMSMessageID
     {
         NitroUsed = 0x00,
+        AIObstacleAvoidanceFinished,
         MaxID,
     }
 }

@@ -11,5 +11,6 @@ namespace GALSATIX
         VirtualStyle,
         MaxValue,
         FixedStyle,
+        NaturalStyle,
     }
 }

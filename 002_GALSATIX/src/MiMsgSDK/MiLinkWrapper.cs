@@ -38,7 +38,8 @@ namespace MiMsgSDK
         MILINK_VoipOnUserLeave,
         MILINK_VoipOnSpeakers,
         MILINK_VoipOnUserMute,
-        MILINK_VoipOnJoinConferenceFailed
+        MILINK_VoipOnJoinConferenceFailed,
+        MILINK_AudioCoderInitialzationFailed
     }
 
     /**用于UI层接收处理广播事件的类*/

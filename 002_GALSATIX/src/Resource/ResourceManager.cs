@@ -1425,7 +1425,7 @@ namespace Resource
                                 AddHaveObj(loadData, returnRes, AssetType);
                                 // Binding to the active scene means a later ClearSceneRes for
                                 // another scene frees this asset.
-                                SceneBindObj(SceneManager.GetActiveScene().name, loadData.Value);
+                                SceneBindObj(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name, loadData.Value);
                             }
 
                             float etime = Utils.GetRealTimeSceneStartup();

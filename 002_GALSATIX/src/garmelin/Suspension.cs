@@ -155,7 +155,7 @@ namespace garmelin
 
                 m_Rotation += m_AngularVelocity * Time.deltaTime;
 
-                if (car.DriveState != EDiveState.eNoDrive)
+                if (car.DriveState != eDriveState.Locked)
                 {
                     // m_Rotation is in radians, and 360 / (2π) converts it to degrees.
                     m_Wheel.localRotation = Quaternion.AngleAxis(360f / (2f * Mathf.PI) * m_Rotation, Vector3.right);
@@ -274,7 +274,7 @@ namespace garmelin
             }
             m_Rotation += m_AngularVelocity * Time.deltaTime;
             //更新轮胎转动方式
-            if (car.DriveState != EDiveState.eNoDrive)
+            if (car.DriveState != eDriveState.Locked)
             {
                 m_Wheel.localRotation = Quaternion.AngleAxis(360f / (2f * Mathf.PI) * m_Rotation, Vector3.right);
                 this.transform.localRotation = Quaternion.AngleAxis(m_SteerAngle, Vector3.up);

@@ -1,0 +1,43 @@
+/// <summary>
+/// Keys of the statistics that a finished level reports (LevelManagerControl.SendFinishLevel): each
+/// is sent as its number in text, in the order the report sends them.
+/// </summary>
+public enum MethodPost
+{
+    Level_TotalPlayerNum,
+    Level_MyCarID,
+    Level_MyCarGrade,
+    Level_MyCarZhanDouLi,
+    Level_AsynToCoreTimeMS,
+    Level_RunAvgFPS,
+    Level_RunMinFPS,
+    Level_RunMaxFPS,
+    Level_RunMaxMemoryMB,
+    Level_RunAvgMemoryMB,
+    Level_RunFinishTime,
+    Level_NitroBlueCount,
+    Level_TinyMapCount,
+    Level_NitroGreenCount,
+    Level_DriftDistanceCount,
+    Level_FlySkyRunningTime,
+    Level_BarrelRollCount,
+    Level_BombCitiesCount,
+    Level_BlockTrafficCount,
+    Level_SuspendTrafficCount,
+    Level_PerfectLapCount,
+    Level_MaxPerfectLapCount,
+    Level_PerfectTwoCirclesCount,
+    Level_FreeHitCount,
+    Level_PerfectGreenBufferRunningTime,
+    Level_YellowBufferRunningTime,
+    Level_ResurgenceCount,
+    Level_HitWallCount,
+    Level_RunAllOverTime,
+    Level_RacecarCode,
+    Level_IsPass,
+    Level_Ranking,
+    Level_BrakeTime,
+    Level_JumpNum,
+    Level_SpeedUp,
+    Level_SpeedUpTime,
+}
