@@ -68,16 +68,21 @@ namespace GALSATIX.Host
                     }
                     return target != null;
                 case "input":
-                    int space = arg.IndexOf(' ');
-                    GameObject field = Find(space < 0 ? arg : arg.Substring(0, space));
-                    UIInput input = field != null ? field.GetComponent<UIInput>() : null;
-                    if (input == null)
+                    // Paths hold spaces ("UI Root/..."), so the path is the longest part before a
+                    // space that names a text field.
+                    for (int space = arg.LastIndexOf(' '); space > 0; space = arg.LastIndexOf(' ', space - 1))
                     {
-                        return false;
+                        GameObject field = GameObject.Find(arg.Substring(0, space));
+                        UIInput input = field != null ? field.GetComponent<UIInput>() : null;
+                        if (input != null)
+                        {
+                            input.value = arg.Substring(space + 1);
+                            field.SendMessage("Submit", SendMessageOptions.DontRequireReceiver);
+                            return true;
+                        }
                     }
-                    input.value = space < 0 ? string.Empty : arg.Substring(space + 1);
-                    field.SendMessage("Submit", SendMessageOptions.DontRequireReceiver);
-                    return true;
+                    Console.Error.WriteLine("no text field at " + arg);
+                    return false;
                 case "frames":
                     int n;
                     if (!int.TryParse(arg, out n))
@@ -168,7 +173,11 @@ namespace GALSATIX.Host
                     frames(1);
                 }
             }
-            // The player's end takes the game's worker threads with it.
+            // The player's end takes the game's worker threads with it; what they print while
+            // the process goes down is dropped.
+            Console.Out.Flush();
+            Console.SetOut(TextWriter.Null);
+            Console.SetError(TextWriter.Null);
             Environment.Exit(0);
             return 0;
         }

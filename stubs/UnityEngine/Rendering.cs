@@ -105,6 +105,10 @@ namespace UnityEngine
         {
         }
 
+        public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
+        {
+        }
+
         public void ReadPixels(Rect source, int destX, int destY)
         {
         }
@@ -276,6 +280,11 @@ namespace UnityEngine
 
         public void CombineMeshes(CombineInstance[] combine)
         {
+            CombineMeshes(combine, true, true);
+        }
+
+        public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
+        {
             List<Vector3> verts = new List<Vector3>();
             List<int> tris = new List<int>();
             foreach (CombineInstance ci in combine)
@@ -287,7 +296,7 @@ namespace UnityEngine
                 int offset = verts.Count;
                 foreach (Vector3 v in ci.mesh.vertices)
                 {
-                    verts.Add(ci.transform.MultiplyPoint(v));
+                    verts.Add(useMatrices ? ci.transform.MultiplyPoint(v) : v);
                 }
                 foreach (int i in ci.mesh.triangles)
                 {
