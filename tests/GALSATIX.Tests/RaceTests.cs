@@ -1,0 +1,72 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace GALSATIX.Tests
+{
+    public class RaceTests
+    {
+        class FinishListener : EventManager.EventProcessInterface
+        {
+            public List<RacerReachingFinishPointParam> received = new List<RacerReachingFinishPointParam>();
+
+            public void ProcessEvent(eEventDefine evt, EventManager.EventParamInterface param)
+            {
+                received.Add(param as RacerReachingFinishPointParam);
+            }
+        }
+
+        [Fact]
+        public void SkillTriggerGreaterThanNeedsMoreThanTheParameter()
+        {
+            CSkillTrigger trigger = new CSkillTrigger(100f, ESkillTriggerCompOptType.SKILLTRIGGER_COMPOPT_GRATERTHAN, 1, ESkillEffectObj.SKILLEFFECTOBJ_INVALIDE);
+
+            Assert.False(trigger.IsSatisfy(100f));
+            Assert.True(trigger.IsSatisfy(101f));
+        }
+
+        [Fact]
+        public void SkillTriggerModEqualZeroFiresOnMultiplesOnly()
+        {
+            CSkillTrigger trigger = new CSkillTrigger(25f, ESkillTriggerCompOptType.SKILLTRIGGER_COMPOPT_MODEQUALZERO, 1, ESkillEffectObj.SKILLEFFECTOBJ_INVALIDE);
+
+            Assert.True(trigger.IsSatisfy(75f));
+            Assert.False(trigger.IsSatisfy(80f));
+        }
+
+        [Fact]
+        public void RacerFinishesOnlyAfterItsLastLapAndEachLapIsReported()
+        {
+            EngineHost.Reset();
+            GameObject car = new GameObject("Racer");
+            GALSATIXWayPointPath path = car.AddComponent<GALSATIXWayPointPath>();
+            GALSATIXRacerRegister register = car.AddComponent<GALSATIXRacerRegister>();
+            FinishListener listener = new FinishListener();
+            EventManager.RegisterEvent(eEventDefine.EventType_OneRacerReachingFinishPoint, listener);
+            try
+            {
+                register.Init(null, true);
+                register.RacerStart();
+                register.RacerData.TotalLap = 2;
+
+                path.FinishOneLap();
+                Assert.False(register.IsRacerFinished);
+                Assert.Equal(2, register.RacerData.CurrentLap);
+
+                path.FinishOneLap();
+                Assert.True(register.IsRacerFinished);
+                Assert.Equal(2, register.RacerData.LapTimeList.Count);
+                Assert.Equal(2, listener.received.Count);
+                Assert.Same(car, listener.received[1].RacerGameObject);
+
+                // A lap reported after the finish counts no more.
+                path.FinishOneLap();
+                Assert.Equal(2, listener.received.Count);
+            }
+            finally
+            {
+                EventManager.UnRegisterEvent(eEventDefine.EventType_OneRacerReachingFinishPoint, listener);
+            }
+        }
+    }
+}
