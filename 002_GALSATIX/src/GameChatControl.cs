@@ -75,11 +75,13 @@ public class GameChatControl : ControlBase
     }
 
     /// <summary>
-    /// The answer to a sent chat; the chat itself comes back with the next heartbeat.
+    /// The answer to a sent chat, with the new chats as the heartbeat brings them: the chat
+    /// panel shows them as soon as it is answered.
     /// </summary>
     public void SendTalkFromWeb(RecvMessage mes)
     {
         LogInfo("接收-发送聊天 {0}", mes.LogInfo());
+        ChatHeartBeatFromWeb(mes);
         OnNetActionCall(new ResponseBase((EErrorCode)mes.GetDataI("ret")));
     }
 

@@ -167,6 +167,7 @@ public class GameChatModel : ModelBase
         {
             _iNewCount++;
         }
+        CheckFuncNews();
         EventManager.PostEvent(eEventDefine.EventType_Chat, new ChatParam(chat.GetGameChatType(), chat));
     }
 

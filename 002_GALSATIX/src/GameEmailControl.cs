@@ -90,7 +90,13 @@ public class GameEmailControl : ControlBase
         }
         else if (ret == EErrorCode.EmailNotExist)
         {
+            // The open mail panel lets the mail go, so that its redraw does not read it again.
             _model.DeleteGameEmail(id);
+            UIEmailPanel panel = Singleton<GUIManager>.Instance.GetPanel<UIEmailPanel>();
+            if (panel != null)
+            {
+                panel.AutoDeleteEmail(true, new List<ulong> { id });
+            }
         }
         Answer(ret);
     }

@@ -50,11 +50,11 @@ public class NoticeControl : ControlBase
     }
 
     /// <summary>
-    /// Shows the next notice text; with none the bar is hidden.
+    /// Shows the notice text whose turn it is; with none the bar is hidden.
     /// </summary>
     public void ReadNotice(UILabel label, GameObject bg)
     {
-        string text = _model.GetNextNotice();
+        string text = _model.GetNotice();
         if (string.IsNullOrEmpty(text))
         {
             UIUtils.SetActive(bg, false);
@@ -65,10 +65,10 @@ public class NoticeControl : ControlBase
     }
 
     /// <summary>
-    /// The next ReadNotice starts again from the first text.
+    /// The bar is shown again with the next text.
     /// </summary>
     public void HideNotice()
     {
-        _model.ResetIndex();
+        _model.NextNotice();
     }
 }

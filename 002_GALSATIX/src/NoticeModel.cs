@@ -42,13 +42,12 @@ public class NoticeModel : ModelBase
     public void SetNotices(List<string> listNotice)
     {
         _listNotice = listNotice;
-        _iIndex = 0;
     }
 
     /// <summary>
-    /// The next text in turn, starting over after the last; null when there is none.
+    /// The text whose turn it is, the first again after the last; null when there is none.
     /// </summary>
-    public string GetNextNotice()
+    public string GetNotice()
     {
         if (_listNotice.Count == 0)
         {
@@ -58,11 +57,11 @@ public class NoticeModel : ModelBase
         {
             _iIndex = 0;
         }
-        return _listNotice[_iIndex++];
+        return _listNotice[_iIndex];
     }
 
-    public void ResetIndex()
+    public void NextNotice()
     {
-        _iIndex = 0;
+        _iIndex++;
     }
 }

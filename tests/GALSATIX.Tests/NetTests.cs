@@ -106,6 +106,55 @@ public class NetTests
     }
 
     [Fact]
+    public void ReplyToAnotherRequestTakesTheLinkOffLine()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        string url = "http://localhost:" + port + "/";
+
+        HttpListener server = new HttpListener();
+        server.Prefixes.Add(url);
+        server.Start();
+        NetTestControl control = new NetTestControl();
+        try
+        {
+            Task serving = Task.Run(() =>
+            {
+                HttpListenerContext context = server.GetContext();
+                new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
+                byte[] bytes = Encoding.UTF8.GetBytes("{\"index\":999,\"ret\":0,\"packets\":[{\"_moduleName\":\"NetTestControl\",\"_actionCode\":\"JoinFromWeb\"}]}");
+                context.Response.ContentLength64 = bytes.Length;
+                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                context.Response.Close();
+            });
+
+            CUrlManager._dicUrl["NetTestControl"] = url;
+            control.InitServerUrl();
+            Singleton<WebManager>.Instance.InitNet("account1", "session1");
+            control.SendJoin(3);
+            Assert.True(serving.Wait(10000));
+
+            DateTime end = DateTime.Now.AddSeconds(10);
+            while (!Singleton<WebManager>.Instance.IsOffLine && DateTime.Now < end)
+            {
+                EngineHost.RunFrame();
+                Singleton<WebManager>.Instance.HeartBeat_DealRecvPacket();
+                System.Threading.Thread.Sleep(10);
+            }
+            Assert.True(Singleton<WebManager>.Instance.IsOffLine);
+            Assert.Null(control.reply);
+        }
+        finally
+        {
+            ControlManager.UnRegister(control);
+            Singleton<WebManager>.Instance.UnInitNet();
+            server.Stop();
+        }
+    }
+
+    [Fact]
     public void ReplyIsReadAsTheControlsReadIt()
     {
         RecvMessage mes = new RecvMessage("{\"ret\":\"12\",\"rate\":1.5,\"time\":4000000000,\"items\":{\"1001\":2,\"1002\":\"5\"},"
