@@ -1,6 +1,7 @@
 // The host's part: what the Unity player does for the game and no more. It opens the init scene
-// "00_Test_GameInit" (its camera and the object carrying the start class), runs frames, and passes
-// on the player's taps and typing read from standard input, one command a line:
+// "00_Test_GameInit" (its camera, its UI Root and the object carrying the start class GameInit),
+// runs frames at the player's pace, and passes on the player's taps and typing read from standard
+// input, one command a line:
 //   click PATH        OnClick to the object at PATH, as NGUI's camera sends it for a tap
 //   input PATH TEXT   sets the UIInput at PATH to TEXT and submits it
 //   frames N          runs N frames
@@ -10,6 +11,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Threading;
 using UnityEngine;
 
@@ -27,7 +29,7 @@ namespace GALSATIX.Host
         /// </summary>
         public static void Open(string dataFolder)
         {
-            string home = Path.GetDirectoryName(typeof(GameHost).Assembly.Location);
+            string home = AppDomain.CurrentDomain.BaseDirectory;
             EngineHost.DataFolder = dataFolder;
             EngineHost.ResourcesFolder = Path.Combine(home, "Resources");
             EngineHost.StreamingAssetsFolder = Path.Combine(home, "StreamingAssets");
@@ -112,6 +114,9 @@ namespace GALSATIX.Host
 
     static class Program
     {
+        [DllImport("libc")]
+        static extern void _exit(int status);
+
         static int Main(string[] args)
         {
             string data = Path.Combine(Path.GetTempPath(), "GALSATIX");
@@ -140,7 +145,7 @@ namespace GALSATIX.Host
             reader.IsBackground = true;
             reader.Start();
 
-            Stopwatch clock = Stopwatch.StartNew();
+            Stopwatch clock = new Stopwatch();
             Func<bool> running = () => !EngineHost.QuitRequested && (limit < 0 || GameHost.FrameCount < limit);
             Action<int> frames = n =>
             {
@@ -157,7 +162,7 @@ namespace GALSATIX.Host
             };
 
             GameHost.Open(data);
-            clock.Restart();
+            clock.Start();
             while (running())
             {
                 string line;
@@ -173,12 +178,11 @@ namespace GALSATIX.Host
                     frames(1);
                 }
             }
-            // The player's end takes the game's worker threads with it; what they print while
-            // the process goes down is dropped.
+            // The player's end takes the game's worker threads and its requests in flight with it,
+            // at once: the runtime's own shutdown would wait for them.
             Console.Out.Flush();
-            Console.SetOut(TextWriter.Null);
-            Console.SetError(TextWriter.Null);
-            Environment.Exit(0);
+            Console.Error.Flush();
+            _exit(0);
             return 0;
         }
     }

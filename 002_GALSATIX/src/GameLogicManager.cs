@@ -134,6 +134,7 @@ public class GameLogicManager : Singleton<GameLogicManager> {
         BaseLogic_ItemBuilder.LoadAllLogic();
         BaseLogic_Level.LoadAllLogic();
         BaseLogic_Achievement.LoadAllLogic();
+        BaseLogic_Task.LoadAllLogic();
         return true;
         
     }

@@ -26,6 +26,10 @@ public class GameTask : DBObject, EventManager.EventProcessInterface
             CAppLogPrint.InfoFormat("当前任务模板数据不存在 {0}：", iTaskId);
             return false;
         }
+        if (_tableData._Ilogic != null)
+        {
+            _tableData._Ilogic.Init(this);
+        }
         return true;
     }
 
@@ -91,6 +95,10 @@ public class GameTask : DBObject, EventManager.EventProcessInterface
         if (!CreateDBData((ulong)tableData._iTaskId))
         {
             return false;
+        }
+        if (_tableData._Ilogic != null)
+        {
+            _tableData._Ilogic.Init(this);
         }
 
         DCTaskType taskType = _tableData._ETaskType == ETaskType.Daily ? DCTaskType.DC_Daily : DCTaskType.DC_MainLine;
@@ -277,11 +285,18 @@ public class GameTask : DBObject, EventManager.EventProcessInterface
     }
     public void ProcessEvent(eEventDefine evt, EventManager.EventParamInterface param)
     {
+        if (_tableData != null && _tableData._Ilogic != null)
+        {
+            _tableData._Ilogic.ProcessEvent(evt, param, this);
+        }
     }
 
+    /// <summary>
+    /// Adds to the progress of a task in progress; reaching the goal finishes it.
+    /// </summary>
     public bool UpdateTask(int val)
     {
-        return true;
+        return UpdataTrueNumTask(_iCurrent + val);
     }
 
     /// <summary>
@@ -291,6 +306,22 @@ public class GameTask : DBObject, EventManager.EventProcessInterface
     /// <returns></returns>
     public bool UpdataTrueNumTask(int val)
     {
+        if (_tableData == null || _eStatus != ENUM_TaskStatus.Process)
+        {
+            return false;
+        }
+        _iCurrent = val;
+        if (_iCurrent >= _tableData._iTaskGoal)
+        {
+            _iCurrent = _tableData._iTaskGoal;
+            _eStatus = ENUM_TaskStatus.Finish;
+            if (_tableData._Ilogic != null)
+            {
+                _tableData._Ilogic.OnFinish(this);
+            }
+        }
+        InjectDBData();
+        SaveData();
         return true;
     }
 }

@@ -26,6 +26,8 @@ public class Task_TableLoader : CTextBaseProcessor
         tmpdata._sTaskContent = pair.Value[5].ToString();
 
         tmpdata._eTaskCondition = (ETaskConditionType)System.Convert.ToInt32(pair.Value[6].ToString());
+        BaseGameLogic<ITaskLogic> taskLogic = Singleton<GameLogicManager>.Instance.GetGameLogic(EGameLogicType.GameLogicType_Task, tmpdata._eTaskCondition.ToString()) as BaseGameLogic<ITaskLogic>;
+        tmpdata._Ilogic = taskLogic != null ? taskLogic.Logic : null;
         tmpdata._iLevelTableId = Utils.ToInt32(pair.Value[7].ToString());
         tmpdata._iTaskGoal = System.Convert.ToInt32(pair.Value[8].ToString());
         tmpdata._iFrontTask = System.Convert.ToInt32(pair.Value[9].ToString());
