@@ -137,6 +137,7 @@ public abstract class CompetitionRulesBase
     public void GameEnd()
     {
         isGameFinish = true;
+        realGameEndTime = Time.realtimeSinceStartup;
         _eGameState = EMatchState_Type.MatchState_End;
         if (!pvpControl.IsPVPMode)
             CalGameEndTime();

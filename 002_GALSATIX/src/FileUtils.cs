@@ -248,8 +248,7 @@ public static class FileUtils
 	{
 		string dirName = Path.GetDirectoryName(fullFileName);
 		CreateDirIfNotExist(dirName);
-		// FileMode.CreateNew throws if the file already exists; nothing is overwritten.
-		using (FileStream fs = new FileStream(fullFileName, FileMode.CreateNew))
+		using (FileStream fs = new FileStream(fullFileName, FileMode.Create))
 		{
 			fs.Write(fileData, 0, fileData.Length);
 			fs.Flush();

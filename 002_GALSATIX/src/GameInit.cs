@@ -28,5 +28,9 @@ public class GameInit : MonoBehaviour
     {
         ControlManager.Update();
         ViewManager.Update();
+        // The web requests and replies and the race server's socket are pumped once a frame.
+        Singleton<WebManager>.Instance.HeartBeat();
+        Singleton<WebManager>.Instance.HeartBeat_DealRecvPacket();
+        Singleton<ClientNetManager>.Instance.HeartBeat();
     }
 }
