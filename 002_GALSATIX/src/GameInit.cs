@@ -19,6 +19,8 @@ public class GameInit : MonoBehaviour
         // Reads Camera.main, so the scene's camera must exist already.
         SingletonManagers.Init();
         Client.StartEngine(this);
+        // The daily tasks at midnight and six o'clock.
+        Client.retask();
         LoadConfigs.Init();
         // Opens the logo panel, which goes on to the configs, the resource check and the login.
         Singleton<SceneManager>.Instance.Init();
