@@ -5,6 +5,8 @@
 //   click PATH        OnClick to the object at PATH, as NGUI's camera sends it for a tap
 //   input PATH TEXT   sets the UIInput at PATH to TEXT and submits it
 //   frames N          runs N frames
+//   show [PATH]       prints the active objects under PATH (the UI Root when none) with what they
+//                     show, one a line, indented as the tree: nothing draws, so this is the screen
 //   quit              ends
 // Usage: GALSATIX.Host [--data FOLDER] [--frames N]
 using System;
@@ -96,8 +98,53 @@ namespace GALSATIX.Host
                 case "quit":
                     Application.Quit();
                     return true;
+                case "show":
+                    GameObject root = Find(arg.Length > 0 ? arg : "UI Root");
+                    if (root != null)
+                    {
+                        Show(root.transform, string.Empty);
+                    }
+                    return root != null;
                 default:
                     return false;
+            }
+        }
+
+        /// <summary>
+        /// Prints an active object and what it shows (a label's text, a sprite's name, an input's
+        /// value, a toggle's state), then its active children one step further in.
+        /// </summary>
+        public static void Show(Transform node, string indent)
+        {
+            if (!node.gameObject.activeInHierarchy)
+            {
+                return;
+            }
+            string shown = string.Empty;
+            UILabel label = node.GetComponent<UILabel>();
+            UISprite sprite = node.GetComponent<UISprite>();
+            UIInput input = node.GetComponent<UIInput>();
+            UIToggle toggle = node.GetComponent<UIToggle>();
+            if (input != null)
+            {
+                shown += " [" + input.value + "]";
+            }
+            else if (label != null)
+            {
+                shown += " \"" + label.text + "\"";
+            }
+            if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName))
+            {
+                shown += " <" + sprite.spriteName + ">";
+            }
+            if (toggle != null)
+            {
+                shown += toggle.value ? " (on)" : " (off)";
+            }
+            Console.WriteLine(indent + node.name + shown);
+            for (int i = 0; i < node.childCount; i++)
+            {
+                Show(node.GetChild(i), indent + "  ");
             }
         }
 
