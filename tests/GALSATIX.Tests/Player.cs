@@ -76,6 +76,26 @@ namespace GALSATIX.Tests
     }
 
         /// <summary>
+        /// Runs a fresh player in a domain of its own (the game's managers and singletons are
+        /// static) and gives what it reached.
+        /// </summary>
+        public static string Play(CrossAppDomainDelegate run)
+        {
+            AppDomain player = AppDomain.CreateDomain("player", null, AppDomain.CurrentDomain.SetupInformation);
+            player.DoCallBack(run);
+            return (string)player.GetData("reached");
+        }
+
+        /// <summary>
+        /// Inside the player's domain: tells Play what was reached, and ends the engine's run.
+        /// </summary>
+        public static void Reached(string what)
+        {
+            AppDomain.CurrentDomain.SetData("reached", what);
+            EngineHost.Reset();
+        }
+
+        /// <summary>
         /// The resource server and the game server stand-in, both on the shipped addresses.
         /// </summary>
         public static IDisposable Servers()
