@@ -8,6 +8,8 @@ public class GameInit : MonoBehaviour
 {
     void Start()
     {
+        // The pumps below and the coroutines run on this object, so it outlives the scene loads.
+        DontDestroyOnLoad(gameObject);
         // Settings first: the channel, the resource source and the web addresses come from them.
         ConfigData.InitConfigData();
         CoroutineManager.Init(this);

@@ -1,5 +1,5 @@
 // Stand-in for the Auto Quality Chooser asset's QualityChanger: keeps the quality level chosen, one
-// of the engine's QualityLevel tiers, and names it.
+// of the engine's QualityLevel tiers, and names it as the game's quality settings do ("Quality Good").
 using UnityEngine;
 
 namespace net.krej.AutoQualityChooser
@@ -15,7 +15,7 @@ namespace net.krej.AutoQualityChooser
 
         public static string GetCurrentQualityName()
         {
-            return ((QualityLevel)s_level).ToString();
+            return "Quality " + (QualityLevel)s_level;
         }
     }
 }
