@@ -496,6 +496,13 @@ public class CarManager : MonoBehaviour, EventManager.EventProcessInterface
         Instance.CarStateInScene = eCarStateInScene.InGarageScene;
         Instance.CarSubStateInGarage = eCarSubStateInGarage.Main;
 
+        // The garage and its anchors are objects of the hall scene: with no such scene loaded
+        // there is no car to show, and the hall goes on without it.
+        if (GameObject.Find(ParentEnvTransformName) == null)
+        {
+            CAppLogPrint.WarnFormat("CarManager: no {0} in the scene", ParentEnvTransformName);
+            return;
+        }
         Instance.InitInGarageScene();
         // A guide AI car is shown by template ID; otherwise the current unique ID is loaded
         // directly.

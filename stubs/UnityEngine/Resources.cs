@@ -23,6 +23,11 @@ namespace UnityEngine
 
         public static Object Load(string path, Type systemTypeInstance)
         {
+            // An empty path names no asset.
+            if (string.IsNullOrEmpty(path))
+            {
+                return null;
+            }
             string dir = Path.Combine(EngineHost.ResourcesFolder, Path.GetDirectoryName(path) ?? "");
             string name = Path.GetFileName(path);
             if (!Directory.Exists(dir))
