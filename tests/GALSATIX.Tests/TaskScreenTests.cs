@@ -1,0 +1,85 @@
+using GALSATIX.Host;
+using UnityEngine;
+using Xunit;
+
+namespace GALSATIX.Tests
+{
+    public class TaskScreenTests
+    {
+        const string Frame = "UI Root/UITaskPanel/adapter/right/frame/";
+        const string Day = Frame + "day/";
+        const string RowPath = "bottom/scroll_view/uiwrap/";
+
+        // From the hall: the daily tasks and the activity points, a finished task handed in, a
+        // gift taken, a gift not reached yet looked at, then the main tasks and one handed in.
+        [Fact]
+        public void TaskScreenListsHandsInAndTakesTheActivityGifts()
+        {
+            Assert.Equal("40 3 rows, 60 after hand-in, gift 2 taken, gift 3 previewed, main 2 rows then 1", Player.Play(Run));
+        }
+
+        static void Click(string path)
+        {
+            GameHost.Execute("click " + path, n => { });
+        }
+
+        static int Rows(string page)
+        {
+            int n = 0;
+            for (int i = 0; i < 6; i++)
+            {
+                GameObject row = GameObject.Find(page + "bottom/scroll_view/uiwrap/item_" + i);
+                n += row != null && row.activeInHierarchy ? 1 : 0;
+            }
+            return n;
+        }
+
+        static bool Shown(string path)
+        {
+            GameObject go = GameObject.Find(path);
+            return go != null && go.activeInHierarchy;
+        }
+
+        static void Run()
+        {
+            string reached = "start";
+            using (Player.Servers())
+            {
+                if (Player.LogIn("TaskScreenTests"))
+                {
+                    Click(Player.MainView + "/adapter/leftbottom/frame/Btn_bottom_0");
+                    if (Player.RunUntil(() => GameObject.Find("UI Root/UITaskPanel") != null, 300))
+                    {
+                        Click("UI Root/UITaskPanel/adapter/left/frame/Tab/Tab_2");
+                        Player.RunUntil(() => false, 30);
+                        reached = Player.Text(Day + "top/active/icon_bg/label_active").Replace("[fcff88]", "").Replace("[-]", "") + " " + Rows(Day) + " rows";
+                        // The first row is a finished daily task: its reward button hands it in.
+                        Click(Day + RowPath + "item_0/item/right/btn_reward");
+                        Player.RunUntil(() => Player.Text(Day + "top/active/icon_bg/label_active") == "[fcff88]60[-]", 120);
+                        reached += ", " + Player.Text(Day + "top/active/icon_bg/label_active").Replace("[fcff88]", "").Replace("[-]", "") + " after hand-in";
+                        string dot = Day + "top/active/icon_lineBg/btn_dot_";
+                        Click(dot + "1");
+                        if (Player.RunUntil(() => Shown(dot + "1/dot_content/icon_clicked"), 120))
+                        {
+                            reached += ", gift 2 taken";
+                        }
+                        // 80 points are not reached: the gift is only shown.
+                        Click(dot + "2");
+                        if (Player.RunUntil(() => GameObject.Find("UI Root/UIDialogItem") != null, 60))
+                        {
+                            reached += ", gift 3 previewed";
+                        }
+                        Click("UI Root/UITaskPanel/adapter/left/frame/Tab/Tab_1");
+                        Player.RunUntil(() => false, 30);
+                        string main = Frame + "UITaskMain(Clone)/";
+                        reached += ", main " + Rows(main) + " rows";
+                        Click(main + RowPath + "item_0/item/right/btn_reward");
+                        Player.RunUntil(() => Rows(main) == 1, 120);
+                        reached += " then " + Rows(main);
+                    }
+                }
+                Player.Reached(reached);
+            }
+        }
+    }
+}
