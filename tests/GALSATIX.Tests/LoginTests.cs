@@ -11,7 +11,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void LoginThroughThePopupReachesTheHallWithThePlayersName()
         {
-            Assert.Equal("hall Racer", Player.Play(RunLogin));
+            Assert.Equal("hall [f5cc70]Tester[-]", Player.Play(RunLogin));
         }
 
         static void RunLogin()
@@ -34,7 +34,7 @@ namespace GALSATIX.Tests
             }
         }
 
-        const string NamePath = "fixedview/playerHead/label_name";
+        const string NamePath = "adapter/top/lefttop/frame/Btn_player/label/label_num";
 
         [Fact]
         public void LoginWithTheGameServerDownShowsTheNetErrorAndASecondTryGetsIn()
@@ -56,7 +56,7 @@ namespace GALSATIX.Tests
                         reached = "net error";
                         using (new GameServer.GameServer(home, "http://127.0.0.1:8766/"))
                         {
-                            GameHost.Execute("click UI Root/UIDialogNetError/adapter/frame/Btn_ok", n => { });
+                            GameHost.Execute("click UI Root/UIDialogNetError/adapter/frame/Btn_OK", n => { });
                             Player.TypeLogin("tester");
                             if (Player.RunUntil(() => GameObject.Find(Player.MainView) != null, 3000))
                             {
