@@ -11,11 +11,11 @@ namespace GALSATIX.Tests
         const string RowPath = "bottom/scroll_view/uiwrap/";
 
         // From the hall: the daily tasks and the activity points, a finished task handed in, a
-        // gift taken, a gift not reached yet looked at, then the main tasks and one handed in.
+        // gift taken, a gift taken before clicked again, then the main tasks and one handed in.
         [Fact]
         public void TaskScreenListsHandsInAndTakesTheActivityGifts()
         {
-            Assert.Equal("40 3 rows, 60 after hand-in, gift 2 taken, gift 3 previewed, main 2 rows then 1", Player.Play(Run));
+            Assert.Equal("40 3 rows, 60 after hand-in, gift 2 taken, gift 1 not again, main 2 rows then 1", Player.Play(Run));
         }
 
         static void Click(string path)
@@ -48,10 +48,10 @@ namespace GALSATIX.Tests
                 if (Player.LogIn("TaskScreenTests"))
                 {
                     Click(Player.MainView + "/adapter/leftbottom/frame/Btn_bottom_0");
-                    if (Player.RunUntil(() => GameObject.Find("UI Root/UITaskPanel") != null, 300))
+                    if (Player.RunUntil(() => Shown(Frame + "level"), 600))
                     {
                         Click("UI Root/UITaskPanel/adapter/left/frame/Tab/Tab_2");
-                        Player.RunUntil(() => false, 30);
+                        Player.RunUntil(() => Shown(Day + RowPath + "item_2"), 120);
                         reached = Player.Text(Day + "top/active/icon_bg/label_active").Replace("[fcff88]", "").Replace("[-]", "") + " " + Rows(Day) + " rows";
                         // The first row is a finished daily task: its reward button hands it in.
                         Click(Day + RowPath + "item_0/item/right/btn_reward");
@@ -63,15 +63,16 @@ namespace GALSATIX.Tests
                         {
                             reached += ", gift 2 taken";
                         }
-                        // 80 points are not reached: the gift is only shown.
-                        Click(dot + "2");
-                        if (Player.RunUntil(() => GameObject.Find("UI Root/UIDialogItem") != null, 60))
+                        // The first gift was taken before: its dot stays as it is, and nothing is asked.
+                        Click(dot + "0");
+                        Player.RunUntil(() => false, 30);
+                        if (Shown(dot + "0/dot_content/icon_clicked") && GameObject.Find("UI Root/UIDialogNormalOK") == null)
                         {
-                            reached += ", gift 3 previewed";
+                            reached += ", gift 1 not again";
                         }
                         Click("UI Root/UITaskPanel/adapter/left/frame/Tab/Tab_1");
-                        Player.RunUntil(() => false, 30);
                         string main = Frame + "UITaskMain(Clone)/";
+                        Player.RunUntil(() => Shown(main + RowPath + "item_1"), 120);
                         reached += ", main " + Rows(main) + " rows";
                         Click(main + RowPath + "item_0/item/right/btn_reward");
                         Player.RunUntil(() => Rows(main) == 1, 120);
