@@ -149,10 +149,22 @@ public class UIPlayerAchievementInfo : UIPlayerInfoRightBase
 		case ENUM_AchievementStatus.Process:
 			break;
 		case ENUM_AchievementStatus.Rearch:
+			// A reached achievement's reward is taken.
+			ControlManager.GetControl<AchievementControl>().Finish(curAchi, OnFinishCall);
 			break;
 		case ENUM_AchievementStatus.Finish:
 			break;
 		}
+	}
+
+	private void OnFinishCall(ResponseBase response)
+	{
+		if(response.errorCode != EErrorCode.ErrorCode_Success)
+		{
+			UIPublicManager.OpenDialogOK(response.errorCode.ToString());
+			return;
+		}
+		OnSelected(curAchi);
 	}
 
 	/// <summary>
@@ -193,6 +205,11 @@ public class UIPlayerAchievementInfo : UIPlayerInfoRightBase
 		{
 			UIUtils.SetActive(icon_confirm,false);
 		}
+		// The player's achievements fill the list, a wrap row holding the wrap item's children.
+		listAchi = new List<Achievement>(ModelManager.GetModel<AchievementModel>()._dicAllAchievement.Values);
+		wrap.maxIndex = 0;
+		wrap.minIndex = -Mathf.Max(0, listAchi.Count - 1) / Mathf.Max(1, prefab.transform.childCount);
+		wrap.SortAlphabetically();
 	}
 	#endregion
 

@@ -110,6 +110,12 @@ public class UIPlayerInfoPanel : UITipBase {
 		{
 			break;
 		}
+		case "Btn_confirm":
+		{
+			// The achievement page's own button.
+			dicRightInfo[curInfoType].OnClick(go);
+			break;
+		}
 		case "Btn_LookGarage":
 		{
 			// The garage view exists only on the base-info page, so other pages ignore this
