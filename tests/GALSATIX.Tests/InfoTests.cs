@@ -16,10 +16,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void PlayerInfoRenamesTakesARewardAndTheRanksList()
         {
-            AppDomain player = AppDomain.CreateDomain("info", null, AppDomain.CurrentDomain.SetupInformation);
-            player.DoCallBack(Run);
-            Assert.Equal("ranks", player.GetData("reached"));
-            Assert.Equal(new[] { "[f5cc70]Speedy[-]", "[2bfe44]使用中[-]", "Ace", "Blaze" }, (string[])player.GetData("seen"));
+            Assert.Equal("ranks: [f5cc70]Speedy[-] [2bfe44]使用中[-] Ace Blaze", Player.Play(Run));
         }
 
         static void Click(string path)
@@ -87,16 +84,15 @@ namespace GALSATIX.Tests
                             {
                                 seen.Add(GameObject.Find("UI Root/UIRankPanel/adapter/center/frame/scroll_view/wrapcontent/" + name + "/item/left/label_playerName").GetComponent<UIScrollText>().text);
                             }
+                            reached = "ranks: " + string.Join(" ", seen);
                         }
                     }
                 }
             }
             finally
             {
-                EngineHost.Reset();
+                Player.Reached(reached);
             }
-            AppDomain.CurrentDomain.SetData("reached", reached);
-            AppDomain.CurrentDomain.SetData("seen", seen.ToArray());
         }
     }
 }
