@@ -150,21 +150,11 @@ public class UIPlayerAchievementInfo : UIPlayerInfoRightBase
 			break;
 		case ENUM_AchievementStatus.Rearch:
 			// A reached achievement's reward is taken.
-			ControlManager.GetControl<AchievementControl>().Finish(curAchi, OnFinishCall);
+			ControlManager.GetControl<AchievementControl>().Finish(curAchi, response => OnSelected(curAchi));
 			break;
 		case ENUM_AchievementStatus.Finish:
 			break;
 		}
-	}
-
-	private void OnFinishCall(ResponseBase response)
-	{
-		if(response.errorCode != EErrorCode.ErrorCode_Success)
-		{
-			UIPublicManager.OpenDialogOK(response.errorCode.ToString());
-			return;
-		}
-		OnSelected(curAchi);
 	}
 
 	/// <summary>
@@ -205,10 +195,8 @@ public class UIPlayerAchievementInfo : UIPlayerInfoRightBase
 		{
 			UIUtils.SetActive(icon_confirm,false);
 		}
-		// The player's achievements fill the list, a wrap row holding the wrap item's children.
+		// The player's achievements fill the list.
 		listAchi = new List<Achievement>(ModelManager.GetModel<AchievementModel>()._dicAllAchievement.Values);
-		wrap.maxIndex = 0;
-		wrap.minIndex = -Mathf.Max(0, listAchi.Count - 1) / Mathf.Max(1, prefab.transform.childCount);
 		wrap.SortAlphabetically();
 	}
 	#endregion

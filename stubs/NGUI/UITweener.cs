@@ -274,9 +274,16 @@ public class UIPlayTween : MonoBehaviour
     public List<EventDelegate> onFinished = new List<EventDelegate>();
     readonly List<UITweener> m_playing = new List<UITweener>();
 
+    // The project's own extension: the callback runs once, at the next finish (else a view's
+    // open callback would run again when it closes).
     public void AddFinish(Action callback)
     {
-        EventDelegate.Add(onFinished, () => callback());
+        EventDelegate added = null;
+        added = EventDelegate.Add(onFinished, () =>
+        {
+            onFinished.Remove(added);
+            callback();
+        });
     }
 
     public void Play(int group, bool forward = true)
