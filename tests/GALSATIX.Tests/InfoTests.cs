@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using GALSATIX.Host;
 using UnityEngine;
@@ -10,13 +9,15 @@ namespace GALSATIX.Tests
     {
         const string Info = "UI Root/UIPlayerInfoPanel/adapter/frame/";
         const string Input = "UI Root/UIPopPlayerInput/adapter/frame/";
+        const string Head = "UI Root/UIPopChangeHead/adapter/frame/";
+        const string Ranks = "UI Root/UIRankPanel/adapter/";
 
-        // From the hall: the player info, a name refused for its symbol then changed, an
-        // achievement's reward taken, and the ranks.
+        // From the hall: a name refused for its symbol then changed, a new head, the achievements
+        // and the ranks of cars, as the screens show them.
         [Fact]
-        public void PlayerInfoRenamesTakesARewardAndTheRanksList()
+        public void PlayerInfoRenamesChangesTheHeadAndListsAchievementsAndRanks()
         {
-            Assert.Equal("ranks: [f5cc70]Speedy[-] [2bfe44]使用中[-] Ace Blaze", Player.Play(Run));
+            Assert.Equal("PlayerInput_tip_haveSpecificSymbol|[f5cc70]Speedy[-]|[f5cc70]Speedy[-]|head_01|head_01|First win|[ebca72]Ace[-]|[ebca72]Blaze[-]", Player.Play(Run));
         }
 
         static void Click(string path)
@@ -25,33 +26,19 @@ namespace GALSATIX.Tests
             Player.RunUntil(() => false, 30);
         }
 
-        // The path of the first active object of that name under root.
-        static string Under(string root, string name)
+        static void Type(string path, string text)
         {
-            Queue<Transform> open = new Queue<Transform>(new[] { GameObject.Find(root).transform });
-            while (open.Count > 0)
-            {
-                Transform at = open.Dequeue();
-                if (at.name == name && at.gameObject.activeInHierarchy)
-                {
-                    string path = at.name;
-                    for (Transform up = at.parent; up != null; up = up.parent)
-                    {
-                        path = up.name + "/" + path;
-                    }
-                    return path;
-                }
-                foreach (Transform child in at)
-                {
-                    open.Enqueue(child);
-                }
-            }
-            return null;
+            GameHost.Execute("input " + path + " " + text, n => { });
+        }
+
+        static string Sprite(string path)
+        {
+            GameObject go = GameObject.Find(path);
+            return go != null ? go.GetComponent<UISprite>().spriteName : null;
         }
 
         static void Run()
         {
-            string reached = "nothing";
             List<string> seen = new List<string>();
             try
             {
@@ -59,39 +46,37 @@ namespace GALSATIX.Tests
                 {
                     if (Player.LogIn("tester"))
                     {
-                        reached = "hall";
-                        Click(Under(Player.MainView, "Btn_player"));
+                        Click(Player.MainView + "/adapter/top/lefttop/frame/Btn_player");
                         Click(Info + "right/info_0/self/Btn_changname");
-                        GameHost.Execute("input " + Input + "middle/nameGo/Input/input_Name Speedy!", n => { });
+                        Type(Input + "middle/nameGo/Input/input_Name", "Speedy!");
                         Click(Input + "down/Btn_OK");
-                        if (GameObject.Find(Input + "down/Btn_OK") != null)
-                        {
-                            reached = "name refused";
-                            GameHost.Execute("input " + Input + "middle/nameGo/Input/input_Name Speedy", n => { });
-                            Click(Input + "down/Btn_OK");
-                            seen.Add(Player.Text(Info + "right/info_0/playerInfo/label_name"));
-                        }
+                        // The notice's rich text: its icon's label, then the message's.
+                        Transform notice = GameObject.Find("UI Root/UINoticeMsg/normal(Clone)/label_content").transform;
+                        seen.Add(notice.GetChild(notice.childCount - 1).GetComponent<UILabel>().text);
+                        Type(Input + "middle/nameGo/Input/input_Name", "Speedy");
+                        Click(Input + "down/Btn_OK");
+                        seen.Add(Player.Text(Info + "right/info_0/playerInfo/label_name"));
+                        seen.Add(Player.Text(Player.MainView + "/adapter/top/lefttop/frame/Btn_player/label/label_num"));
+                        Click(Info + "right/info_0/self/Btn_changehead");
+                        Click(Head + "right/bottom/ScrollView/uiwrap/item_00/head_1");
+                        Click(Head + "Btn_back");
+                        seen.Add(Sprite(Info + "right/info_0/playerInfo/head/playerHead/icon_head"));
+                        seen.Add(Sprite(Player.MainView + "/adapter/top/lefttop/frame/Btn_player/obj_head/playerHead/icon_head"));
                         Click(Info + "left/frame/Tab/Tab_2");
-                        Click(Under("UI Root/UIPlayerInfoPanel", "item_0"));
-                        Click(Info + "right/info_2/right/Btn_confirm");
-                        seen.Add(Player.Text(Info + "right/info_2/right/item/label_state"));
+                        seen.Add(Player.Text(Info + "right/info_2/scrollview/wrap/wrapitem(Clone)/item_0/text/label_num"));
                         Click(Info + "Btn_back");
-                        Click(Under(Player.MainView, "Btn_bottom_3"));
-                        if (GameObject.Find("UI Root/UIRankPanel") != null)
+                        Click(Player.MainView + "/adapter/leftbottom/frame/Btn_bottom_3");
+                        Click(Ranks + "lefttop/frame/Tab_1");
+                        foreach (string row in new[] { "item_0", "item_1" })
                         {
-                            reached = "ranks";
-                            foreach (string name in new[] { "item_0", "item_1" })
-                            {
-                                seen.Add(GameObject.Find("UI Root/UIRankPanel/adapter/center/frame/scroll_view/wrapcontent/" + name + "/item/left/label_playerName").GetComponent<UIScrollText>().text);
-                            }
-                            reached = "ranks: " + string.Join(" ", seen);
+                            seen.Add(Player.Text(Ranks + "center/frame/scroll_view/wrapcontent/" + row + "/item(Clone)/left/label_playerName/label_num"));
                         }
                     }
                 }
             }
             finally
             {
-                Player.Reached(reached);
+                Player.Reached(string.Join("|", seen));
             }
         }
     }
