@@ -11,12 +11,12 @@ namespace GALSATIX.Tests
         const string Levels = Chapter + "normal/scroll_view/grid/chapter_00/level/";
         const string Ready = "UI Root/UILevelReadyPanel/adapter/frame/content/";
 
-        // The chapter's stars, the elite map refused, a box taken, entries bought, a level hung up
+        // The chapter's stars, the elite map refused, a box and the boss's first reward taken, entries bought, a level hung up
         // and a level started as far as the race scene's load.
         [Fact]
         public void ChaptersLevelsRewardEntriesHangUpAndStartToTheRaceScene()
         {
-            Assert.Equal("stars 7 1, elite refused, box taken, bought, hung up 500, race Race_City Tester AiName_1", Player.Play(RunLevels));
+            Assert.Equal("stars 7 1, elite refused, box taken, boss reward, bought, hung up 500, race Race_City Tester AiName_1", Player.Play(RunLevels));
         }
 
         static void Click(string path, string until, int frames = 300)
@@ -65,6 +65,9 @@ namespace GALSATIX.Tests
                     {
                         reached += ", box taken";
                     }
+                    Click(Levels + "item_04/box", "UI Root/UIDialogItem/adapter/frame/Btn_OK");
+                    Click("UI Root/UIDialogItem/adapter/frame/Btn_OK", "UI Root/UIDialogItem/nothing", 60);
+                    reached += Sprite(Levels + "item_04/box/icon_box1") == "ui-guanka-tubaio04" ? ", boss reward" : "";
                     // Level 11 was entered all its five times: its entries are bought first.
                     Click(Levels + "item_02", Ready + "Btn_open");
                     if (Player.Text(Ready + "ord/label_enter_times") == "LevelReady_tip_times44")
