@@ -20,12 +20,6 @@ namespace GALSATIX.Tests
             Assert.Equal("PlayerInput_tip_haveSpecificSymbol|[f5cc70]Speedy[-]|[f5cc70]Speedy[-]|head_01|head_01|First win|[ebca72]Ace[-]|[ebca72]Blaze[-]", Player.Play(Run));
         }
 
-        static void Click(string path)
-        {
-            GameHost.Execute("click " + path, n => { });
-            Player.RunUntil(() => false, 30);
-        }
-
         static void Type(string path, string text)
         {
             GameHost.Execute("input " + path + " " + text, n => { });
@@ -46,27 +40,25 @@ namespace GALSATIX.Tests
                 {
                     if (Player.LogIn("tester"))
                     {
-                        Click(Player.MainView + "/adapter/top/lefttop/frame/Btn_player");
-                        Click(Info + "right/info_0/self/Btn_changname");
+                        Player.Click(Player.MainView + "/adapter/top/lefttop/frame/Btn_player");
+                        Player.Click(Info + "right/info_0/self/Btn_changname");
                         Type(Input + "middle/nameGo/Input/input_Name", "Speedy!");
-                        Click(Input + "down/Btn_OK");
-                        // The notice's rich text: its icon's label, then the message's.
-                        Transform notice = GameObject.Find("UI Root/UINoticeMsg/normal(Clone)/label_content").transform;
-                        seen.Add(notice.GetChild(notice.childCount - 1).GetComponent<UILabel>().text);
+                        Player.Click(Input + "down/Btn_OK");
+                        seen.Add(Player.Notice());
                         Type(Input + "middle/nameGo/Input/input_Name", "Speedy");
-                        Click(Input + "down/Btn_OK");
+                        Player.Click(Input + "down/Btn_OK");
                         seen.Add(Player.Text(Info + "right/info_0/playerInfo/label_name"));
                         seen.Add(Player.Text(Player.MainView + "/adapter/top/lefttop/frame/Btn_player/label/label_num"));
-                        Click(Info + "right/info_0/self/Btn_changehead");
-                        Click(Head + "right/bottom/ScrollView/uiwrap/item_00/head_1");
-                        Click(Head + "Btn_back");
+                        Player.Click(Info + "right/info_0/self/Btn_changehead");
+                        Player.Click(Head + "right/bottom/ScrollView/uiwrap/item_00/head_1");
+                        Player.Click(Head + "Btn_back");
                         seen.Add(Sprite(Info + "right/info_0/playerInfo/head/playerHead/icon_head"));
                         seen.Add(Sprite(Player.MainView + "/adapter/top/lefttop/frame/Btn_player/obj_head/playerHead/icon_head"));
-                        Click(Info + "left/frame/Tab/Tab_2");
+                        Player.Click(Info + "left/frame/Tab/Tab_2");
                         seen.Add(Player.Text(Info + "right/info_2/scrollview/wrap/wrapitem(Clone)/item_0/text/label_num"));
-                        Click(Info + "Btn_back");
-                        Click(Player.MainView + "/adapter/leftbottom/frame/Btn_bottom_3");
-                        Click(Ranks + "lefttop/frame/Tab_1");
+                        Player.Click(Info + "Btn_back");
+                        Player.Click(Player.MainView + "/adapter/leftbottom/frame/Btn_bottom_3");
+                        Player.Click(Ranks + "lefttop/frame/Tab_1");
                         foreach (string row in new[] { "item_0", "item_1" })
                         {
                             seen.Add(Player.Text(Ranks + "center/frame/scroll_view/wrapcontent/" + row + "/item(Clone)/left/label_playerName/label_num"));

@@ -170,6 +170,24 @@ namespace GALSATIX.Tests
             return RunUntil(() => GameObject.Find(MainView) != null, 3000);
         }
 
+        /// <summary>
+        /// Clicks the object at path and runs 30 frames.
+        /// </summary>
+        public static void Click(string path)
+        {
+            GameHost.Execute("click " + path, n => { });
+            RunUntil(() => false, 30);
+        }
+
+        /// <summary>
+        /// The newest notice's message: its rich text's last label.
+        /// </summary>
+        public static string Notice()
+        {
+            Transform content = GameObject.Find("UI Root/UINoticeMsg/normal(Clone)/label_content").transform;
+            return content.GetChild(content.childCount - 1).GetComponent<UILabel>().text;
+        }
+
         public const string MainView = "UI Root/UIMainView";
 
         /// <summary>
