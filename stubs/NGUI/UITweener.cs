@@ -274,13 +274,14 @@ public class UIPlayTween : MonoBehaviour
     public List<EventDelegate> onFinished = new List<EventDelegate>();
     readonly List<UITweener> m_playing = new List<UITweener>();
 
-    // One-shot: the callback runs when the play it was added for ends, not again at a later play.
+    // The project's own extension: the callback runs once, at the next finish (else a view's
+    // open callback would run again when it closes).
     public void AddFinish(Action callback)
     {
-        EventDelegate del = null;
-        del = EventDelegate.Add(onFinished, () =>
+        EventDelegate added = null;
+        added = EventDelegate.Add(onFinished, () =>
         {
-            onFinished.Remove(del);
+            onFinished.Remove(added);
             callback();
         });
     }
