@@ -1,4 +1,3 @@
-using GALSATIX.Host;
 using UnityEngine;
 using Xunit;
 
@@ -16,11 +15,6 @@ namespace GALSATIX.Tests
         public void TaskScreenListsHandsInAndTakesTheActivityGifts()
         {
             Assert.Equal("40 3 rows, 60 after hand-in, gift 2 taken, gift 1 not again, main 2 rows then 1", Player.Play(Run));
-        }
-
-        static void Click(string path)
-        {
-            GameHost.Execute("click " + path, n => { });
         }
 
         static int Rows(string page)
@@ -47,34 +41,34 @@ namespace GALSATIX.Tests
             {
                 if (Player.LogIn("TaskScreenTests"))
                 {
-                    Click(Player.MainView + "/adapter/leftbottom/frame/Btn_bottom_0");
+                    Player.Click(Player.MainView + "/adapter/leftbottom/frame/Btn_bottom_0");
                     if (Player.RunUntil(() => Shown(Frame + "level"), 600))
                     {
-                        Click("UI Root/UITaskPanel/adapter/left/frame/Tab/Tab_2");
+                        Player.Click("UI Root/UITaskPanel/adapter/left/frame/Tab/Tab_2");
                         Player.RunUntil(() => Shown(Day + RowPath + "item_2"), 120);
                         reached = Player.Text(Day + "top/active/icon_bg/label_active").Replace("[fcff88]", "").Replace("[-]", "") + " " + Rows(Day) + " rows";
                         // The first row is a finished daily task: its reward button hands it in.
-                        Click(Day + RowPath + "item_0/item/right/btn_reward");
+                        Player.Click(Day + RowPath + "item_0/item/right/btn_reward");
                         Player.RunUntil(() => Player.Text(Day + "top/active/icon_bg/label_active") == "[fcff88]60[-]", 120);
                         reached += ", " + Player.Text(Day + "top/active/icon_bg/label_active").Replace("[fcff88]", "").Replace("[-]", "") + " after hand-in";
                         string dot = Day + "top/active/icon_lineBg/btn_dot_";
-                        Click(dot + "1");
+                        Player.Click(dot + "1");
                         if (Player.RunUntil(() => Shown(dot + "1/dot_content/icon_clicked"), 120))
                         {
                             reached += ", gift 2 taken";
                         }
                         // The first gift was taken before: its dot stays as it is, and nothing is asked.
-                        Click(dot + "0");
+                        Player.Click(dot + "0");
                         Player.RunUntil(() => false, 30);
                         if (Shown(dot + "0/dot_content/icon_clicked") && GameObject.Find("UI Root/UIDialogNormalOK") == null)
                         {
                             reached += ", gift 1 not again";
                         }
-                        Click("UI Root/UITaskPanel/adapter/left/frame/Tab/Tab_1");
+                        Player.Click("UI Root/UITaskPanel/adapter/left/frame/Tab/Tab_1");
                         string main = Frame + "UITaskMain(Clone)/";
                         Player.RunUntil(() => Shown(main + RowPath + "item_1"), 120);
                         reached += ", main " + Rows(main) + " rows";
-                        Click(main + RowPath + "item_0/item/right/btn_reward");
+                        Player.Click(main + RowPath + "item_0/item/right/btn_reward");
                         Player.RunUntil(() => Rows(main) == 1, 120);
                         reached += " then " + Rows(main);
                     }
