@@ -1444,8 +1444,8 @@ public class UIMainView : UICarDisplayBase
 				ActivityStyleBase activity = activityModel.GetActivity(ViewStyle.GoldCard);
 				bool flag = false;
 				int tableId = -1;
-				// With no GoldCard activity nothing is due. The child with id 1300004 is excluded
-				// from the renewal check.
+				// With no GoldCard activity no card qualifies. The child with id 1300004 is
+				// excluded from the renewal check.
 				for (int i = 0; activity != null && i < activity.listChildId.Count; i++)
 				{
 					int id = activity.listChildId[i];

@@ -149,6 +149,8 @@ public class UIPlayerAchievementInfo : UIPlayerInfoRightBase
 		case ENUM_AchievementStatus.Process:
 			break;
 		case ENUM_AchievementStatus.Rearch:
+			// A reached achievement's reward is taken.
+			ControlManager.GetControl<AchievementControl>().Finish(curAchi, response => OnSelected(curAchi));
 			break;
 		case ENUM_AchievementStatus.Finish:
 			break;
@@ -193,6 +195,9 @@ public class UIPlayerAchievementInfo : UIPlayerInfoRightBase
 		{
 			UIUtils.SetActive(icon_confirm,false);
 		}
+		// The player's achievements fill the list.
+		listAchi = new List<Achievement>(ModelManager.GetModel<AchievementModel>()._dicAllAchievement.Values);
+		wrap.SortAlphabetically();
 	}
 	#endregion
 

@@ -5,6 +5,7 @@ using UnityEngine;
 public class UISprite : UIBasicSprite
 {
     UIAtlas m_atlas;
+    // Unity gives a serialized string field "" where the prefab sets none.
     string m_spriteName = "";
 
     public UIAtlas atlas
