@@ -237,6 +237,18 @@ public class CarManager : MonoBehaviour, EventManager.EventProcessInterface
     // Even though switch Car Data is not started, CarUniqueID may be set to be NextCarUniqueID
     public void SwitchingCarWithULongID(ulong uniqueID, int iCarTplId, Action<GameObject> action)
 	{
+        // The garage's anchors are objects of the hall scene: with no such scene loaded there is
+        // no car to show, and the switch only records the car.
+        if (!AnchorPointsDic.ContainsKey(CarGoDataListAnchorPoint))
+        {
+            CurrentCarUniqueID = uniqueID;
+            miCarTplId = iCarTplId;
+            if (action != null)
+            {
+                action(null);
+            }
+            return;
+        }
         // If Not change, Then no need to switching, it will save Memory
         if((CurrentCarUniqueID==uniqueID && uniqueID != 0) || (iCarTplId == miCarTplId && iCarTplId!=0))
 		{

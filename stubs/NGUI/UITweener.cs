@@ -274,9 +274,15 @@ public class UIPlayTween : MonoBehaviour
     public List<EventDelegate> onFinished = new List<EventDelegate>();
     readonly List<UITweener> m_playing = new List<UITweener>();
 
+    // A finish callback runs once, at the end of the next play.
     public void AddFinish(Action callback)
     {
-        EventDelegate.Add(onFinished, () => callback());
+        EventDelegate del = null;
+        del = EventDelegate.Add(onFinished, () =>
+        {
+            onFinished.Remove(del);
+            callback();
+        });
     }
 
     public void Play(int group, bool forward = true)
