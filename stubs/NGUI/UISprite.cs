@@ -5,7 +5,7 @@ using UnityEngine;
 public class UISprite : UIBasicSprite
 {
     UIAtlas m_atlas;
-    string m_spriteName;
+    string m_spriteName = "";
 
     public UIAtlas atlas
     {
