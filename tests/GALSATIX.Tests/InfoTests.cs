@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+using GALSATIX.Host;
+using UnityEngine;
+using Xunit;
+
+namespace GALSATIX.Tests
+{
+    public class InfoTests
+    {
+        const string Info = "UI Root/UIPlayerInfoPanel/adapter/frame/";
+        const string Input = "UI Root/UIPopPlayerInput/adapter/frame/";
+        const string Head = "UI Root/UIPopChangeHead/adapter/frame/";
+        const string Ranks = "UI Root/UIRankPanel/adapter/";
+
+        // From the hall: a name refused for its symbol then changed, a new head, the achievements
+        // and the ranks of cars, as the screens show them.
+        [Fact]
+        public void PlayerInfoRenamesChangesTheHeadAndListsAchievementsAndRanks()
+        {
+            Assert.Equal("PlayerInput_tip_haveSpecificSymbol|[f5cc70]Speedy[-]|[f5cc70]Speedy[-]|head_01|head_01|First win|[ebca72]Ace[-]|[ebca72]Blaze[-]", Player.Play(Run));
+        }
+
+        static void Type(string path, string text)
+        {
+            GameHost.Execute("input " + path + " " + text, n => { });
+        }
+
+        static string Sprite(string path)
+        {
+            GameObject go = GameObject.Find(path);
+            return go != null ? go.GetComponent<UISprite>().spriteName : null;
+        }
+
+        static void Run()
+        {
+            List<string> seen = new List<string>();
+            try
+            {
+                using (Player.Servers())
+                {
+                    if (Player.LogIn("tester"))
+                    {
+                        Player.Click(Player.MainView + "/adapter/top/lefttop/frame/Btn_player");
+                        Player.Click(Info + "right/info_0/self/Btn_changname");
+                        Type(Input + "middle/nameGo/Input/input_Name", "Speedy!");
+                        Player.Click(Input + "down/Btn_OK");
+                        seen.Add(Player.Notice());
+                        Type(Input + "middle/nameGo/Input/input_Name", "Speedy");
+                        Player.Click(Input + "down/Btn_OK");
+                        seen.Add(Player.Text(Info + "right/info_0/playerInfo/label_name"));
+                        seen.Add(Player.Text(Player.MainView + "/adapter/top/lefttop/frame/Btn_player/label/label_num"));
+                        Player.Click(Info + "right/info_0/self/Btn_changehead");
+                        Player.Click(Head + "right/bottom/ScrollView/uiwrap/item_00/head_1");
+                        Player.Click(Head + "Btn_back");
+                        seen.Add(Sprite(Info + "right/info_0/playerInfo/head/playerHead/icon_head"));
+                        seen.Add(Sprite(Player.MainView + "/adapter/top/lefttop/frame/Btn_player/obj_head/playerHead/icon_head"));
+                        Player.Click(Info + "left/frame/Tab/Tab_2");
+                        seen.Add(Player.Text(Info + "right/info_2/scrollview/wrap/wrapitem(Clone)/item_0/text/label_num"));
+                        Player.Click(Info + "Btn_back");
+                        Player.Click(Player.MainView + "/adapter/leftbottom/frame/Btn_bottom_3");
+                        Player.Click(Ranks + "lefttop/frame/Tab_1");
+                        foreach (string row in new[] { "item_0", "item_1" })
+                        {
+                            seen.Add(Player.Text(Ranks + "center/frame/scroll_view/wrapcontent/" + row + "/item(Clone)/left/label_playerName/label_num"));
+                        }
+                    }
+                }
+            }
+            finally
+            {
+                Player.Reached(string.Join("|", seen));
+            }
+        }
+    }
+}
