@@ -1,0 +1,64 @@
+using GALSATIX.Host;
+using UnityEngine;
+using Xunit;
+
+namespace GALSATIX.Tests
+{
+    public class GarageTests
+    {
+        const string Garage = "UI Root/UIGaragePanel/adapter/";
+        const string Pop = "UI Root/UICarComPoundPanelPop/adapter/frame/center/top/";
+
+        [Fact]
+        public void TheGarageListsTheCarsAndTheChosenOneBecomesCurrentAndAdvances()
+        {
+            Assert.Equal("garage Car_100502_title Car_100501_title, chosen Car_100501 210, too few debris told, current 50101, advanced 110501",
+                Player.Play(RunGarage));
+        }
+
+        static void RunGarage()
+        {
+            using (Player.Servers())
+            {
+                string reached = "start";
+                if (Player.LogIn("garage"))
+                {
+                    Click("UI Root/UIMainView/adapter/leftbottom/frame/Btn_bottom_1");
+                    string strip = Garage + "bottom/frame/scroll_view/wrapcontent/item_";
+                    if (Player.RunUntil(() => Player.Text(strip + "1/label_carName") == "Car_100501_title", 300))
+                    {
+                        reached = "garage " + Player.Text(strip + "0/label_carName") + " " + Player.Text(strip + "1/label_carName");
+                        // The car whose debris are too few: the garage's own check sends no compound and
+                        // opens the popup that tells what is needed.
+                        Click(strip + "4");
+                        Player.RunUntil(() => GameObject.Find(Garage + "righttop/frame/Btn_hecheng") != null, 100);
+                        Click(Garage + "righttop/frame/Btn_hecheng");
+                        bool told = Player.RunUntil(() => Player.Text(Pop + "label_name") == "[c8dff8]Debris_100503[-]", 100);
+                        Click("UI Root/UICarComPoundPanelPop/Btn_Empty");
+                        Player.RunUntil(() => GameObject.Find("UI Root/UICarComPoundPanelPop") == null, 100);
+                        Click(strip + "1");
+                        if (Player.RunUntil(() => Player.Text(Garage + "righttop/frame/label_carName/label_num") == "Car_100501", 100))
+                        {
+                            reached += ", chosen Car_100501 " + Player.Text(Garage + "lefttop/frame/attri_0/label_count")
+                                + (told ? ", too few debris told" : "");
+                            Click(Garage + "righttop/frame/btn/Btn_shengXing");
+                            Player.RunUntil(() => GameObject.Find(Pop + "Btn_advance") != null, 100);
+                            Click(Pop + "Btn_advance");
+                            if (Player.RunUntil(() => GameObject.Find("UI Root/UICarAdvanced") != null, 300))
+                            {
+                                reached += ", current " + ModelManager.GetModel<PlayerAttriModel>().GetCurrentCarUniqueID()
+                                    + ", advanced " + ModelManager.GetModel<GameBagManagerModel>().GetItemByUniqueID(50101).GetItemTableId();
+                            }
+                        }
+                    }
+                }
+                Player.Reached(reached);
+            }
+        }
+
+        static void Click(string path)
+        {
+            GameHost.Execute("click " + path, n => { });
+        }
+    }
+}
