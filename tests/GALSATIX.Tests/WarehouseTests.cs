@@ -1,0 +1,70 @@
+using GALSATIX.Host;
+using UnityEngine;
+using Xunit;
+
+namespace GALSATIX.Tests
+{
+    public class WarehouseTests
+    {
+        const string Grid = "UI Root/UIWarehousePanel/adapter/center/frame/scroll_view/uiwrap/item_0/content/";
+        const string Sell = "click UI Root/UIWarehouseLook/adapter/frame/center/top/Btn_Sell";
+        const string Confirm = "click UI Root/UISellItem/adapter/frame/Btn_OK";
+        const string Dialog = "UI Root/UIDialogOkAndCancel/adapter/frame/normal/";
+
+        // The warehouse lists the gold bar (x2), the box (x2) and the material (x3); one gold bar is
+        // sold, a use of the box is cancelled at its question, then one box is used for a material, which the material tab lists.
+        [Fact]
+        public void SellingAndUsingChangeTheWarehouseAndTheMoney()
+        {
+            Assert.Equal("x2 x2 x3 | x1 x2 x3 5100 | cancelled x1 x2 x3 | x1 x4 ", Player.Play(RunWarehouse));
+        }
+
+        static void RunWarehouse()
+        {
+            string reached = "start";
+            using (Player.Servers())
+            {
+                if (Player.LogIn("WarehouseTests"))
+                {
+                    // The garage's bag button opens it so (the garage needs the hall scene's objects).
+                    Singleton<GUIManager>.Instance.ShowPanel<UIWarehousePanel>();
+                    Player.RunUntil(() => GameObject.Find(Grid + "slot_2") != null, 300);
+                    reached = Counts();
+                    Choose("slot_0");
+                    Player.RunUntil(() => Player.Text(Grid + "slot_0/label_count") == "x1", 300);
+                    reached += " | " + Counts() + " " + ModelManager.GetModel<PlayerAttriModel>().GetMoney(EEconomic_Type.EconomicType_GoldCoin);
+                    Choose("slot_1");
+                    Player.RunUntil(() => GameObject.Find(Dialog + "Btn_Cancel") != null, 100);
+                    GameHost.Execute("click " + Dialog + "Btn_Cancel", n => { });
+                    Player.RunUntil(() => GameObject.Find(Dialog + "Btn_Cancel") == null, 100);
+                    Player.RunUntil(() => false, 60);
+                    reached += " | cancelled " + Counts();
+                    Choose("slot_1");
+                    Player.RunUntil(() => GameObject.Find(Dialog + "Btn_OK") != null, 100);
+                    GameHost.Execute("click " + Dialog + "Btn_OK", n => { });
+                    Player.RunUntil(() => Player.Text(Grid + "slot_1/label_count") == "x1", 300);
+                    // The chosen item's slot is redrawn; the material tab reloads the list.
+                    GameHost.Execute("click UI Root/UIWarehousePanel/adapter/lefttop/frame/Tab_1", n => { });
+                    Player.RunUntil(() => Player.Text(Grid + "slot_1/label_count") == "x4", 100);
+                    reached += " | " + Counts();
+                }
+            }
+            Player.Reached(reached);
+        }
+
+        // A slot chosen, then its button and the count's confirmation, as a player clicks them.
+        static void Choose(string slot)
+        {
+            GameHost.Execute("click " + Grid + slot, n => { });
+            Player.RunUntil(() => GameObject.Find(Sell.Substring(6)) != null, 100);
+            GameHost.Execute(Sell, n => { });
+            Player.RunUntil(() => GameObject.Find(Confirm.Substring(6)) != null, 100);
+            GameHost.Execute(Confirm, n => { });
+        }
+
+        static string Counts()
+        {
+            return Player.Text(Grid + "slot_0/label_count") + " " + Player.Text(Grid + "slot_1/label_count") + " " + Player.Text(Grid + "slot_2/label_count");
+        }
+    }
+}
