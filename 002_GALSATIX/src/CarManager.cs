@@ -238,11 +238,12 @@ public class CarManager : MonoBehaviour, EventManager.EventProcessInterface
     public void SwitchingCarWithULongID(ulong uniqueID, int iCarTplId, Action<GameObject> action)
 	{
         // The garage's anchors are objects of the hall scene: with no such scene loaded there is
-        // no car to show, and the switch only records the car.
+        // no car to show, and the switch only records the car and registers its camera paths.
         if (!AnchorPointsDic.ContainsKey(CarGoDataListAnchorPoint))
         {
             CurrentCarUniqueID = uniqueID;
             miCarTplId = iCarTplId;
+            iTweenManager.Instance.AddiTweenPathesFromPrefab(GetCarCameraPath(GetCarTplData(), eCarSubStateInGarage.Part));
             if (action != null)
             {
                 action(null);
@@ -980,6 +981,12 @@ public class CarManager : MonoBehaviour, EventManager.EventProcessInterface
         if (CarStateInScene != eCarStateInScene.InGarageScene)
         {
             CAppLogPrint.WarnFormat("In state :{0} ,it must not SwitchingCarSubStateInGarage!", CarStateInScene);
+            return;
+        }
+        // Without the hall scene's anchors there is no camera to move: the move is done at once.
+        if (!AnchorPointsDic.ContainsKey(CarGoDataListAnchorPoint))
+        {
+            if (action != null) action();
             return;
         }
 

@@ -65,7 +65,7 @@ public class UIAppearCarPaint : UICarDisplayBase
         // meanwhile.
         if (iTableId > 0)
         {
-            CarManager.Instance.SimpleCarItem.UpdateCarBodyColor(TableInit.Colour[iTableId]._strConfigkey);
+            CarManager.Instance.SimpleCarItem?.UpdateCarBodyColor(TableInit.Colour[iTableId]._strConfigkey);
         }
     }
 
@@ -79,7 +79,7 @@ public class UIAppearCarPaint : UICarDisplayBase
             TableColourData tabColor = TableInit.Colour[curCarItem.CurrentColorIndex];
             if (tabColor != null) 
             {
-                CarManager.Instance.SimpleCarItem.UpdateCarBodyColor(tabColor._strConfigkey);
+                CarManager.Instance.SimpleCarItem?.UpdateCarBodyColor(tabColor._strConfigkey);
             }
         }
     }
@@ -115,7 +115,7 @@ public class UIAppearCarPaint : UICarDisplayBase
     protected override void OnBack()
     {
         Singleton<GUIManager>.Instance.OnHideNotShow(false);
-        if (SingletonManagers.BeforeInGameCame != null)
+        if (SingletonManagers.BeforeInGameCame != null && CarManager.Instance.AnchorPointsDic.ContainsKey(CarManager.ModifyAnchorPoint))
         {
             SingletonManagers.BeforeInGameCame.transform.position = CarManager.Instance.AnchorPointsDic["ModifyAnchorPoint"].position;
             SingletonManagers.BeforeInGameCame.transform.rotation = CarManager.Instance.AnchorPointsDic["ModifyAnchorPoint"].rotation;
@@ -172,7 +172,7 @@ public class UIAppearCarPaint : UICarDisplayBase
             OnShowBtn(eBtnState);
             return;
         }
-        CarManager.Instance.SimpleCarItem.UpdateCarBodyColor(TableInit.Colour[iTableId]._strConfigkey);
+        CarManager.Instance.SimpleCarItem?.UpdateCarBodyColor(TableInit.Colour[iTableId]._strConfigkey);
         // Equip is offered for an owned colour that is not the current one; unlock is offered with
         // its price for a locked colour; no button for the colour already equipped.
         if (curCarItem._iCurrentColorID != iTableId && !colorItem.bLock)

@@ -64,7 +64,7 @@ public class UIAppearEquip : UICarDisplayBase
         curCarItem = args[0] as CarItem;
         if (iTableId > 0)
         {
-            CarManager.Instance.SimpleCarItem.UpdateDecal(iTableId);
+            CarManager.Instance.SimpleCarItem?.UpdateDecal(iTableId);
         }
     }
 
@@ -76,7 +76,7 @@ public class UIAppearEquip : UICarDisplayBase
         if (!CheckIsEquip(iTableId) && !_bIsEnterDisplay)
         {
             int iCurTableId = curCarItem.GetCurrentAppliqueIDByPosType(bottomPack.ePosType);
-            CarManager.Instance.SimpleCarItem.UpdateDecal(iCurTableId);
+            CarManager.Instance.SimpleCarItem?.UpdateDecal(iCurTableId);
         }
     }
 
@@ -155,7 +155,7 @@ public class UIAppearEquip : UICarDisplayBase
             bottomPack.Refresh();
             // After clearing, the preview car shows decal id 0, the value OnSelect treats as the
             // remove entry.
-            CarManager.Instance.SimpleCarItem.UpdateDecal(0);
+            CarManager.Instance.SimpleCarItem?.UpdateDecal(0);
         }
         // Whatever the result, both action buttons are hidden once the server has answered.
         eBtnState = EBtnState.None;
@@ -188,7 +188,7 @@ public class UIAppearEquip : UICarDisplayBase
             }
         }
         // The camera goes back to the modify anchor before the previous panel is shown.
-        if (SingletonManagers.BeforeInGameCame != null)
+        if (SingletonManagers.BeforeInGameCame != null && CarManager.Instance.AnchorPointsDic.ContainsKey(CarManager.ModifyAnchorPoint))
         {
             SingletonManagers.BeforeInGameCame.transform.position = CarManager.Instance.AnchorPointsDic["ModifyAnchorPoint"].position;
             SingletonManagers.BeforeInGameCame.transform.rotation = CarManager.Instance.AnchorPointsDic["ModifyAnchorPoint"].rotation;
@@ -215,7 +215,7 @@ public class UIAppearEquip : UICarDisplayBase
             return;
         }
 
-        CarManager.Instance.SimpleCarItem.UpdateDecal(iTableId);
+        CarManager.Instance.SimpleCarItem?.UpdateDecal(iTableId);
         int iCurTableId = curCarItem.GetCurrentAppliqueIDByPosType(bottomPack.ePosType);
         // Equip is offered only for an owned decal that differs from the fitted one; a locked
         // decal offers unlock with its price, and the fitted one offers no button.
@@ -322,7 +322,7 @@ public class UIAppearEquip : UICarDisplayBase
         if (curCarItem.GetCurrentAppliqueIDByPosType(bottomPack.ePosType) == 0)
         {
             int iCurTableId = curCarItem.GetCurrentAppliqueIDByPosType(bottomPack.ePosType);
-            CarManager.Instance.SimpleCarItem.UpdateDecal(iCurTableId);
+            CarManager.Instance.SimpleCarItem?.UpdateDecal(iCurTableId);
         }
         else
         {
