@@ -1,0 +1,93 @@
+using GALSATIX.Host;
+using UnityEngine;
+using Xunit;
+
+namespace GALSATIX.Tests
+{
+    public class AppearanceTests
+    {
+        const string Looks = "UI Root/UIAppearancePanel/adapter/";
+        const string Paint = "UI Root/UIAppearCarPaint/adapter/";
+        const string Tags = "UI Root/UIAppearEquip/adapter/";
+        const string Strip = "bottom/frame/scroll_view/wrapcontent/item_0";
+        const string Ok = "UI Root/UIDialogOkAndCancel/adapter/frame/normal/Btn_OK";
+
+        [Fact]
+        public void ThePaintAndAppliquePagesListTheCarsOwnBuyFitAndRefuseAColourTooDear()
+        {
+            Assert.Equal("Car_100501_title: Colour_501 Colour_502 Colour_503, bought 502 for 20, 503 told WarnText_DiamondNotEnough,"
+                + " fitted 502; Applique_601 Applique_602, bought 602 for 4700, fitted 602",
+                Player.Play(RunAppearance));
+        }
+
+        static void RunAppearance()
+        {
+            using (Player.Servers())
+            {
+                string reached = "start";
+                if (Player.LogIn("garage"))
+                {
+                    Player.Click("UI Root/UIMainView/adapter/leftbottom/frame/Btn_bottom_2");
+                    Player.Click(Looks + "bottom/frame/scroll_view/wrapcontent/item_1");
+                    reached = Player.Text(Looks + "righttop/frame/label_nikname").Replace("[bfef2d]", "").Replace("[-]", "");
+                    Player.Click(Looks + "righttop/frame/Btn_cheqi");
+                    if (Player.RunUntil(() => Player.Text(Paint + Strip + "2/label_paintName") != null, 300))
+                    {
+                        reached += ": " + Player.Text(Paint + Strip + "0/label_paintName") + " " + Player.Text(Paint + Strip + "1/label_paintName")
+                            + " " + Player.Text(Paint + Strip + "2/label_paintName");
+                        CarItem car = (CarItem)ModelManager.GetModel<GameBagManagerModel>().GetItemByUniqueID(50101);
+                        if (Buy(Paint, Strip + "1", () => GameObject.Find(Paint + Strip + "1/icon_lock") == null))
+                        {
+                            reached += ", bought 502 for " + ModelManager.GetModel<PlayerAttriModel>().GetMoney(EEconomic_Type.EconomicType_Diamond);
+                        }
+                        // The page's own check: the colour costs more diamonds than are left, and no request goes.
+                        if (Buy(Paint, Strip + "2", () => GameObject.Find("UI Root/UIDialogNormalOK") != null))
+                        {
+                            reached += ", 503 told " + Player.Text("UI Root/UIDialogNormalOK/adapter/frame/normal/label_content/UILabel");
+                            Player.Click("UI Root/UIDialogNormalOK/Btn_Empty");
+                        }
+                        if (Fit(Paint, Strip + "0", Strip + "1", () => car.CurrentColorIndex == 502))
+                        {
+                            reached += ", fitted 502";
+                        }
+                        Player.Click("UI Root/UIAppearCarPaint/fixedview(Clone)/lefttop/frame/Btn_back");
+                        Player.Click(Looks + "righttop/frame/Btn_tiehua");
+                        if (Player.RunUntil(() => Player.Text(Tags + Strip + "2/label_Name") != null, 300))
+                        {
+                            reached += "; " + Player.Text(Tags + Strip + "1/label_Name") + " " + Player.Text(Tags + Strip + "2/label_Name");
+                            if (Buy(Tags, Strip + "2", () => GameObject.Find(Tags + Strip + "2/icon_lock") == null))
+                            {
+                                reached += ", bought 602 for " + ModelManager.GetModel<PlayerAttriModel>().GetMoney(EEconomic_Type.EconomicType_GoldCoin);
+                            }
+                            if (Fit(Tags, Strip + "1", Strip + "2", () => car.GetCurrentAppliqueIDByPosType(EApplique_PosType.EApplique_CarAll) == 602))
+                            {
+                                reached += ", fitted 602";
+                            }
+                        }
+                    }
+                }
+                Player.Reached(reached);
+            }
+        }
+
+        // Picks the item, clicks its unlock button and confirms.
+        static bool Buy(string page, string item, System.Func<bool> done)
+        {
+            Player.Click(page + item);
+            Player.RunUntil(() => GameObject.Find(page + "lefttop/frame/Btn_UnLock") != null, 100);
+            Player.Click(page + "lefttop/frame/Btn_UnLock");
+            Player.Click(Ok);
+            return Player.RunUntil(done, 300);
+        }
+
+        // Picks the fitted item, then the owned one, and clicks its fit button.
+        static bool Fit(string page, string fitted, string item, System.Func<bool> done)
+        {
+            Player.Click(page + fitted);
+            Player.Click(page + item);
+            Player.RunUntil(() => GameObject.Find(page + "lefttop/frame/Btn_equip") != null, 100);
+            Player.Click(page + "lefttop/frame/Btn_equip");
+            return Player.RunUntil(done, 300);
+        }
+    }
+}
