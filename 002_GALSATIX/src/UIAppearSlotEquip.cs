@@ -257,7 +257,7 @@ public class UIAppearSlotEquip : UICarDisplayBase
         }
         else
         {
-            CarManager.Instance.SimpleCarItem.UpdatePart(this.curSlot, this.curWeapon.iFacadeId);
+            CarManager.Instance.SimpleCarItem?.UpdatePart(this.curSlot, this.curWeapon.iFacadeId);
             // A price of zero or less means the part is already owned, so it can be equipped or
             // adjusted instead of bought.
             if (facedeEquip.iEconomicValue <= 0)
@@ -399,7 +399,7 @@ public class UIAppearSlotEquip : UICarDisplayBase
         if (!this.curCarItem._dicCurrentCarFacadeEquipment.ContainsKey(this.curSlot))
         {
             this.carAttriInfo.Show(this.curCarItem, this.curWeapon, this.curSlot);
-            CarManager.Instance.SimpleCarItem.UpdatePart(this.curSlot, this.curWeapon.iFacadeId);
+            CarManager.Instance.SimpleCarItem?.UpdatePart(this.curSlot, this.curWeapon.iFacadeId);
             return;
         }
         //发送请求后等待服务器返回消息
@@ -481,7 +481,7 @@ public class UIAppearSlotEquip : UICarDisplayBase
                 //解锁
                 else if (carParam.iOperationType == 1 && carParam.iType == 2)
                 {
-                    CarManager.Instance.SimpleCarItem.UpdatePart(curSlot, curWeapon.iFacadeId);
+                    CarManager.Instance.SimpleCarItem?.UpdatePart(curSlot, curWeapon.iFacadeId);
                     this.bottomPack.Refresh();
                     this.eBtnState = EBtnState.Adjust;
                     this.carAdjust.Show(this.curCarItem, this.curWeapon, curSlot);
@@ -489,7 +489,7 @@ public class UIAppearSlotEquip : UICarDisplayBase
                 //卸载
                 else if (carParam.iOperationType == 2 && carParam.iType == 2)
                 {
-                    CarManager.Instance.SimpleCarItem.UpdatePart(curSlot, curWeapon.iFacadeId);
+                    CarManager.Instance.SimpleCarItem?.UpdatePart(curSlot, curWeapon.iFacadeId);
                     this.bottomPack.Refresh();
                     this.carAttriInfo.Show(this.curCarItem, this.curWeapon, this.curSlot);
                     this.carAdjust.Show(this.curCarItem, this.curWeapon, curSlot, false);
@@ -529,13 +529,13 @@ public class UIAppearSlotEquip : UICarDisplayBase
     {
         if (!this.curCarItem._dicCurrentCarFacadeEquipment.ContainsKey(this.curSlot))
         {
-            CarManager.Instance.SimpleCarItem.UpdatePart(this.curSlot, -1);
+            CarManager.Instance.SimpleCarItem?.UpdatePart(this.curSlot, -1);
             return;
         }
         int facadeid = this.curCarItem.GetFacadeWeaponIDBySlot(curSlot);
         if (facadeid > 0)
         {
-            CarManager.Instance.SimpleCarItem.UpdatePart(curSlot, facadeid);
+            CarManager.Instance.SimpleCarItem?.UpdatePart(curSlot, facadeid);
         }
     }
 
