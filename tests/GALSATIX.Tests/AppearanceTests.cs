@@ -70,6 +70,67 @@ namespace GALSATIX.Tests
             }
         }
 
+        [Fact]
+        public void TheSlotPageFromTheGarageBuysFitsAndAdjustsAPart()
+        {
+            Assert.Equal("EFacadeSlot_slot_01 EFacadeSlot_slot_03: Facade_701 Facade_702, bought 702 for 4800, fitted 702, adjusted for 40, saved +14",
+                Player.Play(RunSlots));
+        }
+
+        static void RunSlots()
+        {
+            using (Player.Servers())
+            {
+                string reached = "start";
+                const string Slots = "UI Root/UIAppearCarSlot/adapter/center/item0";
+                const string Parts = "UI Root/UIAppearSlotEquip/adapter/";
+                const string Btn = Parts + "righttop/frame/btn/";
+                if (Player.LogIn("garage"))
+                {
+                    Player.Click("UI Root/UIMainView/adapter/leftbottom/frame/Btn_bottom_1");
+                    Player.Click("UI Root/UIGaragePanel/adapter/bottom/frame/scroll_view/wrapcontent/item_1");
+                    Player.Click("UI Root/UIGaragePanel/adapter/righttop/frame/btn/Btn_gaiZhuang");
+                    if (Player.RunUntil(() => Player.Text(Slots + "2/center/scroll_text/label_num") != null, 300))
+                    {
+                        reached = Player.Text(Slots + "0/center/scroll_text/label_num") + " " + Player.Text(Slots + "2/center/scroll_text/label_num");
+                        Player.Click(Slots + "0");
+                        if (Player.RunUntil(() => Player.Text(Parts + "bottom/frame/scroll_view/wrapcontent/item_2/label_equipName") != null, 300))
+                        {
+                            string list = Parts + "bottom/frame/scroll_view/wrapcontent/item_";
+                            reached += ": " + Player.Text(list + "1/label_equipName") + " " + Player.Text(list + "2/label_equipName");
+                            PlayerAttriModel player = ModelManager.GetModel<PlayerAttriModel>();
+                            CarItem car = (CarItem)ModelManager.GetModel<GameBagManagerModel>().GetItemByUniqueID(50101);
+                            Player.Click(list + "2");
+                            Player.Click(Btn + "Btn_01");
+                            Player.Click(Ok);
+                            if (Player.RunUntil(() => GameObject.Find(list + "2/icon_lock") == null, 300))
+                            {
+                                reached += ", bought 702 for " + player.GetMoney(EEconomic_Type.EconomicType_GoldCoin);
+                            }
+                            Player.Click(list + "1");
+                            Player.Click(list + "2");
+                            Player.Click(Btn + "Btn_00");
+                            if (Player.RunUntil(() => car.GetFacadeWeaponIDBySlot(EEquipFacade_Slot.EFacadeSlot_BodyKit) == 702, 300))
+                            {
+                                reached += ", fitted 702";
+                            }
+                            Player.Click(Btn + "Btn_02/Btn_adjust");
+                            if (Player.RunUntil(() => GameObject.Find(Btn + "Btn_03/Btn_save") != null, 300))
+                            {
+                                reached += ", adjusted for " + player.GetMoney(EEconomic_Type.EconomicType_FacadePoint);
+                                Player.Click(Btn + "Btn_03/Btn_save");
+                                if (Player.RunUntil(() => GameObject.Find(Btn + "Btn_02/Btn_adjust") != null, 300))
+                                {
+                                    reached += ", saved " + Player.Text(Parts + "righttop/frame/label_addPref").Replace("[afdc2d]", "").Replace("[-]", "");
+                                }
+                            }
+                        }
+                    }
+                }
+                Player.Reached(reached);
+            }
+        }
+
         // Picks the item, clicks its unlock button and confirms.
         static bool Buy(string page, string item, System.Func<bool> done)
         {
