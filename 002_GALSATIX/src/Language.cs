@@ -65,6 +65,7 @@ public static class Language
             {
                 case SystemLanguage.ChineseTraditional:
                 case SystemLanguage.Korean:
+                case SystemLanguage.English:
                     ConfigData.defaultLan = language;
                     mstrLanguage = ConfigData.defaultLan.ToString();
                     break;

@@ -16,6 +16,38 @@ namespace GALSATIX.Tests
             Assert.Equal("CommonText_phoneLow|low|MusicScreen_tip_close|mode 2", Player.Play(Run));
         }
 
+        // English chosen on the enter screen: the login popup still opens, in English.
+        [Fact]
+        public void EnglishChosenOnTheEnterScreenStillOpensTheLoginPopup()
+        {
+            Assert.Equal("Enter your account", Player.Play(RunLanguage));
+        }
+
+        static void RunLanguage()
+        {
+            string seen = null;
+            try
+            {
+                using (Player.Servers())
+                {
+                    if (Player.OpenLoginPopup("SettingsLanguage"))
+                    {
+                        const string Right = "UI Root/UILogoPanel(Clone)/logoPanel/open/right/";
+                        Player.Click("UI Root/UILoginPop/adapter/frame/Btn_back");
+                        Player.Click(Right + "Btn_language");
+                        Player.Click("UI Root/UILanguagePop/adapter/root/Item_2");
+                        Player.Click("UI Root/UILanguagePop/adapter/Btn_back");
+                        Player.Click(Right + "Btn_register");
+                        seen = Player.Text("UI Root/UILoginPop/adapter/frame/input_username/label");
+                    }
+                }
+            }
+            finally
+            {
+                Player.Reached(seen);
+            }
+        }
+
         static bool Checked(string path)
         {
             return GameObject.Find(path + "/check") != null;
