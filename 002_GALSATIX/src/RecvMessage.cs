@@ -174,14 +174,18 @@ public class RecvMessage
     }
 
     /// <summary>
-    /// The members of an object, or the items of an array, each as a message.
+    /// The members of an object, or the items of an array, that are messages themselves (objects
+    /// or arrays), each as a message: a packet's own fields beside its list are passed over.
     /// </summary>
     public List<RecvMessage> GetDataO()
     {
         List<RecvMessage> list = new List<RecvMessage>();
         foreach (KeyValuePair<string, JsonData> kv in GetDataX())
         {
-            list.Add(new RecvMessage(kv.Value));
+            if (kv.Value != null && (kv.Value.IsObject || kv.Value.IsArray))
+            {
+                list.Add(new RecvMessage(kv.Value));
+            }
         }
         return list;
     }
