@@ -1444,9 +1444,10 @@ public class UIMainView : UICarDisplayBase
 				ActivityStyleBase activity = activityModel.GetActivity(ViewStyle.GoldCard);
 				bool flag = false;
 				int tableId = -1;
-				// No GoldCard activity means no card to renew. The child with id 1300004 is
-				// excluded from the renewal check.
-				for (int i = 0; activity != null && i < activity.listChildId.Count; i++)
+				// activity is used without a null check, so a GoldCard activity must exist
+				// whenever this runs. The child with id 1300004 is excluded from the renewal
+				// check.
+				for (int i = 0; i < activity.listChildId.Count; i++)
 				{
 					int id = activity.listChildId[i];
 					if (id != 1300004)

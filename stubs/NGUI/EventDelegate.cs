@@ -1,5 +1,5 @@
 // Stand-in for NGUI's EventDelegate: a callback kept in a list (a button's onClick, a toggle's
-// onChange...) and called when the list is executed.
+// onChange...) and called when the list is executed; a one-shot callback is dropped once it ran.
 using System.Collections.Generic;
 
 public class EventDelegate
@@ -7,6 +7,7 @@ public class EventDelegate
     public delegate void Callback();
 
     Callback m_callback;
+    public bool oneShot;
 
     public EventDelegate(Callback call)
     {
@@ -32,14 +33,27 @@ public class EventDelegate
         {
             if (del != null)
             {
-                del.Execute();
+                // As NGUI does in a player build: a callback's error is logged and the rest run.
+                try
+                {
+                    del.Execute();
+                }
+                catch (System.Exception e)
+                {
+                    UnityEngine.Debug.LogError(e.ToString());
+                }
+                if (del.oneShot)
+                {
+                    list.Remove(del);
+                }
             }
         }
     }
 
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback)
+    public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot = false)
     {
         EventDelegate del = new EventDelegate(callback);
+        del.oneShot = oneShot;
         list.Add(del);
         return del;
     }

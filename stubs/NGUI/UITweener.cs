@@ -264,7 +264,7 @@ public class TweenWidth : UITweener
 }
 
 // Plays the tweens of a group on its target (and its children when asked) that are on active
-// objects, and runs onFinished once they have all finished.
+// objects, and runs onFinished once they have all finished; AddFinish's callback runs once only.
 public class UIPlayTween : MonoBehaviour
 {
     public GameObject tweenTarget;
@@ -276,7 +276,7 @@ public class UIPlayTween : MonoBehaviour
 
     public void AddFinish(Action callback)
     {
-        EventDelegate.Add(onFinished, () => callback());
+        EventDelegate.Add(onFinished, () => callback(), true);
     }
 
     public void Play(int group, bool forward = true)
