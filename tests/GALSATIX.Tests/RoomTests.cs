@@ -1,6 +1,7 @@
 using System;
 using System.Net.Sockets;
 using System.Reflection;
+using CarMovingSync;
 using CPackets;
 using GALSATIX.Host;
 using UnityEngine;
@@ -12,15 +13,20 @@ namespace GALSATIX.Tests
     {
         const string Rooms = "UI Root/UIRoomListPanel/adapter/content/frame/scroll_view/wrapcontent/item_0/";
 
+        const string Room = "UI Root/UIRoomPanel/adapter/";
+
         [Fact]
-        public void HallQuickEntranceOpensTheRoomListWithTheServersRooms()
+        public void RoomListPasswordQuickEnterRoomReadyMatchAndACarSyncFromTheRaceServer()
         {
-            Assert.Equal("[75a5d6]ID:5001[-] 2/4, [75a5d6]ID:5002[-] 1/4, empty search told", Player.Play(RunRoomList));
+            Assert.Equal("[75a5d6]ID:5001[-] 2/4, [75a5d6]ID:5002[-] 1/4, wrong password told; "
+                + "[f5cc70]ID:5001[-] Match_Racing custom_130 [f5cc70]Rival[-] [f5cc70]Tester[-]; "
+                + "rival's car at (12.0, 0.0, 34.0) drift 77", Player.Play(RunRoom));
         }
 
-        static void RunRoomList()
+        static void RunRoom()
         {
             using (Player.Servers())
+            using (new RaceServer.RaceServer(8767))
             {
                 string reached = "start";
                 if (Player.LogIn("RoomTests"))
@@ -32,13 +38,63 @@ namespace GALSATIX.Tests
                     {
                         reached = Player.Text(Rooms + "item_0/label_id") + " " + Player.Text(Rooms + "item_0/label_count") + ", "
                             + Player.Text(Rooms + "item_1/label_id") + " " + Player.Text(Rooms + "item_1/label_count");
-                        // The search's own check: no room id typed shows its notice and sends nothing.
-                        GameHost.Execute("click UI Root/UIRoomListPanel/adapter/leftbottom/frame/Btn_search", n => { });
-                        reached += Player.RunUntil(() => GameObject.Find("UI Root/UINoticeMsg") != null, 30) ? ", empty search told" : "";
+                        // The locked room with a wrong password: the server's answer is told.
+                        GameHost.Execute("click " + Rooms + "item_1", n => { });
+                        Player.RunUntil(() => GameObject.Find("UI Root/UIInputPop/adapter") != null, 60);
+                        GameHost.Execute("input UI Root/UIInputPop/adapter/frame/input_username 999", n => { });
+                        GameHost.Execute("click UI Root/UIInputPop/adapter/frame/Btn_OK", n => { });
+                        reached += Player.RunUntil(() => Told("RoomPassword"), 60) ? ", wrong password told" : "";
+                        GameHost.Execute("click UI Root/UIRoomListPanel/adapter/leftbottom/frame/Btn_EnterRoom", n => { });
+                        if (Player.RunUntil(() => Player.Text(Room + "center/frame/item_1/label_name/label_num") != null, 300))
+                        {
+                            reached += "; " + Player.Text(Room + "lefttop/right/label_id") + " " + Player.Text(Room + "right/frame/match/label_name")
+                                + " " + Player.Text(Room + "right/frame/Btn_Start/label") + " " + Player.Text(Room + "center/frame/item_0/label_name/label_num")
+                                + " " + Player.Text(Room + "center/frame/item_1/label_name/label_num");
+                            GameHost.Execute("click " + Room + "right/frame/Btn_Start", n => { });
+                            reached += RivalSync();
+                        }
                     }
                 }
                 Player.Reached(reached);
             }
+        }
+
+        // The game is matched, connected to the race server as the host and has the rival's car: the
+        // rival connects too and sends two sync packets, which the server relays into that car.
+        static string RivalSync()
+        {
+            InGamingControl game = ControlManager.GetControl<InGamingControl>();
+            if (!Player.RunUntil(() => game.sceneModel.GetCharacter(7001) != null, 300))
+            {
+                return "; no rival's car";
+            }
+            using (TcpClient rival = new TcpClient("127.0.0.1", 8767))
+            {
+                Connect(rival, 7001);
+                foreach (float stamp in new[] { 1.0f, 1.2f })
+                {
+                    CC_CarMovingSyncData sync = new CC_CarMovingSyncData();
+                    sync.playerId = 7001;
+                    sync.m_fMsgTime = stamp;
+                    sync.fPosX = 12f;
+                    sync.fPosZ = 34f;
+                    sync.drift = 77;
+                    Send(rival, sync);
+                }
+                Character car = game.sceneModel.GetCharacter(7001);
+                Player.RunUntil(() => car._currentCharacterData._fTotal_DriftDistance == 77f, 100);
+                CCarMoveStateSyncManager sync2 = (CCarMoveStateSyncManager)typeof(CarControl)
+                    .GetField("mCCarMoveStateSyncManager", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(car._carControl);
+                Vector3 pos = sync2.GetCurrentSyncRevisePos(1.1f).Value.m_carStatusFrame.m_DynamicStatus.m_vPos;
+                return "; rival's car at " + pos + " drift " + car._currentCharacterData._fTotal_DriftDistance;
+            }
+        }
+
+        // A notice's text, as the notice shows it.
+        static bool Told(string text)
+        {
+            GameObject notice = GameObject.Find("UI Root/UINoticeMsg");
+            return notice != null && Array.Exists(notice.GetComponentsInChildren<UILabel>(), l => l.text == text);
         }
 
         [Fact]
