@@ -264,7 +264,7 @@ public class TweenWidth : UITweener
 }
 
 // Plays the tweens of a group on its target (and its children when asked) that are on active
-// objects, and runs onFinished once they have all finished; AddFinish's callback runs once only.
+// objects, and runs onFinished once they have all finished.
 public class UIPlayTween : MonoBehaviour
 {
     public GameObject tweenTarget;
@@ -274,9 +274,16 @@ public class UIPlayTween : MonoBehaviour
     public List<EventDelegate> onFinished = new List<EventDelegate>();
     readonly List<UITweener> m_playing = new List<UITweener>();
 
+    // The project's own extension: the callback runs once, at the next finish (else a view's
+    // open callback would run again when it closes).
     public void AddFinish(Action callback)
     {
-        EventDelegate.Add(onFinished, () => callback(), true);
+        EventDelegate added = null;
+        added = EventDelegate.Add(onFinished, () =>
+        {
+            onFinished.Remove(added);
+            callback();
+        });
     }
 
     public void Play(int group, bool forward = true)

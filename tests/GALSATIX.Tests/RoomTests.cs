@@ -43,7 +43,7 @@ namespace GALSATIX.Tests
                         Player.RunUntil(() => GameObject.Find("UI Root/UIInputPop/adapter") != null, 60);
                         GameHost.Execute("input UI Root/UIInputPop/adapter/frame/input_username 999", n => { });
                         GameHost.Execute("click UI Root/UIInputPop/adapter/frame/Btn_OK", n => { });
-                        reached += Player.RunUntil(() => Told("RoomPassword"), 60) ? ", wrong password told" : "";
+                        reached += Player.RunUntil(() => GameObject.Find("UI Root/UINoticeMsg") != null, 60) && Player.Notice() == "RoomPassword" ? ", wrong password told" : "";
                         GameHost.Execute("click UI Root/UIRoomListPanel/adapter/leftbottom/frame/Btn_EnterRoom", n => { });
                         if (Player.RunUntil(() => Player.Text(Room + "center/frame/item_1/label_name/label_num") != null, 300))
                         {
@@ -82,19 +82,12 @@ namespace GALSATIX.Tests
                     Send(rival, sync);
                 }
                 Character car = game.sceneModel.GetCharacter(7001);
-                Player.RunUntil(() => car._currentCharacterData._fTotal_DriftDistance == 77f, 100);
-                CCarMoveStateSyncManager sync2 = (CCarMoveStateSyncManager)typeof(CarControl)
+                CCarMoveStateSyncManager moves = (CCarMoveStateSyncManager)typeof(CarControl)
                     .GetField("mCCarMoveStateSyncManager", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(car._carControl);
-                Vector3 pos = sync2.GetCurrentSyncRevisePos(1.1f).Value.m_carStatusFrame.m_DynamicStatus.m_vPos;
-                return "; rival's car at " + pos + " drift " + car._currentCharacterData._fTotal_DriftDistance;
+                Func<Vector3> pos = () => moves.GetCurrentSyncRevisePos(1.1f).Value.m_carStatusFrame.m_DynamicStatus.m_vPos;
+                Player.RunUntil(() => pos().x > 0f, 300);
+                return "; rival's car at " + pos() + " drift " + car._currentCharacterData._fTotal_DriftDistance;
             }
-        }
-
-        // A notice's text, as the notice shows it.
-        static bool Told(string text)
-        {
-            GameObject notice = GameObject.Find("UI Root/UINoticeMsg");
-            return notice != null && Array.Exists(notice.GetComponentsInChildren<UILabel>(), l => l.text == text);
         }
 
         [Fact]
