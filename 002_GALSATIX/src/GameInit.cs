@@ -28,10 +28,20 @@ public class GameInit : MonoBehaviour
         Singleton<SceneManager>.Instance.Init();
     }
 
+    float m_fSecond;
+
     void Update()
     {
         ControlManager.Update();
         ViewManager.Update();
+        // The once-a-second module updates: a room's time sync and a network race's heartbeat.
+        m_fSecond += Time.deltaTime;
+        if (m_fSecond >= 1f)
+        {
+            m_fSecond -= 1f;
+            ControlManager.GetControl<RoomManagerControl>().Update_1Second();
+            ControlManager.GetControl<PVPManagerControl>().Update_1_Second();
+        }
         // The web requests and replies and the race server's socket are pumped once a frame.
         Singleton<WebManager>.Instance.HeartBeat();
         Singleton<WebManager>.Instance.HeartBeat_DealRecvPacket();

@@ -19,7 +19,7 @@ namespace GALSATIX.Tests
         public void RoomListPasswordQuickEnterRoomReadyMatchAndACarSyncFromTheRaceServer()
         {
             Assert.Equal("[75a5d6]ID:5001[-] 2/4, [75a5d6]ID:5002[-] 1/4, wrong password told; "
-                + "[f5cc70]ID:5001[-] Match_Racing custom_130 [f5cc70]Rival[-] [f5cc70]Tester[-]; "
+                + "[f5cc70]ID:5001[-] Match_Racing custom_130 [f5cc70]Rival[-] [f5cc70]Tester[-] 55; "
                 + "rival's car at (12.0, 0.0, 34.0) drift 77", Player.Play(RunRoom));
         }
 
@@ -50,6 +50,9 @@ namespace GALSATIX.Tests
                             reached += "; " + Player.Text(Room + "lefttop/right/label_id") + " " + Player.Text(Room + "right/frame/match/label_name")
                                 + " " + Player.Text(Room + "right/frame/Btn_Start/label") + " " + Player.Text(Room + "center/frame/item_0/label_name/label_num")
                                 + " " + Player.Text(Room + "center/frame/item_1/label_name/label_num");
+                            // The room's time, synced with the server once a second.
+                            Player.RunUntil(() => Player.Text(Room + "right/frame/timer/label_time") == "55", 120);
+                            reached += " " + Player.Text(Room + "right/frame/timer/label_time");
                             GameHost.Execute("click " + Room + "right/frame/Btn_Start", n => { });
                             reached += RivalSync();
                         }
