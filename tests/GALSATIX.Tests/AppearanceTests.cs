@@ -131,6 +131,39 @@ namespace GALSATIX.Tests
             }
         }
 
+        [Fact]
+        public void AHeadBoughtInTheHeadPopupIsThePlayersOwn()
+        {
+            Assert.Equal("head_03 locked, bought for 70: ChangeHead_tip_hadBuy", Player.Play(RunHead));
+        }
+
+        static void RunHead()
+        {
+            using (Player.Servers())
+            {
+                string reached = "start";
+                const string Head = "UI Root/UIPopChangeHead/adapter/frame/right/";
+                if (Player.LogIn("garage"))
+                {
+                    Player.Click(Player.MainView + "/adapter/top/lefttop/frame/Btn_player");
+                    Player.Click("UI Root/UIPlayerInfoPanel/adapter/frame/right/info_0/self/Btn_changehead");
+                    string cell = Head + "bottom/ScrollView/uiwrap/item_01/head_1/";
+                    if (GameObject.Find(cell + "icon_lock") != null)
+                    {
+                        reached = GameObject.Find(cell + "icon_head").GetComponent<UISprite>().spriteName + " locked";
+                        Player.Click(cell.TrimEnd('/'));
+                        Player.Click(Head + "top/Btn_buy");
+                        if (Player.RunUntil(() => ModelManager.GetModel<AvatarManagerModel>().CheckIsHaveHead(2903), 300))
+                        {
+                            reached += ", bought for " + ModelManager.GetModel<PlayerAttriModel>().GetMoney(EEconomic_Type.EconomicType_Diamond)
+                                + ": " + Player.Text(Head + "top/label_limit");
+                        }
+                    }
+                }
+                Player.Reached(reached);
+            }
+        }
+
         // Picks the item, clicks its unlock button and confirms.
         static bool Buy(string page, string item, System.Func<bool> done)
         {
