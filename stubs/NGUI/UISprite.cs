@@ -5,7 +5,8 @@ using UnityEngine;
 public class UISprite : UIBasicSprite
 {
     UIAtlas m_atlas;
-    string m_spriteName;
+    // Unity gives a serialized string field "" where the prefab sets none.
+    string m_spriteName = "";
 
     public UIAtlas atlas
     {
