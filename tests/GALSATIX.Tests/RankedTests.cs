@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using GALSATIX.Host;
+using UnityEngine;
+using Xunit;
+
+namespace GALSATIX.Tests
+{
+    public class RankedTests
+    {
+        const string Ranked = "UI Root/UIRankedGamePanel/";
+        const string Challenge = "UI Root/UIChallengePanel/adapter/";
+        const string Cups = Challenge + "bottom/frame/scroll_view/wrapcontent/";
+        const string Track = "UI Root/UIMapChallengeDetailPanel/adapter/top/center/";
+        const string Stamina = Challenge + "stamina/frame/scroll_view/wrapcontent/item_main/info/";
+
+        // From the hall: the ranked screen's grade, promotion slots and top five, a start refused for
+        // the car; the cups: one not yet open refused, an ended one's reward taken; a track's top
+        // three and a start refused with no entries left; a stamina match joined with a car.
+        [Fact]
+        public void RankedCupsTracksAndStaminaFromTheHall()
+        {
+            Assert.Equal("badge_ranked_2|rankedGame_rank_1|rankedGame_rank_0|[f5cc70]Ace[-]|WarnText_CarQualityNotEnough"
+                + "|Cup_View_Time3|icon_3301001|Cup_View_State05|[f3cf79]Ace[-]|Track_Enter_NotEnoughCount|Stamina_11", Player.Play(Run));
+        }
+
+        // Clicks and runs the frames until the object at until is there.
+        static void Click(string path, string until, int frames = 300)
+        {
+            GameHost.Execute("click " + path, n => { });
+            Player.RunUntil(() => GameObject.Find(until) != null, frames);
+        }
+
+        static void Back(string view)
+        {
+            Click(view + "/fixedview(Clone)/lefttop/frame/Btn_back", "UI Root/nothing", 60);
+        }
+
+        static void Run()
+        {
+            List<string> seen = new List<string>();
+            using (Player.Servers())
+            {
+                if (Player.LogIn("racer"))
+                {
+                    Click(Player.MainView + "/adapter/right/frame/Btn_mode_0", Ranked + "main/left/badge");
+                    seen.Add(GameObject.Find(Ranked + "main/left/badge/Btn_badge").GetComponent<UISprite>().spriteName);
+                    seen.Add(Player.Text(Ranked + "main/right/Promotion/item_01/label"));
+                    seen.Add(Player.Text(Ranked + "main/right/Promotion/item_03/label"));
+                    seen.Add(Player.Text(Ranked + "rank/left/frame/frame2/wrapcontent/item_0/label_name/label_num"));
+                    Player.Click(Ranked + "main/right/Btn_Start");
+                    seen.Add(Player.Notice());
+                    Back("UI Root/UIRankedGamePanel");
+                    Click(Player.MainView + "/adapter/right/frame/Btn_mode_2", Challenge + "center/frame/Btn_Item_2");
+                    Click(Challenge + "center/frame/Btn_Item_2", Cups + "item_03/btn_apply");
+                    Player.Click(Cups + "item_03/btn_apply");
+                    seen.Add(Player.Notice());
+                    Click(Cups + "item_02/btn_apply", "UI Root/UIDialogItem/adapter/frame/center/grid/item_0");
+                    seen.Add(GameObject.Find("UI Root/UIDialogItem/adapter/frame/center/grid/item_0/icon_equip").GetComponent<UISprite>().spriteName);
+                    Player.Click("UI Root/UIDialogItem/adapter/frame/Btn_OK");
+                    seen.Add(Player.Text(Cups + "item_02/btn_apply/label"));
+                    Back("UI Root/UIChallengePanel");
+                    Click(Challenge + "center/frame/Btn_Item_1", Challenge + "track/frame/scroll_view/wrapcontent/item_01/btn_apply");
+                    Click(Challenge + "track/frame/scroll_view/wrapcontent/item_01/btn_apply", Track + "left/rank_top/rank_1/label_name");
+                    seen.Add(Player.Text(Track + "left/rank_top/rank_1/label_name"));
+                    Player.Click(Track + "right/Btn_start");
+                    seen.Add(Player.Notice());
+                    Back("UI Root/UIMapChallengeDetailPanel");
+                    Back("UI Root/UIChallengePanel");
+                    Click(Challenge + "center/frame/Btn_Item_0", Stamina + "btn_apply");
+                    Click(Stamina + "btn_apply", "UI Root/UIMulteSelectCar/adapter/frame/content/scroll_view/grid/item_00");
+                    Click("UI Root/UIMulteSelectCar/adapter/frame/content/Btn_OK", Stamina + "btn_process");
+                    seen.Add(Player.Text(Stamina + "btn_process/label"));
+                }
+                Player.Reached(string.Join("|", seen));
+            }
+        }
+    }
+}
