@@ -10,6 +10,7 @@ namespace GALSATIX.Tests
         const string Sell = "click UI Root/UIWarehouseLook/adapter/frame/center/top/Btn_Sell";
         const string Confirm = "click UI Root/UISellItem/adapter/frame/Btn_OK";
         const string Dialog = "UI Root/UIDialogOkAndCancel/adapter/frame/normal/";
+        const string Bag = "UI Root/UIGaragePanel/adapter/leftbottom/frame/Btn_bag";
 
         // The warehouse lists the gold bar (x2), the box (x2) and the material (x3); one gold bar is
         // sold, a use of the box is cancelled at its question, then one box is used for a material, which the material tab lists.
@@ -26,8 +27,10 @@ namespace GALSATIX.Tests
             {
                 if (Player.LogIn("WarehouseTests"))
                 {
-                    // The garage's bag button opens it so (the garage needs the hall scene's objects).
-                    Singleton<GUIManager>.Instance.ShowPanel<UIWarehousePanel>();
+                    // From the hall to the garage, then its bag button.
+                    Player.Click("UI Root/UIMainView/adapter/leftbottom/frame/Btn_bottom_1");
+                    Player.RunUntil(() => GameObject.Find(Bag) != null, 300);
+                    Player.Click(Bag);
                     Player.RunUntil(() => GameObject.Find(Grid + "slot_2") != null, 300);
                     reached = Counts();
                     Choose("slot_0");
