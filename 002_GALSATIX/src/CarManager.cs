@@ -982,8 +982,7 @@ public class CarManager : MonoBehaviour, EventManager.EventProcessInterface
             CAppLogPrint.WarnFormat("In state :{0} ,it must not SwitchingCarSubStateInGarage!", CarStateInScene);
             return;
         }
-        // The garage's camera and anchors are objects of the hall scene: with no such scene loaded
-        // there is no view to move, and the caller goes on.
+        // Without the hall scene's anchors there is no camera to move: the move is done at once.
         if (!AnchorPointsDic.ContainsKey(CarGoDataListAnchorPoint))
         {
             if (action != null) action();
