@@ -982,6 +982,12 @@ public class CarManager : MonoBehaviour, EventManager.EventProcessInterface
             CAppLogPrint.WarnFormat("In state :{0} ,it must not SwitchingCarSubStateInGarage!", CarStateInScene);
             return;
         }
+        // Without the hall scene's anchors there is no camera to move: the move is done at once.
+        if (!AnchorPointsDic.ContainsKey(CarGoDataListAnchorPoint))
+        {
+            if (action != null) action();
+            return;
+        }
 
         string cpPath = string.Empty;
 
