@@ -8,23 +8,25 @@ namespace GALSATIX.Tests
         const string Wharf = "UI Root/UIWharfPanel/adapter/frame/scrollview/left/";
         const string Details = "UI Root/UIWharfDetails/adapter/frame/right/";
         const string Result = "UI Root/UIWharfResultTen/";
+        const string Boxes = "UI Root/UITaskPanel/adapter/right/frame/UITaskReward(Clone)/UITaskReward/boxes/reward_";
 
-        // From the hall: the draws listed, the diamond draw once for free (its cards), its ten
+        // From the hall: the task screen's containers, one opened (what it gave), a place unlocked
+        // for diamonds, one refused for too few; then the draws listed, the diamond draw once for free (its cards), its ten
         // draws refused for too few diamonds, then the gold draw ten times (ten cards, the gold
         // taken).
         [Fact]
-        public void WharfDrawsOnceAndTenTimesAndRefusesTooFewDiamonds()
+        public void ContainersOpenAndUnlockThenWharfDrawsOnceAndTenTimes()
         {
-            Assert.Equal("Wharf_title_1801006 Wharf_title_1801005, once 3 cards, ten: WarnText_DiamondNotEnough, gold ten 10 cards 1,000", Player.Play(Run));
+            Assert.Equal("opened 2 items, unlocked Task_tip_rentTime, refused WarnText_DiamondNotEnough; Wharf_title_1801006 Wharf_title_1801005, once 3 cards, ten: WarnText_DiamondNotEnough, gold ten 10 cards 1,000", Player.Play(Run));
         }
 
-        static int Cards()
+        static int Cards(string path = Result + "frame/grid/item_", string card = "/item")
         {
             int n = 0;
             for (int i = 0; i < 10; i++)
             {
-                GameObject card = GameObject.Find(Result + "frame/grid/item_" + i + "/item");
-                n += card != null && card.activeInHierarchy ? 1 : 0;
+                GameObject shown = GameObject.Find(path + i + card);
+                n += shown != null && shown.activeInHierarchy ? 1 : 0;
             }
             return n;
         }
@@ -43,10 +45,33 @@ namespace GALSATIX.Tests
             {
                 if (Player.LogIn("LotteryTests"))
                 {
+                    Player.Click(Player.MainView + "/adapter/leftbottom/frame/Btn_bottom_0");
+                    Player.RunUntil(() => GameObject.Find("UI Root/UITaskPanel/adapter/left/frame/Tab/Tab_0") != null, 600);
+                    Player.Click("UI Root/UITaskPanel/adapter/left/frame/Tab/Tab_0");
+                    Player.RunUntil(() => GameObject.Find(Boxes + "0/open/label_open") != null, 300);
+                    // The first place's container has counted down: it opens and shows what it gave.
+                    Player.Click(Boxes + "0");
+                    Player.RunUntil(() => GameObject.Find("UI Root/UIContainerPop/frame/scrollview/wrap/item_1") != null, 300);
+                    reached = "opened " + Cards("UI Root/UIContainerPop/frame/scrollview/wrap/item_", "") + " items";
+                    Player.Click("UI Root/UIContainerPop/Btn_Empty");
+                    // A locked place, unlocked for its diamonds through the dialog.
+                    Player.Click(Boxes + "2");
+                    Player.Click("UI Root/UIDialogOkAndCancel/adapter/frame/container/Btn_OK");
+                    Player.RunUntil(() => Player.Text(Boxes + "2/close/label_go") == "Task_tip_rentTime", 300);
+                    reached += ", unlocked " + Player.Text(Boxes + "2/close/label_go");
+                    // The last place costs more diamonds than the player has.
+                    Player.Click(Boxes + "3");
+                    string warn = "UI Root/UIDialogNormalOK/adapter/frame/normal/";
+                    if (Player.RunUntil(() => GameObject.Find(warn + "label_content") != null, 120))
+                    {
+                        reached += ", refused " + Rich(warn + "label_content");
+                        Player.Click(warn + "Btn_OK");
+                    }
+                    Player.Click("UI Root/UITaskPanel/fixedview(Clone)/lefttop/frame/Btn_back");
                     Player.Click(Player.MainView + "/adapter/leftbottom/frame/Btn_bottom_4");
                     if (Player.RunUntil(() => Player.Text(Wharf + "item_3/label_title") == "Wharf_title_1801006", 600))
                     {
-                        reached = Player.Text(Wharf + "item_3/label_title") + " " + Player.Text(Wharf + "item_4/label_title");
+                        reached += "; " + Player.Text(Wharf + "item_3/label_title") + " " + Player.Text(Wharf + "item_4/label_title");
                         Player.Click(Wharf + "item_3/btn_buy");
                         Player.RunUntil(() => GameObject.Find(Details + "Btn_buy") != null, 300);
                         Player.Click(Details + "Btn_buy");
@@ -54,7 +79,6 @@ namespace GALSATIX.Tests
                         reached += ", once " + Cards() + " cards";
                         Player.Click(Result + "frame/Btn_OK");
                         Player.Click(Details + "Btn_buyten");
-                        string warn = "UI Root/UIDialogNormalOK/adapter/frame/normal/";
                         if (Player.RunUntil(() => GameObject.Find(warn + "label_content") != null, 120))
                         {
                             reached += ", ten: " + Rich(warn + "label_content");
