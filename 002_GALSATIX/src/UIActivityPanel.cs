@@ -309,6 +309,9 @@ public class UIActivityPanel : UIPanelBase {
             case ActivityStyle.MonthCard:
                 unit = new UIActivityRight_MonthCard(tranf);
                 break;
+            case ActivityStyle.SignIn:
+                unit = new UIActivityRight_SignIn(tranf);
+                break;
             case ActivityStyle.Style5:
                 unit = new UIActivityRight_5(tranf);
                 break;

@@ -1,0 +1,62 @@
+using UnityEngine;
+using Xunit;
+
+namespace GALSATIX.Tests
+{
+    public class SignInTests
+    {
+        const string Page = "UI Root/UIActivityRight_6(Clone)/";
+
+        // The activity screen's sign-in page, as the screen builds it: today signed (its reward
+        // kept), and a cumulative reward asked for before enough days are signed.
+        [Fact]
+        public void SignInMarksTodayAndRefusesAnEarlyCumulativeReward()
+        {
+            Assert.Equal("sign today, marked True Activity_tip_signDay, bag 1, early: Activity_tip_signCountNotEnough", Player.Play(Run));
+        }
+
+        // The path of the first active object of that name under the page.
+        static string Find(Transform at, string name, string path)
+        {
+            foreach (Transform child in at)
+            {
+                string found = !child.gameObject.activeInHierarchy ? null : child.name == name ? path + child.name : Find(child, name, path + child.name + "/");
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+
+        static void Run()
+        {
+            string reached = "start";
+            using (Player.Servers())
+            {
+                if (Player.LogIn("SignInTests"))
+                {
+                    GameObject page = Resource.ResourceManager.InstantiateGameObjectFromResource("UIActivityRight_6", LoadedAssetType.AssetType_SceneUI);
+                    page.transform.SetParent(GameObject.Find("UI Root").transform, false);
+                    new UIActivityRight_SignIn(page.transform).Show(null);
+                    Player.RunUntil(() => false, 30);
+                    string sign = Find(page.transform, "sign", Page);
+                    if (sign != null)
+                    {
+                        reached = "sign today";
+                        string day = sign.Substring(0, sign.Length - "sign".Length);
+                        Player.Click(sign);
+                        Player.RunUntil(() => Find(page.transform, "sign", Page) == null, 300);
+                        GameItem item = ModelManager.GetModel<GameBagManagerModel>().GetItemByUniqueID(626001);
+                        GameObject mark = GameObject.Find(day + "icon_signed");
+                        reached += ", marked " + (mark != null && mark.activeInHierarchy) + " " + Player.Text(day + "label_day") + ", bag " + (item != null ? item.OwnAmount : 0);
+                    }
+                    // The first cumulative reward needs three signed days.
+                    Player.Click(Page + "top/reward/item_0");
+                    reached += ", early: " + Player.Notice();
+                }
+                Player.Reached(reached);
+            }
+        }
+    }
+}
