@@ -8,16 +8,18 @@ namespace GALSATIX.Tests
         const string Wharf = "UI Root/UIWharfPanel/adapter/frame/scrollview/left/";
         const string Details = "UI Root/UIWharfDetails/adapter/frame/right/";
         const string Result = "UI Root/UIWharfResultTen/";
+        const string Warn = "UI Root/UIDialogNormalOK/adapter/frame/normal/";
         const string Boxes = "UI Root/UITaskPanel/adapter/right/frame/UITaskReward(Clone)/UITaskReward/boxes/reward_";
 
-        // From the hall: the task screen's containers, one opened (what it gave), a place unlocked
-        // for diamonds, one refused for too few; then the draws listed, the diamond draw once for free (its cards), its ten
-        // draws refused for too few diamonds, then the gold draw ten times (ten cards, the gold
-        // taken).
+        // From the hall: the draws listed, the gold draw ten times (ten cards, the gold taken), the
+        // diamond draw once for free (its cards), its ten draws refused for too few diamonds; and
+        // the task screen's containers: one opened (what it gave), a place unlocked for diamonds,
+        // one refused for too few.
         [Fact]
-        public void ContainersOpenAndUnlockThenWharfDrawsOnceAndTenTimes()
+        public void WharfDrawsTenTimesAndOnceThenContainersOpenAndUnlock()
         {
-            Assert.Equal("opened 2 items, unlocked Task_tip_rentTime, refused WarnText_DiamondNotEnough; Wharf_title_1801006 Wharf_title_1801005, once 3 cards, ten: WarnText_DiamondNotEnough, gold ten 10 cards 1,000", Player.Play(Run));
+            Assert.Equal("Wharf_title_1801006 Wharf_title_1801005, gold ten 10 cards 1,000, once 3 cards, ten: WarnText_DiamondNotEnough", Player.Play(Run));
+            Assert.Equal("opened 2 items, unlocked Task_tip_rentTime, refused WarnText_DiamondNotEnough", Player.Play(Containers));
         }
 
         static int Cards(string path = Result + "frame/grid/item_", string card = "/item")
@@ -45,6 +47,44 @@ namespace GALSATIX.Tests
             {
                 if (Player.LogIn("LotteryTests"))
                 {
+                    Player.Click(Player.MainView + "/adapter/leftbottom/frame/Btn_bottom_4");
+                    if (Player.RunUntil(() => Player.Text(Wharf + "item_3/label_title") == "Wharf_title_1801006", 600))
+                    {
+                        reached = Player.Text(Wharf + "item_3/label_title") + " " + Player.Text(Wharf + "item_4/label_title");
+                        Player.Click(Wharf + "item_4/btn_buy");
+                        Player.RunUntil(() => GameObject.Find(Details + "Btn_buyten") != null, 300);
+                        Player.Click(Details + "Btn_buyten");
+                        Player.RunUntil(() => Cards() > 0, 600);
+                        reached += ", gold ten " + Cards() + " cards " + Player.Text(Result + "fixedview(Clone)/righttop/frame/Btn_money_2/label/label_num");
+                        // The cards are turned over before OK is taken.
+                        Player.RunUntil(() => false, 300);
+                        Player.Click(Result + "frame/Btn_OK");
+                        Player.Click("UI Root/UIWharfDetails/fixedview(Clone)/lefttop/frame/Btn_back");
+                        Player.Click(Wharf + "item_3/btn_buy");
+                        Player.RunUntil(() => GameObject.Find(Details + "Btn_buy") != null, 300);
+                        Player.Click(Details + "Btn_buy");
+                        Player.RunUntil(() => Cards() > 0, 600);
+                        reached += ", once " + Cards() + " cards";
+                        Player.RunUntil(() => false, 300);
+                        Player.Click(Result + "frame/Btn_OK");
+                        Player.Click(Details + "Btn_buyten");
+                        if (Player.RunUntil(() => GameObject.Find(Warn + "label_content") != null, 120))
+                        {
+                            reached += ", ten: " + Rich(Warn + "label_content");
+                        }
+                    }
+                }
+                Player.Reached(reached);
+            }
+        }
+
+        static void Containers()
+        {
+            string reached = "start";
+            using (Player.Servers())
+            {
+                if (Player.LogIn("LotteryTests"))
+                {
                     Player.Click(Player.MainView + "/adapter/leftbottom/frame/Btn_bottom_0");
                     Player.RunUntil(() => GameObject.Find("UI Root/UITaskPanel/adapter/left/frame/Tab/Tab_0") != null, 600);
                     Player.Click("UI Root/UITaskPanel/adapter/left/frame/Tab/Tab_0");
@@ -61,35 +101,9 @@ namespace GALSATIX.Tests
                     reached += ", unlocked " + Player.Text(Boxes + "2/close/label_go");
                     // The last place costs more diamonds than the player has.
                     Player.Click(Boxes + "3");
-                    string warn = "UI Root/UIDialogNormalOK/adapter/frame/normal/";
-                    if (Player.RunUntil(() => GameObject.Find(warn + "label_content") != null, 120))
+                    if (Player.RunUntil(() => GameObject.Find(Warn + "label_content") != null, 120))
                     {
-                        reached += ", refused " + Rich(warn + "label_content");
-                        Player.Click(warn + "Btn_OK");
-                    }
-                    Player.Click("UI Root/UITaskPanel/fixedview(Clone)/lefttop/frame/Btn_back");
-                    Player.Click(Player.MainView + "/adapter/leftbottom/frame/Btn_bottom_4");
-                    if (Player.RunUntil(() => Player.Text(Wharf + "item_3/label_title") == "Wharf_title_1801006", 600))
-                    {
-                        reached += "; " + Player.Text(Wharf + "item_3/label_title") + " " + Player.Text(Wharf + "item_4/label_title");
-                        Player.Click(Wharf + "item_3/btn_buy");
-                        Player.RunUntil(() => GameObject.Find(Details + "Btn_buy") != null, 300);
-                        Player.Click(Details + "Btn_buy");
-                        Player.RunUntil(() => Cards() > 0, 600);
-                        reached += ", once " + Cards() + " cards";
-                        Player.Click(Result + "frame/Btn_OK");
-                        Player.Click(Details + "Btn_buyten");
-                        if (Player.RunUntil(() => GameObject.Find(warn + "label_content") != null, 120))
-                        {
-                            reached += ", ten: " + Rich(warn + "label_content");
-                            Player.Click(warn + "Btn_OK");
-                        }
-                        Player.Click("UI Root/UIWharfDetails/fixedview(Clone)/lefttop/frame/Btn_back");
-                        Player.Click(Wharf + "item_4/btn_buy");
-                        Player.RunUntil(() => GameObject.Find(Details + "Btn_buyten") != null, 300);
-                        Player.Click(Details + "Btn_buyten");
-                        Player.RunUntil(() => Cards() > 0, 600);
-                        reached += ", gold ten " + Cards() + " cards " + Player.Text(Result + "fixedview(Clone)/righttop/frame/Btn_money_2/label/label_num");
+                        reached += ", refused " + Rich(Warn + "label_content");
                     }
                 }
                 Player.Reached(reached);
