@@ -5,10 +5,10 @@ namespace GALSATIX.Tests
 {
     public class SignInTests
     {
-        const string Page = "UI Root/UIActivityRight_6(Clone)/";
+        const string Page = "UI Root/UIActivityPanel/adapter/frame/content/right/UIActivityRight_6(Clone)/";
 
-        // The activity screen's sign-in page, as the screen builds it: today signed (its reward
-        // kept), and a cumulative reward asked for before enough days are signed.
+        // From the hall's activity button, the sign-in page: today signed (its reward kept), and a
+        // cumulative reward asked for before enough days are signed.
         [Fact]
         public void SignInMarksTodayAndRefusesAnEarlyCumulativeReward()
         {
@@ -36,10 +36,9 @@ namespace GALSATIX.Tests
             {
                 if (Player.LogIn("SignInTests"))
                 {
-                    GameObject page = Resource.ResourceManager.InstantiateGameObjectFromResource("UIActivityRight_6", LoadedAssetType.AssetType_SceneUI);
-                    page.transform.SetParent(GameObject.Find("UI Root").transform, false);
-                    new UIActivityRight_SignIn(page.transform).Show(null);
-                    Player.RunUntil(() => false, 30);
+                    Player.Click(Player.MainView + "/adapter/top2/left/grid/Btn_0");
+                    Player.RunUntil(() => GameObject.Find(Page + "top/reward/item_0") != null, 600);
+                    GameObject page = GameObject.Find(Page.TrimEnd('/'));
                     string sign = Find(page.transform, "sign", Page);
                     if (sign != null)
                     {
