@@ -3,6 +3,6 @@
 /// </summary>
 public enum EBlack_Op_Type
 {
-    Op_Add = 1,
+    Op_Add,
     Op_Del,
 }

@@ -213,12 +213,12 @@ public class GameFriend : DBObject
     }
 
     /// <summary>
-    /// Returns true only when the player has no relation yet (type 0). Any known relation shows its
-    /// warning and blocks the add; other non-zero types block it silently.
+    /// Returns true only when the player has no relation yet (a stranger or a recommended player).
+    /// Any known relation shows its warning and blocks the add; other types block it silently.
     /// </summary>
     public bool CheckCaneAddNewFriend()
     {
-        if (_ePlayerT != 0)
+        if (_ePlayerT != global::EPlayerType.EPlayer_Other && _ePlayerT != global::EPlayerType.EPlayer_Commond)
         {
             if (_ePlayerT == global::EPlayerType.EPlayer_Friend)
             {

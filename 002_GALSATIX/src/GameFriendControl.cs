@@ -135,8 +135,8 @@ public class GameFriendControl : ControlBase
     {
         _NetClientCall = action;
         GameFriend gameFriend = friendModel.GetFriendPlayerInfo(ulFriendId);
-        // Players already in a state that forbids a new application stop here silently. The
-        // callback is stored but never invoked.
+        // Players already in a state that forbids a new application stop here with the check's
+        // warning. The callback is stored but never invoked.
         if (gameFriend != null && !gameFriend.CheckCaneAddNewFriend())
         {
             return;

@@ -215,7 +215,7 @@ public class GameFriendModel : ModelBase
         {
             // Only a player with no relation can become a sent request; the record's own type is
             // checked, not the lists.
-            if (mData._ePlayerT != EPlayerType.EPlayer_Other)
+            if (mData._ePlayerT != EPlayerType.EPlayer_Other && mData._ePlayerT != EPlayerType.EPlayer_Commond)
             {
                 return false;
             }
