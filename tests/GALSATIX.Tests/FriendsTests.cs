@@ -1,0 +1,116 @@
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using GALSATIX.Host;
+using UnityEngine;
+using Xunit;
+
+namespace GALSATIX.Tests
+{
+    public class FriendsTests
+    {
+        const string Panel = "UI Root/UIFriendPanel/adapter/";
+        const string Rows = Panel + "right/frame/bottom/scroll_view/uiWrap/item_";
+        const string Info = "UI Root/UIPlayerInfoPanel/adapter/frame/right/info_0/friend/";
+        const string Ok = "UI Root/UIDialogOkAndCancel/adapter/frame/normal/Btn_OK";
+        static readonly string[] Actions = { "friendList/btn_get", "friendList/btn_send", "friendList/label_get", "friendList/label_send",
+            "apply/btn_agree", "addFriend/btn_addFriend", "addFriend/label_haveSend", "blackName/btn_addBlack" };
+
+        // From the hall, each tab of the friend screen and its buttons: gas given and taken (then
+        // the screen's own check when none is left), a request taken, a recommended player asked,
+        // an unknown name searched, a friend blacklisted and one deleted from the player info
+        // screen, and the blacklisted one taken back.
+        [Fact]
+        public void FriendScreenGivesAndTakesGasTakesAsksSearchesBlacklistsDeletesAndTakesBack()
+        {
+            Assert.Equal("LV12 btn_get, LV8 btn_send|LV12 btn_get, LV8 label_send|LV12 label_get, LV8 label_send|FriendHelp_tip_NotCanLingQu"
+                + "|LV3 btn_agree||LV6 btn_addFriend, LV10 btn_addFriend|LV6 label_haveSend, LV10 btn_addFriend|WarnText_NotFindPlayer"
+                + "|LV8 label_send, LV3 btn_send, LV12 label_get|LV8 label_send, LV3 btn_send|LV3 btn_send"
+                + "|LV5 btn_addBlack, LV12 btn_addBlack|LV5 btn_addBlack|LV3 btn_send, LV12 btn_send", Player.Play(Run));
+        }
+
+        static void Run()
+        {
+            List<string> seen = new List<string>();
+            try
+            {
+                using (Player.Servers())
+                {
+                    if (Player.LogIn("friender"))
+                    {
+                        Player.Click(Player.MainView + "/adapter/rightbottom/frame/Btn_friend");
+                        seen.Add(Shown());
+                        Player.Click(Panel + "right/frame/top/friendList/right/Btn_oneKeySend");
+                        seen.Add(Shown());
+                        Player.Click(Row("LV12") + "friendList/btn_get");
+                        seen.Add(Shown());
+                        Player.Click(Panel + "right/frame/top/friendList/right/Btn_oneKeyGet");
+                        seen.Add(Player.Notice());
+                        Player.Click(Panel + "left/frame/Tab/Tab_1");
+                        seen.Add(Shown());
+                        Player.Click(Row("LV3") + "apply/btn_agree");
+                        seen.Add(Shown());
+                        Player.Click(Panel + "left/frame/Tab/Tab_2");
+                        seen.Add(Shown());
+                        Player.Click(Row("LV6") + "addFriend/btn_addFriend");
+                        seen.Add(Shown());
+                        GameHost.Execute("input " + Panel + "right/frame/top/addFriend/left/input Nobody", n => { });
+                        Player.Click(Panel + "right/frame/top/addFriend/left/Btn_seek");
+                        seen.Add(Player.Notice());
+                        Player.Click(Panel + "left/frame/Tab/Tab_0");
+                        seen.Add(Shown());
+                        FromInfo("LV12", "Btn_black");
+                        seen.Add(Shown());
+                        FromInfo("LV8", "Btn_delete");
+                        seen.Add(Shown());
+                        Player.Click(Panel + "left/frame/Tab/Tab_3");
+                        seen.Add(Shown());
+                        Player.Click(Row("LV12") + "blackName/btn_addBlack");
+                        seen.Add(Shown());
+                        Player.Click(Panel + "left/frame/Tab/Tab_0");
+                        seen.Add(Shown());
+                    }
+                }
+            }
+            finally
+            {
+                Player.Reached(string.Join("|", seen));
+            }
+        }
+
+        // The player info screen from a row's head, its button, and the dialog's OK.
+        static void FromInfo(string level, string button)
+        {
+            Player.Click(Row(level) + "common/playerhead");
+            Player.Click(Info + button);
+            Player.Click(Ok);
+        }
+
+        static string Level(int row)
+        {
+            string text = Player.Text(Rows + row + "/common/label_level");
+            return text != null ? Regex.Match(text, @"LV\d+").Value : null;
+        }
+
+        static string Row(string level)
+        {
+            int row = 0;
+            while (row < 6 && Level(row) != level)
+            {
+                row++;
+            }
+            return Rows + row + "/";
+        }
+
+        // Each shown row's level and its one action.
+        static string Shown()
+        {
+            List<string> rows = new List<string>();
+            for (int i = 0; Level(i) != null; i++)
+            {
+                string action = System.Array.Find(Actions, a => GameObject.Find(Rows + i + "/" + a) != null) ?? "/";
+                rows.Add(Level(i) + " " + action.Substring(action.IndexOf('/') + 1));
+            }
+            return string.Join(", ", rows.ToArray());
+        }
+    }
+}
