@@ -37,37 +37,24 @@ namespace GALSATIX.Tests
                 {
                     if (Player.LogIn("friender"))
                     {
-                        Player.Click(Player.MainView + "/adapter/rightbottom/frame/Btn_friend");
-                        seen.Add(Shown());
-                        Player.Click(Panel + "right/frame/top/friendList/right/Btn_oneKeySend");
-                        seen.Add(Shown());
-                        Player.Click(Row("LV12") + "friendList/btn_get");
-                        seen.Add(Shown());
+                        seen.Add(After(Player.MainView + "/adapter/rightbottom/frame/Btn_friend"));
+                        seen.Add(After(Panel + "right/frame/top/friendList/right/Btn_oneKeySend"));
+                        seen.Add(After(Row("LV12") + "friendList/btn_get"));
                         Player.Click(Panel + "right/frame/top/friendList/right/Btn_oneKeyGet");
                         seen.Add(Player.Notice());
-                        Player.Click(Panel + "left/frame/Tab/Tab_1");
-                        seen.Add(Shown());
-                        Player.Click(Row("LV3") + "apply/btn_agree");
-                        seen.Add(Shown());
-                        Player.Click(Panel + "left/frame/Tab/Tab_2");
-                        seen.Add(Shown());
-                        Player.Click(Row("LV6") + "addFriend/btn_addFriend");
-                        seen.Add(Shown());
+                        seen.Add(After(Panel + "left/frame/Tab/Tab_1"));
+                        seen.Add(After(Row("LV3") + "apply/btn_agree"));
+                        seen.Add(After(Panel + "left/frame/Tab/Tab_2"));
+                        seen.Add(After(Row("LV6") + "addFriend/btn_addFriend"));
                         GameHost.Execute("input " + Panel + "right/frame/top/addFriend/left/input Nobody", n => { });
                         Player.Click(Panel + "right/frame/top/addFriend/left/Btn_seek");
                         seen.Add(Player.Notice());
-                        Player.Click(Panel + "left/frame/Tab/Tab_0");
-                        seen.Add(Shown());
-                        FromInfo("LV12", "Btn_black");
-                        seen.Add(Shown());
-                        FromInfo("LV8", "Btn_delete");
-                        seen.Add(Shown());
-                        Player.Click(Panel + "left/frame/Tab/Tab_3");
-                        seen.Add(Shown());
-                        Player.Click(Row("LV12") + "blackName/btn_addBlack");
-                        seen.Add(Shown());
-                        Player.Click(Panel + "left/frame/Tab/Tab_0");
-                        seen.Add(Shown());
+                        seen.Add(After(Panel + "left/frame/Tab/Tab_0"));
+                        seen.Add(FromInfo("LV12", "Btn_black"));
+                        seen.Add(FromInfo("LV8", "Btn_delete"));
+                        seen.Add(After(Panel + "left/frame/Tab/Tab_3"));
+                        seen.Add(After(Row("LV12") + "blackName/btn_addBlack"));
+                        seen.Add(After(Panel + "left/frame/Tab/Tab_0"));
                     }
                 }
             }
@@ -78,11 +65,17 @@ namespace GALSATIX.Tests
         }
 
         // The player info screen from a row's head, its button, and the dialog's OK.
-        static void FromInfo(string level, string button)
+        static string FromInfo(string level, string button)
         {
             Player.Click(Row(level) + "common/playerhead");
             Player.Click(Info + button);
-            Player.Click(Ok);
+            return After(Ok);
+        }
+
+        static string After(string click)
+        {
+            Player.Click(click);
+            return Shown();
         }
 
         static string Level(int row)
