@@ -40,6 +40,8 @@ namespace GALSATIX.Tests
                         seen.Add(After(Player.MainView + "/adapter/rightbottom/frame/Btn_friend"));
                         seen.Add(After(Panel + "right/frame/top/friendList/right/Btn_oneKeySend"));
                         seen.Add(After(Row("LV12") + "friendList/btn_get"));
+                        // The taken gas's notice goes first, so that the next one is the newest.
+                        Player.RunUntil(() => GameObject.Find("UI Root/UINoticeMsg/normal(Clone)") == null, 600);
                         Player.Click(Panel + "right/frame/top/friendList/right/Btn_oneKeyGet");
                         seen.Add(Player.Notice());
                         seen.Add(After(Panel + "left/frame/Tab/Tab_1"));
