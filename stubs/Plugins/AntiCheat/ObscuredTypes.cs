@@ -93,7 +93,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         }
 
         public static implicit operator ObscuredString(string value) { return value == null ? null : new ObscuredString(value); }
-        public static implicit operator string(ObscuredString value) { return value == null ? null : new string(Hide(new string(value.m_hidden))); }
+        public static implicit operator string(ObscuredString value) { return (object)value == null ? null : new string(Hide(new string(value.m_hidden))); }
 
         public static bool operator ==(ObscuredString a, ObscuredString b) { return (string)a == (string)b; }
         public static bool operator !=(ObscuredString a, ObscuredString b) { return (string)a != (string)b; }
