@@ -49,6 +49,50 @@ namespace GALSATIX.Tests
             Player.Reached(reached);
         }
 
+        // The VIP levels with their recharge in money lines, a pack bought on the pay screen that
+        // the channel SDK leaves unpaid, then gold bought five at a time, after which one more is
+        // refused: the VIP level's exchanges are used.
+        [Fact]
+        public void TheVipLevelsShowTheirRechargeAPurchaseStaysUnpaidAndGoldIsBoughtWithinTheVipCount()
+        {
+            Assert.Equal("vip 1 [59c2ff]60[-], unpaid 120, gold 10,000 for 50, refused WarnText_exchangeGoldNumNotEnough", Player.Play(RunVipPayGold));
+        }
+
+        static void RunVipPayGold()
+        {
+            string reached = "start";
+            const string Top = "UI Root/UIMainView/adapter/top/righttop/frame/";
+            const string Gold = "UI Root/UIAddGoldView/adapter/frame/content/";
+            using (Player.Servers())
+            {
+                if (Player.LogIn("vipper"))
+                {
+                    Player.Click(Top + "Btn_VIP");
+                    Player.Click("UI Root/UIVIPFrame/frame/Tabs/Container/Tab2");
+                    Transform money = GameObject.Find("UI Root/UIVIPFrame/frame/right/UIVIPPrivilege/privilege/scrollview/wrap/item1/up/label_count").transform;
+                    reached = "vip 1 " + money.GetChild(money.childCount - 1).GetComponent<UILabel>().text;
+                    Player.Click("UI Root/UIVIPFrame/top_2/top/Btn_cZhi");
+                    Player.Click("UI Root/UIPayFrame/background/scroll_view/uiwrap/item_01");
+                    Player.RunUntil(() => false, 60);
+                    reached += ", unpaid " + Player.Text("UI Root/UIPayFrame/fixedview(Clone)/righttop/frame/Btn_money_1/label/label_num");
+                    Player.Click("UI Root/UIPayFrame/fixedview(Clone)/lefttop/frame/Btn_back");
+                    Player.Click("UI Root/UIVIPFrame/fixedview(Clone)/lefttop/frame/Btn_back");
+                    Player.Click(Top + "Btn_money_2");
+                    Player.Click(Gold + "Btn_ContinueBuy");
+                    Player.Click("UI Root/UIDialogOkAndCancel/adapter/frame/exchange/Btn_OK");
+                    Player.RunUntil(() => Player.Text(Top + "Btn_money_2/label/label_num") == "10,000", 300);
+                    reached += ", gold " + Player.Text(Top + "Btn_money_2/label/label_num") + " for " + (120 - int.Parse(Player.Text(Top + "Btn_money_1/label/label_num")));
+                    Player.RunUntil(() => false, 60);
+                    Player.Click(Gold + "Btn_Buy");
+                    foreach (UILabel notice in GameObject.Find("UI Root/UINoticeMsg").GetComponentsInChildren<UILabel>())
+                    {
+                        reached += notice.text.StartsWith("WarnText") ? ", refused " + notice.text : "";
+                    }
+                }
+            }
+            Player.Reached(reached);
+        }
+
         static void Click(string path)
         {
             GameHost.Execute("click " + path, n => { });
