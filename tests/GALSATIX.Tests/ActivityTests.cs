@@ -26,10 +26,11 @@ namespace GALSATIX.Tests
                 if (Player.LogIn("activist"))
                 {
                     Player.Click("UI Root/UIMainView/adapter/top2/left/grid/Btn_0");
+                    Player.Click(Panel + "left/scroll_view/uiwrap/item_1");
                     if (Player.RunUntil(() => GameObject.Find(Rows + "item2/center/label_des") != null, 300))
                     {
-                        reached = "listed " + Player.Text(Panel + "left/scroll_view/uiwrap/item_0/label_name") + " "
-                            + Player.Text(Panel + "left/scroll_view/uiwrap/item_1/label_name") + ": " + Row(0) + " " + Row(1) + " " + Row(2);
+                        reached = "listed " + Player.Text(Panel + "left/scroll_view/uiwrap/item_1/label_name") + " "
+                            + Player.Text(Panel + "left/scroll_view/uiwrap/item_2/label_name") + ": " + Row(0) + " " + Row(1) + " " + Row(2);
                         Player.Click(Rows + "item0/right/obj_Exchange");
                         Player.RunUntil(() => Player.Text(Rows + "item2/right/label_reward") == "activity_09", 300);
                         reached += ", taken " + Row(2) + " " + Player.Text(Rows + "item2/right/label_reward");
