@@ -25,12 +25,6 @@ namespace GALSATIX.Tests
             GameHost.Execute("input " + path + " " + text, n => { });
         }
 
-        static string Sprite(string path)
-        {
-            GameObject go = GameObject.Find(path);
-            return go != null ? go.GetComponent<UISprite>().spriteName : null;
-        }
-
         static void Run()
         {
             List<string> seen = new List<string>();
@@ -52,8 +46,8 @@ namespace GALSATIX.Tests
                         Player.Click(Info + "right/info_0/self/Btn_changehead");
                         Player.Click(Head + "right/bottom/ScrollView/uiwrap/item_00/head_1");
                         Player.Click(Head + "Btn_back");
-                        seen.Add(Sprite(Info + "right/info_0/playerInfo/head/playerHead/icon_head"));
-                        seen.Add(Sprite(Player.MainView + "/adapter/top/lefttop/frame/Btn_player/obj_head/playerHead/icon_head"));
+                        seen.Add(Player.Sprite(Info + "right/info_0/playerInfo/head/playerHead/icon_head"));
+                        seen.Add(Player.Sprite(Player.MainView + "/adapter/top/lefttop/frame/Btn_player/obj_head/playerHead/icon_head"));
                         Player.Click(Info + "left/frame/Tab/Tab_2");
                         seen.Add(Player.Text(Info + "right/info_2/scrollview/wrap/wrapitem(Clone)/item_0/text/label_num"));
                         Player.Click(Info + "Btn_back");

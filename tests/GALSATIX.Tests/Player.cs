@@ -180,6 +180,24 @@ namespace GALSATIX.Tests
         }
 
         /// <summary>
+        /// Clicks the object at path and runs the frames until the object at until is there.
+        /// </summary>
+        public static void Click(string path, string until, int frames = 300)
+        {
+            GameHost.Execute("click " + path, n => { });
+            RunUntil(() => GameObject.Find(until) != null, frames);
+        }
+
+        /// <summary>
+        /// The name of the sprite at path, null where there is no object.
+        /// </summary>
+        public static string Sprite(string path)
+        {
+            GameObject go = GameObject.Find(path);
+            return go != null ? go.GetComponent<UISprite>().spriteName : null;
+        }
+
+        /// <summary>
         /// The newest notice's message: its rich text's last label.
         /// </summary>
         public static string Notice()

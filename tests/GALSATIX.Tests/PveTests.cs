@@ -19,18 +19,6 @@ namespace GALSATIX.Tests
             Assert.Equal("stars 7 1, elite refused, box taken, boss reward, bought, hung up 500, race Race_City Tester AiName_1", Player.Play(RunLevels));
         }
 
-        static void Click(string path, string until, int frames = 300)
-        {
-            GameHost.Execute("click " + path, n => { });
-            Player.RunUntil(() => GameObject.Find(until) != null, frames);
-        }
-
-        static string Sprite(string path)
-        {
-            GameObject go = GameObject.Find(path);
-            return go != null ? go.GetComponent<UISprite>().spriteName : null;
-        }
-
         // The text of a rich text: its parts' labels joined.
         static string Rich(string path)
         {
@@ -50,42 +38,42 @@ namespace GALSATIX.Tests
                 string reached = "start";
                 if (Player.LogIn("racer"))
                 {
-                    Click(Player.MainView + "/adapter/right/frame/Btn_mode_1", Levels + "item_03");
+                    Player.Click(Player.MainView + "/adapter/right/frame/Btn_mode_1", Levels + "item_03");
                     // Level 12 has one star of three; the chapter counts 3 + 3 + 1.
                     reached = "stars " + Player.Text(Chapter + "leftbottom/frame/label_count") + " "
-                        + (Sprite(Levels + "item_03/star/star_1") == "ui-tongyong-xing05" && Sprite(Levels + "item_03/star/star_2") == "ui-tongyong-xing05a" ? "1" : "?");
-                    Click(Chapter + "rightbottom/frame/Btn_Alam", "UI Root/UINoticeMsg", 30);
+                        + (Player.Sprite(Levels + "item_03/star/star_1") == "ui-tongyong-xing05" && Player.Sprite(Levels + "item_03/star/star_2") == "ui-tongyong-xing05a" ? "1" : "?");
+                    Player.Click(Chapter + "rightbottom/frame/Btn_Alam", "UI Root/UINoticeMsg", 30);
                     if (Rich("UI Root/UINoticeMsg/normal(Clone)/label_content").Contains("Chapter_tip_almaChapterNoOpen"))
                     {
                         reached += ", elite refused";
                     }
-                    Click(Chapter + "leftbottom/frame/icon_Box_0", "UI Root/UIDialogItem/adapter/frame/Btn_OK");
-                    Click("UI Root/UIDialogItem/adapter/frame/Btn_OK", "UI Root/UIDialogItem/nothing", 60);
+                    Player.Click(Chapter + "leftbottom/frame/icon_Box_0", "UI Root/UIDialogItem/adapter/frame/Btn_OK");
+                    Player.Click("UI Root/UIDialogItem/adapter/frame/Btn_OK", "UI Root/UIDialogItem/nothing", 60);
                     if (Player.Text(Chapter + "leftbottom/frame/label_box_count_0") == "level_chapter_rewarded")
                     {
                         reached += ", box taken";
                     }
-                    Click(Levels + "item_04/box", "UI Root/UIDialogItem/adapter/frame/Btn_OK");
-                    Click("UI Root/UIDialogItem/adapter/frame/Btn_OK", "UI Root/UIDialogItem/nothing", 60);
-                    reached += Sprite(Levels + "item_04/box/icon_box1") == "ui-guanka-tubaio04" ? ", boss reward" : "";
+                    Player.Click(Levels + "item_04/box", "UI Root/UIDialogItem/adapter/frame/Btn_OK");
+                    Player.Click("UI Root/UIDialogItem/adapter/frame/Btn_OK", "UI Root/UIDialogItem/nothing", 60);
+                    reached += Player.Sprite(Levels + "item_04/box/icon_box1") == "ui-guanka-tubaio04" ? ", boss reward" : "";
                     // Level 11 was entered all its five times: its entries are bought first.
-                    Click(Levels + "item_02", Ready + "Btn_open");
+                    Player.Click(Levels + "item_02", Ready + "Btn_open");
                     if (Player.Text(Ready + "ord/label_enter_times") == "LevelReady_tip_times44")
                     {
-                        Click(Ready + "ord/Btn_buyCount", "UI Root/UIDialogOkAndCancel/adapter/frame/buyCount/Btn_OK", 30);
-                        Click("UI Root/UIDialogOkAndCancel/adapter/frame/buyCount/Btn_OK", "UI Root/nothing", 60);
+                        Player.Click(Ready + "ord/Btn_buyCount", "UI Root/UIDialogOkAndCancel/adapter/frame/buyCount/Btn_OK", 30);
+                        Player.Click("UI Root/UIDialogOkAndCancel/adapter/frame/buyCount/Btn_OK", "UI Root/nothing", 60);
                         if (Player.Text(Ready + "ord/label_enter_times") == "LevelReady_tip_times43")
                         {
                             reached += ", bought";
                         }
                     }
                     string result = "UI Root/UILevelHangUpResult/adapter/frame/panel/content/";
-                    Click(Ready + "ord/hangUp/Btn_hangUp_one", result + "reward/money_label");
+                    Player.Click(Ready + "ord/hangUp/Btn_hangUp_one", result + "reward/money_label");
                     reached += ", hung up " + Rich(result + "reward/money_label").Replace("[ecc73e]", "").Replace("[-]", "").Replace("ui-money-01s", "");
-                    Click(result + "Btn_OK", Levels + "item_02", 60);
-                    Click(Levels + "item_02", Ready + "Btn_open");
+                    Player.Click(result + "Btn_OK", Levels + "item_02", 60);
+                    Player.Click(Levels + "item_02", Ready + "Btn_open");
                     string rows = "UI Root/UILoadingFrame(Clone)/UILoading_0(Clone)/bottom2/bottom2/";
-                    Click(Ready + "Btn_open", rows + "item_1", 600);
+                    Player.Click(Ready + "Btn_open", rows + "item_1", 600);
                     Player.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Race_City", 600);
                     reached += ", race " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " "
                         + Player.Text(rows + "item_0/label_player_name") + " " + Player.Text(rows + "item_1/label_player_name");

@@ -23,16 +23,9 @@ namespace GALSATIX.Tests
                 + "|Cup_View_Time3|icon_3301001|Cup_View_State05|[f3cf79]Ace[-]|Track_Enter_NotEnoughCount|Stamina_11", Player.Play(Run));
         }
 
-        // Clicks and runs the frames until the object at until is there.
-        static void Click(string path, string until, int frames = 300)
-        {
-            GameHost.Execute("click " + path, n => { });
-            Player.RunUntil(() => GameObject.Find(until) != null, frames);
-        }
-
         static void Back(string view)
         {
-            Click(view + "/fixedview(Clone)/lefttop/frame/Btn_back", "UI Root/nothing", 60);
+            Player.Click(view + "/fixedview(Clone)/lefttop/frame/Btn_back", "UI Root/nothing", 60);
         }
 
         static void Run()
@@ -42,7 +35,7 @@ namespace GALSATIX.Tests
             {
                 if (Player.LogIn("racer"))
                 {
-                    Click(Player.MainView + "/adapter/right/frame/Btn_mode_0", Ranked + "main/left/badge");
+                    Player.Click(Player.MainView + "/adapter/right/frame/Btn_mode_0", Ranked + "main/left/badge");
                     seen.Add(GameObject.Find(Ranked + "main/left/badge/Btn_badge").GetComponent<UISprite>().spriteName);
                     seen.Add(Player.Text(Ranked + "main/right/Promotion/item_01/label"));
                     seen.Add(Player.Text(Ranked + "main/right/Promotion/item_03/label"));
@@ -50,25 +43,25 @@ namespace GALSATIX.Tests
                     Player.Click(Ranked + "main/right/Btn_Start");
                     seen.Add(Player.Notice());
                     Back("UI Root/UIRankedGamePanel");
-                    Click(Player.MainView + "/adapter/right/frame/Btn_mode_2", Challenge + "center/frame/Btn_Item_2");
-                    Click(Challenge + "center/frame/Btn_Item_2", Cups + "item_03/btn_apply");
+                    Player.Click(Player.MainView + "/adapter/right/frame/Btn_mode_2", Challenge + "center/frame/Btn_Item_2");
+                    Player.Click(Challenge + "center/frame/Btn_Item_2", Cups + "item_03/btn_apply");
                     Player.Click(Cups + "item_03/btn_apply");
                     seen.Add(Player.Notice());
-                    Click(Cups + "item_02/btn_apply", "UI Root/UIDialogItem/adapter/frame/center/grid/item_0");
+                    Player.Click(Cups + "item_02/btn_apply", "UI Root/UIDialogItem/adapter/frame/center/grid/item_0");
                     seen.Add(GameObject.Find("UI Root/UIDialogItem/adapter/frame/center/grid/item_0/icon_equip").GetComponent<UISprite>().spriteName);
                     Player.Click("UI Root/UIDialogItem/adapter/frame/Btn_OK");
                     seen.Add(Player.Text(Cups + "item_02/btn_apply/label"));
                     Back("UI Root/UIChallengePanel");
-                    Click(Challenge + "center/frame/Btn_Item_1", Challenge + "track/frame/scroll_view/wrapcontent/item_01/btn_apply");
-                    Click(Challenge + "track/frame/scroll_view/wrapcontent/item_01/btn_apply", Track + "left/rank_top/rank_1/label_name");
+                    Player.Click(Challenge + "center/frame/Btn_Item_1", Challenge + "track/frame/scroll_view/wrapcontent/item_01/btn_apply");
+                    Player.Click(Challenge + "track/frame/scroll_view/wrapcontent/item_01/btn_apply", Track + "left/rank_top/rank_1/label_name");
                     seen.Add(Player.Text(Track + "left/rank_top/rank_1/label_name"));
                     Player.Click(Track + "right/Btn_start");
                     seen.Add(Player.Notice());
                     Back("UI Root/UIMapChallengeDetailPanel");
                     Back("UI Root/UIChallengePanel");
-                    Click(Challenge + "center/frame/Btn_Item_0", Stamina + "btn_apply");
-                    Click(Stamina + "btn_apply", "UI Root/UIMulteSelectCar/adapter/frame/content/scroll_view/grid/item_00");
-                    Click("UI Root/UIMulteSelectCar/adapter/frame/content/Btn_OK", Stamina + "btn_process");
+                    Player.Click(Challenge + "center/frame/Btn_Item_0", Stamina + "btn_apply");
+                    Player.Click(Stamina + "btn_apply", "UI Root/UIMulteSelectCar/adapter/frame/content/scroll_view/grid/item_00");
+                    Player.Click("UI Root/UIMulteSelectCar/adapter/frame/content/Btn_OK", Stamina + "btn_process");
                     seen.Add(Player.Text(Stamina + "btn_process/label"));
                 }
                 Player.Reached(string.Join("|", seen));
