@@ -232,8 +232,8 @@ public class InGamingControl : ControlBase, EventManager.EventProcessInterface
             case eEventDefine.EventType_CameraPath:
             {
                 CamPathEvent data = param as CamPathEvent;
-                // The load-OK message is sent only once, at the end of the first countdown camera
-                // path and only if it was not already marked.
+                // The load-OK message is sent only once, at the end of the first clip of the
+                // scenery path played before the countdown, and only if it was not already marked.
                 if (null != data
                     && data.CamPathType == eCamPathType.CountDownFirstCamPath
                     && eCamPathEventType.End == data.EventType

@@ -4,7 +4,9 @@
 public enum eCamPathType
 {
     SceneryCamPath,
-    CountDownFirstCamPath,
+    // The scenery path that a network race plays before its countdown: the end of its first clip
+    // tells the race server that the scene is loaded.
+    CountDownFirstCamPath = SceneryCamPath,
     CountDownCamPath,
     Max,
 }

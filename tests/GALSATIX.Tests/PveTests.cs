@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using GALSATIX.Host;
 using UnityEngine;
 using Xunit;
@@ -12,11 +13,13 @@ namespace GALSATIX.Tests
         const string Ready = "UI Root/UILevelReadyPanel/adapter/frame/content/";
 
         // The chapter's stars, the elite map refused, a box and the boss's first reward taken, entries bought, a level hung up
-        // and a level started as far as the race scene's load.
+        // and a level started as far as the race scene's load, taken as a race scene; then the level's finish as its logic
+        // sends it after the race (which needs the scene's objects), a win: the reward is handed out.
         [Fact]
         public void ChaptersLevelsRewardEntriesHangUpAndStartToTheRaceScene()
         {
-            Assert.Equal("stars 7 1, elite refused, box taken, boss reward, bought, hung up 500, race Race_City Tester AiName_1", Player.Play(RunLevels));
+            Assert.Equal("stars 7 1, elite refused, box taken, boss reward, bought, hung up 500, race 05_Race_City Tester AiName_1 loaded, "
+                + "won 500 gold 40 exp, +500 gold +40 exp", Player.Play(RunLevels));
         }
 
         // The text of a rich text: its parts' labels joined.
@@ -74,9 +77,22 @@ namespace GALSATIX.Tests
                     Player.Click(Levels + "item_02", Ready + "Btn_open");
                     string rows = "UI Root/UILoadingFrame(Clone)/UILoading_0(Clone)/bottom2/bottom2/";
                     Player.Click(Ready + "Btn_open", rows + "item_1", 600);
-                    Player.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Race_City", 600);
+                    SceneObjManagerModel scene = ModelManager.GetModel<SceneObjManagerModel>();
+                    Player.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "05_Race_City" && scene.GetPlayerSelf().isLoadFinish, 600);
                     reached += ", race " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " "
-                        + Player.Text(rows + "item_0/label_player_name") + " " + Player.Text(rows + "item_1/label_player_name");
+                        + Player.Text(rows + "item_0/label_player_name") + " " + Player.Text(rows + "item_1/label_player_name")
+                        + (scene.GetPlayerSelf().isLoadFinish ? " loaded" : "");
+                    PlayerAttriModel attributes = ModelManager.GetModel<PlayerAttriModel>();
+                    int gold = attributes.GetMoney(EEconomic_Type.EconomicType_GoldCoin);
+                    int exp = attributes.m_baseInfo._iPlayerEXP;
+                    ILevelResponse won = new ILevelResponse { isWin = true, isSuccess = true, iRank = 1, listStar = new List<int> { 1, 1, 1 } };
+                    ILevelResponse paid = null;
+                    ControlManager.GetControl<LevelManagerControl>().Balance(10010011, won, r => paid = r as ILevelResponse);
+                    if (Player.RunUntil(() => paid != null, 600))
+                    {
+                        reached += ", won " + paid.iGold + " gold " + paid.iEXP + " exp, +" + (attributes.GetMoney(EEconomic_Type.EconomicType_GoldCoin) - gold)
+                            + " gold +" + (attributes.m_baseInfo._iPlayerEXP - exp) + " exp";
+                    }
                     reached = reached.Replace("[f7cd7d]", "").Replace("[-]", "");
                 }
                 Player.Reached(reached);

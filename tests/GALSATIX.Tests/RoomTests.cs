@@ -20,7 +20,7 @@ namespace GALSATIX.Tests
         {
             Assert.Equal("[75a5d6]ID:5001[-] 2/4, [75a5d6]ID:5002[-] 1/4, wrong password told; "
                 + "[f5cc70]ID:5001[-] Match_Racing custom_130 [f5cc70]Rival[-] [f5cc70]Tester[-] 55; "
-                + "rival's car at (12.0, 0.0, 34.0) drift 77", Player.Play(RunRoom));
+                + "rival's car at (12.0, 0.0, 34.0) drift 77; started", Player.Play(RunRoom));
         }
 
         static void RunRoom()
@@ -89,8 +89,24 @@ namespace GALSATIX.Tests
                     .GetField("mCCarMoveStateSyncManager", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(car._carControl);
                 Func<Vector3> pos = () => moves.GetCurrentSyncRevisePos(1.1f).Value.m_carStatusFrame.m_DynamicStatus.m_vPos;
                 Player.RunUntil(() => pos().x > 0f, 300);
-                return "; rival's car at " + pos() + " drift " + car._currentCharacterData._fTotal_DriftDistance;
+                return "; rival's car at " + pos() + " drift " + car._currentCharacterData._fTotal_DriftDistance + Started(rival);
             }
+        }
+
+        // Both have loaded the scene: the rival says so, the game at the end of the first clip of
+        // the scenery path that it plays before the countdown (the path's own event; the path
+        // itself needs the scene); then the race server starts the race.
+        static string Started(TcpClient rival)
+        {
+            Send(rival, new CP_LoadSceneFinish());
+            CamPathEvent end = new CamPathEvent();
+            end.CamPathType = eCamPathType.SceneryCamPath;
+            end.EventType = eCamPathEventType.End;
+            end.PlayingIndex = 0;
+            EventManager.PostEvent(eEventDefine.EventType_CameraPath, end);
+            bool started = false;
+            Player.RunUntil(() => started || (rival.Available > 0 && Receive(rival) is PC_StartGame && (started = true)), 300);
+            return started ? "; started" : "; not started";
         }
 
         [Fact]
