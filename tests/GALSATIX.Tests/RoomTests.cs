@@ -20,7 +20,7 @@ namespace GALSATIX.Tests
         {
             Assert.Equal("[75a5d6]ID:5001[-] 2/4, [75a5d6]ID:5002[-] 1/4, wrong password told; "
                 + "[f5cc70]ID:5001[-] Match_Racing custom_130 [f5cc70]Rival[-] [f5cc70]Tester[-] 55; "
-                + "rival's car at (12.0, 0.0, 34.0) drift 77; started", Player.Play(RunRoom));
+                + "rival's car at (12.0, 0.0, 34.0) drift 77; started; T_GameBalance None", Player.Play(RunRoom));
         }
 
         static void RunRoom()
@@ -106,7 +106,17 @@ namespace GALSATIX.Tests
             EventManager.PostEvent(eEventDefine.EventType_CameraPath, end);
             bool started = false;
             Player.RunUntil(() => started || (rival.Available > 0 && Receive(rival) is PC_StartGame && (started = true)), 300);
-            return started ? "; started" : "; not started";
+            if (!started)
+            {
+                return "; not started";
+            }
+            // The host's finish as the rules ask for it at the race's end: the race server quits, the
+            // game server's balance reaches its handler (whose next step needs the race manager).
+            PVPManagerControl pvp = ControlManager.GetControl<PVPManagerControl>();
+            pvp.SendGameEndRequest();
+            string sent = pvp.netProto.ToString();
+            Player.RunUntil(() => pvp.netProto == NetProto.None, 600);
+            return "; started; " + sent + " " + pvp.netProto;
         }
 
         [Fact]
