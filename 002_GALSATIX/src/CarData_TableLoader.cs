@@ -646,16 +646,18 @@ public class CarData_TableLoader : CTextBaseProcessor
     {
         Dictionary<ECarAttributeType, float> tmpTable = new Dictionary<ECarAttributeType, float>();
         Dictionary<ECarAttributeType, float> equ = GetEquipAddAttri(carData);
-        foreach(KeyValuePair<ECarAttributeType, float> pair in equ)
+        foreach(KeyValuePair<ECarAttributeType, float> pair in carData._dicbaseArrti)
         {
             float fValue = 0;
+            float fEqu = 0;
+            equ.TryGetValue(pair.Key, out fEqu);
             if(pair.Key == ECarAttributeType.EAttribute_ACC)
             {
-                fValue = carData._dicbaseArrti[pair.Key] - equ[pair.Key];
+                fValue = pair.Value - fEqu;
             }
             else
             {
-                fValue = carData._dicbaseArrti[pair.Key] + equ[pair.Key];
+                fValue = pair.Value + fEqu;
             } 
             tmpTable.Add(pair.Key, fValue);
         }

@@ -14,7 +14,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void TheActivityScreenListsTheOpenActivitiesAndTakesARewardOnlyWhereThePlayerQualifies()
         {
-            Assert.Equal("listed activity_group_24101 activity_group_24102: activity_des_24001 activity_des_24002 activity_des_24003,"
+            Assert.Equal("listed 4 activity_group_24101 activity_group_24102: 3 activity_des_24001 activity_des_24002 activity_des_24003,"
                 + " taken activity_des_24001 activity_09, refused VIP_tip_curLevelNotEnough", Player.Play(RunActivities));
         }
 
@@ -29,8 +29,8 @@ namespace GALSATIX.Tests
                     Player.Click(Panel + "left/scroll_view/uiwrap/item_1");
                     if (Player.RunUntil(() => GameObject.Find(Rows + "item2/center/label_des") != null, 300))
                     {
-                        reached = "listed " + Player.Text(Panel + "left/scroll_view/uiwrap/item_1/label_name") + " "
-                            + Player.Text(Panel + "left/scroll_view/uiwrap/item_2/label_name") + ": " + Row(0) + " " + Row(1) + " " + Row(2);
+                        reached = "listed " + Shown(Panel + "left/scroll_view/uiwrap") + " " + Player.Text(Panel + "left/scroll_view/uiwrap/item_1/label_name") + " "
+                            + Player.Text(Panel + "left/scroll_view/uiwrap/item_2/label_name") + ": " + Shown(Rows.TrimEnd('/')) + " " + Row(0) + " " + Row(1) + " " + Row(2);
                         Player.Click(Rows + "item0/right/obj_Exchange");
                         Player.RunUntil(() => Player.Text(Rows + "item2/right/label_reward") == "activity_09", 300);
                         reached += ", taken " + Row(2) + " " + Player.Text(Rows + "item2/right/label_reward");
@@ -41,6 +41,17 @@ namespace GALSATIX.Tests
                 }
             }
             Player.Reached(reached);
+        }
+
+        // How many rows a list shows: each row once.
+        static int Shown(string list)
+        {
+            int shown = 0;
+            foreach (Transform row in GameObject.Find(list).transform)
+            {
+                shown += row.gameObject.activeSelf ? 1 : 0;
+            }
+            return shown;
         }
 
         static string Row(int i)

@@ -12,7 +12,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void TheGarageListsTheCarsAndTheChosenOneBecomesCurrentAndAdvances()
         {
-            Assert.Equal("garage Car_100502_title Car_100501_title, chosen Car_100501 210, too few debris told, current 50101, advanced 110501",
+            Assert.Equal("garage Car_100502_title Car_100501_title, locked 240 5.5 60 30, popup 240, chosen Car_100501 210, too few debris told, current 50101, advanced 110501",
                 Player.Play(RunGarage));
         }
 
@@ -32,8 +32,10 @@ namespace GALSATIX.Tests
                         // opens the popup that tells what is needed.
                         Click(strip + "4");
                         Player.RunUntil(() => GameObject.Find(Garage + "righttop/frame/Btn_hecheng") != null, 100);
+                        reached += ", locked" + Figures(Garage + "lefttop/frame/");
                         Click(Garage + "righttop/frame/Btn_hecheng");
                         bool told = Player.RunUntil(() => Player.Text(Pop + "label_name") == "[c8dff8]Debris_100503[-]", 100);
+                        reached += ", popup " + Player.Text(Pop + "attri/attri_0/label_count");
                         Click("UI Root/UICarComPoundPanelPop/Btn_Empty");
                         Player.RunUntil(() => GameObject.Find("UI Root/UICarComPoundPanelPop") == null, 100);
                         Click(strip + "1");
@@ -54,6 +56,17 @@ namespace GALSATIX.Tests
                 }
                 Player.Reached(reached);
             }
+        }
+
+        // The four attributes that a car's rows show, as "210 5.5 60 30".
+        static string Figures(string frame)
+        {
+            string figures = "";
+            for (int i = 0; i < 4; i++)
+            {
+                figures += " " + Player.Text(frame + "attri_" + i + "/label_count") + Player.Text(frame + "attri_" + i + "/label_countDot");
+            }
+            return figures;
         }
 
         static void Click(string path)
