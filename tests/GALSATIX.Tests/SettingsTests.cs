@@ -16,11 +16,12 @@ namespace GALSATIX.Tests
             Assert.Equal("CommonText_phoneLow|low|MusicScreen_tip_close|mode 2", Player.Play(Run));
         }
 
-        // English chosen on the enter screen: the login popup still opens, in English.
+        // English chosen on the enter screen: the login popup still opens, in English, and the hall
+        // shows its buttons open, as in Chinese.
         [Fact]
-        public void EnglishChosenOnTheEnterScreenStillOpensTheLoginPopup()
+        public void EnglishChosenOnTheEnterScreenStillOpensTheLoginPopupAndTheHall()
         {
-            Assert.Equal("Enter your account", Player.Play(RunLanguage));
+            Assert.Equal("Enter your account, hall Background", Player.Play(RunLanguage));
         }
 
         static void RunLanguage()
@@ -39,6 +40,11 @@ namespace GALSATIX.Tests
                         Player.Click("UI Root/UILanguagePop/adapter/Btn_back");
                         Player.Click(Right + "Btn_register");
                         seen = Player.Text("UI Root/UILoginPop/adapter/frame/input_username/label");
+                        Player.TypeLogin("tester");
+                        Player.RunUntil(() => GameObject.Find(Player.MainView) != null, 3000);
+                        Player.RunUntil(() => false, 100);
+                        const string Button = Player.MainView + "/adapter/leftbottom/frame/Btn_bottom_1/";
+                        seen += ", hall" + (GameObject.Find(Button + "icon_lock") != null ? " icon_lock" : "") + (GameObject.Find(Button + "Background") != null ? " Background" : "");
                     }
                 }
             }
