@@ -28,6 +28,7 @@ public partial class PlayerAttriModel : ModelBase
 		{
 			EModuleDB_Type.PlayerAttribute,
 			EModuleDB_Type.Money,
+			EModuleDB_Type.Statistics,
 		};
 	}
 	//生成玩家数据

@@ -12,12 +12,12 @@ namespace GALSATIX.Tests
         const string Head = "UI Root/UIPopChangeHead/adapter/frame/";
         const string Ranks = "UI Root/UIRankPanel/adapter/";
 
-        // From the hall: a name refused for its symbol then changed, a new head, the achievements
-        // and the ranks of cars, as the screens show them.
+        // From the hall: a name refused for its symbol then changed, a new head, the achievements,
+        // the career's last row and the synced game time, and the ranks of cars, as the screens show them.
         [Fact]
         public void PlayerInfoRenamesChangesTheHeadAndListsAchievementsAndRanks()
         {
-            Assert.Equal("PlayerInput_tip_haveSpecificSymbol|[f5cc70]Speedy[-]|[f5cc70]Speedy[-]|head_01|head_01|First win|[ebca72]Ace[-]|[ebca72]Blaze[-]", Player.Play(Run));
+            Assert.Equal("PlayerInput_tip_haveSpecificSymbol|[f5cc70]Speedy[-]|[f5cc70]Speedy[-]|head_01|head_01|First win|playerInfo_KockoutVictory 126|[ebca72]Ace[-]|[ebca72]Blaze[-]", Player.Play(Run));
         }
 
         static void Type(string path, string text)
@@ -50,6 +50,10 @@ namespace GALSATIX.Tests
                         seen.Add(Player.Sprite(Player.MainView + "/adapter/top/lefttop/frame/Btn_player/obj_head/playerHead/icon_head"));
                         Player.Click(Info + "left/frame/Tab/Tab_2");
                         seen.Add(Player.Text(Info + "right/info_2/scrollview/wrap/wrapitem(Clone)/item_0/text/label_num"));
+                        Player.Click(Info + "left/frame/Tab/Tab_1");
+                        Transform rows = GameObject.Find(Info + "right/info_1/scrollview/wrap").transform;
+                        seen.Add(rows.GetChild(rows.childCount - 1).Find("label_title0").GetComponent<UILabel>().text + " "
+                            + ModelManager.GetModel<PlayerAttriModel>().GetStatistics(ENUM_GameStatisticsType.GameTime));
                         Player.Click(Info + "Btn_back");
                         Player.Click(Player.MainView + "/adapter/leftbottom/frame/Btn_bottom_3");
                         Player.Click(Ranks + "lefttop/frame/Tab_1");
