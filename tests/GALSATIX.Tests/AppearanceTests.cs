@@ -15,7 +15,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void ThePaintAndAppliquePagesListTheCarsOwnBuyFitAndRefuseAColourTooDear()
         {
-            Assert.Equal("Car_100501_title: Colour_501 Colour_502 Colour_503, bought 502 for 20, 503 told WarnText_DiamondNotEnough,"
+            Assert.Equal("Car B: Colour_501 Colour_503; Car_100501_title: Colour_501 Colour_502 Colour_503, bought 502 for 20, 503 told WarnText_DiamondNotEnough,"
                 + " fitted 502; Applique_601 Applique_602, bought 602 for 4700, fitted 602",
                 Player.Play(RunAppearance));
         }
@@ -28,8 +28,14 @@ namespace GALSATIX.Tests
                 if (Player.LogIn("garage"))
                 {
                     Player.Click("UI Root/UIMainView/adapter/leftbottom/frame/Btn_bottom_2");
+                    // Car B's paint page lists its table's colours too.
+                    Player.Click(Looks + "bottom/frame/scroll_view/wrapcontent/item_0");
+                    Player.Click(Looks + "righttop/frame/Btn_cheqi");
+                    Player.RunUntil(() => Player.Text(Paint + Strip + "1/label_paintName") != null, 300);
+                    reached = "Car B: " + Player.Text(Paint + Strip + "0/label_paintName") + " " + Player.Text(Paint + Strip + "1/label_paintName");
+                    Player.Click("UI Root/UIAppearCarPaint/fixedview(Clone)/lefttop/frame/Btn_back");
                     Player.Click(Looks + "bottom/frame/scroll_view/wrapcontent/item_1");
-                    reached = Player.Text(Looks + "righttop/frame/label_nikname").Replace("[bfef2d]", "").Replace("[-]", "");
+                    reached += "; " + Player.Text(Looks + "righttop/frame/label_nikname").Replace("[bfef2d]", "").Replace("[-]", "");
                     Player.Click(Looks + "righttop/frame/Btn_cheqi");
                     if (Player.RunUntil(() => Player.Text(Paint + Strip + "2/label_paintName") != null, 300))
                     {
