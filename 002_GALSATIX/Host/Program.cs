@@ -76,7 +76,7 @@ namespace GALSATIX.Host
                     // space that names a text field.
                     for (int space = arg.LastIndexOf(' '); space > 0; space = arg.LastIndexOf(' ', space - 1))
                     {
-                        GameObject field = GameObject.Find(arg.Substring(0, space));
+                        GameObject field = Resolve(arg.Substring(0, space));
                         UIInput input = field != null ? field.GetComponent<UIInput>() : null;
                         if (input != null)
                         {
@@ -150,10 +150,53 @@ namespace GALSATIX.Host
 
         static GameObject Find(string path)
         {
-            GameObject go = GameObject.Find(path);
+            GameObject go = Resolve(path);
             if (go == null)
             {
                 Console.Error.WriteLine("no object at " + path);
+            }
+            return go;
+        }
+
+        /// <summary>
+        /// GameObject.Find, where a step "name#N" names the N-th (from 1) of the active children
+        /// that share that name.
+        /// </summary>
+        static GameObject Resolve(string path)
+        {
+            int mark = path.IndexOf('#');
+            if (mark < 0)
+            {
+                return GameObject.Find(path);
+            }
+            int slash = path.LastIndexOf('/', mark);
+            GameObject go = slash < 0 ? null : GameObject.Find(path.Substring(0, slash));
+            string[] steps = path.Substring(slash + 1).Split('/');
+            foreach (string step in steps)
+            {
+                if (go == null)
+                {
+                    return null;
+                }
+                int hash = step.LastIndexOf('#');
+                int nth;
+                if (hash < 0 || !int.TryParse(step.Substring(hash + 1), out nth))
+                {
+                    Transform t = go.transform.Find(step);
+                    go = t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
+                    continue;
+                }
+                string name = step.Substring(0, hash);
+                Transform parent = go.transform;
+                go = null;
+                for (int i = 0; i < parent.childCount && go == null; i++)
+                {
+                    Transform child = parent.GetChild(i);
+                    if (child.name == name && child.gameObject.activeInHierarchy && --nth == 0)
+                    {
+                        go = child.gameObject;
+                    }
+                }
             }
             return go;
         }
