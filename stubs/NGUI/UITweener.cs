@@ -263,12 +263,24 @@ public class TweenWidth : UITweener
     }
 }
 
+namespace AnimationOrTween
+{
+    public enum EnableCondition
+    {
+        DoNothing = 0,
+        EnableThenPlay,
+        IgnoreDisabledState,
+    }
+}
+
 // Plays the tweens of a group on its target (and its children when asked) that are on active
-// objects, and runs onFinished once they have all finished.
+// objects, and runs onFinished once they have all finished. An inactive target is first enabled
+// when ifDisabledOnPlay says EnableThenPlay.
 public class UIPlayTween : MonoBehaviour
 {
     public GameObject tweenTarget;
     public int tweenGroup;
+    public AnimationOrTween.EnableCondition ifDisabledOnPlay = AnimationOrTween.EnableCondition.DoNothing;
     public bool includeChildren;
     public bool resetOnPlay;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
@@ -295,6 +307,10 @@ public class UIPlayTween : MonoBehaviour
     public void Play(bool forward)
     {
         GameObject go = tweenTarget != null ? tweenTarget : gameObject;
+        if (!go.activeInHierarchy && ifDisabledOnPlay == AnimationOrTween.EnableCondition.EnableThenPlay)
+        {
+            go.SetActive(true);
+        }
         m_playing.Clear();
         UITweener[] tweens = includeChildren ? go.GetComponentsInChildren<UITweener>(true) : go.GetComponents<UITweener>();
         foreach (UITweener tw in tweens)
