@@ -78,6 +78,7 @@ public class PlayerInfoS : EntityData
             sPlayerName = msgPlayer.URLDecode(msgPlayer.GetDataS("EBaseInfoDBKey_PlayerName"));
             sPlayerIcon = GlobalUI.GetAvatarIcon(msgPlayer.GetDataI("EBaseInfoDBKey_Head"), false);
             sPlayerFrame = GlobalUI.GetAvatarIcon(msgPlayer.GetDataI("EBaseInfoDBKey_HeadFrame"), false);
+            iPlayerLevel = msgPlayer.GetDataI("EBaseInfoDBKey_PlayerGrade");
             ivipLevel = msgPlayer.GetDataI("EBaseInfoDBKey_VipLevel");
                 
             //赛车数据
@@ -120,6 +121,7 @@ public class PlayerInfoS : EntityData
         sPlayerName = model.GetPlayerName();
         sPlayerIcon = GlobalUI.GetAvatarIcon(model.GetPlayerIconId(), false);
         sPlayerFrame = GlobalUI.GetAvatarIcon(model.GetPlayerFrameId(), false);
+        iPlayerLevel = model.GetPlayerGrade();
         ivipLevel = model.GetPlayerVipLevel();
 
         bool isGuide = false;
@@ -187,6 +189,7 @@ public class PlayerInfoS : EntityData
         sPlayerIcon = TableInit.Avatar.GetAvatar(aiLevels,true,spwanP);
         sPlayerFrame = TableInit.Avatar.GetAvatar(aiLevels, false,spwanP);
         iAILevel = aiLevels._iAILevels;
+        iPlayerLevel = aiLevels._iAILevels;
         spawnPoint = spwanP;
         listFacade = TableInit.AILevels.RandomFacadeIds(aiLevels);
         dicAttr = aiLevels._dicAttributeValue;

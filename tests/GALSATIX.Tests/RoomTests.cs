@@ -19,7 +19,7 @@ namespace GALSATIX.Tests
         public void RoomListPasswordQuickEnterRoomReadyMatchAndACarSyncFromTheRaceServer()
         {
             Assert.Equal("[75a5d6]ID:5001[-] 2/4, [75a5d6]ID:5002[-] 1/4, wrong password told; "
-                + "[f5cc70]ID:5001[-] Match_Racing custom_130 [f5cc70]Rival[-] [f5cc70]Tester[-] 55; "
+                + "[f5cc70]ID:5001[-] Match_Racing custom_130 [f5cc70]Rival[-] [f5cc70]Tester[-] 55 Lv 3 3; "
                 + "rival's car at (12.0, 0.0, 34.0) drift 77", Player.Play(RunRoom));
         }
 
@@ -54,6 +54,10 @@ namespace GALSATIX.Tests
                             Player.RunUntil(() => Player.Text(Room + "right/frame/timer/label_time") == "55", 120);
                             reached += " " + Player.Text(Room + "right/frame/timer/label_time");
                             GameHost.Execute("click " + Room + "right/frame/Btn_Start", n => { });
+                            // The race's loading rows: each racer's level.
+                            string load = "UI Root/UILoadingFrame(Clone)/UILoading_1(Clone)/state_1/";
+                            Player.RunUntil(() => Player.Text(load + "item_1/label_level") != null, 300);
+                            reached += " Lv " + Player.Text(load + "item_0/label_level") + " " + Player.Text(load + "item_1/label_level");
                             reached += RivalSync();
                         }
                     }
