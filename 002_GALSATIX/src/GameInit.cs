@@ -34,11 +34,13 @@ public class GameInit : MonoBehaviour
     {
         ControlManager.Update();
         ViewManager.Update();
-        // The once-a-second module updates: a room's time sync and a network race's heartbeat.
+        // The once-a-second module updates: the server-full dialog's countdown, a room's time
+        // sync and a network race's heartbeat.
         m_fSecond += Time.deltaTime;
         if (m_fSecond >= 1f)
         {
             m_fSecond -= 1f;
+            ControlManager.GetControl<LoginControl>().Update_1Second();
             ControlManager.GetControl<RoomManagerControl>().Update_1Second();
             ControlManager.GetControl<PVPManagerControl>().Update_1_Second();
         }
