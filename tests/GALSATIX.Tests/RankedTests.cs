@@ -15,12 +15,14 @@ namespace GALSATIX.Tests
 
         // From the hall: the ranked screen's grade, promotion slots and top five, a start refused for
         // the car; the cups: one not yet open refused, an ended one's reward taken; a track's top
-        // three and a start refused with no entries left; a stamina match joined with a car.
+        // three and a start refused with no entries left; a stamina match joined with a car; a ranked
+        // start with the grade's car, on to the race's load.
         [Fact]
         public void RankedCupsTracksAndStaminaFromTheHall()
         {
             Assert.Equal("badge_ranked_2|rankedGame_rank_1|rankedGame_rank_0|[f5cc70]Ace[-]|WarnText_CarQualityNotEnough"
-                + "|Cup_View_Time3|icon_3301001|Cup_View_State05|[f3cf79]Ace[-]|Track_Enter_NotEnoughCount|Stamina_11", Player.Play(Run));
+                + "|Cup_View_Time3|icon_3301001|Cup_View_State05|[f3cf79]Ace[-]|Track_Enter_NotEnoughCount|Stamina_11"
+                + "|scene_name_3101 Item_Name_100002", Player.Play(Run));
         }
 
         static void Back(string view)
@@ -32,6 +34,7 @@ namespace GALSATIX.Tests
         {
             List<string> seen = new List<string>();
             using (Player.Servers())
+            using (new RaceServer.RaceServer(8767))
             {
                 if (Player.LogIn("racer"))
                 {
@@ -63,6 +66,16 @@ namespace GALSATIX.Tests
                     Player.Click(Stamina + "btn_apply", "UI Root/UIMulteSelectCar/adapter/frame/content/scroll_view/grid/item_00");
                     Player.Click("UI Root/UIMulteSelectCar/adapter/frame/content/Btn_OK", Stamina + "btn_process");
                     seen.Add(Player.Text(Stamina + "btn_process/label"));
+                    // A ranked start with the car that the grade asks for goes on to the race's load.
+                    Back("UI Root/UIChallengePanel");
+                    Back("UI Root/UIChallengePanel");
+                    Player.Click(Player.MainView + "/adapter/right/frame/Btn_mode_0", Ranked + "main/right/Btn_selectcar");
+                    Player.Click(Ranked + "main/right/Btn_selectcar", "UI Root/UILevelSelectCar/adapter/frame/content/scroll_view/grid/item00(Clone)");
+                    Player.Click("UI Root/UILevelSelectCar/adapter/frame/content/scroll_view/grid/item00(Clone)");
+                    Player.Click("UI Root/UILevelSelectCar/adapter/frame/content/Btn_OK");
+                    string load = "UI Root/UILoadingFrame(Clone)/UILoading_1(Clone)/state_1/";
+                    Player.Click(Ranked + "main/right/Btn_Start", load + "item_1", 600);
+                    seen.Add(Player.Text(load + "fx_vs_eff/label_name") + " " + Player.Text(load + "item_0/label_car"));
                 }
                 Player.Reached(string.Join("|", seen));
             }
