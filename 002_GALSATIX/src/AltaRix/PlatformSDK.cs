@@ -1113,6 +1113,8 @@ public void clearNotification()
         {
             if (_javaClass == null || _javaObj == null)
             {
+                // No phone object: the file is deleted here, as FileExist and getfilepath look here.
+                File.Delete(fullFileName);
                 return;
             }
             CAppLogPrint.InfoFormat("DeleteFile -------------- Path{0}", fullFileName);
