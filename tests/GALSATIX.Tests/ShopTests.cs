@@ -15,7 +15,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void TheShopListsItsGoodsAndABuyTakesTheDiamondsOnlyWhereThePlayerHasThem()
         {
-            Assert.Equal("listed Item_23001 Item_23002 Item_23003, bought 70 sold out, too dear red 70", Player.Play(RunShop));
+            Assert.Equal("listed Item_623001 Item_623002 Item_623003, bought 70 sold out, too dear red 70", Player.Play(RunShop));
         }
 
         static void RunShop()
