@@ -13,7 +13,7 @@ namespace GALSATIX.Tests
         public void HallNoticeAndMailsReadTakenAllAtOnceAndDeleted()
         {
             Assert.Equal("Notice_tip_maintenance; 4 mails: Mail_title_race, Mail_title_gift, Mail_title_monthCard, Mail_title_welcome;"
-                + " race taken; all taken: Mail_title_gift grey; 1 left: Mail_title_welcome; Email_tip_noEmailCanReceive",
+                + " race taken, bag x1; all taken: Mail_title_gift grey, bag x3 x1; 1 left: Mail_title_welcome; Email_tip_noEmailCanReceive",
                 Player.Play(RunMail));
         }
 
@@ -30,9 +30,9 @@ namespace GALSATIX.Tests
                     Player.RunUntil(() => GameObject.Find(Panel + "content/right/Btn_reward") != null, 300);
                     seen.Add(Titles());
                     Player.Click(Panel + "content/right/Btn_reward");
-                    seen.Add(GameObject.Find(Panel + "content/right/Btn_reward") == null ? "race taken" : "race not taken");
+                    seen.Add((GameObject.Find(Panel + "content/right/Btn_reward") == null ? "race taken" : "race not taken") + ", bag x" + Held(500101));
                     Player.Click(Panel + "bottom/Btn_key");
-                    seen.Add("all taken: " + Title(1).Replace("[a0a0a0]", string.Empty).Replace("[-]", " grey"));
+                    seen.Add("all taken: " + Title(1).Replace("[a0a0a0]", string.Empty).Replace("[-]", " grey") + ", bag x" + Held(500101) + " x" + Held(500102));
                     Player.Click(Panel + "bottom/Btn_Delete");
                     seen.Add(Titles().Replace("mails", "left"));
                     // Nothing is left to take: the screen's own check tells so and sends nothing.
@@ -41,6 +41,13 @@ namespace GALSATIX.Tests
                 }
                 Player.Reached(string.Join("; ", seen.ToArray()));
             }
+        }
+
+        // The amount of an attachment's item that the bag holds.
+        static int Held(int tableId)
+        {
+            GameItem item = ModelManager.GetModel<GameBagManagerModel>().GetItemByTableId(EGameBag_Type.EGameBagType_Warehouse, tableId);
+            return item == null ? 0 : item.OwnAmount;
         }
 
         static string Title(int row)
