@@ -43,6 +43,45 @@ namespace GALSATIX.Tests
             Player.Reached(reached);
         }
 
+        // The activity shop: each buy takes its 30 diamonds and counts down what is left of the 2.
+        [Fact]
+        public void TheActivityShopCountsDownWhatIsLeftAtEachBuy()
+        {
+            Assert.Equal("2/2 120, 1/2 90, 0/2 60", Player.Play(RunActivityShop));
+        }
+
+        static void RunActivityShop()
+        {
+            string reached = "start";
+            const string Cell = Panel + "right/UIActivityRight_5(Clone)/center/scroll_view/uiwrap/item0/cell0";
+            using (Player.Servers())
+            {
+                if (Player.LogIn("activist"))
+                {
+                    Player.Click("UI Root/UIMainView/adapter/top2/left/grid/Btn_0");
+                    Player.Click(Panel + "left/scroll_view/uiwrap/item_3", Cell);
+                    Player.RunUntil(() => false, 60);
+                    reached = Left();
+                    for (int i = 0; i < 2; i++)
+                    {
+                        Player.Click(Cell, "UI Root/UIBuyView/adapter/frame/center/Btn_Buy");
+                        Player.Click("UI Root/UIBuyView/adapter/frame/center/Btn_Buy");
+                        Player.RunUntil(() => false, 60);
+                        reached += ", " + Left();
+                    }
+                }
+            }
+            Player.Reached(reached);
+        }
+
+        // The cell's count left (without its colours) and the diamonds.
+        static string Left()
+        {
+            string des = Player.Text(Panel + "right/UIActivityRight_5(Clone)/center/scroll_view/uiwrap/item0/cell0/center/label_des");
+            return System.Text.RegularExpressions.Regex.Replace(des.Substring(des.IndexOf(' ') + 1), @"\[[0-9a-f-]*\]", "")
+                + " " + Player.Text("UI Root/UIActivityPanel/fixedview(Clone)/righttop/frame/Btn_money_1/label/label_num");
+        }
+
         static string Row(int i)
         {
             return Player.Text(Rows + "item" + i + "/center/label_des");
