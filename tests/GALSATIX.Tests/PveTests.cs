@@ -16,7 +16,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void ChaptersLevelsRewardEntriesHangUpAndStartToTheRaceScene()
         {
-            Assert.Equal("stars 7 1, elite refused, box taken, boss reward, bought, hung up 500, race Race_City Tester AiName_1", Player.Play(RunLevels));
+            Assert.Equal("stars 7 1, elite refused, box taken, boss reward, bought, diamonds 100, hung up 500, race Race_City Tester AiName_1", Player.Play(RunLevels));
         }
 
         // The text of a rich text: its parts' labels joined.
@@ -64,7 +64,7 @@ namespace GALSATIX.Tests
                         Player.Click("UI Root/UIDialogOkAndCancel/adapter/frame/buyCount/Btn_OK", "UI Root/nothing", 60);
                         if (Player.Text(Ready + "ord/label_enter_times") == "LevelReady_tip_times43")
                         {
-                            reached += ", bought";
+                            reached += ", bought, diamonds " + ModelManager.GetModel<PlayerAttriModel>().GetMoney(EEconomic_Type.EconomicType_Diamond);
                         }
                     }
                     string result = "UI Root/UILevelHangUpResult/adapter/frame/panel/content/";

@@ -14,7 +14,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void TaskScreenListsHandsInAndTakesTheActivityGifts()
         {
-            Assert.Equal("40 3 rows, 60 after hand-in, gift 2 taken, gift 1 not again, main 2 rows then 1", Player.Play(Run));
+            Assert.Equal("40 3 rows ui-money-01s x300, 60 after hand-in, gift 2 taken, gift 1 not again, main 2 rows then 1", Player.Play(Run));
         }
 
         static int Rows(string page)
@@ -26,6 +26,13 @@ namespace GALSATIX.Tests
                 n += row != null && row.activeInHierarchy ? 1 : 0;
             }
             return n;
+        }
+
+        // A row's reward text: the money's sprite and the count, without their colours.
+        static string Reward(string path)
+        {
+            UILabel[] parts = GameObject.Find(path).GetComponentsInChildren<UILabel>();
+            return (parts[1].text + parts[2].text).Replace("[ecc73e]", "").Replace("[-]", "").Trim();
         }
 
         static bool Shown(string path)
@@ -46,7 +53,7 @@ namespace GALSATIX.Tests
                     {
                         Player.Click("UI Root/UITaskPanel/adapter/left/frame/Tab/Tab_2");
                         Player.RunUntil(() => Shown(Day + RowPath + "item_2"), 120);
-                        reached = Player.Text(Day + "top/active/icon_bg/label_active").Replace("[fcff88]", "").Replace("[-]", "") + " " + Rows(Day) + " rows";
+                        reached = Player.Text(Day + "top/active/icon_bg/label_active").Replace("[fcff88]", "").Replace("[-]", "") + " " + Rows(Day) + " rows " + Reward(Day + RowPath + "item_0/item/center/rich_reward");
                         // The first row is a finished daily task: its reward button hands it in.
                         Player.Click(Day + RowPath + "item_0/item/right/btn_reward");
                         Player.RunUntil(() => Player.Text(Day + "top/active/icon_bg/label_active") == "[fcff88]60[-]", 120);
