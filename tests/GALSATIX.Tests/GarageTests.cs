@@ -12,7 +12,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void TheGarageListsTheCarsAndTheChosenOneBecomesCurrentAndAdvances()
         {
-            Assert.Equal("garage Car_100502_title Car_100501_title, chosen Car_100501 210, too few debris told, current 50101, advanced 110501",
+            Assert.Equal("garage Car_100502_title Car_100501_title, chosen Car_100501 210, too few debris told, current 50101, advanced 110501 for 100 gold",
                 Player.Play(RunGarage));
         }
 
@@ -47,7 +47,8 @@ namespace GALSATIX.Tests
                             if (Player.RunUntil(() => GameObject.Find("UI Root/UICarAdvanced") != null, 300))
                             {
                                 reached += ", current " + ModelManager.GetModel<PlayerAttriModel>().GetCurrentCarUniqueID()
-                                    + ", advanced " + ModelManager.GetModel<GameBagManagerModel>().GetItemByUniqueID(50101).GetItemTableId();
+                                    + ", advanced " + ModelManager.GetModel<GameBagManagerModel>().GetItemByUniqueID(50101).GetItemTableId()
+                                    + " for " + (5000 - ModelManager.GetModel<PlayerAttriModel>().GetMoney(EEconomic_Type.EconomicType_GoldCoin)) + " gold";
                             }
                         }
                     }
