@@ -22,7 +22,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void FriendScreenGivesAndTakesGasTakesAsksSearchesBlacklistsDeletesAndTakesBack()
         {
-            Assert.Equal("LV12 btn_get, LV8 btn_send|LV12 btn_get, LV8 label_send|LV12 label_get, LV8 label_send|FriendHelp_tip_NotCanLingQu"
+            Assert.Equal("LV12 btn_get, LV8 btn_send|LV12 btn_get, LV8 label_send|LV12 label_get, LV8 label_send gas 61|FriendHelp_tip_NotCanLingQu"
                 + "|LV3 btn_agree||LV6 btn_addFriend, LV10 btn_addFriend|LV6 label_haveSend, LV10 btn_addFriend|WarnText_NotFindPlayer"
                 + "|LV8 label_send, LV3 btn_send, LV12 label_get|LV8 label_send, LV3 btn_send|LV3 btn_send"
                 + "|LV5 btn_addBlack, LV12 btn_addBlack|LV5 btn_addBlack|LV3 btn_send, LV12 btn_send", Player.Play(Run));
@@ -39,7 +39,7 @@ namespace GALSATIX.Tests
                     {
                         seen.Add(After(Player.MainView + "/adapter/rightbottom/frame/Btn_friend"));
                         seen.Add(After(Panel + "right/frame/top/friendList/right/Btn_oneKeySend"));
-                        seen.Add(After(Row("LV12") + "friendList/btn_get"));
+                        seen.Add(After(Row("LV12") + "friendList/btn_get") + " gas " + Player.Text("UI Root/UIFriendPanel/fixedview(Clone)/righttop/frame/Btn_money_0/label/label_num").Split(' ')[0]);
                         // The taken gas's notice goes first, so that the next one is the newest.
                         Player.RunUntil(() => GameObject.Find("UI Root/UINoticeMsg/normal(Clone)") == null, 600);
                         Player.Click(Panel + "right/frame/top/friendList/right/Btn_oneKeyGet");

@@ -16,7 +16,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void ChaptersLevelsRewardEntriesHangUpAndStartToTheRaceScene()
         {
-            Assert.Equal("stars 7 1, elite refused, box taken, boss reward, bought, hung up 500, race Race_City Tester AiName_1", Player.Play(RunLevels));
+            Assert.Equal("stars 7 1, elite refused, box taken, boss reward, bought, hung up 500 for 6 gas, race Race_City Tester AiName_1", Player.Play(RunLevels));
         }
 
         // The text of a rich text: its parts' labels joined.
@@ -69,7 +69,8 @@ namespace GALSATIX.Tests
                     }
                     string result = "UI Root/UILevelHangUpResult/adapter/frame/panel/content/";
                     Player.Click(Ready + "ord/hangUp/Btn_hangUp_one", result + "reward/money_label");
-                    reached += ", hung up " + Rich(result + "reward/money_label").Replace("[ecc73e]", "").Replace("[-]", "").Replace("ui-money-01s", "");
+                    reached += ", hung up " + Rich(result + "reward/money_label").Replace("[ecc73e]", "").Replace("[-]", "").Replace("ui-money-01s", "")
+                        + " for " + (60 - ModelManager.GetModel<PlayerAttriModel>().GetMoney(EEconomic_Type.EconomicType_Gas)) + " gas";
                     Player.Click(result + "Btn_OK", Levels + "item_02", 60);
                     Player.Click(Levels + "item_02", Ready + "Btn_open");
                     string rows = "UI Root/UILoadingFrame(Clone)/UILoading_0(Clone)/bottom2/bottom2/";

@@ -10,11 +10,12 @@ namespace GALSATIX.Tests
         const string RowPath = "bottom/scroll_view/uiwrap/";
 
         // From the hall: the daily tasks and the activity points, a finished task handed in, a
-        // gift taken, a gift taken before clicked again, then the main tasks and one handed in.
+        // gift taken, a gift taken before clicked again, then the main tasks and one handed in,
+        // and the gold they gave.
         [Fact]
         public void TaskScreenListsHandsInAndTakesTheActivityGifts()
         {
-            Assert.Equal("40 3 rows, 60 after hand-in, gift 2 taken, gift 1 not again, main 2 rows then 1", Player.Play(Run));
+            Assert.Equal("40 3 rows, 60 after hand-in, gift 2 taken, gift 1 not again, main 2 rows then 1, gold 5,700", Player.Play(Run));
         }
 
         static int Rows(string page)
@@ -71,6 +72,8 @@ namespace GALSATIX.Tests
                         Player.Click(main + RowPath + "item_0/item/right/btn_reward");
                         Player.RunUntil(() => Rows(main) == 1, 120);
                         reached += " then " + Rows(main);
+                        // The hand-ins' 300 and 200 and the gift's 200.
+                        reached += ", gold " + Player.Text("UI Root/UITaskPanel/fixedview(Clone)/righttop/frame/Btn_money_2/label/label_num");
                     }
                 }
                 Player.Reached(reached);
