@@ -15,17 +15,19 @@ namespace GALSATIX.Tests
         static readonly string[] Actions = { "friendList/btn_get", "friendList/btn_send", "friendList/label_get", "friendList/label_send",
             "apply/btn_agree", "addFriend/btn_addFriend", "addFriend/label_haveSend", "blackName/btn_addBlack" };
 
-        // From the hall, each tab of the friend screen and its buttons: gas given and taken (then
-        // the screen's own check when none is left), a request taken, a recommended player asked,
-        // an unknown name searched, a friend blacklisted and one deleted from the player info
-        // screen, and the blacklisted one taken back.
+        // From the hall, each tab of the friend screen and its buttons: the friends' names, those
+        // online listed first; gas given and taken (then the screen's own check when none is
+        // left), a request taken, a recommended player asked, an unknown name searched, a friend
+        // blacklisted and one deleted from the player info screen, and the blacklisted one taken
+        // back.
         [Fact]
         public void FriendScreenGivesAndTakesGasTakesAsksSearchesBlacklistsDeletesAndTakesBack()
         {
-            Assert.Equal("LV12 btn_get, LV8 btn_send|LV12 btn_get, LV8 label_send|LV12 label_get, LV8 label_send|FriendHelp_tip_NotCanLingQu"
+            Assert.Equal("LV12 btn_get, LV8 btn_send|[f5cc70]Rival[-] FriendItem_tip_state_online, [8c8c8c]Drifter[-] FriendGas_tip_SendTime_MaxDays"
+                + "|LV12 btn_get, LV8 label_send|LV12 label_get, LV8 label_send|FriendHelp_tip_NotCanLingQu"
                 + "|LV3 btn_agree||LV6 btn_addFriend, LV10 btn_addFriend|LV6 label_haveSend, LV10 btn_addFriend|WarnText_NotFindPlayer"
-                + "|LV8 label_send, LV3 btn_send, LV12 label_get|LV8 label_send, LV3 btn_send|LV3 btn_send"
-                + "|LV5 btn_addBlack, LV12 btn_addBlack|LV5 btn_addBlack|LV3 btn_send, LV12 btn_send", Player.Play(Run));
+                + "|LV3 btn_send, LV12 label_get, LV8 label_send|LV3 btn_send, LV8 label_send|LV3 btn_send"
+                + "|LV12 btn_addBlack, LV5 btn_addBlack|LV5 btn_addBlack|LV3 btn_send, LV12 btn_send", Player.Play(Run));
         }
 
         static void Run()
@@ -38,6 +40,7 @@ namespace GALSATIX.Tests
                     if (Player.LogIn("friender"))
                     {
                         seen.Add(After(Player.MainView + "/adapter/rightbottom/frame/Btn_friend"));
+                        seen.Add(Online("LV12") + ", " + Online("LV8"));
                         seen.Add(After(Panel + "right/frame/top/friendList/right/Btn_oneKeySend"));
                         seen.Add(After(Row("LV12") + "friendList/btn_get"));
                         // The taken gas's notice goes first, so that the next one is the newest.
@@ -64,6 +67,13 @@ namespace GALSATIX.Tests
             {
                 Player.Reached(string.Join("|", seen));
             }
+        }
+
+        // A row's name and online state: the online friend in the name's colour, the one not
+        // online greyed.
+        static string Online(string level)
+        {
+            return Player.Text(Row(level) + "common/text_name/label_num") + " " + Player.Text(Row(level) + "chat/label_online");
         }
 
         // The player info screen from a row's head, its button, and the dialog's OK.

@@ -15,12 +15,13 @@ namespace GALSATIX.Tests
 
         // From the hall: the ranked screen's grade, promotion slots and top five, a start refused for
         // the car; the cups: one not yet open refused, an ended one's reward taken; a track's top
-        // three and a start refused with no entries left; a stamina match joined with a car.
+        // three and a start refused with no entries left; a stamina match joined with a car; the
+        // running cup's board with the player fifth, as the cup's data says.
         [Fact]
         public void RankedCupsTracksAndStaminaFromTheHall()
         {
             Assert.Equal("badge_ranked_2|rankedGame_rank_1|rankedGame_rank_0|[f5cc70]Ace[-]|WarnText_CarQualityNotEnough"
-                + "|Cup_View_Time3|icon_3301001|Cup_View_State05|[f3cf79]Ace[-]|Track_Enter_NotEnoughCount|Stamina_11", Player.Play(Run));
+                + "|Cup_View_Time3|icon_3301001|Cup_View_State05|[f3cf79]Ace[-]|Track_Enter_NotEnoughCount|Stamina_11|[f7f5d6]5[-]", Player.Play(Run));
         }
 
         static void Back(string view)
@@ -63,6 +64,12 @@ namespace GALSATIX.Tests
                     Player.Click(Stamina + "btn_apply", "UI Root/UIMulteSelectCar/adapter/frame/content/scroll_view/grid/item_00");
                     Player.Click("UI Root/UIMulteSelectCar/adapter/frame/content/Btn_OK", Stamina + "btn_process");
                     seen.Add(Player.Text(Stamina + "btn_process/label"));
+                    // Last, as the board's request leaves its loading frame open.
+                    Back("UI Root/UIChallengePanel");
+                    Player.Click(Challenge + "center/frame/Btn_Item_2", Cups + "item_01/btn_apply");
+                    Player.Click(Cups + "item_01/btn_apply", "UI Root/UITorphyDetails/adapter/Tab/Tab_2");
+                    Player.Click("UI Root/UITorphyDetails/adapter/Tab/Tab_2", "UI Root/UITorphyDetails/adapter/rank/myself");
+                    seen.Add(Player.Text("UI Root/UITorphyDetails/adapter/rank/myself/left/label_rank/label_num"));
                 }
                 Player.Reached(string.Join("|", seen));
             }

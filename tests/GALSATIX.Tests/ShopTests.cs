@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using GALSATIX.Host;
 using UnityEngine;
 using Xunit;
@@ -10,12 +11,13 @@ namespace GALSATIX.Tests
         const string Goods = Shop + "adapter/frame/normal/scrollview/grid/";
         const string BuyButton = "UI Root/UIBuyView/adapter/frame/center/Btn_Buy";
 
-        // From the hall to the shop, a buy that costs diamonds and sells the goods out, then goods
-        // that cost more than the player has: the buy view shows the price in red and buys nothing.
+        // From the hall to the shop, a buy that costs diamonds (its price and the count owned shown)
+        // and sells the goods out, then goods that cost more than the player has: the buy view
+        // shows the price in red and buys nothing.
         [Fact]
         public void TheShopListsItsGoodsAndABuyTakesTheDiamondsOnlyWhereThePlayerHasThem()
         {
-            Assert.Equal("listed Item_23001 Item_23002 Item_23003, bought 70 sold out, too dear red 70", Player.Play(RunShop));
+            Assert.Equal("listed Item_23001 Item_23002 Item_23003, [59c2ff]50[-] owned 0, bought 70 sold out, too dear red 70", Player.Play(RunShop));
         }
 
         static void RunShop()
@@ -33,6 +35,8 @@ namespace GALSATIX.Tests
                         reached = "listed " + Name("item_0/content/slot_0") + " " + Name("item_0/content/slot_1") + " " + Name("item_1/content/slot_0");
                         Click(Goods + "item_0/content/slot_0");
                         Player.RunUntil(() => GameObject.Find(BuyButton) != null, 120);
+                        Transform shown = GameObject.Find(BuyButton + "/label_money").transform;
+                        reached += ", " + shown.GetChild(shown.childCount - 1).GetComponent<UILabel>().text + " owned " + Regex.Match(Player.Text("UI Root/UIBuyView/adapter/frame/center/label_count"), @"\d+").Value;
                         Click(BuyButton);
                         Player.RunUntil(() => GameObject.Find(Goods + "item_0/content/slot_0/bottom/icon_mask") != null, 300);
                         reached += ", bought " + Diamonds() + (GameObject.Find(Goods + "item_0/content/slot_0/bottom/icon_mask") != null ? " sold out" : "");

@@ -24,6 +24,42 @@ namespace GALSATIX.Tests
             Assert.Empty((string[])player.GetData("exceptions"));
         }
 
+        // A resource server whose app version is newer in its first number: the version dialog
+        // shows the new version, the update text and an OK that leaves it.
+        [Fact]
+        public void ANewerAppVersionOpensTheVersionDialogWithItsTextAndOK()
+        {
+            Assert.Equal("1.0.8448 NewVersion_app, closed", Player.Play(RunNewerVersion));
+        }
+
+        static void RunNewerVersion()
+        {
+            const string Version = "UI Root/UIDialogNormalOK/adapter/frame/version/";
+            string server = Path.Combine(Path.GetTempPath(), "GALSATIX.NewerVersion");
+            string address = Path.Combine(server, "Android", "address.txt");
+            Directory.CreateDirectory(Path.GetDirectoryName(address));
+            string home = AppDomain.CurrentDomain.BaseDirectory;
+            File.WriteAllText(address, File.ReadAllText(Path.Combine(home, "Server", "Android", "address.txt")).Replace("version = 0.", "version = 1."));
+            string data = Path.Combine(Path.GetTempPath(), "GALSATIX.NewerVersion.data");
+            if (Directory.Exists(data))
+            {
+                Directory.Delete(data, true);
+            }
+            string reached = "nothing";
+            using (new Player.ResourceServer(server))
+            {
+                GameHost.Open(data);
+                if (Player.RunUntil(() => GameObject.Find(Version + "Btn_OK") != null, 3000))
+                {
+                    string version = Player.Text(Version + "label_version");
+                    reached = version.Substring(version.LastIndexOf(' ') + 1) + " " + Player.Text(Version + "label_content");
+                    Player.Click(Version + "Btn_OK");
+                    reached += GameObject.Find("UI Root/UIDialogNormalOK") == null ? ", closed" : "";
+                }
+            }
+            Player.Reached(reached);
+        }
+
         static void RunStart()
         {
             List<string> exceptions = new List<string>();

@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using GALSATIX.Host;
 using UnityEngine;
 using Xunit;
@@ -8,16 +9,17 @@ namespace GALSATIX.Tests
     {
         const string Grid = "UI Root/UIWarehousePanel/adapter/center/frame/scroll_view/uiwrap/item_0/content/";
         const string Sell = "click UI Root/UIWarehouseLook/adapter/frame/center/top/Btn_Sell";
-        const string Confirm = "click UI Root/UISellItem/adapter/frame/Btn_OK";
+        const string Popup = "UI Root/UISellItem/adapter/frame/";
+        const string Confirm = "click " + Popup + "Btn_OK";
         const string Dialog = "UI Root/UIDialogOkAndCancel/adapter/frame/normal/";
         const string Bag = "UI Root/UIGaragePanel/adapter/leftbottom/frame/Btn_bag";
 
         // The warehouse lists the gold bar (x2), the box (x2) and the material (x3); one gold bar is
-        // sold, a use of the box is cancelled at its question, then one box is used for a material, which the material tab lists.
+        // sold (the popup: 2 at most, 100 gold earned), a use of the box is cancelled at its question, then one box is used for a material, which the material tab lists.
         [Fact]
         public void SellingAndUsingChangeTheWarehouseAndTheMoney()
         {
-            Assert.Equal("x2 x2 x3 | x1 x2 x3 5100 | cancelled x1 x2 x3 | x1 x4 ", Player.Play(RunWarehouse));
+            Assert.Equal("x2 x2 x3 | 2 100 x1 x2 x3 5100 | cancelled x1 x2 x3 | x1 x4 ", Player.Play(RunWarehouse));
         }
 
         static void RunWarehouse()
@@ -33,9 +35,9 @@ namespace GALSATIX.Tests
                     Player.Click(Bag);
                     Player.RunUntil(() => GameObject.Find(Grid + "slot_2") != null, 300);
                     reached = Counts();
-                    Choose("slot_0");
+                    string sold = Choose("slot_0");
                     Player.RunUntil(() => Player.Text(Grid + "slot_0/label_count") == "x1", 300);
-                    reached += " | " + Counts() + " " + ModelManager.GetModel<PlayerAttriModel>().GetMoney(EEconomic_Type.EconomicType_GoldCoin);
+                    reached += " | " + sold + " " + Counts() + " " + ModelManager.GetModel<PlayerAttriModel>().GetMoney(EEconomic_Type.EconomicType_GoldCoin);
                     Choose("slot_1");
                     Player.RunUntil(() => GameObject.Find(Dialog + "Btn_Cancel") != null, 100);
                     GameHost.Execute("click " + Dialog + "Btn_Cancel", n => { });
@@ -55,14 +57,19 @@ namespace GALSATIX.Tests
             Player.Reached(reached);
         }
 
-        // A slot chosen, then its button and the count's confirmation, as a player clicks them.
-        static void Choose(string slot)
+        // A slot chosen, then its button and the count's confirmation, as a player clicks them;
+        // gives the popup's most and its earnings.
+        static string Choose(string slot)
         {
             GameHost.Execute("click " + Grid + slot, n => { });
             Player.RunUntil(() => GameObject.Find(Sell.Substring(6)) != null, 100);
             GameHost.Execute(Sell, n => { });
             Player.RunUntil(() => GameObject.Find(Confirm.Substring(6)) != null, 100);
+            // A use shows no earnings.
+            Transform earned = GameObject.Find(Popup + "label_bottom").transform;
+            string shown = Player.Text(Popup + "label_max") + (earned.childCount > 0 ? " " + Regex.Match(earned.GetChild(earned.childCount - 1).GetComponent<UILabel>().text, @"\](\d+)\[").Groups[1].Value : "");
             GameHost.Execute(Confirm, n => { });
+            return shown;
         }
 
         static string Counts()
