@@ -12,12 +12,12 @@ namespace GALSATIX.Tests
         const string Head = "UI Root/UIPopChangeHead/adapter/frame/";
         const string Ranks = "UI Root/UIRankPanel/adapter/";
 
-        // From the hall: a name refused for its symbol then changed, a new head, the achievements
-        // and the ranks of cars, as the screens show them.
+        // From the hall: a name refused for its symbol then changed, a new head (its chosen tab in
+        // the selected style), the achievements and the ranks of cars, as the screens show them.
         [Fact]
         public void PlayerInfoRenamesChangesTheHeadAndListsAchievementsAndRanks()
         {
-            Assert.Equal("PlayerInput_tip_haveSpecificSymbol|[f5cc70]Speedy[-]|[f5cc70]Speedy[-]|head_01|head_01|First win|[ebca72]Ace[-]|[ebca72]Blaze[-]", Player.Play(Run));
+            Assert.Equal("PlayerInput_tip_haveSpecificSymbol|[f5cc70]Speedy[-]|[f5cc70]Speedy[-]|[f5cc70]ChangeHead_btn_head[-]|head_01|head_01|First win|[ebca72]Ace[-]|[ebca72]Blaze[-]", Player.Play(Run));
         }
 
         static void Type(string path, string text)
@@ -44,6 +44,7 @@ namespace GALSATIX.Tests
                         seen.Add(Player.Text(Info + "right/info_0/playerInfo/label_name"));
                         seen.Add(Player.Text(Player.MainView + "/adapter/top/lefttop/frame/Btn_player/label/label_num"));
                         Player.Click(Info + "right/info_0/self/Btn_changehead");
+                        seen.Add(Player.Text(Head + "left/frame/Tab/Tab_0/Label"));
                         Player.Click(Head + "right/bottom/ScrollView/uiwrap/item_00/head_1");
                         Player.Click(Head + "Btn_back");
                         seen.Add(Player.Sprite(Info + "right/info_0/playerInfo/head/playerHead/icon_head"));
