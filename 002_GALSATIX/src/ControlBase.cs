@@ -78,10 +78,12 @@ public abstract class ControlBase : EventManager.EventProcessInterface
     }
 
     /// <summary>
-    /// Answers the pending caller; a reply with no caller waiting is dropped.
+    /// Closes the loading notice that the request opened, then answers the pending caller; a reply
+    /// with no caller waiting is dropped.
     /// </summary>
     protected void OnNetActionCall(ResponseBase response)
     {
+        UIPublicManager.CloseDialogLoading();
         Action<ResponseBase> call = _NetClientCall;
         _NetClientCall = null;
         if (call != null)

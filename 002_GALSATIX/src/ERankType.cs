@@ -1,9 +1,10 @@
 /// <summary>
-/// Kind of rank list, the "type" of the server's rank reply; Max is the count.
+/// Kind of rank list, the "type" of the server's rank reply, from 1 (0 is no board chosen, which
+/// UIRankPanel skips); Max is past the last.
 /// </summary>
 public enum ERankType
 {
-    LevelRank = 0,
+    LevelRank = 1,
     CarRank,
     GoldRank,
     PVPRank,

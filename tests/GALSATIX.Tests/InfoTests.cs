@@ -12,12 +12,12 @@ namespace GALSATIX.Tests
         const string Head = "UI Root/UIPopChangeHead/adapter/frame/";
         const string Ranks = "UI Root/UIRankPanel/adapter/";
 
-        // From the hall: a name refused for its symbol then changed, a new head, the achievements
-        // and the ranks of cars, as the screens show them.
+        // From the hall: a name refused for its symbol then changed (the loading notice closed), a new
+        // head, the achievements, the level board's first row and the ranks of cars, as shown.
         [Fact]
         public void PlayerInfoRenamesChangesTheHeadAndListsAchievementsAndRanks()
         {
-            Assert.Equal("PlayerInput_tip_haveSpecificSymbol|[f5cc70]Speedy[-]|[f5cc70]Speedy[-]|head_01|head_01|First win|[ebca72]Ace[-]|[ebca72]Blaze[-]", Player.Play(Run));
+            Assert.Equal("PlayerInput_tip_haveSpecificSymbol|[f5cc70]Speedy[-]|[f5cc70]Speedy[-]|False|head_01|head_01|First win|[ffae00]30[-]|[ebca72]Ace[-]|[ebca72]Blaze[-]", Player.Play(Run));
         }
 
         static void Type(string path, string text)
@@ -43,6 +43,7 @@ namespace GALSATIX.Tests
                         Player.Click(Input + "down/Btn_OK");
                         seen.Add(Player.Text(Info + "right/info_0/playerInfo/label_name"));
                         seen.Add(Player.Text(Player.MainView + "/adapter/top/lefttop/frame/Btn_player/label/label_num"));
+                        seen.Add((GameObject.Find("UI Root/UITipFrame") != null).ToString());
                         Player.Click(Info + "right/info_0/self/Btn_changehead");
                         Player.Click(Head + "right/bottom/ScrollView/uiwrap/item_00/head_1");
                         Player.Click(Head + "Btn_back");
@@ -52,6 +53,7 @@ namespace GALSATIX.Tests
                         seen.Add(Player.Text(Info + "right/info_2/scrollview/wrap/wrapitem(Clone)/item_0/text/label_num"));
                         Player.Click(Info + "Btn_back");
                         Player.Click(Player.MainView + "/adapter/leftbottom/frame/Btn_bottom_3");
+                        seen.Add(Player.Text(Ranks + "center/frame/scroll_view/wrapcontent/item_0/item(Clone)/right/label_extend"));
                         Player.Click(Ranks + "lefttop/frame/Tab_1");
                         foreach (string row in new[] { "item_0", "item_1" })
                         {
