@@ -1393,6 +1393,11 @@ public class CarManager : MonoBehaviour, EventManager.EventProcessInterface
 
     private void ResetState()
     {
+        // Without the hall scene's garage there is no display to leave: the garage goes on as it is.
+        if (!AnchorPointsDic.ContainsKey(GarageEnvParName))
+        {
+            return;
+        }
         PropertiesSwitch.ResetProperty("DisplayCar");
         Utils.SetGameObjectActive(AnchorPointsDic[GarageEnvParName].gameObject, true);
         Utils.SetGameObjectActive(AnchorPointsDic[DisplayAnchorPoint].gameObject, false);

@@ -2,8 +2,9 @@ using System.Collections.Generic;
 
 /// <summary>
 /// 事件管理: dispatches game events by id to every processor registered for that id.
-/// PostEvent and SendEvent deliver at once, in registration order. A processor registered during
-/// a delivery gets the next event; one unregistered during it gets no more.
+/// SendEvent delivers at once, in registration order; PostEvent keeps the event for Update, which
+/// GameInit calls on the next frame. A processor registered during a delivery gets the next event;
+/// one unregistered during it gets no more.
 /// </summary>
 public static class EventManager
 {
@@ -74,10 +75,44 @@ public static class EventManager
         }
     }
 
+    private struct PostedEvent
+    {
+        public eEventDefine evt;
+        public EventParamInterface param;
+    }
+
+    private static List<PostedEvent> _posted = new List<PostedEvent>();
+
+    /// <summary>
+    /// Keeps the event for the next Update, which delivers it to the processors registered then.
+    /// </summary>
+    public static void PostEvent(eEventDefine evt, EventParamInterface param = null)
+    {
+        _posted.Add(new PostedEvent { evt = evt, param = param });
+    }
+
+    /// <summary>
+    /// Delivers the events posted before this call, in their order; those posted during it wait
+    /// for the next.
+    /// </summary>
+    public static void Update()
+    {
+        if (_posted.Count == 0)
+        {
+            return;
+        }
+        List<PostedEvent> posted = _posted;
+        _posted = new List<PostedEvent>();
+        for (int i = 0; i < posted.Count; i++)
+        {
+            SendEvent(posted[i].evt, posted[i].param);
+        }
+    }
+
     /// <summary>
     /// Delivers the event to each processor registered for it, before returning.
     /// </summary>
-    public static void PostEvent(eEventDefine evt, EventParamInterface param = null)
+    public static void SendEvent(eEventDefine evt, EventParamInterface param = null)
     {
         List<EventProcessInterface> list;
         if (!_processors.TryGetValue(evt, out list) || list.Count == 0)
@@ -94,10 +129,5 @@ public static class EventManager
             }
             snapshot[i].ProcessEvent(evt, param);
         }
-    }
-
-    public static void SendEvent(eEventDefine evt, EventParamInterface param = null)
-    {
-        PostEvent(evt, param);
     }
 }

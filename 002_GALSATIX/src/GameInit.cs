@@ -32,6 +32,8 @@ public class GameInit : MonoBehaviour
 
     void Update()
     {
+        // The events posted since the last frame.
+        EventManager.Update();
         ControlManager.Update();
         ViewManager.Update();
         // The once-a-second module updates: a room's time sync and a network race's heartbeat.

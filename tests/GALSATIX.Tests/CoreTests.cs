@@ -83,8 +83,10 @@ namespace GALSATIX.Tests
             {
                 EventManager.PostEvent(eEventDefine.EventType_TipInfo, new IntParam { paramInt = 7 });
                 EventManager.PostEvent(eEventDefine.EventType_Hook, new IntParam { paramInt = 8 });
+                Assert.Empty(first.received);
 
-                // Delivered before PostEvent returns, once to each, and only for its id.
+                // Delivered on the next frame's update, once to each, and only for its id.
+                EventManager.Update();
                 Assert.Equal(new List<int> { 7 }, first.received);
                 Assert.Equal(new List<int> { 7 }, second.received);
 
@@ -112,6 +114,7 @@ namespace GALSATIX.Tests
             try
             {
                 EventManager.PostEvent(eEventDefine.EventType_Chat, null);
+                EventManager.Update();
 
                 Assert.Equal(new List<int> { -1 }, first.received);
                 Assert.Empty(second.received);

@@ -12,7 +12,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void TheGarageListsTheCarsAndTheChosenOneBecomesCurrentAndAdvances()
         {
-            Assert.Equal("garage Car_100502_title Car_100501_title, chosen Car_100501 210, too few debris told, current 50101, advanced 110501",
+            Assert.Equal("garage Car_100502_title Car_100501_title, chosen Car_100501 210, too few debris told, bonus [afdc2d]+20[-], current 50101, advanced 110501, back in the garage",
                 Player.Play(RunGarage));
         }
 
@@ -43,11 +43,18 @@ namespace GALSATIX.Tests
                                 + (told ? ", too few debris told" : "");
                             Click(Garage + "righttop/frame/btn/Btn_shengXing");
                             Player.RunUntil(() => GameObject.Find(Pop + "Btn_advance") != null, 100);
+                            // The advance's preview: the bonus of the next star.
+                            Player.RunUntil(() => Player.Text(Pop + "attri/attri_0/label_add") != "", 30);
+                            reached += ", bonus " + Player.Text(Pop + "attri/attri_0/label_add");
                             Click(Pop + "Btn_advance");
                             if (Player.RunUntil(() => GameObject.Find("UI Root/UICarAdvanced") != null, 300))
                             {
                                 reached += ", current " + ModelManager.GetModel<PlayerAttriModel>().GetCurrentCarUniqueID()
                                     + ", advanced " + ModelManager.GetModel<GameBagManagerModel>().GetItemByUniqueID(50101).GetItemTableId();
+                                Click("UI Root/UICarAdvanced/adapter/righttop/Btn_Skip");
+                                Player.RunUntil(() => false, 10);
+                                Click("UI Root/UICarAdvanced/adapter/right/Btn_next");
+                                reached += Player.RunUntil(() => GameObject.Find(Garage + "righttop/frame/label_carName") != null, 100) ? ", back in the garage" : "";
                             }
                         }
                     }

@@ -156,6 +156,8 @@ namespace GALSATIX.Tests
             GameChatModel model = Model(() => new GameChatModel());
             GameChatControl control = Control(() => new GameChatControl());
             ChatListener listener = new ChatListener();
+            // What earlier tests posted goes out before the listener comes.
+            EventManager.Update();
             EventManager.RegisterEvent(eEventDefine.EventType_Chat, listener);
             try
             {
@@ -163,6 +165,8 @@ namespace GALSATIX.Tests
                     + Chat(10, EChatType.World, "first", "2026-03-01 10:00:00") + ","
                     + Chat(11, EChatType.World, "second", "2026-03-01 10:00:05") + ","
                     + Chat(12, EChatType.Fleet, "team", "2026-03-01 10:00:06") + "]}"));
+                // The chat events are posted, and delivered on the next frame.
+                EventManager.Update();
 
                 Assert.Equal(2, model.GetChatNumByType(EChatType.World));
                 // The newest at index 0: the hall and room previews show that one.

@@ -54,6 +54,8 @@ namespace GALSATIX.Tests
                 Assert.Equal(2, register.RacerData.CurrentLap);
 
                 path.FinishOneLap();
+                // The lap events are posted, and delivered on the next frame.
+                EventManager.Update();
                 Assert.True(register.IsRacerFinished);
                 Assert.Equal(2, register.RacerData.LapTimeList.Count);
                 Assert.Equal(2, listener.received.Count);
@@ -61,6 +63,7 @@ namespace GALSATIX.Tests
 
                 // A lap reported after the finish counts no more.
                 path.FinishOneLap();
+                EventManager.Update();
                 Assert.Equal(2, listener.received.Count);
             }
             finally

@@ -35,6 +35,8 @@ namespace GALSATIX.Tests
                         Player.RunUntil(() => GameObject.Find(BuyButton) != null, 120);
                         Click(BuyButton);
                         Player.RunUntil(() => GameObject.Find(Goods + "item_0/content/slot_0/bottom/icon_mask") != null, 300);
+                        // The money's change is posted, and shown on the next frame.
+                        Player.RunUntil(() => false, 2);
                         reached += ", bought " + Diamonds() + (GameObject.Find(Goods + "item_0/content/slot_0/bottom/icon_mask") != null ? " sold out" : "");
                         Click(Goods + "item_1/content/slot_0");
                         Player.RunUntil(() => GameObject.Find("UI Root/UIBuyView/adapter/frame/center/top/text_name") != null, 120);

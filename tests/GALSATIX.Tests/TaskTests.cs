@@ -89,12 +89,14 @@ namespace GALSATIX.Tests
         {
             GameTask task = CreateFromServer("{\"Id\":" + BuyGoodsTaskId + ",\"TaskGoal\":1}");
 
-            // Posted as the shop posts it after a purchase.
+            // Posted as the shop posts it after a purchase, and delivered on the next frame.
             EventManager.PostEvent(eEventDefine.EventType_BuyGoods, new TaskItemParam() { iAddParam = 1 });
+            EventManager.Update();
             Assert.Equal(2, task._iCurrent);
             Assert.Equal(ENUM_TaskStatus.Process, task._eStatus);
 
             EventManager.PostEvent(eEventDefine.EventType_BuyGoods, new TaskItemParam() { iAddParam = 4 });
+            EventManager.Update();
             Assert.Equal(3, task._iCurrent);
             Assert.Equal(ENUM_TaskStatus.Finish, task._eStatus);
             Assert.Equal("3", Saved(BuyGoodsTaskId, "TaskGoal"));
@@ -102,6 +104,7 @@ namespace GALSATIX.Tests
 
             // A finished task no longer counts.
             EventManager.PostEvent(eEventDefine.EventType_BuyGoods, new TaskItemParam() { iAddParam = 1 });
+            EventManager.Update();
             Assert.Equal(3, task._iCurrent);
             Assert.Equal(ENUM_TaskStatus.Finish, task._eStatus);
         }
@@ -123,12 +126,14 @@ namespace GALSATIX.Tests
                 GameTask task = CreateFromServer("{\"Id\":" + LevelTaskId + "}");
                 Assert.Equal(2, task._iCurrent);
 
-                // Posted as the player's control posts a level up.
+                // Posted as the player's control posts a level up, and delivered on the next frame.
                 EventManager.PostEvent(eEventDefine.EventType_AccountLevel, new TaskItemParam() { iAddParam = 4 });
+                EventManager.Update();
                 Assert.Equal(4, task._iCurrent);
                 Assert.Equal(ENUM_TaskStatus.Process, task._eStatus);
 
                 EventManager.PostEvent(eEventDefine.EventType_AccountLevel, new TaskItemParam() { iAddParam = 5 });
+                EventManager.Update();
                 Assert.Equal(5, task._iCurrent);
                 Assert.Equal(ENUM_TaskStatus.Finish, task._eStatus);
             }
