@@ -82,12 +82,14 @@ public class StaminaControl:ControlBase
         LogInfo("发送-放弃耐力赛: {0}", id);
     }
 
-    /// <summary>
-    /// Only records the id and logs; no packet is sent.
-    /// </summary>
     public void Speed(int id)
     {
         actionId = id;
+
+        m_packet.AddPacket("matchId", id);
+        m_packet.SendPacket("SpeedUp", false);
+
+        UIPublicManager.OpenDialogLoading(string.Empty, 0);
 
         LogInfo("发送-加速耐力赛: {0}", id);
     }

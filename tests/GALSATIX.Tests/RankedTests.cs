@@ -15,12 +15,12 @@ namespace GALSATIX.Tests
 
         // From the hall: the ranked screen's grade, promotion slots and top five, a start refused for
         // the car; the cups: one not yet open refused, an ended one's reward taken; a track's top
-        // three and a start refused with no entries left; a stamina match joined with a car.
+        // three and a start refused with no entries left; a stamina match joined with a car, another sped up.
         [Fact]
         public void RankedCupsTracksAndStaminaFromTheHall()
         {
             Assert.Equal("badge_ranked_2|rankedGame_rank_1|rankedGame_rank_0|[f5cc70]Ace[-]|WarnText_CarQualityNotEnough"
-                + "|Cup_View_Time3|icon_3301001|Cup_View_State05|[f3cf79]Ace[-]|Track_Enter_NotEnoughCount|Stamina_11", Player.Play(Run));
+                + "|Cup_View_Time3|icon_3301001|Cup_View_State05|[f3cf79]Ace[-]|Track_Enter_NotEnoughCount|Stamina_11|00:09", Player.Play(Run));
         }
 
         static void Back(string view)
@@ -63,6 +63,11 @@ namespace GALSATIX.Tests
                     Player.Click(Stamina + "btn_apply", "UI Root/UIMulteSelectCar/adapter/frame/content/scroll_view/grid/item_00");
                     Player.Click("UI Root/UIMulteSelectCar/adapter/frame/content/Btn_OK", Stamina + "btn_process");
                     seen.Add(Player.Text(Stamina + "btn_process/label"));
+                    // The side match under way sped up: its button counts down to the next one.
+                    string match = "UI Root/UIStaminaMatchPanel/adapter/con/rightcon/right/";
+                    Player.Click(Challenge + "stamina/frame/scroll_view/wrapcontent/item_side/info/btn_process", match + "btn_speedup");
+                    Player.Click(match + "btn_speedup", "UI Root/nothing", 60);
+                    seen.Add(Player.Text(match + "btn_speedup/label").Substring(0, 5));
                 }
                 Player.Reached(string.Join("|", seen));
             }
