@@ -382,6 +382,14 @@ public class UIContainerItem : ComponentBase
             else//立刻开放
                 OnOpenImmediate();
         }
+        else if (curContainer.status == (long)EContainerStatus.EContainerStatus_Ready)//准备状态：开启倒计时
+        {
+            // Only while fewer crates count down than T_ContaineRcountDown allows.
+            if (containerModel.CheckCanOpenCountDown())
+            {
+                containerControl.OnClickStartCountDown(OnResponse, curContainer.tableData.iTableId);
+            }
+        }
         else if (curContainer.status == (long)EContainerStatus.EContainerStatus_Locked || curContainer.iExistTime > 0 && curContainer.iExistTime <= NetTime.uNetTime)//上锁状态
         {
             Table_ContainerPosition tableData = TableInit.containerPosition[curContainer.tableData.iTableId];

@@ -13,13 +13,13 @@ namespace GALSATIX.Tests
 
         // From the hall: the draws listed, the gold draw ten times (ten cards, the gold taken), the
         // diamond draw once for free (its cards), its ten draws refused for too few diamonds; and
-        // the task screen's containers: one opened (what it gave), a place unlocked for diamonds,
-        // one refused for too few.
+        // the task screen's containers: one opened (what it gave), a ready one started, a place
+        // unlocked for diamonds, one refused for too few.
         [Fact]
         public void WharfDrawsTenTimesAndOnceThenContainersOpenAndUnlock()
         {
             Assert.Equal("Wharf_title_1801006 Wharf_title_1801005, gold ten 10 cards 1,000, once 3 cards, ten: WarnText_DiamondNotEnough", Player.Play(Run));
-            Assert.Equal("opened 2 items, unlocked Task_tip_rentTime, refused WarnText_DiamondNotEnough", Player.Play(Containers));
+            Assert.Equal("opened 2 items, started 7200, unlocked Task_tip_rentTime, refused WarnText_DiamondNotEnough", Player.Play(Containers));
         }
 
         static int Cards(string path = Result + "frame/grid/item_", string card = "/item")
@@ -94,6 +94,11 @@ namespace GALSATIX.Tests
                     Player.RunUntil(() => GameObject.Find("UI Root/UIContainerPop/frame/scrollview/wrap/item_1") != null, 300);
                     reached = "opened " + Cards("UI Root/UIContainerPop/frame/scrollview/wrap/item_", "") + " items";
                     Player.Click("UI Root/UIContainerPop/Btn_Empty");
+                    // The second place's container is ready: it starts its countdown.
+                    Player.Click(Boxes + "1");
+                    GameContainer ready = ModelManager.GetModel<ContainerModel>().GetContainerByTableId(2602);
+                    Player.RunUntil(() => ready.startTime > 0, 120);
+                    reached += ", started " + (ready.status - ready.startTime);
                     // A locked place, unlocked for its diamonds through the dialog.
                     Player.Click(Boxes + "2");
                     Player.Click("UI Root/UIDialogOkAndCancel/adapter/frame/container/Btn_OK");
