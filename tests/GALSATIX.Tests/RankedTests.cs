@@ -15,7 +15,8 @@ namespace GALSATIX.Tests
 
         // From the hall: the ranked screen's grade, promotion slots and top five, a start refused for
         // the car; the cups: one not yet open refused, an ended one's reward taken; a track's top
-        // three and a start refused with no entries left; a stamina match joined with a car, another sped up.
+        // three and a start refused with no entries left; a stamina match joined with a car, another
+        // sped up.
         [Fact]
         public void RankedCupsTracksAndStaminaFromTheHall()
         {
