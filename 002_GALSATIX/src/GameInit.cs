@@ -32,6 +32,8 @@ public class GameInit : MonoBehaviour
 
     void Update()
     {
+        // The events posted since the last frame.
+        EventManager.Update();
         ControlManager.Update();
         ViewManager.Update();
         // The once-a-second module updates: the server-full dialog's countdown, a room's time

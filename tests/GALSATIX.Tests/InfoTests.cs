@@ -12,13 +12,14 @@ namespace GALSATIX.Tests
         const string Head = "UI Root/UIPopChangeHead/adapter/frame/";
         const string Ranks = "UI Root/UIRankPanel/adapter/";
 
-        // From the hall: a name refused for its symbol then changed, a new head (its chosen tab in
-        // the selected style), the achievements, the career's last row and the synced game time,
-        // and the ranks of cars, as the screens show them.
+        // From the hall: a name refused for its symbol then changed (the loading notice closed), a new
+        // head (its chosen tab in the selected style), the achievements, the career's last row and
+        // the synced game time, the level board's first row and the ranks of cars, as shown.
         [Fact]
         public void PlayerInfoRenamesChangesTheHeadAndListsAchievementsAndRanks()
         {
-            Assert.Equal("PlayerInput_tip_haveSpecificSymbol|[f5cc70]Speedy[-]|[f5cc70]Speedy[-]|[f5cc70]ChangeHead_btn_head[-]|head_01|head_01|First win|playerInfo_KockoutVictory 126|[ebca72]Ace[-]|[ebca72]Blaze[-]", Player.Play(Run));
+            Assert.Equal("PlayerInput_tip_haveSpecificSymbol|[f5cc70]Speedy[-]|[f5cc70]Speedy[-]|False|[f5cc70]ChangeHead_btn_head[-]|head_01|head_01|First win"
+                + "|playerInfo_KockoutVictory 126|[ffae00]30[-]|[ebca72]Ace[-]|[ebca72]Blaze[-]", Player.Play(Run));
         }
 
         static void Type(string path, string text)
@@ -44,6 +45,7 @@ namespace GALSATIX.Tests
                         Player.Click(Input + "down/Btn_OK");
                         seen.Add(Player.Text(Info + "right/info_0/playerInfo/label_name"));
                         seen.Add(Player.Text(Player.MainView + "/adapter/top/lefttop/frame/Btn_player/label/label_num"));
+                        seen.Add((GameObject.Find("UI Root/UITipFrame") != null).ToString());
                         Player.Click(Info + "right/info_0/self/Btn_changehead");
                         seen.Add(Player.Text(Head + "left/frame/Tab/Tab_0/Label"));
                         Player.Click(Head + "right/bottom/ScrollView/uiwrap/item_00/head_1");
@@ -58,6 +60,7 @@ namespace GALSATIX.Tests
                             + ModelManager.GetModel<PlayerAttriModel>().GetStatistics(ENUM_GameStatisticsType.GameTime));
                         Player.Click(Info + "Btn_back");
                         Player.Click(Player.MainView + "/adapter/leftbottom/frame/Btn_bottom_3");
+                        seen.Add(Player.Text(Ranks + "center/frame/scroll_view/wrapcontent/item_0/item(Clone)/right/label_extend"));
                         Player.Click(Ranks + "lefttop/frame/Tab_1");
                         foreach (string row in new[] { "item_0", "item_1" })
                         {

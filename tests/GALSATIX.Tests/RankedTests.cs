@@ -15,14 +15,14 @@ namespace GALSATIX.Tests
 
         // From the hall: the ranked screen's grade, promotion slots and top five, a start refused for
         // the car; the cups: one not yet open refused, an ended one's reward taken; a track's top
-        // three and a start refused with no entries left; a stamina match joined with a car; the
-        // running cup's board with the player fifth, as the cup's data says; a ranked start with
-        // the grade's car, on to the race's load.
+        // three and a start refused with no entries left; a stamina match joined with a car, another
+        // sped up; the running cup's board with the player fifth, as the cup's data says; a ranked
+        // start with the grade's car, on to the race's load.
         [Fact]
         public void RankedCupsTracksAndStaminaFromTheHall()
         {
             Assert.Equal("badge_ranked_2|rankedGame_rank_1|rankedGame_rank_0|[f5cc70]Ace[-]|WarnText_CarQualityNotEnough"
-                + "|Cup_View_Time3|icon_3301001|Cup_View_State05|[f3cf79]Ace[-]|Track_Enter_NotEnoughCount|Stamina_11|[f7f5d6]5[-]"
+                + "|Cup_View_Time3|icon_3301001|Cup_View_State05|[f3cf79]Ace[-]|Track_Enter_NotEnoughCount|Stamina_11|00:09|[f7f5d6]5[-]"
                 + "|scene_name_3101 Item_Name_100002", Player.Play(Run));
         }
 
@@ -67,6 +67,12 @@ namespace GALSATIX.Tests
                     Player.Click(Stamina + "btn_apply", "UI Root/UIMulteSelectCar/adapter/frame/content/scroll_view/grid/item_00");
                     Player.Click("UI Root/UIMulteSelectCar/adapter/frame/content/Btn_OK", Stamina + "btn_process");
                     seen.Add(Player.Text(Stamina + "btn_process/label"));
+                    // The side match under way sped up: its button counts down to the next one.
+                    string match = "UI Root/UIStaminaMatchPanel/adapter/con/rightcon/right/";
+                    Player.Click(Challenge + "stamina/frame/scroll_view/wrapcontent/item_side/info/btn_process", match + "btn_speedup");
+                    Player.Click(match + "btn_speedup", "UI Root/nothing", 60);
+                    seen.Add(Player.Text(match + "btn_speedup/label").Substring(0, 5));
+                    Back("UI Root/UIStaminaMatchPanel");
                     Back("UI Root/UIChallengePanel");
                     Player.Click(Challenge + "center/frame/Btn_Item_2", Cups + "item_01/btn_apply");
                     Player.Click(Cups + "item_01/btn_apply", "UI Root/UITorphyDetails/adapter/Tab/Tab_2");
