@@ -79,7 +79,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void TheSlotPageFromTheGarageBuysFitsAndAdjustsAPart()
         {
-            Assert.Equal("EFacadeSlot_slot_01 EFacadeSlot_slot_03: Facade_701 Facade_702, bought 702 for 4800, fitted 702, adjusted for 40, saved +14",
+            Assert.Equal("EFacadeSlot_slot_01 EFacadeSlot_slot_03: Facade_701 Facade_702, bought 702 for 4800, fitted 702, 701, 702, adjusted for 40, saved +14",
                 Player.Play(RunSlots));
         }
 
@@ -113,12 +113,22 @@ namespace GALSATIX.Tests
                             {
                                 reached += ", bought 702 for " + player.GetMoney(EEconomic_Type.EconomicType_GoldCoin);
                             }
+                            // The buy fits the part, as the screen reads it; Equip then fits 701 again, and 702.
+                            if (Player.RunUntil(() => car.GetFacadeWeaponIDBySlot(EEquipFacade_Slot.EFacadeSlot_BodyKit) == 702, 300))
+                            {
+                                reached += ", fitted 702";
+                            }
                             Player.Click(list + "1");
+                            Player.Click(Btn + "Btn_00");
+                            if (Player.RunUntil(() => car.GetFacadeWeaponIDBySlot(EEquipFacade_Slot.EFacadeSlot_BodyKit) == 701, 300))
+                            {
+                                reached += ", 701";
+                            }
                             Player.Click(list + "2");
                             Player.Click(Btn + "Btn_00");
                             if (Player.RunUntil(() => car.GetFacadeWeaponIDBySlot(EEquipFacade_Slot.EFacadeSlot_BodyKit) == 702, 300))
                             {
-                                reached += ", fitted 702";
+                                reached += ", 702";
                             }
                             Player.Click(Btn + "Btn_02/Btn_adjust");
                             if (Player.RunUntil(() => GameObject.Find(Btn + "Btn_03/Btn_save") != null, 300))
