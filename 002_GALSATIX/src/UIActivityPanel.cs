@@ -23,7 +23,7 @@ public class UIActivityPanel : UIPanelBase {
 
     public override ModelBase[] GetModelData()
     {
-        return new ModelBase[] { activityModel };
+        return new ModelBase[] { activityModel, ModelManager.GetModel<SignInModel>() };
     }
 
     public override void ClearUIData()

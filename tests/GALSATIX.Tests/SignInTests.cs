@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -7,26 +8,32 @@ namespace GALSATIX.Tests
     {
         const string Page = "UI Root/UIActivityPanel/adapter/frame/content/right/UIActivityRight_6(Clone)/";
 
-        // From the hall's activity button, the sign-in page: today signed (its reward kept), and a
-        // cumulative reward asked for before enough days are signed.
+        // From the hall's activity button, the sign-in page of an account with days 1-3 signed and
+        // 600 diamonds, on the 14th: today signed with the day's reward of the table, the three-day
+        // reward taken and the seven-day one refused early, day 4 caught up for 500 diamonds with
+        // its reward, and day 5 refused for too few diamonds.
         [Fact]
-        public void SignInMarksTodayAndRefusesAnEarlyCumulativeReward()
+        public void SignInHandsOutEachClaimAsTheTablesGiveIt()
         {
-            Assert.Equal("sign today, marked True Activity_tip_signDay, bag 1, early: Activity_tip_signCountNotEnough", Player.Play(Run));
+            Assert.Equal("today True 626002 x1, three days 626002 x2, seven days Activity_tip_signCountNotEnough, "
+                + "day 4 True 626001 x1 diamonds 100, day 5 reSign True diamonds 100", Player.Play(Run));
         }
 
-        // The path of the first active object of that name under the page.
-        static string Find(Transform at, string name, string path)
+        // The tile of a day of the month.
+        static string Day(int day)
         {
-            foreach (Transform child in at)
-            {
-                string found = !child.gameObject.activeInHierarchy ? null : child.name == name ? path + child.name : Find(child, name, path + child.name + "/");
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
+            return Page + "bottom/scroll_view/uiwrap/item_" + (day - 1) / 5 + "/item_" + (day - 1) % 5 + "/";
+        }
+
+        static int Amount(ulong item)
+        {
+            GameItem found = ModelManager.GetModel<GameBagManagerModel>().GetItemByUniqueID(item);
+            return found != null ? found.OwnAmount : 0;
+        }
+
+        static string Diamonds()
+        {
+            return Player.Text("UI Root/UIActivityPanel/fixedview(Clone)/righttop/frame/Btn_money_1/label/label_num");
         }
 
         static void Run()
@@ -34,25 +41,25 @@ namespace GALSATIX.Tests
             string reached = "start";
             using (Player.Servers())
             {
-                if (Player.LogIn("SignInTests"))
+                if (Player.LogIn("signer"))
                 {
-                    Player.Click(Player.MainView + "/adapter/top2/left/grid/Btn_0");
-                    Player.RunUntil(() => GameObject.Find(Page + "top/reward/item_0") != null, 600);
-                    GameObject page = GameObject.Find(Page.TrimEnd('/'));
-                    string sign = Find(page.transform, "sign", Page);
-                    if (sign != null)
-                    {
-                        reached = "sign today";
-                        string day = sign.Substring(0, sign.Length - "sign".Length);
-                        Player.Click(sign);
-                        Player.RunUntil(() => Find(page.transform, "sign", Page) == null, 300);
-                        GameItem item = ModelManager.GetModel<GameBagManagerModel>().GetItemByUniqueID(626001);
-                        GameObject mark = GameObject.Find(day + "icon_signed");
-                        reached += ", marked " + (mark != null && mark.activeInHierarchy) + " " + Player.Text(day + "label_day") + ", bag " + (item != null ? item.OwnAmount : 0);
-                    }
-                    // The first cumulative reward needs three signed days.
+                    DateTime now = DateTime.Now;
+                    DateTime day14 = new DateTime(now.Year, now.Month, 14, 12, 0, 0, DateTimeKind.Local);
+                    NetTime.InitTime((uint)(day14.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds);
+                    Player.Click(Player.MainView + "/adapter/top2/left/grid/Btn_0", Day(14) + "sign", 600);
+                    Player.Click(Day(14) + "sign", Day(14) + "icon_signed");
+                    reached = "today " + (GameObject.Find(Day(14) + "icon_signed") != null) + " 626002 x" + Amount(626002);
                     Player.Click(Page + "top/reward/item_0");
-                    reached += ", early: " + Player.Notice();
+                    Player.RunUntil(() => Amount(626002) == 2, 300);
+                    reached += ", three days 626002 x" + Amount(626002);
+                    Player.Click(Page + "top/reward/item_1");
+                    reached += ", seven days " + Player.Notice();
+                    Player.Click(Day(4) + "reSign", Day(4) + "icon_signed");
+                    Player.RunUntil(() => Diamonds() != "600", 100);
+                    reached += ", day 4 " + (GameObject.Find(Day(4) + "icon_signed") != null) + " 626001 x" + Amount(626001) + " diamonds " + Diamonds();
+                    Player.Click(Day(5) + "reSign");
+                    Player.RunUntil(() => false, 60);
+                    reached += ", day 5 reSign " + (GameObject.Find(Day(5) + "reSign") != null) + " diamonds " + Diamonds();
                 }
                 Player.Reached(reached);
             }
