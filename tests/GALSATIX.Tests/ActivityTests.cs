@@ -14,7 +14,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void TheActivityScreenListsTheOpenActivitiesAndTakesARewardOnlyWhereThePlayerQualifies()
         {
-            Assert.Equal("listed 4 activity_group_24101 activity_group_24102: 3 activity_des_24001 activity_des_24002 activity_des_24003,"
+            Assert.Equal("listed 5 activity_group_24101 activity_group_24102: 3 activity_des_24001 activity_des_24002 activity_des_24003,"
                 + " taken activity_des_24001 activity_09, refused VIP_tip_curLevelNotEnough", Player.Play(RunActivities));
         }
 
@@ -91,6 +91,75 @@ namespace GALSATIX.Tests
             string des = Player.Text(Panel + "right/UIActivityRight_5(Clone)/center/scroll_view/uiwrap/item0/cell0/center/label_des");
             return System.Text.RegularExpressions.Regex.Replace(des.Substring(des.IndexOf(' ') + 1), @"\[[0-9a-f-]*\]", "")
                 + " " + Player.Text("UI Root/UIActivityPanel/fixedview(Clone)/righttop/frame/Btn_money_1/label/label_num");
+        }
+
+        // The pages of the other styles, each from its tab: an exchange gives its material for its
+        // prize and counts down, the gas adds its 60, the month card's free try brings its day's
+        // reward, a performance target reached is taken, the picture page has its button and a
+        // top-up gift leads to the top-up.
+        [Fact]
+        public void ThePagesOfEachActivityStyleOpenWithTheirRowsAndTheirButtonsGiveWhatTheCodeComputes()
+        {
+            Assert.Equal("listed 10, exchange 3/2 activity_100 then 1/2 activity_17 and 1 prize, gas 60 then 120 activity_86,"
+                + " card try then its reward: 2 prizes, target taken: 1 prize and its view, picture activity_02, gift to the top-up", Player.Play(RunPages));
+        }
+
+        static void RunPages()
+        {
+            string reached = "start";
+            const string Tabs = Panel + "left/scroll_view/uiwrap/";
+            const string Exchange = Panel + "right/UIActivityRight_3(Clone)/center/scroll_view/uiwrap/item0/";
+            const string Card = Panel + "right/UIActivityRight_7(Clone)/cell0/btn/";
+            const string Target = Panel + "right/UIActivityRight_8(Clone)/item0/";
+            const string Gift = Panel + "right/UIActivityRight_10(Clone)/center/scroll_view/uiwrap/item0/right/obj_Exchange";
+            using (Player.Servers())
+            {
+                if (Player.LogIn("activepages"))
+                {
+                    PlayerAttriModel player = ModelManager.GetModel<PlayerAttriModel>();
+                    Player.Click("UI Root/UIMainView/adapter/top2/left/grid/Btn_0", Tabs + "item_9");
+                    reached = "listed " + Shown(Tabs.TrimEnd('/'));
+                    Player.Click(Tabs + "item_5", Exchange + "right/obj_Exchange");
+                    reached += ", exchange " + Exchanged();
+                    Player.Click(Exchange + "right/obj_Exchange");
+                    Player.RunUntil(() => Player.Text(Exchange + "right/label_reward") == "activity_17", 300);
+                    reached += " then " + Exchanged() + " and " + Held(623001) + " prize";
+                    Player.Click(Tabs + "item_6", Panel + "right/UIActivityRight_4(Clone)/center/con/item0/btn");
+                    reached += ", gas " + player.GetMoney(EEconomic_Type.EconomicType_Gas);
+                    Player.Click(Panel + "right/UIActivityRight_4(Clone)/center/con/item0/btn");
+                    Player.RunUntil(() => Player.Text(Panel + "right/UIActivityRight_4(Clone)/center/con/item0/btn/label_value") == "activity_86", 300);
+                    reached += " then " + player.GetMoney(EEconomic_Type.EconomicType_Gas) + " " + Player.Text(Panel + "right/UIActivityRight_4(Clone)/center/con/item0/btn/label_value");
+                    Player.Click(Tabs + "item_7", Card + "tryBtn");
+                    Player.Click(Card + "tryBtn", Card + "exchangeBtn");
+                    Player.Click(Card + "exchangeBtn");
+                    Player.RunUntil(() => Held(623001) == 2, 300);
+                    reached += ", card try then its reward: " + Held(623001) + " prizes";
+                    Player.Click(Tabs + "item_8", Target + "finishBtn");
+                    Player.Click(Target + "finishBtn", Target + "viewBtn");
+                    reached += ", target taken: " + Held(623002) + " prize" + (GameObject.Find(Target + "viewBtn") != null ? " and its view" : "");
+                    Player.Click(Tabs + "item_4", Panel + "right/UIActivityRight_1(Clone)/loadUI/obj_forward/label");
+                    reached += ", picture " + Player.Text(Panel + "right/UIActivityRight_1(Clone)/loadUI/obj_forward/label");
+                    Player.Click(Tabs + "item_9", Gift);
+                    Player.Click(Gift, "UI Root/UIDialogOkAndCancel/adapter/frame/normal/Btn_OK");
+                    Player.Click("UI Root/UIDialogOkAndCancel/adapter/frame/normal/Btn_OK", "UI Root/UIPayFrame");
+                    reached += GameObject.Find("UI Root/UIPayFrame") != null ? ", gift to the top-up" : "";
+                }
+            }
+            Player.Reached(reached);
+        }
+
+        // The exchange row's material held over what it gives (without its colours), and its state.
+        static string Exchanged()
+        {
+            const string Row = Panel + "right/UIActivityRight_3(Clone)/center/scroll_view/uiwrap/item0/";
+            return System.Text.RegularExpressions.Regex.Replace(Player.Text(Row + "items/item0/label_count"), @"\[[0-9a-f-]*\]", "")
+                + " " + Player.Text(Row + "right/label_reward");
+        }
+
+        static int Held(int item)
+        {
+            GameItem held = ModelManager.GetModel<GameBagManagerModel>().GetItemByTableId(EGameBag_Type.EGameBagType_Warehouse, item);
+            return held != null ? held.OwnAmount : 0;
         }
 
         static string Row(int i)
