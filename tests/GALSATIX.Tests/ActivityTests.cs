@@ -93,14 +93,14 @@ namespace GALSATIX.Tests
                 + " " + Player.Text("UI Root/UIActivityPanel/fixedview(Clone)/righttop/frame/Btn_money_1/label/label_num");
         }
 
-        // The pages of the other styles, each from its tab: an exchange gives its material for its
-        // prize and counts down, the gas adds its 60, the month card's free try brings its day's
-        // reward, a performance target reached is taken, the picture page has its button and a
-        // top-up gift leads to the top-up.
+        // The pages of the other styles, each from its tab: an exchange takes its materials for its
+        // prize (the first's material then falls short, the second is at its end), the gas adds its
+        // 60, the month card's free try brings its day's reward, a performance target reached is
+        // taken, the picture page has its button and a top-up gift leads to the top-up.
         [Fact]
         public void ThePagesOfEachActivityStyleOpenWithTheirRowsAndTheirButtonsGiveWhatTheCodeComputes()
         {
-            Assert.Equal("listed 10, exchange 3/2 activity_100 then 1/2 activity_17 and 1 prize, gas 60 then 120 activity_86,"
+            Assert.Equal("listed 10, exchange 3/2 activity_100 then 1/2 activity_17 and 1 prize, the second activity_100 then activity_16 and 1 prize, gas 60 then 120 activity_86,"
                 + " card try then its reward: 2 prizes, target taken: 1 prize and its view, picture activity_02, gift to the top-up", Player.Play(RunPages));
         }
 
@@ -109,6 +109,8 @@ namespace GALSATIX.Tests
             string reached = "start";
             const string Tabs = Panel + "left/scroll_view/uiwrap/";
             const string Exchange = Panel + "right/UIActivityRight_3(Clone)/center/scroll_view/uiwrap/item0/";
+            const string Exchange2 = Panel + "right/UIActivityRight_3(Clone)/center/scroll_view/uiwrap/item1/";
+            const string Gas = Panel + "right/UIActivityRight_4(Clone)/center/con/item0/btn";
             const string Card = Panel + "right/UIActivityRight_7(Clone)/cell0/btn/";
             const string Target = Panel + "right/UIActivityRight_8(Clone)/item0/";
             const string Gift = Panel + "right/UIActivityRight_10(Clone)/center/scroll_view/uiwrap/item0/right/obj_Exchange";
@@ -123,12 +125,15 @@ namespace GALSATIX.Tests
                     reached += ", exchange " + Exchanged();
                     Player.Click(Exchange + "right/obj_Exchange");
                     Player.RunUntil(() => Player.Text(Exchange + "right/label_reward") == "activity_17", 300);
-                    reached += " then " + Exchanged() + " and " + Held(623001) + " prize";
-                    Player.Click(Tabs + "item_6", Panel + "right/UIActivityRight_4(Clone)/center/con/item0/btn");
+                    reached += " then " + Exchanged() + " and " + Held(623001) + " prize, the second " + Player.Text(Exchange2 + "right/label_reward");
+                    Player.Click(Exchange2 + "right/obj_Exchange");
+                    Player.RunUntil(() => Player.Text(Exchange2 + "right/label_reward") == "activity_16", 300);
+                    reached += " then " + Player.Text(Exchange2 + "right/label_reward") + " and " + Held(623003) + " prize";
+                    Player.Click(Tabs + "item_6", Gas);
                     reached += ", gas " + player.GetMoney(EEconomic_Type.EconomicType_Gas);
-                    Player.Click(Panel + "right/UIActivityRight_4(Clone)/center/con/item0/btn");
-                    Player.RunUntil(() => Player.Text(Panel + "right/UIActivityRight_4(Clone)/center/con/item0/btn/label_value") == "activity_86", 300);
-                    reached += " then " + player.GetMoney(EEconomic_Type.EconomicType_Gas) + " " + Player.Text(Panel + "right/UIActivityRight_4(Clone)/center/con/item0/btn/label_value");
+                    Player.Click(Gas);
+                    Player.RunUntil(() => Player.Text(Gas + "/label_value") == "activity_86", 300);
+                    reached += " then " + player.GetMoney(EEconomic_Type.EconomicType_Gas) + " " + Player.Text(Gas + "/label_value");
                     Player.Click(Tabs + "item_7", Card + "tryBtn");
                     Player.Click(Card + "tryBtn", Card + "exchangeBtn");
                     Player.Click(Card + "exchangeBtn");
