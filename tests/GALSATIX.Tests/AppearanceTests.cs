@@ -15,8 +15,8 @@ namespace GALSATIX.Tests
         [Fact]
         public void ThePaintAndAppliquePagesListTheCarsOwnBuyFitAndRefuseAColourTooDear()
         {
-            Assert.Equal("Car B: Colour_501 Colour_503; Car_100501_title: Colour_501 Colour_502 Colour_503, bought 502 for 20, 503 told WarnText_DiamondNotEnough,"
-                + " fitted 502; Applique_601 Applique_602, bought 602 for 4700, fitted 602",
+            Assert.Equal("Car B: Colour_501 Colour_503, bought 503 for 20, fitted 503; Car_100501_title: Colour_501 Colour_502 Colour_503, 502 told WarnText_DiamondNotEnough;"
+                + " Applique_601 Applique_602, bought 602 for 4700, fitted 602",
                 Player.Play(RunAppearance));
         }
 
@@ -28,13 +28,22 @@ namespace GALSATIX.Tests
                 if (Player.LogIn("garage"))
                 {
                     Player.Click("UI Root/UIMainView/adapter/leftbottom/frame/Btn_bottom_2");
-                    // Car B's paint page lists its table's colours too.
-                    Player.Click(Looks + "bottom/frame/scroll_view/wrapcontent/item_0");
+                    // Car B's paint page lists its table's colours too, and sells its own Colour_503.
+                    Player.Click(Looks + "bottom/frame/scroll_view/wrapcontent/item_1");
                     Player.Click(Looks + "righttop/frame/Btn_cheqi");
                     Player.RunUntil(() => Player.Text(Paint + Strip + "1/label_paintName") != null, 300);
                     reached = "Car B: " + Player.Text(Paint + Strip + "0/label_paintName") + " " + Player.Text(Paint + Strip + "1/label_paintName");
+                    CarItem carB = (CarItem)ModelManager.GetModel<GameBagManagerModel>().GetItemByUniqueID(50102);
+                    if (Buy(Paint, Strip + "1", () => GameObject.Find(Paint + Strip + "1/icon_lock") == null))
+                    {
+                        reached += ", bought 503 for " + ModelManager.GetModel<PlayerAttriModel>().GetMoney(EEconomic_Type.EconomicType_Diamond);
+                    }
+                    if (Fit(Paint, Strip + "0", Strip + "1", () => carB.CurrentColorIndex == 503))
+                    {
+                        reached += ", fitted 503";
+                    }
                     Player.Click("UI Root/UIAppearCarPaint/fixedview(Clone)/lefttop/frame/Btn_back");
-                    Player.Click(Looks + "bottom/frame/scroll_view/wrapcontent/item_1");
+                    Player.Click(Looks + "bottom/frame/scroll_view/wrapcontent/item_0");
                     reached += "; " + Player.Text(Looks + "righttop/frame/label_nikname").Replace("[bfef2d]", "").Replace("[-]", "");
                     Player.Click(Looks + "righttop/frame/Btn_cheqi");
                     if (Player.RunUntil(() => Player.Text(Paint + Strip + "2/label_paintName") != null, 300))
@@ -42,19 +51,11 @@ namespace GALSATIX.Tests
                         reached += ": " + Player.Text(Paint + Strip + "0/label_paintName") + " " + Player.Text(Paint + Strip + "1/label_paintName")
                             + " " + Player.Text(Paint + Strip + "2/label_paintName");
                         CarItem car = (CarItem)ModelManager.GetModel<GameBagManagerModel>().GetItemByUniqueID(50101);
-                        if (Buy(Paint, Strip + "1", () => GameObject.Find(Paint + Strip + "1/icon_lock") == null))
-                        {
-                            reached += ", bought 502 for " + ModelManager.GetModel<PlayerAttriModel>().GetMoney(EEconomic_Type.EconomicType_Diamond);
-                        }
                         // The page's own check: the colour costs more diamonds than are left, and no request goes.
-                        if (Buy(Paint, Strip + "2", () => GameObject.Find("UI Root/UIDialogNormalOK") != null))
+                        if (Buy(Paint, Strip + "1", () => GameObject.Find("UI Root/UIDialogNormalOK") != null))
                         {
-                            reached += ", 503 told " + Player.Text("UI Root/UIDialogNormalOK/adapter/frame/normal/label_content/UILabel");
+                            reached += ", 502 told " + Player.Text("UI Root/UIDialogNormalOK/adapter/frame/normal/label_content/UILabel");
                             Player.Click("UI Root/UIDialogNormalOK/Btn_Empty");
-                        }
-                        if (Fit(Paint, Strip + "0", Strip + "1", () => car.CurrentColorIndex == 502))
-                        {
-                            reached += ", fitted 502";
                         }
                         Player.Click("UI Root/UIAppearCarPaint/fixedview(Clone)/lefttop/frame/Btn_back");
                         Player.Click(Looks + "righttop/frame/Btn_tiehua");
@@ -79,7 +80,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void TheSlotPageFromTheGarageBuysFitsAndAdjustsAPart()
         {
-            Assert.Equal("EFacadeSlot_slot_01 EFacadeSlot_slot_03: Facade_701 Facade_702, bought 702 for 4800, fitted 702, 701, 702, adjusted for 40, saved +14",
+            Assert.Equal("EFacadeSlot_slot_01 EFacadeSlot_slot_03: Facade_701 Facade_702, score 611, bought 702 for 4800, fitted 702, 701, 702, adjusted for 40, saved +14",
                 Player.Play(RunSlots));
         }
 
@@ -94,7 +95,7 @@ namespace GALSATIX.Tests
                 if (Player.LogIn("garage"))
                 {
                     Player.Click("UI Root/UIMainView/adapter/leftbottom/frame/Btn_bottom_1");
-                    Player.Click("UI Root/UIGaragePanel/adapter/bottom/frame/scroll_view/wrapcontent/item_1");
+                    Player.Click("UI Root/UIGaragePanel/adapter/bottom/frame/scroll_view/wrapcontent/item_0");
                     Player.Click("UI Root/UIGaragePanel/adapter/righttop/frame/btn/Btn_gaiZhuang");
                     if (Player.RunUntil(() => Player.Text(Slots + "2/center/scroll_text/label_num") != null, 300))
                     {
@@ -104,6 +105,8 @@ namespace GALSATIX.Tests
                         {
                             string list = Parts + "bottom/frame/scroll_view/wrapcontent/item_";
                             reached += ": " + Player.Text(list + "1/label_equipName") + " " + Player.Text(list + "2/label_equipName");
+                            // The car's score less its fitted part's, as the page shows it beside the part's gain.
+                            reached += ", score " + Player.Text(Parts + "righttop/frame/label_pref").Replace("[ffae00]", "").Replace("[-]", "");
                             PlayerAttriModel player = ModelManager.GetModel<PlayerAttriModel>();
                             CarItem car = (CarItem)ModelManager.GetModel<GameBagManagerModel>().GetItemByUniqueID(50101);
                             Player.Click(list + "2");

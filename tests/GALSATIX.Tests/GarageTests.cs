@@ -12,7 +12,8 @@ namespace GALSATIX.Tests
         [Fact]
         public void TheGarageListsTheCarsAndTheChosenOneBecomesCurrentAndAdvances()
         {
-            Assert.Equal("garage Car_100502_title Car_100501_title, locked 240 5.5 60 30, popup 240, chosen Car_100501 210, too few debris told, bonus [afdc2d]+20[-], current 50101, advanced 110501 for 100 gold, back in the garage",
+            Assert.Equal("garage Car_100501_title Car_100502_title, locked 240 5.5 60 30, popup 240, car B [c8dff8]Debris_100502[-] CarComPound_tip_topLevel,"
+                + " chosen Car_100501 210, too few debris told, bonus [afdc2d]+20[-], current 50101, advanced 110501 for 100 gold, back in the garage",
                 Player.Play(RunGarage));
         }
 
@@ -25,7 +26,7 @@ namespace GALSATIX.Tests
                 {
                     Click("UI Root/UIMainView/adapter/leftbottom/frame/Btn_bottom_1");
                     string strip = Garage + "bottom/frame/scroll_view/wrapcontent/item_";
-                    if (Player.RunUntil(() => Player.Text(strip + "1/label_carName") == "Car_100501_title", 300))
+                    if (Player.RunUntil(() => Player.Text(strip + "0/label_carName") == "Car_100501_title", 300))
                     {
                         reached = "garage " + Player.Text(strip + "0/label_carName") + " " + Player.Text(strip + "1/label_carName");
                         // The car whose debris are too few: the garage's own check sends no compound and
@@ -38,7 +39,15 @@ namespace GALSATIX.Tests
                         reached += ", popup " + Player.Text(Pop + "attri/attri_0/label_count");
                         Click("UI Root/UICarComPoundPanelPop/Btn_Empty");
                         Player.RunUntil(() => GameObject.Find("UI Root/UICarComPoundPanelPop") == null, 100);
+                        // Car B, at its top level: the popup names its debris and says so.
                         Click(strip + "1");
+                        Player.RunUntil(() => Player.Text(Garage + "righttop/frame/label_carName/label_num") == "Car_100502", 100);
+                        Click(Garage + "righttop/frame/btn/Btn_shengXing");
+                        Player.RunUntil(() => Player.Text(Pop + "label_des") == "CarComPound_tip_topLevel", 100);
+                        reached += ", car B " + Player.Text(Pop + "label_name") + " " + Player.Text(Pop + "label_des");
+                        Click("UI Root/UICarComPoundPanelPop/Btn_Empty");
+                        Player.RunUntil(() => GameObject.Find("UI Root/UICarComPoundPanelPop") == null, 100);
+                        Click(strip + "0");
                         if (Player.RunUntil(() => Player.Text(Garage + "righttop/frame/label_carName/label_num") == "Car_100501", 100))
                         {
                             reached += ", chosen Car_100501 " + Player.Text(Garage + "lefttop/frame/attri_0/label_count")

@@ -14,12 +14,13 @@ namespace GALSATIX.Tests
 
         // From the hall: a name refused for its symbol then changed (the loading notice closed), a new
         // head (its chosen tab in the selected style), the achievements, the career's last row and
-        // the synced game time, the level board's first row and the ranks of cars, as shown.
+        // the synced game time, the level board's first row and the ranks of cars, as shown, with a
+        // row's own car and the garage it opens on.
         [Fact]
         public void PlayerInfoRenamesChangesTheHeadAndListsAchievementsAndRanks()
         {
             Assert.Equal("PlayerInput_tip_haveSpecificSymbol|[f5cc70]Speedy[-]|[f5cc70]Speedy[-]|False|[f5cc70]ChangeHead_btn_head[-]|head_01|head_01|First win"
-                + "|playerInfo_KockoutVictory 126|[ffae00]30[-]|[ebca72]Ace[-]|[ebca72]Blaze[-]", Player.Play(Run));
+                + "|playerInfo_KockoutVictory 126|[ffae00]30[-]|[ebca72]Ace[-]|[ebca72]Blaze[-]|[b5b8c4]Item_Name_100002[-]|Item_Name_100002", Player.Play(Run));
         }
 
         static void Type(string path, string text)
@@ -66,6 +67,11 @@ namespace GALSATIX.Tests
                         {
                             seen.Add(Player.Text(Ranks + "center/frame/scroll_view/wrapcontent/" + row + "/item(Clone)/left/label_playerName/label_num"));
                         }
+                        // The second row's own car, which opens that player's garage.
+                        string car = Ranks + "center/frame/scroll_view/wrapcontent/item_1/item(Clone)/center/";
+                        seen.Add(Player.Text(car + "label_carname/label_num"));
+                        Player.Click(car + "icon_logo", "UI Root/UIGaragePanel/adapter/righttop/frame/label_carName/label_num");
+                        seen.Add(Player.Text("UI Root/UIGaragePanel/adapter/righttop/frame/label_carName/label_num"));
                     }
                 }
             }
