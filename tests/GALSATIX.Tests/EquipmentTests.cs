@@ -15,12 +15,13 @@ namespace GALSATIX.Tests
 
         // The car's two parts listed; the tyre's material too few opens the warehouse's look and
         // sends nothing; the engine's two materials put in raise the car's speed that the part adds,
-        // and its advance shows the next part and takes the gold.
+        // and its advance with the paid success charm (Tab_2, 20 diamonds) shows the next part and
+        // takes the gold and the diamonds.
         [Fact]
         public void APartIsStrengthenedAndAdvancedFromTheGarage()
         {
             Assert.Equal("Item_name_221001 Item_name_221011, too few [ffd700]Item_name_602152[-], "
-                + "[afdc2d]+12.0[-] [afdc2d]+16.0[-] [afdc2d]+20.0[-], advanced Item_name_221002 ItemQuality_2 4500",
+                + "[afdc2d]+12.0[-] [afdc2d]+16.0[-] [afdc2d]+20.0[-], advanced Item_name_221002 ItemQuality_2 4500 100",
                 Player.Play(RunEquipment));
         }
 
@@ -55,11 +56,14 @@ namespace GALSATIX.Tests
                     Player.Click(Materials + "item_1");
                     Player.RunUntil(() => GameObject.Find(Frame + "UIEquipAdvanced(Clone)") != null, 300);
                     reached += " " + Player.Text(Added);
+                    Player.Click(Frame + "UIEquipAdvanced(Clone)/rightBottom/frame/Tab/Tab_2");
                     Player.Click(Frame + "UIEquipAdvanced(Clone)/rightBottom/frame/Btn_advance");
+                    Player.Click("UI Root/UIDialogOkAndCancel/adapter/frame/normal/Btn_OK");
                     if (Player.RunUntil(() => Player.Text(Result + "label_qulity") == "ItemQuality_2", 600))
                     {
                         reached += ", advanced " + Player.Text(Result + "text_detail/label_num") + " " + Player.Text(Result + "label_qulity")
-                            + " " + ModelManager.GetModel<PlayerAttriModel>().GetMoney(EEconomic_Type.EconomicType_GoldCoin);
+                            + " " + ModelManager.GetModel<PlayerAttriModel>().GetMoney(EEconomic_Type.EconomicType_GoldCoin)
+                            + " " + ModelManager.GetModel<PlayerAttriModel>().GetMoney(EEconomic_Type.EconomicType_Diamond);
                     }
                 }
             }
