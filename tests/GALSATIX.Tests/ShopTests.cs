@@ -13,11 +13,14 @@ namespace GALSATIX.Tests
 
         // From the hall to the shop, a buy that costs diamonds (its price and the count owned shown)
         // and sells the goods out, then goods that cost more than the player has: the buy view
-        // shows the price in red and buys nothing.
+        // shows the price in red and buys nothing. Then the Wharf points tab (its goods, the points
+        // shown, ten bought for 100 of the 120 points) and the exchange tab (one bought for 10 of
+        // the 50 coupons).
         [Fact]
         public void TheShopListsItsGoodsAndABuyTakesTheDiamondsOnlyWhereThePlayerHasThem()
         {
-            Assert.Equal("listed Item_623001 Item_623002 Item_623003, [59c2ff]50[-] owned 0, bought 70 sold out, too dear red 70", Player.Play(RunShop));
+            Assert.Equal("listed Item_623001 Item_623002 Item_623003, [59c2ff]50[-] owned 0, bought 70 sold out, too dear red 70, "
+                + "points Item_Name_626001 Item_Name_626002 120, ten 20 bag 10, exchange Item_Name_626003 Item_623001 50, one 40", Player.Play(RunShop));
         }
 
         static void RunShop()
@@ -49,6 +52,17 @@ namespace GALSATIX.Tests
                         Player.RunUntil(() => false, 60);
                         string price = GameObject.Find(BuyButton + "/label_money").GetComponent<UIRichText>().text;
                         reached += ", too dear " + (price.StartsWith("[ff0000]") ? "red " : "") + Diamonds();
+                        Click("UI Root/UIBuyView/adapter/frame/center/top/Btn_back");
+                        reached += ", points " + WharfShop("Tab_0");
+                        Player.Click(Goods + "item_0/content/slot_0", "UI Root/UIBuyView/adapter/frame/center/BuyTen/Btn_BuyTen");
+                        Click("UI Root/UIBuyView/adapter/frame/center/BuyTen/Btn_BuyTen");
+                        Player.RunUntil(() => Money() == "20", 300);
+                        reached += ", ten " + Money() + " bag " + Bag(626001);
+                        reached += ", exchange " + WharfShop("Tab_1");
+                        Player.Click(Goods + "item_0/content/slot_1", "UI Root/UIBuyView/adapter/frame/center/BuyTen/Btn_Buy");
+                        Click("UI Root/UIBuyView/adapter/frame/center/BuyTen/Btn_Buy");
+                        Player.RunUntil(() => Money() == "40", 300);
+                        reached += ", one " + Money();
                     }
                 }
             }
@@ -99,6 +113,62 @@ namespace GALSATIX.Tests
             Player.Reached(reached);
         }
 
+        // At VIP 1: the gift tab's VIP1 row (its price, discount price and items) bought for its
+        // diamonds, its items put in the bag and the row marked bought; then a VIP shop good bought.
+        [Fact]
+        public void AtVipOneTheVipGiftAndAVipShopGoodAreBoughtForTheirDiamonds()
+        {
+            Assert.Equal("gift [92999a][s]120[/s][-] [59c2ff] 60[-] Item_623001 Item_623002, bought 60 bag 2 1 VIP_tip_haveBuy, shop good 30 bag 5", Player.Play(RunVipGiftShop));
+        }
+
+        static void RunVipGiftShop()
+        {
+            string reached = "start";
+            const string Row = "UI Root/UIVIPFrame/frame/right/gift/scrollview/wrap/item01/";
+            const string Good = "UI Root/UIVIPFrame/frame/right/UIVIPShop/shop/scrollview/wrap/item0/";
+            using (Player.Servers())
+            {
+                if (Player.LogIn("vipone"))
+                {
+                    Player.Click("UI Root/UIMainView/adapter/top/righttop/frame/Btn_VIP", Row + "grid/item01");
+                    Transform price = GameObject.Find(Row + "down/Btn_buy/label_money").transform;
+                    reached = "gift " + Player.Text(Row + "down/Btn_buy/label_dianum_2") + " " + price.GetChild(price.childCount - 1).GetComponent<UILabel>().text
+                        + " " + Plain(Row + "grid/item00/label_name/label_num") + " " + Plain(Row + "grid/item01/label_name/label_num");
+                    Player.Click(Row + "down/Btn_buy");
+                    Player.Click("UI Root/UIDialogOkAndCancel/adapter/frame/normal/Btn_OK");
+                    Player.RunUntil(() => Player.Text(Row + "down/label") == "VIP_tip_haveBuy", 300);
+                    reached += ", bought " + Diamonds("UIVIPFrame") + " bag " + Bag(623001) + " " + Bag(623002) + " " + Player.Text(Row + "down/label");
+                    Player.Click("UI Root/UIVIPFrame/frame/Tabs/Container/Tab1", Good + "Btn_buy");
+                    Player.Click(Good + "Btn_buy");
+                    Player.Click("UI Root/UIBuyView/adapter/frame/center/Btn_Buy");
+                    Player.RunUntil(() => Player.Text(Good + "Btn_buy/label_buy") == "VIP_tip_haveBuy", 300);
+                    reached += ", shop good " + Diamonds("UIVIPFrame") + " bag " + Bag(623001);
+                }
+            }
+            Player.Reached(reached);
+        }
+
+        // A Wharf shop's tab: its two goods and the player's points (or coupons) over them.
+        static string WharfShop(string tab)
+        {
+            Player.Click(Shop + "adapter/left/frame/Tab/" + tab);
+            Player.RunUntil(() => GameObject.Find(Goods + "item_0/content/slot_1") != null, 300);
+            return Name("item_0/content/slot_0") + " " + Name("item_0/content/slot_1") + " " + Money();
+        }
+
+        // The number in the shop's money line.
+        static string Money()
+        {
+            Transform shown = GameObject.Find(Shop + "adapter/frame/normal/top/label_money").transform;
+            return Regex.Match(shown.GetChild(shown.childCount - 1).GetComponent<UILabel>().text, @"\d+$").Value;
+        }
+
+        static int Bag(int tableId)
+        {
+            GameItem item = ModelManager.GetModel<GameBagManagerModel>().GetItemByTableId(EGameBag_Type.EGameBagType_Warehouse, tableId);
+            return item == null ? 0 : item.OwnAmount;
+        }
+
         static void Click(string path)
         {
             GameHost.Execute("click " + path, n => { });
@@ -106,12 +176,18 @@ namespace GALSATIX.Tests
 
         static string Name(string slot)
         {
-            return Player.Text(Goods + slot + "/icon_equip/label_name/label_num").Replace("[ffffff]", "").Replace("[-]", "");
+            return Plain(Goods + slot + "/icon_equip/label_name/label_num");
         }
 
-        static string Diamonds()
+        // A label's text without its colour codes.
+        static string Plain(string path)
         {
-            return Player.Text(Shop + "fixedview(Clone)/righttop/frame/Btn_money_1/label/label_num");
+            return Regex.Replace(Player.Text(path), @"\[[0-9a-f]{6}\]|\[-\]", "");
+        }
+
+        static string Diamonds(string screen = "UIShopFrame")
+        {
+            return Player.Text("UI Root/" + screen + "/fixedview(Clone)/righttop/frame/Btn_money_1/label/label_num");
         }
     }
 }
