@@ -49,7 +49,9 @@ public class UINoticePanel : UIPopBase
         actionCall = args [0] as Action;
         mapData = args [1] as Dictionary<string,string>;
         news.SetData (mapData);
-        // Checking Tab_0 triggers OnToggleClick, which fills the news list from mapData.
+        // Checking Tab_0 triggers OnToggleClick, which fills the news list from mapData. The panel
+        // is kept between openings and a checked box ignores a second check, so it is unchecked first.
+        arrToggle[0].isChecked = false;
         arrToggle[0].isChecked = true;
     }
 
