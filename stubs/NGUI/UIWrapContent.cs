@@ -1,6 +1,7 @@
 // Stand-in for NGUI's UIWrapContent: a few children laid out a row (or column) each, reused as the
 // scroll view moves: a child that leaves the panel's view is moved to the other end and shown
-// again for the index it now stands for (onInitializeItem).
+// again for the index it now stands for (onInitializeItem). As NGUI's lists are laid out from the
+// top of their view, which their children cover, none is moved until the view moves.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -20,10 +21,16 @@ public class UIWrapContent : MonoBehaviour
     readonly Dictionary<Transform, bool> m_inClip = new Dictionary<Transform, bool>();
     UIPanel m_panel;
     bool m_horizontal;
+    // The view's centre when the children were laid out.
+    Vector3 m_laidCenter;
 
     void Start()
     {
-        SortBasedOnScrollMovement();
+        // Rows that the game laid out and showed before the first frame are kept as they are.
+        if (m_children.Count == 0)
+        {
+            SortBasedOnScrollMovement();
+        }
         WrapContent();
     }
 
@@ -66,6 +73,14 @@ public class UIWrapContent : MonoBehaviour
             t.localPosition = m_horizontal ? new Vector3(i * itemSize, 0f, 0f) : new Vector3(0f, -i * itemSize, 0f);
             UpdateItem(t, i);
         }
+        m_laidCenter = m_panel != null ? ViewCenter() : Vector3.zero;
+    }
+
+    // The centre of the panel's view, in this object's space.
+    Vector3 ViewCenter()
+    {
+        Vector4 r = m_panel.localRect;
+        return transform.InverseTransformPoint(m_panel.transform.TransformPoint(new Vector3((r.x + r.z) * 0.5f, (r.y + r.w) * 0.5f, 0f)));
     }
 
     // Moves the children that left the view to the other end, within the index range.
@@ -77,7 +92,8 @@ public class UIWrapContent : MonoBehaviour
         }
         float extents = itemSize * m_children.Count * 0.5f;
         Vector4 r = m_panel.localRect;
-        Vector3 center = transform.InverseTransformPoint(m_panel.transform.TransformPoint(new Vector3((r.x + r.z) * 0.5f, (r.y + r.w) * 0.5f, 0f)));
+        // The middle of the children as laid out, moved as far as the view has moved since.
+        Vector3 center = ViewCenter() - m_laidCenter + (m_horizontal ? new Vector3(extents - itemSize * 0.5f, 0f, 0f) : new Vector3(0f, itemSize * 0.5f - extents, 0f));
         Vector3 min = transform.InverseTransformPoint(m_panel.transform.TransformPoint(new Vector3(r.x, r.y, 0f)));
         Vector3 max = transform.InverseTransformPoint(m_panel.transform.TransformPoint(new Vector3(r.z, r.w, 0f)));
         for (int i = 0; i < m_children.Count; ++i)
