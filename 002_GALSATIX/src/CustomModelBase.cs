@@ -148,8 +148,7 @@ public class CustomModelBase
     }
 
     /// <summary>
-    /// Replaces the stored room with the same roomId when one is found; a match at index 0 is
-    /// replaced but still reported as absent.
+    /// Replaces the stored room with the same roomId when one is found.
     /// </summary>
     public bool IsHave(GameRoom room)
     {
@@ -166,7 +165,7 @@ public class CustomModelBase
         {
             dicIndex[index] = room;
         }
-        if (index > 0)
+        if (index >= 0)
         {
             return true;
         }
