@@ -37,7 +37,8 @@ public class GameInit : MonoBehaviour
         ControlManager.Update();
         ViewManager.Update();
         // The once-a-second module updates: the server-full dialog's countdown, a room's time
-        // sync and a network race's heartbeat.
+        // sync, a network race's heartbeat, and after the login the web keep-alive and the chat
+        // beat, which brings the chats after the last one held.
         m_fSecond += Time.deltaTime;
         if (m_fSecond >= 1f)
         {
@@ -45,6 +46,8 @@ public class GameInit : MonoBehaviour
             ControlManager.GetControl<LoginControl>().Update_1Second();
             ControlManager.GetControl<RoomManagerControl>().Update_1Second();
             ControlManager.GetControl<PVPManagerControl>().Update_1_Second();
+            WebHeartBeatControl.HeartBeat();
+            WebHeartBeatControl.ChatHearBeat();
         }
         // The web requests and replies and the race server's socket are pumped once a frame.
         Singleton<WebManager>.Instance.HeartBeat();
