@@ -13,12 +13,12 @@ namespace GALSATIX.Tests
         const string Ranks = "UI Root/UIRankPanel/adapter/";
 
         // From the hall: a name refused for its symbol then changed (the loading notice closed), a new
-        // head (its chosen tab in the selected style), the achievements, the career's last row and
+        // head (its chosen tab in the selected style), the achievements each once, the career's last row and
         // the synced game time, the level board's first row and the ranks of cars, as shown.
         [Fact]
         public void PlayerInfoRenamesChangesTheHeadAndListsAchievementsAndRanks()
         {
-            Assert.Equal("PlayerInput_tip_haveSpecificSymbol|[f5cc70]Speedy[-]|[f5cc70]Speedy[-]|False|[f5cc70]ChangeHead_btn_head[-]|head_01|head_01|First win"
+            Assert.Equal("PlayerInput_tip_haveSpecificSymbol|[f5cc70]Speedy[-]|[f5cc70]Speedy[-]|False|[f5cc70]ChangeHead_btn_head[-]|head_01|head_01|First win,Boss hunter,Tuner"
                 + "|playerInfo_KockoutVictory 126|[ffae00]30[-]|[ebca72]Ace[-]|[ebca72]Blaze[-]", Player.Play(Run));
         }
 
@@ -53,7 +53,19 @@ namespace GALSATIX.Tests
                         seen.Add(Player.Sprite(Info + "right/info_0/playerInfo/head/playerHead/icon_head"));
                         seen.Add(Player.Sprite(Player.MainView + "/adapter/top/lefttop/frame/Btn_player/obj_head/playerHead/icon_head"));
                         Player.Click(Info + "left/frame/Tab/Tab_2");
-                        seen.Add(Player.Text(Info + "right/info_2/scrollview/wrap/wrapitem(Clone)/item_0/text/label_num"));
+                        // Each achievement once, row by row.
+                        List<string> achievements = new List<string>();
+                        foreach (Transform row in GameObject.Find(Info + "right/info_2/scrollview/wrap").transform)
+                        {
+                            foreach (Transform item in row)
+                            {
+                                if (row.gameObject.activeSelf && item.gameObject.activeSelf)
+                                {
+                                    achievements.Add(item.Find("text/label_num").GetComponent<UILabel>().text);
+                                }
+                            }
+                        }
+                        seen.Add(string.Join(",", achievements));
                         Player.Click(Info + "left/frame/Tab/Tab_1");
                         Transform rows = GameObject.Find(Info + "right/info_1/scrollview/wrap").transform;
                         seen.Add(rows.GetChild(rows.childCount - 1).Find("label_title0").GetComponent<UILabel>().text + " "

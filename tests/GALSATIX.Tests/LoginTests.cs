@@ -68,5 +68,45 @@ namespace GALSATIX.Tests
             }
             Player.Reached(reached);
         }
+
+        const string Enter = "UI Root/UILogoPanel(Clone)/logoPanel/open/right/";
+        const string Codes = "UI Root/UIPopPlayerInput/adapter/frame/";
+        const string News = "UI Root/UINoticePanel/adapter/frame/center/content/right/news/scroll_view/table/item_0/";
+
+        // The enter screen's feedback and notice, each with its own text in the kept notice panel;
+        // a transfer code with a wrong password refused, then with its password taken (the button hidden).
+        [Fact]
+        public void EnterScreenShowsFeedbackAndNoticeAndTakesATransferCode()
+        {
+            Assert.Equal("SetFrame_GM_title SetFrame_GM_content|公告 欢迎|eid_Migration_PasswordError|NoticeMsg_tip_DataTranslateSuccess hidden", Player.Play(RunEnter));
+        }
+
+        static void RunEnter()
+        {
+            List<string> seen = new List<string>();
+            using (Player.Servers())
+            {
+                if (Player.OpenLoginPopup("LoginTests.Enter"))
+                {
+                    Player.Click("UI Root/UILoginPop/adapter/frame/Btn_back");
+                    Player.Click(Enter + "Btn_FeedBack", News + "label_title");
+                    seen.Add(Player.Text(News + "label_title") + " " + Player.Text(News + "label_content"));
+                    Player.Click("UI Root/UINoticePanel/adapter/frame/Btn_back");
+                    Player.Click(Enter + "Btn_notice", News + "label_title");
+                    seen.Add(Player.Text(News + "label_title") + " " + Player.Text(News + "label_content"));
+                    Player.Click("UI Root/UINoticePanel/adapter/frame/Btn_back");
+                    Player.Click(Enter + "Btn_movecode", Codes + "twoinput/input1");
+                    GameHost.Execute("input " + Codes + "twoinput/input 1046", n => { });
+                    GameHost.Execute("input " + Codes + "twoinput/input1 wrong", n => { });
+                    Player.Click(Codes + "down/Btn_OK", "UI Root/UIDialogNormalOK/adapter/frame/normal/label_content/UILabel");
+                    seen.Add(Player.Text("UI Root/UIDialogNormalOK/adapter/frame/normal/label_content/UILabel"));
+                    Player.Click("UI Root/UIDialogNormalOK/adapter/frame/normal/Btn_OK");
+                    GameHost.Execute("input " + Codes + "twoinput/input1 mvpw", n => { });
+                    Player.Click(Codes + "down/Btn_OK", "UI Root/UINoticeMsg");
+                    seen.Add(Player.Notice() + (GameObject.Find(Enter + "Btn_movecode") == null ? " hidden" : " shown"));
+                }
+            }
+            Player.Reached(string.Join("|", seen));
+        }
     }
 }

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Net;
 using UnityEngine;
 using Xunit;
 
@@ -184,6 +186,37 @@ namespace GALSATIX.Tests
             {
                 EventManager.UnRegisterEvent(eEventDefine.EventType_Chat, listener);
             }
+        }
+
+        // Another player's world line, written at the game server while the player is in the hall,
+        // comes with the chat beat: the world's newest line and the hall's bubble.
+        [Fact]
+        public void AnotherPlayersWorldLineComesWithTheChatBeat()
+        {
+            Assert.Equal("Chatter: Anyone for a race? bubble", Player.Play(RunWorldLine));
+        }
+
+        static void RunWorldLine()
+        {
+            string reached = "start";
+            using (Player.Servers())
+            {
+                if (Player.LogIn("MailChatNoticeTests"))
+                {
+                    reached = "hall";
+                    using (WebClient web = new WebClient())
+                    {
+                        web.UploadValues("http://127.0.0.1:8766/", new NameValueCollection { { "account", "chatter" }, { "index", "1" },
+                            { "packets", "[{\"_moduleName\":\"GameChatControl\",\"_actionCode\":\"SendGroupTalk\",\"type\":\"0\",\"content\":\"Anyone for a race?\",\"id\":\"1\"}]" } });
+                    }
+                    if (Player.RunUntil(() => GameObject.Find(Player.MainView + "/adapter/leftbottom/frame/Btn_chat/Btn_message") != null, 300))
+                    {
+                        GameChat chat = ModelManager.GetModel<GameChatModel>().GetGameChatByIndex(EChatType.World, 0);
+                        reached = chat.GetChatInfo(EChatInfoType.Name) + ": " + chat.GetChatInfo(EChatInfoType.Info) + " bubble";
+                    }
+                }
+            }
+            Player.Reached(reached);
         }
 
         [Fact]

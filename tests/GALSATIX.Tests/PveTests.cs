@@ -18,7 +18,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void ChaptersLevelsRewardEntriesHangUpAndStartToTheRaceScene()
         {
-            Assert.Equal("stars 7 1, elite refused, box taken, boss reward, bought, diamonds 100, hung up 500 for 6 gas, race 05_Race_City Tester AiName_1 loaded, "
+            Assert.Equal("stars 7 1, elite refused, box taken, boss reward, bought, diamonds 100, hung up 500 for 6 gas 第1次, race 05_Race_City Tester AiName_1 loaded, "
                 + "won 500 gold 40 exp, +500 gold +40 exp", Player.Play(RunLevels));
         }
 
@@ -74,6 +74,13 @@ namespace GALSATIX.Tests
                     Player.Click(Ready + "ord/hangUp/Btn_hangUp_one", result + "reward/money_label");
                     reached += ", hung up " + Rich(result + "reward/money_label").Replace("[ecc73e]", "").Replace("[-]", "").Replace("ui-money-01s", "")
                         + " for " + (60 - ModelManager.GetModel<PlayerAttriModel>().GetMoney(EEconomic_Type.EconomicType_Gas)) + " gas";
+                    // The one run listed once its reveal has begun.
+                    Player.RunUntil(() => false, 60);
+                    Transform runs = GameObject.Find("UI Root/UILevelHangUpResult/adapter/frame/scroll_view/uiwrap").transform;
+                    for (int i = 0; i < runs.childCount; i++)
+                    {
+                        reached += runs.GetChild(i).gameObject.activeSelf ? " " + runs.GetChild(i).Find("label_title").GetComponent<UILabel>().text : "";
+                    }
                     Player.Click(result + "Btn_OK", Levels + "item_02", 60);
                     Player.Click(Levels + "item_02", Ready + "Btn_open");
                     string rows = "UI Root/UILoadingFrame(Clone)/UILoading_0(Clone)/bottom2/bottom2/";

@@ -18,7 +18,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void RoomListPasswordQuickEnterRoomReadyMatchAndACarSyncFromTheRaceServer()
         {
-            Assert.Equal("[75a5d6]ID:5001[-] 2/4, [75a5d6]ID:5002[-] 1/4, wrong password told; "
+            Assert.Equal("[75a5d6]ID:5001[-] 2/4, [75a5d6]ID:5002[-] 1/4 (2 listed), wrong password told; "
                 + "[f5cc70]ID:5001[-] Match_Racing custom_130 [f5cc70]Rival[-] [f5cc70]Tester[-] 55 Lv 3 3; "
                 + "rival's car at (12.0, 0.0, 34.0) drift 77; started; T_GameBalance None", Player.Play(RunRoom));
         }
@@ -38,6 +38,14 @@ namespace GALSATIX.Tests
                     {
                         reached = Player.Text(Rooms + "item_0/label_id") + " " + Player.Text(Rooms + "item_0/label_count") + ", "
                             + Player.Text(Rooms + "item_1/label_id") + " " + Player.Text(Rooms + "item_1/label_count");
+                        // Each room listed once, after the list has asked for its rows.
+                        Player.RunUntil(() => false, 60);
+                        int listed = 0;
+                        foreach (UILabel label in GameObject.Find("UI Root/UIRoomListPanel/adapter/content/frame/scroll_view/wrapcontent").GetComponentsInChildren<UILabel>())
+                        {
+                            listed += label.name == "label_id" ? 1 : 0;
+                        }
+                        reached += " (" + listed + " listed)";
                         // The locked room with a wrong password: the server's answer is told.
                         GameHost.Execute("click " + Rooms + "item_1", n => { });
                         Player.RunUntil(() => GameObject.Find("UI Root/UIInputPop/adapter") != null, 60);
