@@ -12,13 +12,14 @@ namespace GALSATIX.Tests
         const string Head = "UI Root/UIPopChangeHead/adapter/frame/";
         const string Ranks = "UI Root/UIRankPanel/adapter/";
 
-        // From the hall: a name refused for its symbol then changed (the loading notice closed), a new
-        // head (its chosen tab in the selected style), the achievements, the career's last row and
-        // the synced game time, the level board's first row and the ranks of cars, as shown.
+        // From the hall: a name refused for its symbol then changed (the loading notice closed), a
+        // second rename for its diamonds, a new head (its chosen tab in the selected style), the
+        // achievements, the career's last row and the synced game time, the level board's first row
+        // and the ranks of cars, as shown.
         [Fact]
         public void PlayerInfoRenamesChangesTheHeadAndListsAchievementsAndRanks()
         {
-            Assert.Equal("PlayerInput_tip_haveSpecificSymbol|[f5cc70]Speedy[-]|[f5cc70]Speedy[-]|False|[f5cc70]ChangeHead_btn_head[-]|head_01|head_01|First win"
+            Assert.Equal("PlayerInput_tip_haveSpecificSymbol|[f5cc70]Speedy[-]|[f5cc70]Speedy[-]|False|[59c2ff]20[-] [f5cc70]Zoomer[-] 100|[f5cc70]ChangeHead_btn_head[-]|head_01|head_01|First win"
                 + "|playerInfo_KockoutVictory 126|[ffae00]30[-]|[ebca72]Ace[-]|[ebca72]Blaze[-]", Player.Play(Run));
         }
 
@@ -46,6 +47,13 @@ namespace GALSATIX.Tests
                         seen.Add(Player.Text(Info + "right/info_0/playerInfo/label_name"));
                         seen.Add(Player.Text(Player.MainView + "/adapter/top/lefttop/frame/Btn_player/label/label_num"));
                         seen.Add((GameObject.Find("UI Root/UITipFrame") != null).ToString());
+                        // The second rename costs the constant's diamonds.
+                        Player.Click(Info + "right/info_0/self/Btn_changname");
+                        UILabel[] cost = GameObject.Find(Input + "middle/nameGo/Cost/Label_cost").GetComponentsInChildren<UILabel>();
+                        Type(Input + "middle/nameGo/Input/input_Name", "Zoomer");
+                        Player.Click(Input + "down/Btn_OK");
+                        seen.Add(cost[cost.Length - 1].text + " " + Player.Text(Info + "right/info_0/playerInfo/label_name") + " "
+                            + ModelManager.GetModel<PlayerAttriModel>().GetMoney(EEconomic_Type.EconomicType_Diamond));
                         Player.Click(Info + "right/info_0/self/Btn_changehead");
                         seen.Add(Player.Text(Head + "left/frame/Tab/Tab_0/Label"));
                         Player.Click(Head + "right/bottom/ScrollView/uiwrap/item_00/head_1");
