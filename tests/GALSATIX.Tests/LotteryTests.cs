@@ -19,7 +19,7 @@ namespace GALSATIX.Tests
         public void WharfDrawsTenTimesAndOnceThenContainersOpenAndUnlock()
         {
             Assert.Equal("Wharf_title_1801006 Wharf_title_1801005, gold ten 10 cards 1,000, once 3 cards, ten: WarnText_DiamondNotEnough", Player.Play(Run));
-            Assert.Equal("opened 2 items, started 7200, unlocked Task_tip_rentTime, refused WarnText_DiamondNotEnough", Player.Play(Containers));
+            Assert.Equal("opened 2 items, ready [ebd980]02:00:00[-], started 7200 opened now for ui-money-00#[59c2ff]12[-] 2 items, diamonds 108, unlocked Task_tip_rentTime, refused WarnText_DiamondNotEnough", Player.Play(Containers));
         }
 
         static int Cards(string path = Result + "frame/grid/item_", string card = "/item")
@@ -94,11 +94,22 @@ namespace GALSATIX.Tests
                     Player.RunUntil(() => GameObject.Find("UI Root/UIContainerPop/frame/scrollview/wrap/item_1") != null, 300);
                     reached = "opened " + Cards("UI Root/UIContainerPop/frame/scrollview/wrap/item_", "") + " items";
                     Player.Click("UI Root/UIContainerPop/Btn_Empty");
-                    // The second place's container is ready: it starts its countdown.
+                    // The second place's container is ready: it shows its length and starts its countdown.
+                    reached += ", ready " + Player.Text(Boxes + "1/open/unlockState/time/label_time");
                     Player.Click(Boxes + "1");
                     GameContainer ready = ModelManager.GetModel<ContainerModel>().GetContainerByTableId(2602);
                     Player.RunUntil(() => ready.startTime > 0, 120);
                     reached += ", started " + (ready.status - ready.startTime);
+                    // Counting down, it opens now for the diamonds its buy view shows.
+                    Player.Click(Boxes + "1");
+                    string buy = "UI Root/UIBuyView/adapter/frame/center/container/";
+                    Player.RunUntil(() => GameObject.Find(buy + "Btn_OK") != null, 120);
+                    reached += " opened now for " + Rich(buy + "label_cost");
+                    Player.Click(buy + "Btn_OK");
+                    Player.RunUntil(() => GameObject.Find("UI Root/UIContainerPop/frame/scrollview/wrap/item_1") != null, 300);
+                    reached += " " + Cards("UI Root/UIContainerPop/frame/scrollview/wrap/item_", "") + " items, diamonds "
+                        + ModelManager.GetModel<PlayerAttriModel>().GetMoney(EEconomic_Type.EconomicType_Diamond);
+                    Player.Click("UI Root/UIContainerPop/Btn_Empty");
                     // A locked place, unlocked for its diamonds through the dialog.
                     Player.Click(Boxes + "2");
                     Player.Click("UI Root/UIDialogOkAndCancel/adapter/frame/container/Btn_OK");
