@@ -10,12 +10,12 @@ namespace GALSATIX.Tests
         const string RowPath = "bottom/scroll_view/uiwrap/";
 
         // From the hall: the daily tasks and the activity points, a finished task handed in, a
-        // gift taken, a gift taken before clicked again, then the main tasks and one handed in,
-        // and the gold they gave.
+        // gift taken, a gift taken before clicked again, then the main tasks and one handed in, the
+        // level tasks and one handed in, and the gold they gave.
         [Fact]
         public void TaskScreenListsHandsInAndTakesTheActivityGifts()
         {
-            Assert.Equal("40 3 rows ui-money-01s x300, 60 after hand-in, gift 2 taken, gift 1 not again, main 2 rows then 1, gold 5,700", Player.Play(Run));
+            Assert.Equal("40 3 rows ui-money-01s x300, 60 after hand-in, gift 2 taken, gift 1 not again, main 2 rows then 1, gold 5,700, level 3 2 rows x300 x2 handed in, gold 6,000", Player.Play(Run));
         }
 
         static int Rows(string page)
@@ -81,6 +81,16 @@ namespace GALSATIX.Tests
                         reached += " then " + Rows(main);
                         // The hand-ins' 300 and 200 and the gift's 200.
                         reached += ", gold " + Player.Text("UI Root/UITaskPanel/fixedview(Clone)/righttop/frame/Btn_money_2/label/label_num");
+                        // The level tasks: the player's level and its two rows, the finished one
+                        // handed in for its reward.
+                        Player.Click("UI Root/UITaskPanel/adapter/left/frame/Tab/Tab_3");
+                        string level = Frame + "level/bottom/scroll_view/uiwrap/";
+                        Player.RunUntil(() => Shown(level + "item0/rewardBtn"), 120);
+                        reached += ", level " + Player.Text(Frame + "level/top/scroll_view/uiwrap/item0/item1/label") + " " + (Shown(level + "item1") ? 2 : 1)
+                            + " rows " + Player.Text(level + "item0/items/item0/label_count") + " " + Player.Text(level + "item0/items/item1/label_count");
+                        Player.Click(level + "item0/rewardBtn");
+                        Player.RunUntil(() => Shown(level + "item1/finish"), 120);
+                        reached += " handed in, gold " + Player.Text("UI Root/UITaskPanel/fixedview(Clone)/righttop/frame/Btn_money_2/label/label_num");
                     }
                 }
                 Player.Reached(reached);
