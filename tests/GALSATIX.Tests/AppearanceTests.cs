@@ -79,7 +79,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void TheSlotPageFromTheGarageBuysFitsAndAdjustsAPart()
         {
-            Assert.Equal("EFacadeSlot_slot_01 EFacadeSlot_slot_03: Facade_701 Facade_702, bought 702 for 4800, fitted 702, 701, 702, adjusted for 40, saved +14",
+            Assert.Equal("EFacadeSlot_slot_01 EFacadeSlot_slot_03: Facade_701 Facade_702, bought 702 for 4800, fitted 702, 701, 702, adjusted for 40 +1.00 to +2.00, saved +14",
                 Player.Play(RunSlots));
         }
 
@@ -133,7 +133,8 @@ namespace GALSATIX.Tests
                             Player.Click(Btn + "Btn_02/Btn_adjust");
                             if (Player.RunUntil(() => GameObject.Find(Btn + "Btn_03/Btn_save") != null, 300))
                             {
-                                reached += ", adjusted for " + player.GetMoney(EEconomic_Type.EconomicType_FacadePoint);
+                                string row = Parts + "righttop/frame/attri/grid/item0/";
+                                reached += ", adjusted for " + player.GetMoney(EEconomic_Type.EconomicType_FacadePoint) + " " + Player.Text(row + "attri_0/label_count") + " to " + Player.Text(row + "attri_1/label_count");
                                 Player.Click(Btn + "Btn_03/Btn_save");
                                 if (Player.RunUntil(() => GameObject.Find(Btn + "Btn_02/Btn_adjust") != null, 300))
                                 {

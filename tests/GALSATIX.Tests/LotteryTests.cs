@@ -18,7 +18,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void WharfDrawsTenTimesAndOnceThenContainersOpenAndUnlock()
         {
-            Assert.Equal("Wharf_title_1801006 Wharf_title_1801005, gold ten 10 cards 1,000, once 3 cards, ten: WarnText_DiamondNotEnough", Player.Play(Run));
+            Assert.Equal("Wharf_title_1801006 Wharf_title_1801005, [ecc73e]1000[-] [ecc73e]4000[-], gold ten 10 cards 1,000, once 3 cards, ten: WarnText_DiamondNotEnough", Player.Play(Run));
             Assert.Equal("opened 2 items, started 7200, unlocked Task_tip_rentTime, refused WarnText_DiamondNotEnough", Player.Play(Containers));
         }
 
@@ -53,6 +53,7 @@ namespace GALSATIX.Tests
                         reached = Player.Text(Wharf + "item_3/label_title") + " " + Player.Text(Wharf + "item_4/label_title");
                         Player.Click(Wharf + "item_4/btn_buy");
                         Player.RunUntil(() => GameObject.Find(Details + "Btn_buyten") != null, 300);
+                        reached += ", " + Rich(Details + "Btn_buy/label_money") + " " + Rich(Details + "Btn_buyten/label_money");
                         Player.Click(Details + "Btn_buyten");
                         Player.RunUntil(() => Cards() > 0, 600);
                         reached += ", gold ten " + Cards() + " cards " + Player.Text(Result + "fixedview(Clone)/righttop/frame/Btn_money_2/label/label_num");

@@ -18,7 +18,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void ChaptersLevelsRewardEntriesHangUpAndStartToTheRaceScene()
         {
-            Assert.Equal("stars 7 1, elite refused, box taken, boss reward, bought, diamonds 100, hung up 500 for 6 gas, race 05_Race_City Tester AiName_1 loaded, "
+            Assert.Equal("stars 7 1, elite refused, box taken, boss reward, bought, 剩餘次數：5/5, diamonds 100, hung up 500 for 6 gas, race 05_Race_City Tester AiName_1 loaded, "
                 + "won 500 gold 40 exp, +500 gold +40 exp", Player.Play(RunLevels));
         }
 
@@ -61,14 +61,11 @@ namespace GALSATIX.Tests
                     reached += Player.Sprite(Levels + "item_04/box/icon_box1") == "ui-guanka-tubaio04" ? ", boss reward" : "";
                     // Level 11 was entered all its five times: its entries are bought first.
                     Player.Click(Levels + "item_02", Ready + "Btn_open");
-                    if (Player.Text(Ready + "ord/label_enter_times") == "LevelReady_tip_times44")
+                    if (Player.Text(Ready + "ord/label_enter_times") == "剩餘次數：[ff0000]0[-]/5")
                     {
                         Player.Click(Ready + "ord/Btn_buyCount", "UI Root/UIDialogOkAndCancel/adapter/frame/buyCount/Btn_OK", 30);
                         Player.Click("UI Root/UIDialogOkAndCancel/adapter/frame/buyCount/Btn_OK", "UI Root/nothing", 60);
-                        if (Player.Text(Ready + "ord/label_enter_times") == "LevelReady_tip_times43")
-                        {
-                            reached += ", bought, diamonds " + ModelManager.GetModel<PlayerAttriModel>().GetMoney(EEconomic_Type.EconomicType_Diamond);
-                        }
+                        reached += ", bought, " + Player.Text(Ready + "ord/label_enter_times") + ", diamonds " + ModelManager.GetModel<PlayerAttriModel>().GetMoney(EEconomic_Type.EconomicType_Diamond);
                     }
                     string result = "UI Root/UILevelHangUpResult/adapter/frame/panel/content/";
                     Player.Click(Ready + "ord/hangUp/Btn_hangUp_one", result + "reward/money_label");

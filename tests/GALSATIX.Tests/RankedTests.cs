@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using GALSATIX.Host;
 using UnityEngine;
 using Xunit;
@@ -21,8 +22,8 @@ namespace GALSATIX.Tests
         [Fact]
         public void RankedCupsTracksAndStaminaFromTheHall()
         {
-            Assert.Equal("badge_ranked_2|rankedGame_rank_1|rankedGame_rank_0|[f5cc70]Ace[-]|WarnText_CarQualityNotEnough"
-                + "|Cup_View_Time3|icon_3301001|Cup_View_State05|[f3cf79]Ace[-]|Track_Enter_NotEnoughCount|Stamina_11|00:09|[f7f5d6]5[-]"
+            Assert.Equal("badge_ranked_2|第2名|rankedGame_rank_0|[f5cc70]Ace[-]|WarnText_CarQualityNotEnough"
+                + "|N天N小時後開啟|icon_3301001|Cup_View_State05|[f3cf79]Ace[-]|Track_Enter_NotEnoughCount|Stamina_11|00:09|[f7f5d6]5[-]"
                 + "|scene_name_3101 Item_Name_100002", Player.Play(Run));
         }
 
@@ -50,7 +51,8 @@ namespace GALSATIX.Tests
                     Player.Click(Player.MainView + "/adapter/right/frame/Btn_mode_2", Challenge + "center/frame/Btn_Item_2");
                     Player.Click(Challenge + "center/frame/Btn_Item_2", Cups + "item_03/btn_apply");
                     Player.Click(Cups + "item_03/btn_apply");
-                    seen.Add(Player.Notice());
+                    // The days and hours until the cup opens, from its table date to now.
+                    seen.Add(Regex.Replace(Player.Notice(), @"\d+", "N"));
                     Player.Click(Cups + "item_02/btn_apply", "UI Root/UIDialogItem/adapter/frame/center/grid/item_0");
                     seen.Add(GameObject.Find("UI Root/UIDialogItem/adapter/frame/center/grid/item_0/icon_equip").GetComponent<UISprite>().spriteName);
                     Player.Click("UI Root/UIDialogItem/adapter/frame/Btn_OK");

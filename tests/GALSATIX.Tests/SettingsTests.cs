@@ -16,12 +16,12 @@ namespace GALSATIX.Tests
             Assert.Equal("CommonText_phoneLow|low|MusicScreen_tip_close|mode 2", Player.Play(Run));
         }
 
-        // English chosen on the enter screen: the login popup still opens, in English, and the hall
-        // shows its buttons open, as in Chinese.
+        // Korean, then English chosen on the enter screen: the login popup still opens, in each, and
+        // the hall shows its buttons open, as in Chinese.
         [Fact]
         public void EnglishChosenOnTheEnterScreenStillOpensTheLoginPopupAndTheHall()
         {
-            Assert.Equal("Enter your account, hall Background", Player.Play(RunLanguage));
+            Assert.Equal("계정을 입력하세요, Enter your account, hall Background", Player.Play(RunLanguage));
         }
 
         static void RunLanguage()
@@ -34,12 +34,15 @@ namespace GALSATIX.Tests
                     if (Player.OpenLoginPopup("SettingsLanguage"))
                     {
                         const string Right = "UI Root/UILogoPanel(Clone)/logoPanel/open/right/";
-                        Player.Click("UI Root/UILoginPop/adapter/frame/Btn_back");
-                        Player.Click(Right + "Btn_language");
-                        Player.Click("UI Root/UILanguagePop/adapter/root/Item_2");
-                        Player.Click("UI Root/UILanguagePop/adapter/Btn_back");
-                        Player.Click(Right + "Btn_register");
-                        seen = Player.Text("UI Root/UILoginPop/adapter/frame/input_username/label");
+                        foreach (string item in new[] { "Item_0", "Item_2" })
+                        {
+                            Player.Click("UI Root/UILoginPop/adapter/frame/Btn_back");
+                            Player.Click(Right + "Btn_language");
+                            Player.Click("UI Root/UILanguagePop/adapter/root/" + item);
+                            Player.Click("UI Root/UILanguagePop/adapter/Btn_back");
+                            Player.Click(Right + "Btn_register");
+                            seen = (seen == null ? "" : seen + ", ") + Player.Text("UI Root/UILoginPop/adapter/frame/input_username/label");
+                        }
                         Player.TypeLogin("tester");
                         Player.RunUntil(() => GameObject.Find(Player.MainView) != null, 3000);
                         Player.RunUntil(() => false, 100);

@@ -61,7 +61,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void TheVipLevelsShowTheirRechargeAPurchaseStaysUnpaidAndGoldIsBoughtWithinTheVipCount()
         {
-            Assert.Equal("vip 1 [59c2ff]60[-], unpaid 120, gold 10,000 for 50, refused WarnText_exchangeGoldNumNotEnough", Player.Play(RunVipPayGold));
+            Assert.Equal("vip 1 [59c2ff]60[-] VIP1特權, 30元 unpaid 120, 再儲值#ui-money-08#[59c2ff]60.00[-]即可成為VIP1, gold 10,000 for 50, #ui-money-00#[59c2ff]20[-]兌換#ui-money-01#[ecc73e]1000[-], refused WarnText_exchangeGoldNumNotEnough", Player.Play(RunVipPayGold));
         }
 
         static void RunVipPayGold()
@@ -76,11 +76,12 @@ namespace GALSATIX.Tests
                     Player.Click(Top + "Btn_VIP");
                     Player.Click("UI Root/UIVIPFrame/frame/Tabs/Container/Tab2");
                     Transform money = GameObject.Find("UI Root/UIVIPFrame/frame/right/UIVIPPrivilege/privilege/scrollview/wrap/item1/up/label_count").transform;
-                    reached = "vip 1 " + money.GetChild(money.childCount - 1).GetComponent<UILabel>().text;
+                    reached = "vip 1 " + money.GetChild(money.childCount - 1).GetComponent<UILabel>().text + " " + Player.Text("UI Root/UIVIPFrame/frame/right/UIVIPPrivilege/privilege/scrollview/wrap/item1/up/label_rightlevel");
                     Player.Click("UI Root/UIVIPFrame/top_2/top/Btn_cZhi");
                     Player.Click("UI Root/UIPayFrame/background/scroll_view/uiwrap/item_01");
                     Player.RunUntil(() => false, 60);
-                    reached += ", unpaid " + Player.Text("UI Root/UIPayFrame/fixedview(Clone)/righttop/frame/Btn_money_1/label/label_num");
+                    reached += ", " + Player.Text("UI Root/UIPayFrame/background/scroll_view/uiwrap/item_01/bottom_bg/label_RMB") + " unpaid " + Player.Text("UI Root/UIPayFrame/fixedview(Clone)/righttop/frame/Btn_money_1/label/label_num")
+                        + ", " + GameObject.Find("UI Root/UIPayFrame/top_2/center/label_diamond_num").GetComponent<UIRichText>().text;
                     Player.Click("UI Root/UIPayFrame/fixedview(Clone)/lefttop/frame/Btn_back");
                     Player.Click("UI Root/UIVIPFrame/fixedview(Clone)/lefttop/frame/Btn_back");
                     Player.Click(Top + "Btn_money_2");
@@ -89,6 +90,8 @@ namespace GALSATIX.Tests
                     Player.RunUntil(() => Player.Text(Top + "Btn_money_2/label/label_num") == "10,000", 300);
                     reached += ", gold " + Player.Text(Top + "Btn_money_2/label/label_num") + " for " + (120 - int.Parse(Player.Text(Top + "Btn_money_1/label/label_num")));
                     Player.RunUntil(() => false, 60);
+                    // The history's first row: the dearest of the five.
+                    reached += ", " + GameObject.Find(Gold + "history/scroll_view/uiwrap/item_00/exchange/label_diamond_num").GetComponent<UIRichText>().text;
                     Player.Click(Gold + "Btn_Buy");
                     foreach (UILabel notice in GameObject.Find("UI Root/UINoticeMsg").GetComponentsInChildren<UILabel>())
                     {

@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -12,7 +13,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void SignInMarksTodayAndRefusesAnEarlyCumulativeReward()
         {
-            Assert.Equal("sign today, marked True Activity_tip_signDay, bag 1, early: Activity_tip_signCountNotEnough", Player.Play(Run));
+            Assert.Equal("sign today, marked True 第N天, bag 1, early: Activity_tip_signCountNotEnough", Player.Play(Run));
         }
 
         // The path of the first active object of that name under the page.
@@ -48,7 +49,8 @@ namespace GALSATIX.Tests
                         Player.RunUntil(() => Find(page.transform, "sign", Page) == null, 300);
                         GameItem item = ModelManager.GetModel<GameBagManagerModel>().GetItemByUniqueID(626001);
                         GameObject mark = GameObject.Find(day + "icon_signed");
-                        reached += ", marked " + (mark != null && mark.activeInHierarchy) + " " + Player.Text(day + "label_day") + ", bag " + (item != null ? item.OwnAmount : 0);
+                        // The tile's day is today's, so its number goes with the date.
+                        reached += ", marked " + (mark != null && mark.activeInHierarchy) + " " + Regex.Replace(Player.Text(day + "label_day"), @"\d+", "N") + ", bag " + (item != null ? item.OwnAmount : 0);
                     }
                     // The first cumulative reward needs three signed days.
                     Player.Click(Page + "top/reward/item_0");

@@ -15,7 +15,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void TaskScreenListsHandsInAndTakesTheActivityGifts()
         {
-            Assert.Equal("40 3 rows ui-money-01s x300, 60 after hand-in, gift 2 taken, gift 1 not again, main 2 rows then 1, gold 5,700", Player.Play(Run));
+            Assert.Equal("40 3 rows ui-money-01s x300 1/1, 60 after hand-in, gift 2 taken, gift 1 not again, main 2 rows then 1, gold 5,700", Player.Play(Run));
         }
 
         static int Rows(string page)
@@ -54,7 +54,8 @@ namespace GALSATIX.Tests
                     {
                         Player.Click("UI Root/UITaskPanel/adapter/left/frame/Tab/Tab_2");
                         Player.RunUntil(() => Shown(Day + RowPath + "item_2"), 120);
-                        reached = Player.Text(Day + "top/active/icon_bg/label_active").Replace("[fcff88]", "").Replace("[-]", "") + " " + Rows(Day) + " rows " + Reward(Day + RowPath + "item_0/item/center/rich_reward");
+                        reached = Player.Text(Day + "top/active/icon_bg/label_active").Replace("[fcff88]", "").Replace("[-]", "") + " " + Rows(Day) + " rows " + Reward(Day + RowPath + "item_0/item/center/rich_reward")
+                            + " " + Player.Text(Day + RowPath + "item_1/item/center/bar/label_progress");
                         // The first row is a finished daily task: its reward button hands it in.
                         Player.Click(Day + RowPath + "item_0/item/right/btn_reward");
                         Player.RunUntil(() => Player.Text(Day + "top/active/icon_bg/label_active") == "[fcff88]60[-]", 120);
