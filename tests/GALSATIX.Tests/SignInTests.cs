@@ -15,7 +15,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void SignInHandsOutEachClaimAsTheTablesGiveIt()
         {
-            Assert.Equal("today True 626002 x1, three days 626002 x2, seven days Activity_tip_signCountNotEnough, "
+            Assert.Equal("today True 第14天 626002 x1, three days 626002 x2, seven days Activity_tip_signCountNotEnough, "
                 + "day 4 True 626001 x1 diamonds 100, day 5 reSign True diamonds 100", Player.Play(Run));
         }
 
@@ -48,7 +48,7 @@ namespace GALSATIX.Tests
                     NetTime.InitTime((uint)(day14.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds);
                     Player.Click(Player.MainView + "/adapter/top2/left/grid/Btn_0", Day(14) + "sign", 600);
                     Player.Click(Day(14) + "sign", Day(14) + "icon_signed");
-                    reached = "today " + (GameObject.Find(Day(14) + "icon_signed") != null) + " 626002 x" + Amount(626002);
+                    reached = "today " + (GameObject.Find(Day(14) + "icon_signed") != null) + " " + Player.Text(Day(14) + "label_day") + " 626002 x" + Amount(626002);
                     Player.Click(Page + "top/reward/item_0");
                     Player.RunUntil(() => Amount(626002) == 2, 300);
                     reached += ", three days 626002 x" + Amount(626002);
