@@ -103,12 +103,12 @@ namespace GALSATIX.Tests
         [Fact]
         public void TheStylePagesShowTheirRowsAndTheirButtonsGiveWhatTheCodeComputes()
         {
-            Assert.Equal("11: activity_des_24061 activity_des_24062 activity_des_24063, refused activity_97, bought activity_77 activity_83 70, taken activity_53 1;"
+            Assert.Equal("11: activity_des_24061 activity_des_24062 activity_des_24063, refused activity_97, bought activity_77 activity_83 70, taken 已完成 1;"
                 + " 12: (2/2) (1/1), (1/2) 50, finished 30, finished 4000 2 2;"
                 + " 13: 60/60 activity_08, taken 3, 60/300 activity_82, top-up;"
-                + " 14: activity_77 1/3, taken activity_53 4 3;"
-                + " 15: activity_81, taken activity_09 3 5, unpaid UnOpen 30;"
-                + " 17: activity_89 activity_53 activity_92, taken activity_53 3", Player.Play(RunStylePages));
+                + " 14: activity_77 1/3, taken 已完成 4 3;"
+                + " 15: 剩餘：5/7, taken activity_09 3 5, unpaid UnOpen 30;"
+                + " 17: 進行中 已完成 等級：3/6, taken 已完成 3", Player.Play(RunStylePages));
         }
 
         static void RunStylePages()
@@ -285,7 +285,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void TheHallsOwnActivityEntriesShowForThePlayersThatMeetThemAndOpen()
         {
-            Assert.Equal("Btn_0 Btn_1 Btn_2 Btn_5 grid Btn_activity True, gift activity_group_24501 activity_89,"
+            Assert.Equal("Btn_0 Btn_1 Btn_2 Btn_5 grid Btn_activity True, gift activity_group_24501 進行中,"
                 + " target activity_des_24551 activity_des_24552 garage Car_100503, popup 0 taken 2, first recharge activity_name_24531 go,"
                 + " other 3 grid Btn_activity_1 1 grid, button activity_name_24531", Player.Play(RunNewPlayer));
             Assert.Equal("renewal activity_110 UIActivityPanel, Btn_0 Btn_2 Btn_3, returning activity_group_24502 0 taken 1",

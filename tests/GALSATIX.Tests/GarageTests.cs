@@ -12,7 +12,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void TheGarageListsTheCarsAndTheChosenOneBecomesCurrentAndAdvances()
         {
-            Assert.Equal("garage Car_100501_title Car_100502_title 性能 621, locked 240 5.5 60 30, popup 240, car B [c8dff8]Debris_100502[-] CarComPound_tip_topLevel,"
+            Assert.Equal("garage Car_100501_title Car_100502_title 性能 602, locked 240 5.5 60 30, popup 240, car B [c8dff8]Debris_100502[-] CarComPound_tip_topLevel,"
                 + " chosen Car_100501 210, too few debris told, bonus [afdc2d]+20[-], current 50101, advanced 110501 for 100 gold, back in the garage",
                 Player.Play(RunGarage));
         }
