@@ -297,8 +297,9 @@ public class UIContainerItem : ComponentBase
         tableData = TableInit.container[curContainer.iItemId];
         if (tableData != null)
         {
-            // A ready crate shows its full unlock length from the table, before it starts.
-            UIUtils.SetText(label_time, "[ebd980]{0}[-]", Utils.ToTimeFormat2(tableData.iUnlockTime));
+            // For a ready crate status minus startTime gives its full unlock length, shown before
+            // it starts.
+            UIUtils.SetText(label_time, "[ebd980]{0}[-]", Utils.ToTimeFormat2(curContainer.status - curContainer.startTime));
             UIUtils.SetSprite(icon_container, tableData.sIcon, false);
         }
         UIUtils.SetText(rich_unlock, "Task_tip_unLockContainer");

@@ -18,7 +18,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void ChaptersLevelsRewardEntriesHangUpAndStartToTheRaceScene()
         {
-            Assert.Equal("stars 7 1, elite refused, box taken, boss reward, bought, 剩餘次數：5/5, diamonds 100, hung up 500 for 6 gas 第1次, race 05_Race_City Tester AiName_1 loaded, "
+            Assert.Equal("stars 7 1, elite refused, box taken, boss reward, bought, 剩餘次數：5/5, diamonds 100, hung up 500 for 6 gas 第1次, race 05_Race_City AiName_1 Tester loaded, "
                 + "won 500 gold 40 exp, +500 gold +40 exp", Player.Play(RunLevels));
         }
 
