@@ -17,7 +17,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void NewPlayerIsGuidedFromTheTalkAndTheNameToTheFirstLevelsStart()
         {
-            Assert.Equal("Guide_talk_5001|Guide_talk_5002|PlayerInput_tip_haveSpecificSymbol|Btn_mode_1(Clone) 5004|item_01(Clone)|Btn_open(Clone)", Player.Play(Run));
+            Assert.Equal("Guide_talk_5001 portrait 800|Guide_talk_5002|PlayerInput_tip_haveSpecificSymbol|Btn_mode_1(Clone) 5004|item_01(Clone)|Btn_open(Clone)", Player.Play(Run));
         }
 
         // The name of the copy that the guide points at.
@@ -45,7 +45,8 @@ namespace GALSATIX.Tests
                     {
                         string left = Talk + "icon_BG_1/left/icon_bg/label_content", right = Talk + "icon_BG_2/right/icon_bg/label_content";
                         Player.RunUntil(() => Player.Text(left) == "Guide_talk_5001", 600);
-                        seen.Add(Player.Text(left));
+                        // The coach's portrait is shown beside the talk (T_Constant 271 on), the text at its layout's width.
+                        seen.Add(Player.Text(left) + (GameObject.Find(Talk + "icon_BG_1/left/icon_left") != null ? " portrait " : " none ") + GameObject.Find(left).GetComponent<UILabel>().width);
                         Player.Click(Guide + "Btn_Empty");
                         Player.RunUntil(() => Player.Text(right) == "Guide_talk_5002", 300);
                         seen.Add(Player.Text(right));

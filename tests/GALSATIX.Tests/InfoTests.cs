@@ -23,6 +23,39 @@ namespace GALSATIX.Tests
                 + "|playerInfo_KockoutVictory 126|[ffae00]30[-]|[ebca72]Ace[-]|[ebca72]Blaze[-]|[b5b8c4]Item_Name_100002[-]|Item_Name_100002", Player.Play(Run));
         }
 
+        // The hall's gas button: the refill's price, amount and buys left, and, with 10 of the 60 gas
+        // lacking since the recovery began, the time until full (10 units of 300 s each, in minutes).
+        [Fact]
+        public void HallGasButtonOffersTheRefillAndShowsTheTimeUntilFull()
+        {
+            Assert.Equal("[59c2ff]20[-] [ffae00]60[-] 今日剩餘：1/1 50 min", Player.Play(RunGas));
+        }
+
+        static void RunGas()
+        {
+            string reached = "start";
+            try
+            {
+                using (Player.Servers())
+                {
+                    if (Player.LogIn("recoverer"))
+                    {
+                        const string Gas = "UI Root/UIDialogOkAndCancel/adapter/frame/buyGas/";
+                        Player.Click(Player.MainView + "/adapter/top/righttop/frame/Btn_money_0", Gas + "Btn_OK");
+                        Player.RunUntil(() => Player.Text(Gas + "label_desc") != "", 60);
+                        string desc = Player.Text(Gas + "label_desc");
+                        // A second or two passes between the recovery's start and the dialog: 2999 s shows 49.
+                        reached = Player.Text(Gas + "label_diamond/UILabel") + " " + Player.Text(Gas + "label_count/UILabel") + " " + Player.Text(Gas + "label_yi_buy")
+                            + " " + (desc == "49分鐘後回滿" || desc == "50分鐘後回滿" ? "50 min" : desc);
+                    }
+                }
+            }
+            finally
+            {
+                Player.Reached(reached);
+            }
+        }
+
         static void Type(string path, string text)
         {
             GameHost.Execute("input " + path + " " + text, n => { });
