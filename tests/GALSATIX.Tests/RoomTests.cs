@@ -15,10 +15,14 @@ namespace GALSATIX.Tests
 
         const string Room = "UI Root/UIRoomPanel/adapter/";
 
+        const string Quick = "UI Root/UIQuickPanel/adapter/center/scroll_view/wrapcontent/";
+
+        const string Full = "UI Root/UIDialogOkAndCancel/adapter/frame/normal_withBtnInfo/";
+
         [Fact]
         public void RoomListPasswordQuickEnterRoomReadyMatchAndACarSyncFromTheRaceServer()
         {
-            Assert.Equal("[75a5d6]ID:5001[-] 2/4, [75a5d6]ID:5002[-] 1/4 (2 listed), wrong password told; "
+            Assert.Equal("Dialog_normalOk_containerFull CommonText_ensure PvpEntrance_noTip CommonText_cancel, cancelled; [75a5d6]ID:5001[-] 2/4, [75a5d6]ID:5002[-] 1/4 (2 listed), wrong password told; "
                 + "[f5cc70]ID:5001[-] Match_Racing custom_130 [f5cc70]Rival[-] [f5cc70]Tester[-] 55 Lv 3 3; "
                 + "rival's car at (12.0, 0.0, 34.0) drift 77; started; T_GameBalance None", Player.Play(RunRoom));
         }
@@ -33,10 +37,18 @@ namespace GALSATIX.Tests
                 {
                     GameHost.Execute("click " + Player.MainView + "/adapter/right/frame/Btn_mode_3", n => { });
                     Player.RunUntil(() => GameObject.Find("UI Root/UIQuickPanel/adapter") != null, 300);
-                    GameHost.Execute("click UI Root/UIQuickPanel/adapter/center/scroll_view/wrapcontent/item_0", n => { });
+                    // The quick match with the boxes full asks first; its cancel sends no match.
+                    Player.Click(Quick + "item_1", Full + "Btn_Cancel");
+                    // The buttons' captions are set in their first frames.
+                    Player.RunUntil(() => false, 30);
+                    string full = Player.Text(Full + "label_content/UILabel") + " " + Player.Text(Full + "Btn_OK/label") + " "
+                        + Player.Text(Full + "label_ok") + " " + Player.Text(Full + "Btn_Cancel/label");
+                    Player.Click(Full + "Btn_Cancel");
+                    reached = full + (GameObject.Find(Full + "Btn_Cancel") == null ? ", cancelled" : ", still open");
+                    GameHost.Execute("click " + Quick + "item_0", n => { });
                     if (Player.RunUntil(() => Player.Text(Rooms + "item_1/label_id") == "[75a5d6]ID:5002[-]", 300))
                     {
-                        reached = Player.Text(Rooms + "item_0/label_id") + " " + Player.Text(Rooms + "item_0/label_count") + ", "
+                        reached += "; " + Player.Text(Rooms + "item_0/label_id") + " " + Player.Text(Rooms + "item_0/label_count") + ", "
                             + Player.Text(Rooms + "item_1/label_id") + " " + Player.Text(Rooms + "item_1/label_count");
                         // Each room listed once, after the list has asked for its rows.
                         Player.RunUntil(() => false, 60);
