@@ -15,12 +15,14 @@ namespace GALSATIX.Tests
         // From the hall: a name refused for its symbol then changed (the loading notice closed), a
         // second rename for its diamonds, a new head (its chosen tab in the selected style), the
         // achievements each once, the career's last row and the synced game time, the level board's
-        // first row and the ranks of cars, as shown, with a row's own car and the garage it opens on.
+        // first row, the own row's cars on the garage tab and the ranks of cars, as shown, with a
+        // row's own car and the garage it opens on, at the score that the row gives.
         [Fact]
         public void PlayerInfoRenamesChangesTheHeadAndListsAchievementsAndRanks()
         {
             Assert.Equal("PlayerInput_tip_haveSpecificSymbol|[f5cc70]Speedy[-]|[f5cc70]Speedy[-]|False|[59c2ff]20[-] [f5cc70]Zoomer[-] 100|[f5cc70]ChangeHead_btn_head[-]|head_01|head_01|First win,Boss hunter,Tuner"
-                + "|playerInfo_KockoutVictory 126|[ffae00]30[-]|[ebca72]Ace[-]|[ebca72]Blaze[-]|[b5b8c4]Item_Name_100002[-]|Item_Name_100002", Player.Play(Run));
+                + "|playerInfo_KockoutVictory 126|[ffae00]12[-]|[ffae00]2206[-] [ffae00]4[-]|[ebca72]Rival[-] [ffae00]501[-]|[ebca72]Drifter[-] [ffae00]502[-]|[ebca72]Zoomer[-] [ffae00]501[-]"
+                + "|[b5b8c4]Item_Name_100002[-]|Item_Name_100002 [ffae00]502[-]", Player.Play(Run));
         }
 
         // The hall's gas button: the refill's price, amount and buys left, and, with 10 of the 60 gas
@@ -113,17 +115,24 @@ namespace GALSATIX.Tests
                             + ModelManager.GetModel<PlayerAttriModel>().GetStatistics(ENUM_GameStatisticsType.GameTime));
                         Player.Click(Info + "Btn_back");
                         Player.Click(Player.MainView + "/adapter/leftbottom/frame/Btn_bottom_3");
-                        seen.Add(Player.Text(Ranks + "center/frame/scroll_view/wrapcontent/item_0/item(Clone)/right/label_extend"));
+                        string board = Ranks + "center/frame/scroll_view/wrapcontent/";
+                        seen.Add(Player.Text(board + "item_0/item(Clone)/right/label_extend"));
+                        // The own row (the third) on the garage tab: the sum of the player's cars' scores and their count.
+                        Player.Click(Ranks + "lefttop/frame/Tab_4");
+                        string own = board + "item_2/item(Clone)/";
+                        seen.Add(Player.Text(own + "right/label_extend") + " " + Player.Text(own + "center_carNum/label_carnick/label_num"));
                         Player.Click(Ranks + "lefttop/frame/Tab_1");
-                        foreach (string row in new[] { "item_0", "item_1" })
+                        foreach (string row in new[] { "item_0", "item_1", "item_2" })
                         {
-                            seen.Add(Player.Text(Ranks + "center/frame/scroll_view/wrapcontent/" + row + "/item(Clone)/left/label_playerName/label_num"));
+                            string item = board + row + "/item(Clone)/";
+                            seen.Add(Player.Text(item + "left/label_playerName/label_num") + " " + Player.Text(item + "right/label_extend"));
                         }
                         // The second row's own car, which opens that player's garage.
-                        string car = Ranks + "center/frame/scroll_view/wrapcontent/item_1/item(Clone)/center/";
+                        string car = board + "item_1/item(Clone)/center/";
                         seen.Add(Player.Text(car + "label_carname/label_num"));
-                        Player.Click(car + "icon_logo", "UI Root/UIGaragePanel/adapter/righttop/frame/label_carName/label_num");
-                        seen.Add(Player.Text("UI Root/UIGaragePanel/adapter/righttop/frame/label_carName/label_num"));
+                        const string Garage = "UI Root/UIGaragePanel/adapter/righttop/frame/";
+                        Player.Click(car + "icon_logo", Garage + "label_carName/label_num");
+                        seen.Add(Player.Text(Garage + "label_carName/label_num") + " " + Player.Text(Garage + "label_pref"));
                     }
                 }
             }

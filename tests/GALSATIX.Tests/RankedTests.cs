@@ -22,7 +22,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void RankedCupsTracksAndStaminaFromTheHall()
         {
-            Assert.Equal("badge_ranked_2|第2名|rankedGame_rank_0|[f5cc70]Ace[-]|WarnText_CarQualityNotEnough"
+            Assert.Equal("badge_ranked_2|第2名|rankedGame_rank_0|[f5cc70]Rival[-]|WarnText_CarQualityNotEnough"
                 + "|N天N小時後開啟|icon_3301001|Cup_View_State05|[f3cf79]Ace[-]|Track_Enter_NotEnoughCount|Stamina_11|00:09|[f7f5d6]5[-]"
                 + "|scene_name_3101 Item_Name_100002", Player.Play(Run));
         }
