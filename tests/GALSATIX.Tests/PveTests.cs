@@ -19,7 +19,7 @@ namespace GALSATIX.Tests
         public void ChaptersLevelsRewardEntriesHangUpAndStartToTheRaceScene()
         {
             Assert.Equal("stars 7 1, elite refused, box taken, boss reward, bought, 剩餘次數：5/5, diamonds 100, hung up 500 for 6 gas 第1次, race 05_Race_City AiName_1 Tester loaded, "
-                + "won 500 gold 40 exp, +500 gold +40 exp", Player.Play(RunLevels));
+                + "won 2 stars 1|1|0, 1 2 150, won 500 gold 40 exp, +500 gold +40 exp", Player.Play(RunLevels));
         }
 
         // The text of a rich text: its parts' labels joined.
@@ -90,7 +90,17 @@ namespace GALSATIX.Tests
                     PlayerAttriModel attributes = ModelManager.GetModel<PlayerAttriModel>();
                     int gold = attributes.GetMoney(EEconomic_Type.EconomicType_GoldCoin);
                     int exp = attributes.m_baseInfo._iPlayerEXP;
-                    ILevelResponse won = new ILevelResponse { isWin = true, isSuccess = true, iRank = 1, listStar = new List<int> { 1, 1, 1 } };
+                    // The race's end as the level's logic counts it: second in 95 s with 150 m of drift meets level 11's finish
+                    // and top 3 targets, not its 200 m drift; the win screen reads each target's value the same way.
+                    Character_Me me = scene._MySelf;
+                    me.SetRank(2, 95f, false);
+                    me._currentCharacterData._fTotal_DriftDistance = 150;
+                    ILevelResponse won = TableInit.LevelData[10010011]._ILogic.Balance(10010011) as ILevelResponse;
+                    reached += ", " + (won.isWin ? "won" : "lost") + " " + won.curStar + " stars " + string.Join("|", won.listStar) + ",";
+                    foreach (int task in TableInit.LevelData[10010011].listTask)
+                    {
+                        reached += " " + me.GetValue(TableInit.levelTask[task].param, TableInit.levelTask[task].type);
+                    }
                     ILevelResponse paid = null;
                     ControlManager.GetControl<LevelManagerControl>().Balance(10010011, won, r => paid = r as ILevelResponse);
                     if (Player.RunUntil(() => paid != null, 600))
