@@ -11,14 +11,15 @@ namespace GALSATIX.Tests
         const string Warn = "UI Root/UIDialogNormalOK/adapter/frame/normal/";
         const string Boxes = "UI Root/UITaskPanel/adapter/right/frame/UITaskReward(Clone)/UITaskReward/boxes/reward_";
 
-        // From the hall: the draws listed, the gold draw ten times (ten cards, the gold taken), the
-        // diamond draw once for free (its cards), its ten draws refused for too few diamonds; and
+        // From the hall (signer, 600 diamonds): the draws listed, the gold draw ten times (ten cards,
+        // the gold taken), the diamond draw once for free (its cards), ten times (ten cards, 450 of
+        // the diamonds taken), its ten draws again refused for too few diamonds; and
         // the task screen's containers: one opened (what it gave), a ready one started, a place
         // unlocked for diamonds, one refused for too few.
         [Fact]
         public void WharfDrawsTenTimesAndOnceThenContainersOpenAndUnlock()
         {
-            Assert.Equal("Wharf_title_1801006 Wharf_title_1801005, [ecc73e]1000[-] [ecc73e]4000[-], gold ten 10 cards 1,000, once 3 cards, ten: WarnText_DiamondNotEnough", Player.Play(Run));
+            Assert.Equal("Wharf_title_1801006 Wharf_title_1801005, [ecc73e]1000[-] [ecc73e]4000[-], gold ten 10 cards 1,000, once 3 cards, diamond ten 10 cards 150, ten: WarnText_DiamondNotEnough", Player.Play(Run));
             Assert.Equal("opened 2 items, ready [ebd980]02:00:00[-], started 7200 opened now for ui-money-00#[59c2ff]12[-] 2 items, diamonds 108, unlocked Task_tip_rentTime, refused WarnText_DiamondNotEnough", Player.Play(Containers));
         }
 
@@ -45,7 +46,7 @@ namespace GALSATIX.Tests
             string reached = "start";
             using (Player.Servers())
             {
-                if (Player.LogIn("LotteryTests"))
+                if (Player.LogIn("signer"))
                 {
                     Player.Click(Player.MainView + "/adapter/leftbottom/frame/Btn_bottom_4");
                     if (Player.RunUntil(() => Player.Text(Wharf + "item_3/label_title") == "Wharf_title_1801006", 600))
@@ -66,6 +67,11 @@ namespace GALSATIX.Tests
                         Player.Click(Details + "Btn_buy");
                         Player.RunUntil(() => Cards() > 0, 600);
                         reached += ", once " + Cards() + " cards";
+                        Player.RunUntil(() => false, 300);
+                        Player.Click(Result + "frame/Btn_OK");
+                        Player.Click(Details + "Btn_buyten");
+                        Player.RunUntil(() => Cards() == 10, 600);
+                        reached += ", diamond ten " + Cards() + " cards " + Player.Text(Result + "fixedview(Clone)/righttop/frame/Btn_money_1/label/label_num");
                         Player.RunUntil(() => false, 300);
                         Player.Click(Result + "frame/Btn_OK");
                         Player.Click(Details + "Btn_buyten");
