@@ -281,14 +281,15 @@ namespace GALSATIX.Tests
         // once-a-day popup (a day taken into the bag), then the first recharge's, unpaid; the
         // other activity's two buttons, one after the other; the first recharge's button. A
         // player back after a while: the gold card's renewal question, whose OK opens the activity
-        // screen, then the returning player's screen, a reward taken into the bag.
+        // screen on the month cards, the second card's claim taken into the bag (the card then
+        // finished), then the returning player's screen, a reward taken into the bag.
         [Fact]
         public void TheHallsOwnActivityEntriesShowForThePlayersThatMeetThemAndOpen()
         {
             Assert.Equal("Btn_0 Btn_1 Btn_2 Btn_5 grid Btn_activity True, gift activity_group_24501 進行中,"
                 + " target activity_des_24551 activity_des_24552 garage Car_100503, popup 0 taken 2, first recharge activity_name_24531 go,"
                 + " other 3 grid Btn_activity_1 1 grid, button activity_name_24531", Player.Play(RunNewPlayer));
-            Assert.Equal("renewal activity_110 UIActivityPanel, Btn_0 Btn_2 Btn_3, returning activity_group_24502 0 taken 1",
+            Assert.Equal("renewal activity_110 UIActivityPanel, second card 0 then 1 Finish, Btn_0 Btn_2 Btn_3, returning activity_group_24502 0 taken 1",
                 Player.Play(RunReturner));
         }
 
@@ -341,6 +342,10 @@ namespace GALSATIX.Tests
                     reached = "renewal " + title.GetChild(title.childCount - 1).GetComponent<UILabel>().text;
                     Player.Click("UI Root/UIDialogOkAndCancel/adapter/frame/normal/Btn_OK", Panel + "left/scroll_view/uiwrap/item_0/label_name");
                     reached += " " + (GameObject.Find("UI Root/UIActivityPanel") != null ? "UIActivityPanel" : "");
+                    reached += ", second card " + Held(623002);
+                    Player.Click(Panel + "right/UIActivityRight_7(Clone)/cell1/btn/exchangeBtn");
+                    Player.RunUntil(() => Held(623002) == 1, 300);
+                    reached += " then " + Held(623002) + " " + ModelManager.GetModel<ActivityModel>().GetData(1300002).status;
                     Player.Click("UI Root/UIActivityPanel/fixedview(Clone)/lefttop/frame/Btn_back");
                     Player.RunUntil(() => false, 60);
                     reached += ", " + Active(Top2 + "grid");
