@@ -14,12 +14,13 @@ namespace GALSATIX.Tests
         const string Dialog = "UI Root/UIDialogOkAndCancel/adapter/frame/normal/";
         const string Bag = "UI Root/UIGaragePanel/adapter/leftbottom/frame/Btn_bag";
 
-        // The warehouse lists the gold bar (x2), the box (x2) and the material (x3); one gold bar is
+        // The warehouse lists the gold bar (x2), the box (x2) and the material (x3), each slot with its
+        // item's name in its quality's colour; one gold bar is
         // sold (the popup: 2 at most, 100 gold earned), a use of the box is cancelled at its question, then one box is used for a material, which the material tab lists.
         [Fact]
         public void SellingAndUsingChangeTheWarehouseAndTheMoney()
         {
-            Assert.Equal("x2 x2 x3 | 2 100 x1 x2 x3 5100 | cancelled x1 x2 x3 | x1 x4 ", Player.Play(RunWarehouse));
+            Assert.Equal("x2 x2 x3 [c060ff]Item_name_1502001[-] [ffd700]Item_name_1102001[-] [ffd700]Item_name_602001[-] | 2 100 x1 x2 x3 5100 | cancelled x1 x2 x3 | x1 x4 ", Player.Play(RunWarehouse));
         }
 
         static void RunWarehouse()
@@ -34,7 +35,7 @@ namespace GALSATIX.Tests
                     Player.RunUntil(() => GameObject.Find(Bag) != null, 300);
                     Player.Click(Bag);
                     Player.RunUntil(() => GameObject.Find(Grid + "slot_2") != null, 300);
-                    reached = Counts();
+                    reached = Counts() + " " + Counts("label_name/label_num");
                     string sold = Choose("slot_0");
                     Player.RunUntil(() => Player.Text(Grid + "slot_0/label_count") == "x1", 300);
                     reached += " | " + sold + " " + Counts() + " " + ModelManager.GetModel<PlayerAttriModel>().GetMoney(EEconomic_Type.EconomicType_GoldCoin);
@@ -72,9 +73,9 @@ namespace GALSATIX.Tests
             return shown;
         }
 
-        static string Counts()
+        static string Counts(string label = "label_count")
         {
-            return Player.Text(Grid + "slot_0/label_count") + " " + Player.Text(Grid + "slot_1/label_count") + " " + Player.Text(Grid + "slot_2/label_count");
+            return Player.Text(Grid + "slot_0/" + label) + " " + Player.Text(Grid + "slot_1/" + label) + " " + Player.Text(Grid + "slot_2/" + label);
         }
     }
 }
