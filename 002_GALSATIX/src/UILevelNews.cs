@@ -43,7 +43,7 @@ public class UILevelNews : UIPopBase
 
         if (TableInit.advertisement.IsHas())
         {
-            Singleton<GUIManager>.Instance.ShowPanel<UILevelNews>();
+            Singleton<GUIManager>.Instance.ShowPanel<UILevelNews>(actionCall);
         }
         else
         {

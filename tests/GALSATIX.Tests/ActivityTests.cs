@@ -276,17 +276,17 @@ namespace GALSATIX.Tests
         const string Target = "UI Root/UIActivityCarPerformanceTarget/adapter/content/";
 
         // The hall's own activity entries, each for the player that meets it. A new player who
-        // never paid: the new player gift from its button, the car performance target (a target
-        // opens the garage on the car that its reward builds), back in the hall the gift's
-        // once-a-day popup (a day taken into the bag), then the first recharge's, unpaid; the
+        // never paid: after the news's two images the gift's once-a-day popup (a day taken into
+        // the bag), then the first recharge's, unpaid; the new player gift from its button, the car
+        // performance target (a target opens the garage on the car that its reward builds); the
         // other activity's two buttons, one after the other; the first recharge's button. A
         // player back after a while: the gold card's renewal question, whose OK opens the activity
         // screen, then the returning player's screen, a reward taken into the bag.
         [Fact]
         public void TheHallsOwnActivityEntriesShowForThePlayersThatMeetThemAndOpen()
         {
-            Assert.Equal("Btn_0 Btn_1 Btn_2 Btn_5 grid Btn_activity True, gift activity_group_24501 進行中,"
-                + " target activity_des_24551 activity_des_24552 garage Car_100503, popup 0 taken 2, first recharge activity_name_24531 go,"
+            Assert.Equal("Btn_0 Btn_1 Btn_2 Btn_5 grid Btn_activity True, popup 0 taken 2, first recharge activity_name_24531 go,"
+                + " gift activity_group_24501 activity_name_24511, target activity_des_24551 activity_des_24552 garage Car_100503,"
                 + " other 3 grid Btn_activity_1 1 grid, button activity_name_24531", Player.Play(RunNewPlayer));
             Assert.Equal("renewal activity_110 UIActivityPanel, Btn_0 Btn_2 Btn_3, returning activity_group_24502 0 taken 1",
                 Player.Play(RunReturner));
@@ -300,8 +300,16 @@ namespace GALSATIX.Tests
                 if (Player.LogIn("newplayer") && Player.RunUntil(() => GameObject.Find("UI Root/UILevelNews/adapter/content/Btn_back") != null, 300))
                 {
                     reached = Active(Top2 + "grid") + " " + Active(Top2) + " " + (GameObject.Find(FirstRecharge) != null);
+                    // The gift's popup waits for the levels' sync, which marks the new player's days.
+                    Player.RunUntil(() => ModelManager.GetModel<LevelManagerModel>().isNewPlayerDays, 600);
                     Player.Click("UI Root/UILevelNews/adapter/content/Btn_back");
-                    Player.Click("UI Root/UILevelNews/adapter/content/Btn_back");
+                    Player.Click("UI Root/UILevelNews/adapter/content/Btn_back", Gift + "item_0/label_des", 600);
+                    reached += ", popup " + Held(623001);
+                    Player.Click(Gift + "item_0", Gift + "item_0/icon_get");
+                    reached += " taken " + Held(623001);
+                    Player.Click(Gift + "Btn_back", Recharge + "UIActivityRight_1/label_title");
+                    reached += ", first recharge " + Player.Text(Recharge + "UIActivityRight_1/label_title") + " " + (GameObject.Find(Recharge + "UIActivityRight_1/obj_go") != null ? "go" : "");
+                    Player.Click(Recharge + "Btn_back");
                     Player.Click(Top2 + "grid/Btn_1", Gift + "item_0/label_des");
                     reached += ", gift " + Player.Text(Gift + "top/label_title_2") + " " + Player.Text(Gift + "item_0/label_des");
                     Player.Click(Gift + "Btn_back");
@@ -309,15 +317,7 @@ namespace GALSATIX.Tests
                     reached += ", target " + Player.Text(Target + "item0/label_des") + " " + Player.Text(Target + "item1/label_des");
                     Player.Click(Target + "item1", "UI Root/UIGaragePanel/adapter/righttop/frame/label_carName/label_num");
                     reached += " garage " + Player.Text("UI Root/UIGaragePanel/adapter/righttop/frame/label_carName/label_num");
-                    // The gift's popup waits for the levels' sync, which marks the new player's days.
-                    Player.RunUntil(() => ModelManager.GetModel<LevelManagerModel>().isNewPlayerDays, 600);
-                    Player.Click("UI Root/UIGaragePanel/fixedview(Clone)/lefttop/frame/Btn_back", Gift + "item_0/label_des", 600);
-                    reached += ", popup " + Held(623001);
-                    Player.Click(Gift + "item_0", Gift + "item_0/icon_get");
-                    reached += " taken " + Held(623001);
-                    Player.Click(Gift + "Btn_back", Recharge + "UIActivityRight_1/label_title");
-                    reached += ", first recharge " + Player.Text(Recharge + "UIActivityRight_1/label_title") + " " + (GameObject.Find(Recharge + "UIActivityRight_1/obj_go") != null ? "go" : "");
-                    Player.Click(Recharge + "Btn_back");
+                    Player.Click("UI Root/UIGaragePanel/fixedview(Clone)/lefttop/frame/Btn_back", Top2 + "Btn_activity", 600);
                     Player.Click(Top2 + "Btn_activity", Top2 + "Btn_activity_1");
                     reached += ", other " + Held(623001) + " " + Active(Top2);
                     Player.Click(Top2 + "Btn_activity_1");
