@@ -310,8 +310,8 @@ public class RoomManagerModel : ModelBase
     #region 种类转换
 
     /// <summary>
-    /// The tab order differs from the enum: tab 1 is Racing and tab 3 is Elimination. Any unknown
-    /// tab falls back to All.
+    /// The tab order differs from the enum: tab 1 is Elimination and tab 3 is Racing, as the quick
+    /// enter's GetHostType reads them. Any unknown tab falls back to All.
     /// </summary>
     public ECustomPVP GetCustomType(int index)
     {
@@ -319,9 +319,9 @@ public class RoomManagerModel : ModelBase
         switch (index)
         {
             case 0: type = ECustomPVP.All; break;
-            case 3: type = ECustomPVP.Elimination; break;
+            case 1: type = ECustomPVP.Elimination; break;
             case 2: type = ECustomPVP.Timer; break;
-            case 1: type = ECustomPVP.Racing; break;
+            case 3: type = ECustomPVP.Racing; break;
         }
         return type;
     }

@@ -13,13 +13,16 @@ namespace GALSATIX.Tests
     {
         const string Rooms = "UI Root/UIRoomListPanel/adapter/content/frame/scroll_view/wrapcontent/item_0/";
 
+        const string Tabs = "UI Root/UIRoomListPanel/adapter/lefttop/frame/";
+
         const string Room = "UI Root/UIRoomPanel/adapter/";
 
         [Fact]
         public void RoomListPasswordQuickEnterRoomReadyMatchAndACarSyncFromTheRaceServer()
         {
-            Assert.Equal("[75a5d6]ID:5001[-] 2/4, [75a5d6]ID:5002[-] 1/4 (2 listed), wrong password told; "
-                + "[f5cc70]ID:5001[-] Match_Racing custom_130 [f5cc70]Rival[-] [f5cc70]Tester[-] 55 Lv 3 3; "
+            Assert.Equal("[75a5d6]ID:5001[-] 2/4, [75a5d6]ID:5003[-] 1/4 (4 listed); Timer [75a5d6]ID:5002[-] [75a5d6]ID:5004[-], wrong password told; "
+                + "Racing [75a5d6]ID:5001[-] (1 listed); "
+                + "[f5cc70]ID:5001[-] Match_Racing custom_130 [f5cc70]Rival[-] [f5cc70]Drifter[-] [f5cc70]Tester[-] 55 Lv 3 3; "
                 + "rival's car at (12.0, 0.0, 34.0) drift 77; started; T_GameBalance None", Player.Play(RunRoom));
         }
 
@@ -34,30 +37,30 @@ namespace GALSATIX.Tests
                     GameHost.Execute("click " + Player.MainView + "/adapter/right/frame/Btn_mode_3", n => { });
                     Player.RunUntil(() => GameObject.Find("UI Root/UIQuickPanel/adapter") != null, 300);
                     GameHost.Execute("click UI Root/UIQuickPanel/adapter/center/scroll_view/wrapcontent/item_0", n => { });
-                    if (Player.RunUntil(() => Player.Text(Rooms + "item_1/label_id") == "[75a5d6]ID:5002[-]", 300))
+                    if (Player.RunUntil(() => Player.Text(Rooms + "item_1/label_id") == "[75a5d6]ID:5003[-]", 300))
                     {
                         reached = Player.Text(Rooms + "item_0/label_id") + " " + Player.Text(Rooms + "item_0/label_count") + ", "
-                            + Player.Text(Rooms + "item_1/label_id") + " " + Player.Text(Rooms + "item_1/label_count");
-                        // Each room listed once, after the list has asked for its rows.
-                        Player.RunUntil(() => false, 60);
-                        int listed = 0;
-                        foreach (UILabel label in GameObject.Find("UI Root/UIRoomListPanel/adapter/content/frame/scroll_view/wrapcontent").GetComponentsInChildren<UILabel>())
-                        {
-                            listed += label.name == "label_id" ? 1 : 0;
-                        }
-                        reached += " (" + listed + " listed)";
+                            + Player.Text(Rooms + "item_1/label_id") + " " + Player.Text(Rooms + "item_1/label_count") + Listed();
+                        // Each type's tab lists the rooms of its type: the Timer tab its two.
+                        GameHost.Execute("click " + Tabs + "Tab_2", n => { });
+                        Player.RunUntil(() => Player.Text(Rooms + "item_1/label_id") == "[75a5d6]ID:5004[-]", 300);
+                        reached += "; Timer " + Player.Text(Rooms + "item_0/label_id") + " " + Player.Text(Rooms + "item_1/label_id");
                         // The locked room with a wrong password: the server's answer is told.
-                        GameHost.Execute("click " + Rooms + "item_1", n => { });
+                        GameHost.Execute("click " + Rooms + "item_0", n => { });
                         Player.RunUntil(() => GameObject.Find("UI Root/UIInputPop/adapter") != null, 60);
                         GameHost.Execute("input UI Root/UIInputPop/adapter/frame/input_username 999", n => { });
                         GameHost.Execute("click UI Root/UIInputPop/adapter/frame/Btn_OK", n => { });
                         reached += Player.RunUntil(() => GameObject.Find("UI Root/UINoticeMsg") != null, 60) && Player.Notice() == "RoomPassword" ? ", wrong password told" : "";
+                        // The Racing tab's quick enter joins its room.
+                        GameHost.Execute("click " + Tabs + "Tab_3", n => { });
+                        Player.RunUntil(() => Player.Text(Rooms + "item_0/label_id") == "[75a5d6]ID:5001[-]", 300);
+                        reached += "; Racing " + Player.Text(Rooms + "item_0/label_id") + Listed() + ";";
                         GameHost.Execute("click UI Root/UIRoomListPanel/adapter/leftbottom/frame/Btn_EnterRoom", n => { });
-                        if (Player.RunUntil(() => Player.Text(Room + "center/frame/item_1/label_name/label_num") != null, 300))
+                        if (Player.RunUntil(() => Player.Text(Room + "center/frame/item_2/label_name/label_num") != null, 300))
                         {
-                            reached += "; " + Player.Text(Room + "lefttop/right/label_id") + " " + Player.Text(Room + "right/frame/match/label_name")
+                            reached += " " + Player.Text(Room + "lefttop/right/label_id") + " " + Player.Text(Room + "right/frame/match/label_name")
                                 + " " + Player.Text(Room + "right/frame/Btn_Start/label") + " " + Player.Text(Room + "center/frame/item_0/label_name/label_num")
-                                + " " + Player.Text(Room + "center/frame/item_1/label_name/label_num");
+                                + " " + Player.Text(Room + "center/frame/item_1/label_name/label_num") + " " + Player.Text(Room + "center/frame/item_2/label_name/label_num");
                             // The room's time, synced with the server once a second.
                             Player.RunUntil(() => Player.Text(Room + "right/frame/timer/label_time") == "55", 120);
                             reached += " " + Player.Text(Room + "right/frame/timer/label_time");
@@ -72,6 +75,18 @@ namespace GALSATIX.Tests
                 }
                 Player.Reached(reached);
             }
+        }
+
+        // The rooms listed, each once, after the list has asked for its rows.
+        static string Listed()
+        {
+            Player.RunUntil(() => false, 60);
+            int listed = 0;
+            foreach (UILabel label in GameObject.Find("UI Root/UIRoomListPanel/adapter/content/frame/scroll_view/wrapcontent").GetComponentsInChildren<UILabel>())
+            {
+                listed += label.name == "label_id" ? 1 : 0;
+            }
+            return " (" + listed + " listed)";
         }
 
         // The game is matched, connected to the race server as the host and has the rival's car: the
