@@ -12,7 +12,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void TheGarageListsTheCarsAndTheChosenOneBecomesCurrentAndAdvances()
         {
-            Assert.Equal("garage Car_100501_title Car_100502_title 性能 602, locked 240 5.5 60 30, popup 240, car B [c8dff8]Debris_100502[-] CarComPound_tip_topLevel,"
+            Assert.Equal("garage Car_100501_title Car_100502_title 性能 602 Car_100002_title Car_100001_title, locked 240 5.5 60 30, popup 240, car B [c8dff8]Debris_100502[-] CarComPound_tip_topLevel,"
                 + " chosen Car_100501 210, too few debris told, bonus [afdc2d]+20[-], current 50101, advanced 110501 for 100 gold, back in the garage",
                 Player.Play(RunGarage));
         }
@@ -28,7 +28,8 @@ namespace GALSATIX.Tests
                     string strip = Garage + "bottom/frame/scroll_view/wrapcontent/item_";
                     if (Player.RunUntil(() => Player.Text(strip + "0/label_carName") == "Car_100501_title", 300))
                     {
-                        reached = "garage " + Player.Text(strip + "0/label_carName") + " " + Player.Text(strip + "1/label_carName") + " " + Player.Text(strip + "1/label_pref");
+                        reached = "garage " + Player.Text(strip + "0/label_carName") + " " + Player.Text(strip + "1/label_carName") + " " + Player.Text(strip + "1/label_pref")
+                            + " " + Player.Text(strip + "2/label_carName") + " " + Player.Text(strip + "3/label_carName");
                         // The car whose debris are too few: the garage's own check sends no compound and
                         // opens the popup that tells what is needed.
                         Click(strip + "4");

@@ -20,7 +20,7 @@ namespace GALSATIX.Tests
         public void PlayerInfoRenamesChangesTheHeadAndListsAchievementsAndRanks()
         {
             Assert.Equal("PlayerInput_tip_haveSpecificSymbol|[f5cc70]Speedy[-]|[f5cc70]Speedy[-]|False|[59c2ff]20[-] [f5cc70]Zoomer[-] 100|[f5cc70]ChangeHead_btn_head[-]|head_01|head_01|First win,Boss hunter,Tuner"
-                + "|playerInfo_KockoutVictory 126|[ffae00]30[-]|[ebca72]Ace[-]|[ebca72]Blaze[-]|[b5b8c4]Item_Name_100002[-]|Item_Name_100002", Player.Play(Run));
+                + "|playerInfo_KockoutVictory 126|[ffae00]30[-]|[ebca72]Ace[-]|[ebca72]Blaze[-]|[b5b8c4]Item_Name_100002[-] [b5b8c4]Car_100002_title[-]|Item_Name_100002", Player.Play(Run));
         }
 
         // The hall's gas button: the refill's price, amount and buys left, and, with 10 of the 60 gas
@@ -121,7 +121,7 @@ namespace GALSATIX.Tests
                         }
                         // The second row's own car, which opens that player's garage.
                         string car = Ranks + "center/frame/scroll_view/wrapcontent/item_1/item(Clone)/center/";
-                        seen.Add(Player.Text(car + "label_carname/label_num"));
+                        seen.Add(Player.Text(car + "label_carname/label_num") + " " + Player.Text(car + "label_carnick/label_num"));
                         Player.Click(car + "icon_logo", "UI Root/UIGaragePanel/adapter/righttop/frame/label_carName/label_num");
                         seen.Add(Player.Text("UI Root/UIGaragePanel/adapter/righttop/frame/label_carName/label_num"));
                     }
