@@ -23,7 +23,7 @@ namespace GALSATIX.Tests
         public void RankedCupsTracksAndStaminaFromTheHall()
         {
             Assert.Equal("badge_ranked_2|第2名|rankedGame_rank_0|[f5cc70]Ace[-]|WarnText_CarQualityNotEnough"
-                + "|N天N小時後開啟|icon_3301001|Cup_View_State05|[f3cf79]Ace[-]|Track_Enter_NotEnoughCount|Stamina_11|00:09|[f7f5d6]5[-]"
+                + "|N天N小時後開啟|icon_3301001|Cup_View_State05|[f3cf79]Ace[-]|Track_Enter_NotEnoughCount|VIP1每日3次|T後刷新|Stamina_11|00:09|2 /10|[f7f5d6]5[-]"
                 + "|scene_name_3101 Item_Name_100002", Player.Play(Run));
         }
 
@@ -63,9 +63,16 @@ namespace GALSATIX.Tests
                     seen.Add(Player.Text(Track + "left/rank_top/rank_1/label_name"));
                     Player.Click(Track + "right/Btn_start");
                     seen.Add(Player.Notice());
+                    // The entry's buy dialog: the next VIP level's allowance.
+                    string buy = "UI Root/UIDialogOkAndCancel/adapter/frame/buyCount/";
+                    Player.Click(Track + "right/Btn_add", buy + "label_vip_buy");
+                    seen.Add(Player.Text(buy + "label_vip_buy"));
+                    Player.Click(buy + "Btn_Cancel", "UI Root/nothing", 60);
                     Back("UI Root/UIMapChallengeDetailPanel");
                     Back("UI Root/UIChallengePanel");
                     Player.Click(Challenge + "center/frame/Btn_Item_0", Stamina + "btn_apply");
+                    // The next of the refresh's times of day (6, 12 and 18 o'clock).
+                    seen.Add(Regex.Replace(Player.Text(Challenge + "stamina/frame/label_time"), "^(06|12|18):00:00", "T"));
                     Player.Click(Stamina + "btn_apply", "UI Root/UIMulteSelectCar/adapter/frame/content/scroll_view/grid/item_00");
                     Player.Click("UI Root/UIMulteSelectCar/adapter/frame/content/Btn_OK", Stamina + "btn_process");
                     seen.Add(Player.Text(Stamina + "btn_process/label"));
@@ -78,6 +85,8 @@ namespace GALSATIX.Tests
                     Back("UI Root/UIChallengePanel");
                     Player.Click(Challenge + "center/frame/Btn_Item_2", Cups + "item_01/btn_apply");
                     Player.Click(Cups + "item_01/btn_apply", "UI Root/UITorphyDetails/adapter/Tab/Tab_2");
+                    // The tickets over the grade's maximum.
+                    seen.Add(Player.Text("UI Root/UITorphyDetails/fixedview(Clone)/righttop/frame/Btn_money_0/label/label_num"));
                     Player.Click("UI Root/UITorphyDetails/adapter/Tab/Tab_2", "UI Root/UITorphyDetails/adapter/rank/myself");
                     seen.Add(Player.Text("UI Root/UITorphyDetails/adapter/rank/myself/left/label_rank/label_num"));
                     // A ranked start with the car that the grade asks for goes on to the race's load.
