@@ -22,7 +22,7 @@ namespace GALSATIX.Tests
         {
             Assert.Equal("PlayerInput_tip_haveSpecificSymbol|[f5cc70]Speedy[-]|[f5cc70]Speedy[-]|False|[59c2ff]20[-] [f5cc70]Zoomer[-] 100|[f5cc70]ChangeHead_btn_head[-]|head_01|head_01|First win,Boss hunter,Tuner"
                 + "|playerInfo_KockoutVictory 126|[ffae00]12[-]|[ffae00]2206[-] [ffae00]4[-]|[ebca72]Rival[-] [ffae00]501[-]|[ebca72]Drifter[-] [ffae00]502[-]|[ebca72]Zoomer[-] [ffae00]501[-]"
-                + "|[b5b8c4]Item_Name_100002[-]|Item_Name_100002 [ffae00]502[-]", Player.Play(Run));
+                + "|[b5b8c4]Item_Name_100002[-] [b5b8c4]Car_100002_title[-]|Item_Name_100002 [ffae00]502[-]", Player.Play(Run));
         }
 
         // The hall's gas button: the refill's price, amount and buys left, and, with 10 of the 60 gas
@@ -129,7 +129,7 @@ namespace GALSATIX.Tests
                         }
                         // The second row's own car, which opens that player's garage.
                         string car = board + "item_1/item(Clone)/center/";
-                        seen.Add(Player.Text(car + "label_carname/label_num"));
+                        seen.Add(Player.Text(car + "label_carname/label_num") + " " + Player.Text(car + "label_carnick/label_num"));
                         const string Garage = "UI Root/UIGaragePanel/adapter/righttop/frame/";
                         Player.Click(car + "icon_logo", Garage + "label_carName/label_num");
                         seen.Add(Player.Text(Garage + "label_carName/label_num") + " " + Player.Text(Garage + "label_pref"));
