@@ -252,6 +252,7 @@ public class UIFriendPanel : UIPanelBase
         uiWrap.minIndex = Mathf.Min(-1, 1 - iCurFriendNum);
         uiWrap.UpdateItems();
 
+        this.SetTopInfo();
         ResetReddot();
     }
 
