@@ -10,7 +10,7 @@ namespace GALSATIX.Tests
     {
         const string Panel = "UI Root/UIFriendPanel/adapter/";
         const string Rows = Panel + "right/frame/bottom/scroll_view/uiWrap/item_";
-        const string Info = "UI Root/UIPlayerInfoPanel/adapter/frame/right/info_0/friend/";
+        const string Info = "UI Root/UIPlayerInfoPanel/adapter/frame/right/info_0/";
         const string Ok = "UI Root/UIDialogOkAndCancel/adapter/frame/normal/Btn_OK";
         static readonly string[] Actions = { "friendList/btn_get", "friendList/btn_send", "friendList/label_get", "friendList/label_send",
             "apply/btn_agree", "addFriend/btn_addFriend", "addFriend/label_haveSend", "blackName/btn_addBlack" };
@@ -18,16 +18,17 @@ namespace GALSATIX.Tests
         // From the hall, each tab of the friend screen and its buttons: the friends' names, those
         // online listed first; gas given and taken (then the screen's own check when none is
         // left), a request taken, a recommended player asked, an unknown name searched, a friend
-        // blacklisted and one deleted from the player info screen, and the blacklisted one taken
-        // back.
+        // blacklisted and one deleted from the player info screen (the count follows), and the
+        // blacklisted one taken back with its gas taken; each tab's player info shows its car.
         [Fact]
         public void FriendScreenGivesAndTakesGasTakesAsksSearchesBlacklistsDeletesAndTakesBack()
         {
             Assert.Equal("LV12 btn_get, LV8 btn_send|[f5cc70]Rival[-] FriendItem_tip_state_online, [8c8c8c]Drifter[-] FriendGas_tip_SendTime_MaxDays"
                 + "|LV12 btn_get, LV8 label_send|LV12 label_get, LV8 label_send gas 61|FriendHelp_tip_NotCanLingQu"
-                + "|LV3 btn_agree||LV6 btn_addFriend, LV10 btn_addFriend|LV6 label_haveSend, LV10 btn_addFriend|WarnText_NotFindPlayer"
-                + "|LV3 btn_send, LV12 label_get, LV8 label_send|LV3 btn_send, LV8 label_send|LV3 btn_send"
-                + "|LV12 btn_addBlack, LV5 btn_addBlack|LV5 btn_addBlack|LV3 btn_send, LV12 btn_send", Player.Play(Run));
+                + "|LV3 btn_agree|車輛：1 性能 501||LV6 btn_addFriend, LV10 btn_addFriend|車輛：1 性能 502|LV6 label_haveSend, LV10 btn_addFriend"
+                + "|WarnText_NotFindPlayer|LV3 btn_send, LV12 label_get, LV8 label_send|車輛：1 性能 501 LV3 btn_send, LV8 label_send"
+                + "|車輛：1 性能 502 LV3 btn_send 好友：1/20|LV12 btn_addBlack, LV5 btn_addBlack|車輛：1 性能 502|LV5 btn_addBlack"
+                + "|LV3 btn_send, LV12 label_get|車輛：1 性能 501", Player.Play(Run));
         }
 
         static void Run()
@@ -48,18 +49,22 @@ namespace GALSATIX.Tests
                         Player.Click(Panel + "right/frame/top/friendList/right/Btn_oneKeyGet");
                         seen.Add(Player.Notice());
                         seen.Add(After(Panel + "left/frame/Tab/Tab_1"));
+                        seen.Add(Head("LV3"));
                         seen.Add(After(Row("LV3") + "apply/btn_agree"));
                         seen.Add(After(Panel + "left/frame/Tab/Tab_2"));
+                        seen.Add(Head("LV6"));
                         seen.Add(After(Row("LV6") + "addFriend/btn_addFriend"));
                         GameHost.Execute("input " + Panel + "right/frame/top/addFriend/left/input Nobody", n => { });
                         Player.Click(Panel + "right/frame/top/addFriend/left/Btn_seek");
                         seen.Add(Player.Notice());
                         seen.Add(After(Panel + "left/frame/Tab/Tab_0"));
                         seen.Add(FromInfo("LV12", "Btn_black"));
-                        seen.Add(FromInfo("LV8", "Btn_delete"));
+                        seen.Add(FromInfo("LV8", "Btn_delete") + " " + Player.Text(Panel + "right/frame/top/friendList/left/label_num"));
                         seen.Add(After(Panel + "left/frame/Tab/Tab_3"));
+                        seen.Add(Head("LV5"));
                         seen.Add(After(Row("LV12") + "blackName/btn_addBlack"));
                         seen.Add(After(Panel + "left/frame/Tab/Tab_0"));
+                        seen.Add(Head("LV3"));
                     }
                 }
             }
@@ -76,12 +81,27 @@ namespace GALSATIX.Tests
             return Player.Text(Row(level) + "common/text_name/label_num") + " " + Player.Text(Row(level) + "chat/label_online");
         }
 
-        // The player info screen from a row's head, its button, and the dialog's OK.
+        // The player info screen from a row's head, its car, its button, and the dialog's OK.
         static string FromInfo(string level, string button)
         {
             Player.Click(Row(level) + "common/playerhead");
-            Player.Click(Info + button);
-            return After(Ok);
+            string car = Car();
+            Player.Click(Info + "friend/" + button);
+            return car + " " + After(Ok);
+        }
+
+        // The player info screen from a row's head: its car count and its car's score; then back.
+        static string Head(string level)
+        {
+            Player.Click(Row(level) + "common/playerhead");
+            string car = Car();
+            Player.Click("UI Root/UIPlayerInfoPanel/adapter/frame/Btn_back");
+            return car;
+        }
+
+        static string Car()
+        {
+            return Player.Text(Info + "playerInfo/label_carNum") + " " + Player.Text(Info + "carInfo/car_0/item/label_pref");
         }
 
         static string After(string click)
