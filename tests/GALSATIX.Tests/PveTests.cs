@@ -18,7 +18,7 @@ namespace GALSATIX.Tests
         [Fact]
         public void ChaptersLevelsRewardEntriesHangUpAndStartToTheRaceScene()
         {
-            Assert.Equal("stars 7 1, elite refused, box taken, boss reward, bought, 剩餘次數：5/5, diamonds 100, hung up 500 for 6 gas 第1次, race 05_Race_City AiName_1 Tester loaded, "
+            Assert.Equal("stars 7 1, elite refused, box taken, boss reward, ui-zanting-xingxing01 漂移距離達到200米 ui-zanting-kuang02, bought, 剩餘次數：5/5, diamonds 100, hung up 500 for 6 gas 第1次, race 05_Race_City AiName_1 Tester loaded, "
                 + "won 2 stars 1|1|0, 1 2 150, won 500 gold 40 exp, +500 gold +40 exp", Player.Play(RunLevels));
         }
 
@@ -61,6 +61,8 @@ namespace GALSATIX.Tests
                     reached += Player.Sprite(Levels + "item_04/box/icon_box1") == "ui-guanka-tubaio04" ? ", boss reward" : "";
                     // Level 11 was entered all its five times: its entries are bought first.
                     Player.Click(Levels + "item_02", Ready + "Btn_open");
+                    // Its targets, each with the star that the record holds: the third, a drift distance.
+                    reached += ", " + Rich(Ready + "target/star2/label_rich").Replace("[bbc8d0]", "") + " " + Player.Sprite(Ready + "target/star2/toggle");
                     if (Player.Text(Ready + "ord/label_enter_times") == "剩餘次數：[ff0000]0[-]/5")
                     {
                         Player.Click(Ready + "ord/Btn_buyCount", "UI Root/UIDialogOkAndCancel/adapter/frame/buyCount/Btn_OK", 30);
