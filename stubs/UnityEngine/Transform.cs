@@ -159,7 +159,8 @@ namespace UnityEngine
         public Transform Find(string n)
         {
             Transform t = this;
-            foreach (string part in n.Split('/'))
+            // A trailing '/' ends the path at the object before it, as in the engine.
+            foreach (string part in n.TrimEnd('/').Split('/'))
             {
                 Transform next = null;
                 foreach (Transform child in t.m_children)
