@@ -15,13 +15,15 @@ namespace GALSATIX.Tests
         // From the hall: a name refused for its symbol then changed (the loading notice closed), a
         // second rename for its diamonds, a new head (its chosen tab in the selected style), the
         // achievements each once, the career's last row and the synced game time, the level board's
-        // first row, the own row's cars on the garage tab and the ranks of cars, as shown, with a
-        // row's own car and the garage it opens on, at the score that the row gives.
+        // first row, the own row's place and cars on the garage tab and its place and stars on the star
+        // tab, each board by its own value, and the ranks of cars, as shown, with a row's own car and
+        // the garage it opens on, at the score that the row gives.
         [Fact]
         public void PlayerInfoRenamesChangesTheHeadAndListsAchievementsAndRanks()
         {
             Assert.Equal("PlayerInput_tip_haveSpecificSymbol|[f5cc70]Speedy[-]|[f5cc70]Speedy[-]|False|[59c2ff]20[-] [f5cc70]Zoomer[-] 100|[f5cc70]ChangeHead_btn_head[-]|head_01|head_01|First win,Boss hunter,Tuner"
-                + "|playerInfo_KockoutVictory 126|[ffae00]12[-]|[ffae00]2206[-] [ffae00]4[-]|[ebca72]Rival[-] [ffae00]501[-]|[ebca72]Drifter[-] [ffae00]502[-]|[ebca72]Zoomer[-] [ffae00]501[-]"
+                + "|playerInfo_KockoutVictory 126|[ffae00]12[-]|[f7f5d6]1[-] [ffae00]2206[-] [ffae00]4[-]|[f7f5d6]3[-] [ffae00]0[-]"
+                + "|[f7f5d6]1[-] [ebca72]Drifter[-] [ffae00]502[-]|[f7f5d6]2[-] [ebca72]Rival[-] [ffae00]501[-]|[f7f5d6]3[-] [ebca72]Zoomer[-] [ffae00]501[-]"
                 + "|[b5b8c4]Item_Name_100002[-] [b5b8c4]Car_100002_title[-]|Item_Name_100002 [ffae00]502[-]", Player.Play(Run));
         }
 
@@ -117,18 +119,21 @@ namespace GALSATIX.Tests
                         Player.Click(Player.MainView + "/adapter/leftbottom/frame/Btn_bottom_3");
                         string board = Ranks + "center/frame/scroll_view/wrapcontent/";
                         seen.Add(Player.Text(board + "item_0/item(Clone)/right/label_extend"));
-                        // The own row (the third) on the garage tab: the sum of the player's cars' scores and their count.
+                        // The own row, first on the garage tab: its place, the sum of the player's cars' scores and their count.
                         Player.Click(Ranks + "lefttop/frame/Tab_4");
-                        string own = board + "item_2/item(Clone)/";
-                        seen.Add(Player.Text(own + "right/label_extend") + " " + Player.Text(own + "center_carNum/label_carnick/label_num"));
+                        string own = board + "item_0/item(Clone)/";
+                        seen.Add(Player.Text(own + "left/label_rank/label_num") + " " + Player.Text(own + "right/label_extend") + " " + Player.Text(own + "center_carNum/label_carnick/label_num"));
+                        // The own row on the star tab: its place and the stars of the player's level records (none).
+                        Player.Click(Ranks + "lefttop/frame/Tab_3");
+                        seen.Add(Player.Text(Ranks + "bottom/item/left/label_rank/label_num") + " " + Player.Text(Ranks + "bottom/item/right_stars/label_extend"));
                         Player.Click(Ranks + "lefttop/frame/Tab_1");
                         foreach (string row in new[] { "item_0", "item_1", "item_2" })
                         {
                             string item = board + row + "/item(Clone)/";
-                            seen.Add(Player.Text(item + "left/label_playerName/label_num") + " " + Player.Text(item + "right/label_extend"));
+                            seen.Add(Player.Text(item + "left/label_rank/label_num") + " " + Player.Text(item + "left/label_playerName/label_num") + " " + Player.Text(item + "right/label_extend"));
                         }
-                        // The second row's own car, which opens that player's garage.
-                        string car = board + "item_1/item(Clone)/center/";
+                        // The first row's own car, which opens that player's garage.
+                        string car = board + "item_0/item(Clone)/center/";
                         seen.Add(Player.Text(car + "label_carname/label_num") + " " + Player.Text(car + "label_carnick/label_num"));
                         const string Garage = "UI Root/UIGaragePanel/adapter/righttop/frame/";
                         Player.Click(car + "icon_logo", Garage + "label_carName/label_num");
