@@ -26,7 +26,7 @@ namespace GALSATIX.Tests
         {
             Assert.Equal("Dialog_normalOk_containerFull CommonText_ensure PvpEntrance_noTip CommonText_cancel, cancelled; [75a5d6]ID:5001[-] 2/4, [75a5d6]ID:5003[-] 1/4 (4 listed); Timer [75a5d6]ID:5002[-] [75a5d6]ID:5004[-], wrong password told; "
                 + "Racing [75a5d6]ID:5001[-] (1 listed); "
-                + "[f5cc70]ID:5001[-] Match_Racing custom_130 [f5cc70]Rival[-] [f5cc70]Drifter[-] [f5cc70]Tester[-] 55 Lv 3 3; "
+                + "[f5cc70]ID:5001[-] Match_Racing custom_130 [f5cc70]Rival[-] [f5cc70]Drifter[-] [f5cc70]Tester[-] 55 性能 602 Lv 3 3; "
                 + "rival's car at (12.0, 0.0, 34.0) drift 77; started; T_GameBalance None", Player.Play(RunRoom));
         }
 
@@ -76,6 +76,13 @@ namespace GALSATIX.Tests
                             // The room's time, synced with the server once a second.
                             Player.RunUntil(() => Player.Text(Room + "right/frame/timer/label_time") == "55", 120);
                             reached += " " + Player.Text(Room + "right/frame/timer/label_time");
+                            // The own seat's car change: the seat shows the chosen car's score from its record.
+                            string choice = "UI Root/UILevelSelectCar/adapter/frame/content/";
+                            Player.Click(Room + "center/frame/item_2/Btn_selectcar", choice + "scroll_view/grid/item00(Clone)");
+                            Player.Click(choice + "scroll_view/grid/item00(Clone)");
+                            Player.Click(choice + "Btn_OK");
+                            Player.RunUntil(() => Player.Text(Room + "center/frame/item_2/item_car/label_pref") != "性能 501", 120);
+                            reached += " " + Player.Text(Room + "center/frame/item_2/item_car/label_pref");
                             GameHost.Execute("click " + Room + "right/frame/Btn_Start", n => { });
                             // The race's loading rows: each racer's level.
                             string load = "UI Root/UILoadingFrame(Clone)/UILoading_1(Clone)/state_1/";
