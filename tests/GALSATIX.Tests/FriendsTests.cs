@@ -16,19 +16,20 @@ namespace GALSATIX.Tests
             "apply/btn_agree", "addFriend/btn_addFriend", "addFriend/label_haveSend", "blackName/btn_addBlack" };
 
         // From the hall, each tab of the friend screen and its buttons: the friends' names, those
-        // online listed first; gas given and taken (then the screen's own check when none is
-        // left), a request taken, a recommended player asked, an unknown name searched, a friend
-        // blacklisted and one deleted from the player info screen (the count follows), and the
-        // blacklisted one taken back with its gas taken; each tab's player info shows its car.
+        // online listed first; gas given to three and taken from two (then the screen's own check
+        // when none is left), a request taken, a recommended player asked, an unknown name
+        // searched, a friend blacklisted and one deleted from the player info screen (the count
+        // follows), and the blacklisted one taken back with its gas given and taken (its record's
+        // states); each tab's player info shows its car.
         [Fact]
         public void FriendScreenGivesAndTakesGasTakesAsksSearchesBlacklistsDeletesAndTakesBack()
         {
-            Assert.Equal("LV12 btn_get, LV8 btn_send|[f5cc70]Rival[-] FriendItem_tip_state_online, [8c8c8c]Drifter[-] FriendGas_tip_SendTime_MaxDays"
-                + "|LV12 btn_get, LV8 label_send|LV12 label_get, LV8 label_send gas 61|FriendHelp_tip_NotCanLingQu"
+            Assert.Equal("LV9 btn_get, LV12 btn_get, LV8 btn_send|[f5cc70]Rival[-] FriendItem_tip_state_online, [8c8c8c]Drifter[-] FriendGas_tip_SendTime_MaxDays"
+                + "|LV9 btn_get, LV12 btn_get, LV8 label_send|LV9 label_get, LV12 label_get, LV8 label_send gas 62|FriendHelp_tip_NotCanLingQu"
                 + "|LV3 btn_agree|車輛：1 性能 501||LV6 btn_addFriend, LV10 btn_addFriend|車輛：1 性能 502|LV6 label_haveSend, LV10 btn_addFriend"
-                + "|WarnText_NotFindPlayer|LV3 btn_send, LV12 label_get, LV8 label_send|車輛：1 性能 501 LV3 btn_send, LV8 label_send"
-                + "|車輛：1 性能 502 LV3 btn_send 好友：1/20|LV12 btn_addBlack, LV5 btn_addBlack|車輛：1 性能 502|LV5 btn_addBlack"
-                + "|LV3 btn_send, LV12 label_get|車輛：1 性能 501", Player.Play(Run));
+                + "|WarnText_NotFindPlayer|LV9 label_get, LV3 btn_send, LV12 label_get, LV8 label_send|車輛：1 性能 501 LV9 label_get, LV3 btn_send, LV8 label_send"
+                + "|車輛：1 性能 502 LV9 label_get, LV3 btn_send 好友：2/20|LV12 btn_addBlack, LV5 btn_addBlack|車輛：1 性能 502|LV5 btn_addBlack"
+                + "|LV9 label_get, LV3 btn_send, LV12 label_get|車輛：1 性能 501", Player.Play(Run));
         }
 
         static void Run()
@@ -38,12 +39,12 @@ namespace GALSATIX.Tests
             {
                 using (Player.Servers())
                 {
-                    if (Player.LogIn("friender"))
+                    if (Player.LogIn("sharer"))
                     {
                         seen.Add(After(Player.MainView + "/adapter/rightbottom/frame/Btn_friend"));
                         seen.Add(Online("LV12") + ", " + Online("LV8"));
                         seen.Add(After(Panel + "right/frame/top/friendList/right/Btn_oneKeySend"));
-                        seen.Add(After(Row("LV12") + "friendList/btn_get") + " gas " + Player.Text("UI Root/UIFriendPanel/fixedview(Clone)/righttop/frame/Btn_money_0/label/label_num").Split(' ')[0]);
+                        seen.Add(After(Panel + "right/frame/top/friendList/right/Btn_oneKeyGet") + " gas " + Player.Text("UI Root/UIFriendPanel/fixedview(Clone)/righttop/frame/Btn_money_0/label/label_num").Split(' ')[0]);
                         // The taken gas's notice goes first, so that the next one is the newest.
                         Player.RunUntil(() => GameObject.Find("UI Root/UINoticeMsg/normal(Clone)") == null, 600);
                         Player.Click(Panel + "right/frame/top/friendList/right/Btn_oneKeyGet");
