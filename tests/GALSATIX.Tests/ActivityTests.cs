@@ -289,7 +289,7 @@ namespace GALSATIX.Tests
             Assert.Equal("Btn_0 Btn_1 Btn_2 Btn_5 grid Btn_activity True, popup 0 taken 2, first recharge activity_name_24531 go,"
                 + " gift activity_group_24501 activity_name_24511, target activity_des_24551 activity_des_24552 garage Car_100503,"
                 + " other 3 grid Btn_activity_1 1 grid, button activity_name_24531", Player.Play(RunNewPlayer));
-            Assert.Equal("renewal activity_110 UIActivityPanel, second card 0 then 1 Finish, Btn_0 Btn_2 Btn_3, returning activity_group_24502 0 taken 1",
+            Assert.Equal("renewal activity_110 UIActivityPanel, second card 剩餘時間：29天 0 then 1 Finish, Btn_0 Btn_2 Btn_3, returning activity_group_24502 0 taken 1",
                 Player.Play(RunReturner));
         }
 
@@ -342,7 +342,7 @@ namespace GALSATIX.Tests
                     reached = "renewal " + title.GetChild(title.childCount - 1).GetComponent<UILabel>().text;
                     Player.Click("UI Root/UIDialogOkAndCancel/adapter/frame/normal/Btn_OK", Panel + "left/scroll_view/uiwrap/item_0/label_name");
                     reached += " " + (GameObject.Find("UI Root/UIActivityPanel") != null ? "UIActivityPanel" : "");
-                    reached += ", second card " + Held(623002);
+                    reached += ", second card " + Player.Text(Panel + "right/UIActivityRight_7(Clone)/cell1/btn/label_time") + " " + Held(623002);
                     Player.Click(Panel + "right/UIActivityRight_7(Clone)/cell1/btn/exchangeBtn");
                     Player.RunUntil(() => Held(623002) == 1, 300);
                     reached += " then " + Held(623002) + " " + ModelManager.GetModel<ActivityModel>().GetData(1300002).status;
