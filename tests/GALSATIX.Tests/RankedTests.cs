@@ -17,13 +17,13 @@ namespace GALSATIX.Tests
         // From the hall: the ranked screen's grade, promotion slots and top five, a start refused for
         // the car; the cups: one not yet open refused, an ended one's reward taken; a track's top
         // three and a start refused with no entries left; a stamina match joined with a car, another
-        // sped up; the running cup's board with the player fifth, as the cup's data says; a ranked
-        // start with the grade's car, on to the race's load.
+        // sped up; the running cup's board with the player fifth, as the cup's data says (the others
+        // as their records hold them); a ranked start with the grade's car, on to the race's load.
         [Fact]
         public void RankedCupsTracksAndStaminaFromTheHall()
         {
             Assert.Equal("badge_ranked_2|第2名|rankedGame_rank_0|[f5cc70]Rival[-]|WarnText_CarQualityNotEnough"
-                + "|N天N小時後開啟|icon_3301001|Cup_View_State05|[f3cf79]Ace[-]|Track_Enter_NotEnoughCount|VIP1每日3次|T後刷新|Stamina_11|00:09|2 /10|[f7f5d6]5[-]"
+                + "|N天N小時後開啟|icon_3301001|Cup_View_State05|[f3cf79]Rival[-] 性能 501|Track_Enter_NotEnoughCount|VIP1每日3次|T後刷新|Stamina_11|00:09|2 /10|[f7f5d6]5[-] [ebca72]Rival[-]"
                 + "|scene_name_3101 Item_Name_100002", Player.Play(Run));
         }
 
@@ -60,7 +60,7 @@ namespace GALSATIX.Tests
                     Back("UI Root/UIChallengePanel");
                     Player.Click(Challenge + "center/frame/Btn_Item_1", Challenge + "track/frame/scroll_view/wrapcontent/item_01/btn_apply");
                     Player.Click(Challenge + "track/frame/scroll_view/wrapcontent/item_01/btn_apply", Track + "left/rank_top/rank_1/label_name");
-                    seen.Add(Player.Text(Track + "left/rank_top/rank_1/label_name"));
+                    seen.Add(Player.Text(Track + "left/rank_top/rank_1/label_name") + " " + Player.Text(Track + "left/rank_top/rank_1/car/label_pref"));
                     Player.Click(Track + "right/Btn_start");
                     seen.Add(Player.Notice());
                     // The entry's buy dialog: the next VIP level's allowance.
@@ -88,7 +88,8 @@ namespace GALSATIX.Tests
                     // The tickets over the grade's maximum.
                     seen.Add(Player.Text("UI Root/UITorphyDetails/fixedview(Clone)/righttop/frame/Btn_money_0/label/label_num"));
                     Player.Click("UI Root/UITorphyDetails/adapter/Tab/Tab_2", "UI Root/UITorphyDetails/adapter/rank/myself");
-                    seen.Add(Player.Text("UI Root/UITorphyDetails/adapter/rank/myself/left/label_rank/label_num"));
+                    seen.Add(Player.Text("UI Root/UITorphyDetails/adapter/rank/myself/left/label_rank/label_num") + " "
+                        + Player.Text("UI Root/UITorphyDetails/adapter/rank/rank/scroll_view/wrapcontent/item_0/left/label_playerName/label_num"));
                     // A ranked start with the car that the grade asks for goes on to the race's load.
                     Back("UI Root/UITorphyDetails");
                     Back("UI Root/UIChallengePanel");
