@@ -80,7 +80,8 @@ namespace GALSATIX.Tests
         [Fact]
         public void TheSlotPageFromTheGarageBuysFitsAndAdjustsAPart()
         {
-            Assert.Equal("EFacadeSlot_slot_01 EFacadeSlot_slot_03: Facade_701 Facade_702, score 611, bought 702 for 4800, fitted 702, 701, 702, adjusted for 40 +1.00 to +2.00, saved +14",
+            Assert.Equal("EFacadeSlot_slot_01 EFacadeSlot_slot_03: Facade_701 Facade_702, score 611, bought 702 for 4800, fitted 702, 701, 702, adjusted for 40 +1.00 to +2.00, saved +14"
+                + ", short at 0: ErrorCode_FacadeNotEnough CommonText_ensure CommonText_cancel, cancelled at 0, OK: quick panel",
                 Player.Play(RunSlots));
         }
 
@@ -143,6 +144,20 @@ namespace GALSATIX.Tests
                                 {
                                     reached += ", saved " + Player.Text(Parts + "righttop/frame/label_addPref").Replace("[afdc2d]", "").Replace("[-]", "");
                                 }
+                                // Adjusted and saved until the points run short: the money dialog; cancel sends nothing, OK opens the quick panel.
+                                const string Money = "UI Root/UIDialogOkAndCancel/adapter/frame/money/";
+                                for (int i = 0; i < 6 && GameObject.Find(Money + "Btn_OK") == null; i++)
+                                {
+                                    Player.Click(Btn + "Btn_02/Btn_adjust", Btn + "Btn_03/Btn_save", 100);
+                                    Player.Click(Btn + "Btn_03/Btn_save", Btn + "Btn_02/Btn_adjust");
+                                }
+                                reached += ", short at " + player.GetMoney(EEconomic_Type.EconomicType_FacadePoint) + ": " + Player.Text(Money + "label_content/UILabel")
+                                    + " " + Player.Text(Money + "Btn_OK/label") + " " + Player.Text(Money + "Btn_Cancel/label");
+                                Player.Click(Money + "Btn_Cancel");
+                                reached += GameObject.Find(Money + "Btn_OK") == null ? ", cancelled at " + player.GetMoney(EEconomic_Type.EconomicType_FacadePoint) : "";
+                                Player.Click(Btn + "Btn_02/Btn_adjust");
+                                Player.Click(Money + "Btn_OK", "UI Root/UIQuickPanel");
+                                reached += GameObject.Find("UI Root/UIQuickPanel") != null ? ", OK: quick panel" : "";
                             }
                         }
                     }
