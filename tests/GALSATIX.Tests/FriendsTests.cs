@@ -74,6 +74,46 @@ namespace GALSATIX.Tests
             }
         }
 
+        // With the list full, a request's accept, a recommended player's add and a stranger's add
+        // from the player info open the full-list dialog, whose buttons close it; nothing is sent.
+        [Fact]
+        public void AFullFriendListOpensTheFullListDialogAndSendsNothing()
+        {
+            Assert.Equal("好友：20/20|UIAchievementPanel_tip_FriendFull_text 好友已滿：20/20 VIP1可擁有20位好友 Btn_Cancel|LV3 btn_agree"
+                + "|UIAchievementPanel_tip_FriendFull_text 好友已滿：20/20 VIP1可擁有20位好友 Btn_OK|LV6 btn_addFriend, LV10 btn_addFriend"
+                + "|UIAchievementPanel_tip_FriendFull_text 好友已滿：20/20 VIP1可擁有20位好友 Btn_OK|other", Player.Play(RunFull));
+        }
+
+        static void RunFull()
+        {
+            using (Player.Servers())
+            {
+                string reached = "start";
+                if (Player.LogIn("popular"))
+                {
+                    Player.Click(Player.MainView + "/adapter/rightbottom/frame/Btn_friend");
+                    reached = Player.Text(Panel + "right/frame/top/friendList/left/label_num");
+                    Player.Click(Panel + "left/frame/Tab/Tab_1");
+                    reached += "|" + Full(Row("LV3") + "apply/btn_agree", "Btn_Cancel") + "|" + Shown();
+                    Player.Click(Panel + "left/frame/Tab/Tab_2");
+                    reached += "|" + Full(Row("LV6") + "addFriend/btn_addFriend", "Btn_OK") + "|" + Shown();
+                    Player.Click(Row("LV10") + "common/playerhead");
+                    reached += "|" + Full(Info + "other/Btn_addFriend", "Btn_OK") + (GameObject.Find(Info + "other/Btn_addFriend") != null ? "|other" : "");
+                }
+                Player.Reached(reached);
+            }
+        }
+
+        // The full-list dialog's text and counts from a click, then the button that closes it.
+        static string Full(string click, string button)
+        {
+            const string Dialog = "UI Root/UIDialogOkAndCancel/adapter/frame/addFriend/";
+            Player.Click(click);
+            string shown = Player.Text(Dialog + "label_content") + " " + Player.Text(Dialog + "label_tips1") + " " + Player.Text(Dialog + "label_tips2");
+            Player.Click(Dialog + button);
+            return shown + (GameObject.Find(Dialog + button) == null ? " " + button : "");
+        }
+
         // A row's name and online state: the online friend in the name's colour, the one not
         // online greyed.
         static string Online(string level)
