@@ -783,12 +783,12 @@ public static class GlobalUI
     }
 
     /// <summary>
-    /// "key:value|key:value", read back by Utils.ToDicSF.
+    /// "key:value|key:value", read back by Utils.ToDicSF; a map not yet made gives "", as no entries.
     /// </summary>
     public static string EncodeDic(Dictionary<string, float> dic)
     {
         StringBuilder sb = new StringBuilder();
-        foreach (KeyValuePair<string, float> kv in dic)
+        foreach (KeyValuePair<string, float> kv in dic ?? new Dictionary<string, float>())
         {
             if (sb.Length > 0)
             {
