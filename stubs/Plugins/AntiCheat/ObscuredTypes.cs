@@ -1,5 +1,6 @@
 // Stand-in for CodeStage Anti-Cheat Toolkit's obscured types: each holds its value XOR-ed with a
-// random key, converts to and from the plain type and prints as it.
+// random key and the key it was hidden with, converts to and from the plain type and prints as it.
+// A value never assigned (key 0) reads as the plain type's default.
 using System;
 
 namespace CodeStage.AntiCheat.ObscuredTypes
@@ -13,18 +14,20 @@ namespace CodeStage.AntiCheat.ObscuredTypes
     public struct ObscuredInt : IEquatable<ObscuredInt>
     {
         private int m_hidden;
+        private int m_key;
 
         private ObscuredInt(int value)
         {
-            m_hidden = value ^ ObscuredKey.Key;
+            m_key = ObscuredKey.Key;
+            m_hidden = value ^ m_key;
         }
 
         public static implicit operator ObscuredInt(int value) { return new ObscuredInt(value); }
-        public static implicit operator int(ObscuredInt value) { return value.m_hidden ^ ObscuredKey.Key; }
+        public static implicit operator int(ObscuredInt value) { return value.m_hidden ^ value.m_key; }
         public static ObscuredInt operator ++(ObscuredInt value) { return (int)value + 1; }
         public static ObscuredInt operator --(ObscuredInt value) { return (int)value - 1; }
 
-        public bool Equals(ObscuredInt other) { return m_hidden == other.m_hidden; }
+        public bool Equals(ObscuredInt other) { return (int)this == (int)other; }
         public override bool Equals(object obj) { return obj is ObscuredInt && Equals((ObscuredInt)obj); }
         public override int GetHashCode() { return ((int)this).GetHashCode(); }
         public override string ToString() { return ((int)this).ToString(); }
@@ -35,14 +38,16 @@ namespace CodeStage.AntiCheat.ObscuredTypes
     public struct ObscuredFloat : IEquatable<ObscuredFloat>
     {
         private int m_hidden;
+        private int m_key;
 
         private ObscuredFloat(float value)
         {
-            m_hidden = BitConverter.ToInt32(BitConverter.GetBytes(value), 0) ^ ObscuredKey.Key;
+            m_key = ObscuredKey.Key;
+            m_hidden = BitConverter.ToInt32(BitConverter.GetBytes(value), 0) ^ m_key;
         }
 
         public static implicit operator ObscuredFloat(float value) { return new ObscuredFloat(value); }
-        public static implicit operator float(ObscuredFloat value) { return BitConverter.ToSingle(BitConverter.GetBytes(value.m_hidden ^ ObscuredKey.Key), 0); }
+        public static implicit operator float(ObscuredFloat value) { return BitConverter.ToSingle(BitConverter.GetBytes(value.m_hidden ^ value.m_key), 0); }
         public static ObscuredFloat operator ++(ObscuredFloat value) { return (float)value + 1f; }
         public static ObscuredFloat operator --(ObscuredFloat value) { return (float)value - 1f; }
 
@@ -57,16 +62,18 @@ namespace CodeStage.AntiCheat.ObscuredTypes
     public struct ObscuredBool : IEquatable<ObscuredBool>
     {
         private int m_hidden;
+        private int m_key;
 
         private ObscuredBool(bool value)
         {
-            m_hidden = (value ? 1 : 0) ^ ObscuredKey.Key;
+            m_key = ObscuredKey.Key;
+            m_hidden = (value ? 1 : 0) ^ m_key;
         }
 
         public static implicit operator ObscuredBool(bool value) { return new ObscuredBool(value); }
-        public static implicit operator bool(ObscuredBool value) { return (value.m_hidden ^ ObscuredKey.Key) == 1; }
+        public static implicit operator bool(ObscuredBool value) { return (value.m_hidden ^ value.m_key) == 1; }
 
-        public bool Equals(ObscuredBool other) { return m_hidden == other.m_hidden; }
+        public bool Equals(ObscuredBool other) { return (bool)this == (bool)other; }
         public override bool Equals(object obj) { return obj is ObscuredBool && Equals((ObscuredBool)obj); }
         public override int GetHashCode() { return ((bool)this).GetHashCode(); }
         public override string ToString() { return ((bool)this).ToString(); }
