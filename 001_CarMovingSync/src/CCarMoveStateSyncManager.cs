@@ -152,11 +152,11 @@ namespace CarMovingSync {
             targetMsg.m_carStatusFrame.m_DynamicStatus.m_vPos.x = t * predPosA.x + q * predPosB.x;
             targetMsg.m_carStatusFrame.m_DynamicStatus.m_vPos.y = t * predPosA.y + q * predPosB.y;
             targetMsg.m_carStatusFrame.m_DynamicStatus.m_vPos.z = t * predPosA.z + q * predPosB.z;
-            // RPM and rotation take the raw ratio rather than the clamped t, so once the wait
-            // passes the window they extrapolate past recentMsg. At 100 ms the ratio is 1.5, which
-            // puts the slerp half a step beyond the newest rotation.
+            // RPM takes the raw ratio, while rotation takes the clamped t, so once the wait passes
+            // the window the rotation holds at recentMsg. At 100 ms the slerp stays at the newest
+            // rotation.
             targetMsg.m_carStatusFrame.m_DynamicStatus.carRPM = Mathf.Lerp(preMsg.m_carStatusFrame.m_DynamicStatus.carRPM, recentMsg.m_carStatusFrame.m_DynamicStatus.carRPM, lerpModleParam);
-            tempX = lerpModleParam;
+            tempX = t;
             targetMsg.m_carStatusFrame.m_DynamicStatus.m_qRot = Quaternion.SlerpUnclamped(preMsg.m_carStatusFrame.m_DynamicStatus.m_qRot, recentMsg.m_carStatusFrame.m_DynamicStatus.m_qRot, tempX);
         }
 
