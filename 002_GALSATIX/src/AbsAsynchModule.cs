@@ -107,7 +107,7 @@ public abstract class AbsAsynchModule  {
                 {
                     // Wait releases the lock while blocked. The loop rechecks the count after each
                     // wake.
-                    while(waitingTaskQueue.Count == 0)
+                    while(isRunning && waitingTaskQueue.Count == 0)
                         Monitor.Wait(logLook);
                     // After the swap, producers fill the other queue while the worker drains this
                     // one without holding the lock.
@@ -147,9 +147,13 @@ public abstract class AbsAsynchModule  {
     {
         if(!isRunning) return;
 
-        // The worker sees this only when it next tests the flag: after the current batch, or after
-        // a new task wakes it.
+        // The worker sees this when it next tests the flag: after the current batch, or when the
+        // pulse below wakes it from waiting.
         isRunning = false;
+        lock(logLook)
+        {
+            Monitor.Pulse(logLook);
+        }
     }
 	
     public virtual string GetID()
