@@ -36,11 +36,10 @@ public class AchievementControl : ControlBase
         if (ConfigData.NetStatus == ENetStatus.SingleGame)
         {
             ResponseBase responst = new ResponseBase();
-            // In local mode the money is added before OnFinish, so it is granted even when
-            // OnFinish reports the achievement was already finished.
-            ModelManager.GetModel<PlayerAttriModel>().AddMoney(achi._tableData._iRewardMoney);
+            // In local mode the money is added only when OnFinish succeeds.
             if (_model.OnFinish(achi))
             {
+                ModelManager.GetModel<PlayerAttriModel>().AddMoney(achi._tableData._iRewardMoney);
                 OnNetActionCall(responst);
             }
             else
@@ -94,14 +93,16 @@ public class AchievementControl : ControlBase
     public void RewardAchievementFromWeb(RecvMessage rmg)
     {
         ResponseBase response = new ResponseBase();
-        // The callback gets the server's code, but the achievement is marked finished whatever
-        // that code is.
+        // The callback gets the server's code; the achievement is marked finished only on success.
         response.errorCode = (EErrorCode)rmg.GetDataI("ret");
         int id = rmg.GetDataI("tplId");
         Achievement achi = _model.GetAchievementInfo(id);
         // GetAchievementInfo returns null for an unknown or already finished id, in which case
-        // OnFinish throws on it.
-        _model.OnFinish(achi);
+        // OnFinish is skipped.
+        if (achi != null && response.errorCode == EErrorCode.ErrorCode_Success)
+        {
+            _model.OnFinish(achi);
+        }
         OnNetActionCall(response);
     }
 }
