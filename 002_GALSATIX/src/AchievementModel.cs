@@ -251,7 +251,10 @@ public class AchievementModel : ModelBase
         {
             // Buckets are refilled from the table each load, so every table id gets listed,
             // finished or not.
-            _dicAchievementType[data._eAchievementType].Add(data._iId);
+            if (!_dicAchievementType[data._eAchievementType].Contains(data._iId))
+            {
+                _dicAchievementType[data._eAchievementType].Add(data._iId);
+            }
             if (_listFinish.Contains(data._iId))
             {
                 continue;
