@@ -26,7 +26,7 @@ public class ActivityIcon
         if (!_icons.ContainsKey(style))
         {
             _icons.Add(style, this);
-            ui.Init((int)style);
+            if (this.ui != null) ui.Init((int)style);
         }
     }
 
