@@ -552,6 +552,7 @@ public abstract class ActivityStyleBase : DBObject
             extendValue = 0;
             rewardFlag = 0;
             ActivityDataBase data = null;
+            bool seeded = false;
             for (int i = 0, max = activityData.listChildId.Count; i < max; ++i)
             {
                 data = activityModel.GetData(activityData.listChildId[i]);
@@ -561,10 +562,10 @@ public abstract class ActivityStyleBase : DBObject
                     continue;
                 }
 
-                // Seeding is tied to index 0, so when the first child has no data the seed comes
-                // from the next child, compared against the defaults.
-                if (i == 0)
+                // The first child with loaded data seeds the merged times.
+                if (!seeded)
                 {
+                    seeded = true;
                     startTime = data.startTime;
                     endTime = data.endTime;
                     startRewardTime = data.startRewardTime;
