@@ -25,7 +25,7 @@ public class ActivityStyle_CarPerformanceTarget : ActivityStyleBase
         for (int i = listChildId.Count - 1; i >= 0; --i)
         {
             data = activityModel.GetData(listChildId[i]);
-            if (data.status != ActivityStatus.Open)
+            if (data == null || data.status != ActivityStatus.Open)
             {
                 continue;
             }
