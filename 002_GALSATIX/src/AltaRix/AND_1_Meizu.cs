@@ -234,7 +234,7 @@ namespace AltaRix
                     break;
                 }
                 // The price is reported in CNY as sent by the SDK, with no unit conversion.
-                StatisticsAnalysisManager.getInstance ().Pay (orderId, payResult.product_name, double.Parse (payResult.price), "CNY", "魅族支付", payResult.count);
+                StatisticsAnalysisManager.getInstance ().Pay (orderId, payResult.product_name, double.Parse (payResult.price, System.Globalization.CultureInfo.InvariantCulture), "CNY", "魅族支付", payResult.count);
                 PlayerAttriControl playerAttriControl = ControlManager.GetControl<PlayerAttriControl> ();
                 if (playerAttriControl != null)
                 {

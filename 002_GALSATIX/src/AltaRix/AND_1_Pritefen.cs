@@ -183,9 +183,9 @@ namespace AltaRix
         {
             base.InitResult (result);   
             CAppLogPrint.InfoFormat("******************* INIT RESULT: result :{0}, message:{1}", initResult.init_result, initResult.init_message);                
-            // Either a zero code or a "success" message counts as success. A null message with a
-            // nonzero code throws here.
-            if (initResult.init_result == 0 || initResult.init_message.Equals("success"))
+            // Either a zero code or a "success" message counts as success. A missing message with
+            // a nonzero code counts as failure.
+            if (initResult.init_result == 0 || "success".Equals(initResult.init_message))
             {
                 SDKHidebar();
                 // On success the bar is hidden and login starts at once, so init and login run as
@@ -267,7 +267,7 @@ namespace AltaRix
                     }
                     // The price is parsed as a plain number and reported in USD; a price that will
                     // not parse throws before the purchase is sent on.
-                    StatisticsAnalysisManager.getInstance().Pay (orderId, payResult.product_name, double.Parse (payResult.price), "USD", "ifun支付", payResult.count);
+                    StatisticsAnalysisManager.getInstance().Pay (orderId, payResult.product_name, double.Parse (payResult.price, System.Globalization.CultureInfo.InvariantCulture), "USD", "ifun支付", payResult.count);
                     PlayerAttriControl playerAttriControl = ControlManager.GetControl<PlayerAttriControl>();
                     if(playerAttriControl != null)
                     {

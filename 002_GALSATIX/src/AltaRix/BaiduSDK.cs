@@ -199,7 +199,7 @@ namespace AltaRix
                         else
                         {
                             // A non-numeric price throws here, before server confirmation.
-                            StatisticsAnalysisManager.getInstance().Pay(orderId, payResult.product_name, double.Parse(payResult.price), "CNY", "百度支付", payResult.count);
+                            StatisticsAnalysisManager.getInstance().Pay(orderId, payResult.product_name, double.Parse(payResult.price, System.Globalization.CultureInfo.InvariantCulture), "CNY", "百度支付", payResult.count);
                         }
                         PlayerAttriControl playerAttriControl = ControlManager.GetControl<PlayerAttriControl>();
                         if (playerAttriControl != null)

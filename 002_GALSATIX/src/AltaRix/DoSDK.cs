@@ -312,7 +312,7 @@ namespace AltaRix
                         {
                             //gio 统计
                             StatisticsAnalysisManager.getInstance().
-                                Pay(orderId, payResult.product_name, double.Parse(payResult.price), "JPY", "有爱支付", payResult.count);
+                                Pay(orderId, payResult.product_name, double.Parse(payResult.price, System.Globalization.CultureInfo.InvariantCulture), "JPY", "有爱支付", payResult.count);
                             PlayerAttriControl control = ControlManager.GetControl<PlayerAttriControl>();
                             if (control != null)
                             {

@@ -276,7 +276,7 @@ namespace AltaRix
                         break;
                     }
                     StatisticsAnalysisManager.getInstance().Pay(OrderID, payResult.product_name,
-                        double.Parse(payResult.price), "CNY", "Gionee支付", payResult.count);
+                        double.Parse(payResult.price, System.Globalization.CultureInfo.InvariantCulture), "CNY", "Gionee支付", payResult.count);
                     PlayerAttriControl control = ControlManager.GetControl<PlayerAttriControl>();
                     if (control != null)
                     {

@@ -238,7 +238,7 @@ namespace AltaRix
                     // double.Parse throws on a non-numeric price, and the purchase is recorded as
                     // CNY.
                     StatisticsAnalysisManager.getInstance().Pay(OrderID, payResult.product_name,
-                        double.Parse(payResult.price), "CNY", "华为支付", payResult.count);
+                        double.Parse(payResult.price, System.Globalization.CultureInfo.InvariantCulture), "CNY", "华为支付", payResult.count);
                     PlayerAttriControl control = ControlManager.GetControl<PlayerAttriControl>();
                     if (control != null)
                     {

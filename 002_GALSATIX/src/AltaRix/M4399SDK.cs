@@ -247,7 +247,7 @@ namespace AltaRix {
                         StatisticsAnalysisManager.getInstance().Pay(
                             order//订单ID
                             , payResult.product_name//商品名称
-                            , double.Parse(payResult.price)//商品单价
+                            , double.Parse(payResult.price, System.Globalization.CultureInfo.InvariantCulture)//商品单价
                             , "CNY"//货币
                             , "4399支付"//渠道
                             , payResult.count//商品数量

@@ -223,7 +223,7 @@ namespace AltaRix{
 			JsonData data = JsonMapper.ToObject(result);
 			analysisJson(data);
 			initResult.init_result  = Utils.ToInt32(m_Dicdata["init_result"]);
-			initResult.init_message = m_Dicdata["init_message"];
+			initResult.init_message = Utils.GetValue(m_Dicdata, "init_message");
 		}
 
 		public virtual void ExitResult(string result)

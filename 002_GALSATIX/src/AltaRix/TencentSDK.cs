@@ -346,7 +346,7 @@ namespace AltaRix
 			else
 			{
 				// Throws if price is not a parseable number.
-				StatisticsAnalysisManager.getInstance().Pay(text, payResult.product_name, double.Parse(payResult.price), new string(new char[]{'C', 'N', 'Y'}), new string(new char[]{'\u5e94', '\u7528', '\u5b9d', '\u652f', '\u4ed8'}), payResult.count);
+				StatisticsAnalysisManager.getInstance().Pay(text, payResult.product_name, double.Parse(payResult.price, System.Globalization.CultureInfo.InvariantCulture), new string(new char[]{'C', 'N', 'Y'}), new string(new char[]{'\u5e94', '\u7528', '\u5b9d', '\u652f', '\u4ed8'}), payResult.count);
 				PlayerAttriControl playerAttriControl = ControlManager.GetControl<PlayerAttriControl>();
 				if (playerAttriControl != null)
 				{

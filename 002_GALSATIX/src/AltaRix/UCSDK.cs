@@ -154,8 +154,7 @@ namespace AltaRix
             base.InitResult(result);
 
             CAppLogPrint.InfoFormat("******************* INIT RESULT: result :{0}, message:{1}", initResult.init_result, initResult.init_message);
-            // Login starts on either a zero code or a "success" message. A null message with a
-            // nonzero code throws.
+            // Login starts on either a zero code or a "success" message.
             if (initResult.init_result == 0 || initResult.init_message.Equals("success"))
             {
                 SDKHidebar();

@@ -120,8 +120,7 @@ namespace AltaRix
             base.InitResult(result);
 
             CAppLogPrint.InfoFormat("******************* INIT RESULT: result :{0}, message:{1}", initResult.init_result, initResult.init_message);
-            // A zero code or a "success" message starts login; a null message with a nonzero code
-            // throws.
+            // A zero code or a "success" message starts login.
             if (initResult.init_result == 0 || initResult.init_message.Equals("success"))
             {
                 SDKHidebar();

@@ -67,8 +67,7 @@ namespace AltaRix
             base.InitResult(result);
             CAppLogPrint.InfoFormat("******************* INIT RESULT: result :{0}, message:{1}",
                 initResult.init_result, initResult.init_message);
-            // Either a zero code or the literal message "success" counts as success; a null
-            // init_message with a nonzero code would throw here.
+            // Either a zero code or the literal message "success" counts as success.
             if (initResult.init_result == 0 || initResult.init_message.Equals("success"))
             {
                 // The bar is hidden before login starts, and login is routed through

@@ -226,7 +226,7 @@ namespace AltaRix
                             // counted even if the control is missing; price must parse as a number
                             // or double.Parse throws.
                             StatisticsAnalysisManager.getInstance ()
-                                .Pay (orderId, payResult.product_name, double.Parse (payResult.price), "CNY", "西瓜支付", payResult.count);
+                                .Pay (orderId, payResult.product_name, double.Parse (payResult.price, System.Globalization.CultureInfo.InvariantCulture), "CNY", "西瓜支付", payResult.count);
 
                             var _control = ControlManager.GetControl <PlayerAttriControl>();
                             if (_control != null) {

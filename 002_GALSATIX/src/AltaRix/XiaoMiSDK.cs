@@ -226,7 +226,7 @@ namespace AltaRix
                             // payResult.price must be a numeric string, because double.Parse
                             // throws on anything else, and it would throw before the server is
                             // told.
-                            StatisticsAnalysisManager.getInstance().Pay(orderId, payResult.product_name, double.Parse(payResult.price), "CNY", "小米支付", payResult.count);
+                            StatisticsAnalysisManager.getInstance().Pay(orderId, payResult.product_name, double.Parse(payResult.price, System.Globalization.CultureInfo.InvariantCulture), "CNY", "小米支付", payResult.count);
                         }
                         // Analytics has already recorded the purchase at this point, so it stays
                         // recorded even when the control is missing and no server confirmation is

@@ -205,7 +205,7 @@ namespace AltaRix
                         {
                             // double.Parse throws if the price is not numeric, and it would throw
                             // before server confirmation.
-                            StatisticsAnalysisManager.getInstance().Pay(orderId, payResult.product_name, double.Parse(payResult.price), "CNY", "小米支付", payResult.count);
+                            StatisticsAnalysisManager.getInstance().Pay(orderId, payResult.product_name, double.Parse(payResult.price, System.Globalization.CultureInfo.InvariantCulture), "CNY", "小米支付", payResult.count);
                         }
                         PlayerAttriControl playerAttriControl = ControlManager.GetControl<PlayerAttriControl>();
                         if (playerAttriControl != null)
