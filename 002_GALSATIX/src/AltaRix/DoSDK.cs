@@ -35,7 +35,7 @@ namespace AltaRix
         override public void SDKPay(OrderInfo orderInfo)
         {
             // Turns off the current view's collider so the screen takes no input while the payment
-            // runs. PayResult turns it back on.
+            // runs. PayResult turns it back on, or the branch below when no pay call can be made.
             Singleton<GUIManager>.Instance.SetCurViewCollider(false);
 
             DoSDKPayInfo info = new DoSDKPayInfo();
@@ -60,6 +60,7 @@ namespace AltaRix
             else
             {
                 CAppLogPrint.ErrorFormat("SDK---> PlatformSDK  can't find AndroidJavaObject!");
+                Singleton<GUIManager>.Instance.SetCurViewCollider(true);
             }
         }
 
