@@ -167,11 +167,15 @@ namespace AltaRix
             base.LoginResult (result);
             CAppLogPrint.InfoFormat ("SDK--->  result:{0}", result);
     
-            // This check only logs; a null result still throws at SourceType below.
+            // Logs a missing result or message; a missing result stops handling here.
             if (loginResult == null || loginResult.login_message == null)
             {
                 CAppLogPrint.ErrorFormat ("Login result failed...");
             }   
+            if (loginResult == null)
+            {
+                return;
+            }
             
             if (Application.platform == RuntimePlatform.Android)
             {
@@ -220,6 +224,10 @@ namespace AltaRix
             if (payResult == null || payResult.description == null)
             {
                 CAppLogPrint.ErrorFormat ("pay result failed...");
+            }
+            if (payResult == null)
+            {
+                return;
             }
             
             // Only result 0 grants the purchase; other codes are just logged.

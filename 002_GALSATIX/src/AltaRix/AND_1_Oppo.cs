@@ -195,11 +195,15 @@ namespace AltaRix {
         {
             base.LoginResult (result);
 
-            // This check only logs; a null result still throws below.
+            // Logs a missing result or message; a missing result stops handling here.
             if (loginResult == null || loginResult.login_message == null)
             {
                 CAppLogPrint.ErrorFormat("Login result failed...");
             }   
+            if (loginResult == null)
+            {
+                return;
+            }
             
             if(Application.platform == RuntimePlatform.Android)
             {
@@ -246,6 +250,10 @@ namespace AltaRix {
             {
                 CAppLogPrint.ErrorFormat("pay result failed...");
             }            
+            if (payResult == null)
+            {
+                return;
+            }
             switch (payResult.result)
             {
                 case 0:                    

@@ -202,11 +202,15 @@ namespace AltaRix
         public override void LoginResult (string result)
         {
             base.LoginResult (result);
-            // This check only logs; a null result still throws on the SourceType assignment below.
+            // Logs a missing result or message; a missing result stops handling here.
             if (loginResult == null || loginResult.login_message == null)
             {
                 CAppLogPrint.ErrorFormat("Login result failed...");
             }   
+            if (loginResult == null)
+            {
+                return;
+            }
             
             if(Application.platform == RuntimePlatform.Android)
             {
@@ -249,10 +253,14 @@ namespace AltaRix
         public override void PayResult (string result)
         {
             base.PayResult (result);
-            // This check only logs; a null payResult still throws at the switch.
+            // Logs a missing result or description; a missing result stops handling here.
             if (payResult == null || payResult.description == null)
             {
                 CAppLogPrint.ErrorFormat("pay result failed...");
+            }
+            if (payResult == null)
+            {
+                return;
             }
             
             // Only result 0 grants the purchase; every other code is just logged.

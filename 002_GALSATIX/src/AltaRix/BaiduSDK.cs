@@ -141,6 +141,8 @@ namespace AltaRix
             CAppLogPrint.InfoFormat("SDK--->  result:{0}", result);
             if (loginResult == null || loginResult.login_message == null)
                 CAppLogPrint.ErrorFormat("Login result failed...");
+            if (loginResult == null)
+                return;
 
             if (Application.platform == RuntimePlatform.Android)
             {
@@ -185,6 +187,8 @@ namespace AltaRix
             base.PayResult(result);
             if (payResult == null || payResult.description == null)
                 CAppLogPrint.ErrorFormat("pay result failed...");
+            if (payResult == null)
+                return;
             switch (payResult.result)    //"0 成功， 1 订单参数错误，2 取消 3 支付异常，4 订单重复，5 未登陆"
             {
                 case 0:

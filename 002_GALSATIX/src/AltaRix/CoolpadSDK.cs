@@ -142,10 +142,14 @@ namespace AltaRix
         {
             base.LoginResult(result);
 
-            // A null result is only logged. The lines below still dereference loginResult.
+            // Logs a missing result or message; a missing result stops handling here.
             if (loginResult == null || loginResult.login_message == null)
             {
                 CAppLogPrint.ErrorFormat("Login result failed...");
+            }
+            if (loginResult == null)
+            {
+                return;
             }
 
 
@@ -203,6 +207,10 @@ namespace AltaRix
             if (payResult == null || payResult.description == null)
             {
                 CAppLogPrint.ErrorFormat("pay result failed...");
+            }
+            if (payResult == null)
+            {
+                return;
             }
 
             // Result codes: 0 success, 1 failure, 2 cancel, 3 executed, 4 repeat, 5 not logged in.

@@ -211,6 +211,10 @@ namespace AltaRix
             {
                 CAppLogPrint.ErrorFormat("Login result failed...");
             }
+            if (loginResult == null)
+            {
+                return;
+            }
 
             if (Application.platform == RuntimePlatform.Android)
             {
@@ -297,6 +301,10 @@ namespace AltaRix
             if (payResult == null || payResult.description == null)
             {
                 CAppLogPrint.ErrorFormat("pay result failed...");
+            }
+            if (payResult == null)
+            {
+                return;
             }
             switch (payResult.result)
             {

@@ -173,11 +173,14 @@ namespace AltaRix
 
             CAppLogPrint.InfoFormat("SDK--->  Gionee LoginResult:{0}", loginResult != null ? loginResult.login_result.ToString() : string.Empty);
 
-            // This only logs. Execution goes on, so a null loginResult throws on the next field
-            // access.
+            // Logs a missing result or message. A missing result or session stops handling here.
             if (loginResult == null || loginResult.login_message == null)
             {
                 CAppLogPrint.ErrorFormat("Login result failed...");
+            }
+            if (loginResult == null || loginResult.login_session == null)
+            {
+                return;
             }
             if (Application.platform == RuntimePlatform.Android)
             {
@@ -259,10 +262,14 @@ namespace AltaRix
 
             base.PayResult(result);
 
-            // This only logs. A null payResult still reaches the switch and throws there.
+            // Logs a missing result or description. A missing result stops handling here.
             if (payResult == null || payResult.description == null)
             {
                 CAppLogPrint.ErrorFormat("pay result failed...");
+            }
+            if (payResult == null)
+            {
+                return;
             }
             switch (payResult.result)
             {

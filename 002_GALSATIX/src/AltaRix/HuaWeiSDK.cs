@@ -169,10 +169,14 @@ namespace AltaRix
         {
             base.LoginResult(result);
 
-            // This only logs. A null loginResult throws on the next line.
+            // Logs a missing result or message; a missing result stops handling here.
             if (loginResult == null || loginResult.login_message == null)
             {
                 CAppLogPrint.ErrorFormat("Login result failed...");
+            }
+            if (loginResult == null)
+            {
+                return;
             }
 
             if (Application.platform == RuntimePlatform.Android)
@@ -223,6 +227,10 @@ namespace AltaRix
             if (payResult == null || payResult.description == null)
             {
                 CAppLogPrint.ErrorFormat("pay result failed...");
+            }
+            if (payResult == null)
+            {
+                return;
             }
             // Only code 0 delivers the purchase. Every other code is logged and nothing else
             // happens.

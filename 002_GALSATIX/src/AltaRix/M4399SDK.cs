@@ -168,9 +168,11 @@ namespace AltaRix {
             // The base call parses the string into loginResult.
             base.LoginResult(result);
 
-            // This check only logs; the lines after it still dereference loginResult.
+            // Logs a missing result or message; a missing result stops handling here.
             if (loginResult == null || loginResult.login_message == null)
                 CAppLogPrint.ErrorFormat("Login result failed...");
+            if (loginResult == null)
+                return;
             if (Application.platform == RuntimePlatform.Android)
                 loginResult.SourceType = eAppChannelSourceType.m4399;
             else
@@ -227,9 +229,11 @@ namespace AltaRix {
         {
             base.PayResult(result);
 
-            // This check only logs; payResult is still read below.
+            // Logs a missing result or description; a missing result stops handling here.
             if (payResult == null || payResult.description == null)
                 CAppLogPrint.ErrorFormat("pay result failed...");
+            if (payResult == null)
+                return;
 
             switch (payResult.result)
             {

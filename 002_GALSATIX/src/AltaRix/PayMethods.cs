@@ -212,11 +212,14 @@ namespace AltaRix {
         {
             base.LoginResult(result);
 
-            // This only logs. The code below still reads loginResult, so a null result would
-            // throw.
+            // Logs a missing result or message; a missing result stops handling here.
             if (loginResult == null || loginResult.login_message == null)
             {
                 CAppLogPrint.ErrorFormat("Login result failed...");
+            }
+            if (loginResult == null)
+            {
+                return;
             }
 
             #region 登陆渠道来源
@@ -282,10 +285,14 @@ namespace AltaRix {
         {
             base.PayResult(result);
 
-            // This only logs. The switch below still reads payResult.
+            // Logs a missing result or description; a missing result stops handling here.
             if (payResult == null || payResult.description == null)
             {
                 CAppLogPrint.ErrorFormat("pay result failed...");
+            }
+            if (payResult == null)
+            {
+                return;
             }
 
             switch (payResult.result)

@@ -185,6 +185,8 @@ namespace AltaRix {
 
             if (loginResult == null || loginResult.login_message == null)
                 CAppLogPrint.ErrorFormat("Login result failed...");
+            if (loginResult == null)
+                return;
             if (Application.platform == RuntimePlatform.Android)
                 loginResult.SourceType = eAppChannelSourceType.Qihoo;
             else
@@ -237,6 +239,8 @@ namespace AltaRix {
 
             if (payResult == null || payResult.description == null)
                 CAppLogPrint.ErrorFormat("pay result failed...");
+            if (payResult == null)
+                return;
 
             switch (payResult.result) {
                 case 0: //支付成功

@@ -204,11 +204,14 @@ namespace AltaRix
         {
             base.LoginResult(result);
 
-            // This only logs; execution continues and dereferences loginResult, which throws if it
-            // is null.
+            // Logs a missing result or message; a missing result stops handling here.
             if (loginResult == null || loginResult.login_message == null)
             {
                 CAppLogPrint.ErrorFormat("Login result failed...");
+            }
+            if (loginResult == null)
+            {
+                return;
             }
 
 			//给loginResult赋值相应的sdk类型
@@ -255,12 +258,16 @@ namespace AltaRix
         //pay result
         public override void PayResult(string result)
         {
-            // A null payResult only gets logged; the switch below will then throw.
             base.PayResult(result);
 
+            // Logs a missing result or description; a missing result stops handling here.
             if (payResult == null || payResult.description == null)
             {
                 CAppLogPrint.ErrorFormat("pay result failed...");
+            }
+            if (payResult == null)
+            {
+                return;
             }
 
             switch (payResult.result)

@@ -143,10 +143,14 @@ namespace AltaRix
         {
             base.LoginResult(result);
 
-            // This only logs and does not return, so a null loginResult throws below.
+            // Logs a missing result or message; a missing result stops handling here.
             if (loginResult == null || loginResult.login_message == null)
             {
                 CAppLogPrint.ErrorFormat("Login result failed...");
+            }
+            if (loginResult == null)
+            {
+                return;
             }
 
             //给loginResult赋值相应的sdk类型
@@ -198,10 +202,14 @@ namespace AltaRix
         {
             base.PayResult(result);
 
-            // This only logs; the switch dereferences payResult anyway.
+            // Logs a missing result or description; a missing result stops handling here.
             if (payResult == null || payResult.description == null)
             {
                 CAppLogPrint.ErrorFormat("pay result failed...");
+            }
+            if (payResult == null)
+            {
+                return;
             }
 
             switch (payResult.result)

@@ -159,10 +159,13 @@ namespace AltaRix
 
         public override void LoginResult(string result) {
             base.LoginResult (result);
-            // This only logs; execution continues, and a null loginResult throws on the SourceType
-            // assignment below.
+            // Logs a missing result or message; a missing result stops handling here.
             if (loginResult == null || loginResult.login_message == null) {
                 CAppLogPrint.ErrorFormat("Login result failed...");
+            }
+            if (loginResult == null)
+            {
+                return;
             }
 
             if (Application.platform == RuntimePlatform.Android)
@@ -205,9 +208,13 @@ namespace AltaRix
 
         public override void PayResult(string result) {
             base.PayResult (result);
-            // This only logs; a null payResult still throws at the switch.
+            // Logs a missing result or description; a missing result stops handling here.
             if (payResult == null || payResult.description == null) {
                 CAppLogPrint.ErrorFormat ("pay result failed...");
+            }
+            if (payResult == null)
+            {
+                return;
             }
 
             switch (payResult.result) {

@@ -158,6 +158,8 @@ namespace AltaRix
             base.LoginResult(result);
             if (loginResult == null || loginResult.login_message == null)
                 CAppLogPrint.ErrorFormat("Login result failed...");
+            if (loginResult == null)
+                return;
 
             // SourceType tells broadcast listeners which channel and platform the login came from.
             if (Application.platform == RuntimePlatform.Android)
@@ -206,6 +208,8 @@ namespace AltaRix
             base.PayResult(result);
             if (payResult == null || payResult.description == null)
                 CAppLogPrint.ErrorFormat("pay result failed...");
+            if (payResult == null)
+                return;
             switch (payResult.result)    //"0 成功， 1 订单参数错误，2 取消 3 支付异常，4 订单重复，5 未登陆"
             {
                 case 0:

@@ -144,6 +144,8 @@ namespace AltaRix
             base.LoginResult(result);
             if (loginResult == null || loginResult.login_message == null)
                 CAppLogPrint.ErrorFormat("Login result failed...");
+            if (loginResult == null)
+                return;
 
             if (Application.platform == RuntimePlatform.Android)
             {
@@ -187,6 +189,8 @@ namespace AltaRix
             base.PayResult(result);
             if (payResult == null || payResult.description == null)
                 CAppLogPrint.ErrorFormat("pay result failed...");
+            if (payResult == null)
+                return;
             // Codes per comment: 0 success, 1 bad parameters, 2 cancelled, 3 payment error, 4
             // duplicate, 5 not logged in.
             switch (payResult.result)    //"0 成功， 1 订单参数错误，2 取消 3 支付异常，4 订单重复，5 未登陆"
