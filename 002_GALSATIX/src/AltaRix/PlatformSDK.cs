@@ -995,7 +995,7 @@ public void clearNotification()
                 return;
             }
             CAppLogPrint.InfoFormat("JPush---> 极光推送查询所有标签, 自定义序列号:{0}", JPushSequence());
-            _javaObj.Call("JPushDeleteTags", JPushSequence());
+            _javaObj.Call("JPushGetAllTags", JPushSequence());
         }
         #endregion
 
