@@ -198,10 +198,14 @@ namespace AltaRix
 			{
 				result
 			});
-			// Only logs; the code below still reads loginResult, so a null result throws here.
+			// Logs; a null result stops here, while a missing message only logs.
 			if (loginResult == null || loginResult.login_message == null)
 			{
 				CAppLogPrint.ErrorFormat(new StringBuilder().Append("Login result failed...").ToString(), new object[0]);
+				if (loginResult == null)
+				{
+					return;
+				}
 			}
 			if (Application.platform == RuntimePlatform.Android)
 			{
@@ -333,8 +337,12 @@ namespace AltaRix
 			{
 				CAppLogPrint.ErrorFormat(new StringBuilder().Append("pay result failed...{0}").ToString(), new object[]
 				{
-					payResult.description
+					payResult == null ? string.Empty : payResult.description
 				});
+				if (payResult == null)
+				{
+					return;
+				}
 			}
 			string text = payResult.order_serial;
 			// The purchase is reported only when both the user id and the order serial are
