@@ -43,8 +43,8 @@ namespace AssetBundles
         public static AbDependencies Load(string text)
         {
             string[] split = text.Split(delimiter);
-            // Text without any '-' yields null.
-            if (split.Length <= 1)
+            // Text with fewer than two '-' yields null.
+            if (split.Length <= 2)
             {
                 return null;
             }
