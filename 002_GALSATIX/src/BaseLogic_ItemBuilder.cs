@@ -759,6 +759,7 @@ public class EquipItem : GameItem
 		// _dicMaterialPref is indexed by the slot's order in _dicNeedMaterial, so both must keep
 		// the same order and length.
 		Table_ItemStrengthen itemData = TableInit.ItemStrengthenInfo[_EquipmentDefineData._iEquipmentTableId];
+		_iEquipPref = _EquipmentDefineData._iOriPR;
 		if (itemData != null)
 		{
 			_iEquipPref = 0;
