@@ -255,8 +255,8 @@ public class BaseLogic_Level : ILevelLogic
 		
 		float wrapTime = myself.GetMaxBestLap();
 		
-		// A zero lap time is taken over the stored record; otherwise the lower lap time is kept.
-		if (gameLevel._fSingleWrapTime <= 0 || wrapTime == 0 || wrapTime < gameLevel._fSingleWrapTime)
+		// A zero lap time never replaces the stored record; otherwise the lower lap time is kept.
+		if (wrapTime > 0 && (gameLevel._fSingleWrapTime <= 0 || wrapTime < gameLevel._fSingleWrapTime))
 		{
 			response.fSingleWrapTime = wrapTime;
 		}
