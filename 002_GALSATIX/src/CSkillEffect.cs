@@ -194,6 +194,9 @@ public class CSkillEffect {
 	/// </summary>
 	public void SetExpired()
 	{
+		if (m_bExpired) {
+			return;
+		}
 
 		m_bExpired = true;
 
