@@ -107,15 +107,15 @@ public bool AddSkillEffect(Character Player,int effectID, float effectValue, flo
 	
 		int iCount = 0;
 		shouldAdd = true;
-		// Adds unless more than overlayCountAllow copies already exist. For example, with 2
-		// allowed and 2 present it still adds a third, and it refuses only once 3 exist.
+		// Adds unless overlayCountAllow copies already exist. For example, with 2
+		// allowed and 2 present it refuses a third.
 		foreach (CSkillEffect p in m_SkillEffectList)
 		{ 
 
 			if (p.GetEffectID () == effectID) {
 				iCount += 1;
 
-				if (iCount > overlayCountAllow) {
+				if (iCount >= overlayCountAllow) {
 				
 					shouldAdd = false;
 					break;
