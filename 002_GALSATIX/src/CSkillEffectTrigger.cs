@@ -259,9 +259,8 @@ public class CSkillEffectTrigger
 
 
 	/// <summary>
-	/// This handler also serves the ALWAYS_EXIST burning type. The flag comes from the static
-	/// last-requested type, not from this effect, so a later GetTriggerDeal call for another type
-	/// changes how this effect's Stop is applied.
+	/// This handler also serves the ALWAYS_EXIST burning type. The flag comes from this effect's
+	/// own type.
 	/// </summary>
 	static bool Trigger_BoostSpeedPercentage(Enum_TriggerType triggerType, Character player, CSkillEffect skilleffect)
 	{
@@ -287,11 +286,11 @@ public class CSkillEffectTrigger
 
 			// The same flag expression must be used on Stop, so the change is undone in the same
 			// mode it was applied.
-			m_CarPhysicsEffect.ChangeBoostAcc(skilleffect.effectValue, _lastSkillEffectType == 
+			m_CarPhysicsEffect.ChangeBoostAcc(skilleffect.effectValue, skilleffect.GetEffectType () == 
 				ESkillEffectType.SKILLEFFECTTYPE_NITRO_BURNING_SPEED_ALWAYS_EXIST);
 		} else if (triggerType == Enum_TriggerType.Effect_Stop) {
 			GALSATIX.GALSATIXLogs.SkillLog ("氮气加速的百分比增加XX结束:" + skilleffect.effectValue);
-			m_CarPhysicsEffect.ChangeBoostAcc(-(skilleffect.effectValue), _lastSkillEffectType == 
+			m_CarPhysicsEffect.ChangeBoostAcc(-(skilleffect.effectValue), skilleffect.GetEffectType () == 
 				ESkillEffectType.SKILLEFFECTTYPE_NITRO_BURNING_SPEED_ALWAYS_EXIST);
 		}
 
@@ -345,9 +344,8 @@ public class CSkillEffectTrigger
 	}
 
 	/// <summary>
-	/// Records effectType as the last requested type before dispatching. The BoostSpeedPercentage
-	/// handler reads it when it runs. Returns null for unmapped types, and the caller then drops
-	/// the effect.
+	/// Records effectType as the last requested type before dispatching. Returns null for
+	/// unmapped types, and the caller then drops the effect.
 	/// </summary>
 	public static TriggerEffect GetTriggerDeal(ESkillEffectType effectType )
 	{
@@ -391,8 +389,7 @@ public class CSkillEffectTrigger
 
 		case ESkillEffectType.SKILLEFFECTTYPE_NITRO_BURNING_SPEED:
 			return new TriggerEffect (Trigger_BoostBurnSpeed);
-		// Reuses the nitro acceleration handler. The ALWAYS_EXIST distinction reaches it only
-		// through _lastSkillEffectType.
+		// Reuses the nitro acceleration handler, which tells ALWAYS_EXIST by the effect's type.
 		case ESkillEffectType.SKILLEFFECTTYPE_NITRO_BURNING_SPEED_ALWAYS_EXIST:
 			return new TriggerEffect (Trigger_BoostSpeedPercentage);
 
