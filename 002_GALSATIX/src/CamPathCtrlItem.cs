@@ -182,7 +182,7 @@ public class CamPathCtrlItem
         // CountDownCount.
         if (_camPathType == eCamPathType.CountDownCamPath && (_camPathList.Count - _playingIndex) >= 1 && _camPathList.Count - _playingIndex <= CamPathManager.CountDownCount)
         {
-            ControlManager.GetControl<InGamingControl>().SetCountDownUI(false, _camPathList.Count - _playingIndex);
+            ControlManager.GetControl<InGamingControl>().SetCountDownUI(true, _camPathList.Count - _playingIndex);
         }
     }
 
