@@ -41,8 +41,8 @@ public class CamPathManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Fetches the CameraPathAnimator on the object and forwards to the overload; pathSpeed is not
-    /// applied to the animator there.
+    /// Fetches the CameraPathAnimator on the object and forwards to the overload, which applies
+    /// pathSpeed to the animator.
     /// </summary>
     public static void StartCamAnimator(GameObject go, float pathSpeed)
     {
@@ -65,6 +65,7 @@ public class CamPathManager : MonoBehaviour
         // Rewinds to the path start so each play begins from the first point rather than where the
         // last run stopped.
         camAni.Seek(0);
+        camAni.pathSpeed = pathSpeed;
         camAni.enabled = true;
         camAni.Play();
     }
@@ -183,10 +184,10 @@ public class CamPathManager : MonoBehaviour
         }
         if (camPathType == eCamPathType.SceneryCamPath)
         {
-            // This random pick is built, but the scenery control item receives the full scenery
-            // list.
+            // The scenery control item receives at most SceneCameraRandomCount paths, picked at
+            // random from the scene list.
             List<CameraPathItem> randomList = MathsUtils.Random<CameraPathItem>(sceneData._listSceneryCamPath, SceneCameraRandomCount);           
-            _sceneCtrlItem = new CamPathCtrlItem(camPathType, sceneData._listSceneryCamPath, oriMode);
+            _sceneCtrlItem = new CamPathCtrlItem(camPathType, randomList, oriMode);
             _sceneCtrlItem.Play(() =>
             {
                 if (finishAction != null)
