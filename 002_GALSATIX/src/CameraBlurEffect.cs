@@ -164,6 +164,7 @@ public class CameraBlurEffect
 		}
 
 		_bBlendBraken = true;
+		mAmplifyColor.LutBlendTexture = _newLutBlendTexture;
 		_bCamColorBlendAnim = true;
 		_fCamSpeed = 1.0f;
 	}
