@@ -62,7 +62,7 @@ public class CameraOrbit : SmoothTouching, EventManager.EventProcessInterface
 
     private void ResetXAngle()
     {
-        mEularAngleX = transform.rotation.x;
+        mEularAngleX = transform.eulerAngles.x;
     }
 
     protected override void HInertialTouchingCtrl()
@@ -113,9 +113,9 @@ public class CameraOrbit : SmoothTouching, EventManager.EventProcessInterface
 
             gameObject.transform.RotateAround(TargetTransform.position, gameObject.transform.right, mVCrtSpeed * vRotSpeed);
             var testx = ClampXAngle(gameObject.transform.eulerAngles.x);
-            // Limits are mEularAngleX - vMinimumTilt to mEularAngleX + VMaximumTilt. With the
-            // values from GetConfigData and a reference of 0, that is 5 to 60.
-            var newAngle = Utils.ClampAngle(testx, ClampXAngle(mEularAngleX - vMinimumTilt), ClampXAngle(mEularAngleX + VMaximumTilt));
+            // Limits are mEularAngleX + vMinimumTilt to mEularAngleX + VMaximumTilt. With the
+            // values from GetConfigData and a reference of 0, that is -5 to 60.
+            var newAngle = Utils.ClampAngle(testx, ClampXAngle(mEularAngleX + vMinimumTilt), ClampXAngle(mEularAngleX + VMaximumTilt));
             // If Utils.ClampAngle moves the angle by more than 1 degree, the whole step is undone
             // rather than partly applied.
             if (Mathf.Abs(newAngle - testx) > 1f)
