@@ -131,9 +131,9 @@ public class CarCheckPointMgr : MonoBehaviour, EventManager.EventProcessInterfac
 
     void _ShowLapsCheckPoint()
     {
-        // A guard of greater-than lets nCurrentLaps equal Count through, and that index is out of
-        // range below.
-        if (nCurrentLaps > mLapsNumberCheckPoint.Count)
+        // A lap index without a matching number marker shows nothing, unless it is the last lap,
+        // which only hides the markers below.
+        if (nCurrentLaps >= mLapsNumberCheckPoint.Count && !bIsLastLap)
         { return; }
 
         // 避免跳帧的问题，当前Laps已经显示过了，则不要再显示
