@@ -46,8 +46,8 @@ public class CarComponentsMgr : MonoBehaviour, EventManager.EventProcessInterfac
     }
 
     /// <summary>
-    /// Every registered manager gets this event; CarUniqueID is never compared here, so all cars
-    /// apply the change.
+    /// Every registered manager gets this event; only the manager whose CarUniqueID matches the
+    /// param applies the change.
     /// </summary>
     public void ProcessEvent(eEventDefine evt, EventManager.EventParamInterface param)
     {
@@ -61,7 +61,7 @@ public class CarComponentsMgr : MonoBehaviour, EventManager.EventProcessInterfac
 
     private void ResponseComponents(CarComponentParam ccp)
     {
-        if (ccp == null)
+        if (ccp == null || ccp.CarUniqueID != CarUniqueID)
         {
             return;
         }
