@@ -286,7 +286,7 @@ public class CarControl : EventManager.EventProcessInterface
 
     public void SetReqOtherCarRealTime()
     {
-        if (_renderCar == null && _renderCar._carPhysics == null && !_renderCar._carPhysics.isActiveAndEnabled)
+        if (_renderCar == null || _renderCar._carPhysics == null || !_renderCar._carPhysics.isActiveAndEnabled)
         {
             return;
         }
