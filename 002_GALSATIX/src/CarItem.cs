@@ -150,7 +150,7 @@ public class CarItem : GameItem
                          index++;
                  }
              }
-             while (random > 0 ? true :false);
+             while (random > 0 && deputyDictionary.Count > 0 ? true :false);
             _dicFacadeSoltDeputyAttribute.Add(solt, deputyValue);
         }
 
@@ -576,7 +576,11 @@ public class CarItem : GameItem
     {
         if (!IsHaveCarColour(info.iColourTableID))
         {
-            _CarColourList.Add(info);
+            int iListed = _CarColourList.FindIndex(c => c.iColourTableID == info.iColourTableID);
+            if (iListed >= 0)
+                _CarColourList[iListed] = info;
+            else
+                _CarColourList.Add(info);
         }
         return true;
     }
@@ -722,7 +726,11 @@ public class CarItem : GameItem
                 _dicCarAppliqueList.TryGetValue(posType, out listInfo);
                 // This add only happens on the existing-list path. When the position has no list
                 // yet, an empty list is created and info is not added to it.
-                listInfo.Add(info);
+                int iListed = listInfo.FindIndex(a => a.iApplique == info.iApplique);
+                if (iListed >= 0)
+                    listInfo[iListed] = info;
+                else
+                    listInfo.Add(info);
             }
             else
             {
