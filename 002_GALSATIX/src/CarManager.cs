@@ -479,8 +479,8 @@ public class CarManager : MonoBehaviour, EventManager.EventProcessInterface
 
 
     /// <summary>
-    /// Waits until JointCar clears m_bIsCreatingCar. If the load failed, the flag stays true and
-    /// this waits forever.
+    /// Waits until JointCar clears m_bIsCreatingCar. If the load failed, LoadCarData clears the
+    /// flag instead.
     /// </summary>
     private IEnumerator SwitchingCarWithULongIDInternal(Action<GameObject> action)
     {
@@ -555,6 +555,7 @@ public class CarManager : MonoBehaviour, EventManager.EventProcessInterface
         else
         {
             CAppLogPrint.ErrorFormat("EEEEEEEEEERRRRRRRRRRRR -------------------  {0} ", m_sCarURL);
+            m_bIsCreatingCar = false;
         }
     }
 
@@ -698,7 +699,7 @@ public class CarManager : MonoBehaviour, EventManager.EventProcessInterface
         // "<path>/screen_1920x1080_2024-01-31_13-05-09.png". Two shots taken within the same
         // second overwrite each other.
         screenShotFilename = string.Format("{0}/screen_{1}x{2}_{3}.png",
-                     path,
+                     string.IsNullOrEmpty(path) ? Application.persistentDataPath : path,
                          width, height,
                          System.DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss"));
         lastScreenshot = screenShotFilename;
@@ -741,6 +742,7 @@ public class CarManager : MonoBehaviour, EventManager.EventProcessInterface
         if (destroyCarGo) Utils.SafeDestroyGameObject(m_LastCarGo);
         else
         {
+            if (m_GarageCar != null && m_GarageCar != m_LastCarGo) Utils.SafeDestroyGameObject(m_GarageCar);
             m_GarageCar = m_LastCarGo;
             _GarageCarItem = _carItem;
             if (!notUseInGameDBData)
