@@ -474,7 +474,7 @@ public class CarPhysics : MonoBehaviour
         // use.
         set
         {
-            if (!SetNitroState(value))
+            if (!SetNitroState(value) && value != 0)
             {
                 m_carControl.OnUseFailed();
             }
@@ -493,7 +493,7 @@ public class CarPhysics : MonoBehaviour
     /// </summary>
     bool SetNitroState(int value)
     {
-        if (BoostIsLock)
+        if (BoostIsLock && value != 0)
         {
             return false;
         }
@@ -961,7 +961,7 @@ public class CarPhysics : MonoBehaviour
     /// </summary>
     void Update()
     {
-        if(Input.GetKeyDown(KeyCode.Y))
+        if(Debug.isDebugBuild && Input.GetKeyDown(KeyCode.Y))
         {
             maxSubNitroTotal = 0;
         }

@@ -6,6 +6,9 @@ namespace UnityEngine
 {
     public static class Debug
     {
+        // The host runs as a release build.
+        public static bool isDebugBuild { get { return false; } }
+
         public static void Log(object message)
         {
             Write(LogType.Log, message, null);
