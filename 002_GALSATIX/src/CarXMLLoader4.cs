@@ -212,7 +212,7 @@ public class ActivityTimeLimitOpen_TableLoader : CTextBaseProcessor
         {
             return;
         }
-        // Ascending by sort; the comparer never returns 0, so rows with equal sort values come in
+        // Ascending by sort; the sort is not stable, so rows with equal sort values come in
         // no fixed order.
         list.Sort((t1, t2) =>
         {
@@ -220,7 +220,11 @@ public class ActivityTimeLimitOpen_TableLoader : CTextBaseProcessor
             {
                 return 1;
             }
-            return -1;
+            if (t1.sort < t2.sort)
+            {
+                return -1;
+            }
+            return 0;
         });
     }
 
