@@ -63,7 +63,7 @@ public class Character_NPC : Character
     {
         // The distance marker is shown only for cars ranked ahead of the player and at least 100
         // units away.
-        if (GetCarRanking() < GetMe().GetCarRanking() ||
+        if (GetCarRanking() >= GetMe().GetCarRanking() ||
             _currentCharacterData == null || _currentCharacterData._racerData == null || _currentCharacterData._racerData.DistanceToPlayer < 100f)
         {
             if (carDistance != null) carDistance.SetState(false);
