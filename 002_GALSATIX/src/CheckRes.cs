@@ -182,6 +182,7 @@ public class CheckRes : Singleton<CheckRes>, UpdateComponent
 	private void Initialize_downfile(string downFileName, Enum_FileListType eFileListType)
 	{
 		state = Enum_CheckRes.CheckRes_LocalFILELIST;
+        _LocalFileVerList.Clear();
         _strLocalFilePath = string.Empty;
 		
 	    _strDownFileList = downFileName + CUrlManager.FileListFileName__Suffix;
@@ -256,7 +257,6 @@ public class CheckRes : Singleton<CheckRes>, UpdateComponent
 		}
         if (!succeed)
         {
-            checkfilelistFinish();
             DownLoadError(Enum_CheckRes.CheckRes_FILELIST, fileName, error);
             return;
         }
@@ -300,7 +300,6 @@ public class CheckRes : Singleton<CheckRes>, UpdateComponent
             _LocalFileVerList.Save(_strLocalFilePath);
             CAppLogPrint.InfoFormat("loadFileVerList -- {0} ---- _ServerFileVerList -- {1} ------- _LocalFileVerList -- {2}", loadFileVerList.Count, _ServerFileVerList.Count, _LocalFileVerList.Count);
         }
-        _LocalFileVerList.Clear();
         checkfilelistFinish();        
     }
     private void checkfilelistFinish()
@@ -493,6 +492,7 @@ public class CheckRes : Singleton<CheckRes>, UpdateComponent
     private void ReChongShi_Resource()
     {
         state = Enum_CheckRes.CheckRes_RESOURCE;
+        _AllCountLength -= _lCurrentLength;
         StartDownloadUnityFile();
     }
 
