@@ -576,6 +576,7 @@ public class CheckUpdateRes : UpdateComponent
         {
             long unzipCurrent = 0;
             long unzipTotal = 0;
+            if (file_7z != null)
             lock (file_7z)
             {
                 if (file_7z != null)
@@ -2167,11 +2168,11 @@ public class CheckUpdateRes : UpdateComponent
         {
             threshold = 20;
         }
-        if (_AllCountLength > (threshold * 1024 * 1204))
+        if (_AllCountLength > ((long)threshold * 1024 * 1024))
         {
             if (Singleton<PlatformManager>.Instance.platform.IsWifiConnect() == false)
             {
-                float mbSize = (float)_AllCountLength / 1024f / 1204f / threshold;
+                float mbSize = (float)_AllCountLength / 1024f / 1024f;
                 //非wifi下 询问是否去下载
                 UIPublicManager.OpenDialogOKAndCancel(okCallback, cancelCallback, EDialog2.Normal, string.Empty,
                                                  Language.ValueForKey("WarnText_WIFI_DOWNLoad_DESC", mbSize.ToString("0.00")));
@@ -3836,11 +3837,11 @@ public class CheckUpdateRes : UpdateComponent
         {
             threshold = 20;
         }
-        if (_AllCountLength > (threshold * 1024 * 1204))
+        if (_AllCountLength > ((long)threshold * 1024 * 1024))
         {
             if (Singleton<PlatformManager>.Instance.platform.IsWifiConnect() == false)
             {
-                float mbSize = (float)_AllCountLength / 1024f / 1204f / threshold;
+                float mbSize = (float)_AllCountLength / 1024f / 1024f;
                 //非wifi下 询问是否去下载
                 UIPublicManager.OpenDialogOKAndCancel(okCallback, cancelCallback, EDialog2.Normal, string.Empty, 
                                                       Language.ValueForKey("WarnText_WIFI_DOWNLoad_DESC", mbSize.ToString("0.00")));
@@ -4403,7 +4404,7 @@ public class CheckUpdateRes : UpdateComponent
 
     private void RerChongShi_CheckZipFileList()
     {
-        StartDownloadFileList();
+        StartDownloadCarBinList();
     }
 
     private void RerChongShi_Dll()
