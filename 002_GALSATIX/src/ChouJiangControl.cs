@@ -65,6 +65,11 @@ public class ChouJiangControl : ControlBase
     {
         CAppLogPrint.InfoFormat("接收-抽奖信息{0}", mes.LogInfo());
         EErrorCode error = (EErrorCode)mes.GetDataI("ret");
+        if (error != EErrorCode.ErrorCode_Success)
+        {
+            OnNetActionCall(new ResponseBase(error));
+            return;
+        }
         // The server list replaces all local draws, including their stored records.
         chouJiangModel.ClearAllDB();
         RecvMessage Info = mes.GetDataR("info");
@@ -75,7 +80,7 @@ public class ChouJiangControl : ControlBase
                 chouJiangModel.OnInitChouJiang_S(v);
             }
         }
-        // Always reports success; the ret code is read but not checked.
+        // Reports success once the ret code has been checked.
         OnNetActionCall(new ResponseBase());
     }
     public void OnDrawFromWeb(RecvMessage mes)
