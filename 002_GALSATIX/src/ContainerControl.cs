@@ -166,8 +166,8 @@ public class ContainerControl : ControlBase
 
         EErrorCode errorcode = (EErrorCode)mes.GetDataI("ret");
 
-        // Container data is applied only when the reply code is SynDataSame.
-        if (errorcode == EErrorCode.SynDataSame)
+        // Container data is applied when the reply code is SUCCESS or SynDataSame.
+        if (errorcode == EErrorCode.ErrorCode_Success || errorcode == EErrorCode.SynDataSame)
         {
             
             RecvMessage info = mes.GetDataR("info");
