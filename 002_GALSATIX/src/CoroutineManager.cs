@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 /// <summary>
@@ -16,6 +17,17 @@ public static class CoroutineManager
     //保存一个持续的依附于整个游戏生命周期的Mono Object以帮助执行UnityEngine的协程   
     private static MonoBehaviour _main = null;
     private static CoroutineBehaviour _private = null;
+    private static readonly ConditionalWeakTable<Coroutine, MonoBehaviour> _hosts = new ConditionalWeakTable<Coroutine, MonoBehaviour>();
+
+    private static Coroutine Track(Coroutine c, MonoBehaviour host)
+    {
+        if (c != null)
+        {
+            _hosts.Remove(c);
+            _hosts.Add(c, host);
+        }
+        return c;
+    }
     /// <summary>
     /// Must be called before any StartCoroutine overload that falls back to this object, otherwise
     /// those calls throw on a null reference.
@@ -32,6 +44,15 @@ public static class CoroutineManager
 
     public static void StopCoroutine(Coroutine routine)
     {
+        MonoBehaviour host;
+        if (routine != null && _hosts.TryGetValue(routine, out host))
+        {
+            if (host != null)
+            {
+                host.StopCoroutine(routine);
+            }
+            return;
+        }
         _main.StopCoroutine(routine);
     }
 
@@ -50,7 +71,7 @@ public static class CoroutineManager
                 GameObject container = new GameObject("CoroutineManager");
                 _private = container.AddComponent<CoroutineBehaviour>();
             }
-            return _private.StartCoroutine(routine);
+            return Track(_private.StartCoroutine(routine), _private);
         }
     }
 
@@ -61,7 +82,7 @@ public static class CoroutineManager
     {
         if (monoBehaviour != null)
         {
-            return monoBehaviour.StartCoroutine(routine);
+            return Track(monoBehaviour.StartCoroutine(routine), monoBehaviour);
         }
         else
         {

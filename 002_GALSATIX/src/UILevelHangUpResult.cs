@@ -405,7 +405,7 @@ public class UILevelHangUpResult : UILevelPopBase
 		isSkip = true;
 		// The coroutine is stopped before the rows are shown, so it cannot turn rows on or scroll
 		// after the skip.
-		CoroutineManager.StopCoroutine(mCorotine);
+		StopCoroutine(mCorotine);
 		int max = hangUpResult.totalCount;
 		for (int i = 0; i < max; i++)
 		{
