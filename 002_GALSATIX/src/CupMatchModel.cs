@@ -47,9 +47,10 @@ public class CupMatchModel : ModelBase
     /// <param name="bIsFresh">true数据库不存才初始化</param>
     public override void InitModelData(bool bIsFresh)
     {
-        // A fresh start skips InitTable, so dicCupMatch stays empty until a later non-fresh init.
+        // Both a fresh start and a normal start fill dicCupMatch from the cup table.
         if (bIsFresh)
         {
+            InitTable();
             //第一次初始化数据库
             FirstInitDB();
         }
