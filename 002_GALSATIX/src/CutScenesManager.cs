@@ -32,6 +32,7 @@ public class CutScenesManager : MonoBehaviour
 
     private System.Action<int> _finishAction;
     private GameObject _effectGroupNode = null;
+    private Dictionary<AnimationClip, AnimationEvent[]> _originalClipEvents = new Dictionary<AnimationClip, AnimationEvent[]>();
 
     protected virtual void Awake()
     {
@@ -88,7 +89,12 @@ public class CutScenesManager : MonoBehaviour
 
         _finishAction = null;
         _finishAction += finishAction;
+        _isPlaying = true;
         SetTransforms();
+        if (null == _cutScenesData)
+        {
+            return;
+        }
         InitAniamator();
     }
 
@@ -184,7 +190,10 @@ public class CutScenesManager : MonoBehaviour
     public void Clear()
     {
         // Halts the Animator before it is destroyed and the transforms are restored.
-        _animator.speed = 0;
+        if (null != _animator)
+        {
+            _animator.speed = 0;
+        }
         Utils.SafeDestroyGameObject(_animator);
         Utils.SafeDestroyGameObject(_effectGroupNode);
         ResetData();
@@ -203,6 +212,7 @@ public class CutScenesManager : MonoBehaviour
         _parAnchorTrans = null;
         _animator = null;
         _effectGroupNode = null;
+        _isPlaying = false;
     }
     
     /// <summary>
@@ -264,6 +274,12 @@ public class CutScenesManager : MonoBehaviour
             {
                 if (data.ClipName == clip.name)
                 {
+                    if (!_originalClipEvents.ContainsKey(clip))
+                    {
+                        _originalClipEvents[clip] = clip.events;
+                    }
+                    clip.events = _originalClipEvents[clip];
+
                     // set clip playing finish time.
                     float triggerTime = data.EndFrame / clip.frameRate;
                     AnimationEvent triggerEvent = CreateAnimationEvent(triggerTime, clip.name, "ClipPlayingFinishEvent");

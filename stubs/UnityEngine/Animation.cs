@@ -108,7 +108,11 @@ namespace UnityEngine
 
         public float length { get; set; }
         public float frameRate { get; set; } = 60f;
-        public AnimationEvent[] events { get { return m_events.ToArray(); } }
+        public AnimationEvent[] events
+        {
+            get { return m_events.ToArray(); }
+            set { m_events.Clear(); m_events.AddRange(value); }
+        }
 
         public void AddEvent(AnimationEvent evt)
         {
