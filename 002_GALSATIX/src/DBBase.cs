@@ -78,6 +78,8 @@ public class DBBase : Singleton<DBBase>
         }
         catch
         {
+            m_file = string.Empty;
+            _init = false;
             return false;
         }
 
