@@ -262,7 +262,7 @@ public class DBCFile
 						DATA_BUF.Add(field);
 						break;
 					case FIELD_TYPE.T_FLOAT:
-						 field.Fvalue =Convert.ToSingle(strVector[j]);  
+						 field.Fvalue =Convert.ToSingle(strVector[j], System.Globalization.CultureInfo.InvariantCulture);  
 						field.type = 1 ;
 					    DATA_BUF.Add(field);
 						break;
@@ -306,9 +306,9 @@ public class DBCFile
 			
 			for( int i=1;i<=m_nRecordsNum;++i)
 			{
-				// With m_nFieldsNum 4 and i 1, this reads index 3, the last field of record 1, not
-				// the field in nColum.
-				FIELD pFieldBuf = DATA_BUF[i*m_nFieldsNum - 1];
+				// With m_nFieldsNum 4 and i 1, this reads index nColum, the field in nColum of
+				// record 1.
+				FIELD pFieldBuf = DATA_BUF[(i-1)*m_nFieldsNum + nColum];
 				if (FIELD_HASHMAP.Contains(pFieldBuf.Ivalue))
 				{
 					string msg = string.Format("[{0}]Multi index at line {1}(SAME:value={2})", szFileName, i + 1, pFieldBuf.Ivalue);
@@ -519,7 +519,7 @@ public class DBCFile
 			{
 				return null;
 			}
-            string s = Encoding.ASCII.GetString(strStrINTgSource);
+            string s = Encoding.GetEncoding(28591).GetString(strStrINTgSource);
             byte[] newbtye = new byte[s.Length];
 
             int sum = 0;
@@ -537,7 +537,7 @@ public class DBCFile
             }
             byte[] newbtye2 = new byte[sum];
             memcpy(newbtye2, 0, newbtye, 0, sum);
-            s = Encoding.ASCII.GetString(newbtye2);
+            s = Encoding.UTF8.GetString(newbtye2);
             string[] szSplitStr = s.Split(new char[] { '\t' });
             for (int i = 0; i < szSplitStr.Length; i++)
             {
