@@ -212,6 +212,7 @@ public class DBManger : Singleton<DBManger>
         List<Dictionary<string, string>> list = recvmessage.GetDBObject();
 
         List<ulong> moduleModelList = GetModuleList(t);
+        List<ulong> oldIdList = moduleModelList != null ? new List<ulong>(moduleModelList) : new List<ulong>();
         if (moduleModelList != null)
         {
             string strKey = string.Empty;
@@ -254,7 +255,7 @@ public class DBManger : Singleton<DBManger>
             if (!m_data.ContainsKey(strkey))
             {
                 m_data.Add(strkey, target);
-                m_operate.Add(strkey, DBOperateType.DBOperateType_Add);
+                m_operate[strkey] = DBOperateType.DBOperateType_Add;
                 if (m_modulelist.ContainsKey(t))
                 {
                     if (!m_modulelist[t].Contains(id))
@@ -288,17 +289,14 @@ public class DBManger : Singleton<DBManger>
             }
         }
 
-        // Because m_modulelist[t] was rebuilt from newIdList just above, this difference is
-        // normally empty.
-        if (CheckNetData(t) && m_modulelist.ContainsKey(t))
+        // Ids listed before this sync but missing from the server list are queued for deletion.
+        if (CheckNetData(t))
         {
-            List<ulong> oldIdList = m_modulelist[t];
-
             // 获得oldIdList和newIdList的差集
             IEnumerable<ulong> exceptList = oldIdList.Except(newIdList);
             foreach (ulong exceptId in exceptList)
             {
-                RemoveDB(t, exceptId);
+                m_operate[makingkey(t, exceptId)] = DBOperateType.DBOperateType_Del;
             }
         }
 
@@ -422,6 +420,11 @@ public class DBManger : Singleton<DBManger>
 
         m_data.Remove(strkey);
 
+        if (m_modulelist.ContainsKey(t))
+        {
+            m_modulelist[t].Remove(key);
+        }
+
         if (m_operate.ContainsKey(strkey))
         {
             m_operate[strkey] = DBOperateType.DBOperateType_Del;
@@ -444,8 +447,8 @@ public class DBManger : Singleton<DBManger>
 
         Dictionary<string, string> data = new Dictionary<string, string>();
         m_data.Add(strkey, data);
-        // Add would throw if a pending operation for this key were still queued.
-        m_operate.Add(strkey, DBOperateType.DBOperateType_Add);
+        // A pending operation for this key, such as a Del, is replaced by Add.
+        m_operate[strkey] = DBOperateType.DBOperateType_Add;
         db = data;
 
         if (m_modulelist.ContainsKey(t))
@@ -504,9 +507,8 @@ public class DBManger : Singleton<DBManger>
             return true;
         }
 
-        // RemoveDB does not change m_modulelist, so iterating it here is allowed; the ids still
-        // stay listed afterwards.
-        foreach (var iter in Playerlist)
+        // RemoveDB also drops each id from m_modulelist, so a copy of the list is iterated here.
+        foreach (var iter in Playerlist.ToList())
         {
             RemoveDB(eType, iter);
         } 
