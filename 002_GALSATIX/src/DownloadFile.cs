@@ -272,9 +272,8 @@ public class DownloadFile : UpdateComponent {
                         nFileTotalLength = int.Parse(totalLength);
                     }
                     else {
-                        // A streamed response without content-length is reported as failed. This
+                        // A streamed response without content-length leaves the total unknown. This
                         // batch of fragments is still written below.
-                        bFailed = true;
                     }
                     ProcessFragments(resp.GetStreamedFragments());
                     status = "Processing";
@@ -611,7 +610,8 @@ public class DownloadFile : UpdateComponent {
             // Only a 200 response that is not an HTML page counts as success.
             if (httpWebRespond.StatusCode == System.Net.HttpStatusCode.OK && httpWebRespond.ContentType != "text/html")
             {
-                length = httpWebRespond.ContentLength;
+                long total = httpWebRespond.ContentLength;
+                length = total < 0 ? 1 : total;
                 System.IO.Stream stream = httpWebRespond.GetResponseStream();
                 if (stream == null)
                 {
@@ -619,20 +619,29 @@ public class DownloadFile : UpdateComponent {
                 }
                 CAppLogPrint.InfoFormat("stream 111111111111111111111111");
                 System.IO.MemoryStream memoryStream = new System.IO.MemoryStream();
-                while (current < length)
+                while (total < 0 || current < length)
                 {
                     // Reads at most c_ReadLength bytes, never past the declared length. For
                     // example, length 20000 and current 16384 give 3616.
-                    long readLength = (length - current > c_ReadLength) ? c_ReadLength : (length - current);
+                    long readLength = (total < 0 || length - current > c_ReadLength) ? c_ReadLength : (length - current);
                     int nRead = stream.Read(buffer, 0, Convert.ToInt32(readLength));
                     if (nRead > 0)
                     {
                         current += nRead;
                         memoryStream.Write(buffer, 0, nRead);
+                        if (total < 0)
+                        {
+                            length = current;
+                        }
+                    }
+                    else if (total < 0)
+                    {
+                        break;
                     }
                     else
                     {
                         CAppLogPrint.ErrorFormat("读取到 0 字节");
+                        throw new IOException("读取到 0 字节");
                     }
                 }
 
