@@ -178,7 +178,7 @@ public class FacadeAttrInfo
         {
             // Old data reports the definition's single rating instead of summing the stats,
             // because every copied stat carries that same rating.
-            if (isOldData)
+            if (isOldData && FacadeEquipmentDefineData != null)
             {
                 return FacadeEquipmentDefineData._iPrefPoint;
             }
