@@ -351,8 +351,8 @@ public static class FileUtils
 		string str = string.Empty;
 		ArrayList lines = new ArrayList();
 		long curLines = 0;
-		// Stops at end of file or after readMaxLines lines. A read that throws is logged and still
-		// counted toward the limit.
+		// Stops at end of file or after readMaxLines lines. A read that throws is logged and ends
+		// the read with an empty result.
 		while ((str != null) && (curLines < readMaxLines))
 		{
 			try
@@ -365,6 +365,8 @@ public static class FileUtils
 			catch (SystemException e)
 			{
 				CAppLogPrint.ExceptionFormat(e);
+				lines.Clear();
+				str = null;
 			}
 		}
 		reader.Close();
@@ -631,14 +633,15 @@ public static class FileUtils
 	}
 
 	/// <summary>
-	/// An existing file is deleted and its folder is left as is. When the file is missing, its
+	/// An existing file is deleted when deleteOldFile is true and its folder is left as is. When the file is missing, its
 	/// parent folder, up to the last "/", is created instead.
 	/// </summary>
 	public static void CheckFile(string filePath, bool deleteOldFile)
 	{
 		if (FileUtils.IsFileExist(filePath))
 		{
-			FileUtils.DeleteFile(filePath);
+			if (deleteOldFile)
+				FileUtils.DeleteFile(filePath);
 		}
 		else
 		{
