@@ -174,7 +174,7 @@ namespace GALSATIX.CameraFMS
 				TargetRightNormalized = Vector3.Lerp(TargetRightNormalized, TargetRightNormalizedCache, GetFixedLerpValueFor_XZ(DirectionLerpValueAxis.x)).normalized;
 				TargetUpNormalized = Vector3.Lerp(TargetUpNormalized, TargetUpNormalizedCache, GetFixedLerpValueFor_Y(DirectionLerpValueAxis.y)).normalized;
 				TargetForwardNormalized = Vector3.Lerp(TargetForwardNormalized, TargetForwardNormalizedCache, GetFixedLerpValueFor_XZ(DirectionLerpValueAxis.z)).normalized;
-				RelativeOffset.x = Mathf.Lerp(RelativeOffset.x, RelativeOffsetCache.x, RelativeOffsetLerpValueAxis.x);
+				RelativeOffset.x = Mathf.Lerp(RelativeOffset.x - _collisionFixedValue.x, RelativeOffsetCache.x, RelativeOffsetLerpValueAxis.x);
 				RelativeOffset.y = Mathf.Lerp(RelativeOffset.y, RelativeOffsetCache.y, RelativeOffsetLerpValueAxis.y);
 				RelativeOffset.z = Mathf.Lerp(RelativeOffset.z, RelativeOffsetCache.z, RelativeOffsetLerpValueAxis.z);
 				// The wall-avoid correction is added after the lerp, so it shifts the blended side
@@ -434,6 +434,16 @@ namespace GALSATIX.CameraFMS
 
 		public virtual void EnterSwitchingState(eGALSATIXCameraSwitchingType switchingType)
 		{
+			// An earlier switch of another type is ended here, because only one type is tracked.
+			bool wasViewStyleSwitching = _cameraSwitchingType == eGALSATIXCameraSwitchingType.ViewStyleSwitching;
+			if (wasViewStyleSwitching && switchingType != eGALSATIXCameraSwitchingType.ViewStyleSwitching)
+			{
+				_relativeOffsetLerpValueAxis = _saveRelativeOffsetLerpValueAxis;
+			}
+			if (switchingType != eGALSATIXCameraSwitchingType.DroppingToGroundSwitching)
+			{
+				TryResetSwitchingProgress();
+			}
 			_cameraSwitchingType = switchingType;
 			switch (switchingType)
 			{
@@ -446,9 +456,12 @@ namespace GALSATIX.CameraFMS
 					FloatSwitchingData.StartValue = RelativeOffsetCache.z;
 					FloatSwitchingData.EndValue = 0f;
 				}
-				// The current offset lerp axes are saved so CheckSwitchingProgress can restore
-				// them after the 2 second switch.
-				_saveRelativeOffsetLerpValueAxis = _relativeOffsetLerpValueAxis;
+				// The current offset lerp axes are saved, unless a view-style switch is already
+				// active, so CheckSwitchingProgress can restore them after the 2 second switch.
+				if (!wasViewStyleSwitching)
+				{
+					_saveRelativeOffsetLerpValueAxis = _relativeOffsetLerpValueAxis;
+				}
 				_relativeOffsetLerpValueAxis = GALSATIXCameraConfigData.RelativeOffsetLerpAxisForViewStyleSwitching;
 				FloatSwitchingData.LerpingLength = 2f;
 				FloatSwitchingData.ResetTimer();
