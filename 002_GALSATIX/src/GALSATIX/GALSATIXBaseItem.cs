@@ -59,9 +59,10 @@ namespace GALSATIX
 
         protected virtual void Awake()
         {
-            // CurrentTickTime stays 0 until the first beat, so the first DeltaTime after that beat
-            // is the full Time.time, not one interval.
+            // Both tick times start at the spawn time, so the first DeltaTime after the first beat
+            // covers one interval.
             PreviousTickTime = Time.time;
+            CurrentTickTime = Time.time;
         }
 
         public virtual void Init()
