@@ -409,6 +409,7 @@ namespace GALSATIX
             if (_targetCache != _target && null != _target)
             {
                 _targetCache = _target;
+                ClearLastEvents();
                 _activeCarPhysics = _target.GetComponent<CarPhysics>();
                 // Assumes the target has CarPhysics and a "VirtualPlanePoint" child; otherwise
                 // this throws on null.
@@ -419,7 +420,6 @@ namespace GALSATIX
 
                 // Events are detached from the previous car before being attached to the new one,
                 // so the old car no longer drives this camera.
-                ClearLastEvents();
                 AddNewEvents();
 
                 if(PreAccLogic)
@@ -464,13 +464,13 @@ namespace GALSATIX
             {
                 _targetCache = targetS;
                 _target = targetS;
+                ClearLastEvents();
                 _activeCarPhysics = _targetCache.GetComponent<CarPhysics>();
                 _carCtrl = _activeCarPhysics.getCarControl();
                 _virtualPlaneLocalPosition = _targetCache.Find("VirtualPlanePoint").localPosition;
 
                 SetLookAtPosDic();
 
-                ClearLastEvents();
                 AddNewEvents();
 
                 if (PreAccLogic)
@@ -665,7 +665,7 @@ namespace GALSATIX
                 UIUtils.SetCameraFiledOfView(Instance.CameraComponent, GALSATIXCameraConfigData.Lock_FOVSettingData.EndFov);
 
                 // half height of car.
-                Vector3 halfHeightOffset = Utils.GetMeshSize(pointTransform.Find("MeshCollider")) / 2.0f;
+                Vector3 halfHeightOffset = Utils.GetMeshSize(RacingManager.Instance.HumanRacerInstance.transform.Find("MeshCollider")) / 2.0f;
 
                 // Half the car width is added on x, moving the camera sideways by half the car's
                 // width.
