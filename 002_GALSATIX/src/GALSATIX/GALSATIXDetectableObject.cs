@@ -164,7 +164,7 @@ namespace GALSATIX
         {
             Vector3 theScale = Transform.lossyScale;
             // Uses the largest lossy scale axis: base 1 at scale (1, 2, 1.5) gives 2.
-            _radius = baseRadius * Mathf.Max(theScale.x, Mathf.Max(theScale.y, theScale.z));
+            Radius = baseRadius * Mathf.Max(theScale.x, Mathf.Max(theScale.y, theScale.z));
         }
         /// <summary>
         /// Zero velocity counts every point as ahead.
