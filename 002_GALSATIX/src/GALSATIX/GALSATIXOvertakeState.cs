@@ -54,7 +54,7 @@ namespace GALSATIX
 						switch (task.DecisionType){
 						case eAIDecisionType.TargetToOvertake:{
 								// 发现超车目标
-								if (_npcSetup.RacerAI.CanAvoidDetectedObject(_npcSetup.CarFMS.TargetDetectableObject)) {
+								if (_npcSetup.RacerAI.CanAvoidDetectedObject(task.DecisionDetableObject)) {
 									GALSATIXLogs.WarningFormat ("超车状态-------------->选择新的车辆超车");
 									_npcSetup.CarFMS.TargetDetectableObject = task.DecisionDetableObject ;
 									_npcSetup.RacerAI.OperateDecision () ;
