@@ -10,10 +10,10 @@ namespace GALSATIX
     {
         public int Compare(GALSATIXRacerData rdFir, GALSATIXRacerData rdSec)
         {
-            // Returns -1 whenever the first racer is knocked out, no matter the second.
-            if (rdFir.IsKnockout || rdFir.IsKnockout)
+            // A knocked-out racer sorts before one that is not; two knocked-out racers go by distance like the rest.
+            if (rdFir.IsKnockout != rdSec.IsKnockout)
             {
-                return -1;
+                return rdFir.IsKnockout ? -1 : 1;
             }
 
             //范围太大了无法再细了，只有靠路切分的部分取绝对值来比较从而先分名次才可以--不过这只能比较同一个大区块内的比赛物体
