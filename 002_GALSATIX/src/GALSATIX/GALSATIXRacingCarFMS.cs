@@ -101,6 +101,7 @@ namespace GALSATIX
 			AddState (state3) ;
 			AddState (state4) ;
 			AddState (state5) ;
+			AddState (state6) ;
 		}
 
 		public void SetTransition(eTransition trans) {
