@@ -249,8 +249,11 @@ namespace GALSATIX
 
 			if (null != GALSATIXUtilityCarPoolManager.Instance && !Utils.IsListNullOrEmpty<GALSATIXUtilityCarCharacter> (GALSATIXUtilityCarPoolManager.Instance.UtilityCarsList)) {
 				foreach (var utilityCar in GALSATIXUtilityCarPoolManager.Instance.UtilityCarsList) {
-					// Utility cars need no range or arc test. Any active, moving one is added.
+					// Utility cars must be active, moving and pass the utility car band and arc test.
 					if (null == utilityCar || !utilityCar.gameObject.activeSelf || !utilityCar.IsMoving) {
+						continue;
+					}
+					if (!GALSATIXMathUtils.IsInDesignatedRange (Position, _transform.forward, utilityCar.Position, _minUtilityCarRadius, _maxUtilityCarRadius, _angleUtilityCarCos)) {
 						continue;
 					}
 					_detectedCarsList.Add (utilityCar);
