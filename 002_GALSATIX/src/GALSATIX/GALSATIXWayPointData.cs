@@ -231,6 +231,7 @@ namespace GALSATIX
 			// The dictionary is shared, not duplicated, so passes recorded on a copy also show on
 			// the source.
 			wayPointData.HavePassedDic = HavePassedDic ;
+			wayPointData._havePassedDicBorrowed = true ;
 			
 			wayPointData.Description = Description ;
 
@@ -276,6 +277,8 @@ namespace GALSATIX
 		private bool _isKeyPoint = false;
 		private bool _isRightRoadSegment = false;
 		private Dictionary<int, bool>  _havePassedDic = new Dictionary<int, bool>() ;
+		// True when the pass dictionary was taken from another point by Copy().
+		private bool _havePassedDicBorrowed = false ;
 		private string _description = string.Empty ;
 
 		// 是否还是惯性运动的片段，就是进入路口前的减速段
@@ -287,12 +290,12 @@ namespace GALSATIX
 				if (disposing) {
 
 				}
-				// Clears the shared pass dictionary, which also empties it for every copy that
-				// shares it.
+				// On explicit dispose, a point not made by Copy() clears its pass dictionary, which
+				// also empties it for every copy that shares it.
 				_lastWayPointItem = null ;
 				_nextWayPointItem = null ;
 				
-				if (null != _havePassedDic)
+				if (disposing && !_havePassedDicBorrowed && null != _havePassedDic)
 					_havePassedDic.Clear();
 
 				_havePassedDic = null ;
