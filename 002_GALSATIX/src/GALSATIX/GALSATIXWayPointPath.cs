@@ -22,8 +22,8 @@ namespace GALSATIX
         private bool _isMovingInWrongWay = true;         //上一次是否是逆向行驶的    
         /// <summary>
         /// These are static, so they are shared by every racer instance. Entries are keyed by
-        /// DataID, which must be unique per racer. Any instance's OnDestroy clears and nulls both
-        /// of them for all racers.
+        /// DataID, which must be unique per racer. An instance's OnDestroy removes only its own
+        /// entries from them.
         /// </summary>
         private static Dictionary<int, float> TriggerWrongWayDic = new Dictionary<int, float>();         //逆向行驶的时间触发器
         /// <summary>
@@ -327,17 +327,15 @@ namespace GALSATIX
         {
             if (TriggerWrongWayDic != null)
             {
-                TriggerWrongWayDic.Clear();
+                RemoveTriggerWrongWayItemWithID(DataID);
             }
-            // After this, the static null checks in Add/RemoveTriggerWrongWayItemWithID make them
-            // no-ops. UpdateLeftLength still reads WrongWayLength with no null check.
-            TriggerWrongWayDic = null;
+            // The shared dictionaries stay alive for the other racers; only this racer's entries
+            // are removed.
             
             if (WrongWayLength != null)
             {
-                WrongWayLength.Clear();
+                WrongWayLength.Remove(DataID);
             }
-            WrongWayLength = null;
 
             if (_crtRouteItem != null)
             {
