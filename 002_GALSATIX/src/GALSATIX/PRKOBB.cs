@@ -46,13 +46,6 @@ namespace GALSATIX
             // Get the distance vector between the centers of the 2 OBB's
             Vector3 vDistance = obb1.pos - obb2.pos;
 
-            // Two corner diagonals per box, one with +forward and one with -forward. Each projects
-            // the box's half width onto a test axis.
-            Vector3 obb1RightOffsetVec3 = 0.5f * (obb1.right * obb1.size.x + obb1.up * obb1.size.y + obb1.forward * obb1.size.z);
-            Vector3 obb1LeftOffsetVec3 = 0.5f * (obb1.right * obb1.size.x + obb1.up * obb1.size.y - obb1.forward * obb1.size.z);
-            Vector3 obb2RightOffsetVec3 = 0.5f * (obb2.right * obb2.size.x + obb2.up * obb2.size.y + obb2.forward * obb2.size.z);
-            Vector3 obb2LeftOffsetVec3 = 0.5f * (obb2.right * obb2.size.x + obb2.up * obb2.size.y - obb2.forward * obb2.size.z);
-
             // A cross product of parallel axes normalizes to zero, and the check below skips
             // those.
             for (uint i = 0; i < 15; ++i)
@@ -65,14 +58,9 @@ namespace GALSATIX
 
                 {
                     float leftProjLength = Vector3.Dot(vDistance, vAxis[i]);
-                    float rightProjLength2 = Vector3.Dot(obb1RightOffsetVec3, vAxis[i]);
-                    float leftProjLength2 = Vector3.Dot(obb1LeftOffsetVec3, vAxis[i]);
-                    float rightProjLength3 = Vector3.Dot(obb2RightOffsetVec3, vAxis[i]);
-                    float leftProjLength3 = Vector3.Dot(obb2LeftOffsetVec3, vAxis[i]);
 
                     // There is separation when we find a casted projection whose range leaves a gap.
-                    if (Mathf.Abs(leftProjLength) > Mathf.Abs(rightProjLength2) + Mathf.Abs(rightProjLength3)
-                        && Mathf.Abs(leftProjLength) > Mathf.Abs(leftProjLength2) + Mathf.Abs(leftProjLength3))
+                    if (Mathf.Abs(leftProjLength) > ProjectedRadius(obb1, vAxis[i]) + ProjectedRadius(obb2, vAxis[i]))
                     {
                         return false;
                     }
@@ -81,6 +69,13 @@ namespace GALSATIX
 
             // No axis separated the boxes, so they are treated as overlapping.
             return true;
+        }
+
+        private static float ProjectedRadius(PRKOBB obb, Vector3 axis)
+        {
+            return 0.5f * (Mathf.Abs(Vector3.Dot(obb.right, axis) * obb.size.x)
+                + Mathf.Abs(Vector3.Dot(obb.up, axis) * obb.size.y)
+                + Mathf.Abs(Vector3.Dot(obb.forward, axis) * obb.size.z));
         }
 
         public bool Intersects(PRKOBB otherObb)
