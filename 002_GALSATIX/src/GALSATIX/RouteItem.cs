@@ -132,6 +132,7 @@ namespace GALSATIX
 		{
 			//路径项目:WayPointItem   路径数据项:GALSATIXWayPointData
 			PointDataList.Clear();
+			dicBranch.Clear();
 
 			bool isBegin = false;
 			bool isLineHead = false;
