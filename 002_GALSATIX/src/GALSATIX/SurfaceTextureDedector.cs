@@ -23,6 +23,8 @@ public class SurfaceTextureDedector{
         //map texture position to the texturedata position
         int mapX = (int)(((worldPos.x - terrainPosition.x) / mTerData.size.x) * mTerData.alphamapWidth);
         int mapZ = (int)(((worldPos.z - terrainPosition.z) / mTerData.size.z) * mTerData.alphamapHeight);
+        mapX = Mathf.Clamp(mapX, 0, mTerData.alphamapWidth - 1);
+        mapZ = Mathf.Clamp(mapZ, 0, mTerData.alphamapHeight - 1);
 
         //alphamapLayers = mixes
         float[,,] cellMix = mTerData.GetAlphamaps(mapX, mapZ, 1, 1);
