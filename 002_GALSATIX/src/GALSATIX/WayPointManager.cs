@@ -126,7 +126,7 @@ namespace GALSATIX
                     _wayPointList.Insert(0, this.gameObject.transform.parent);
                 }
 
-                WayPointItem endWpChild = childrenWayPointTrans[childrenWayPointTrans.Count - 1].GetComponent<WayPointItem>();
+                WayPointItem endWpChild = childrenWayPointTrans.Count > 0 ? childrenWayPointTrans[childrenWayPointTrans.Count - 1].GetComponent<WayPointItem>() : null;
 
                 if (null != endWpChild && endWpChild.WPBranchType == WayBranchType.BranchEnd)
                 {
