@@ -683,8 +683,9 @@ public class GUIManager : Singleton<GUIManager>
                 }
                 else
                 {
-                    // The object is destroyed but its dictionary entry remains.
+                    // The object is destroyed and its dictionary entry removed.
                     UIUtils.Destory(frame.gameObject);
+                    dicUIView.Remove(uiName);
                     UIPublicManager.OpenDialogWarnText(response.errorCode.ToString());
                 }
             }, dataArray, true);
@@ -764,6 +765,7 @@ public class GUIManager : Singleton<GUIManager>
             else
             {
                 UIUtils.Destory(frame.gameObject);
+                dicUIView.Remove(uiName);
                 UIPublicManager.OpenDialogWarnText(response.errorCode.ToString());
             }
         }, dataArray, true);
