@@ -1191,11 +1191,11 @@ public class GameBagManagerModel : ModelBase
 
         if (baseData._ItemSort == EItem_Sort.EItem_Sort_CarBlueprint)
         {
-            // Returns the debris count of the first car that uses this blueprint. Returns 0 as
-            // soon as a top-level car is met, even if another car would match later.
+            // Returns the debris count of the first car that uses this blueprint. Top-level cars
+            // are skipped.
             foreach (KeyValuePair<int, CarItem> carP in _dicPlayerCar) {
                 if (carP.Value.IsTopLevel)
-                    return 0;
+                    continue;
                 if (carP.Value.CarDefineData._iDebirsId == baseData._ItemId)
                     return carP.Value.CarDefineData._iNeedDebirsCount;
             }
@@ -1409,12 +1409,13 @@ public class GameBagManagerModel : ModelBase
                     }
                     else
                     {
-                        // Pays the amount times the table price in gold coins, then removes the
-                        // items.
-                        tmpModel.AddMoney(EEconomic_Type.EconomicType_GoldCoin, iUseAmount * gameItem.GetItemBaseData()._iPrice);
+                        // Removes the items, then pays the amount times the table price in gold
+                        // coins.
                         eErrorCode = DelItemByItemUniqueId(gameItem.UniqueID, iUseAmount);
                         if (eErrorCode != EErrorCode.ErrorCode_Success)
                             CAppLogPrint.ErrorFormat(" OnSell is error when DelItem !!!");
+                        else
+                            tmpModel.AddMoney(EEconomic_Type.EconomicType_GoldCoin, iUseAmount * gameItem.GetItemBaseData()._iPrice);
                     }
                 }
             }
