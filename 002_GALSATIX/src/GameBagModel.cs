@@ -92,7 +92,7 @@ public class GameBagModel
         if (!bAddSuccess)
         {
             //----------------添加分类-----------	
-            if (_eSelfBagType != EGameBag_Type.EGameBagType_Equip && _dicBagCategory.Count >= _CurentAvailableNum)
+            if (_eSelfBagType != EGameBag_Type.EGameBagType_Equip && _dicItemById.Count >= _CurentAvailableNum)
             {
                 return EErrorCode.ErrorCode_BagFull;
             }
