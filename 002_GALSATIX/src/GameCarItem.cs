@@ -120,6 +120,7 @@ public class GameCarItem
 		catch (Exception e)
 		{
 			CAppLogPrint.logicAnomalyFormatToNet(e, "Get car data for id: {0} error!", carTableID);
+			throw;
 		}
 	}
 
