@@ -376,8 +376,12 @@ public class GameCarPartItem : IDisposable
         List<GameCarLoaderItem> loaderItems = GetToCombinedMeshedDependices();
         foreach(var item in loaderItems)
         {
+            // Items with no attached target node are skipped.
+            if (null == item.AttachedTransform)
+            {
+                continue;
+            }
             Mesh mesh = Resource.ResourceManager.LoadResource<Mesh>(item.Path, LoadedAssetType.AssetType_CarAsset);
-            // Requires AttachedTransform to be set; a missing target node makes this throw.
             MeshFilter meshFilter = Utils.AddComponentIfNotExist<MeshFilter>(item.AttachedTransform.gameObject);
             meshFilter.sharedMesh = mesh;
             // Passing no renderer means the new LOD item has no material, so later texture, shader
@@ -410,9 +414,12 @@ public class GameCarPartItem : IDisposable
     /// </summary>
     public virtual void UpdateLODItems()
     {
-        if (false == this.NeedLoadRes() && this.LODItems.Count == 0)
+        if (false == this.NeedLoadRes())
         {
-            TraverseExistedLODs();
+            if (this.LODItems.Count == 0)
+            {
+                TraverseExistedLODs();
+            }
             return;
         }
         // 释放上一次创建的LOD数据,一定要先释放;首先要保证Unity资源释放完毕
