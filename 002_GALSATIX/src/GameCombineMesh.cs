@@ -213,9 +213,13 @@ public class GameTexturePackerSubItem : System.IDisposable
 
                 Vector2 blitOffset = new Vector2(packerTexSize.x * destTextureUVRect.x, packerTexSize.y * destTextureUVRect.y);
                 Vector2 blitSize = new Vector2(packerTexSize.x * destTextureUVRect.width, packerTexSize.y * destTextureUVRect.height);
-                // The source offset is scaled by the size of the destination texture passed in,
-                // not by the size of this slot's own texture.
-                Vector2 srcTextureCropSize = new Vector2(baseTex2d.width * srcTextureOffsetCoord.x, baseTex2d.height * srcTextureOffsetCoord.y);
+                // The source offset is scaled by the size of this slot's own texture.
+                Texture2D srcTex = null != BaseTex2D ? BaseTex2D : MaskTex2D;
+                if (null == srcTex)
+                {
+                    return;
+                }
+                Vector2 srcTextureCropSize = new Vector2(srcTex.width * srcTextureOffsetCoord.x, srcTex.height * srcTextureOffsetCoord.y);
 
                 CopyRGBA32(BaseTex2D, srcTextureCropSize, baseTex2d, blitOffset, blitSize);
                 CopyRGBA32(MaskTex2D, srcTextureCropSize, maskTex2d, blitOffset, blitSize);
