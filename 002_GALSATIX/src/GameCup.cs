@@ -337,13 +337,13 @@ public class GameCup : DBObject
         }
         else if(tempTime >= waitRankTime)
         {
-            // After the window, only a cup in WaitRank becomes Finish; any other state becomes
-            // EndNoPlay, Received included.
+            // After the window, only a cup in WaitRank becomes Finish; Finish and Received stay,
+            // and any other state becomes EndNoPlay.
             if (eCupState == ECupState.WaitRank)
             {
                 eCupState = ECupState.Finish;
             }
-            else
+            else if (eCupState != ECupState.Finish && eCupState != ECupState.Received)
             {
                 eCupState = ECupState.EndNoPlay;
             }
@@ -354,12 +354,12 @@ public class GameCup : DBObject
 
     /// <summary>
     /// Picks the first bracket whose limit is at least the car score; a score above every limit
-    /// falls back to bracket 0.
+    /// goes to the last bracket.
     /// </summary>
     public ulong GetPVPId()
     {
         int prScore = playerModel.GetCurCarItem().GetZHScorePoint();
-        int index = 0;
+        int index = Math.Max(0, torphyData.listPRLimit.Count - 1);
         for (int i = 0, j = torphyData.listPRLimit.Count; i < j; i++)
         {
             if (prScore <= torphyData.listPRLimit[i])
