@@ -286,18 +286,17 @@ public class GameFriend : DBObject
         }
         _ePlayerT = newType;
 
-        UpdateData(EFriendDBKey.ePlayerT.ToString(), (int)newType);
+        UpdateData("PlayerType", (int)newType);
 
         SaveData();
     }
 
     /// <summary>
-    /// The status is stored under the bSendRequest key, not eGasStatus, although InitDBData reads
-    /// eGasStatus.
+    /// The status is stored under the eGasStatus key, which InitDBData reads.
     /// </summary>
     public void UpdateRequestGas(ERequestGas e)
     {
-        UpdateData(EFriendDBKey.bSendRequest.ToString(), (int)e);
+        UpdateData("eGasStatus", (int)e);
         SaveData();
         // Asks the store to flush now, so the request state survives a restart.
         Singleton<DBManger>.Instance.TimingDB();
