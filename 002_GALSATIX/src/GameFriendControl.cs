@@ -72,9 +72,9 @@ public class GameFriendControl : ControlBase
         }
 
         UIPublicManager.OpenDialogLoading(string.Empty);
-        // Has no effect here, because checkIsNeedNet already added the key with 50. _dicCurCount
-        // therefore records 50 even though only rows 1 to 30 are requested.
-        AddFriendCount(type, 30);
+        // checkIsNeedNet already added the key, so the count is set directly to the 30 rows
+        // requested.
+        _dicCurCount[type] = 30;
         SendFriendInfo((int)type, 1, 30);
     }
 
