@@ -225,7 +225,10 @@ public class GameFriendModel : ModelBase
         }
         else
         {
-            _dicFriendList[EFriendType.SendApplay].Add(ulfriend);   
+            if (!_dicFriendList[EFriendType.SendApplay].Contains(ulfriend))
+            {
+                _dicFriendList[EFriendType.SendApplay].Add(ulfriend);
+            }
         }
         return true;
     }
@@ -442,6 +445,10 @@ public class GameFriendModel : ModelBase
             return false;
         }
         _dicFriendList[EFriendType.BlackName].Remove(ulId);
+        if (_dicFriend.ContainsKey(ulId))
+        {
+            _dicFriend[ulId].UpdateFriendType(EFriendType.Max);
+        }
         return true;
     }
     /// <summary>
@@ -644,8 +651,20 @@ public class GameFriendModel : ModelBase
     /// <returns></returns>
     private int Sort(ulong a, ulong b)
     {
-        GameFriend fa = _dicFriend[a];
-        GameFriend fb = _dicFriend[b];
+        GameFriend fa = GetFriendPlayerInfo(a);
+        GameFriend fb = GetFriendPlayerInfo(b);
+        if (fa == null || fb == null)
+        {
+            if (fa != null)
+            {
+                return -1;
+            }
+            if (fb != null)
+            {
+                return 1;
+            }
+            return b.CompareTo(a);
+        }
         return Sort(fa, fb);
     }
     /// <summary>
@@ -681,7 +700,11 @@ public class GameFriendModel : ModelBase
             {
                 return -1;
             }
-            return 1;
+            if (fa._ulId < fb._ulId)
+            {
+                return 1;
+            }
+            return 0;
         }
         else if (fa._uiOnlineState > fb._uiOnlineState)
         {
