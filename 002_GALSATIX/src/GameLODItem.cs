@@ -51,7 +51,10 @@ public class GameLODItem : IDisposable
     /// </summary>
     public virtual void Release()
     {
-        TheMaterial = null;
+        if (!IsMatCreatedByScript)
+        {
+            TheMaterial = null;
+        }
         this.TheMeshRender = null;
         if(null != this.ParentNodeTransform)
         {
