@@ -300,6 +300,7 @@ public class GameLevel : DBObject
     public void ResetEnterTimes(int num)
     {
         _iResetTimes = num;
+        UpdateData(EDBKey_GameLevel.ResetTimes.ToString(), _iResetTimes);
         // The zero is staged here; SaveData then writes it with the new reset count.
         SetEnterTimes(0);
         SaveData();
