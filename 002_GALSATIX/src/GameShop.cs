@@ -230,6 +230,13 @@ public class GameShop : DBObject
         items._iItemTableId = goods._iItemId;
         items._iNum = count;
 
+        Table_GoodsShop shopGoods = TableInit.goodsShop.GetByOrder(GetShopId(), index + 1);
+        int price = System.Convert.ToInt32(shopGoods.GetPriceAfterDiscount(goods._iPrice)) * count;
+        if (!model.CheckMoney(goods._eMoneyType, price))
+        {
+            return GlobalUI.GetMoneyErrorType(goods._eMoneyType);
+        }
+
         EErrorCode ret = EErrorCode.ErrorCode_Success;
         ret = gameModel.AddItemToBag(EGameBag_Type.EGameBagType_Warehouse, items);
         if (ret != EErrorCode.ErrorCode_Success)
@@ -237,9 +244,9 @@ public class GameShop : DBObject
             return ret;
         }
 
-        if (!model.SubMoney(goods._eMoneyType, goods._iPrice))
+        if (!model.SubMoney(goods._eMoneyType, price))
         {
-            return ret;
+            return GlobalUI.GetMoneyErrorType(goods._eMoneyType);
         }
 
         itemInfo._iItemNum -= count;
@@ -312,13 +319,19 @@ public class GameShop : DBObject
         if (arrRefreshTime != null && arrRefreshTime.Length > 0)
         {
             int nRefreshTimeByday = 0;
+            bool bFoundToday = false;
             for (int nRefreshIndex = 0, nRefreshLength = arrRefreshTime.Length; nRefreshIndex < nRefreshLength; nRefreshIndex++)
             {
                 nRefreshTimeByday = System.Convert.ToInt32(arrRefreshTime[nRefreshIndex]);
                 if (nRefreshTimeByday > NetTime.GetCurDayseconds())
                 {
+                    bFoundToday = true;
                     break;//获取一天中接下来的最近刷新时间
                 }
+            }
+            if (!bFoundToday)
+            {
+                nRefreshTimeByday = System.Convert.ToInt32(arrRefreshTime[0]) + 24 * 3600;
             }
 
             _nextRefreshTime = TodayBegineTimeSpecificHour + System.Convert.ToUInt32(nRefreshTimeByday) + 10; //刷新时间为*H*M,此处刷新后后续查询在10秒以后,避免网络延迟的问题
