@@ -176,6 +176,12 @@ public class GameTask : DBObject, EventManager.EventProcessInterface
         if (mes.ContainsKey("TaskStatus"))
         {
             _eStatus = (ENUM_TaskStatus)mes.GetDataI("TaskStatus");
+        }
+        InjectDBData();
+        SaveData();
+
+        if (mes.ContainsKey("TaskStatus"))
+        {
             if (_tableData._ETaskType == ETaskType.Container)
             {
                 _taskModel.TaskSort(true);
@@ -211,8 +217,7 @@ public class GameTask : DBObject, EventManager.EventProcessInterface
                 // A task with promptCondition 0 never queues a finish prompt.
                 if (_tableData.promptCondition > 0)
                 {
-                    // With the task panel open, the task is not queued, and the method returns
-                    // before saving.
+                    // With the task panel open, the task is not queued.
                     if (Singleton<GUIManager>.Instance.GetCurPanel() is UITaskPanel )
                     { 
                         return;
@@ -279,9 +284,6 @@ public class GameTask : DBObject, EventManager.EventProcessInterface
                 }
             }
         }
-        // This runs only when no early return happened above.
-        InjectDBData();
-        SaveData();
     }
     public void ProcessEvent(eEventDefine evt, EventManager.EventParamInterface param)
     {
