@@ -8,7 +8,7 @@ public class GraphicsUtils
 
     /// <summary>
     /// Returns whether the target's collider box intersects the main camera's frustum. The box
-    /// centre is taken relative to the camera position, while the planes come from the camera in
+    /// centre is taken as the target's world position, and the planes come from the camera in
     /// world space. Requires a Collider on the target's transform, otherwise this throws.
     /// </summary>
     public static bool IsCharacterInsideCamera(Character target)
@@ -19,7 +19,7 @@ public class GraphicsUtils
         bounds = new Bounds();
 
         Transform temp = target.GetTransform();
-        bounds.center = new Vector3(temp.position.x - cam.transform.position.x, temp.position.y - cam.transform.position.y, temp.position.z - cam.transform.position.z);
+        bounds.center = temp.position;
         Collider collider_characterTarget = temp.GetComponent<Collider>();
         bounds.extents = collider_characterTarget.bounds.extents;
         bounds.size = collider_characterTarget.bounds.size;
