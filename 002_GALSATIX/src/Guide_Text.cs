@@ -360,8 +360,8 @@ public class Guide_Text : ComponentBase
         Singleton<GUIManager>.Instance.SetGuideCollider(false);
         CAppLogPrint.testGuideLog("锁屏 引导文字  OnEndTalk");
 
-        // With _ePosition None, for example when the list is empty, no tween starts and the
-        // callback is never invoked.
+        // With _ePosition None, for example when the list is empty, no tween starts and
+        // OnPlayTweenFinish runs at once.
         if (_ePosition == Enum_Position.Left)
         {
             _playTween_left.Play((int)Enum_PlayTween.Hide, true);
@@ -381,6 +381,10 @@ public class Guide_Text : ComponentBase
             {
                 _playTween_left.Play((int)Enum_PlayTween.Talk2Idle, true);
             }
+        }
+        else
+        {
+            OnPlayTweenFinish();
         }
     }
 
