@@ -138,9 +138,9 @@ public class Guide_Thrumb : ComponentBase
         ResetAllRenderQueueInChild(_obj_Child);
         
         CAppLogPrint.InfoFormat("引导--目标物体的世界缩放：" + _obj_target.transform.lossyScale);
-        // InverseTransformPoint is applied to the target's world scale, then the x value is used
-        // on all axes to keep the copy's proportions.
-        _obj_Child.transform.localScale = transform.InverseTransformPoint(_obj_target.transform.lossyScale);
+        // The target's world scale is divided by the parent's, then the x value is used on all
+        // axes to keep the copy's proportions.
+        _obj_Child.transform.localScale = Vector3.one * (_obj_target.transform.lossyScale.x / _obj_parent.transform.lossyScale.x);
         CAppLogPrint.InfoFormat("引导--目标物体的本地缩放：" + _obj_Child.transform.localScale);
         _obj_Child.transform.localScale = new Vector3(_obj_Child.transform.localScale.x,
                                                       _obj_Child.transform.localScale.x,

@@ -116,9 +116,11 @@ public class Hand_Hint : ComponentBase
             drag.enabled = false;
         }
         ResetAllRenderQueueInChild(_obj_Child);
-        // Scale is taken from the target's world scale converted into this overlay's space so the
+        // Scale is taken from the target's world scale converted into the clone parent's space so the
         // clone matches visually.
-        _obj_Child.transform.localScale = transform.InverseTransformPoint(_obj_target.transform.lossyScale);
+        Vector3 parentScale = _obj_parent.transform.lossyScale;
+        Vector3 targetScale = _obj_target.transform.lossyScale;
+        _obj_Child.transform.localScale = new Vector3(targetScale.x / parentScale.x, targetScale.y / parentScale.y, targetScale.z / parentScale.z);
         _obj_Child.transform.localRotation = _obj_target.transform.localRotation;
         _obj_Child.transform.position = _obj_target.transform.position;
         _thrumbPos.position = _obj_Child.transform.position;
