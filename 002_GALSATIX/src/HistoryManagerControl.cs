@@ -160,6 +160,7 @@ public class HistoryManagerControl : ControlBase
                         attr.m_RealValue._ival = mess.GetDataI("times");
                         baseinfo.SetPlayBaseInfoByIndex(attr);
                         _history.ClearData(EHistoryType.GoldExchange);
+                        _dicCurCount.Remove(EHistoryType.GoldExchange);
                     }
                     break;
                 case 5:
