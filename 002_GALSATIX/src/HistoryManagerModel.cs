@@ -217,8 +217,15 @@ public class HistoryManagerModel : ModelBase
     /// <param name="dict"></param>
     public void SaveSetParamData(string name, Dictionary<string, float> dict)
     {
-        // Each save creates a new stored record, but the in-memory map keeps the first entry for
-        // an existing name, so GetSetParam shows the newer values only after the next load.
+        // An existing name updates its stored record in place; a new name creates a new record.
+        if (dicSetParam.ContainsKey(name))
+        {
+            SetParam existing = dicSetParam[name];
+            existing.SetCurrent(dict);
+            existing.InjectDBData();
+            existing.SaveData();
+            return;
+        }
         SetParam data = new SetParam();
         data.CreateDB();
         data.setName = name;
