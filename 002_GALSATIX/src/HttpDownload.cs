@@ -315,8 +315,10 @@ class HttpDownload : MonoBehaviour
                 // A read of 0 means end of stream; if fewer bytes arrived than TotalLength, the
                 // transfer is treated as failed so that Update can retry.
                 responseStream.Close();
-                if (IsDone)
+                if (IsDone || ContentLength < 0)
                 {
+                    TotalLength = Position;
+                    _FileState.SetLength(TotalLength);
                     SetDownloadComplete();
                 }
                 else
@@ -328,6 +330,7 @@ class HttpDownload : MonoBehaviour
         catch (Exception e)
         {
             Debug.LogException(e);
+            try { ((RequestState)asyncResult.AsyncState).response.Close(); } catch (Exception) { }
             SetDownloadFailed(e);
         }
     }
@@ -540,9 +543,7 @@ class HttpDownload : MonoBehaviour
         // Sets the wait flag so that Update keeps running and can see the error.
         _bWaitDownloading = true;
         ErrorMessage = e.Message;
-        // Also reports failure and destroys the object on the first error, before Update's retry
-        // check runs.
-        DidDownloadFailed();
+        // Failure is reported from Update on the main thread once the retries are used up.
     }
     void DidDownloadFailed()
     {
