@@ -22,8 +22,8 @@ public static class InputManager
     public static void SetDPIAdjusting()
     {
         // Scales mouse deltas to a 96-dpi reference, e.g. a 192-dpi screen gives 0.5. Screen.dpi
-        // can be 0 when it is unknown, which makes the factor infinite.
-        DPIAdjusting = 96.0f / Screen.dpi;
+        // can be 0 when it is unknown, in which case the factor is 1.
+        DPIAdjusting = Screen.dpi > 0 ? 96.0f / Screen.dpi : 1f;
     }
 
     /// <summary>
