@@ -162,10 +162,10 @@ public class ItemAdvanced : BaseLogic_ItemForge
                             stItemInfo tempItem = listAllNeedItem[index];
                             if (tempItem._iItemId == notEnoughItem._iItemId)
                             {
-                                // stItemInfo is assigned by copy here only if it is a struct; the
-                                // reduced count then never reaches the list, and only the removal
-                                // when it drops to zero takes effect.
+                                // stItemInfo is a struct, so the reduced count is written back to
+                                // the list.
                                 tempItem._iItemNum -= notEnoughItem._iItemNum;
+                                listAllNeedItem[index] = tempItem;
                                 if (tempItem._iItemNum <= 0)
                                 {
                                     // Removing at index while the loop keeps going shifts the next
