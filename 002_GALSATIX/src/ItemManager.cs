@@ -484,6 +484,7 @@ public class ItemManager : Singleton<ItemManager>
 			return false;
 		}
 		int iOutPutCount = TableInit.DropGroup[iGroupId][0]._iOutPutCount;
+		bool bCanRepeat = TableInit.DropGroup[iGroupId].Count == 1 || TableInit.DropGroup[iGroupId].Exists(g => !(g._iOutPutType == 0 && g._iOutPutListRate == 10000));
 
 		bool bIsEnough = false;
 		bool bisFirst = true;
@@ -491,7 +492,7 @@ public class ItemManager : Singleton<ItemManager>
 		{
 			List<DropListInfo> dropListIdList = new List<DropListInfo>();
 			RandDropListFromGroup(iGroupId, ref dropListIdList, bisFirst);
-			if(dropListIdList.Count == 0 && bisFirst)
+			if(dropListIdList.Count == 0 && (bisFirst || !bCanRepeat))
 			{
 				break;
 			}
