@@ -54,7 +54,11 @@ public class ItemSophistication : BaseLogic_ItemForge
                 {
                     return EErrorCode.ErrorCode_GoldNotEnough;
                 }
-                // Gold is already gone if the diamond check below then fails.
+                // Diamonds are checked before any gold is taken.
+                if (stParam.ilCostDiamond > 0 && !PAModel.CheckMoney(EEconomic_Type.EconomicType_Diamond, stParam.ilCostDiamond))
+                {
+                    return EErrorCode.ErrorCode_DiamondNotEnough;
+                }
                 if (!PAModel.SubMoney(EEconomic_Type.EconomicType_GoldCoin, stParam.ilCostGoldCoin))
                 {
                     return EErrorCode.ErrorCode_GoldNotEnough;
