@@ -104,8 +104,7 @@ public class ItemStrengthen : BaseLogic_ItemForge
             iAddExpValue = tItem._iExp;
             iGoldValue = tItem._iMoneyNum;
         }
-        // The check uses iGoldValue, but the subtraction uses the preview's static
-        // iConsumeGameCoin, so the two can differ.
+        // The check and the subtraction both use iGoldValue.
         if (!PAModel.CheckMoney(EEconomic_Type.EconomicType_GoldCoin, iGoldValue))
         {
             return EErrorCode.ErrorCode_GoldNotEnough;
@@ -114,14 +113,14 @@ public class ItemStrengthen : BaseLogic_ItemForge
         {
             return EErrorCode.ErrorCode_GameItemNotEnough;
         }
+        // Gold is taken before the materials are deleted.
+        if (!PAModel.SubMoney(EEconomic_Type.EconomicType_GoldCoin, iGoldValue))//消耗金币数量 
+        {
+            return EErrorCode.ErrorCode_GoldNotEnough;
+        }
         if (BagModel.DelItemListByTableId(sParam.listInfo) != EErrorCode.ErrorCode_Success)
         {
             return EErrorCode.ErrorCode_DelItemFailed;
-        }
-        // Materials are already deleted before this point, so a failure here still consumes them.
-        if (!PAModel.SubMoney(EEconomic_Type.EconomicType_GoldCoin, iConsumeGameCoin))//消耗金币数量 
-        {
-            return EErrorCode.ErrorCode_GoldNotEnough;
         }
         foreach (stItemInfo material in sParam.listInfo)
         {
