@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Loads AI driving-behaviour rows keyed by the row id; the id comes from the pair key, not column
@@ -19,26 +20,26 @@ public class AIBrainLevel_TableLoader : CTextBaseProcessor
         // Columns are positional from 1; any unparsable number makes float.Parse throw for the
         // whole row.
         _temp._strDebug = pair.Value[1].ToString();
-        _temp._fUsingNitroMinValue = float.Parse(pair.Value[2].ToString());
-        _temp._fNitroCheckInterval = float.Parse(pair.Value[3].ToString());
-        _temp._fUsingNitroPossibility = float.Parse(pair.Value[4].ToString());
-        _temp._fMustUsingNitroBehindDistance = float.Parse(pair.Value[5].ToString());
+        _temp._fUsingNitroMinValue = float.Parse(pair.Value[2].ToString(), CultureInfo.InvariantCulture);
+        _temp._fNitroCheckInterval = float.Parse(pair.Value[3].ToString(), CultureInfo.InvariantCulture);
+        _temp._fUsingNitroPossibility = float.Parse(pair.Value[4].ToString(), CultureInfo.InvariantCulture);
+        _temp._fMustUsingNitroBehindDistance = float.Parse(pair.Value[5].ToString(), CultureInfo.InvariantCulture);
 
-        _temp._fDecStratDistance = float.Parse(pair.Value[6].ToString());
-        _temp._fDecStopDistance = float.Parse(pair.Value[7].ToString());
-        _temp._fDecPercentage = float.Parse(pair.Value[8].ToString());
+        _temp._fDecStratDistance = float.Parse(pair.Value[6].ToString(), CultureInfo.InvariantCulture);
+        _temp._fDecStopDistance = float.Parse(pair.Value[7].ToString(), CultureInfo.InvariantCulture);
+        _temp._fDecPercentage = float.Parse(pair.Value[8].ToString(), CultureInfo.InvariantCulture);
         // Re-reads column 2 into the same field already set above, so the value is unchanged.
-        _temp._fUsingNitroMinValue = float.Parse(pair.Value[2].ToString());
-        _temp._fDecPossibility = float.Parse(pair.Value[9].ToString());
+        _temp._fUsingNitroMinValue = float.Parse(pair.Value[2].ToString(), CultureInfo.InvariantCulture);
+        _temp._fDecPossibility = float.Parse(pair.Value[9].ToString(), CultureInfo.InvariantCulture);
 
-        _temp._fAccStratDistance = float.Parse(pair.Value[10].ToString());
-        _temp._fAccStopDistance = float.Parse(pair.Value[11].ToString());
-        _temp._fAccPercentage = float.Parse(pair.Value[12].ToString());
-        _temp._fAccPossibility = float.Parse(pair.Value[13].ToString());
+        _temp._fAccStratDistance = float.Parse(pair.Value[10].ToString(), CultureInfo.InvariantCulture);
+        _temp._fAccStopDistance = float.Parse(pair.Value[11].ToString(), CultureInfo.InvariantCulture);
+        _temp._fAccPercentage = float.Parse(pair.Value[12].ToString(), CultureInfo.InvariantCulture);
+        _temp._fAccPossibility = float.Parse(pair.Value[13].ToString(), CultureInfo.InvariantCulture);
 
-        _temp._fEvasionPossibility = float.Parse(pair.Value[14].ToString());
-        _temp._fGrabNitroPossibility = float.Parse(pair.Value[15].ToString());
-        _temp._fScrapePossibility = float.Parse(pair.Value[16].ToString());
+        _temp._fEvasionPossibility = float.Parse(pair.Value[14].ToString(), CultureInfo.InvariantCulture);
+        _temp._fGrabNitroPossibility = float.Parse(pair.Value[15].ToString(), CultureInfo.InvariantCulture);
+        _temp._fScrapePossibility = float.Parse(pair.Value[16].ToString(), CultureInfo.InvariantCulture);
 
         // Add throws on a duplicate id, so each id may appear only once in the table.
         m_data.Add(_temp._iId, _temp);

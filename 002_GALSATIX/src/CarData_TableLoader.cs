@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Security.Cryptography;
+using System.Globalization;
 
 /// <summary>
 /// 按表格格式进行读取取数据
@@ -69,7 +70,7 @@ public class CarData_TableLoader : CTextBaseProcessor
         {
             string[] strArr = pair.Value[10 + iAttriNum].ToString().SplitByChar('|');
             //strArr数组第几个参数代表对应的数据内容 
-            carData._dicbaseArrti.Add((ECarAttributeType)Convert.ToInt32(strArr[0]), Convert.ToSingle(strArr[1]));
+            carData._dicbaseArrti.Add((ECarAttributeType)Convert.ToInt32(strArr[0]), Convert.ToSingle(strArr[1], CultureInfo.InvariantCulture));
         }
         int tmpIndex = 0;
         // Columns 20 to 29 each hold "quality|equipTableId". A table id of 0 is skipped later by
@@ -237,11 +238,11 @@ public class CarData_TableLoader : CTextBaseProcessor
                 return null;
             }
             // Each gear entry is "gear-speed". A repeated gear number makes Add throw.
-            carData._dicShiftSpeed.Add(Convert.ToInt32(childInfo[0]), Convert.ToSingle(childInfo[1]));
+            carData._dicShiftSpeed.Add(Convert.ToInt32(childInfo[0]), Convert.ToSingle(childInfo[1], CultureInfo.InvariantCulture));
         }
         carData._iMaxRPM = Convert.ToInt32(pair.Value[56].ToString());
         carData._iInitializeSoundRPM = Convert.ToInt32(pair.Value[57].ToString());
-        carData._fShiftTime = Convert.ToSingle(pair.Value[58].ToString());
+        carData._fShiftTime = Convert.ToSingle(pair.Value[58].ToString(), CultureInfo.InvariantCulture);
 
         carData._iDebirsId = Utils.ToInt32(pair.Value[59].ToString());
         carData._iNeedDebirsCount = Utils.ToInt32(pair.Value[60].ToString());

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Loads T_ColourConfig rows keyed by their name text key, so the lookup key is a string such as a
@@ -120,16 +121,13 @@ public class ColourConfigData_TableLoader : CTextBaseProcessor
 						meshRender.sharedMaterial.SetVector("DrawColor", Utils.StringToVector4(tmpInfoStr[4]));
 						
 						meshRender.sharedMaterial.SetVector("DrawAddColor", Utils.StringToVector4(tmpInfoStr[5]));
-						// Float fields go through Convert.ToSingle, which uses the current
-						// culture, so a decimal point can fail to parse where the locale uses a
-						// comma.
-						meshRender.sharedMaterial.SetFloat("DrawAddColorFalloff", Convert.ToSingle(tmpInfoStr[6]));
+						meshRender.sharedMaterial.SetFloat("DrawAddColorFalloff", Convert.ToSingle(tmpInfoStr[6], CultureInfo.InvariantCulture));
 						
-						meshRender.sharedMaterial.SetFloat("ambientIntensity", Convert.ToSingle(tmpInfoStr[7]));
+						meshRender.sharedMaterial.SetFloat("ambientIntensity", Convert.ToSingle(tmpInfoStr[7], CultureInfo.InvariantCulture));
 						
-						meshRender.sharedMaterial.SetFloat("dirtAmount", Convert.ToSingle(tmpInfoStr[8]));
+						meshRender.sharedMaterial.SetFloat("dirtAmount", Convert.ToSingle(tmpInfoStr[8], CultureInfo.InvariantCulture));
 						
-						meshRender.sharedMaterial.SetFloat("decalAmbientIntensity", Convert.ToSingle(tmpInfoStr[9]));
+						meshRender.sharedMaterial.SetFloat("decalAmbientIntensity", Convert.ToSingle(tmpInfoStr[9], CultureInfo.InvariantCulture));
 						break;
 					}
 				case "PuppetsShader/car/carNM":
@@ -145,13 +143,13 @@ public class ColourConfigData_TableLoader : CTextBaseProcessor
 						meshRender.sharedMaterial.SetVector("DrawColor", Utils.StringToVector4(tmpInfoStr[4]));
 						
 						meshRender.sharedMaterial.SetVector("DrawAddColor", Utils.StringToVector4(tmpInfoStr[5]));
-						meshRender.sharedMaterial.SetFloat("DrawAddColorFalloff", Convert.ToSingle(tmpInfoStr[6]));
+						meshRender.sharedMaterial.SetFloat("DrawAddColorFalloff", Convert.ToSingle(tmpInfoStr[6], CultureInfo.InvariantCulture));
 						
-						meshRender.sharedMaterial.SetFloat("ambientIntensity", Convert.ToSingle(tmpInfoStr[7]));
+						meshRender.sharedMaterial.SetFloat("ambientIntensity", Convert.ToSingle(tmpInfoStr[7], CultureInfo.InvariantCulture));
 						
-						meshRender.sharedMaterial.SetFloat("dirtAmount", Convert.ToSingle(tmpInfoStr[8]));
+						meshRender.sharedMaterial.SetFloat("dirtAmount", Convert.ToSingle(tmpInfoStr[8], CultureInfo.InvariantCulture));
 						
-						meshRender.sharedMaterial.SetFloat("decalAmbientIntensity", Convert.ToSingle(tmpInfoStr[9]));
+						meshRender.sharedMaterial.SetFloat("decalAmbientIntensity", Convert.ToSingle(tmpInfoStr[9], CultureInfo.InvariantCulture));
 						break;
 					}
 					
@@ -219,13 +217,13 @@ public class ColourConfigData_TableLoader : CTextBaseProcessor
                         render.sharedMaterial.SetVector("DrawColor", Utils.StringToVector4(tmpInfoStr[4]));
 
                         render.sharedMaterial.SetVector("DrawAddColor", Utils.StringToVector4(tmpInfoStr[5]));
-                        render.sharedMaterial.SetFloat("DrawAddColorFalloff", Convert.ToSingle(tmpInfoStr[6]));
+                        render.sharedMaterial.SetFloat("DrawAddColorFalloff", Convert.ToSingle(tmpInfoStr[6], CultureInfo.InvariantCulture));
 
-                        render.sharedMaterial.SetFloat("ambientIntensity", Convert.ToSingle(tmpInfoStr[7]));
+                        render.sharedMaterial.SetFloat("ambientIntensity", Convert.ToSingle(tmpInfoStr[7], CultureInfo.InvariantCulture));
 
-                        render.sharedMaterial.SetFloat("dirtAmount", Convert.ToSingle(tmpInfoStr[8]));
+                        render.sharedMaterial.SetFloat("dirtAmount", Convert.ToSingle(tmpInfoStr[8], CultureInfo.InvariantCulture));
 
-                        render.sharedMaterial.SetFloat("decalAmbientIntensity", Convert.ToSingle(tmpInfoStr[9]));
+                        render.sharedMaterial.SetFloat("decalAmbientIntensity", Convert.ToSingle(tmpInfoStr[9], CultureInfo.InvariantCulture));
                         break;
                     }
                 case "PuppetsShader/car/carNM":
@@ -241,13 +239,13 @@ public class ColourConfigData_TableLoader : CTextBaseProcessor
                         render.sharedMaterial.SetVector("DrawColor", Utils.StringToVector4(tmpInfoStr[4]));
 
                         render.sharedMaterial.SetVector("DrawAddColor", Utils.StringToVector4(tmpInfoStr[5]));
-                        render.sharedMaterial.SetFloat("DrawAddColorFalloff", Convert.ToSingle(tmpInfoStr[6]));
+                        render.sharedMaterial.SetFloat("DrawAddColorFalloff", Convert.ToSingle(tmpInfoStr[6], CultureInfo.InvariantCulture));
 
-                        render.sharedMaterial.SetFloat("ambientIntensity", Convert.ToSingle(tmpInfoStr[7]));
+                        render.sharedMaterial.SetFloat("ambientIntensity", Convert.ToSingle(tmpInfoStr[7], CultureInfo.InvariantCulture));
 
-                        render.sharedMaterial.SetFloat("dirtAmount", Convert.ToSingle(tmpInfoStr[8]));
+                        render.sharedMaterial.SetFloat("dirtAmount", Convert.ToSingle(tmpInfoStr[8], CultureInfo.InvariantCulture));
 
-                        render.sharedMaterial.SetFloat("decalAmbientIntensity", Convert.ToSingle(tmpInfoStr[9]));
+                        render.sharedMaterial.SetFloat("decalAmbientIntensity", Convert.ToSingle(tmpInfoStr[9], CultureInfo.InvariantCulture));
                         break;
                     }
 

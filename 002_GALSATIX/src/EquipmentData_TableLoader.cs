@@ -3,6 +3,7 @@
 /// </summary>
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class EquipmentData_TableLoader : CTextBaseProcessor
 {
@@ -41,7 +42,7 @@ public class EquipmentData_TableLoader : CTextBaseProcessor
             TempAttribute._ePropertyType = (ECarAttributeType)System.Convert.ToInt32(pair.Value[tmprowid].ToString());
 
             tmprowid = i * 3 + 8 - 1;
-            TempAttribute._fValue = System.Convert.ToSingle(pair.Value[tmprowid].ToString());
+            TempAttribute._fValue = System.Convert.ToSingle(pair.Value[tmprowid].ToString(), CultureInfo.InvariantCulture);
 
             tmprowid = i * 3 + 9 - 1;
             TempAttribute._strDescribe = pair.Value[tmprowid].ToString();

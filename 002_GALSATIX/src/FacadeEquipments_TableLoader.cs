@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Loads car cosmetic equipment rows by ID, parsing main attributes and an attribute consume pair
@@ -49,7 +50,7 @@ public class FacadeEquipments_TableLoader : CTextBaseProcessor
                     return null;
                 }
                 // A type listed twice in one row throws from Add.
-                data._dicMainAttr.Add((ECarAttributeType)Convert.ToInt32(inArr[0]), Convert.ToSingle(inArr[1]));
+                data._dicMainAttr.Add((ECarAttributeType)Convert.ToInt32(inArr[0]), Convert.ToSingle(inArr[1], CultureInfo.InvariantCulture));
             }
 
             data._iPrefPoint = Utils.ToInt32(pair.Value[10].ToString());
@@ -57,7 +58,7 @@ public class FacadeEquipments_TableLoader : CTextBaseProcessor
             string strAttrConsume = pair.Value[12].ToString();
             // Expects one "type-value" pair; fewer than two parts throws on the index.
             string[] strArrAttrConsume = ExtendString.SplitByChar(strAttrConsume, '-');
-            data._newAttrPair = new KeyValuePair<ECarAttributeType, float>((ECarAttributeType)Convert.ToInt32(strArrAttrConsume[0]), Convert.ToSingle(strArrAttrConsume[1]));
+            data._newAttrPair = new KeyValuePair<ECarAttributeType, float>((ECarAttributeType)Convert.ToInt32(strArrAttrConsume[0]), Convert.ToSingle(strArrAttrConsume[1], CultureInfo.InvariantCulture));
             data._newPref = Utils.ToInt32(pair.Value[13].ToString());
 
             data._fAttrMax = Utils.ToFloat(pair.Value[14].ToString());

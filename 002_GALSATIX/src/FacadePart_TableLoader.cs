@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Loads facade part rows with an optional fixed attribute and a required list of deputy attributes
@@ -39,10 +40,10 @@ public class FacadePart_TableLoader : CTextBaseProcessor
                     return null;
                 }
                 data._carAttriInfo.eCarAttri = (ECarAttributeType)Utils.ToInt32(StrArrAttrConfig[0]);
-                data._carAttriInfo.fValue = Convert.ToSingle(StrArrAttrConfig[1]);
+                data._carAttriInfo.fValue = Convert.ToSingle(StrArrAttrConfig[1], CultureInfo.InvariantCulture);
 
                 data._carAttriInfoMax.eCarAttri = (ECarAttributeType)Utils.ToInt32(StrArrAttrConfig[0]);
-                data._carAttriInfoMax.fValue = Convert.ToSingle(StrArrAttrConfig[2]);
+                data._carAttriInfoMax.fValue = Convert.ToSingle(StrArrAttrConfig[2], CultureInfo.InvariantCulture);
             }
             data._iCountMax = Utils.ToInt32(pair.Value[5].ToString());
 
@@ -63,8 +64,8 @@ public class FacadePart_TableLoader : CTextBaseProcessor
                 {
                     return null;
                 }
-                data._dicDeputyAttr.Add((ECarSecondProperty)Utils.ToInt32(strArrInfo[0]), Convert.ToSingle(strArrInfo[1]));
-                data._dicAttrValue_Max.Add((ECarSecondProperty)Utils.ToInt32(strArrInfo[0]), Convert.ToSingle(strArrInfo[2]));
+                data._dicDeputyAttr.Add((ECarSecondProperty)Utils.ToInt32(strArrInfo[0]), Convert.ToSingle(strArrInfo[1], CultureInfo.InvariantCulture));
+                data._dicAttrValue_Max.Add((ECarSecondProperty)Utils.ToInt32(strArrInfo[0]), Convert.ToSingle(strArrInfo[2], CultureInfo.InvariantCulture));
             }
 
             // Rows rejected above never reach m_data.

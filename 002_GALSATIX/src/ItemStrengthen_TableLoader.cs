@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -56,9 +57,9 @@ public class ItemStrengthen_TableLoader : CTextBaseProcessor
                 {
                     continue;
                 }
-                // Convert.ToSingle uses the current culture, so the decimal separator depends on
-                // the device locale.
-                data._dicAddValue.Add((ECarAttributeType)Convert.ToInt32(item[0]), Convert.ToSingle(item[1]));
+                // Convert.ToSingle uses the invariant culture, so the decimal separator is '.'
+                // regardless of the device locale.
+                data._dicAddValue.Add((ECarAttributeType)Convert.ToInt32(item[0]), Convert.ToSingle(item[1], CultureInfo.InvariantCulture));
             }
         }
 

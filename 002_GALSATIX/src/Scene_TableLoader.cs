@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Loads T_SceneData rows keyed by scene id. The name map is cleared on Close but nothing in this
@@ -99,12 +100,10 @@ public class Scene_TableLoader : CTextBaseProcessor
                      {
                          CameraPathItem tmpdata = new CameraPathItem();
                          tmpdata.strCamPathPrefab = strData2[0];
-                         // Convert.ToSingle uses the current culture, so the decimal separator
-                         // depends on the device locale.
-                         tmpdata.MoveSpeed = System.Convert.ToSingle(strData2[1]);
+                         tmpdata.MoveSpeed = System.Convert.ToSingle(strData2[1], CultureInfo.InvariantCulture);
 
-                         tmpdata.FadeInNormalizedTime = System.Convert.ToSingle(strData2[2]);
-                         tmpdata.FadeOutNormalizedTime = System.Convert.ToSingle(strData2[3]);
+                         tmpdata.FadeInNormalizedTime = System.Convert.ToSingle(strData2[2], CultureInfo.InvariantCulture);
+                         tmpdata.FadeOutNormalizedTime = System.Convert.ToSingle(strData2[3], CultureInfo.InvariantCulture);
                          tmpdata.AnchorPointName = strData2[4];
                          list.Add(tmpdata);
                      }
