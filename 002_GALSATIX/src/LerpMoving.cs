@@ -44,9 +44,9 @@ public class LerpMoving : MonoBehaviour
                 mStart = false;
             }
 
-            // Compares the raw euler angles, which Unity reports in 0..360, against the stored
-            // target; a target outside that range may never match within 0.01.
-            if (_lerpAngle && Vector3.Magnitude(transform.localEulerAngles - mEndEularAngle) < 0.01f)
+            // Compares the euler angles, which Unity reports in 0..360, against the stored
+            // target after both are clamped to the same -180..180 range used by the lerp.
+            if (_lerpAngle && Vector3.Magnitude(ClampVectorAngle(transform.localEulerAngles) - ClampVectorAngle(mEndEularAngle)) < 0.01f)
             {
                 transform.localEulerAngles = mEndEularAngle;
 
