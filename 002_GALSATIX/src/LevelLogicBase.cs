@@ -197,8 +197,11 @@ public abstract class LevelLogicBase
     /// </summary>
     public void ExceptionExit()
     {
-        // This needs rulesBase, which exists only after LoadScene has run InitRuleInfo.
-        rulesBase.GameEnd();
+        // rulesBase exists only after LoadScene has run InitRuleInfo, so it may still be null here.
+        if (rulesBase != null)
+        {
+            rulesBase.GameEnd();
+        }
         OnExceptionExit();
     }
 
