@@ -27,6 +27,7 @@ public class LoadTextureUI : ComponentBase
         img_picture = null;
         icon_loading = null;
         texture = null;
+        isShow = false;
     }
 
     protected override void OnInit()
