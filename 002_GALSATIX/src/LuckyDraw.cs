@@ -41,7 +41,8 @@ public class LuckyDraw
         }
 
         //在抽取剩余的物品
-        while (_listResult.Count < _iCount)
+        bool canDraw = _listMultiGoods.Exists(g => g._iRate > 0);
+        while (canDraw && _listResult.Count < _iCount)
         {
             int count = _listMultiGoods.Count;
             _index = Random.Range(0, count);
