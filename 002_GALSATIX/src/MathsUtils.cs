@@ -31,10 +31,12 @@ public class MathsUtils
         }
 
         int[] result = new int[randomCount];
+        SetRandomSeed();
         for (int i = 0; i < result.Length; ++i)
         {
-            SetRandomSeed();
-            result[i] = listTmp[UnityEngine.Random.Range(0, listTmp.Count)];
+            int itmp = UnityEngine.Random.Range(0, listTmp.Count);
+            result[i] = listTmp[itmp];
+            listTmp.RemoveAt(itmp);
         }
 
         return result;
@@ -62,9 +64,9 @@ public class MathsUtils
         var result = new List<T>();
         List<T> listTemp = new List<T>(listLib);//临时使用，每次把使用过的列表元素移除
 
+        SetRandomSeed();
         for (int i = 0; i < randomCount; i++)
         {
-            SetRandomSeed();
             int itmp = UnityEngine.Random.Range(0, listTemp.Count);
             result.Add(listTemp[itmp]);
             if (!canRepeat)
