@@ -94,8 +94,8 @@ namespace MiMsgSDK
             }
             else
             {
-                // A null content array throws here before any JSON is produced.
-                objDict.Add("content", System.Text.Encoding.UTF8.GetString(content));
+                // Content is optional; a null array is written as a JSON null.
+                objDict.Add("content", content == null ? null : System.Text.Encoding.UTF8.GetString(content));
             }
 
             if (objDict.ContainsKey("length"))
