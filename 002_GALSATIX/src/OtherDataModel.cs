@@ -192,6 +192,10 @@ public class OtherDataModel : ModelBase
     public Dictionary<EEquipFacade_Slot, int> GetCurrentCarCurFacade()
     {
         Dictionary<EEquipFacade_Slot, int> dic = new Dictionary<EEquipFacade_Slot, int>();
+        if (GetCurCarItem() == null)
+        {
+            return dic;
+        }
 
         foreach (var v in GetCurCarItem().CarDefineData._CarDefaultFacade)
         {
@@ -222,7 +226,10 @@ public class OtherDataModel : ModelBase
     public Dictionary<EEquip_Slot, ulong> GetEquipDic()
     {
         Dictionary<EEquip_Slot, ulong> dicItem = new Dictionary<EEquip_Slot, ulong>();
-        dicItem = GetCurCarItem().DicEquipSlot;
+        if (GetCurCarItem() != null)
+        {
+            dicItem = GetCurCarItem().DicEquipSlot;
+        }
         return dicItem;
     }
     #endregion
