@@ -298,16 +298,14 @@ public abstract class PVPLogicBase : LevelLogicBase {
                 // Nitro time is sent in tenths of a second, so 2.37 s is sent as 23; setPlayerRank
                 // divides it back by 10.
                 infoItem.nitroTime = (int)(item._currentCharacterData.nitroUseTime * 10);
-                if (!item.bFinishGame) {
+                // Elimination sends distance as the time field. Other modes send milliseconds,
+                // and unfinished cars send 0.
+                if (GetLevelMatchType() == EMatchType.Match_Elimination) {
+                    infoItem.time = (int)item.PassLength;
+                } else if (!item.bFinishGame) {
                     infoItem.time = 0;
                 } else {
-                    // Elimination sends distance as the time field. Other modes send milliseconds,
-                    // and unfinished cars send 0.
-                    if (GetLevelMatchType() == EMatchType.Match_Elimination) {
-                        infoItem.time = (int)item.PassLength;
-                    } else {
-                        infoItem.time = Convert.ToInt32(item.GetGamenEndTime() * 1000);
-                    }
+                    infoItem.time = Convert.ToInt32(item.GetGamenEndTime() * 1000);
                 }
                 info.Add(infoItem);
             }
@@ -675,9 +673,9 @@ public abstract class PVPLogicBase : LevelLogicBase {
             }
         }
         // Local computer cars are added only when this player is the sole racer. With no player
-        // info they are always added, and AddAICar's result becomes the spawn point.
+        // info they are always added. In both cases AddAICar's result becomes the spawn point.
         if (spwanPointScore == 1 && selfIsNotObserver) {
-            AddAICar();
+            mySpwanPoint = AddAICar();
         }
         if (rmg == null) {
             mySpwanPoint = AddAICar();
