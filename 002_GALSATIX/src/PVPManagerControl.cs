@@ -679,6 +679,7 @@ public class PVPManagerControl : ControlBase
             return;
         }
         fightPanel = null;
+        bStartEndTimer = false;
         netProto = NetProto.None;
         LogInfo("强行退出游戏场景!!!!");
         pvpLogic.CloseHeartBeat();
