@@ -139,9 +139,9 @@ public class PingCarTool
             }
         }
 
-        // Subtracts one, presumably for the local player; with no counted players the previous
+        // Subtracts one, presumably for the local player; with one or no counted players the previous
         // count is kept.
-        if (nNumRealPlayer != 0)
+        if (nNumRealPlayer > 1)
         {
             SetPlayerNum(nNumRealPlayer - 1);
         }
