@@ -640,9 +640,14 @@ public class PlayerAttriControl : ControlBase
         else if (ConfigData.NetStatus == ENetStatus.SingleGame)
         {
 
+            if (!playerAttriModel.SubMoney(EEconomic_Type.EconomicType_Diamond, price))
+            {
+                UIPublicManager.OpenDialogOK(EEconomic_Type.EconomicType_Diamond);
+                return;
+            }
             int iGasCount = TableInit.ConstantData.GetIntConstantById(EConstant_ID.CupMatchTicketBaseCost);
-            playerAttriModel.AddMoney(EEconomic_Type.EconomicType_Gas, iGasCount);
-            playerAttriModel.SetHaveBuyGasCount(curTicketCount + 1);
+            playerAttriModel.AddMoney(EEconomic_Type.EconomicType_Ticket, iGasCount);
+            m_model.SetBuyTicketCount(curTicketCount + 1);
             UIPublicManager.OpenDialogWarnText("WarnText_SuccessBuyTicket");
         }
         else
