@@ -737,6 +737,7 @@ public class PlayerNotices
             return string.Empty;
         }
         NoticeInfo info = _listNotice[0];
+        _listNotice.RemoveAt(0);
         return info.sContent;
     }
 
@@ -789,8 +790,8 @@ public class PlayerNotices
         // while this one plays.
         _iState = 3;
         _bAnimState = false;
-        // GetNotice returns the head of the list without removing it, so the same notice is shown
-        // again on the next pass unless the entry is removed elsewhere.
+        // GetNotice removes the head of the list and returns it, so the next pass shows the
+        // following notice.
         _topPack.ShowNotice(GetNotice());
     }
     
