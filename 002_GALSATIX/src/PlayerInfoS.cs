@@ -138,8 +138,9 @@ public class PlayerInfoS : EntityData
         }
 
         InGamingControl inGamingControl = ControlManager.GetControl<InGamingControl>();
-        // Throws if no InGamingControl exists, though it is null-checked later.
-        GuideTeachStatic.InitGuideList(inGamingControl._iTablelId);
+        // The guide list is set up only when an InGamingControl exists.
+        if (inGamingControl != null)
+            GuideTeachStatic.InitGuideList(inGamingControl._iTablelId);
 
         if (!isGuide)
         {
