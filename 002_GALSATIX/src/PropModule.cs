@@ -90,8 +90,8 @@ public class PropModule : MonoBehaviour
 
 	void PlayNitroSound(Table_SceneProp prop,CarPhysics car)
 	{
-		// Only non-AI cars get sound, nitro state and passive skill events; prop 102 counts as the
-		// yellow bottle, any other as blue.
+		// Only non-AI cars get sound and nitro state, and only the local car a passive skill event;
+		// prop 102 counts as the yellow bottle, any other as blue.
 		if( !car.GetCarCharacter().IsAICar() )
 		{
 			if(prop.iTableId == 102)
@@ -110,9 +110,12 @@ public class PropModule : MonoBehaviour
 				if(car.GetCarCharacter().IsMyself() && ! car.GetCarCharacter().bEndGame)
 					EventManager.PostEvent(eEventDefine.EventType_TriggerSoundEffect, new  SoundTriggerParam ("拾取蓝色氮气瓶",6, true));
 			}
-			GALSATIXPassiveSkillEvent psSkillEvent = new GALSATIXPassiveSkillEvent(ePassiveSkillKeyEvent.TriggerNitro,RacingManager.Instance.PlayerCharacter);
-			psSkillEvent.fParamValue = prop.iPropNum;
-			EventManager.PostEvent( eEventDefine.EventType_PassiiveSkillKey, psSkillEvent );
+			if(car.GetCarCharacter().IsMyself())
+			{
+				GALSATIXPassiveSkillEvent psSkillEvent = new GALSATIXPassiveSkillEvent(ePassiveSkillKeyEvent.TriggerNitro,RacingManager.Instance.PlayerCharacter);
+				psSkillEvent.fParamValue = prop.iPropNum;
+				EventManager.PostEvent( eEventDefine.EventType_PassiiveSkillKey, psSkillEvent );
+			}
 		}
 	}
 
