@@ -754,6 +754,8 @@ public class RacingManager : GALSATIXBaseItem, EventManager.EventProcessInterfac
         // progress event above is posted either way.
         if (GamingState == eGamingState.Ready || GamingState == eGamingState.BeforeStart)
         {
+            TimeStart = Time.time;
+            TimeTotalFix = Time.time;
             GamingState = eGamingState.Going;
 
             foreach (var item in _listRacerRegisters)
@@ -856,7 +858,7 @@ public class RacingManager : GALSATIXBaseItem, EventManager.EventProcessInterfac
         if (isGameEnding)
         {
             //游戏完成状态下用;按照排名排序;前几名是已通过终点线的,其他的都是没通过的
-            _listRacers.Sort(0, RacePlayersCount, _racerCompareByStanding);
+            _listRacers.Sort(0, _listRacers.Count, _racerCompareByStanding);
             return _listRacers;
         }
         else
@@ -995,7 +997,7 @@ public class RacingManager : GALSATIXBaseItem, EventManager.EventProcessInterfac
                     }
                 }
 
-                _listRacers.Sort(0, RacePlayersCount, _racerCompareByStanding);
+                _listRacers.Sort(0, _listRacers.Count, _racerCompareByStanding);
             }
         }
     }
