@@ -431,6 +431,10 @@ public class RankedGameData
         }
         // Fraction of the way through the current grade, e.g. min 1000, max 1500, score 1250 gives
         // 0.5; a grade with equal min and max divides by zero.
+        if (rankedGrade.gradingPointMax <= 0)
+        {
+            return 1;
+        }
         float total = rankedGrade.gradingPointMax - rankedGrade.gradingPointMin;
         float curProgress = (float)curScore - rankedGrade.gradingPointMin;
         if (curProgress <= 0)
@@ -445,6 +449,10 @@ public class RankedGameData
         if (lateScore <= 0)
         {
             return 0;
+        }
+        if (lateRankedGrade.gradingPointMax <= 0)
+        {
+            return 1;
         }
         float total = lateRankedGrade.gradingPointMax - lateRankedGrade.gradingPointMin;
         float curProgress = lateScore - lateRankedGrade.gradingPointMin;
