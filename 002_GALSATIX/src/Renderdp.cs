@@ -124,8 +124,9 @@ public class Renderdp : MonoBehaviour
 		}
 		Renderdp.lastRecalculation = Time.frameCount;
 		this.CreateMirrorObjects(current);
-		this.reflectionCamera.transform.position = this.trreflectionCameraGORef.position;
-		this.reflectionCamera.transform.rotation = this.trreflectionCameraGORef.localRotation;
+		Transform refTransform = (this.trreflectionCameraGORef != null) ? this.trreflectionCameraGORef : this.trreflectionCameraGO;
+		this.reflectionCamera.transform.position = refTransform.position;
+		this.reflectionCamera.transform.rotation = refTransform.localRotation;
 		// Must be set before rendering so the paraboloid shader sees this frame's view matrix.
 		Shader.SetGlobalMatrix("inParaboloidViewMatrix", this.reflectionCamera.worldToCameraMatrix);
 		this.reflectionCamera.RenderWithShader(this.refShader, string.Empty);
@@ -161,10 +162,11 @@ public class Renderdp : MonoBehaviour
 			});
 			this.reflectionCamera = gameObject.GetComponent<Camera>();
 			this.reflectionCamera.enabled = false;
-			// Camera settings, culling mask and target texture are applied only when the camera is
-			// created.
+			// Camera settings and culling mask are applied only when the camera is created; the
+			// target texture is reassigned on every call.
 			this.UpdateCameraModes(currentCamera, this.reflectionCamera);
 		}
+		this.reflectionCamera.targetTexture = this.m_ReflectionTexture;
 	}
 
 	private void UpdateCameraModes(Camera src, Camera dest)
