@@ -229,6 +229,11 @@ namespace Resource
                         if (requestCar != null)
                             yield return requestCar;
 
+                        AssetBundleManager.SetSourceAssetBundleURL(GetAssetBundleDirectory(LoadedAssetType.AssetType_Picture_Begin));
+                        var requestPicture = AssetBundleManager.Initialize("Picture");
+                        if (requestPicture != null)
+                            yield return requestPicture;
+
                         AssetBundleManager.SetSourceAssetBundleURL(GetAssetBundleDirectory(LoadedAssetType.AssetType_Scene_Begin));
                         var requestScene = AssetBundleManager.Initialize("Scenes");
                         if (requestScene != null)
@@ -1572,7 +1577,7 @@ namespace Resource
                     if (resType == LoadedAssetType.AssetType_Scene)
                     {
                         string path = System.IO.Path.GetFileNameWithoutExtension(resName);
-                        yield return AssetBundleManager.LoadLevelAsync(resName, path, false); //这里filename带后缀
+                        yield return AssetBundleManager.LoadLevelAsync(name.Value, path, false); //这里filename带后缀
                     }
                     else
                     {
@@ -1599,10 +1604,9 @@ namespace Resource
                             RefShader(go);
                             RefFont(go);
                         }
-                        // The result is cached through go, which is null for non-GameObject
-                        // results. AddHaveObj then stores a null object and skips the bundle
-                        // unload.
-                        AddHaveObj(name, go, resType);
+                        // The result is cached whatever its type, and AddHaveObj then handles
+                        // the bundle unload.
+                        AddHaveObj(name, res, resType);
                     }
                     if (action != null)
                     {
@@ -1795,7 +1799,7 @@ namespace Resource
                     }
                     else
                     {
-                        yield return AssetBundleManager.LoadAssetAsync(res_name, res_AssetName, AssetType, sT); //这里filename带后缀
+                        yield return AssetBundleManager.LoadAssetAsync(res_name, name.Key, AssetType, sT); //这里filename带后缀
 
                     }
                     string error;
@@ -1804,7 +1808,7 @@ namespace Resource
                     {
                         if (AssetType == LoadedAssetType.AssetType_CarTexture)
                         {
-                            Texture2D temp = loadAB.m_AssetBundle.LoadAsset<Texture2D>(res_AssetName);
+                            Texture2D temp = loadAB.m_AssetBundle.LoadAsset<Texture2D>(name.Key);
                             if (temp != null)
                             {
 
@@ -1813,7 +1817,7 @@ namespace Resource
                         }
                         else if (AssetType == LoadedAssetType.AssetType_CarAsset)
                         {
-                            Mesh temp = (Mesh)loadAB.m_AssetBundle.LoadAsset<Mesh>(res_AssetName);//这个地方后缀名要剔除！
+                            Mesh temp = (Mesh)loadAB.m_AssetBundle.LoadAsset<Mesh>(name.Key);//这个地方后缀名要剔除！
                             if (temp != null)
                             {
                                 AddHaveObj(name, temp, AssetType);
@@ -1823,7 +1827,7 @@ namespace Resource
                         {
                             // Objects that are not GameObjects fail this cast and throw
                             // InvalidCastException instead of being skipped.
-                            res = (GameObject)loadAB.m_AssetBundle.LoadAsset<GameObject>(res_AssetName);//这个地方后缀名要剔除！
+                            res = (GameObject)loadAB.m_AssetBundle.LoadAsset<GameObject>(name.Key);//这个地方后缀名要剔除！
                             GameObject gores = res as GameObject;
                             if (gores != null)
                             {
