@@ -44,7 +44,8 @@ public class ResourcesLoadManager : MonoBehaviour
     /// </summary>
     public static void Init()
     {
-        var gameObj = FindObjectOfType(typeof(ResourcesLoadManager)) as GameObject;
+        var found = FindObjectOfType(typeof(ResourcesLoadManager)) as ResourcesLoadManager;
+        var gameObj = null != found ? found.gameObject : null;
         if (null == gameObj)
         {
             gameObj = new GameObject(typeof(ResourcesLoadManager).Name);
@@ -72,7 +73,11 @@ public class ResourcesLoadManager : MonoBehaviour
     {
         if (string.IsNullOrEmpty(ffn))
         {
-            action(null);
+            if (action != null)
+            {
+                action(null);
+            }
+            yield break;
         }
 
         var req = Resources.LoadAsync<T>(ffn);
