@@ -374,8 +374,12 @@ public class RoomManagerModel : ModelBase
             {
                 return 1;
             }
+            if (r1.curCount > r2.curCount)
+            {
+                return -1;
+            }
             //再按照等级
-            return Mathf.Abs(r2.hostLevel - playerModel.GetPlayerGrade()) < Mathf.Abs(r1.hostLevel - playerModel.GetPlayerGrade()) ? 1 : -1;
+            return Mathf.Abs(r1.hostLevel - playerModel.GetPlayerGrade()).CompareTo(Mathf.Abs(r2.hostLevel - playerModel.GetPlayerGrade()));
         });
     }
 
@@ -388,6 +392,10 @@ public class RoomManagerModel : ModelBase
         // When the page is already cached but the one before it is not, index is moved back one
         // page so the caller loads that earlier page.
         int x = index - 1;
+        if (x < 0)
+        {
+            return true;
+        }
         if (!(modelBase.ContainsKey(x * 2) && modelBase.ContainsKey(x * 2 + 1)))
         {
             index = x;
