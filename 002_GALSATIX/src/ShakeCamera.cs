@@ -10,6 +10,7 @@ public class ShakeCamera : MonoBehaviour {
     private float m_animStartTime;
     private float m_ainmLength;
     private bool m_isShaking;
+    private Vector3 m_startPos;
     private float xDelta, yDelta, zDelta;
     private float xSpeed, ySpeed, zSpeed;
     public Table_CameraAnim cameraAnim;
@@ -40,6 +41,8 @@ public class ShakeCamera : MonoBehaviour {
         m_animStartTime = Time.time;
         m_ainmLength = cameraAnim.duration;
         xDelta = yDelta = zDelta = 0;
+        if (!m_isShaking)
+            m_startPos = transform.position;
         // Speed is Rate × 4 × Swing, so one full swing cycle (four Swing-lengths) takes 1/Rate
         // seconds; e.g. Rate 1, Swing 0.1 gives 0.4 units per second.
         xSpeed = cameraAnim.xRate * 4 * cameraAnim.xSwing;
@@ -73,8 +76,8 @@ public class ShakeCamera : MonoBehaviour {
         {
             m_isShaking = false;
             xDelta = yDelta = zDelta = 0;
-            // Ends by snapping to the world origin, not to the position before the shake.
-            transform.position = Vector3.zero;
+            // Ends by returning to the position before the shake.
+            transform.position = m_startPos;
             return;
         }
         xDelta = xSpeed * Time.deltaTime + xDelta;
