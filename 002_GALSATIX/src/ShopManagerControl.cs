@@ -88,8 +88,8 @@ public class ShopManagerControl : ControlBase
         _NetClientCall = action;
         IShopResponse response = new IShopResponse();
 
-        // This runs before the null check on the shop, so an unknown shop type throws inside
-        // CheckIsCanBuy.
+        // This runs before the shop is fetched; a shop type with no loaded shop returns
+        // ErrorCode_ShopBuyFailed from CheckIsCanBuy.
         response.errorCode = CheckIsCanBuy(type, index, count, num);
         if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
@@ -240,7 +240,7 @@ public class ShopManagerControl : ControlBase
 
 
             // An err of 2 closes an open buy view, marks the black market shop, and returns.
-            // Because it returns early, the loading dialog stays open and no callback is made.
+            // Before returning it closes the loading dialog and sends err back through the callback.
             if (err == 2)
             {
                 //否则就会数据异常. 商店选项没有刷新 怎么操作都不刷新 因为 系统是不刷新
@@ -258,6 +258,8 @@ public class ShopManagerControl : ControlBase
                 if(shop_ != null)
                     shop_.SetBlackShopState();
 
+                UIPublicManager.CloseDialogLoading(false);
+                OnNetActionCall(new ResponseBase((EErrorCode)err));
                 return;
             }
             else
@@ -329,6 +331,8 @@ public class ShopManagerControl : ControlBase
     private EErrorCode CheckIsCanBuy(EShopType type, int index, int count, int num)
     {
         GameShop shop = _model.GetShop(type);
+        if (shop == null)
+            return EErrorCode.ErrorCode_ShopBuyFailed;
         return shop.CheckIsCanBuy(index, count, num);
     }
 
