@@ -367,7 +367,7 @@ public class SignInModel : ModelBase
                 return ret;
             }
 
-            TableSignIn Table_SignIn = TableInit.SignIn.GetSignInJiangLi(NetTime.GetDay());
+            TableSignIn Table_SignIn = TableInit.SignIn.GetSignInJiangLi(day);
             if (Table_SignIn == null)
             {
                 ret = EErrorCode.ErrorCode_TplNull;
@@ -382,15 +382,15 @@ public class SignInModel : ModelBase
                 return ret;
             }
 
+            ret = gameBagMgrModel.AddItemListToBag(EGameBag_Type.EGameBagType_Warehouse, Table_SignIn._iListJiangLi);
+            if (ret != EErrorCode.ErrorCode_Success)
+                return ret;
+
             if (!playerAttriModel.SubMoney(EEconomic_Type.EconomicType_Diamond, iNeedDiamond))
             {
                 ret = EErrorCode.ErrorCode_DiamondNotEnough;
                 return ret;
             }
-
-            ret = gameBagMgrModel.AddItemListToBag(EGameBag_Type.EGameBagType_Warehouse, Table_SignIn._iListJiangLi);
-            if (ret != EErrorCode.ErrorCode_Success)
-                return ret;
         }
         
         // Make-up marks the requested day in the bitmask but does not change the streak count;
@@ -418,10 +418,18 @@ public class SignInModel : ModelBase
             int MonthOld = NetTime.GetMonth(_signData._iSignInDate);
             int MonthNew = NetTime.GetMonth(NetTime.GetNowDate());
             // A month change always resets the streak, even when the last sign-in was the previous
-            // day.
+            // day, and after a sign-in in an earlier month also the month's state. A date of 0 is
+            // no sign-in yet (make-ups leave it), so their days stay.
             if (MonthOld != MonthNew)
             {
                 _signData.SetSignInCount(0);
+                if (_signData._iSignInDate != 0)
+                {
+                    _signData.SetSignInHistory(0);
+                    _signData.SetSignInBuQianCount(0);
+                    _signData._iSignInLeiJiLingQu.Clear();
+                    _signData.SetLeiJiLingQuHistory();
+                }
             }
             else
             {
