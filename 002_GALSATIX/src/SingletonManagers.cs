@@ -169,7 +169,7 @@ public class SingletonManagers : MonoBehaviour {
     {
         if (null != CutScenesMgr)
         {
-            Utils.SafeDestroyGameObject(CutScenesMgr.gameObject);
+            Destroy(CutScenesMgr);
         }
         CutScenesMgr = null;
     }
