@@ -29,9 +29,9 @@ public class SocketOutputStream : CSocketRingBuffer
             {
                 sendLen = RealSendData(pSocket, m_pBuffer, m_nStartSeek, firstLen);
             }
-            // The head segment is sent only if the tail send succeeded. This can follow a partial
-            // tail send, in which case those bytes go out of order.
-            if (sendLen > 0)
+            // The head segment is sent only if the whole tail segment was sent, so bytes stay in
+            // order.
+            if (sendLen == firstLen)
             {
                 int sendLen2 = RealSendData(pSocket, m_pBuffer, 0, len - firstLen);
                 if (sendLen2 < 0)
@@ -67,8 +67,8 @@ public class SocketOutputStream : CSocketRingBuffer
 
         int len = 0;
 
-        // Absolute index of the length field. The patch writes m_pBuffer at that index, so it
-        // relies on no wrap and on AddData not resizing during Write, since a resize moves the
+        // Unwrapped position of the length field. The patch wraps it into m_pBuffer, so it
+        // relies on AddData not resizing during Write, since a resize moves the
         // data.
         uint lenPos = m_nAvailableDataSize + m_nStartSeek;
 
@@ -86,7 +86,7 @@ public class SocketOutputStream : CSocketRingBuffer
 
         for (int i = 0; i < lenBufer.Length; i++) {
             
-            m_pBuffer[lenPos + i] = lenBufer[i];
+            m_pBuffer[(lenPos + i) % m_nBufferSize] = lenBufer[i];
         }
 
         return true;
