@@ -160,8 +160,7 @@ public class SoundEventEmitter : MonoBehaviour
 			SoundEventParam soundEventParam = new SoundEventParam(this.Event, true, false);
 			soundEventParam.allowFadeout = AllowFadeout;
 			EventManager.PostEvent(eEventDefine.EventType_SoundEvent, soundEventParam);
-			// With CreateNew set, hasTriggered is never set, so TriggerOnce has no effect on that
-			// path.
+			// Marks this emitter as triggered, so TriggerOnce blocks later plays.
 			hasTriggered = true;
 		}
 		else
@@ -211,6 +210,7 @@ public class SoundEventEmitter : MonoBehaviour
 				this.instance.setParameterValue(paramRef.Name, paramRef.Value);
 			}
 			this.instance.start();
+			hasTriggered = true;
 		}
 	}
 	
