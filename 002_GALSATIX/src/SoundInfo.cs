@@ -362,12 +362,12 @@ public class SoundInfo
         }
         Guid soundId;
         string gid;
-        // User properties are read only once per event GUID for all instances, so later instances
-        // of the same event keep an empty _userData.
+        // User properties are read for each instance; an instance that already holds them skips
+        // the read.
         if (eventDescription.getID(out soundId) == FMOD.RESULT.OK)
         {
             gid = soundId.ToString();
-            if (_hasRead.ContainsKey(gid))
+            if (_hasRead.ContainsKey(gid) && _userData.Count > 0)
             {
                 return;
             }
