@@ -250,12 +250,14 @@ public class TaskManagerControl : ControlBase
     {
         LogInfo("GameTaskControl 一键领取任务服务器返回:{0} ", mes.LogInfo());
 
-        // A failed reply returns without calling the callback, so a caller waiting on it is not
-        // notified.
+        // A failed reply passes its code to the callback and returns without applying any task.
         EErrorCode ret = (EErrorCode)mes.GetDataI("ret");
 
         if (ret != EErrorCode.ErrorCode_Success)
+        {
+            OnNetActionCall(new ResponseBase(ret));
             return;
+        }
 
         // The first missing or failed task stops the whole loop, leaving later ids unapplied.
         foreach (RecvMessage it in mes.GetDataO())
@@ -336,9 +338,12 @@ public class TaskManagerControl : ControlBase
     
         EErrorCode ret = (EErrorCode)mes.GetDataI("ret");
 
-        // A failed reply skips the callback as well as the update.
+        // A failed reply passes its code to the callback and skips the update.
         if (ret != EErrorCode.ErrorCode_Success)
+        {
+            OnNetActionCall(new ResponseBase(ret));
             return;
+        }
 
         if (mes.ContainsKey("ActivePoint"))
         {
