@@ -763,11 +763,7 @@ public class TaskManagerModel : ModelBase
     {
         if (t1._eStatus == t2._eStatus)
         {
-            if (t1._tableData._iOrder < t2._tableData._iOrder)
-            {
-                return -1;
-            }
-            return 1;
+            return t1._tableData._iOrder.CompareTo(t2._tableData._iOrder);
         }
         else if(t1._eStatus > t2._eStatus)
         {
