@@ -16,8 +16,9 @@ public class TimerDelay : MonoBehaviour
 
     void Awake()
     {
-        // All children are hidden in Awake, so even with delayTime 0 or less they stay hidden and
-        // nothing shows them again.
+        // Children are hidden in Awake only when a positive delayTime will show them again.
+        if (delayTime <= 0)
+            return;
         for (int i = 0, imax = transform.childCount; i < imax; i++)
         {
             transform.GetChild(i).gameObject.SetActive(false);
