@@ -80,7 +80,7 @@ public class Tip_TableLoader : CTextBaseProcessor
 
         foreach (KeyValuePair<int, Table_Tip> pair in m_data)
         {
-            if (iLv >= pair.Key)
+            if (iLv >= pair.Value._iLevel)
             {
                 _listTips.Add(pair.Value);
             }
