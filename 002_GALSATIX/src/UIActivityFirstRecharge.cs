@@ -27,6 +27,7 @@ public class UIActivityFirstRecharge : UIBase
     protected override void CreateComponent()
     {
         loadUI = new LoadTextureUI(UIUtils.FindComponentByChild<Transform>(transform, "adapter/content/loadUI"));
+        label_title = UIUtils.FindComponentByChild<UILabel>(transform, "adapter/content/label_title");
         label_time = UIUtils.FindComponentByChild<UILabel>(transform, "adapter/content/label_time");
         label_btn = UIUtils.FindComponentByChild<UILabel>(transform, "adapter/content/label_btn");
         label_des = UIUtils.FindComponentByChild<UILabel>(transform, "adapter/content/label_des");
