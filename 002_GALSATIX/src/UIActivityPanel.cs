@@ -217,7 +217,7 @@ public class UIActivityPanel : UIPanelBase {
         }
 
         defId = leftPack.Show(listId, defId);
-        if (defId <= 0)
+        if (defId <= 0 && listId.Count > 0)
         {
             // If the left pack returns zero or less, the first listed activity is used.
             defId = listId[0];
