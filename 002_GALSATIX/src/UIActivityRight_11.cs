@@ -130,7 +130,7 @@ public class UIActivityRight_11 : UIActivityRight_Base
                 {
                     // The read value is immediately replaced with zero, so the comparison below
                     // uses 0 as the required level.
-                    int num2 = (int) data2.iLogicnum2[0];
+                    int num2 = (data2.iLogicnum2.Count > 0) ? (int) data2.iLogicnum2[0] : 0;
                     num2 = 0;
                     if (this.playermodel.GetPlayerVipLevel() < num2)
                     {
