@@ -27,7 +27,7 @@ public class UIActivityRight_3Item : UIActivityRight_List_Item
 
     /// <summary>
     /// Cleared by SetCount whenever an owned amount falls short of the cost. It is reset to true in
-    /// Show, not in Refresh, so a shortage found earlier stays in effect until the next Show.
+    /// Show and in Refresh, before the owned materials are checked again.
     /// </summary>
     private bool isCanExchange;
 
@@ -110,6 +110,7 @@ public class UIActivityRight_3Item : UIActivityRight_List_Item
         // value.
         dataBase.CheckState();
 
+        isCanExchange = true;
         InitItem();
 
         int maxCount = dataBase.tableData.prizeTimes;
