@@ -172,7 +172,7 @@ class UIActivityRight_5ItemCell : ComponentBase
         {
             limitDesc = string.Empty;
         }
-        UIUtils.SetText(label_des, string.Format("[9198a8]{0}[-] {1}", dataBase.tableData.describe, limitDesc));
+        UIUtils.SetText(label_des, string.Format("[9198a8]{0}[-] {1}", Language.ValueForKey(dataBase.tableData.describe), limitDesc));
         UIUtils.SetData(label_money, activityControl.getBuyLabelText(dataBase.iTableId));
         // iLogicnum2[0] is drawn with strikethrough as the original price next to the current buy
         // label.
