@@ -97,8 +97,8 @@ public class UIActivityRight_Exchange : UIActivityRight_Mulite
         private GameObject obj_arrow;
 
         /// <summary>
-        /// Reset to true on each Show, then cleared by SetCount when any cost item is short, so it
-        /// reflects the latest InitItem pass.
+        /// Reset to true on each Show and Refresh, then cleared by SetCount when any cost item is
+        /// short, so it reflects the latest InitItem pass.
         /// </summary>
         private bool isCanExchange = false;
         private ActivityDataBase dataBase = null;
@@ -174,6 +174,7 @@ public class UIActivityRight_Exchange : UIActivityRight_Mulite
             }
             // State is re-evaluated before drawing so the switch below sees the current status.
             dataBase.CheckState();
+            isCanExchange = true;
             InitItem();
             var times = dataBase.tableData.prizeTimes;
             switch (dataBase.status)
