@@ -90,6 +90,7 @@ public class UIActivityRight_Gas : UIActivityRight_Base
             listGas[i].action = () =>
             {
                 suplrTime = styleGas.GetTime();
+                RefreshUI();
             };
         }
     }
