@@ -10,7 +10,7 @@ public class UIAnimUtils
     /// </summary>
     public static IEnumerator SliderTweenAnim(UIProgressBar mBar, float target, System.Action onFinish)
     {
-        // Each frame adds 4% of the starting gap, about 25 frames. It snaps to target once less
+        // Each frame adds 4% of the starting gap, about 25 frames. It snaps to target once no more
         // than 1% of that gap remains.
         float poor = (target - mBar.value) / 100f;
         bool isStart = false;
@@ -18,7 +18,7 @@ public class UIAnimUtils
         while (!isStart)
         {
             mBar.value += Speed * poor;
-            if (Mathf.Abs(target - mBar.value) < Mathf.Abs(poor))
+            if (Mathf.Abs(target - mBar.value) <= Mathf.Abs(poor))
             {
                 mBar.value = target;
                 isStart = true;
@@ -75,7 +75,7 @@ public class UIAnimUtils
         while (!isStart)
         {
             startValue += poor;
-            if (Mathf.Abs(endValue - startValue) < Mathf.Abs(poor))
+            if (Mathf.Abs(endValue - startValue) <= Mathf.Abs(poor))
             {
                 startValue = endValue;
                 isStart = true;
@@ -104,11 +104,11 @@ public class UIAnimUtils
         // snaps from 24 to 25, in 12 callbacks.
         int poor = (endValue - startValue) / 10;
 
-        if (poor < 1 && poor >= 0)
+        if (poor < 1 && poor >= 0 && endValue > startValue)
         {
             poor = 1;
         }
-        else if (poor < 0 && poor >= -1)
+        else if (poor <= 0 && poor >= -1)
         {
             poor = -1;
         }
