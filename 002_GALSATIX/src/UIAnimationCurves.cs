@@ -80,7 +80,10 @@ public class UIAnimationCurves : MonoBehaviour
             // stops sampling of all curves.
             if (style == UITweener.Style.Once && mRunningTime > aniCurve.keys[aniCurve.length - 1].time)
             {
-                SendFinishEvent();
+                if (mIsRunning)
+                {
+                    SendFinishEvent();
+                }
                 mIsRunning = false;
                 return false;
             }
