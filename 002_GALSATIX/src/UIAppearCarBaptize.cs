@@ -302,6 +302,8 @@ public class UIAppearCarBaptize : UIPopBase
                 mainAttr = null;
                 listSecond = null;
                 initSecondAttr(p.carMainInfo, p.listDecuChangeValue, false);
+                mainAttr2 = p.carMainInfo;
+                listSecond2 = p.listDecuChangeValue;
                 sParam = null;
                 bCanSaveData = false;//调试完成之后，不能继续保存了
                 UIPublicManager.OpenDialogWarnText("CarBaptize_002");
