@@ -303,9 +303,9 @@ public class UIAutoAcceMode : UIOperationBase,EventManager.EventProcessInterface
                 }
             }
 
-            // Only the right-handed brake is turned on here, whatever the hand mode.
-            if (GuideStatic.IsGlobalGuideMark(GuideConfig.Mark_TestAppear_42)) UIUtils.SetActive(obj_Right_Brake, true);
-            if (GuideStatic.IsGlobalGuideMark(GuideConfig.Mark_TestAppear_43)) UIUtils.SetActive(obj_Right_Brake, true);
+            // Only the brake for the current hand mode is turned on here.
+            if (GuideStatic.IsGlobalGuideMark(GuideConfig.Mark_TestAppear_42)) SetBrakeStatus(true);
+            if (GuideStatic.IsGlobalGuideMark(GuideConfig.Mark_TestAppear_43)) SetBrakeStatus(true);
         }
 
         if (inControl._iTablelId == CUrlManager.FirstLevel)
@@ -361,9 +361,9 @@ public class UIAutoAcceMode : UIOperationBase,EventManager.EventProcessInterface
         if (isShowUIL == false)
             return;
 
-        // Steering is blocked while the tutorial has turning locked or the game is paused
-        // (timeScale 0).
-        if (GlobalUI.IsOpenTurn == false || Time.timeScale == 0)
+        // Steering presses are blocked while the tutorial has turning locked or the game is paused
+        // (timeScale 0); a release always goes through.
+        if (press && (GlobalUI.IsOpenTurn == false || Time.timeScale == 0))
         {
             return;
         }
@@ -386,7 +386,7 @@ public class UIAutoAcceMode : UIOperationBase,EventManager.EventProcessInterface
         if (isShowUIL == false)
             return;
 
-        if (GlobalUI.IsOpenTurn == false || Time.timeScale == 0)
+        if (press && (GlobalUI.IsOpenTurn == false || Time.timeScale == 0))
         {
             return;
         }
@@ -493,7 +493,7 @@ public class UIAutoAcceMode : UIOperationBase,EventManager.EventProcessInterface
     /// <summary>
     /// Tutorial steps: a finished drift brings back brake and boost plus the opposite turn key;
     /// turn steps switch the opposite key's collider on or off so only the taught direction
-    /// responds. These act only on the right-handed keys.
+    /// responds. These act on the keys of the current hand mode.
     /// </summary>
     public void ProcessEvent(eEventDefine evt, EventManager.EventParamInterface param)
     {
@@ -502,24 +502,24 @@ public class UIAutoAcceMode : UIOperationBase,EventManager.EventProcessInterface
             case eEventDefine.EventType_Guide_LeftDrifOK:
                 SetBrakeStatus(true);
                 SetN2OStatus(true);
-                UIUtils.SetActive(obj_key_right, true);
+                UIUtils.SetActive(CheckLeftMode() ? obj_key_right2 : obj_key_right, true);
                 break;
             case eEventDefine.EventType_Guide_RightDrifOK:
                 SetBrakeStatus(true);
                 SetN2OStatus(true);
-                UIUtils.SetActive(obj_key_left, true);
+                UIUtils.SetActive(CheckLeftMode() ? obj_key_left2 : obj_key_left, true);
                 break;
             case eEventDefine.EventType_Guide_LeftTurnOK:
-                UIUtils.SetEnable(obj_key_right.GetComponent<BoxCollider>(), true);
+                UIUtils.SetEnable((CheckLeftMode() ? obj_key_right2 : obj_key_right).GetComponent<BoxCollider>(), true);
                 break;
             case eEventDefine.EventType_Guide_RightTurnOK:
-                UIUtils.SetEnable(obj_key_left.GetComponent<BoxCollider>(), true);
+                UIUtils.SetEnable((CheckLeftMode() ? obj_key_left2 : obj_key_left).GetComponent<BoxCollider>(), true);
                 break;
             case eEventDefine.EventType_Guide_BeginLeftTurn:
-                UIUtils.SetEnable(obj_key_right.GetComponent<BoxCollider>(), false);
+                UIUtils.SetEnable((CheckLeftMode() ? obj_key_right2 : obj_key_right).GetComponent<BoxCollider>(), false);
                 break;
             case eEventDefine.EventType_Guide_BeginRightTurn:
-                UIUtils.SetEnable(obj_key_left.GetComponent<BoxCollider>(), false);
+                UIUtils.SetEnable((CheckLeftMode() ? obj_key_left2 : obj_key_left).GetComponent<BoxCollider>(), false);
                 break;
             case eEventDefine.EventType_Guide_BeginLeftDrift:
                 break;

@@ -321,8 +321,8 @@ public class UIWheelMode : UIOperationBase, EventManager.EventProcessInterface
 
 	private void OnDragStart(GameObject go)
 	{
-		// Drag events are ignored while turning is locked or the game is paused. bPress and the
-		// wheel angle are left as they were.
+		// Drag starts and moves are ignored while turning is locked or the game is paused; a drag's
+		// end always lets the wheel go.
 		if (!GlobalUI.IsOpenTurn || Time.timeScale == 0f)
 		{
 			return;
@@ -353,10 +353,6 @@ public class UIWheelMode : UIOperationBase, EventManager.EventProcessInterface
 
 	private void OnDragEnd(GameObject go)
 	{
-		if (!GlobalUI.IsOpenTurn || Time.timeScale == 0f)
-		{
-			return;
-		}
 		this.bPress = false;
 		if (this.fRotationY > 0f)
 		{
