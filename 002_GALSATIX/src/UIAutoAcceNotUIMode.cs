@@ -250,7 +250,7 @@ public class UIAutoAcceNotUIMode : UIOperationBase
             }
         }
 
-        if (mObj_Nitrogen.activeSelf)
+        if (mObj_Nitrogen.activeSelf && RightTouchId != -1)
         {
             btnPos = UICamera.GetTouch.Invoke(RightTouchId, true).pos;
             localBtnPos = uiCamera.ScreenToWorldPoint(btnPos);
