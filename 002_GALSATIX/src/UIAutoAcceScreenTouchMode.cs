@@ -267,6 +267,14 @@ public class UIAutoAcceScreenTouchMode : UIOperationBase, EventManager.EventProc
 			// Touches that land on a UI collider are skipped, so pressing a button never steers.
 			if (CheckIsUI(touch.position))
 			{
+				if (leftTouch.fingerId == touch.fingerId)
+				{
+					leftTouch = touch;
+				}
+				if (rightTouch.fingerId == touch.fingerId)
+				{
+					rightTouch = touch;
+				}
 				continue;
 			}
 			if (IsLeftScreen(touch.position))
