@@ -235,6 +235,7 @@ public class UIBalance05 : UIBase
 
         UIUtils.SetText(richText, "balacne_05_01");
         UIUtils.SetText(label_next, "balance03_tip_007");
+        boxCollider.enabled = true;
         UIUtils.SetText(label_des, string.Empty);
     }
     void initPVP()
