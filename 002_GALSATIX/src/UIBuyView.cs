@@ -190,6 +190,7 @@ public class UIBuyView : UIEquipDetailBase
         string str = ctrl.getBuyLabelText(id);
         if (!ctrl.GetBuyIsRMB(id))
         {
+            this.btn_Buy.isEnabled = true;
             // Each deduction currency is checked in turn; the label is overwritten per pair, so
             // only the last pair decides its colour, but any shortfall leaves the button disabled.
             foreach (KeyValuePair<int, int> pair in tableData.deductType)
@@ -335,7 +336,7 @@ public class UIBuyView : UIEquipDetailBase
     {
         // A disabled button still routes here; instead of buying, a top-up prompt opens for each
         // currency that may be short.
-        if (btn_Buy.isEnabled == false)
+        if (showbtnType != EShowBtn_Type.Btn_Type_BuyTen && btn_Buy.isEnabled == false)
         {
             if (showbtnType == EShowBtn_Type.Btn_Type_Activity)
             {
@@ -358,7 +359,7 @@ public class UIBuyView : UIEquipDetailBase
         }
         // In buy-ten mode the single-buy button shares this handler, so its disabled state is
         // checked too.
-        if (this.btn_buyone.isEnabled == false)
+        if (showbtnType == EShowBtn_Type.Btn_Type_BuyTen && this.btn_buyone.isEnabled == false)
         {
             UIPublicManager.OpenDialogOK(goodData._eMoneyType);
             return;
