@@ -197,8 +197,11 @@ public class UICarComPoundPanelPop : UIPopBase
             else if (sParam.iRecipeTableid == 700006)
             {
                 _eState = EState.Comb;
-				ControlManager.GetControl<PlayerAttriControl>().SetCurrentCarUniqueID(curCarItem.UniqueID);
-                Singleton<GUIManager>.Instance.ShowPanel<UICarAdvanced>(curCarItem,true);
+                if (bagModel.TryGetPlayerByTableId(iCurCarTableId, out curCarItem))
+                {
+                    ControlManager.GetControl<PlayerAttriControl>().SetCurrentCarUniqueID(curCarItem.UniqueID);
+                    Singleton<GUIManager>.Instance.ShowPanel<UICarAdvanced>(curCarItem,true);
+                }
             }
         }
     }
