@@ -167,8 +167,7 @@ public class UIChallengePanel : UIPanelBase
         switch (go.name)
         {
             case "Btn_Item_0":
-                // Stamina opens without a function-open check; the other two buttons check and do
-                // nothing while locked.
+                // Each button checks its function-open state and does nothing while locked.
                 OpenStamina();
                 break;
             case "Btn_Item_1":
@@ -198,7 +197,10 @@ public class UIChallengePanel : UIPanelBase
 
     public void OpenStamina()
     {
-        ShowStamina();
+        if (GlobalUI.CheckIsFuncOpen(EFuncOpen.StaminaMatch))
+        {
+            ShowStamina();
+        }
     }
 
     /// <summary>
@@ -222,6 +224,7 @@ public class UIChallengePanel : UIPanelBase
                     {
                         UIUtils.SetActive(obj_bottom, false);
                     });
+                    UIUtils.SetActive(obj_center, true);
                     uiPlayTween.tweenTarget = obj_center;
                     uiPlayTween.Play(3, true);
                     playTweenT.Play(4, true);
