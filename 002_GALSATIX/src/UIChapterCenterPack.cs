@@ -181,7 +181,7 @@ public class UIChapterCenterPack : ComponentBase
     public void RefreshMenu(bool isBlock)
     {
         // The list is rebuilt only when the lock state actually changes. It then jumps to the
-        // newest open chapter.
+        // newest reachable chapter.
         if (_bIsLock == isBlock)
             return;
 
@@ -190,7 +190,7 @@ public class UIChapterCenterPack : ComponentBase
             _bCanMove = true;
         //  成功通关推图 刷新列表 定位到当前关卡
         maxIndex = levelModel.GetChapterOpenCount(eMapType) - 1;
-        curIndex = maxIndex;
+        curIndex = isBlock ? Mathf.Max(0, maxIndex - 1) : maxIndex;
 
         refreshShow();
         initAdapter();
