@@ -694,9 +694,10 @@ public class UIChatPanel : UIPopBase
                     break;
                 case "Tab_1":
                     _eChatType = _arrType[1];
-                    // The room pack is not activated here, unlike the other two tabs.
+                    // The room pack is activated here, like the other two tabs.
                     _roomTalk.Show(_eChatType);
                     _preView = _roomTalk;
+                    UIUtils.SetActive(_roomTalk.gameObject, true);
                     SetObjInputState(true, false);
                     break;
                 case "Tab_2":
