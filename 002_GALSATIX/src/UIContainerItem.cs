@@ -138,8 +138,8 @@ public class UIContainerItem : ComponentBase
         // Starts at 1.0 so the first tick after Show runs at once, then once per second.
         updateSpan += Time.deltaTime;
         if (updateSpan < 1.0f) return;
-        updateSpan = 0.0f;
         UpdateOpenTime();
+        updateSpan = 0.0f;
         // Rental time is only checked once the unlock countdown has ended.
         if (iTime > 0)
         {
@@ -165,7 +165,7 @@ public class UIContainerItem : ComponentBase
             // Stops at about -2 so the guide timer cannot keep falling after it reaches zero.
             if (curTime > -2)
             {
-                curTime -= Time.deltaTime;
+                curTime -= updateSpan;
             }
             iTime = (int)curTime;
         }
