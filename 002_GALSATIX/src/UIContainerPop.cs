@@ -180,6 +180,7 @@ public class UIContainerPop : UIPopBase {
             go.SetActive(false);
             return;
         }
+        go.SetActive(true);
         // The icon is rebuilt only when its item or count changes, so effects are not restarted
         // each time the wrap recycles it.
         if (list_equip[wrapIndex].BeChanged(listId[index]._iItemTableId, listId[index]._iNum))
