@@ -231,14 +231,21 @@ public class UICurrentCarInfo : ComponentBase
 		if (panel != null) {
 			panel.depth = 10;
 		}
-		// tween is null-checked for AddFinish but Play is still called on it below.
+		// Without a tween the finish callback runs at once.
 		UIPlayTween tween = UIUtils.GetCustomComponent<UIPlayTween>(obj_anim.gameObject);
 		if (tween != null)
 		{
 			tween.AddFinish(back);
 		}
         UIUtils.SetActive(label_anim, true);
-		tween.Play(3, true);
+		if (tween != null)
+		{
+			tween.Play(3, true);
+		}
+		else
+		{
+			back();
+		}
     }
 }
 #endregion
