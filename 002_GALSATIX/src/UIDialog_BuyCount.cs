@@ -86,7 +86,7 @@ public class UIDialog_BuyCount : DialogBase {
                 case EEconomic_Type.EconomicType_Ticket:
                     // The time is given in seconds, so it is shown in whole minutes, e.g. 150
                     // seconds shows 3.
-                    UIUtils.SetText(label_desc, "dialog2_RecoverTicketTime", Mathf.RoundToInt(playerModel.GetFullTime(moneyType) / 60));
+                    UIUtils.SetText(label_desc, "dialog2_RecoverTicketTime", Mathf.CeilToInt(playerModel.GetFullTime(moneyType) / 60f));
                     break;
             }
             if (playerModel.IsFull(moneyType)) {
