@@ -9,6 +9,7 @@ public class UIDialog_NewGuide : DialogBase {
 
     private UITextAuto label_OK;
     private UITextAuto label_Cancel;
+    private string defOKIOS, defOKL, defCancelIOS, defCancelL;
 
     public UIDialog_NewGuide(Transform tranf) : base(tranf) { }
 
@@ -19,6 +20,10 @@ public class UIDialog_NewGuide : DialogBase {
         label_content = UIUtils.FindComponentByChild<UIRichText>(transform, "label_content");
         label_OK = UIUtils.FindComponentByChild<UITextAuto>(transform, "Btn_OK/label");
         label_Cancel = UIUtils.FindComponentByChild<UITextAuto>(transform, "Btn_Cancel/label");
+        defOKIOS = label_OK.textIOS;
+        defOKL = label_OK.textL;
+        defCancelIOS = label_Cancel.textIOS;
+        defCancelL = label_Cancel.textL;
     }
 
     protected override void OnShow(params object[] args) {
@@ -29,8 +34,11 @@ public class UIDialog_NewGuide : DialogBase {
             str = str.Replace("&", "\n");
             UIUtils.SetText(label_content, str);
         }
-        // Captions are set here without UpdateText, and nothing restores the prefab captions
-        // between shows, so an override stays on later shows.
+        // Captions start from the prefab values on every show and are refreshed with UpdateText.
+        label_OK.textIOS = defOKIOS;
+        label_OK.textL = defOKL;
+        label_Cancel.textIOS = defCancelIOS;
+        label_Cancel.textL = defCancelL;
         if (args.Length > 5) {
             object obj = null;
             obj = GetArgs(5, 1);
@@ -61,6 +69,8 @@ public class UIDialog_NewGuide : DialogBase {
             catch (Exception) {
             }
         }
+        label_OK.UpdateText();
+        label_Cancel.UpdateText();
     }
 
     public override void OnOpenAnimFinish() {
