@@ -81,10 +81,14 @@ public class UIDialog_RankedUp2 : DialogBase
 
         string altsNamePrefix;
 
-        // Unlike UIDialog_RankedUp, Korean has no special case and loads challengeAtlas_Korean.
+        // As in UIDialog_RankedUp, Korean uses the English atlas.
         if (Language.isChinese)
         {
             altsNamePrefix = "challengeAtlas";
+        }
+        else if (ConfigData.defaultLan == SystemLanguage.Korean)
+        {
+            altsNamePrefix = "challengeAtlas_English";
         }
         else
         {
