@@ -208,7 +208,7 @@ public class UIEmailPanel : UIPanelBase
         bIsDelete = state;
         for (var i = 0; i < idList.Count; i++)
         {
-            if (idList[i] == curEmail.m_uId)
+            if (curEmail != null && idList[i] == curEmail.m_uId)
             {
                 curEmail = null;
                 prevItemPack = null;
@@ -341,12 +341,12 @@ public class UIEmailPanel : UIPanelBase
     }
 
     /// <summary>
-    /// Uses prevItemPack's email, so a row must have been selected before this button is pressed.
+    /// Claims the selected email, curEmail, whichever row now shows it.
     /// </summary>
     private void OnRewardClick()
     {
 
-		emailControl.OnRewardEmail(prevItemPack._curEmail, OnRewardEmail);
+		emailControl.OnRewardEmail(curEmail, OnRewardEmail);
     }
 
     private void OnOneKeyClick()
@@ -474,7 +474,7 @@ public class UIEmailPanel : UIPanelBase
         {
             prevItemPack.Refresh();
 
-            emailDetails.Show(prevItemPack._curEmail);
+            emailDetails.Show(curEmail);
 
             ShowRewardInfo();
         }
@@ -513,7 +513,7 @@ public class UIEmailPanel : UIPanelBase
     /// </summary>
     private void ShowRewardInfo()
     {
-        GameEmail email = prevItemPack._curEmail;
+        GameEmail email = curEmail;
 
         List<AddItemInfo> itemInfoList = new List<AddItemInfo>();
         List<stItemInfo> listItemInfo = new List<stItemInfo>();
