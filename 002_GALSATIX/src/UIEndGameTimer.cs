@@ -39,8 +39,8 @@ public struct GameWarnInfo
         label_count = UIUtils.FindComponentByChild<UILabel>(tranf, "label_count");
         if (label_warnText != null && bChangeWarnLabelPos)
         {
-            label_warnText.onChange = onWarnTextChange;
             warnTextPos = label_warnText.transform.localPosition;
+            label_warnText.onChange = onWarnTextChange;
         }
     }
 
@@ -254,6 +254,7 @@ public class UIEndGameTimer : ComponentBase
         UIUtils.SetActive(elim_my.gameObject, true);
         UIUtils.SetText(elim_my.label_warnText, "Fight_tip_My");
         UIUtils.SetText(elim_my.label_Timer, time < 0 ? 0 : time);
+        UIUtils.SetText(elim_my.label_count, rank);
 
         latestTime = time;
     }
