@@ -160,6 +160,11 @@ public class UIEquipIconBase : ComponentBase
 
         SetItemIcon();
 
+        if (null == baseData)
+        {
+            return false;
+        }
+
         // Frame sprite names are 1-based while _iColor starts at 0, e.g. color 2 gives
         // "itemframe_smalltop_qua03".
         UIUtils.SetData(icon_background, GlobalArtResName.GetEquipSmallIconBG((EItem_Quality)baseData._iColor));
@@ -208,6 +213,11 @@ public class UIEquipIconBase : ComponentBase
         InitCommon(iTableId);
 
         SetItemIcon();
+
+        if (null == baseData)
+        {
+            return false;
+        }
 
         // With depth removal, the background draws from a copy of the atlas with its own material,
         // so a render queue set on it does not reach other widgets sharing the original material.
@@ -536,8 +546,8 @@ void InitCommon(int iTableId)
         label_name.SetLabelNumCenter();
     }
 
-    // When the row is missing, the icon is hidden and baseData is null; the ShowXxx callers still
-    // read baseData._iColor after this call.
+    // When the row is missing, the icon is hidden and baseData is null; the ShowXxx callers then
+    // return early.
     baseData = TableInit.ItemsInfo[iTableId];
     if (null == baseData)
     {
