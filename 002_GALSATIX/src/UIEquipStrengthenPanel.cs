@@ -178,7 +178,7 @@ public class UIEquipStrengthenPanel : UIPanelBase {
         {
             bPlayArrowEff = false;
             eViewStatus = EViewStatus.Main;
-            bottomPack.BackUITween();
+            this.BackToMain();
         }
         if (eViewStatus == EViewStatus.Main)
         {
