@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -23,6 +24,7 @@ public class UIFightAccelerograph : ComponentBase
     private Quaternion qua = new Quaternion();
 
     private int iCurLabelIndex = -1;
+    private List<GameObject> lstFiller = new List<GameObject>();
 
     //the max number of speed
     private int iMaxSpeed;
@@ -210,6 +212,11 @@ public class UIFightAccelerograph : ComponentBase
         UIUtils.SetData(icon_pointer, carData.sGasPointerPic);
         UIUtils.SetData(icon_filler, carData.sGasFillerPic);
 
+        for (int i = 0; i < lstFiller.Count; i++)
+        {
+            NGUITools.Destroy(lstFiller[i]);
+        }
+        lstFiller.Clear();
         //normal fill area
         FillBackGround(carData.iGasFillNormalStart,carData.iGasFillNormalEnd,1);
         //perfect fill area
@@ -257,6 +264,7 @@ public class UIFightAccelerograph : ComponentBase
         for (int i = 0; i < (int)iSum; i++)
         {
             GameObject go = NGUITools.AddChild(icon_backGround.gameObject, icon_filler.gameObject);
+            lstFiller.Add(go);
             UIUtils.SetActive(go, true);
             qua.eulerAngles = new Vector3(0f, 0f, iStart - 22.5f * (i + 1));
             go.transform.rotation = qua;
