@@ -150,12 +150,12 @@ public class UIFixedBar : MonoBehaviour, EventManager.EventProcessInterface
                 targetIndex = index;
             }
 
-            // curLevel is updated only in ShowEXP, so every experience change after a level-up
-            // adds another wrap until the bar is enabled again.
+            // curLevel is refreshed here on a level-up, so each level-up adds a single wrap.
             if (playerModel.GetPlayerGrade() > curLevel)
             {
                 //跳级
                 targetIndex += maxIndex;
+                curLevel = playerModel.GetPlayerGrade();
             }
             bStartAnim = true;
         }
