@@ -68,7 +68,7 @@ public class UIGameChannelLeft : ComponentBase
 
         // Reselects the last chosen area. On first show it defaults to -2, the player's own
         // channel tab.
-        iCurAreaId = preToggle == null ? -2 : preToggle.iAreaId;
+        iCurAreaId = iCurAreaId == -3 ? -2 : iCurAreaId;
         OnToggleClick(iCurAreaId);
     }
 
