@@ -40,5 +40,31 @@ namespace GALSATIX.Tests
 
             Assert.Equal(0f, sync.GetCurrentSyncRevisePos(1.1f).Value.m_carStatusFrame.m_DynamicStatus.m_vPos.x);
         }
+
+        // 100 ms without a message, past the 67 ms window: the car holds the newest heading
+        // instead of turning on past it.
+        [Fact]
+        public void HoldsTheNewestRotationWhileTheNextMessageIsLate()
+        {
+            EngineHost.Reset();
+            try
+            {
+                CCarMoveStateSyncManager sync = new CCarMoveStateSyncManager();
+                CarSyncMsg turned = Msg(1.2f, new Vector3(2, 0, 0), new Vector3(20, 0, 0));
+                turned.m_carStatusFrame.m_DynamicStatus.m_qRot = Quaternion.Euler(0, 90, 0);
+                sync.AddMsg(Msg(1.0f, new Vector3(0, 0, 0), new Vector3(10, 0, 0)));
+                sync.AddMsg(turned);
+                EngineHost.RunFrame();
+                EngineHost.RunFrame();
+                EngineHost.RunFrame();
+
+                Quaternion rot = sync.GetCurrentSyncRevisePos(1.3f).Value.m_carStatusFrame.m_DynamicStatus.m_qRot;
+                Assert.Equal(0f, Quaternion.Angle(rot, turned.m_carStatusFrame.m_DynamicStatus.m_qRot), 0);
+            }
+            finally
+            {
+                EngineHost.Reset();
+            }
+        }
     }
 }
