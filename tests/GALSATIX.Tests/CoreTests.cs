@@ -71,6 +71,21 @@ namespace GALSATIX.Tests
             }
         }
 
+        class Worker : AbsAsynchModule
+        {
+            public Worker()
+            {
+                // A worker left waiting must not keep the test run alive.
+                asynchThread.IsBackground = true;
+            }
+
+            public bool Stops()
+            {
+                Shutdown();
+                return asynchThread.Join(2000);
+            }
+        }
+
         [Fact]
         public void PostedEventReachesEachRegisteredProcessorUntilUnregistered()
         {
@@ -256,6 +271,15 @@ namespace GALSATIX.Tests
             manager.update(0f, 0f, 0f);
             Assert.Equal(1, midnight);
             Assert.Equal(1, six);
+        }
+
+        // Shutdown while the worker waits on an empty queue ends the worker.
+        [Fact]
+        public void AsynchModuleShutdownEndsAnIdleWorker()
+        {
+            Worker worker = new Worker();
+            System.Threading.Thread.Sleep(200);
+            Assert.True(worker.Stops());
         }
     }
 }
