@@ -71,5 +71,23 @@ namespace GALSATIX.Tests
                 EventManager.UnRegisterEvent(eEventDefine.EventType_OneRacerReachingFinishPoint, listener);
             }
         }
+
+        [Fact]
+        public void ALapBeyondTheNumberMarkersShowsNoNumber()
+        {
+            EngineHost.Reset();
+            CarCheckPointMgr mgr = new GameObject("CheckPoints").AddComponent<CarCheckPointMgr>();
+            mgr.mLapsCheckPoint = new GameObject("Laps");
+            mgr.mLapsNumberCheckPoint = new List<GameObject> { new GameObject("Lap1"), new GameObject("Lap2") };
+            mgr.mLapsNumberCheckPoint.ForEach(go => go.SetActive(false));
+            CheckPointParam param = new CheckPointParam();
+            param.CheckPointType = eCheckPointType.ShowLap;
+            param.Lap = 3;
+
+            // Third of four laps, with markers for two: no number shows.
+            mgr.ProcessEvent(eEventDefine.EventType_CheckPoint, param);
+
+            Assert.DoesNotContain(mgr.mLapsNumberCheckPoint, go => go.activeSelf);
+        }
     }
 }
