@@ -199,6 +199,30 @@ namespace GALSATIX.Tests
             }
         }
 
+        [Fact]
+        public void AColourTheServerHandsOutIsOwnedThoughTheTableListsItPriced()
+        {
+            Assert.Equal("502 locked, given: owned", Player.Play(GiveColour));
+        }
+
+        static void GiveColour()
+        {
+            using (Player.Servers())
+            {
+                string reached = "start";
+                if (Player.LogIn("garage"))
+                {
+                    CarItem car = (CarItem)ModelManager.GetModel<GameBagManagerModel>().GetItemByUniqueID(50101);
+                    reached = "502 " + (car.IsHaveCarColour(502) ? "owned" : "locked");
+                    // The item update that hands out colour 502, as the server sends it.
+                    ControlManager.GetControl<GameBagManagerControl>().UpdateItemFromWeb(new RecvMessage("{\"a\":{\"Id\":\"50101\",\"ItemDBKey_TableId\":\"100501\",\"ItemDBKey_Amount\":\"1\","
+                        + "\"ItemDBKey_ExtraData\":\"ColourList|501-1-502-0|EApplique_CarAll|601-1|EFacadeSlot_BodyKit|701-1|EFacadeSlot_Empennage|721-1|PREF|621\"}}"));
+                    reached += ", given: " + (car.IsHaveCarColour(502) ? "owned" : "locked");
+                }
+                Player.Reached(reached);
+            }
+        }
+
         // Picks the item, clicks its unlock button and confirms.
         static bool Buy(string page, string item, System.Func<bool> done)
         {
