@@ -145,6 +145,21 @@ namespace GALSATIX.Tests
                 EErrorCode.ErrorCode_Success, EErrorCode.EmailNotExist }, answers);
         }
 
+        [Fact]
+        public void ADeletedMailLeavesTheOthersInTheDataTheLoginSigns()
+        {
+            GameEmailModel model = Model(() => new GameEmailModel());
+            GameEmailControl control = Control(() => new GameEmailControl());
+            control.RecvEmailFromWeb(new RecvMessage("{\"info\":[" + Mail(1, 100, 0) + "," + Mail(2, 200, 0) + "]}"));
+
+            model.DeleteGameEmail(1);
+
+            // The login signs this list of the stored mails; the deleted one must not empty it.
+            string mails = Singleton<DBManger>.Instance.GetNetData(EModuleDB_Type.Email, null);
+            Assert.Contains("title2", mails);
+            Assert.DoesNotContain("title1", mails);
+        }
+
         static string Chat(int id, EChatType type, string info, string time)
         {
             return "{\"Uid\":" + id + ",\"Type\":" + (int)type + ",\"Name\":\"racer\",\"Info\":\"" + info + "\",\"Time\":\"" + time
