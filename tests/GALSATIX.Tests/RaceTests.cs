@@ -35,6 +35,25 @@ namespace GALSATIX.Tests
         }
 
         [Fact]
+        public void AnItemSpawnedLateMeasuresItsFirstBeatFromTheSpawn()
+        {
+            EngineHost.Reset();
+            for (int i = 0; i < 60; i++)
+            {
+                EngineHost.RunFrame();
+            }
+            GALSATIXBaseItem item = new GameObject("LateItem").AddComponent<GALSATIXBaseItem>();
+            item.TickInterval = 0.1f;
+
+            // The first beat comes on the fourth frame, 0.13 s after the spawn.
+            for (int i = 0; i < 4; i++)
+            {
+                EngineHost.RunFrame();
+            }
+            Assert.InRange(item.DeltaTime, 0.1f, 0.2f);
+        }
+
+        [Fact]
         public void RacerFinishesOnlyAfterItsLastLapAndEachLapIsReported()
         {
             EngineHost.Reset();
