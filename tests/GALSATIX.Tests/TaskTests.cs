@@ -109,6 +109,26 @@ namespace GALSATIX.Tests
             Assert.Equal(ENUM_TaskStatus.Finish, task._eStatus);
         }
 
+        // A finish from the server is saved even where no prompt is shown: here the tasks open
+        // at a level that the player has not reached.
+        [Fact]
+        public void AFinishFromTheServerIsSavedWithoutItsPrompt()
+        {
+            TextAsset funcs = new TextAsset("#ID\tComment\tName\tOpenLevel\n" + (int)EFuncOpen.TotalTask + "\tTotalTask\tFuncName\t99\tFuncOpen_tip_level\t0\t0\t0\t\r\n");
+            funcs.name = "T_FunctionOpen";
+            TableInit.InitCreate(new UnityEngine.Object[] { funcs });
+            if (ModelManager.GetModel<TaskManagerModel>() == null)
+            {
+                TaskManagerModel model = new TaskManagerModel();
+                model.ClearModelData();
+                m_created.Add(model);
+            }
+            GameTask task = CreateFromServer("{\"Id\":" + BuyGoodsTaskId + ",\"TaskGoal\":1}");
+            task.OnUpdateTask(new RecvMessage("{\"TaskGoal\":3,\"TaskStatus\":" + (int)ENUM_TaskStatus.Finish + "}"));
+            Assert.Equal("3", Saved(BuyGoodsTaskId, "TaskGoal"));
+            Assert.Equal(((int)ENUM_TaskStatus.Finish).ToString(), Saved(BuyGoodsTaskId, "TaskStatus"));
+        }
+
         [Fact]
         public void LevelTaskTakesThePlayersLevelRatherThanAddingIt()
         {
