@@ -75,6 +75,31 @@ namespace GALSATIX.Tests
             }
         }
 
+        // Requests sent to players with no record here, one of them twice, count once each.
+        [Fact]
+        public void RequestsSentToPlayersWithoutARecordCountOnceEach()
+        {
+            GameFriendModel model = ModelManager.GetModel<GameFriendModel>();
+            bool made = model == null;
+            model = made ? new GameFriendModel() : model;
+            try
+            {
+                model.ClearModelData();
+                model.InitModelData(true);
+                model.MoveToSendApplay(7);
+                model.MoveToSendApplay(8);
+                model.MoveToSendApplay(7);
+                Assert.Equal(2, model.GetFriendCountByType(EFriendType.SendApplay));
+            }
+            finally
+            {
+                if (made)
+                {
+                    ModelManager.UnRegister(model);
+                }
+            }
+        }
+
         // With the list full, a request's accept, a recommended player's add and a stranger's add
         // from the player info open the full-list dialog, whose buttons close it; nothing is sent.
         [Fact]
