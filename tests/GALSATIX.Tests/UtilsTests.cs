@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -31,6 +33,14 @@ namespace GALSATIX.Tests
             }
         }
 
+        class StrengthenLoader : ItemStrengthen_TableLoader
+        {
+            public Table_ItemStrengthen Load(int id, params object[] columns)
+            {
+                return (Table_ItemStrengthen)LoadSingleData(new KeyValuePair<int, List<object>>(id, new List<object>(columns)));
+            }
+        }
+
         [Fact]
         public void MailRewardColumnsExpandIntoTypeAndAmountPairs()
         {
@@ -54,6 +64,24 @@ namespace GALSATIX.Tests
             Table_NoticeData notice = new NoticeLoader().Load(3, "3", "1", "2", "0", "100", "1", "60", "", "text");
 
             Assert.Equal(new List<int> { 0 }, notice._effectiveServer);
+        }
+
+        [Fact]
+        public void StrengthenGainsReadTheTablesDecimalPointOnACommaLocale()
+        {
+            CultureInfo before = Thread.CurrentThread.CurrentCulture;
+            // Germany writes one half as 0,5; the table writes 0.5.
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Table_ItemStrengthen row = new StrengthenLoader().Load(221011, "221011", "1", "1", "100", "1", "200", "100", "602151-1|602152-3", "2|0.5", "5|5", "0", "", "");
+
+                Assert.Equal(0.5f, row._dicAddValue[ECarAttributeType.EAttribute_ACC]);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = before;
+            }
         }
 
         [Fact]
