@@ -221,6 +221,28 @@ public class NetTests
     }
 
     [Fact]
+    public void PacketLengthIsRightOnceTheSendBufferWraps()
+    {
+        CC_AddAICar sent = new CC_AddAICar();
+        sent.playerId = 7UL;
+        sent.addAICar = "{\"car\":1}";
+
+        SocketOutputStream output = new SocketOutputStream();
+        output.Init(1024);
+        output.WritePacket(sent);
+        uint size = output.GetAvailableDataSize();
+        byte[] wire = new byte[size];
+        // Each packet is written while the one before is still queued, then that one goes out.
+        for (int i = 0; i < 2048 / size; i++)
+        {
+            output.WritePacket(sent);
+            output.ReadData(wire, size);
+            output.DeleteData(size);
+            Assert.Equal(size - PacketDefine.PACKET_HEADER_SIZE, BitConverter.ToUInt32(wire, 4));
+        }
+    }
+
+    [Fact]
     public void DownloadOfALocalFileCompletes()
     {
         CoroutineManager.Init(new GameObject("NetTestsHost").AddComponent<CoroutineHost>());
