@@ -130,6 +130,29 @@ namespace GALSATIX.Tests
         }
 
         [Fact]
+        public void RefusedActivityRewardStillAnswersTheCaller()
+        {
+            TaskManagerControl control = ControlManager.GetControl<TaskManagerControl>();
+            control.InitServerUrl();
+            List<EErrorCode> answers = new List<EErrorCode>();
+            // The request goes nowhere and no loading dialog opens: the reply is handed over here.
+            ENetStatus netStatus = ConfigData.NetStatus;
+            ConfigData.NetStatus = ENetStatus.SingleGame;
+            UIPublicManager.isNetError = true;
+            try
+            {
+                control.OnRewardActivePoint(1, r => answers.Add(r.errorCode));
+                control.OnSendRewardFromWeb(new RecvMessage("{\"ret\":" + (int)EErrorCode.HasGetReward + "}"));
+            }
+            finally
+            {
+                UIPublicManager.isNetError = false;
+                ConfigData.NetStatus = netStatus;
+            }
+            Assert.Equal(new List<EErrorCode> { EErrorCode.HasGetReward }, answers);
+        }
+
+        [Fact]
         public void LevelTaskTakesThePlayersLevelRatherThanAddingIt()
         {
             PlayerAttriModel player = ModelManager.GetModel<PlayerAttriModel>();
