@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Threading;
@@ -146,6 +147,19 @@ namespace GALSATIX.Tests
             Dictionary<string, float> loaded = Utils.ToDicSF(GlobalUI.EncodeDic(saved));
 
             Assert.Equal(saved, loaded);
+        }
+
+        [Fact]
+        public void ACountDownByFiveStepsOneAtATimeAndEndsAtItsEndValue()
+        {
+            // A tenth of the gap truncates to 0, so the step is one towards the end value.
+            List<int> shown = new List<int>();
+            IEnumerator count = UIAnimUtils.NumberAddAnim(10, 5, (value, done) => shown.Add(value));
+            for (int i = 0; i < 100 && count.MoveNext(); i++)
+            {
+            }
+
+            Assert.Equal(new List<int> { 9, 8, 7, 6, 5 }, shown);
         }
     }
 }
