@@ -96,6 +96,32 @@ namespace GALSATIX.Tests
             }
         }
 
+        [Fact]
+        public void TheRoomsChatOpensOnItsRoomTabAndShowsIt()
+        {
+            Assert.Equal("room tab True, room chat shown", Player.Play(RunRoomChat));
+        }
+
+        static void RunRoomChat()
+        {
+            using (Player.Servers())
+            {
+                string reached = "start";
+                if (Player.LogIn("RoomTests"))
+                {
+                    GameHost.Execute("click " + Player.MainView + "/adapter/right/frame/Btn_mode_3", n => { });
+                    Player.RunUntil(() => GameObject.Find(Quick + "item_0") != null, 300);
+                    Player.Click(Quick + "item_0", Tabs + "Tab_3");
+                    Player.Click(Tabs + "Tab_3", Rooms + "item_0/label_id");
+                    Player.Click("UI Root/UIRoomListPanel/adapter/leftbottom/frame/Btn_EnterRoom", Room + "leftbottom/frame/Btn_chat");
+                    Player.Click(Room + "leftbottom/frame/Btn_chat", "UI Root/UIChatPanel/adapter/frame/top/Tab/Tab_1");
+                    reached = "room tab " + GameObject.Find("UI Root/UIChatPanel/adapter/frame/top/Tab/Tab_1").GetComponent<UIToggle>().value
+                        + (GameObject.Find("UI Root/UIChatPanel/adapter/frame/room") != null ? ", room chat shown" : ", room chat hidden");
+                }
+                Player.Reached(reached);
+            }
+        }
+
         // The rooms listed, each once, after the list has asked for its rows.
         static string Listed()
         {
