@@ -344,12 +344,10 @@ public class CSkillEffectTrigger
 	}
 
 	/// <summary>
-	/// Records effectType as the last requested type before dispatching. Returns null for
-	/// unmapped types, and the caller then drops the effect.
+	/// Returns null for unmapped types, and the caller then drops the effect.
 	/// </summary>
 	public static TriggerEffect GetTriggerDeal(ESkillEffectType effectType )
 	{
-		_lastSkillEffectType = effectType;
 		switch(effectType)
 		{	
 		case ESkillEffectType.SKILLEFFECTTYPE_DEC:
@@ -398,10 +396,4 @@ public class CSkillEffectTrigger
 
 		}
 	}
-
-
-	/// <summary>
-	/// Shared by all effects and overwritten on every GetTriggerDeal call.
-	/// </summary>
-	static ESkillEffectType _lastSkillEffectType;
 }

@@ -932,17 +932,6 @@ public class GameFriendControl : ControlBase
         }
     }
 
-    private void AddFriendCount(EFriendType type, int count)
-    {
-        // The first recorded count wins, and later calls never overwrite it.
-        if (_dicCurCount.ContainsKey(type))
-        {
-            return;
-        }
-
-        _dicCurCount.Add(type, count);
-    }
-
     private bool checkIsNeedNet(EFriendType type)
     {
         if (_dicCurCount.ContainsKey(type))

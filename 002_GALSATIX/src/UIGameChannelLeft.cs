@@ -18,7 +18,6 @@ public class UIGameChannelLeft : ComponentBase
     }
 
     private List<int> listArea;
-    private AreaToggle preToggle;
     private int iCurAreaId;
 
     protected override void OnInit()
@@ -53,7 +52,6 @@ public class UIGameChannelLeft : ComponentBase
             listToggle[i].ClearDataComponent();
         }
         listToggle = null;
-        preToggle = null;
     }
 
     public void Show()
@@ -82,7 +80,6 @@ public class UIGameChannelLeft : ComponentBase
             if (listToggle[i].iAreaId == iAreaId)
             {
                 listToggle[i].SetSelectState(true);
-                preToggle = listToggle[i]; 
             }
             else
             {
