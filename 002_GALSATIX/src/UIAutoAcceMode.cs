@@ -497,29 +497,32 @@ public class UIAutoAcceMode : UIOperationBase,EventManager.EventProcessInterface
     /// </summary>
     public void ProcessEvent(eEventDefine evt, EventManager.EventParamInterface param)
     {
+        bool leftMode = CheckLeftMode();
+        UIButton keyLeft = leftMode ? obj_key_left2 : obj_key_left;
+        UIButton keyRight = leftMode ? obj_key_right2 : obj_key_right;
         switch (evt)
         {
             case eEventDefine.EventType_Guide_LeftDrifOK:
                 SetBrakeStatus(true);
                 SetN2OStatus(true);
-                UIUtils.SetActive(CheckLeftMode() ? obj_key_right2 : obj_key_right, true);
+                UIUtils.SetActive(keyRight, true);
                 break;
             case eEventDefine.EventType_Guide_RightDrifOK:
                 SetBrakeStatus(true);
                 SetN2OStatus(true);
-                UIUtils.SetActive(CheckLeftMode() ? obj_key_left2 : obj_key_left, true);
+                UIUtils.SetActive(keyLeft, true);
                 break;
             case eEventDefine.EventType_Guide_LeftTurnOK:
-                UIUtils.SetEnable((CheckLeftMode() ? obj_key_right2 : obj_key_right).GetComponent<BoxCollider>(), true);
+                UIUtils.SetEnable(keyRight.GetComponent<BoxCollider>(), true);
                 break;
             case eEventDefine.EventType_Guide_RightTurnOK:
-                UIUtils.SetEnable((CheckLeftMode() ? obj_key_left2 : obj_key_left).GetComponent<BoxCollider>(), true);
+                UIUtils.SetEnable(keyLeft.GetComponent<BoxCollider>(), true);
                 break;
             case eEventDefine.EventType_Guide_BeginLeftTurn:
-                UIUtils.SetEnable((CheckLeftMode() ? obj_key_right2 : obj_key_right).GetComponent<BoxCollider>(), false);
+                UIUtils.SetEnable(keyRight.GetComponent<BoxCollider>(), false);
                 break;
             case eEventDefine.EventType_Guide_BeginRightTurn:
-                UIUtils.SetEnable((CheckLeftMode() ? obj_key_left2 : obj_key_left).GetComponent<BoxCollider>(), false);
+                UIUtils.SetEnable(keyLeft.GetComponent<BoxCollider>(), false);
                 break;
             case eEventDefine.EventType_Guide_BeginLeftDrift:
                 break;
