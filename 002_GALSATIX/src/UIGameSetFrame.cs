@@ -237,6 +237,7 @@ public class UIGameSetFrame : UIPopBase
 
         _label_music = UIUtils.FindComponentByChild<UILabel>(mTransform, "adapter/frame/Scroll View/Music/music/Btn_music/Label");
         _label_musicEff = UIUtils.FindComponentByChild<UILabel>(mTransform, "adapter/frame/Scroll View/Music/effect/Btn_effect/Label");
+        _label_musicEngine = UIUtils.FindComponentByChild<UILabel>(mTransform, "adapter/frame/Scroll View/Music/engine/Btn_engine/Label");
         _obj_matchInfoOpen = UIUtils.FindGameObectByChild(mTransform, "adapter/frame/Scroll View/Show/MatchInfo/Btn_MatchInfo/open");
         _obj_matchInfoClose = UIUtils.FindGameObectByChild(mTransform, "adapter/frame/Scroll View/Show/MatchInfo/Btn_MatchInfo/close");
 
@@ -445,11 +446,12 @@ public class UIGameSetFrame : UIPopBase
                 if (inGaming != null)
                 {
                     Character_Me mySelf = inGaming.sceneModel._MySelf;
-                    if (mySelf != null)
+                    var carPhysics = mySelf != null ? mySelf.GetCarPhysics() : null;
+                    if (carPhysics != null)
                     {
                         // Percent is divided by 50, so 50 gives 1.0, the reset value 40 gives 0.8
                         // and 100 gives 2.0.
-                        mySelf.GetCarPhysics().SetSensitivityValue(sensitivityValue / 50.0f);
+                        carPhysics.SetSensitivityValue(sensitivityValue / 50.0f);
                     }
                 }
             }

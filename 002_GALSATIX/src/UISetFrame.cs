@@ -198,6 +198,7 @@ public class UISetFrame	: UIPanelBase
 
         _label_music = UIUtils.FindComponentByChild<UILabel>(mTransform, "adapter/frame/Scroll View/Music/music/Btn_music/Label");
         _label_musicEff = UIUtils.FindComponentByChild<UILabel>(mTransform, "adapter/frame/Scroll View/Music/effect/Btn_effect/Label");
+        _label_musicEngine = UIUtils.FindComponentByChild<UILabel>(mTransform, "adapter/frame/Scroll View/Music/engine/Btn_engine/Label");
 
         _obj_matchInfoOpen = UIUtils.FindGameObectByChild(mTransform, "adapter/frame/Scroll View/Show/MatchInfo/Btn_MatchInfo/open");
         _obj_matchInfoClose = UIUtils.FindGameObectByChild(mTransform, "adapter/frame/Scroll View/Show/MatchInfo/Btn_MatchInfo/close");
@@ -423,7 +424,7 @@ public class UISetFrame	: UIPanelBase
                 if (mGlobalCtrl != null)
                 {
                     Character_Me _character = mGlobalCtrl.sceneModel._MySelf;
-                    if (_character != null)
+                    if (_character != null && _character.GetCarPhysics() != null)
                     {
                         // Sensitivity is stored as a whole percent from 1 to 100, and the car
                         // physics takes it divided by 50. So 40 gives 0.8, 50 gives 1.0 and 100
@@ -633,8 +634,6 @@ public class UISetFrame	: UIPanelBase
         {
             _obj_musicengOpen.SetActive(false);
             _obj_musicengClose.SetActive(true);
-            // _label_musicEngine is never looked up in CreateComponent, so this call receives
-            // whatever value the field holds.
             UIUtils.SetData(_label_musicEngine, Language.ValueForKey("MusicScreen_tip_close"));
             Singleton<PlayerPrefsData>.Instance.SetPlayerPrefs(ePlayerPrefs.EngineSoundVolume, 0.0f);
         }
