@@ -344,6 +344,7 @@ public class UIGaragePanel : UICarDisplayBase
             {
                 //停留在车辆界面并且该列表没有车
                 CAppLogPrint.ErrorFormat(" UIGaragePanel  curCarItem is null !!!!!!!!!!!!!!! ");
+                Singleton<GUIManager>.Instance.SetCur2Collider(true);
             }
         }
         else
