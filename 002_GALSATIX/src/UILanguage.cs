@@ -17,6 +17,11 @@ public class UILanguage : MonoBehaviour
         Language.onLanguage += OnLanguage;
     }
 
+    void OnDestroy()
+    {
+        Language.onLanguage -= OnLanguage;
+    }
+
     void Start()
     {
         mStarted = true;
