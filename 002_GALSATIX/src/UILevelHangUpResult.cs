@@ -72,6 +72,7 @@ public class UILevelHangUpResult : UILevelPopBase
         playerModel = ModelManager.GetModel<PlayerAttriModel>();
         bagModel = ModelManager.GetModel<GameBagManagerModel>();
         listResultItem = new List<UIHangUpResultItem>();
+        lgefList = new List<GameObject>();
         icon_matchType = UIUtils.FindComponentByChild<UISprite>(mTransform, "adapter/frame/panel/title/icon_title");
         label_chapterName = UIUtils.FindComponentByChild<UILabel>(mTransform, "adapter/frame/panel/title/label_chapter");
         label_levelName = UIUtils.FindComponentByChild<UILabel>(mTransform, "adapter/frame/panel/title/label_level");
