@@ -117,8 +117,8 @@ public class UILevelIconNormal : UILevelIconBase
     protected override void OnSet_OpenedLevel()
     {
         base.OnSet_OpenedLevel();
-        // Opened levels that are not current cannot be clicked.
-        bCanClick = false;
+        // Opened levels can be clicked.
+        bCanClick = true;
         SetCurState((int)EUILevelState.Open);
         SetMatchTypeIcon(levelData._eMatchType, false);
     }
