@@ -389,13 +389,12 @@ public class UILevelReadyPanel : UILevelPopBase
         var list = TableInit.LevelData.CheckLevelLimit(gameLevel._tableLevelData._dicLimit, carItem);
         if (list == null || list.Count < 1)
         {
-            return;
         }
-        if (list.Count == 1)
+        else if (list.Count == 1)
         {
             setLevelLimit(0, list[0]);
         }
-        if (list.Count >= 2)
+        else if (list.Count >= 2)
         {
             // A quality limit always goes in slot 1 when there are two limits, so the country logo
             // stays in slot 0.
