@@ -52,12 +52,13 @@ public class UILevelSelectCar : UIPopBase
     protected override void OnHide()
     {
         base.OnHide();
-        // Closing always makes the selected car the current car and passes it to the callback, so
-        // carItem must be set before the popup is hidden.
-        ControlManager.GetControl<PlayerAttriControl>().SetCurrentCarUniqueID(carItem.UniqueID);
+        // Closing makes the selected car, if any, the current car and passes it to the callback;
+        // with no car selected neither happens.
+        if (carItem != null)
+            ControlManager.GetControl<PlayerAttriControl>().SetCurrentCarUniqueID(carItem.UniqueID);
         Singleton<SoundManager>.Instance.PlaySoundSfx(SoundManager.sfx_menu_changeCar);
         centerPack.Hide();
-        if (actionCall != null)
+        if (actionCall != null && carItem != null)
         {
             actionCall(carItem);
         }
