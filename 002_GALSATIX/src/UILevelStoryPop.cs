@@ -290,8 +290,7 @@ public class UILevelStoryPop : UIBase
         // Input is blocked until OnPlayTweenFinish re-enables it, so no extra clicks arrive during
         // the exit tween.
         Singleton<GUIManager>.Instance.SetCurViewCollider(false);
-        // With _ePosition None, no tween or finish callback runs, so the collider stays off and
-        // the panel is not removed.
+        // With _ePosition None, no tween runs, so the finish callback is called at once.
         if (_ePosition == Enum_Position.Left)
         {
             _playTween_left.Play(6, true);
@@ -309,6 +308,10 @@ public class UILevelStoryPop : UIBase
             {
                 _playTween_left.Play(3, true);
             }
+        }
+        else
+        {
+            OnPlayTweenFinish();
         }
     }
 
