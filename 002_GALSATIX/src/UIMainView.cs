@@ -1444,16 +1444,15 @@ public class UIMainView : UICarDisplayBase
 				ActivityStyleBase activity = activityModel.GetActivity(ViewStyle.GoldCard);
 				bool flag = false;
 				int tableId = -1;
-				// activity is used without a null check, so a GoldCard activity must exist
-				// whenever this runs. The child with id 1300004 is excluded from the renewal
-				// check.
-				for (int i = 0; i < activity.listChildId.Count; i++)
+				// Without a GoldCard activity no card is checked. The child with id 1300004 is
+				// excluded from the renewal check.
+				for (int i = 0; activity != null && i < activity.listChildId.Count; i++)
 				{
 					int id = activity.listChildId[i];
 					if (id != 1300004)
 					{
 						ActivityDataBase data = activityModel.GetData(id);
-						if (data.endRewardTime > curTime)
+						if (data != null && data.endRewardTime > curTime)
 						{
 							// 259200 seconds is 3 days. Cards ending within that window trigger
 							// the reminder, and if several qualify the last one in the list is
