@@ -308,8 +308,8 @@ public class UIMapChallengeDetailPanel : UIPanelBase
         {
             // Near the end the start is pinned to Count - 4 so the last rows fill the view. With
             // 10 rows and the player at 8, iScroll = 6 and minIndex = -3. With fewer than four
-            // rows iScroll goes negative.
-            iScroll = trackData.listRankInfo2.Count - 4;
+            // rows iScroll stays at 0.
+            iScroll = Mathf.Max(0, trackData.listRankInfo2.Count - 4);
             wrapContent.maxIndex = iScroll;
             wrapContent.minIndex = 1 - trackData.listRankInfo2.Count + iScroll;
         }
