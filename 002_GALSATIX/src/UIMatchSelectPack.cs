@@ -76,7 +76,12 @@ public class UIMatchSelectPack:ComponentBase
         }
         // Starts on the eDef tab; if no entry matches, tab 0 is selected and matchType keeps its
         // earlier value.
+        bool wasOn = arrToggle[index].value;
         arrToggle[index].value = true;
+        if (wasOn)
+        {
+            index = -10;
+        }
     }
 
     private void OnChange()
