@@ -86,6 +86,7 @@ public class UIMulSelectCarGrid : ComponentBase
         obj_prefab = prefab;
         // Reset before building rows, because the auto-pick below adds to it through OnClick.
         allPref = 0;
+        listPrevCar.Clear();
         count = num;
         //修改默认选中的车的状态
         stateType = playerModel.GetCurCarItem()._eCarState;
