@@ -183,9 +183,9 @@ public class UINormalShopPack : ComponentBase
         RefreshMoney();
 
         _uiwrap.minIndex = 0;
-        // Two items per row, rounded: 7 items gives RoundToInt(3.5)=4 rows, maxIndex 3; 0 items
+        // Two items per row, rounded up: 7 items gives CeilToInt(3.5)=4 rows, maxIndex 3; 0 items
         // gives maxIndex -1.
-        _uiwrap.maxIndex = Mathf.RoundToInt(iItemNum / 2f) - 1;
+        _uiwrap.maxIndex = Mathf.CeilToInt(iItemNum / 2f) - 1;
         _uiwrap.SortAlphabetically();
         _uiscrollview.ResetPosition();
     }
@@ -277,11 +277,15 @@ public class UINormalShopPack : ComponentBase
             return;
         }
 
-        // uShopTime is unsigned, so it is only updated while the deadline has not passed;
-        // afterwards it keeps its last value.
+        // uShopTime is unsigned, so it is only subtracted while the deadline has not passed;
+        // afterwards it is set to zero.
         if (gameShop._nextRefreshTime >= NetTime.uNetTime)
         {
             uShopTime = gameShop._nextRefreshTime - NetTime.uNetTime;
+        }
+        else
+        {
+            uShopTime = 0;
         }
 
         /*----每日商店在线自动刷新----*/
