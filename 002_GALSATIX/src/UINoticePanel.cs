@@ -21,6 +21,7 @@ public class UINoticePanel : UIPopBase
         base.ClearUIData ();
         actionCall = null;
         news.ClearDataComponent ();
+        activitys.ClearDataComponent ();
         arrToggle = null; 
     }
 
@@ -42,12 +43,12 @@ public class UINoticePanel : UIPopBase
 
     protected override void OnShow (params object[] args)
     {
-        // Shows nothing with no args; args[1] is still read, so a call with one arg throws.
+        // Shows nothing with no args; with only the callback the news list is left empty.
         if (args == null || args.Length < 1) {
             return;
         }
         actionCall = args [0] as Action;
-        mapData = args [1] as Dictionary<string,string>;
+        mapData = args.Length > 1 ? args [1] as Dictionary<string,string> : new Dictionary<string,string> ();
         news.SetData (mapData);
         // Checking Tab_0 triggers OnToggleClick, which fills the news list from mapData. The panel
         // is kept between openings and a checked box ignores a second check, so it is unchecked first.
