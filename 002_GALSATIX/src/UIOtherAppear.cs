@@ -191,8 +191,8 @@ public class UIOtherAppear : ComponentBase
 
         OtherItemUI itemUI = dicItemUI[go.GetInstanceID()];
 
-        // Clicking the slot already shown does nothing, so the camera move is not replayed.
-        if (iCurIndex == itemUI.index)
+        // Clicking a locked slot or the slot already shown does nothing, so the camera move is not replayed.
+        if (itemUI.index < 0 || iCurIndex == itemUI.index)
         {
             return;
         }
@@ -259,13 +259,14 @@ public class UIOtherAppear : ComponentBase
             {
                 CarAttriInfo attrInfo = otherModel.GetMainAttriValue(eSlot);
 
-                // index is set only for owned slots; a locked row keeps its previous index, so a
-                // click on it may target an older slot.
+                // index is set to the slot for owned slots; a locked row gets -1, so a click on it
+                // is ignored.
                 listOherItem[wrapIndex].index = realIndex;
                 listOherItem[wrapIndex].Show(dicFacede[eSlot], attrInfo, false);
             }
             else
             {
+                listOherItem[wrapIndex].index = -1;
                 listOherItem[wrapIndex].Show(0, null, true);
             }
         }
