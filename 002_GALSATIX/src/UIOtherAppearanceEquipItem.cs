@@ -42,12 +42,18 @@ public class UIOtherAppearanceEquipItem : ComponentBase {
             _sprite_carlogo.spriteName = table._strIconID;
             _sprite_carlogo.MakePixelPerfect();
         }
-        // attriInfo is used without a null check, so a slot with no main attribute throws here.
+        // A slot may have no main attribute, in which case attriInfo is null.
         CarAttriInfo attriInfo = ModelManager.GetModel<OtherDataModel>().GetMainAttriValue(eSlot);
-        _text_speed.text = "[79d4ff]" + Language.ValueForKey(attriInfo.eCarAttri.ToString()) + "[-]";
-        _sprite_img_num.spriteName = GlobalArtResName.GetCarAttrIcon(attriInfo.eCarAttri);
-        _sprite_img_num.MakePixelPerfect();
-        _lable_num.text = GlobalUI.GetEquipAttrInt(attriInfo.fValue, attriInfo.eCarAttri).ToString();
+        if (attriInfo != null) {
+            _text_speed.text = "[79d4ff]" + Language.ValueForKey(attriInfo.eCarAttri.ToString()) + "[-]";
+            _sprite_img_num.spriteName = GlobalArtResName.GetCarAttrIcon(attriInfo.eCarAttri);
+            _sprite_img_num.MakePixelPerfect();
+            _lable_num.text = GlobalUI.GetEquipAttrInt(attriInfo.fValue, attriInfo.eCarAttri).ToString();
+        } else {
+            _text_speed.text = "";
+            _sprite_img_num.spriteName = "";
+            _lable_num.text = "";
+        }
 
         SetScrollText(panel);
         Refresh();
