@@ -203,6 +203,10 @@ public class UIPVEBalance_Lost : UIBase
             if (normalLogic.response.listStar[i] > 0)
             {
                 UIUtils.SetSprite(arrStar[i], "ui-zanting-xingxing01");
+                UIUtils.SetActive(arrStar[i], true);
+                UIUtils.SetActive(arrStatus[i], true);
+                UIUtils.SetAlpha(arrDesc[i], 1f);
+                UIUtils.SetAlpha(arrBar[i], 1f);
                 // The grey colour tag inside the localised text is swapped for white on met tasks
                 // and the muted colour on failed ones. The trailing [-] closes that colour.
                 UIUtils.SetText(arrDesc[i], Language.ValueForKey(data.name, data.reach).Replace("[bbc8d0]", "[ffffff]") + "[-]");
