@@ -100,6 +100,8 @@ public class UIPVPWaitBalance : UIBase {
     protected override void OnShow(params object[] args) {
         base.OnShow(args);
         isOne = false;
+        isBackResponse = false;
+        curWaitTime = 0f;
         UIUtils.SetActive(obj_first, false);
         UIUtils.SetActive(obj_finish, false);
         UIUtils.SetActive(obj_failed, false);
