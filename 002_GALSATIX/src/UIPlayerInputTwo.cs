@@ -39,7 +39,13 @@ public class UIPlayerInputTwo : UIPlayerInput
         // Reuses the base description node, so base.OnInit must run first to find "label_modify".
         label_content = _text_des.GetComponent<UILabel>();
         if (null != input1)
-            input1.onChange.Add(new EventDelegate(OnInputChange));
+            input1.onChange.Add(new EventDelegate(OnInput1Change));
+    }
+
+    private void OnInput1Change()
+    {
+        if (null != _func)
+            input1.value = _func(input1.value);
     }
 
 
