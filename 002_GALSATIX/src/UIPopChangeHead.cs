@@ -280,7 +280,7 @@ public class UIPopChangeHead : UITipBase
         if (select != null)
         {
             OnSelectItem(select);
-            UIUtils.SetData(label_name, Language.ValueForKey("[73e2fa]{0}[-]", Utils.ToLanguage(select.sAvatarName)));
+            ShowHeadInfo(select);
         }
         else
         {
@@ -289,7 +289,7 @@ public class UIPopChangeHead : UITipBase
             if (cur != null)
             {
                 OnSelectItem(cur);
-                UIUtils.SetData(label_name, Language.ValueForKey("[73e2fa]{0}[-]", Utils.ToLanguage(cur.sAvatarName)));
+                ShowHeadInfo(cur);
             }
         }
     }
@@ -633,7 +633,10 @@ public class UIPopChangeHead : UITipBase
             Table_Avatar select = bHeadIcon ? selectHead : selectFrame;
             OnSelectItem(select);
 
-            ShowHeadInfo(preSelect.curAvatar);
+            if (preSelect != null)
+                ShowHeadInfo(preSelect.curAvatar);
+            else if (select != null)
+                ShowHeadInfo(select);
         }
     }
 
