@@ -156,6 +156,7 @@ public class UIRankPanel : UIPanelBase
         { 
             rankControl.ClearNetAction();
         }
+        bNetRequest = false;
     }
 
     protected override void OnReShow(params object[] args)
@@ -335,6 +336,14 @@ public class UIRankPanel : UIPanelBase
         if ((int)response.errorCode != 0)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
+            return;
+        }
+
+        // The selected tab may have changed while the request was pending.
+        if (!rankControl.IsLoaded(eRankType))
+        {
+            bNetRequest = true;
+            rankControl.CheckSendNetRank(eRankType, 0, OnResult_Rank);
             return;
         }
 
