@@ -147,6 +147,10 @@ public class UIRankedGameRank:ComponentBase
                         }
                     }, ERankType.ERankedGameLocalS, 0, 100);
                 }
+                else
+                {
+                    Reset();
+                }
                 break;
             case "Tab_1":
                 //好友排行
@@ -168,6 +172,10 @@ public class UIRankedGameRank:ComponentBase
                         }
                     }, ERankType.ERankedGameFriend, 0, 100);
                 }
+                else
+                {
+                    Reset();
+                }
                 break;
         }
     }
@@ -178,7 +186,7 @@ public class UIRankedGameRank:ComponentBase
     /// </summary>
     private void Reset()
     {
-        int count = listRank.Count;
+        int count = listRank != null ? listRank.Count : 0;
         if (count > 100)
         {
             count = 100;
@@ -188,8 +196,11 @@ public class UIRankedGameRank:ComponentBase
         wrapcontent.SortAlphabetically();
         scroll_view.ResetPosition();
         
-        myself.SetState(true);
-        myself.Show(mySelf as RankedGameInfo);
+        if (mySelf != null)
+        {
+            myself.SetState(true);
+            myself.Show(mySelf as RankedGameInfo);
+        }
     }
 
     private void OnInitItem(GameObject go, int wrapIndex, int realIndex)
