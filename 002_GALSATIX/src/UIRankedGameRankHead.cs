@@ -42,8 +42,8 @@ public class UIRankedGameRankHead:ComponentBase
     }
 
     /// <summary>
-    /// Both checks guard rankedGame's own list, but the rows are filled from the rank manager's
-    /// local list instead.
+    /// The first two checks guard rankedGame's own list; the rows are filled from the rank manager's
+    /// local list, which is checked on its own.
     /// </summary>
     public void Show()
     {
@@ -64,6 +64,10 @@ public class UIRankedGameRankHead:ComponentBase
             listRank[i].Hide();
         }
         listRank1 = rankModel.GetListRank(ERankType.ERankedGameLocalS);
+        if (listRank1 == null)
+        {
+            return;
+        }
         int count = UnityEngine.Mathf.Min(listRank1.Count, listRank.Count);
         for (int i =0;i<count;i++)
         {
