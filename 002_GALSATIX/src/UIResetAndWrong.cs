@@ -25,6 +25,9 @@ public class UIResetAndWrong : ComponentBase {
     public override void ClearDataComponent()
     {
         base.ClearDataComponent();
+        if (_handle != null)
+            _handle.Cancel();
+        isReset = false;
         mySelf = null;
         _inControl = null;
         _handle = null;
@@ -105,6 +108,7 @@ public class UIResetAndWrong : ComponentBase {
     {
         if (_handle != null)
             _handle.Cancel();
+        isReset = false;
     }
 
     public void OpenWrongWay()
@@ -183,8 +187,10 @@ public class UIResetAndWrong : ComponentBase {
             ResetCarTmp();
         }
         else {
-            // The timer is started without a handle, so Hide does not cancel it.
-            vp_Timer.In(fResetTime, new vp_Timer.Callback(ResetCarTmp));
+            // The timer is started with a handle, so Hide can cancel it.
+            if (_handle == null)
+                _handle = new vp_Timer.Handle();
+            vp_Timer.In(fResetTime, new vp_Timer.Callback(ResetCarTmp), _handle);
         }
        
     }
