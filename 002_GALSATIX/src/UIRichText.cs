@@ -93,6 +93,10 @@ public class UIRichText : MonoBehaviour {
         FindFace(text);
         //重新创新文字和图片
         CreateStr(findItems, labeltmp, uiAtlas);
+        if (iMaxLength > 0)
+        {
+            transform.localScale = Vector3.one;
+        }
 
         //对中心点处理
         if (isCenter())
