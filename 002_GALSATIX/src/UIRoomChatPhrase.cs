@@ -73,7 +73,7 @@ public class UIRoomChatPhrase : ComponentBase
         actionCall = action;
         pvpRoom = roomModel.hostRoom.roomData;
         // The list holds language keys. They are turned into text only when a phrase is picked.
-        listChatTmp = pvpRoom.listChatRecommend;
+        listChatTmp = new List<string>(pvpRoom.listChatRecommend);
         wrapContent.maxIndex = 0;
         // With maxIndex 0 the wrap realIndex runs from 1-Count to 0. With 5 phrases that is -4..0,
         // and OnInitItem maps each to 0..4 with Abs.
