@@ -149,19 +149,23 @@ public class UIScrollViewExtend : MonoBehaviour
         }
         else
         {
-            // In the vertical branch the overshoot is detected, but no spring is started and no
-            // callback fires; returning true only suppresses the page snap.
+            // In the vertical branch the clip offset grows negative as content scrolls down, so
+            // the bottom end lies at -mMaxOffset.y.
             if (_clipOffset.y > 5)
             {
                 bOut = true;
                 Vector3 t = transform.localPosition;
                 t.y = 0;
+                MoveObj(this.gameObject, t, Speed);
+                ActionCall(mMoveDriection);
             }
-            else if (_clipOffset.y > mMaxOffset.y)
+            else if (_clipOffset.y < -mMaxOffset.y)
             {
                 bOut = true;
                 Vector3 t = transform.localPosition;
                 t.y = mMaxOffset.y;
+                MoveObj(this.gameObject, t, Speed);
+                ActionCall(mMoveDriection);
             }
         }
         return bOut;
