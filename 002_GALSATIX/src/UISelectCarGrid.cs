@@ -29,10 +29,12 @@ public class UISelectCarGrid : ComponentBase
     public override void ClearDataComponent()
     {
         base.ClearDataComponent();
-        // Throws if Show was never called, since listCarTableId is only set there.
-        listCarTableId.Clear();
+        if (listCarTableId != null)
+        {
+            listCarTableId.Clear();
+        }
         listCarTableId = null;
-        for (int i = 0, max = listCarItem.Count; i < max; i++)
+        for (int i = 0, max = listCarItem == null ? 0 : listCarItem.Count; i < max; i++)
         {
             listCarItem[i].ClearDataComponent();
             listCarItem[i] = null;
