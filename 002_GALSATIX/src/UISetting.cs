@@ -174,7 +174,7 @@ public class UISetting : UIPopBase {
         cur += lap;
         cur = UnityEngine.Mathf.Clamp(cur,min,max);
         info.Label2.text = cur.ToString("0.000");
-        info.Slider.value = (cur-min)/(max-min);
+        info.Slider.value = (cur-min)/(max - min == 0 ? 1 : max-min);
         SetCurrentValue(info.Name,cur);
         saveField(info.Name,cur);
     }
@@ -187,7 +187,7 @@ public class UISetting : UIPopBase {
         cur -=  lap;
         cur = UnityEngine.Mathf.Clamp(cur, min, max);
         info.Label2.text = cur.ToString("0.000");
-        info.Slider.value = (cur - min) / (max - min);
+        info.Slider.value = (cur - min) / (max - min == 0 ? 1 : max - min);
         SetCurrentValue(info.Name, cur);
         saveField(info.Name, cur);
     }
