@@ -127,6 +127,11 @@ public class UIStrengthenEquipItem : ComponentBase
     public override void OnClick(GameObject go)
     {
         base.OnClick(go);
+        // A slot whose equip is not in the bag has nothing to select.
+        if (curEquip == null)
+        {
+            return;
+        }
 
         // T7 is treated as the top quality. Such gear is refused with a warning and never reaches
         // the panel.
