@@ -205,9 +205,9 @@ public class UITaskItemBase : ComponentBase
         {
             case ENUM_TaskStatus.Process:
                 _obj_slider.SetActive(true);
+                _obj_GO.SetActive(true);
                 // For Daily quests the go button is hidden while the player's grade is below the
-                // quest's required level. For other quest types it is left in whatever state it
-                // had.
+                // quest's required level. For other quest types it is shown.
                 if (_taskData._ETaskType == ETaskType.Daily)
                 {
                     if (_taskData._iPlayerLevel > _playerModel.GetPlayerGrade())
