@@ -142,7 +142,7 @@ public class UITaskPanel : UIPanelBase
         if (panelState != ETaskPanelState.Max)
             stateIndex = (int)panelState;
 
-        if (!GlobalUI.CheckIsFuncOpen(EFuncOpen.TaskLevelMain, true))
+        if (!GlobalUI.CheckIsFuncOpen(EFuncOpen.TaskLevelMain, false))
             UIUtils.SetActive(arrToggle[3].transform, false);
 
         if (dayTask != null) dayTask.Hide();
