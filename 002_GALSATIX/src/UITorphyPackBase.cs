@@ -297,9 +297,13 @@ public class UITorphyPackBase : ComponentBase, EventManager.EventProcessInterfac
                     obj_star.transform.localPosition = new Vector3(-190f, -260f, 0f);
                 }
                 UIUtils.SetActive(obj_star, true);
-                // Shows iValue + 1 stars (for example, 2 shows star0 to star2). Stars are never
-                // hidden here, so stars shown by an earlier cup stay visible. An iValue of 7 or
+                // Shows iValue + 1 stars (for example, 2 shows star0 to star2). Stars shown by an
+                // earlier cup are hidden first. An iValue of 7 or
                 // more would run past the seven sprites.
+                foreach (var star in arr_level_limit_star)
+                {
+                    UIUtils.SetActive(star, false);
+                }
                 for (int j = 0; j <= levelLimit.iValue; j++)
                 {
                     UIUtils.SetActive(arr_level_limit_star[j], true);
