@@ -69,7 +69,7 @@ public class UIVIPGift  : ComponentBase
         }
 
         // At least 6 levels are always shown when the requested level is below 6.
-        if (iLevel < 6)
+        if (iLevel < 6 && iMaxLv < 6)
         {
             iMaxLv = 6;
         }
