@@ -260,9 +260,15 @@ public class UIViewTopPack : ComponentBase , EventManager.EventProcessInterface
 			{
 				str = Utils.MoneyFormat(num);
 			}
-			// Only scrollText is written. When the prefab has a label_money instead, scrollText
-			// stays null and the value text is not updated.
-			UIUtils.SetText( scrollText, str );
+			// The value goes to whichever text the prefab provides: label_money or scrollText.
+			if( label_money != null )
+			{
+				UIUtils.SetText( label_money, str );
+			}
+			else
+			{
+				UIUtils.SetText( scrollText, str );
+			}
 		}
 
 		public void HideAddMoney()
