@@ -37,8 +37,10 @@ public class UIWarehouseLook : UIItemBasePop
             {
                 int itemId = (int)args[2];
                 if (itemId > 0)
+                {
                     putOnBottom.Show(iTableId, itemId);
-                return;
+                    return;
+                }
             }
         }
         else if (eLookType == EItemLookType.WareHouse)
