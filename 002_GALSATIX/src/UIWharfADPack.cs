@@ -97,11 +97,11 @@ public class UIWharfADPack : ComponentBase
     //初始化表格
     private void OnItemInit(GameObject go, int wrapIndex, int realIndex)
     {
-        int index = Mathf.Abs(realIndex);
+        int index = realIndex;
         if (data == null || data.listShowPic == null)
             return;
-        // For example, with 3 pictures, realIndex -4 shows picture 4 % 3 = 1.
-        list_texture[wrapIndex].Show(data.listShowPic[index % totalNum]);
+        // For example, with 3 pictures, realIndex -4 shows picture 2.
+        list_texture[wrapIndex].Show(data.listShowPic[((index % totalNum) + totalNum) % totalNum]);
     }
 
     //拖动结束
@@ -204,10 +204,7 @@ public class UIWharfADPack : ComponentBase
 
         for (int i = 0; i < list_check.Count; i++)
         {
-            if (i >= count)
-            {
-                UIUtils.SetActive(list_check[i], false);
-            }
+            UIUtils.SetActive(list_check[i], i < count);
         }
 
         grid.maxPerLine = count;
