@@ -525,11 +525,15 @@ public class UIWharfDetails : UIPanelBase
     /// <summary>
     /// Order: economic items, then cars, then blueprints, then everything else. Cars and blueprints
     /// go by tier, higher first; other items go by quality, higher first; ties go by id. Within
-    /// economic items ids go up, and in the other groups they go down. The function never returns
-    /// 0, so equal ids still get an order.
+    /// economic items ids go up, and in the other groups they go down. The function returns 0
+    /// only when both ids are the same.
     /// </summary>
     private int SortDropPreview(int a, int b)
     {
+        if (a == b)
+        {
+            return 0;
+        }
         ItemBaseData aItem = TableInit.ItemsInfo[a];
         ItemBaseData bItem = TableInit.ItemsInfo[b];
         if (aItem._ItemSort == bItem._ItemSort)
@@ -621,7 +625,11 @@ public class UIWharfDetails : UIPanelBase
                 }
                 else
                 {
-                    return -1;
+                    if (aItem._Quality != bItem._Quality)
+                    {
+                        return aItem._Quality > bItem._Quality ? -1 : 1;
+                    }
+                    return aItem._ItemId > bItem._ItemId ? -1 : 1;
                 }
             }
         }
