@@ -97,8 +97,8 @@ public class UIWharfPanel : UIPanelBase
         base.PlayOpenTween();
         List<int> listchouId = choujiangModel.GetAllChouJiangId();
 
-        // Because of the &&, a null list is not caught here and the Count check goes ahead anyway.
-        if (listchouId == null && listchouId.Count <= 0)
+        // A null list means there is nothing to show; an empty one still shows the shop entry.
+        if (listchouId == null)
         {
             return;
         }
