@@ -72,12 +72,16 @@ public class UIplayerCardInfo : UIPlayerInfoRightBase
 		UIUtils.SetText(label_team, string.Empty);
 		UIUtils.SetText(label_position, string.Empty);
 		
-		// The buttons are only ever hidden here, never reactivated, so showing another player and
-		// then oneself leaves them hidden.
+		// The buttons are hidden for other players and shown again for the local player.
 		if(type != EPlayerInfoType.Show_Self)
 		{
 			UIUtils.SetActive(obj_hideBtn,false);
 			UIUtils.SetActive(obj_editBtn,false);
+		}
+		else
+		{
+			UIUtils.SetActive(obj_hideBtn,true);
+			UIUtils.SetActive(obj_editBtn,true);
 		}
 	}
 	#endregion
