@@ -39,7 +39,10 @@ public class UcarTrigger : MonoBehaviour {
                 _uCarCharacter = transform.GetComponentInParent<GALSATIXUtilityCarCharacter>();
             }
             //这里通知NPC被撞，让他在自己CarControl的OnTrafficParalysis接口中自己处理是否要去瘫痪
-            carPhysics.getCarControl().OnTrafficParalysis(_uCarCharacter.IndexId);
+            if (null != _uCarCharacter)
+            {
+                carPhysics.getCarControl().OnTrafficParalysis(_uCarCharacter.IndexId);
+            }
 
             // The face is known only by the trigger object's name; any name other than F, B, L or
             // R plays no crash animation.
