@@ -212,7 +212,10 @@ public class Un7zFile : UpdateComponent
 	            }
 	            break;
 	    }
-      Finshed(true, name, string.Empty);
+      if (this.lzres == 1)
+        Finshed(true, name, string.Empty);
+      else
+        Finshed(false, name, "decompress failed, code " + this.lzres);
     }
     catch(System.Exception ex)
     {
