@@ -31,7 +31,16 @@ public class UploadLog
 
         // Asks the server before the file is opened; if this call throws, it does so before the
         // file stream exists.
-        long nPos = GetWebFileLength(fileName); 
+        long nPos;
+        try
+        {
+            nPos = GetWebFileLength(fileName);
+        }
+        catch (Exception ex)
+        {
+            msg = ex.ToString();
+            return false;
+        }
 
         FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read);
         BinaryReader reader = new BinaryReader(fs);
