@@ -290,10 +290,9 @@ public class WebManager : Singleton<WebManager>
             ExitGame(msg);
             if (inControl.pvpControl.IsPVPMode)
             {
-                 PVPLog.Log(new PVPLogInfo()
+                 PVPLogInfo pvpLog = new PVPLogInfo()
                  {
                      Type = (int)EPVPLogMode.NET,
-                     playerId = loginControl.PlayerId,
                      time = NetTime.uNetTime,
                      netType = (int)ENetType.HTTP,
                      desc = "网络异常",
@@ -301,7 +300,12 @@ public class WebManager : Singleton<WebManager>
                      IPOrURL = link._url,
                      pvpId = inControl.pvpControl.tableId,
                      protoId = (int)inControl.pvpControl.netProto
-                 });
+                 };
+                 if (loginControl != null)
+                 {
+                     pvpLog.playerId = loginControl.PlayerId;
+                 }
+                 PVPLog.Log(pvpLog);
             }
         }
         else if (Singleton<SceneManager>.Instance.InHallScene)
