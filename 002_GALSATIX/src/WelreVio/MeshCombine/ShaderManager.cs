@@ -34,9 +34,9 @@ public class ShaderPropertyItem
             case eShaderPropertyType.Color:
                 return Utils.ColorToString((Color)tVal);
             case eShaderPropertyType.Float:
-                // ToString and the Convert calls used in parsing both follow the current thread
-                // culture, so text written here reads back the same way under that culture.
-                return ((float)tVal).ToString();
+                // ToString and the float parse both use the invariant culture, so text written
+                // here reads back the same way on any device.
+                return ((float)tVal).ToString(System.Globalization.CultureInfo.InvariantCulture);
             case eShaderPropertyType.Int:
                 return ((int)tVal).ToString();
             case eShaderPropertyType.Matrix4x4:
@@ -140,7 +140,7 @@ namespace WelreVio.MeshCombine
                                 break;
                             case eShaderPropertyType.Float:                            
                                 // Throws FormatException on text that is not a number.
-                                sProertyItem.tVal = System.Convert.ToSingle(seriableStr[2]);
+                                sProertyItem.tVal = System.Convert.ToSingle(seriableStr[2], System.Globalization.CultureInfo.InvariantCulture);
                                 shaderPropertiesList.Add(sProertyItem);
                                 break;
                             case eShaderPropertyType.Int:                            
@@ -308,7 +308,7 @@ namespace WelreVio.MeshCombine
             switch (innerSName)
             {
                 case "Mobile/Diffuse":
-                    this.CustomShadersList.Add(item);
+                    this.InnerShadersList.Add(item);
                     break;
             }
         }
