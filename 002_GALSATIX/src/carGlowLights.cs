@@ -59,6 +59,12 @@ public class carGlowLights : MonoBehaviour {
 		}
 	}
 
+	void OnDestroy () {
+		if (isInit && GALSATIXCamera.Instance != null) {
+			GALSATIXCamera.Instance.lateUpdateAction -= this.UpdateLOD;
+		}
+	}
+
 	public void SetLightValue(float fValue)
 	{
 		for (int i = 0; i < MeshRendererArray.Length; i++) {
