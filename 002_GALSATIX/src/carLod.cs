@@ -98,6 +98,7 @@ public class carLOD
                 foreach (KeyValuePair<eGameCarPartSubType, carPartLOD> _carPartLOD in mCarPartLOD)
                 {
                     _carPartLOD.Value.UpdateLOD(eyeTR);
+                    _carPartLOD.Value.SetVisible(mbVisible);
                 }
                 timeleft = updateInterval;
             }
