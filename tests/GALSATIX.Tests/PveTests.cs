@@ -22,6 +22,28 @@ namespace GALSATIX.Tests
                 + "won 2 stars 1|1|0, 1 2 150, won 500 gold 40 exp, +500 gold +40 exp", Player.Play(RunLevels));
         }
 
+        // A level with no car limits: its ready screen still tells the score that it needs.
+        [Fact]
+        public void TheReadyScreenOfALevelWithoutLimitsTellsTheScoreItNeeds()
+        {
+            Assert.Equal("[afdc2d]需要性能：100[-]", Player.Play(RunScoreNeeded));
+        }
+
+        static void RunScoreNeeded()
+        {
+            using (Player.Servers())
+            {
+                string reached = "start";
+                if (Player.LogIn("racer"))
+                {
+                    Player.Click(Player.MainView + "/adapter/right/frame/Btn_mode_1", Levels + "item_03");
+                    Player.Click(Levels + "item_03", Ready + "Btn_open");
+                    reached = Player.Text(Ready + "label_pref");
+                }
+                Player.Reached(reached);
+            }
+        }
+
         // The text of a rich text: its parts' labels joined.
         static string Rich(string path)
         {
