@@ -69,6 +69,43 @@ namespace GALSATIX.Tests
             Player.Reached(reached);
         }
 
+        // The game is away past the shop's refresh time: on its return the refresh countdown runs
+        // on to the next refresh instead of standing still.
+        [Fact]
+        public void TheShopsRefreshCountdownRunsOnAfterTheGameWasAwayPastTheRefreshTime()
+        {
+            Assert.Equal("counting, back counting", Player.Play(RunAway));
+        }
+
+        static void RunAway()
+        {
+            string reached = "start";
+            const string Countdown = Shop + "adapter/frame/normal/left/label_time";
+            using (Player.Servers())
+            {
+                if (Player.LogIn("shopper"))
+                {
+                    Click("UI Root/UIMainView/adapter/leftbottom/frame/Btn_bottom_4");
+                    Player.RunUntil(() => GameObject.Find("UI Root/UIWharfPanel") != null, 300);
+                    Click("UI Root/UIWharfPanel/adapter/frame/scrollview/left/item_2/btn_buy");
+                    Player.RunUntil(() => GameObject.Find(Goods + "item_0/content/slot_0") != null, 300);
+                    reached = Counting(Countdown);
+                    NetTime.InitTime(ModelManager.GetModel<ShopManagerModel>().GetShop(EShopType.Normal)._nextRefreshTime + 60);
+                    reached += ", back " + Counting(Countdown);
+                }
+            }
+            Player.Reached(reached);
+        }
+
+        // Whether a label's text changes within two seconds.
+        static string Counting(string path)
+        {
+            Player.RunUntil(() => false, 2);
+            string shown = Player.Text(path);
+            System.DateTime end = System.DateTime.Now.AddSeconds(2);
+            return Player.RunUntil(() => System.DateTime.Now > end, 1000) && Player.Text(path) != shown ? "counting" : "still " + shown;
+        }
+
         // The VIP levels with their recharge in money lines, a pack bought on the pay screen that
         // the channel SDK leaves unpaid, then gold bought five at a time, after which one more is
         // refused: the VIP level's exchanges are used.
