@@ -199,6 +199,32 @@ namespace GALSATIX.Tests
             }
         }
 
+        // A locked head shows the buy button; the frame tab, on the owned frame, shows none.
+        [Fact]
+        public void TheFrameTabDropsTheBuyButtonOfALockedHead()
+        {
+            Assert.Equal("head buy: True, frame buy: False", Player.Play(RunHeadToFrame));
+        }
+
+        static void RunHeadToFrame()
+        {
+            using (Player.Servers())
+            {
+                string reached = "start";
+                const string Head = "UI Root/UIPopChangeHead/adapter/frame/";
+                if (Player.LogIn("garage"))
+                {
+                    Player.Click(Player.MainView + "/adapter/top/lefttop/frame/Btn_player");
+                    Player.Click("UI Root/UIPlayerInfoPanel/adapter/frame/right/info_0/self/Btn_changehead");
+                    Player.Click(Head + "right/bottom/ScrollView/uiwrap/item_01/head_1");
+                    reached = "head buy: " + (GameObject.Find(Head + "right/top/Btn_buy") != null);
+                    Player.Click(Head + "left/frame/Tab/Tab_1");
+                    reached += ", frame buy: " + (GameObject.Find(Head + "right/top/Btn_buy") != null);
+                }
+                Player.Reached(reached);
+            }
+        }
+
         [Fact]
         public void AColourTheServerHandsOutIsOwnedThoughTheTableListsItPriced()
         {
