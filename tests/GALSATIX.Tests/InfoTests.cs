@@ -60,6 +60,36 @@ namespace GALSATIX.Tests
             }
         }
 
+        // The car tab, picked while the level board's request is still out, gets its own board.
+        [Fact]
+        public void ATabPickedWhileTheFirstBoardLoadsShowsItsOwnBoard()
+        {
+            Assert.Equal("[f7f5d6]1[-] [ebca72]Drifter[-] [ffae00]502[-]", Player.Play(RunQuickTab));
+        }
+
+        static void RunQuickTab()
+        {
+            string reached = "start";
+            try
+            {
+                using (Player.Servers())
+                {
+                    if (Player.LogIn("tester"))
+                    {
+                        GameHost.Execute("click " + Player.MainView + "/adapter/leftbottom/frame/Btn_bottom_3", n => { });
+                        Player.RunUntil(() => GameObject.Find(Ranks + "lefttop/frame/Tab_1") != null, 300);
+                        Player.Click(Ranks + "lefttop/frame/Tab_1");
+                        string item = Ranks + "center/frame/scroll_view/wrapcontent/item_0/item(Clone)/";
+                        reached = Player.Text(item + "left/label_rank/label_num") + " " + Player.Text(item + "left/label_playerName/label_num") + " " + Player.Text(item + "right/label_extend");
+                    }
+                }
+            }
+            finally
+            {
+                Player.Reached(reached);
+            }
+        }
+
         static void Type(string path, string text)
         {
             GameHost.Execute("input " + path + " " + text, n => { });
