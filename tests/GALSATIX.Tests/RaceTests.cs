@@ -108,5 +108,30 @@ namespace GALSATIX.Tests
 
             Assert.DoesNotContain(mgr.mLapsNumberCheckPoint, go => go.activeSelf);
         }
+
+        [Fact]
+        public void AHiddenCarStaysHiddenWhenItsLodIsUpdated()
+        {
+            EngineHost.Reset();
+            MeshRenderer body = new GameObject("Body").AddComponent<MeshRenderer>();
+            Transform eye = new GameObject("Eye").transform;
+            carLOD lod = new carLOD();
+            lod.AddCarPartIntoLOD(eGameCarPartSubType.MainBody, body.transform, body, 0);
+
+            // The LOD checks the distance every half second; the first check shows the car.
+            for (int i = 0; i < 30; i++)
+            {
+                EngineHost.RunFrame();
+                lod.Update(eye);
+            }
+            lod.SetVisible(false);
+            for (int i = 0; i < 30; i++)
+            {
+                EngineHost.RunFrame();
+                lod.Update(eye);
+            }
+
+            Assert.False(body.enabled);
+        }
     }
 }
