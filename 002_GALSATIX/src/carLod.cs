@@ -97,8 +97,7 @@ public class carLOD
             {
                 foreach (KeyValuePair<eGameCarPartSubType, carPartLOD> _carPartLOD in mCarPartLOD)
                 {
-                    _carPartLOD.Value.UpdateLOD(eyeTR);
-                    _carPartLOD.Value.SetVisible(mbVisible);
+                    _carPartLOD.Value.UpdateLOD(eyeTR, mbVisible);
                 }
                 timeleft = updateInterval;
             }
@@ -158,8 +157,9 @@ public class carPartLOD
     /// <summary>
     /// Picks the first LOD whose distance is greater than the camera distance. If the camera is
     /// farther than every threshold, the index stays at -1 and all renderers are turned off.
+    /// The chosen LOD's renderer is shown only while the car is visible.
     /// </summary>
-    public void UpdateLOD (Transform eyeTR){
+    public void UpdateLOD (Transform eyeTR, bool bVisible){
         if (null == eyeTR || null == transform)
             return;
 
@@ -181,7 +181,7 @@ public class carPartLOD
 
         if (mCurrLOD != -1)
         {
-            this.LodMeshRenderer[mCurrLOD].enabled = true;
+            this.LodMeshRenderer[mCurrLOD].enabled = bVisible;
         }
     }
 
