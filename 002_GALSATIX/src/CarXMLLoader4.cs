@@ -214,18 +214,7 @@ public class ActivityTimeLimitOpen_TableLoader : CTextBaseProcessor
         }
         // Ascending by sort; the sort is not stable, so rows with equal sort values come in
         // no fixed order.
-        list.Sort((t1, t2) =>
-        {
-            if (t2.sort < t1.sort)
-            {
-                return 1;
-            }
-            if (t1.sort < t2.sort)
-            {
-                return -1;
-            }
-            return 0;
-        });
+        list.Sort((t1, t2) => t1.sort.CompareTo(t2.sort));
     }
 
     /// <summary>

@@ -439,17 +439,7 @@ public class GameFriendModel : ModelBase
     public bool DeleteBalckName(ulong ulId)
     {
         //检测是否已经为黑名单
-
-        if (!_dicFriendList[EFriendType.BlackName].Contains(ulId))
-        {
-            return false;
-        }
-        _dicFriendList[EFriendType.BlackName].Remove(ulId);
-        if (_dicFriend.ContainsKey(ulId))
-        {
-            _dicFriend[ulId].UpdateFriendType(EFriendType.Max);
-        }
-        return true;
+        return DeleteFriend(EFriendType.BlackName, ulId);
     }
     /// <summary>
     /// 将黑名单玩家恢复为好友

@@ -674,10 +674,7 @@ public abstract class PVPLogicBase : LevelLogicBase {
         }
         // Local computer cars are added only when this player is the sole racer. With no player
         // info they are always added. In both cases AddAICar's result becomes the spawn point.
-        if (spwanPointScore == 1 && selfIsNotObserver) {
-            mySpwanPoint = AddAICar();
-        }
-        if (rmg == null) {
+        if ((spwanPointScore == 1 && selfIsNotObserver) || rmg == null) {
             mySpwanPoint = AddAICar();
         }
 

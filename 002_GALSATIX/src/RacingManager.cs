@@ -754,8 +754,8 @@ public class RacingManager : GALSATIXBaseItem, EventManager.EventProcessInterfac
         // progress event above is posted either way.
         if (GamingState == eGamingState.Ready || GamingState == eGamingState.BeforeStart)
         {
-            TimeStart = Time.time;
-            TimeTotalFix = Time.time;
+            // Called before the state turns Going, StartTimer marks the race's start time.
+            StartTimer();
             GamingState = eGamingState.Going;
 
             foreach (var item in _listRacerRegisters)

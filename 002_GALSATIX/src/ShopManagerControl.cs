@@ -239,8 +239,8 @@ public class ShopManagerControl : ControlBase
             int iType = allMsg.GetDataI("type");
 
 
-            // An err of 2 closes an open buy view, marks the black market shop, and returns.
-            // Before returning it closes the loading dialog and sends err back through the callback.
+            // An err of 2 closes an open buy view, marks the black market shop, and stops the loop;
+            // err is then sent back as the error, as any other non-zero code is.
             if (err == 2)
             {
                 //否则就会数据异常. 商店选项没有刷新 怎么操作都不刷新 因为 系统是不刷新
@@ -258,9 +258,8 @@ public class ShopManagerControl : ControlBase
                 if(shop_ != null)
                     shop_.SetBlackShopState();
 
-                UIPublicManager.CloseDialogLoading(false);
-                OnNetActionCall(new ResponseBase((EErrorCode)err));
-                return;
+                ret = err;
+                break;
             }
             else
             {

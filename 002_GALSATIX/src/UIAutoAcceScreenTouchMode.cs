@@ -264,17 +264,20 @@ public class UIAutoAcceScreenTouchMode : UIOperationBase, EventManager.EventProc
 		for (; i < touchCount; i++)
 		{
 			touch = Input.GetTouch(i);
+			// The stored Touch is a copy, so it is refreshed each frame from the finger with the
+			// same id, also while the finger is on a UI collider. Without that refresh its phase
+			// would never reach Ended.
+			if (leftTouch.fingerId == touch.fingerId)
+			{
+				leftTouch = touch;
+			}
+			if (rightTouch.fingerId == touch.fingerId)
+			{
+				rightTouch = touch;
+			}
 			// Touches that land on a UI collider are skipped, so pressing a button never steers.
 			if (CheckIsUI(touch.position))
 			{
-				if (leftTouch.fingerId == touch.fingerId)
-				{
-					leftTouch = touch;
-				}
-				if (rightTouch.fingerId == touch.fingerId)
-				{
-					rightTouch = touch;
-				}
 				continue;
 			}
 			if (IsLeftScreen(touch.position))
@@ -294,16 +297,6 @@ public class UIAutoAcceScreenTouchMode : UIOperationBase, EventManager.EventProc
 					rightTouch = touch;
 				}
 				SetHorizontal(1f);
-			}
-			// The stored Touch is a copy, so it is refreshed each frame from the finger with the
-			// same id. Without that refresh its phase would never reach Ended.
-			if (leftTouch.fingerId == touch.fingerId)
-			{
-				leftTouch = touch;
-			}
-			if (rightTouch.fingerId == touch.fingerId)
-			{
-				rightTouch = touch;
 			}
 		}
 		// A released finger sets steering back to 0 for the whole frame, even if the other half is

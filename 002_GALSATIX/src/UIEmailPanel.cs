@@ -206,13 +206,10 @@ public class UIEmailPanel : UIPanelBase
     public void AutoDeleteEmail(bool state, List<UInt64> idList)
     {
         bIsDelete = state;
-        for (var i = 0; i < idList.Count; i++)
+        if (curEmail != null && idList.Contains(curEmail.m_uId))
         {
-            if (curEmail != null && idList[i] == curEmail.m_uId)
-            {
-                curEmail = null;
-                prevItemPack = null;
-            }
+            curEmail = null;
+            prevItemPack = null;
         }
 		
         Refresh();

@@ -446,12 +446,11 @@ public class UIGameSetFrame : UIPopBase
                 if (inGaming != null)
                 {
                     Character_Me mySelf = inGaming.sceneModel._MySelf;
-                    var carPhysics = mySelf != null ? mySelf.GetCarPhysics() : null;
-                    if (carPhysics != null)
+                    if (mySelf != null && mySelf.GetCarPhysics() != null)
                     {
                         // Percent is divided by 50, so 50 gives 1.0, the reset value 40 gives 0.8
                         // and 100 gives 2.0.
-                        carPhysics.SetSensitivityValue(sensitivityValue / 50.0f);
+                        mySelf.GetCarPhysics().SetSensitivityValue(sensitivityValue / 50.0f);
                     }
                 }
             }

@@ -25,9 +25,7 @@ public class UIResetAndWrong : ComponentBase {
     public override void ClearDataComponent()
     {
         base.ClearDataComponent();
-        if (_handle != null)
-            _handle.Cancel();
-        isReset = false;
+        Hide();
         mySelf = null;
         _inControl = null;
         _handle = null;

@@ -34,7 +34,6 @@ public class XRenderQueue : XRenderQueueBase {
 	public override void Reset(int queue)
 	{
 		base.Reset(queue);
-		renderQueue = queue;
 		if(render == null)
 		{
 			render = GetComponent<Renderer>();

@@ -37,6 +37,6 @@ public abstract class XRenderQueueBase : MonoBehaviour {
 
 	public virtual void Reset(int queue)
 	{
-
+		renderQueue = queue;
 	}
 }

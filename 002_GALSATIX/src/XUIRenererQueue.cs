@@ -16,7 +16,6 @@ public class XUIRenererQueue : XRenderQueueBase {
 	public override void Reset(int queue)
 	{
 		base.Reset(queue);
-		renderQueue = queue;
 		widget = GetComponent<UIWidget>();
 		if (widget != null)
 		{

@@ -185,7 +185,7 @@ namespace AltaRix
             CAppLogPrint.InfoFormat("******************* INIT RESULT: result :{0}, message:{1}", initResult.init_result, initResult.init_message);                
             // Either a zero code or a "success" message counts as success. A missing message with
             // a nonzero code counts as failure.
-            if (initResult.init_result == 0 || "success".Equals(initResult.init_message))
+            if (initResult.init_result == 0 || initResult.init_message.Equals("success"))
             {
                 SDKHidebar();
                 // On success the bar is hidden and login starts at once, so init and login run as
