@@ -577,14 +577,12 @@ public class CheckUpdateRes : UpdateComponent
             long unzipCurrent = 0;
             long unzipTotal = 0;
             if (file_7z != null)
-            lock (file_7z)
             {
-                if (file_7z != null)
+                lock (file_7z)
                 {
                     unzipCurrent = file_7z.progress[0];
                     unzipTotal = file_7z.iallcount;
                 }
-
             }
             
             long currentFileIndex = _lCurrentLength;

@@ -48,15 +48,14 @@ public class CupMatchModel : ModelBase
     public override void InitModelData(bool bIsFresh)
     {
         // Both a fresh start and a normal start fill dicCupMatch from the cup table.
+        InitTable();
         if (bIsFresh)
         {
-            InitTable();
             //第一次初始化数据库
             FirstInitDB();
         }
         else
         {
-            InitTable();
             //载入数据库数据
             LoadModelDBData();
         }

@@ -212,7 +212,6 @@ public class DBManger : Singleton<DBManger>
         List<Dictionary<string, string>> list = recvmessage.GetDBObject();
 
         List<ulong> moduleModelList = GetModuleList(t);
-        List<ulong> oldIdList = moduleModelList != null ? new List<ulong>(moduleModelList) : new List<ulong>();
         if (moduleModelList != null)
         {
             string strKey = string.Empty;
@@ -290,10 +289,10 @@ public class DBManger : Singleton<DBManger>
         }
 
         // Ids listed before this sync but missing from the server list are queued for deletion.
-        if (CheckNetData(t))
+        if (CheckNetData(t) && moduleModelList != null)
         {
             // 获得oldIdList和newIdList的差集
-            IEnumerable<ulong> exceptList = oldIdList.Except(newIdList);
+            IEnumerable<ulong> exceptList = moduleModelList.Except(newIdList);
             foreach (ulong exceptId in exceptList)
             {
                 m_operate[makingkey(t, exceptId)] = DBOperateType.DBOperateType_Del;

@@ -271,10 +271,8 @@ public class DownloadFile : UpdateComponent {
                         // Parsed as int, so the total is limited to int.MaxValue bytes.
                         nFileTotalLength = int.Parse(totalLength);
                     }
-                    else {
-                        // A streamed response without content-length leaves the total unknown. This
-                        // batch of fragments is still written below.
-                    }
+                    // A streamed response without content-length leaves the total unknown. This
+                    // batch of fragments is still written below.
                     ProcessFragments(resp.GetStreamedFragments());
                     status = "Processing";
 

@@ -142,9 +142,6 @@ public class Guide_Thrumb : ComponentBase
         // axes to keep the copy's proportions.
         _obj_Child.transform.localScale = Vector3.one * (_obj_target.transform.lossyScale.x / _obj_parent.transform.lossyScale.x);
         CAppLogPrint.InfoFormat("引导--目标物体的本地缩放：" + _obj_Child.transform.localScale);
-        _obj_Child.transform.localScale = new Vector3(_obj_Child.transform.localScale.x,
-                                                      _obj_Child.transform.localScale.x,
-                                                      _obj_Child.transform.localScale.x);
         CAppLogPrint.InfoFormat("引导--目标物体的调整缩放：" + _obj_Child.transform.localScale);
         _obj_Child.transform.localRotation = _obj_target.transform.localRotation;
         _obj_Child.transform.position = _obj_target.transform.position;

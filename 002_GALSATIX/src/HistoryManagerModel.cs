@@ -232,9 +232,6 @@ public class HistoryManagerModel : ModelBase
         data.SetCurrent(dict);
         data.InjectDBData();
         data.SaveData();
-        if (!dicSetParam.ContainsKey(name))
-        {
-            dicSetParam.Add(data.setName, data);
-        }
+        dicSetParam.Add(data.setName, data);
     }
 }

@@ -25,7 +25,6 @@ public class ItemStrengthen : BaseLogic_ItemForge
     /// strengthen.
     /// </summary>
     static Dictionary<ECarAttributeType, float> _ChangeValue = new Dictionary<ECarAttributeType, float>();
-    static int iConsumeGameCoin = 0;
     static int iAddExp = 0;
     public ItemStrengthen(string name)
         : base(name)
@@ -207,8 +206,7 @@ public class ItemStrengthen : BaseLogic_ItemForge
         sParam._iAddExp = iAddExpValue;
         iAddExp = iAddExpValue;
         // Gold scales with the exp share, e.g. 20 of 100 exp at 5000 coins costs 1000.
-        iConsumeGameCoin = (int)((float)iAddExp / tItem._iExp * tItem._iMoneyNum);
-        sParam._iConsumeGameCoin = iConsumeGameCoin;
+        sParam._iConsumeGameCoin = (int)((float)iAddExp / tItem._iExp * tItem._iMoneyNum);
         _ChangeValue = sParam.ChangeValue;
         return true;
     }

@@ -114,7 +114,6 @@ public class SoundInfo
     public FMOD.Studio.EventDescription eventDescription;
     public  bool is3D = false;
     private Dictionary<string,USER_PROPERTY> _userData = null;
-    private static Dictionary<string, bool> _hasRead = new Dictionary<string, bool>();
 
     private int volumeLevel;
     public void Init(string soundEvent)
@@ -361,22 +360,12 @@ public class SoundInfo
             return;
         }
         Guid soundId;
-        string gid;
         // User properties are read for each instance; an instance that already holds them skips
         // the read.
-        if (eventDescription.getID(out soundId) == FMOD.RESULT.OK)
-        {
-            gid = soundId.ToString();
-            if (_hasRead.ContainsKey(gid) && _userData.Count > 0)
-            {
-                return;
-            }
-        }
-        else
+        if (eventDescription.getID(out soundId) != FMOD.RESULT.OK || _userData.Count > 0)
         {
             return;
         }
-        _hasRead[gid] = true;
        
         USER_PROPERTY vol;
         int c = 0;

@@ -128,10 +128,8 @@ public class UIActivityRight_11 : UIActivityRight_Base
                 }
                 if (!flag)
                 {
-                    // The read value is immediately replaced with zero, so the comparison below
-                    // uses 0 as the required level.
-                    int num2 = (data2.iLogicnum2.Count > 0) ? (int) data2.iLogicnum2[0] : 0;
-                    num2 = 0;
+                    // The required level is taken as 0, whatever the table's value.
+                    int num2 = 0;
                     if (this.playermodel.GetPlayerVipLevel() < num2)
                     {
                         param[0] = num2;

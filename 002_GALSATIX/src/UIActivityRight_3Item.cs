@@ -27,7 +27,7 @@ public class UIActivityRight_3Item : UIActivityRight_List_Item
 
     /// <summary>
     /// Cleared by SetCount whenever an owned amount falls short of the cost. It is reset to true in
-    /// Show and in Refresh, before the owned materials are checked again.
+    /// Refresh, before the owned materials are checked again.
     /// </summary>
     private bool isCanExchange;
 
@@ -84,7 +84,6 @@ public class UIActivityRight_3Item : UIActivityRight_List_Item
     {
         base.Show(dataBase, styleBase);
 
-        isCanExchange = true;
         this.dataBase = dataBase;
         this.styleBase = styleBase;
 

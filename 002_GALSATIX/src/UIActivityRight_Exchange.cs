@@ -97,7 +97,7 @@ public class UIActivityRight_Exchange : UIActivityRight_Mulite
         private GameObject obj_arrow;
 
         /// <summary>
-        /// Reset to true on each Show and Refresh, then cleared by SetCount when any cost item is
+        /// Reset to true on each Refresh, then cleared by SetCount when any cost item is
         /// short, so it reflects the latest InitItem pass.
         /// </summary>
         private bool isCanExchange = false;
@@ -154,7 +154,6 @@ public class UIActivityRight_Exchange : UIActivityRight_Mulite
         /// </summary>
         public void Show(ActivityDataBase dataBase, ActivityStyleBase styleBase)
         {
-            isCanExchange = true;
             this.dataBase = dataBase;
             this.styleBase = styleBase;
             UIUtils.SetData(label_count, (object)string.Empty);

@@ -325,17 +325,9 @@ namespace GALSATIX
         
         protected void OnDestroy()
         {
-            if (TriggerWrongWayDic != null)
-            {
-                RemoveTriggerWrongWayItemWithID(DataID);
-            }
             // The shared dictionaries stay alive for the other racers; only this racer's entries
-            // are removed.
-            
-            if (WrongWayLength != null)
-            {
-                WrongWayLength.Remove(DataID);
-            }
+            // are removed, and WrongWayLength is rebuilt without it.
+            RemoveTriggerWrongWayItemWithID(DataID);
 
             if (_crtRouteItem != null)
             {
