@@ -1,77 +1,81 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class Data_Character
+public class CharacterData
 {
-    public int _iCarTableId;
-    public string _strFaceKey;
-    public string _strName;                        // 昵称
-    public int _iLevel;                        // 等级
+    Character _ObjCharacterRef = null;
 
-	public Data_Character()
+    public Data_Character _DataRef = null;
+
+    public CharacterData(Character CharObj)
     {
+        if (CharObj != null)
+        {
+            _ObjCharacterRef = CharObj;
+        }
+        // The constructor dereferences _ObjCharacterRef even when CharObj is null, so a null
+        // argument throws here.
+        switch (_ObjCharacterRef.Get_ObjectType())
+        {
+            // Each type runs the Init steps of its own level and every level below, so the Data_*
+            // classes must inherit in the order Me, Other, NPC, base.
+            case ECharacterBaseType.Character_Type_Me:
+                _DataRef = new Data_Me();
+                InitMe();
+                InitOther();
+                InitNpc();
+                InitBase();
+                break;
+            case ECharacterBaseType.Character_Type_Other:
+                _DataRef = new Data_Other();
+                InitOther();
+                InitNpc();
+                InitBase();
+                break;
+            case ECharacterBaseType.Character_Type_Npc:
+                _DataRef = new Data_NPC();
+                InitNpc();
+                InitBase();
+                break;
+            // On an unknown type _DataRef stays null, and later casts of it return null.
+            default:
+                CAppLogPrint.InfoFormat("Invalid Character type {0}", _ObjCharacterRef.GetCarDescribeInfo());
+                break;
+        }
+    }
+    ~CharacterData()
+    {
+        _ObjCharacterRef = null;
+        _DataRef = null;
     }
 
+    private void InitMe()
+    {
+        Data_Me pdata = _DataRef as Data_Me;
+        pdata.uRelateCarItemId = 0;
+    }
+    private void InitOther()
+    { }
     /// <summary>
-    /// The base returns 0 for every attribute, so SetCurSpeed would clamp any speed to 0 unless a
-    /// subclass overrides this.
+    /// Seeds one zero entry per attribute from MaxSpeed up to, but not including, EAttribute_Max,
+    /// so indexing _dicCarAttribute never throws after init.
     /// </summary>
-    public virtual float GetMaxAttributeValue(ECarAttributeType eCatAttri)
+    private void InitNpc()
     {
-        return 0.0f;
+        Data_NPC ndata = _DataRef as Data_NPC;
+        ndata._AiTableId = 0;
+        ndata._AiLevel = 0;
+        ndata._dicCarAttribute = new Dictionary<ECarAttributeType, float>();
+        for (ECarAttributeType i = ECarAttributeType.EAttribute_MaxSpeed; i < ECarAttributeType.EAttribute_Max; ++i)
+        {
+            ndata._dicCarAttribute.Add(i, 0);
+        }
     }
-}
-
-/// <summary>
-/// NPC数据
-/// + 保存在场景中
-/// + Character + NPC
-/// </summary>
-public class Data_NPC : Data_Character
-{
-    public int _AiTableId;                             // AI表的ID
-    public int _AiLevel;				   //AI当前等级
-
-    public Dictionary<ECarAttributeType, float> _dicCarAttribute;
-
-    public string _sHeadIcon;
-
-    public Data_NPC()
+    private void InitBase()
     {
-    }
-
-    #region function
-
-    override public float GetMaxAttributeValue(ECarAttributeType eCatAttri)
-    {
-        float fCatAttriValue = 0f;
-        // A missing attribute yields 0. A null dictionary throws here.
-        _dicCarAttribute.TryGetValue(eCatAttri, out fCatAttriValue);
-        return fCatAttriValue;
-    }
-
-    #endregion
-}
-
-/// <summary>
-/// 其他玩家
-/// </summary>
-public class Data_Other : Data_NPC
-{
-    public Data_Other()
-    {
-    }
-}
-
-/// <summary>
-/// //游戏主角的数据
-/// 引用游戏赛车数据GameCarItem
-/// </summary>
-public class Data_Me : Data_Other
-{
-    public ulong uRelateCarItemId;
-
-    public Data_Me()
-    {
+        _DataRef._iCarTableId = 0;
+        _DataRef._strFaceKey = string.Empty;
+        _DataRef._strName = string.Empty;
+        _DataRef._iLevel = 0;
     }
 }

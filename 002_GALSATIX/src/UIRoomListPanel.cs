@@ -1,396 +1,443 @@
 using System;
 using System.Collections.Generic;
-
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
-/// One map entry with icon, name, difficulty and a selection mark. A table id of 0 or less stands
-/// for a random map.
+/// 房间列表面板
 /// </summary>
-public class UIRoomItemBase : ComponentBase
+public class UIRoomListPanel : UIPanelBase
 {
-    protected UISprite icon_map;
-    protected UILabel label_map_name;
-    protected UISprite icon_selected;
-    protected UILabel label_diff;
+    //房间类型
+    private UICheckBoxObject[] arrCheckBox;
+    //搜索房间
+    private UIInput input_search;
+    private UIScrollView scroll_view;
+    private UIWrapContent wrapcontent;
+    private List<UIRoomScrollItem> listRoomIten;
+    //刷新列表
+    private UILabel label_sort;
+    private UIButton btn_sort;
 
-    protected Table_SceneData sceneData;
-    protected Action<UIRoomItemBase> actionCall;
-    float localScale;
-    public int iTableId;
+    /// <summary>
+    /// 当前显示Tab
+    /// </summary>
+    public int iTabIndex { get; private set; }
 
-    public UIRoomItemBase(Transform tranf, float scale)
+    private RoomManagerModel roomModel;
+    private RoomManagerControl roomControl;
+    private PVPManagerControl pvpControl;
+
+    #region 当前数据
+    private bool isInitView;
+    private int curPageNo;
+    private bool isInitFlag;
+    private float refreshTime;
+    private bool isSearch;
+    private bool isNet;
+    private UIRoomItemPack itemPack;
+    private bool isTween;
+    private int curIndex;
+    #endregion
+
+    private const int MaxTab = 4;
+    
+    public override void ClearUIData()
     {
-        localScale = scale;
-        Init(tranf);
+        base.ClearUIData();
+
+        for (int i = 0, max = arrCheckBox.Length; i < max; i++)
+            arrCheckBox[i] = null;
+        arrCheckBox = null;
+        
+        roomControl = null;
+        roomModel = null;
+        itemPack = null;
     }
 
-    public override void ClearDataComponent()
+    protected override void CreateComponent()
     {
-        base.ClearDataComponent();
-        sceneData = null;
-        actionCall = null;
-    }
-
-    protected override void OnInit()
-    {
-        icon_map = UIUtils.FindComponentByChild<UISprite>(transform, "icon");
-        icon_selected = UIUtils.FindComponentByChild<UISprite>(transform, "icon_selected");
-        label_map_name = UIUtils.FindComponentByChild<UILabel>(transform, "label_name");
-        label_diff = UIUtils.FindComponentByChild<UILabel>(transform, "label_diff");
-        UIEventListener.Get(gameObject).onClick = OnClick;
-        transform.localScale = Vector3.one * localScale;
-    }
-
-    public override void OnClick(GameObject go)
-    {
-        base.OnClick(go);
-        if (actionCall != null)
+        base.CreateComponent();
+        
+        _topPack.SetModeName("InterfaceName_Room");
+        
+        roomModel = ModelManager.GetModel<RoomManagerModel>();
+        roomControl = ControlManager.GetControl<RoomManagerControl>();
+        pvpControl = ControlManager.GetControl<PVPManagerControl>();
+        
+        arrCheckBox = new UICheckBoxObject[MaxTab];
+        input_search = UIUtils.FindComponentByChild<UIInput>(transform, "adapter/leftbottom/frame/input");
+        for (int i = 0; i < MaxTab; i++)
         {
-            actionCall(this);
+            arrCheckBox[i] = UIUtils.FindComponentByChild<UICheckBoxObject>(transform, "adapter/lefttop/frame/Tab_{0}", i);
+            arrCheckBox[i].onStateChange = OnChange;
         }
+
+        scroll_view = UIUtils.FindComponentByChild<UIScrollView>(transform, "adapter/content/frame/scroll_view");
+        wrapcontent = UIUtils.FindComponentByChild<UIWrapContent>(transform, "adapter/content/frame/scroll_view/wrapcontent");
+        listRoomIten = new List<UIRoomScrollItem>();
+        for (int i = 0; i < 5; i++)
+            listRoomIten.Add(new UIRoomScrollItem(
+                    UIUtils.FindComponentByChild<Transform>(transform, "adapter/content/frame/scroll_view/wrapcontent/item_{0}", i)));
+
+        btn_sort = UIUtils.FindComponentByChild<UIButton>(transform, "adapter/righttop/frame/Btn_Sort");
+        label_sort = UIUtils.FindComponentByChild<UILabel>(transform, "adapter/righttop/frame/Btn_Sort/label");
+
+        wrapcontent.onInitializeItem = OnInitItem;
     }
 
-    public virtual void Show(int iTableId)
+    protected override void OnShow(params object[] args)
     {
-        this.iTableId = iTableId;
-        // Random map: sceneData is left null and no difficulty text is shown.
-        if (iTableId <= 0)
+        base.OnShow(args);
+
+        isNet = false;
+        refreshTime = 0;
+        btn_sort.isEnabled = true;
+        UIUtils.SetText(label_sort, "refresh_room_list_times");
+
+        roomModel.Clear();
+        // This restores the tab saved in OnDisable, which must be 0 to MaxTab-1. If the box is
+        // already checked, no state change fires, so the list has to be set up directly.
+        iTabIndex = Singleton<PlayerPrefsData>.Instance.GetPlayerIntPrefs(ePlayerPrefs.RoomListTabDefault, 0);
+        if (arrCheckBox[iTabIndex].isChecked)
         {
-            sceneData = null;
-            UIUtils.SetText(label_map_name, "custom_105");
-            UIUtils.SetSprite(icon_map, "cup_room_random",true);
-            UIUtils.SetText(label_diff, string.Empty);
+            InitRoomList();
         }
         else
         {
-            // SetMapName reads sceneData, so Show must run before it for the same id.
-            sceneData = TableInit.SceneData[iTableId];
-            UIUtils.SetText(label_map_name, sceneData._sNameId);
-            UIUtils.SetSprite(icon_map, sceneData._sPVP_theme,true);
-            UIUtils.SetText(label_diff, "room_diff_" + sceneData.diff);
-        }
-        // Always clears the mark. Only the two-argument overload sets it again.
-        UIUtils.SetActive(icon_selected, false);
-    }
-
-    public virtual void Show(int iTableId, int selectId)
-    {
-        Show(iTableId);
-        if (iTableId == selectId)
-        {
-            UIUtils.SetActive(icon_selected, true);
+            arrCheckBox[iTabIndex].isChecked = true;
         }
     }
 
-    public void SetAction(Action<UIRoomItemBase> action)
+    protected override void OnClicked(GameObject go)
     {
-        actionCall = action;
-    }
+        base.OnClicked(go);
 
-    public string GetMapDiff(int diff)
-    {
-        return Language.ValueForKey("room_diff_" + diff);
-    }
-
-    /// <summary>
-    /// Difficulty 1 and any unlisted value share one icon. Only 2 and 3 get their own.
-    /// </summary>
-    public string GeIconDiff(int diff)
-    {
-        string sRet = string.Empty;
-        switch (diff)
+        switch (go.name)
         {
-            case 1:
-                sRet = "ui-fangjianliebiao-tubiao05";
+            case "Btn_search":
+                OnClick_Sreach();
                 break;
-            case 2:
-                sRet = "ui-fangjianliebiao-tubiao07";
+
+            case "Btn_CreateRoom":
+                Singleton<GUIManager>.Instance.ShowPanel<UIRoomCreatePop>();
                 break;
-            case 3:
-                sRet = "ui-fangjianliebiao-tubiao08";
+
+            case "Btn_EnterRoom":
+                OnClick_EnterRoom();
                 break;
-            default:
-                sRet = "ui-fangjianliebiao-tubiao05";
+
+            case "Btn_Sort":
+                if (refreshTime > 0)
+                {
+                    string info = Language.ValueForKey("WarnText_refresh_room_list", Mathf.CeilToInt(refreshTime));
+                    UIPublicManager.OpenDialogWarnText(info);
+                }
+                else
+                {
+                    btn_sort.isEnabled = false;
+                    // The refresh cooldown is 30 seconds, counted down in OnUpdate. The button
+                    // stays disabled until it reaches zero.
+                    refreshTime = 30;
+                    // The reload starts up to five rows above the last row drawn, so the visible
+                    // window is covered. For example, if curIndex is 12, it starts at 7; at 5 or
+                    // below it starts at 0.
+                    if (curIndex >5)
+                    {
+                        roomModel.RefreshRoomList(iTabIndex, curIndex - 5);
+                    }
+                    else
+                    {
+                        roomModel.RefreshRoomList(iTabIndex, 0);
+                    }
+
+                }
                 break;
         }
-        return sRet;
     }
 
-    /// <summary>
-    /// mapIndex 0 adds the nitro suffix and any other value adds the normal one. For a random map
-    /// the name set by Show is left as it is.
-    /// </summary>
-    public void SetMapName(int mapIndex)
+    protected override void OnDisable()
     {
-        if (iTableId > 0)
+        base.OnDisable();
+
+        if (roomModel != null)
         {
-            if (mapIndex == 0)
+            roomModel.Clear();
+        }
+        input_search.value = string.Empty;
+        // The box is unchecked so the next OnShow can check it and raise OnChange, which loads the
+        // list.
+        arrCheckBox[iTabIndex].isChecked = false;
+
+        Singleton<PlayerPrefsData>.Instance.SetPlayerPrefs(ePlayerPrefs.RoomListTabDefault, iTabIndex);
+    }
+
+    protected override void OnUpdate()
+    {
+        base.OnUpdate();
+
+        if (refreshTime > 0)
+        {
+            refreshTime -= Time.deltaTime;
+            if (refreshTime > 0)
             {
-                UIUtils.SetText(label_map_name, "{0}{1}", Language.ValueForKey(sceneData._sNameId), Language.ValueForKey("room_select_map_nitro"));
+                // Rounding up means the label shows 1 until the timer actually reaches zero.
+                UIUtils.SetText(label_sort, "refresh_room_list_times2", Mathf.CeilToInt(refreshTime));
             }
             else
             {
-                UIUtils.SetText(label_map_name,"{0}{1}", Language.ValueForKey(sceneData._sNameId), Language.ValueForKey("room_select_map_normal"));
+                btn_sort.isEnabled = true;
+                UIUtils.SetText(label_sort, "refresh_room_list_times");
             }
         }
     }
 
-}
+    #region 功能函数
 
-/// <summary>
-/// Row for one room in the room list. It stays inactive until Show gets a room.
-/// </summary>
-public class UIRoomItemPack :UIRoomItemBase
-{
-    private UILabel label_room_id;
-    private UISprite icon_match;
-    private UILabel label_count;
-    private GameObject obj_lock;
-    private UISprite icon_diff;
-
-    private GameObject obj_state;
-    private UILabel label_game;
-
-    private UIScrollText label_map;
-    private UILabel label_track;
-    private UILabel label_player;
-
-    public int curIndex { get; private set; }
-    public UIRoomItemPack(Transform tranf):base(tranf,1f) { }
-
-    protected override void OnInit()
+    /// <summary>
+    /// 刷新界面
+    /// </summary>
+    public void RefreshUI()
     {
-        base.OnInit();
-        label_room_id = UIUtils.FindComponentByChild<UILabel>(transform, "label_id");
-        icon_match = UIUtils.FindComponentByChild<UISprite>(transform, "icon_type");
-        label_count = UIUtils.FindComponentByChild<UILabel>(transform, "label_count");
-        obj_lock = UIUtils.FindGameObectByChild(transform, "icon_lock");
-        icon_diff = UIUtils.FindComponentByChild<UISprite>(transform, "icon_def");
+        isNet = false;
+        wrapcontent.maxIndex = 0;
+        int pageNum = roomModel.GetPageCount(iTabIndex);
+        // minIndex is non-positive and maxIndex is zero, so the wrap content scrolls backwards;
+        // realIndex runs from 0 down to 1 - pageNum and gets flipped with Abs. For example, 12
+        // rows give minIndex -11. An empty list gives -1, which still leaves a range.
+        wrapcontent.minIndex = pageNum <= 0 ? -1 : 1 - pageNum;
+        foreach (UIRoomScrollItem itemBase in listRoomIten)
+        {
+            itemBase.Refresh();
+        }
 
-        obj_state = UIUtils.FindGameObectByChild(transform, "icon_state");
-        label_game = UIUtils.FindComponentByChild<UILabel>(transform, "icon_state/label_state");
-
-        label_map = UIUtils.FindComponentByChild<UIScrollText>(transform,"label_name");
-        label_track = UIUtils.FindComponentByChild<UILabel>(transform,"label_track");
-        label_player = UIUtils.FindComponentByChild<UILabel>(transform, "label_player");
-
-        UIUtils.SetActive(gameObject,false);
-       
+        // If a network fetch was pending when the list was set up, the entry tween was held back.
+        // It plays here once the data has arrived.
+        if (isTween)
+        {
+            isTween = false;
+            PlayTween();
+        }
     }
 
     /// <summary>
-    /// curIndex is recorded even when the room is null and the row is hidden.
+    /// 点击房间请求
     /// </summary>
-    public void Show(GameRoom room,int index)
+    public void OnClick_Room(UIRoomItemBase itemBase)
     {
-        curIndex = index;
-        if (room == null)
+        GameRoom model = roomModel.Get(roomModel.GetCustomType(iTabIndex), itemBase.iTableId);
+        if (model == null)
         {
-            UIUtils.SetActive(gameObject, false);
+            //房间错误
+            UIPublicManager.OpenDialogWarnText("custom_112");
             return;
         }
-        UIUtils.SetActive(gameObject, true);
-        // Here iTableId carries the room id, not a scene table id.
-        iTableId = room.roomId;
-        if (room.IsMatchRandom())
+        if (model.eHostStatus == EHostStatus.Gaming)
         {
-            UIUtils.SetSprite(icon_match, "ui-chuangjianfangjian-tubiao15",true);
+            //房间正在游戏中
+            UIPublicManager.OpenDialogWarnText("custom_113");
+            return;
+        }
+        itemPack = itemBase as UIRoomItemPack;
+        // Rooms with a password open a prompt first; the join request is sent with what the player
+        // types.
+        if (!String.IsNullOrEmpty(model.roomPassword))
+        {
+            //需要密码进入
+            Singleton<GUIManager>.Instance.ShowPanel<UIInputPop>(0, (System.Action<string>)((string password) =>
+            {
+                roomControl.SendEnterRoom(OnResult_EnterRoom, _playerModel.GetCurrentCarUniqueID(), itemBase.iTableId, password);
+            }));
         }
         else
         {
-            UIUtils.SetSprite(icon_match, GlobalArtResName.GetLevelMatch(room.roomPlay.eMatchType),true);
+            roomControl.SendEnterRoom(OnResult_EnterRoom, _playerModel.GetCurrentCarUniqueID(), itemBase.iTableId, String.Empty);
         }
-        if (room.IsMapRandom())
-        {
-            UIUtils.SetSprite(icon_map, "cup_room_random",true);
-            UIUtils.SetText(label_map, "custom_105");
-            UIUtils.SetText(label_diff, string.Empty);
-            UIUtils.SetSprite(icon_diff,GeIconDiff(1),true);
-        }
-        else
-        {
-            UIUtils.SetSprite(icon_map, room.sceneData._sPVP_theme,true);
-            UIUtils.SetText(label_diff, "room_diff_" + room.sceneData.diff);
-            UIUtils.SetText(label_map, "[cadee2]{0}[-]({1})", Language.ValueForKey(room.sceneData._sNameId),GetMapDiff(room.sceneData.diff));
-            UIUtils.SetSprite(icon_diff,GeIconDiff(room.sceneData.diff),true);
-        }
+    }
 
-        UIUtils.SetText(label_room_id, "[75a5d6]ID:{0}[-]", room.roomId);
-        // The count turns red once the room is full or over capacity.
-        if (room.curCount >= room.maxCount)
+    #endregion
+
+    #region private function
+
+    private void InitRoomList()
+    {
+        wrapcontent.maxIndex = 0;
+        // The range is set wide until the real row count is known; RefreshUI narrows it after the
+        // data comes in.
+        wrapcontent.minIndex = -100;
+        wrapcontent.SortAlphabetically();
+        scroll_view.ResetPosition();
+
+        // isNet is true when the rows shown so far have asked the model for network data. In that
+        // case the tween waits for RefreshUI instead of playing over empty rows.
+        if (!isNet)
         {
-            UIUtils.SetText(label_count, "[ff0000]{0}/{1}[-]", room.curCount, room.maxCount);
+            isTween = false;
+            PlayTween();
         }
         else
         {
-            UIUtils.SetText(label_count, "{0}/{1}", room.curCount, room.maxCount);
+            isTween = true;
         }
-        //是否显示锁
-        if (!string.IsNullOrEmpty(room.roomPassword))
+    }
+
+    private void OnChange(bool state)
+    {
+        if (UICheckBoxObject.current == null)
         {
-            UIUtils.SetActive(obj_lock, true);
+            return;
         }
-        else
+        // Unchecking the old tab raises this too; only the newly checked box is handled.
+        if (!UICheckBoxObject.current.isChecked)
         {
-            UIUtils.SetActive(obj_lock, false);
+            return;
         }
-        // Any status not listed leaves the badge as the room this row showed before left it.
-        switch (room.eHostStatus)
+        switch (UICheckBoxObject.current.name)
         {
-            case EHostStatus.NotFull:
-            case EHostStatus.Full:
-                UIUtils.SetActive(obj_state, false);
+            case "Tab_0":
+                ClearPrevData(0);
                 break;
-            case EHostStatus.Lock:
-            case EHostStatus.Gaming:
-            case EHostStatus.Start:
-                UIUtils.SetActive(obj_state, true);
-                UIUtils.SetText(label_game, "custom_015");
+            case "Tab_1":
+                ClearPrevData(1);
+                break;
+            case "Tab_2":
+                ClearPrevData(2);
+                break;
+
+            case "Tab_3":
+                ClearPrevData(3);
                 break;
         }
-        string matchLap = string.Empty;
-        // Lap text only when the match type is fixed to racing. iParam1 supplies the lap count.
-        if (!room.IsMatchRandom() && room.roomPlay.eMatchType == EMatchType.Match_Racing)
-        {
-            matchLap = Language.ValueForKey("room_select_lap",room.roomPlay.iParam1);
-        }
-        string matchTrack = string.Empty;
-        if (!room.IsMapRandom())
-        {
-            // Shown as nitro when the scene id equals the summary's map group, otherwise as
-            // normal.
-            if (room.sceneData._iId == room.roomSummary.iMapGroup)
-            {
-                matchTrack = Language.ValueForKey("room_select_map_nitro");
-            }
-            else
-            {
-                matchTrack = Language.ValueForKey("room_select_map_normal");
-            }
+        
+        roomModel.Clear();
+        InitRoomList();
+    }
 
-            UIUtils.SetText(label_track,matchTrack + " " + matchLap);
+    private void OnClick_Sreach()
+    {
+        // Empty or non-positive IDs are rejected before anything is sent. Utils.ToInt32 is applied
+        // to the raw text again when the request is sent.
+        if (String.IsNullOrEmpty(input_search.value)
+            || Utils.ToInt32(input_search.value) <= 0)
+        {
+            //请输入你要查询的房间ID!
+            UIPublicManager.OpenDialogWarnText("custom_020");
+            return;
+        }
+
+        // This marks that the answer comes from an ID search. A password error then opens the
+        // prompt once, and only for this search.
+        isSearch = true;
+        roomControl.SendEnterRoom(OnResult_Sreach
+            , _playerModel.GetCurrentCarUniqueID()
+            , Utils.ToInt32(input_search.value)
+            , string.Empty);
+    }
+
+    private void OnClick_EnterRoom()
+    {
+        EMatchType eType = roomControl.GetHostType(iTabIndex);
+        roomControl.SendQuickEnterRoom(OnResult_QuickEnter, _playerModel.GetCurrentCarUniqueID(), eType);
+    }
+
+    private void OnInitItem(GameObject go, int wrapIndex, int realIndex)
+    {
+        int index = Mathf.Abs(realIndex);
+        curIndex = listRoomIten[wrapIndex].Show(index);
+
+        if (!isNet)
+        {
+            // The flag stays set once any drawn row reports that it needs data from the network.
+            isNet = roomModel.CheckNeedNet(iTabIndex, index);
+        }
+    }
+
+    private void OnResult_Sreach(ResponseBase response)
+    {
+        if (response.errorCode == EErrorCode.ErrorCode_Success)
+        {
+            Singleton<GUIManager>.Instance.ShowPanel<UIRoomPanel>();
+        }
+        else if (response.errorCode == EErrorCode.RoomPassword && isSearch)
+        {
+            isSearch = false;
+            Singleton<GUIManager>.Instance.ShowPanel<UIInputPop>(0, (System.Action<string>)((string password) =>
+            {
+                roomControl.SendEnterRoom(OnResult_EnterRoom, _playerModel.GetCurrentCarUniqueID(), Utils.ToInt32(input_search.value), password);
+            }));
         }
         else
         {
-            // Random map: only the lap text is shown, which may be empty.
-            UIUtils.SetText(label_track,matchLap);
-        }
-        UIUtils.SetText(label_player, "custom_025");
-    }
-}
-
-/// <summary>
-/// One page of the room list, holding two room rows.
-/// </summary>
-public class UIRoomScrollItem:ComponentBase
-{
-    private List<UIRoomItemPack> listItem;
-    private int curPage;
-    RoomManagerModel roomModel;
-    UIRoomListPanel listPanel;
-    public UIRoomScrollItem(Transform tranf):base(tranf) { }
-
-    public override void ClearDataComponent()
-    {
-        base.ClearDataComponent();
-        foreach (var item in listItem)
-        {
-            item.ClearDataComponent();
-        }
-        listItem.Clear();
-    }
-
-    protected override void OnInit()
-    {
-        roomModel = ModelManager.GetModel<RoomManagerModel>();
-        listItem = new List<UIRoomItemPack>();
-        for (int i = 0; i < 2; i++)
-        {
-            listItem.Add(new UIRoomItemPack(UIUtils.FindComponentByChild<Transform>(transform, "item_{0}",i)));
+            UIPublicManager.OpenDialogWarnText(response.errorCode.ToString());
         }
     }
 
-    public int Show(int page)
+    private void OnResult_EnterRoom(ResponseBase response)
     {
-        curPage = page;
-        GameRoom room = null;
-        int index = 0;
-        int maxPage = 0;
-        listPanel = Singleton<GUIManager>.Instance.GetPanel<UIRoomListPanel>();
-        for (int i = 0, imax = listItem.Count; i < imax; i++)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
-            // Page p shows rooms 2p and 2p+1, so page 3 shows rooms 6 and 7.
-            index = page * 2 + i;
-            room = roomModel.GetByIndex(listPanel.iTabIndex, index);
-            listItem[i].SetAction(listPanel.OnClick_Room);
-            listItem[i].Show(room, index);
-            if (room != null)
+            UIPublicManager.OpenDialogWarnText(response.errorCode.ToString());
+            // After a failed join from the list, the model is asked to reload from the row that
+            // was clicked, since that room may be stale.
+            if (itemPack != null)
             {
-                // Returns the highest room index present on this page, not a page count. It is 0
-                // when the page is empty, and page 3 with only room 6 returns 6.
-                maxPage = index;
+                roomModel.RefreshRoomList(iTabIndex, itemPack.curIndex);
+            }
+            return;
+        }
+
+        Singleton<GUIManager>.Instance.ShowPanel<UIRoomPanel>();
+
+    }
+
+    private void OnResult_QuickEnter(ResponseBase response)
+    {
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
+        {
+            UIPublicManager.OpenDialogWarnText(response.errorCode.ToString());
+            return;
+        }
+        Singleton<GUIManager>.Instance.ShowPanel<UIRoomPanel>();
+    }
+
+    private void PlayTween()
+    {
+        UITweener[] tweens = wrapcontent.GetComponentsInChildren<UITweener>();
+        if (tweens == null)
+        {
+            return;
+        }
+        for (int i = 0; i < tweens.Length; i++)
+        {
+            // Every tween in the rows except group 0 and group 99 is disabled before group 3 is
+            // replayed from the start.
+            if (tweens[i].tweenGroup > 0
+                && tweens[i].tweenGroup != 99)
+            {
+                tweens[i].enabled = false;
             }
         }
-        return maxPage;
-    }
 
-    public override void Refresh()
-    {
-        base.Refresh();
-        Show(curPage);
-    }
-}
-
-/// <summary>
-/// Overlay for choosing a match type. A click on the mask closes it without calling back.
-/// </summary>
-public class UIRoomSelectPack : ComponentBase
-{
-    private GameObject obj_mask;
-    private UIMatchSelectPack selectPack;
-    Action<EMatchType> actionCall;
-
-    public UIRoomSelectPack(Transform tranf):base(tranf) { }
-
-    public override void ClearDataComponent()
-    {
-        base.ClearDataComponent();
-        selectPack.ClearDataComponent();
-        selectPack = null;
-        actionCall = null;
-    }
-
-    protected override void OnInit()
-    {
-        obj_mask = UIUtils.FindGameObectByChild(transform, "obj_mask");
-        selectPack = new UIMatchSelectPack(UIUtils.FindComponentByChild<Transform>(transform,"tab"));
-        UIEventListener.Get(obj_mask).onClick = OnClick;
-        SetState(false);
-    }
-
-    public void Show(Action<EMatchType> action,Table_PvpType pvpData,EMatchType eDef)
-    {
-        actionCall = action;
-        SetState(true);
-        selectPack.Show(OnChange,pvpData,eDef);
-    }
-
-    public override void OnClick(GameObject go)
-    {
-        base.OnClick(go);
-        Hide();
-    }
-
-    private void OnChange(EMatchType matchType)
-    {
-        Hide();
-        if (actionCall != null)
+        GlobalUI.OnResetUITweener(wrapcontent.transform, 3);
+        UIPlayTween tween = UIUtils.GetCustomComponent<UIPlayTween>(wrapcontent.gameObject);
+        if (tween != null)
         {
-            actionCall(matchType);
-            // Cleared after the first choice, so later change events do nothing until Show passes
-            // a new callback.
-            actionCall = null;
+            tween.Play(3, true);
         }
     }
+    /// <summary>
+    /// The cached rooms for the tab being left are cleared before the index moves on. Reselecting
+    /// the same tab keeps its data.
+    /// </summary>
+    private void ClearPrevData(int iCurIndex)
+    {
+        if (iTabIndex == iCurIndex)
+        {
+            return;
+        }
+
+        roomModel.Clear(roomModel.GetCustomType(iTabIndex));
+        iTabIndex = iCurIndex;
+    }
+    #endregion
 }
