@@ -84,9 +84,9 @@ namespace AltaRix
             // The base call runs first, so whatever it does happens before the Gionee upload is
             // sent.
             base.SDKUploadRoleData(roleInfo, upload_state);
-            VivoUploadInfo vuf = new VivoUploadInfo();
-            vuf.Init(roleInfo, upload_state);
-            string jsonStr = vuf.ToJsonString();
+            VivoUploadInfo uploadInfo = new VivoUploadInfo();
+            uploadInfo.Init(roleInfo, upload_state);
+            string jsonStr = uploadInfo.ToJsonString();
 
             CAppLogPrint.InfoFormat("Login__ SDKUploadRoleData:{0}", jsonStr.ToString());
             if (_javaObj != null)

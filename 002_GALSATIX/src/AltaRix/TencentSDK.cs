@@ -146,26 +146,26 @@ namespace AltaRix
 				initResult.init_result,
 				initResult.init_message
 			});
-			string text = initResult.init_message;
+			string message = initResult.init_message;
 			// Parsed only when the result code is 0 and the message begins with "success"; the
 			// rest is read as "key:value" pairs split on commas.
-			if (initResult.init_result == 0 && text.StartsWith(new string(new char[]{'s', 'u', 'c', 'c', 'e', 's', 's'})))
+			if (initResult.init_result == 0 && message.StartsWith(new string(new char[]{'s', 'u', 'c', 'c', 'e', 's', 's'})))
 			{
-				text = text.Replace(new string(new char[]{'s', 'u', 'c', 'c', 'e', 's', 's'}), string.Empty).Trim();
+				message = message.Replace(new string(new char[]{'s', 'u', 'c', 'c', 'e', 's', 's'}), string.Empty).Trim();
 				char[] separator = new string(new char[]{','}).ToCharArray();
-				string[] array = text.Split(separator);
+				string[] pairs = message.Split(separator);
 				// Walks the pairs in reverse, so for duplicate keys the first pair in the message
 				// wins. Pairs with no colon are skipped, and any text after a second colon is
 				// dropped.
-				int num = array.Length;
-				while (num-- > 0)
+				int pairIndex = pairs.Length;
+				while (pairIndex-- > 0)
 				{
-					string text2 = array[num];
+					string pair = pairs[pairIndex];
 					char[] separator2 = new string(new char[]{':'}).ToCharArray();
-					string[] array2 = text2.Split(separator2);
-					if (array2.Length > 1)
+					string[] keyValue = pair.Split(separator2);
+					if (keyValue.Length > 1)
 					{
-						initResultMap[array2[0]] = array2[1];
+						initResultMap[keyValue[0]] = keyValue[1];
 					}
 				}
 				if (initResultMap.ContainsKey(new string(new char[]{'p', 'l', 'a', 't', 'f', 'o', 'r', 'm'})))
@@ -225,18 +225,18 @@ namespace AltaRix
 				// value. For example "platform#2 x#y" gives platform=2 and x=y. A trailing key
 				// with no value is dropped.
 				char[] separator = new string(new char[]{' ', '#'}).ToCharArray();
-				string[] array = extInfo.Split(separator);
-				int num = array.Length;
-				string text = string.Empty;
-				for (int i = 0; i < num; i++)
+				string[] tokens = extInfo.Split(separator);
+				int tokenCount = tokens.Length;
+				string key = string.Empty;
+				for (int i = 0; i < tokenCount; i++)
 				{
 					if (i % 2 == 0)
 					{
-						text = array[i];
+						key = tokens[i];
 					}
 					else
 					{
-						extInfoMap[text] = array[i];
+						extInfoMap[key] = tokens[i];
 					}
 				}
 				if (extInfoMap.ContainsKey(new string(new char[]{'p', 'l', 'a', 't', 'f', 'o', 'r', 'm'})))
