@@ -235,11 +235,11 @@ public class ActivityControl : ControlBase
 
     public List<stItemInfo> GetItemsByPrizeItem(int tableId)
     {
-        List<stItemInfo> tempResult = new List<stItemInfo>();
+        List<stItemInfo> prizeItems = new List<stItemInfo>();
         Table_ActivityTimeLimitData tableActivityTimeLimit = TableInit.activityTimeLimit[tableId];
         if (tableActivityTimeLimit == null)
         {
-            return tempResult;
+            return prizeItems;
         }
         int itemGiftId = 0;
         // A prize key is first looked up as a gift pack and expanded into its items; otherwise it
@@ -256,7 +256,7 @@ public class ActivityControl : ControlBase
                     stItemInfo item = new stItemInfo();
                     item._iItemId = tableGift.listItem[i]._iItemId;
                     item._iItemNum = tableGift.listItem[i]._iItemNum;
-                    tempResult.Add(item);
+                    prizeItems.Add(item);
                 }
             }
             else if (TableInit.ItemsInfo[itemGiftId] != null)
@@ -264,10 +264,10 @@ public class ActivityControl : ControlBase
                 stItemInfo item = new stItemInfo();
                 item._iItemId = itemGiftId;
                 item._iItemNum = pair.Value;
-                tempResult.Add(item);
+                prizeItems.Add(item);
             }
         }
-        return tempResult;
+        return prizeItems;
     }
 
     public void SyncShopData(List<int> activityList, Action action = null)

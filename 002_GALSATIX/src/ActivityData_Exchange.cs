@@ -20,7 +20,7 @@ public class ActivityData_Exchange : ActivityDataBase
         // Only UnOpen and Open are re-evaluated; Finish, TimesOut and Delete stay as they are.
         if (this.status == ActivityStatus.UnOpen || this.status == ActivityStatus.Open)
         {
-            bool flag = true;
+            bool hasAllItems = true;
             GameItem item = null;
             foreach (var dict in tableData.deductType)
             {
@@ -28,17 +28,17 @@ public class ActivityData_Exchange : ActivityDataBase
 
                 if (null == item)
                 {
-                    flag = false;
+                    hasAllItems = false;
                 }
                 else
                 {
                     if (item.OwnAmount < dict.Value)
                     {
-                        flag = false;
+                        hasAllItems = false;
                     }
                 }
             }
-            if (flag)
+            if (hasAllItems)
             {
                 this.status = ActivityStatus.Open;
             }

@@ -239,7 +239,7 @@ public class ActivityModel : ModelBase
         {
             return false;
         }
-        int val = 0;
+        int rewardFlagSum = 0;
         ActivityStyleBase item = null;
         for (int i = 0; i < list.Count; i++)
         {
@@ -248,10 +248,10 @@ public class ActivityModel : ModelBase
             // flags 0, 1 and 2, with the last hidden by level, sum to 1, which gives true.
             if (item != null && item.IsShowByLevel())
             {
-                val += item.rewardFlag;
+                rewardFlagSum += item.rewardFlag;
             }
         }
-        return val > 0;
+        return rewardFlagSum > 0;
     }
     #region 辅助函数
     /// <summary>

@@ -297,18 +297,18 @@ public abstract class ActivityStyleBase : DBObject
 
         string dayText = string.Empty;
         DateTime now = NetTime.GetCurTime();
-        TimeSpan ts2 = data.endRewardTime - now;
-        if (ts2.Days > 0)
+        TimeSpan rewardRemain = data.endRewardTime - now;
+        if (rewardRemain.Days > 0)
         {
-            dayText = Language.ValueForKey("activity_36", ts2.Days);
+            dayText = Language.ValueForKey("activity_36", rewardRemain.Days);
         }
-        else if (ts2.Hours > 0)
+        else if (rewardRemain.Hours > 0)
         {
-            dayText = Language.ValueForKey("activity_33", ts2.Hours, ts2.Minutes);
+            dayText = Language.ValueForKey("activity_33", rewardRemain.Hours, rewardRemain.Minutes);
         }
-        else if (ts2.Minutes > 0)
+        else if (rewardRemain.Minutes > 0)
         {
-            dayText = Language.ValueForKey("activity_34", ts2.Minutes);
+            dayText = Language.ValueForKey("activity_34", rewardRemain.Minutes);
         }
         else
         {
@@ -368,7 +368,7 @@ public abstract class ActivityStyleBase : DBObject
     public virtual bool IsChildFinish()
     {
         // Children with no loaded data are skipped; an empty list counts as finished.
-        bool flag = true;
+        bool allChildrenFinished = true;
         if (null != listChildId && listChildId.Count > 0)
         {
             ActivityDataBase data = null;
@@ -382,11 +382,11 @@ public abstract class ActivityStyleBase : DBObject
 
                 if (!data.IsFinish())
                 {
-                    flag = false;
+                    allChildrenFinished = false;
                 }
             }
         }
-        return flag;
+        return allChildrenFinished;
     }
 
     /// <summary>
@@ -441,7 +441,7 @@ public abstract class ActivityStyleBase : DBObject
 
         // The group shows only if some loaded child is not Delete and the merged end time has not
         // passed.
-        bool flag = true;
+        bool allChildrenDeleted = true;
         if (null != listChildId && listChildId.Count > 0)
         {
             ActivityDataBase data = null;
@@ -455,12 +455,12 @@ public abstract class ActivityStyleBase : DBObject
 
                 if (data.status != ActivityStatus.Delete)
                 {
-                    flag = false;
+                    allChildrenDeleted = false;
                 }
             }
         }
 
-        if (!flag)
+        if (!allChildrenDeleted)
         {
             if (NetTime.GetCurTime() >= endTime)
             {

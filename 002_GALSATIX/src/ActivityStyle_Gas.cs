@@ -38,27 +38,27 @@ public class ActivityStyle_Gas : ActivityStyleBase
 
     private ActivityDataBase GetData()
     {
-        ActivityDataBase tempPerson = null;
+        ActivityDataBase childData = null;
         if (listChildId == null)
         {
-            return tempPerson;
+            return childData;
         }
 
         for (int i = 0, count = listChildId.Count; i < count; ++i)
         {
-            tempPerson = activityModel.GetData(listChildId[i]);
-            if (tempPerson == null)
+            childData = activityModel.GetData(listChildId[i]);
+            if (childData == null)
                 continue;
 
-            if (tempPerson.IsOpen())
+            if (childData.IsOpen())
                 break;
-            else if (tempPerson.IsUnOpen())
+            else if (childData.IsUnOpen())
                 break;
             else
-                tempPerson = null;
+                childData = null;
            
         }
 
-        return tempPerson;
+        return childData;
     }
 }
