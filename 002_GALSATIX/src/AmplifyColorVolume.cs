@@ -64,20 +64,20 @@ public class AmplifyColorVolume : AmplifyColorVolumeBase
 
 			// Starting from a BlendAmount of 0 at the default 0.3 per second, the fade takes about
 			// 3.3 seconds to pass 0.99.
-			float tmp = _effectColor.BlendAmount + _dampSpeed * Time.deltaTime;
+			float blendAmount = _effectColor.BlendAmount + _dampSpeed * Time.deltaTime;
 
-			tmp = Mathf.Min( tmp, 1.0f );
+			blendAmount = Mathf.Min( blendAmount, 1.0f );
 
 			// Near full blend the saved textures are restored and BlendAmount is reset to 0, which
 			// shows the same old LUT without a visible jump.
-			if( tmp > 0.99f )
+			if( blendAmount > 0.99f )
 			{
 				ExitFromBox();
 				_effectColor.BlendAmount = 0.0f;
 			}
 			else
 			{
-				_effectColor.BlendAmount = tmp;
+				_effectColor.BlendAmount = blendAmount;
 			}
 		}
 	}

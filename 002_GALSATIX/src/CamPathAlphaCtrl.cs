@@ -42,14 +42,14 @@ public class CamPathAlphaCtrl : MonoBehaviour
         // fadeIn 0.25 clears in 1 s.
         if (mPastTime >=0 && mPastTime <= mCamPathAni.animationTime * mFadeInNorTime)
         {
-            float tempValue = mPastTime / (mCamPathAni.animationTime * mFadeInNorTime);
-            mCamAlpha.Alpha = Mathf.Lerp(1, 0, tempValue);
+            float fadeProgress = mPastTime / (mCamPathAni.animationTime * mFadeInNorTime);
+            mCamAlpha.Alpha = Mathf.Lerp(1, 0, fadeProgress);
             ControlManager.GetControl<InGamingControl>().SetCountDownUI(false, mCntNum);
         } 
         else if (mPastTime >= mCamPathAni.animationTime * mFadeOutNorTime)
         {
-            float tempValue = (mPastTime - mCamPathAni.animationTime * mFadeOutNorTime) / (mCamPathAni.animationTime * (1 - mFadeOutNorTime));
-            mCamAlpha.Alpha = Mathf.Lerp(0, 1, tempValue);
+            float fadeProgress = (mPastTime - mCamPathAni.animationTime * mFadeOutNorTime) / (mCamPathAni.animationTime * (1 - mFadeOutNorTime));
+            mCamAlpha.Alpha = Mathf.Lerp(0, 1, fadeProgress);
             ControlManager.GetControl<InGamingControl>().SetCountDownUI(false, mCntNum);
         }
         else

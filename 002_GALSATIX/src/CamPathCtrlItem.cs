@@ -208,13 +208,13 @@ public class CamPathCtrlItem
 
     private void SendEvent(eCamPathEventType type)
     {
-        CamPathEvent tmp = new CamPathEvent();
-        tmp.CamPathType = _camPathType;
-        tmp.EventType = type;
-        tmp.PlayingIndex = _playingIndex;
+        CamPathEvent pathEvent = new CamPathEvent();
+        pathEvent.CamPathType = _camPathType;
+        pathEvent.EventType = type;
+        pathEvent.PlayingIndex = _playingIndex;
         // True when the clip being played is the last in the list.
-        tmp.IsLastOne = _playingIndex == (_camPathList.Count - 1);
-        EventManager.PostEvent(eEventDefine.EventType_CameraPath, tmp);
+        pathEvent.IsLastOne = _playingIndex == (_camPathList.Count - 1);
+        EventManager.PostEvent(eEventDefine.EventType_CameraPath, pathEvent);
     }
 
    #endregion

@@ -289,16 +289,16 @@ public class CamPathManager : MonoBehaviour
             }
         }
 
-        var enumerator1 = CameraPathInGameScene.GetEnumerator();
-        while (enumerator1.MoveNext())
+        var scenePathEnumerator = CameraPathInGameScene.GetEnumerator();
+        while (scenePathEnumerator.MoveNext())
         {
-            GameObject go = enumerator1.Current.Value;
+            GameObject go = scenePathEnumerator.Current.Value;
             Utils.SafeDestroyGameObject(go);
         }
-        var enumerator2 = SimplePathDic.GetEnumerator();
-        while (enumerator2.MoveNext())
+        var simplePathEnumerator = SimplePathDic.GetEnumerator();
+        while (simplePathEnumerator.MoveNext())
         {
-            CameraPathAnimator cpa = enumerator2.Current.Value;
+            CameraPathAnimator cpa = simplePathEnumerator.Current.Value;
             Utils.SafeDestroyGameObject(cpa.gameObject);
         }
 

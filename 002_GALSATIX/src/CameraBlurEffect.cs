@@ -325,14 +325,14 @@ public class CameraBlurEffect
 		{
 			// The factor changes one unit per second, upward while above 95% speed and downward
 			// after.
-			float f = mCarBlur.factor + _fHighSpeedSign * Time.deltaTime;
-			f = Mathf.Min(f, maxFactor);
+			float blurFactor = mCarBlur.factor + _fHighSpeedSign * Time.deltaTime;
+			blurFactor = Mathf.Min(blurFactor, maxFactor);
 
-			mCarBlur.factor = f;
+			mCarBlur.factor = blurFactor;
 
 			// Fading below the lower bound switches the blur off, so it can trigger again next
 			// time 95% is crossed.
-			if ( f < minFactor )
+			if ( blurFactor < minFactor )
 			{
 				mCarBlur.enabled = false;
 			}

@@ -207,16 +207,16 @@ public class CameraMovingAlongPath : MonoBehaviour, EventManager.EventProcessInt
                     // The direction takes the shorter way round the loop: from 0.9 to 0.1 the
                     // delta is -0.8, which is more than half the path, so the camera runs forward
                     // through the end instead of back.
-                    int val = (targetPercentage > srcPercentage) ? 1 : -1;
+                    int direction = (targetPercentage > srcPercentage) ? 1 : -1;
                     float delt = targetPercentage - srcPercentage;
                     if (Mathf.Abs(delt) > 0.5f)
                     {
-                        val *= -1;
+                        direction *= -1;
                     }
-                    bool b = val > 0 ? true : false;
+                    bool isForward = direction > 0 ? true : false;
                     // Reverse() flips the direction, so it is called only when the needed
                     // direction differs from the current mIsReverse, and the flag is kept in step.
-                    if (b == mIsReverse)
+                    if (isForward == mIsReverse)
                     {
                         mCamAni.Reverse();
                         mIsReverse = !mIsReverse;

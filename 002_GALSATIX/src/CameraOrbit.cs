@@ -112,13 +112,13 @@ public class CameraOrbit : SmoothTouching, EventManager.EventProcessInterface
             var oldRot = gameObject.transform.rotation;
 
             gameObject.transform.RotateAround(TargetTransform.position, gameObject.transform.right, mVCrtSpeed * vRotSpeed);
-            var testx = ClampXAngle(gameObject.transform.eulerAngles.x);
+            var tiltAngle = ClampXAngle(gameObject.transform.eulerAngles.x);
             // Limits are mEularAngleX + vMinimumTilt to mEularAngleX + VMaximumTilt. With the
             // values from GetConfigData and a reference of 0, that is -5 to 60.
-            var newAngle = Utils.ClampAngle(testx, ClampXAngle(mEularAngleX + vMinimumTilt), ClampXAngle(mEularAngleX + VMaximumTilt));
+            var newAngle = Utils.ClampAngle(tiltAngle, ClampXAngle(mEularAngleX + vMinimumTilt), ClampXAngle(mEularAngleX + VMaximumTilt));
             // If Utils.ClampAngle moves the angle by more than 1 degree, the whole step is undone
             // rather than partly applied.
-            if (Mathf.Abs(newAngle - testx) > 1f)
+            if (Mathf.Abs(newAngle - tiltAngle) > 1f)
             {
                 gameObject.transform.position = oldPos;
                 gameObject.transform.rotation = oldRot;

@@ -1436,9 +1436,9 @@ public class CarControl : EventManager.EventProcessInterface
                         float percent = fCurrentEffectTime / _EffectTotalTime;
                         percent = 1.0f - percent;
                         float t = Bias(percent, 0.5f);
-                        float o = Mathf.Lerp(1.0f, 1f, t);
+                        float timeScale = Mathf.Lerp(1.0f, 1f, t);
                         //使用时间缩放模式来缩减时间，这样不会对角色产生影响。
-                        _ObjCharacterRef.SetTimeScale(o);
+                        _ObjCharacterRef.SetTimeScale(timeScale);
                     }
                 }
                 else
