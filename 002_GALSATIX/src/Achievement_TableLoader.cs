@@ -27,12 +27,12 @@ public class Achievement_TableLoader : CTextBaseProcessor
        
         // The reward string is expanded into type and amount pairs, one MoneyList entry per pair,
         // in the order TplHelp1 yields them.
-        foreach (KeyValuePair<int, int> activeTime in Utils.TplHelp1(_strReward))
+        foreach (KeyValuePair<int, int> rewardPair in Utils.TplHelp1(_strReward))
         {
-            MoneyList mey = new MoneyList();
-            mey._eType = (EEconomic_Type)activeTime.Key;
-            mey._iNum = activeTime.Value;
-            _temp._iRewardMoney.Add(mey);
+            MoneyList reward = new MoneyList();
+            reward._eType = (EEconomic_Type)rewardPair.Key;
+            reward._iNum = rewardPair.Value;
+            _temp._iRewardMoney.Add(reward);
         }
         _temp._iExp = System.Convert.ToInt32(pair.Value[8].ToString());       
         _temp._eAchievementType = (EAchievementType)Utils.ToInt32(pair.Value[9].ToString());       

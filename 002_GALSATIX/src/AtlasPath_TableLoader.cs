@@ -55,10 +55,10 @@ public class AtlasPath_TableLoader : CTextBaseProcessor
                         list_lan.Add(temp.strAtlasName);
                     }
                     // Replace removes every occurrence of the suffix, not only the trailing one.
-                    string s1 = temp.strAtlasName.Replace('_' + arrayName[arrayName.Length - 1], string.Empty);
-                    if (!list_lan.Contains(s1))
+                    string baseName = temp.strAtlasName.Replace('_' + arrayName[arrayName.Length - 1], string.Empty);
+                    if (!list_lan.Contains(baseName))
                     {
-                        list_lan.Add(s1);
+                        list_lan.Add(baseName);
                     }
                 }
             }

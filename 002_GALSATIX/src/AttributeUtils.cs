@@ -69,8 +69,8 @@ public class AttributeUtils
 
     private static void Cache<T>(Type type)
     {
-        Dictionary<string, string> d = new Dictionary<string, string>();
-        cache.Add(type, d);
+        Dictionary<string, string> fieldDescs = new Dictionary<string, string>();
+        cache.Add(type, fieldDescs);
         var list = type.GetFields();
         foreach (var fi in list)
         {
@@ -82,7 +82,7 @@ public class AttributeUtils
                 // T must expose a readable Desc property, as PropertiesDesc does. Fields without a
                 // T attribute are not stored.
                 var pInfo = atttype.GetProperty("Desc");
-                d.Add(fi.Name, pInfo.GetValue(customAtt, null).ToString());
+                fieldDescs.Add(fi.Name, pInfo.GetValue(customAtt, null).ToString());
             }
         }
     }

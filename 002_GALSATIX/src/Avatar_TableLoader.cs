@@ -35,11 +35,11 @@ public class Avatar_TableLoader : CTextBaseProcessor
         da.sAvatarName = pair.Value[3].ToString();
         da.sAvatarDes = pair.Value[4].ToString();
         da.sAvatarPicName = pair.Value[5].ToString();
-        string tempString6 = pair.Value[6].ToString();
+        string conditionText = pair.Value[6].ToString();
 
         // A condition repeated in one row keeps only its first amount; later duplicates are
         // dropped.
-        foreach (var cond in Utils.TplHelp1(tempString6))
+        foreach (var cond in Utils.TplHelp1(conditionText))
         {
             if (!da._conditionList.ContainsKey((ENUM_AvatarUnLockConDition)cond.Key))
             {

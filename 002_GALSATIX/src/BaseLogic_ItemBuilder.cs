@@ -623,13 +623,13 @@ public class EquipItem : GameItem
 		{
 			// The item can advance only once the enchant level has reached _iExp and every
 			// required material is held in the warehouse in the needed amount.
-			Table_ItemStrengthen itemData1 = TableInit.ItemStrengthenInfo[GetItemTableId()];
-			if (itemData1 == null)
+			Table_ItemStrengthen strengthenData = TableInit.ItemStrengthenInfo[GetItemTableId()];
+			if (strengthenData == null)
 			{
 				return false;
 			}
 
-			if (_Enchantlvl < itemData1._iExp)
+			if (_Enchantlvl < strengthenData._iExp)
 			{
 				return false;
 			}

@@ -45,12 +45,12 @@ public class BusControlParent
     /// </summary>
     public XObjetBus CreateBus(GameObject prefab, Transform transf)
     {
-        GameObject g = GameObject.Instantiate(prefab);
-        _objBus = UIUtils.GetCustomComponent<XObjetBus>(g);
+        GameObject busObject = GameObject.Instantiate(prefab);
+        _objBus = UIUtils.GetCustomComponent<XObjetBus>(busObject);
         _objBus.busParent = _busParent;
-        g.transform.position = new Vector3(transf.position.x, 0, transf.position.z);
-        g.transform.rotation = transf.rotation;
-        g.transform.localScale = Vector3.one;
+        busObject.transform.position = new Vector3(transf.position.x, 0, transf.position.z);
+        busObject.transform.rotation = transf.rotation;
+        busObject.transform.localScale = Vector3.one;
         return _objBus;
     }
 

@@ -37,23 +37,23 @@ public class CarControlSound_TableLoader : CTextBaseProcessor
 
         // The first row of each control type is copied as a template; every row of that type then
         // adds its value and sound in load order, keeping both lists index-aligned.
-        ECarControlType type1 = tData.carControlType;
-        Table_CarControlSound table1 = null;
-        if (_data.ContainsKey(type1))
+        ECarControlType controlType = tData.carControlType;
+        Table_CarControlSound typeRow = null;
+        if (_data.ContainsKey(controlType))
         {
-            table1 = _data[type1];
+            typeRow = _data[controlType];
         }
         else
         {
-            table1 = new Table_CarControlSound();
-            table1.Copy(tData);
-            table1.values = new List<float>();
-            table1.sounds = new List<string>();
-            _data[type1] = table1;
+            typeRow = new Table_CarControlSound();
+            typeRow.Copy(tData);
+            typeRow.values = new List<float>();
+            typeRow.sounds = new List<string>();
+            _data[controlType] = typeRow;
         }
 
-        table1.values.Add(tData.controlValue);
-        table1.sounds.Add(tData.soundName);
+        typeRow.values.Add(tData.controlValue);
+        typeRow.sounds.Add(tData.soundName);
 
         return newData;
     }
