@@ -11,11 +11,11 @@ namespace CPackets
             SceneObjManagerModel carObjMrg = ModelManager.GetModel<SceneObjManagerModel>();
             if(carObjMrg != null)
             {
-                Character selfPlayer = carObjMrg.GetCharacter(pPacket.playerId);
-                if(selfPlayer != null)
+                Character character = carObjMrg.GetCharacter(pPacket.playerId);
+                if(character != null)
                 {
                     // DealCarCollider takes position before vector, the reverse of the wire order.
-                    selfPlayer._carControl.DealCarCollider(pPacket.fPosX, pPacket.fPosY, pPacket.fPosZ,
+                    character._carControl.DealCarCollider(pPacket.fPosX, pPacket.fPosY, pPacket.fPosZ,
                         pPacket.fVecX, pPacket.fVecY, pPacket.fVecZ);
                 }
                 

@@ -11,10 +11,10 @@ namespace CPackets
             SceneObjManagerModel carObjMrg = ModelManager.GetModel<SceneObjManagerModel>();
             if(carObjMrg != null)
             {
-                Character selfPlayer = carObjMrg.GetCharacter(pPacket.playerId);
-                if(selfPlayer != null)
+                Character character = carObjMrg.GetCharacter(pPacket.playerId);
+                if(character != null)
                 {
-                    selfPlayer._carControl.DealDamageMsg(pPacket.m_nDamage);
+                    character._carControl.DealDamageMsg(pPacket.m_nDamage);
                 }
             }
             return (Int32)HandlerResultType.HOLD_PACKET;

@@ -11,11 +11,11 @@ namespace CPackets
             SceneObjManagerModel carObjMrg = ModelManager.GetModel<SceneObjManagerModel>();
             if(carObjMrg != null)
             {
-                Character selfPlayer = carObjMrg.GetCharacter(pPacket.playerId);
-                if(selfPlayer != null)
+                Character character = carObjMrg.GetCharacter(pPacket.playerId);
+                if(character != null)
                 {
                     // The int is passed to DealCarState unchanged.
-                    selfPlayer._carControl.DealCarState(pPacket.nCarStates);             
+                    character._carControl.DealCarState(pPacket.nCarStates);             
                 }              
             }
             return (Int32)HandlerResultType.HOLD_PACKET;

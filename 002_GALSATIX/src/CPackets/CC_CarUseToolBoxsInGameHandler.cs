@@ -11,11 +11,11 @@ namespace CPackets
             SceneObjManagerModel carObjMrg = ModelManager.GetModel<SceneObjManagerModel>();
             if(carObjMrg != null)
             {
-                Character selfPlayer = carObjMrg.GetCharacter(pPacket.playerId);
-                if(selfPlayer != null)
+                Character character = carObjMrg.GetCharacter(pPacket.playerId);
+                if(character != null)
                 {
                     // The item ID goes to the car control unchanged.
-                    selfPlayer._carControl.DealCarToolBoxsItem(pPacket.nToolBoxsID);                  
+                    character._carControl.DealCarToolBoxsItem(pPacket.nToolBoxsID);                  
                 }
             }
 

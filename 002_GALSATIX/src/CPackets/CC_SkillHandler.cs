@@ -12,15 +12,15 @@ namespace CPackets
             SceneObjManagerModel carObjMrg = ModelManager.GetModel<SceneObjManagerModel>();
             if(carObjMrg != null)
             {
-                Character selfPlayer = carObjMrg.GetCharacter(pPacket.lPlayerId);
-                if(selfPlayer != null)
+                Character character = carObjMrg.GetCharacter(pPacket.lPlayerId);
+                if(character != null)
                 {
                     // Effects for the local player are skipped, so a skill is never applied twice
                     // to oneself.
-                    if ((selfPlayer.EffectManager != null)&&( selfPlayer.IsMyself() == false))
+                    if ((character.EffectManager != null)&&( character.IsMyself() == false))
                     {
                         // fSkillEffectLastTime is passed for both duration arguments.
-                        selfPlayer.EffectManager.AddSkillEffect(selfPlayer, pPacket.iSkillID, pPacket.fEffectValue, pPacket.fEffectValue1, pPacket.fSkillEffectLastTime, pPacket.fSkillEffectLastTime,true);
+                        character.EffectManager.AddSkillEffect(character, pPacket.iSkillID, pPacket.fEffectValue, pPacket.fEffectValue1, pPacket.fSkillEffectLastTime, pPacket.fSkillEffectLastTime,true);
                     }
                 }
             }
