@@ -20,7 +20,7 @@ public class AchievementControl : ControlBase
         base.PostInit();
         // Needs AchievementModel to be registered before PostInit runs; otherwise _model is null
         // and later calls throw.
-        _model = ModelManager.GetModel<AchievementModel>() as AchievementModel;
+        _model = ModelManager.GetModel<AchievementModel>();
     }
 
     public override void InitDataInfo()

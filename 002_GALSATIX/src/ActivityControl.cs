@@ -35,8 +35,8 @@ public class ActivityControl : ControlBase
     public override void PostInit()
     {
         base.PostInit();
-        activityModel = ModelManager.GetModel<ActivityModel>() as ActivityModel;
-        bagModel = ModelManager.GetModel<GameBagManagerModel>() as GameBagManagerModel;
+        activityModel = ModelManager.GetModel<ActivityModel>();
+        bagModel = ModelManager.GetModel<GameBagManagerModel>();
     }
 
     public override void InitDataInfo()

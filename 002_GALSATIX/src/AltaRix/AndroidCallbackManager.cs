@@ -201,10 +201,10 @@ namespace AltaRix
                     // When the SDK has no exit interface of its own, the game sends the host a
                     // JSON table of localized dialog texts under these four keys.
                     Dictionary<string, object> table = new Dictionary<string, object>();
-                    table.Add("exit_title", (string)Language.ValueForKey("Android_ExitGame_ExitTitle"));
-                    table.Add("exit_context", (string)Language.ValueForKey("Android_ExitGame_ExitContext"));
-                    table.Add("exit_positivebtn", (string)Language.ValueForKey("Android_ExitGame_ExitPositiveButton"));
-                    table.Add("exit_negativebtn", (string)Language.ValueForKey("Android_ExitGame_ExitNegativeButton"));
+                    table.Add("exit_title", Language.ValueForKey("Android_ExitGame_ExitTitle"));
+                    table.Add("exit_context", Language.ValueForKey("Android_ExitGame_ExitContext"));
+                    table.Add("exit_positivebtn", Language.ValueForKey("Android_ExitGame_ExitPositiveButton"));
+                    table.Add("exit_negativebtn", Language.ValueForKey("Android_ExitGame_ExitNegativeButton"));
                     Singleton<PlatformManager>.Instance.platform.ExitGame(JsonMapper.ToJson(table));
                 }
             }
@@ -276,7 +276,7 @@ namespace AltaRix
             JsonData data = JsonMapper.ToObject(result);
             analysisJson(data);
             // Every payload must carry "milinkmsg_id". A missing key throws KeyNotFoundException.
-            int id = (int) Utils.ToInt32(m_Dicdata["milinkmsg_id"]);
+            int id = Utils.ToInt32(m_Dicdata["milinkmsg_id"]);
             eMiLinkID mMiId = (eMiLinkID)id;
             switch(mMiId)
             {
@@ -316,7 +316,7 @@ namespace AltaRix
                     // before any response reaches MiMsgSdkMgr.
                     MiMsgSDK.eMsgChannelType channelTypeSend = (MiMsgSDK.eMsgChannelType) Utils.ToInt32(m_Dicdata["channeltype"]);   //发送的通道类型
                     MiMsgSDK.eMsgBodyType bodyType = (MiMsgSDK.eMsgBodyType) Utils.ToInt32(m_Dicdata["bodytype"]);       //消息体的类型
-                    int timeout = (int) int.Parse(m_Dicdata["timeout"]);
+                    int timeout = int.Parse(m_Dicdata["timeout"]);
                     long msgId = long.Parse(m_Dicdata["msgid"]);
                     long msgSeq = long.Parse(m_Dicdata["msgseq"]);
                     int sentTime = int.Parse(m_Dicdata["senttime"]);
@@ -509,7 +509,7 @@ namespace AltaRix
                     string recordPath = m_Dicdata["filepath"];
                     // duration is parsed as long, and volume below as int. Both throw on
                     // non-numeric text.
-                    long duration = (long) long.Parse(m_Dicdata["duration"]);
+                    long duration = long.Parse(m_Dicdata["duration"]);
                     Singleton<MiMsgSdkMgr>.Instance.onRecordFinished(recordPath, duration);
                     break;
                     
@@ -525,7 +525,7 @@ namespace AltaRix
                     
                 case eMiLinkID.eMiLinkID_OnRmsChanged:
                     CAppLogPrint.InfoFormat("MiMsgSDK---> 录音音量变化回掉...");
-                    int volum = (int)int.Parse(m_Dicdata["volum"]);
+                    int volum = int.Parse(m_Dicdata["volum"]);
                     Singleton<MiMsgSdkMgr>.Instance.onRmsChanged(volum);
                     break;
                     

@@ -25,7 +25,7 @@ namespace CPackets
 		/// </summary>
 		public override bool Read(SocketInputStream iStream)
         {
-            m_iType = (int)iStream.GetInt();
+            m_iType = iStream.GetInt();
             return true;
         }
 
