@@ -47,7 +47,7 @@ public class AILevels_TableLoader : CTextBaseProcessor
 
         // Attribute enum value j maps to column j + 16, e.g. value 1 reads column 17; empty cells
         // become 0.
-        for (ECarAttributeType j = ECarAttributeType.EAttribute_MaxSpeed; (int)j < 11; j++)
+        for (ECarAttributeType j = ECarAttributeType.EAttribute_MaxSpeed; j < ECarAttributeType.EAttribute_Max; j++)
         {
             _temp_pos = ((int)j) + 17 - 1;
             string _strTemp = pair.Value[_temp_pos].ToString();

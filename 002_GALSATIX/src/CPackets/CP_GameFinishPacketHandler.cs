@@ -12,7 +12,7 @@ namespace CPackets
         /// </summary>
         public static int Execute(CP_GameFinishPacket packet, Player player)
         {
-            return 2;
+            return (int)PACKET_EXE.PACKET_EXE_CONTINUE;
         }
     }
 }

@@ -8,7 +8,7 @@ namespace CPackets
         /// </summary>
         public static int Execute(GC_MatchResultPacket pPacket, Player pPlayer)
         {
-            return 2;
+            return (int)PACKET_EXE.PACKET_EXE_CONTINUE;
         }
     }
 }

@@ -11,7 +11,7 @@ namespace CPackets
             // Unlike the other handlers, this one does not check pvpControl for null before
             // calling it.
             pvpControl.RecvHostMaster(bRecvType, pPacket.m_sessionID);
-            return 2;
+            return (int)PACKET_EXE.PACKET_EXE_CONTINUE;
         }
     }
 }

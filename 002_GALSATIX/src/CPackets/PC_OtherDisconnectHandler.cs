@@ -11,7 +11,7 @@ namespace CPackets
                 pvpControl.RecvChangeHost(packet.m_hostId, packet.m_disconnectId);
             }
 
-            return 2;
+            return (int)PACKET_EXE.PACKET_EXE_CONTINUE;
         }
     }
 }

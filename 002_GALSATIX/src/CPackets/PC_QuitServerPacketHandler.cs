@@ -11,7 +11,7 @@ namespace CPackets
             {
                 pvpControl.Recv_DisProxyServer((int)packet.type);
             }
-            return 2;
+            return (int)PACKET_EXE.PACKET_EXE_CONTINUE;
         }
     }
 }

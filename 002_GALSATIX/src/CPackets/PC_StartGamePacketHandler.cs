@@ -12,7 +12,7 @@ namespace CPackets
                // start.
                pvpControl.RecvGameStart();
             }
-            return 2;
+            return (int)PACKET_EXE.PACKET_EXE_CONTINUE;
         }
     }
 }
