@@ -265,8 +265,7 @@ public abstract class ActivityDataBase : DBObject
             if (conditions != null)
             {
                 // A non-null result is the first unmet condition.
-                ActivityCondition con = conditions.Check();
-                if (con != null)
+                if (conditions.Check() != null)
                 {
                     return false;
                 }

@@ -39,9 +39,8 @@ public class AvatarManagerModel : ModelBase
         foreach (ulong headId in headList)
         {
             GameAvatar avatar = new GameAvatar();
-            bool load = avatar.LoadFromDB((int)headId);
             // Entries that fail to load are skipped and are not saved again.
-            if (load)
+            if (avatar.LoadFromDB((int)headId))
             {
                 AddAvatar(avatar);
             }
@@ -113,8 +112,7 @@ public class AvatarManagerModel : ModelBase
                 return;
             }
             GameAvatar avatar = new GameAvatar();
-            bool create = avatar.CreateDB(info, time);
-            if (create)
+            if (avatar.CreateDB(info, time))
             {
                 AddAvatar(avatar);
             }

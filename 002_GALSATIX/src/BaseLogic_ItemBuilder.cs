@@ -766,8 +766,7 @@ public class EquipItem : GameItem
 			int i = 0;
 			foreach (KeyValuePair<int, int> material in itemData._dicNeedMaterial)
 			{
-				bool bFill = CheckPutOnByTableId(material.Key);
-				if (bFill)
+				if (CheckPutOnByTableId(material.Key))
 				{
 					_positionpref += itemData._dicMaterialPref[i];
 				}
