@@ -29,7 +29,7 @@ public class ActivityButton_TableLoader : CTextBaseProcessor
         Type tmpType = typeof(Table_ActivityButton);
         // Only the first four columns are read and fields without a matching name are skipped
         // silently.
-        for (int i = 0, len = 4; i < len; i++)
+        for (int i = 0, len = (int)EActivityButton.Max; i < len; i++)
         {
             string temp = pair.Value[i].ToString();
             var field = tmpType.GetField(((EActivityButton)i).ToString());

@@ -26,7 +26,7 @@ public class ActivityTimeLimit_TableLoader : CTextBaseProcessor
         object item = new Table_ActivityTimeLimitData();
 
         Type tmpType = typeof(Table_ActivityTimeLimitData);
-        for (int i = 0, len = 38; i < len; i++)
+        for (int i = 0, len = (int)EActivityTimeLimitData.Max; i < len; i++)
         {
             if (i >= pair.Value.Count)
             {

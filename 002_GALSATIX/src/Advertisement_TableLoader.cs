@@ -27,7 +27,7 @@ public class Advertisement_TableLoader : CTextBaseProcessor
         object item = new Table_Advertisement();
 
         Type tmpType = typeof(Table_Advertisement);
-        for (int i = 0, len = 7; i < len; i++)
+        for (int i = 0, len = (int)EAdvertisement.Max; i < len; i++)
         {
             if (i > pair.Value.Count - 1)
             {

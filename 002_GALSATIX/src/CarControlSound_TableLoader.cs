@@ -23,7 +23,7 @@ public class CarControlSound_TableLoader : CTextBaseProcessor
     {
         object newData = Activator.CreateInstance(typeof(Table_CarControlSound));
         Type type = typeof(Table_CarControlSound);
-        for (int i = 0, count = 7; i < count; i++)
+        for (int i = 0, count = (int)CarControlSound.Max; i < count; i++)
         {
             string str = pair.Value[i].ToString();
             FieldInfo dataField = type.GetField(((CarControlSound)i).ToString());
