@@ -33,29 +33,29 @@ public class AtlasPath_TableLoader : CTextBaseProcessor
     protected override object LoadSingleData(KeyValuePair<int, List<object>> pair)
     {
         object item = new Table_AtlasPath();
-        Table_AtlasPath temp = item as Table_AtlasPath;
+        Table_AtlasPath atlasPath = item as Table_AtlasPath;
 
-        temp.strAtlasName = pair.Value[1].ToString();
-        temp.strAtlasUrl = pair.Value[2].ToString();
+        atlasPath.strAtlasName = pair.Value[1].ToString();
+        atlasPath.strAtlasUrl = pair.Value[2].ToString();
 
         // Names are keys, so a repeated atlas name throws.
-        m_data.Add(temp.strAtlasName, temp);
+        m_data.Add(atlasPath.strAtlasName, atlasPath);
 
         // A name ending in "_" plus a SystemLanguage name, e.g. "Shop_English", records both that
         // name and its base "Shop".
-        if (temp.strAtlasName.IndexOf('_') > -1)
+        if (atlasPath.strAtlasName.IndexOf('_') > -1)
         {
-            string[] arrayName=temp.strAtlasName.Split(new char[] { '_'});
+            string[] arrayName=atlasPath.strAtlasName.Split(new char[] { '_'});
 
             if (arrayName != null && arrayName.Length >= 2) {
                 if (lanNams.Contains(arrayName[arrayName.Length - 1]))
                 {
-                    if (!list_lan.Contains(temp.strAtlasName))
+                    if (!list_lan.Contains(atlasPath.strAtlasName))
                     {
-                        list_lan.Add(temp.strAtlasName);
+                        list_lan.Add(atlasPath.strAtlasName);
                     }
                     // Replace removes every occurrence of the suffix, not only the trailing one.
-                    string baseName = temp.strAtlasName.Replace('_' + arrayName[arrayName.Length - 1], string.Empty);
+                    string baseName = atlasPath.strAtlasName.Replace('_' + arrayName[arrayName.Length - 1], string.Empty);
                     if (!list_lan.Contains(baseName))
                     {
                         list_lan.Add(baseName);
@@ -97,11 +97,11 @@ public class AtlasPath_TableLoader : CTextBaseProcessor
     /// <returns></returns>
     public string GetAtlasUrl(string strname)
     {
-        Table_AtlasPath temp = null;
-        m_data.TryGetValue(strname, out temp);
-        if (temp == null)
+        Table_AtlasPath atlasPath = null;
+        m_data.TryGetValue(strname, out atlasPath);
+        if (atlasPath == null)
             return string.Empty;
-        return temp.strAtlasUrl;
+        return atlasPath.strAtlasUrl;
     }
 
     Table_AtlasPath this[string id]

@@ -309,24 +309,24 @@ public class CUrlManager
     {
         if (_allDicUrl.ContainsKey(serverid))
         {
-            Dictionary<string, string> temp = new Dictionary<string, string>();
+            Dictionary<string, string> serverUrls = new Dictionary<string, string>();
             foreach (var subDic in _allDicUrl[serverid])
             {
-                temp.Add(subDic.Key, subDic.Value);
+                serverUrls.Add(subDic.Key, subDic.Value);
             }
-            temp.Add("serverid", serverid);
-            return temp;
+            serverUrls.Add("serverid", serverid);
+            return serverUrls;
         }
         else
         {
             CAppLogPrint.InfoFormat("字典中没有对应的键：{0},将返回第一个服务器地址", serverid);
-            Dictionary<string, string> temp = new Dictionary<string, string>();
+            Dictionary<string, string> serverUrls = new Dictionary<string, string>();
             foreach (var subDic in _allDicUrl[_allDicUrl.Keys.First<string>()])
             {
-                temp.Add(subDic.Key, subDic.Value);
+                serverUrls.Add(subDic.Key, subDic.Value);
             }
-            temp.Add("serverid", _allDicUrl.Keys.First<string>());
-            return temp;
+            serverUrls.Add("serverid", _allDicUrl.Keys.First<string>());
+            return serverUrls;
         }
     }
 
