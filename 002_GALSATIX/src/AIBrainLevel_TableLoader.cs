@@ -15,35 +15,35 @@ public class AIBrainLevel_TableLoader : CTextBaseProcessor
     }
     protected override object LoadSingleData(KeyValuePair<int, List<object>> pair)
     {
-        Table_AIBrainLevelData _temp = new Table_AIBrainLevelData();
-        _temp._iId = pair.Key;
+        Table_AIBrainLevelData brainLevel = new Table_AIBrainLevelData();
+        brainLevel._iId = pair.Key;
         // Columns are positional from 1; any unparsable number makes float.Parse throw for the
         // whole row.
-        _temp._strDebug = pair.Value[1].ToString();
-        _temp._fUsingNitroMinValue = float.Parse(pair.Value[2].ToString(), CultureInfo.InvariantCulture);
-        _temp._fNitroCheckInterval = float.Parse(pair.Value[3].ToString(), CultureInfo.InvariantCulture);
-        _temp._fUsingNitroPossibility = float.Parse(pair.Value[4].ToString(), CultureInfo.InvariantCulture);
-        _temp._fMustUsingNitroBehindDistance = float.Parse(pair.Value[5].ToString(), CultureInfo.InvariantCulture);
+        brainLevel._strDebug = pair.Value[1].ToString();
+        brainLevel._fUsingNitroMinValue = float.Parse(pair.Value[2].ToString(), CultureInfo.InvariantCulture);
+        brainLevel._fNitroCheckInterval = float.Parse(pair.Value[3].ToString(), CultureInfo.InvariantCulture);
+        brainLevel._fUsingNitroPossibility = float.Parse(pair.Value[4].ToString(), CultureInfo.InvariantCulture);
+        brainLevel._fMustUsingNitroBehindDistance = float.Parse(pair.Value[5].ToString(), CultureInfo.InvariantCulture);
 
-        _temp._fDecStratDistance = float.Parse(pair.Value[6].ToString(), CultureInfo.InvariantCulture);
-        _temp._fDecStopDistance = float.Parse(pair.Value[7].ToString(), CultureInfo.InvariantCulture);
-        _temp._fDecPercentage = float.Parse(pair.Value[8].ToString(), CultureInfo.InvariantCulture);
+        brainLevel._fDecStratDistance = float.Parse(pair.Value[6].ToString(), CultureInfo.InvariantCulture);
+        brainLevel._fDecStopDistance = float.Parse(pair.Value[7].ToString(), CultureInfo.InvariantCulture);
+        brainLevel._fDecPercentage = float.Parse(pair.Value[8].ToString(), CultureInfo.InvariantCulture);
         // Re-reads column 2 into the same field already set above, so the value is unchanged.
-        _temp._fUsingNitroMinValue = float.Parse(pair.Value[2].ToString(), CultureInfo.InvariantCulture);
-        _temp._fDecPossibility = float.Parse(pair.Value[9].ToString(), CultureInfo.InvariantCulture);
+        brainLevel._fUsingNitroMinValue = float.Parse(pair.Value[2].ToString(), CultureInfo.InvariantCulture);
+        brainLevel._fDecPossibility = float.Parse(pair.Value[9].ToString(), CultureInfo.InvariantCulture);
 
-        _temp._fAccStratDistance = float.Parse(pair.Value[10].ToString(), CultureInfo.InvariantCulture);
-        _temp._fAccStopDistance = float.Parse(pair.Value[11].ToString(), CultureInfo.InvariantCulture);
-        _temp._fAccPercentage = float.Parse(pair.Value[12].ToString(), CultureInfo.InvariantCulture);
-        _temp._fAccPossibility = float.Parse(pair.Value[13].ToString(), CultureInfo.InvariantCulture);
+        brainLevel._fAccStratDistance = float.Parse(pair.Value[10].ToString(), CultureInfo.InvariantCulture);
+        brainLevel._fAccStopDistance = float.Parse(pair.Value[11].ToString(), CultureInfo.InvariantCulture);
+        brainLevel._fAccPercentage = float.Parse(pair.Value[12].ToString(), CultureInfo.InvariantCulture);
+        brainLevel._fAccPossibility = float.Parse(pair.Value[13].ToString(), CultureInfo.InvariantCulture);
 
-        _temp._fEvasionPossibility = float.Parse(pair.Value[14].ToString(), CultureInfo.InvariantCulture);
-        _temp._fGrabNitroPossibility = float.Parse(pair.Value[15].ToString(), CultureInfo.InvariantCulture);
-        _temp._fScrapePossibility = float.Parse(pair.Value[16].ToString(), CultureInfo.InvariantCulture);
+        brainLevel._fEvasionPossibility = float.Parse(pair.Value[14].ToString(), CultureInfo.InvariantCulture);
+        brainLevel._fGrabNitroPossibility = float.Parse(pair.Value[15].ToString(), CultureInfo.InvariantCulture);
+        brainLevel._fScrapePossibility = float.Parse(pair.Value[16].ToString(), CultureInfo.InvariantCulture);
 
         // Add throws on a duplicate id, so each id may appear only once in the table.
-        m_data.Add(_temp._iId, _temp);
-        return _temp;
+        m_data.Add(brainLevel._iId, brainLevel);
+        return brainLevel;
     }
     protected override bool checkData(object tmpobj)
     {

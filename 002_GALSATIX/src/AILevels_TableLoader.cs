@@ -15,61 +15,61 @@ public class AILevels_TableLoader : CTextBaseProcessor
     }
     protected override object LoadSingleData(KeyValuePair<int, List<object>> pair)
     {
-        TableAILevels _temp = new TableAILevels();
-        _temp._iAiCarId = pair.Key;
-        _temp._iAILevels = Utils.ToInt32(pair.Value[2].ToString());
-        _temp._iAIAIName = pair.Value[3].ToString();
-        _temp._iAIAIHead = pair.Value[4].ToString();
-        _temp._CarDataID = int.Parse(pair.Value[5].ToString());
+        TableAILevels aiLevel = new TableAILevels();
+        aiLevel._iAiCarId = pair.Key;
+        aiLevel._iAILevels = Utils.ToInt32(pair.Value[2].ToString());
+        aiLevel._iAIAIName = pair.Value[3].ToString();
+        aiLevel._iAIAIHead = pair.Value[4].ToString();
+        aiLevel._CarDataID = int.Parse(pair.Value[5].ToString());
 
         // Checked before anything is stored, so an unopened car never reaches m_data.
-        if (!TableInit.CarDataInfo.CheckCarOpenById(_temp._CarDataID))
+        if (!TableInit.CarDataInfo.CheckCarOpenById(aiLevel._CarDataID))
         {
-            CAppLogPrint.ErrorFormat("当前AI表中车辆未开放------ID：{0}", _temp._CarDataID);
+            CAppLogPrint.ErrorFormat("当前AI表中车辆未开放------ID：{0}", aiLevel._CarDataID);
             return null;
         }
-        int _temp_pos = 0;
+        int column = 0;
         // Columns 6 to 10 fill facade slots 0 to 4 in order; a value of -1 means pick at random
         // later.
         for (int i = 0; i < 5; i++)
         {
-            _temp_pos = i + 6;
-            string _strTemp = pair.Value[_temp_pos].ToString();
-            if (string.IsNullOrEmpty(_strTemp))
+            column = i + 6;
+            string cellText = pair.Value[column].ToString();
+            if (string.IsNullOrEmpty(cellText))
             {
                 return null;
             }
-            _temp._dicEquipFacadeData.Add((EEquipFacade_Slot)i, Utils.ToInt32(_strTemp));
+            aiLevel._dicEquipFacadeData.Add((EEquipFacade_Slot)i, Utils.ToInt32(cellText));
         }
         // A negative colour id means a random colour is chosen in RandomCarColor.
-        _temp._iCurrentColorID = System.Convert.ToInt32(pair.Value[11].ToString());//颜色数据：-1：随机
-        _temp._dicAppliqueCurrent.Add(EApplique_PosType.EApplique_CarAll, Utils.ToInt32(pair.Value[16].ToString()));
+        aiLevel._iCurrentColorID = System.Convert.ToInt32(pair.Value[11].ToString());//颜色数据：-1：随机
+        aiLevel._dicAppliqueCurrent.Add(EApplique_PosType.EApplique_CarAll, Utils.ToInt32(pair.Value[16].ToString()));
 
         // Attribute enum value j maps to column j + 16, e.g. value 1 reads column 17; empty cells
         // become 0.
         for (ECarAttributeType j = ECarAttributeType.EAttribute_MaxSpeed; j < ECarAttributeType.EAttribute_Max; j++)
         {
-            _temp_pos = ((int)j) + 17 - 1;
-            string _strTemp = pair.Value[_temp_pos].ToString();
-            if (string.IsNullOrEmpty(_strTemp))
+            column = ((int)j) + 17 - 1;
+            string cellText = pair.Value[column].ToString();
+            if (string.IsNullOrEmpty(cellText))
             {
-                _temp._dicAttributeValue.Add(j, 0);
+                aiLevel._dicAttributeValue.Add(j, 0);
             }
             else
             {
-                _temp._dicAttributeValue.Add(j, Utils.ToFloat(_strTemp));
+                aiLevel._dicAttributeValue.Add(j, Utils.ToFloat(cellText));
             }
         }
-        _temp._iPrefpoints = Utils.ToInt32(pair.Value[27].ToString());
-        _temp.isBoss = Utils.ToBoolean(pair.Value[28].ToString());
-        _temp.avatarFrame = pair.Value[29].ToString();
+        aiLevel._iPrefpoints = Utils.ToInt32(pair.Value[27].ToString());
+        aiLevel.isBoss = Utils.ToBoolean(pair.Value[28].ToString());
+        aiLevel.avatarFrame = pair.Value[29].ToString();
         // Column 30 is optional, so older tables without it still load and prefpointsMax keeps its
         // default.
         if (pair.Value.Count > 30)
-            _temp.prefpointsMax = Utils.ToInt32(pair.Value[30].ToString());
+            aiLevel.prefpointsMax = Utils.ToInt32(pair.Value[30].ToString());
         // Add throws on a duplicate car id.
-        m_data.Add(_temp._iAiCarId, _temp);
-        return _temp;
+        m_data.Add(aiLevel._iAiCarId, aiLevel);
+        return aiLevel;
     }
     protected override bool checkData(object tmpobj)
     {

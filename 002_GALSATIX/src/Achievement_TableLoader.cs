@@ -15,14 +15,14 @@ public class Achievement_TableLoader : CTextBaseProcessor
     }
     protected override object LoadSingleData(KeyValuePair<int, List<object>> pair)
     {
-        Table_AchievementData _temp = new Table_AchievementData();
-        _temp._iId = pair.Key;
-        _temp._sTitle = pair.Value[1].ToString();
-        _temp._sName = pair.Value[2].ToString();
-        _temp._sIcon = pair.Value[3].ToString();
-        _temp._sContent = pair.Value[4].ToString();
-        _temp._eCondition = (EAchievementConditionType)System.Convert.ToInt32(pair.Value[5].ToString());
-        _temp._igoal = System.Convert.ToInt32(pair.Value[6].ToString());
+        Table_AchievementData achievement = new Table_AchievementData();
+        achievement._iId = pair.Key;
+        achievement._sTitle = pair.Value[1].ToString();
+        achievement._sName = pair.Value[2].ToString();
+        achievement._sIcon = pair.Value[3].ToString();
+        achievement._sContent = pair.Value[4].ToString();
+        achievement._eCondition = (EAchievementConditionType)System.Convert.ToInt32(pair.Value[5].ToString());
+        achievement._igoal = System.Convert.ToInt32(pair.Value[6].ToString());
         string _strReward = pair.Value[7].ToString();
        
         // The reward string is expanded into type and amount pairs, one MoneyList entry per pair,
@@ -32,12 +32,12 @@ public class Achievement_TableLoader : CTextBaseProcessor
             MoneyList reward = new MoneyList();
             reward._eType = (EEconomic_Type)rewardPair.Key;
             reward._iNum = rewardPair.Value;
-            _temp._iRewardMoney.Add(reward);
+            achievement._iRewardMoney.Add(reward);
         }
-        _temp._iExp = System.Convert.ToInt32(pair.Value[8].ToString());       
-        _temp._eAchievementType = (EAchievementType)Utils.ToInt32(pair.Value[9].ToString());       
-        m_data.Add(_temp._iId, _temp);
-        return _temp;
+        achievement._iExp = System.Convert.ToInt32(pair.Value[8].ToString());       
+        achievement._eAchievementType = (EAchievementType)Utils.ToInt32(pair.Value[9].ToString());       
+        m_data.Add(achievement._iId, achievement);
+        return achievement;
     }
     protected override bool checkData(object tmpobj)
     {

@@ -13,16 +13,16 @@ public class Applique_TableLoader : CTextBaseProcessor
     }
     protected override object LoadSingleData(KeyValuePair<int, List<object>> pair)
     {
-        TableAppliqueData _temp = new TableAppliqueData();
-        _temp._iId = pair.Key;
-        _temp._strIconName = pair.Value[3].ToString();
-        _temp._strNameTextKey = pair.Value[4].ToString();
-        _temp._strTex2dName = pair.Value[5].ToString();
-        _temp._vipLimit = Utils.ToInt32(pair.Value[6].ToString());
+        TableAppliqueData applique = new TableAppliqueData();
+        applique._iId = pair.Key;
+        applique._strIconName = pair.Value[3].ToString();
+        applique._strNameTextKey = pair.Value[4].ToString();
+        applique._strTex2dName = pair.Value[5].ToString();
+        applique._vipLimit = Utils.ToInt32(pair.Value[6].ToString());
 
         // A duplicate id throws here.
-        m_data.Add(_temp._iId, _temp);
-        return _temp;
+        m_data.Add(applique._iId, applique);
+        return applique;
     }
     protected override bool checkData(object tmpobj)
     {
