@@ -31,11 +31,11 @@ public class ActivityButton_TableLoader : CTextBaseProcessor
         // silently.
         for (int i = 0, len = (int)EActivityButton.Max; i < len; i++)
         {
-            string temp = pair.Value[i].ToString();
+            string cellText = pair.Value[i].ToString();
             var field = tmpType.GetField(((EActivityButton)i).ToString());
             if (field != null)
             {
-                field.SetValue(item, Utils.Parse(temp, field.FieldType));
+                field.SetValue(item, Utils.Parse(cellText, field.FieldType));
             }
         }
 

@@ -32,11 +32,11 @@ public class ActivityTimeLimit_TableLoader : CTextBaseProcessor
             {
                 continue;
             }
-            string temp = pair.Value[i].ToString();
+            string cellText = pair.Value[i].ToString();
             var field = tmpType.GetField(((EActivityTimeLimitData)i).ToString());
             if (field != null)
             {
-                field.SetValue(item, Utils.Parse(temp, field.FieldType));
+                field.SetValue(item, Utils.Parse(cellText, field.FieldType));
             }
         }
 

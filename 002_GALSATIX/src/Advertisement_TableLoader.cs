@@ -33,15 +33,15 @@ public class Advertisement_TableLoader : CTextBaseProcessor
             {
                 continue;
             }
-            string temp = pair.Value[i].ToString();
-            if (temp == null)
+            string cellText = pair.Value[i].ToString();
+            if (cellText == null)
             {
                 continue;
             }
             var field = tmpType.GetField(((EAdvertisement)i).ToString());
             if (field != null)
             {
-                field.SetValue(item, Utils.Parse(temp, field.FieldType));
+                field.SetValue(item, Utils.Parse(cellText, field.FieldType));
             }
         }
         var tableItem = item as Table_Advertisement;

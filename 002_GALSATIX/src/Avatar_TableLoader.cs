@@ -27,51 +27,51 @@ public class Avatar_TableLoader : CTextBaseProcessor
     /// </summary>
     protected override object LoadSingleData(KeyValuePair<int, List<object>> pair)
     {
-        Table_Avatar da = new Table_Avatar();
+        Table_Avatar avatar = new Table_Avatar();
 
-        da.iTableId = pair.Key;
-        da.sDebug = pair.Value[1].ToString();
-        da.iAvatarType = Utils.ToInt32(pair.Value[2].ToString());
-        da.sAvatarName = pair.Value[3].ToString();
-        da.sAvatarDes = pair.Value[4].ToString();
-        da.sAvatarPicName = pair.Value[5].ToString();
+        avatar.iTableId = pair.Key;
+        avatar.sDebug = pair.Value[1].ToString();
+        avatar.iAvatarType = Utils.ToInt32(pair.Value[2].ToString());
+        avatar.sAvatarName = pair.Value[3].ToString();
+        avatar.sAvatarDes = pair.Value[4].ToString();
+        avatar.sAvatarPicName = pair.Value[5].ToString();
         string conditionText = pair.Value[6].ToString();
 
         // A condition repeated in one row keeps only its first amount; later duplicates are
         // dropped.
         foreach (var cond in Utils.TplHelp1(conditionText))
         {
-            if (!da._conditionList.ContainsKey((ENUM_AvatarUnLockConDition)cond.Key))
+            if (!avatar._conditionList.ContainsKey((ENUM_AvatarUnLockConDition)cond.Key))
             {
-                da._conditionList.Add((ENUM_AvatarUnLockConDition)cond.Key, cond.Value);
+                avatar._conditionList.Add((ENUM_AvatarUnLockConDition)cond.Key, cond.Value);
             }
         }
-        da.iAvatarLastTime = Utils.ToInt32(pair.Value[7].ToString());
-        da.iOrder = Utils.ToInt32(pair.Value[8].ToString());
+        avatar.iAvatarLastTime = Utils.ToInt32(pair.Value[7].ToString());
+        avatar.iOrder = Utils.ToInt32(pair.Value[8].ToString());
 
         // Dictionary.Add throws on a repeated table id, so ids must be unique across the table.
-        m_data.Add(da.iTableId, da);
+        m_data.Add(avatar.iTableId, avatar);
 
         // Types other than 1 and 2 are stored for lookup but join neither the head nor the frame
         // lists.
-        if (da.iAvatarType == 1)
+        if (avatar.iAvatarType == 1)
         {
             //1：头像；2：头像框
-            list_head.Add(da.iTableId);
-            if (da._conditionList.Count <= 0)
+            list_head.Add(avatar.iTableId);
+            if (avatar._conditionList.Count <= 0)
             {
-                list_freeHead.Add(da.iTableId);
+                list_freeHead.Add(avatar.iTableId);
             }
         }
-        else if (da.iAvatarType == 2)
+        else if (avatar.iAvatarType == 2)
         {
-            list_frame.Add(da.iTableId);
-            if (da._conditionList.Count <= 0)
+            list_frame.Add(avatar.iTableId);
+            if (avatar._conditionList.Count <= 0)
             {
-                list_freeFrame.Add(da.iTableId);
+                list_freeFrame.Add(avatar.iTableId);
             }
         }
-        return da;
+        return avatar;
     }
 
     protected override bool checkData(object tmpobj)

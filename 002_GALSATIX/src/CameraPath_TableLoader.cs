@@ -15,15 +15,15 @@ public class CameraPath_TableLoader : CTextBaseProcessor
 	/// </summary>
 	protected override object LoadSingleData(KeyValuePair<int, List<object>> pair) 
 	{
-		Table_CameraPath da = new Table_CameraPath();
+		Table_CameraPath cameraPath = new Table_CameraPath();
 		
-		da._iId = pair.Key;
-        da._strDebug = pair.Value[1].ToString();
-		da._strPathName = pair.Value[2].ToString();
+		cameraPath._iId = pair.Key;
+        cameraPath._strDebug = pair.Value[1].ToString();
+		cameraPath._strPathName = pair.Value[2].ToString();
 
 		// A repeated id throws here, so ids must be unique.
-		m_data.Add(da._iId, da);
-		return da;
+		m_data.Add(cameraPath._iId, cameraPath);
+		return cameraPath;
 	}
 
 	protected override bool checkData(object tmpobj) 
