@@ -78,8 +78,8 @@ public class CarData_TableLoader : CTextBaseProcessor
         for(int iNum = 0; iNum < 10; iNum++)
         {
             tmpIndex = iNum + 20;
-            string data1 = pair.Value[tmpIndex].ToString();
-            string[] valueType = data1.Split('|');
+            string equipSlotText = pair.Value[tmpIndex].ToString();
+            string[] valueType = equipSlotText.Split('|');
             stCarOpenEquip info;
             info = new stCarOpenEquip();
             info.qulity = Utils.ToInt32(valueType[0]);
@@ -168,13 +168,13 @@ public class CarData_TableLoader : CTextBaseProcessor
             {
                 continue;
             }
-            string[] itemValues1 = FacadeDefaultInfo.SplitByChar('|');
-            iSubNum = itemValues1.Length;
+            string[] facadeEntries = FacadeDefaultInfo.SplitByChar('|');
+            iSubNum = facadeEntries.Length;
             List<FacadeWeapon> facadeItem = new List<FacadeWeapon>();
            
             for(int j = 0; j < iSubNum; j++)
             {
-                string[] childInfo = itemValues1[j].SplitByChar('-');
+                string[] childInfo = facadeEntries[j].SplitByChar('-');
                 // The first entry carries a fourth field, the default-equip flag. Later entries
                 // have three fields and are always marked as equipped.
                 if(j == 0)
@@ -217,16 +217,16 @@ public class CarData_TableLoader : CTextBaseProcessor
         carData._vWheelScale = Utils.StringToVector3(pair.Value[53].ToString(), '|');
 
         //消费N2O数目
-        string[] tmpArr = pair.Value[54].ToString().SplitByChar('|');
+        string[] n2oCostArr = pair.Value[54].ToString().SplitByChar('|');
         // The N2O cost cell must hold exactly three values.
-        if(tmpArr.Length != 3)
+        if(n2oCostArr.Length != 3)
         {
             CAppLogPrint.ErrorFormat("Item table---- EXCELFMT_Car_N2OCost not 3 ");
             return null;
         }
-        for(int i = 0; i < tmpArr.Length; i++)
+        for(int i = 0; i < n2oCostArr.Length; i++)
         {
-            carData.iN2OCostList.Add(Convert.ToInt32(tmpArr[i]));
+            carData.iN2OCostList.Add(Convert.ToInt32(n2oCostArr[i]));
         }
         string[] shiftSpeedArr = pair.Value[55].ToString().SplitByChar('|');
         for(int i = 0; i < shiftSpeedArr.Length; i++)
@@ -513,9 +513,9 @@ public class CarData_TableLoader : CTextBaseProcessor
     public int SortByOrder(int index1, int index2)
     {
         // Sorts by _iOrder, highest first.
-        TableCarData d1 = TableInit.CarDataInfo[index1];
-        TableCarData d2 = TableInit.CarDataInfo[index2];
-        return d2._iOrder.CompareTo(d1._iOrder);
+        TableCarData firstCar = TableInit.CarDataInfo[index1];
+        TableCarData secondCar = TableInit.CarDataInfo[index2];
+        return secondCar._iOrder.CompareTo(firstCar._iOrder);
     }
 
     /// <summary>
@@ -646,19 +646,19 @@ public class CarData_TableLoader : CTextBaseProcessor
     public Dictionary<ECarAttributeType, float> GetCarAttriFloatValue(TableCarData carData)
     {
         Dictionary<ECarAttributeType, float> tmpTable = new Dictionary<ECarAttributeType, float>();
-        Dictionary<ECarAttributeType, float> equ = GetEquipAddAttri(carData);
+        Dictionary<ECarAttributeType, float> equipAttri = GetEquipAddAttri(carData);
         foreach(KeyValuePair<ECarAttributeType, float> pair in carData._dicbaseArrti)
         {
             float fValue = 0;
-            float fEqu = 0;
-            equ.TryGetValue(pair.Key, out fEqu);
+            float fEquipValue = 0;
+            equipAttri.TryGetValue(pair.Key, out fEquipValue);
             if(pair.Key == ECarAttributeType.EAttribute_ACC)
             {
-                fValue = pair.Value - fEqu;
+                fValue = pair.Value - fEquipValue;
             }
             else
             {
-                fValue = pair.Value + fEqu;
+                fValue = pair.Value + fEquipValue;
             } 
             tmpTable.Add(pair.Key, fValue);
         }

@@ -17,16 +17,16 @@ public class CarFirm_TableLoader : CTextBaseProcessor
 	/// </summary>
 	protected override object LoadSingleData(KeyValuePair<int, List<object>> pair) 
 	{
-        TableCarFirmData da = new TableCarFirmData();		
+        TableCarFirmData firmData = new TableCarFirmData();		
 
-        da._iCarFirmTableId = pair.Key;
-        da._strCarFirmName = pair.Value[2].ToString();
-        da._strCarFirmDes = pair.Value[3].ToString();
-		da._strCarFirmIcon = pair.Value[4].ToString();
+        firmData._iCarFirmTableId = pair.Key;
+        firmData._strCarFirmName = pair.Value[2].ToString();
+        firmData._strCarFirmDes = pair.Value[3].ToString();
+		firmData._strCarFirmIcon = pair.Value[4].ToString();
 
 		// A repeated id throws here.
-		m_data.Add(da._iCarFirmTableId, da);
-		return da;
+		m_data.Add(firmData._iCarFirmTableId, firmData);
+		return firmData;
 	}
 
 	protected override bool checkData(object tmpobj) 

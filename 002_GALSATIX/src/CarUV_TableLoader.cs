@@ -16,20 +16,20 @@ public class CarUV_TableLoader : CTextBaseProcessor
 	/// </summary>
 	protected override object LoadSingleData(KeyValuePair<int, List<object>> pair) 
 	{
-		Table_CarUVData da = new Table_CarUVData();
+		Table_CarUVData uvData = new Table_CarUVData();
 		
-		da._iId = pair.Key;
-        da._strDebug = pair.Value[1].ToString();
-        da._iSlotType = Convert.ToInt32(pair.Value[2].ToString());
-        da._strFilePrefix = pair.Value[3].ToString();
-        da._rectBoxUV = Utils.StringToRect(pair.Value[4].ToString(),'|');
-        da._vec2SourceTexNormalizedOffsetList = SetSourceTexNormalizedOffsetList(pair.Value[5].ToString());
-        da._rectDestTexNormalizedList = SetDestTexNormalizedList(pair.Value[6].ToString());
-        da._iRenderQueue = Convert.ToInt32(pair.Value[7].ToString());
-        da._renderRect = Utils.StringToRect(pair.Value[8].ToString(),'|');
+		uvData._iId = pair.Key;
+        uvData._strDebug = pair.Value[1].ToString();
+        uvData._iSlotType = Convert.ToInt32(pair.Value[2].ToString());
+        uvData._strFilePrefix = pair.Value[3].ToString();
+        uvData._rectBoxUV = Utils.StringToRect(pair.Value[4].ToString(),'|');
+        uvData._vec2SourceTexNormalizedOffsetList = SetSourceTexNormalizedOffsetList(pair.Value[5].ToString());
+        uvData._rectDestTexNormalizedList = SetDestTexNormalizedList(pair.Value[6].ToString());
+        uvData._iRenderQueue = Convert.ToInt32(pair.Value[7].ToString());
+        uvData._renderRect = Utils.StringToRect(pair.Value[8].ToString(),'|');
 		
-		m_data.Add(da._iId, da);
-		return da;
+		m_data.Add(uvData._iId, uvData);
+		return uvData;
 	}
 	
 	/// <summary>
