@@ -356,25 +356,25 @@ public class CarManager : MonoBehaviour, EventManager.EventProcessInterface
 
         if (afterCarItem != null)
         {
-            // b means a full reload is needed. A reload happens when no garage car is cached, or
+            // A full reload happens when no garage car is cached, or
             // when the cached car and the requested car differ in their minimum table ID. Cars
             // sharing the lowest table ID of a family can reuse the cached object.
-            bool b = false;
+            bool needsReload = false;
             if (null == m_GarageCar)
             {
-                b = true;
+                needsReload = true;
             }
             else
             {
-                int id1 = TableInit.CarDataInfo.GetMinCarIdByTableId(afterCarItem.CarDefineData._iCarTableId)._iCarTableId;
-                int id2 = TableInit.CarDataInfo.GetMinCarIdByTableId(_GarageCarItem.CarTableID)._iCarTableId;
-                if(id1 != id2)
+                int requestedMinId = TableInit.CarDataInfo.GetMinCarIdByTableId(afterCarItem.CarDefineData._iCarTableId)._iCarTableId;
+                int cachedMinId = TableInit.CarDataInfo.GetMinCarIdByTableId(_GarageCarItem.CarTableID)._iCarTableId;
+                if(requestedMinId != cachedMinId)
                 {
-                    b = true;
+                    needsReload = true;
                 }
             }
 
-            if(b)
+            if(needsReload)
             {
                 Singleton<CheckRes>.Instance.Initialize(afterCarItem.CarDefineData._strHOMName, Enum_FileListType.FileList_CarData, checkResAfter);
             }
@@ -445,8 +445,8 @@ public class CarManager : MonoBehaviour, EventManager.EventProcessInterface
 		}
 
         m_bIsCreatingCar = true;
-        float a = Utils.GetGameRunningTime();
-        CAppLogPrint.InfoFormat("LoadCar  LoadCar Begintime:{0} ", a);
+        float loadStartTime = Utils.GetGameRunningTime();
+        CAppLogPrint.InfoFormat("LoadCar  LoadCar Begintime:{0} ", loadStartTime);
         // LoadCar fills _releaseList through JointCar. The release must come after loading so that
         // shared assets stay referenced.
         LoadCar();
@@ -455,8 +455,8 @@ public class CarManager : MonoBehaviour, EventManager.EventProcessInterface
             Resource.ResourceManager.ClearRes(_releaseList);
             _releaseList.Clear();
         }
-        float b = Utils.GetGameRunningTime();
-        CAppLogPrint.InfoFormat("LoadCar  LoadCar Endtime:{0}  dif:{1}", b, (b - a));
+        float loadEndTime = Utils.GetGameRunningTime();
+        CAppLogPrint.InfoFormat("LoadCar  LoadCar Endtime:{0}  dif:{1}", loadEndTime, (loadEndTime - loadStartTime));
 
         // The loading dialog is closed and _afterAction is consumed only after m_bIsCreatingCar
         // drops. _afterAction is cleared so it fires once.
@@ -583,11 +583,11 @@ public class CarManager : MonoBehaviour, EventManager.EventProcessInterface
                 GameObject carGo = Resource.ResourceManager.LoadResource<GameObject>(m_sCarURL, LoadedAssetType.AssetType_CommonCar);
                 if (null != carGo)
                 {
-                    GameObject Obj = Utils.InstantiateGameObject(carGo);
-                    Utils.SetGameObjectActive(Obj, true);
-                    if (null != Obj)
+                    GameObject carObj = Utils.InstantiateGameObject(carGo);
+                    Utils.SetGameObjectActive(carObj, true);
+                    if (null != carObj)
                     {
-                        JointCar(Obj);
+                        JointCar(carObj);
                     }
                 }
             }
@@ -601,12 +601,12 @@ public class CarManager : MonoBehaviour, EventManager.EventProcessInterface
         string cpPath_To_D = GetCarCameraPath(GetCarTplData(), eCarSubStateInGarage.Part);
 		iTweenManager.Instance.AddiTweenPathesFromPrefab(cpPath_To_D, AnchorPointsDic[CarGoDataListAnchorPoint]);
 		
-		string cpPath1 = GetCarCameraPath(GetCarTplData(), eCarSubStateInGarage.Main);
-		if(CamPathManager.Instance.CarGarageCameraPathDic.ContainsKey(cpPath1))
+		string cpPathMain = GetCarCameraPath(GetCarTplData(), eCarSubStateInGarage.Main);
+		if(CamPathManager.Instance.CarGarageCameraPathDic.ContainsKey(cpPathMain))
 		{
 			return;
 		}
-		m_sCameraURL = cpPath1;
+		m_sCameraURL = cpPathMain;
 		GameObject go = Resource.ResourceManager.LoadResource<GameObject>(m_sCameraURL, LoadedAssetType.AssetType_CarCamPath);
         if (null == go)
         {
@@ -795,8 +795,8 @@ public class CarManager : MonoBehaviour, EventManager.EventProcessInterface
             GameObject shadowGo = _carItem.AddAppendingNode(eGameCarAppendNodeType.Shadow);
             if (shadowGo != null)
             {
-                LostPolygon.SwiftShadows.SwiftShadow ss = shadowGo.GetComponent<LostPolygon.SwiftShadows.SwiftShadow>();
-                if (ss != null) Resource.ResourceManager.RefMaterialShader(ss.Material);
+                LostPolygon.SwiftShadows.SwiftShadow swiftShadow = shadowGo.GetComponent<LostPolygon.SwiftShadows.SwiftShadow>();
+                if (swiftShadow != null) Resource.ResourceManager.RefMaterialShader(swiftShadow.Material);
             }
         }
 

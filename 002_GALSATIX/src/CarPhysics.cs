@@ -1412,8 +1412,8 @@ public class CarPhysics : MonoBehaviour
                                     {
                                         doAddTorque = false;
                                     }
-                                    float ppp = (hit.distance - rayDist) * m_Speed * 0.5f;
-                                    m_Chassis.AddForceAtPosition(chassisRight * ppp, bCenter, ForceMode.Acceleration);
+                                    float sidePush = (hit.distance - rayDist) * m_Speed * 0.5f;
+                                    m_Chassis.AddForceAtPosition(chassisRight * sidePush, bCenter, ForceMode.Acceleration);
                                     OnWallContacted(1);
                                 }
                                 else if (hit.distance > ihit.distance)
@@ -1422,8 +1422,8 @@ public class CarPhysics : MonoBehaviour
                                     {
                                         doAddTorque = false;
                                     }
-                                    float ppp = (rayDist - ihit.distance) * m_Speed * 0.2f;
-                                    m_Chassis.AddForceAtPosition(chassisRight * ppp, bCenter, ForceMode.Acceleration);
+                                    float sidePush = (rayDist - ihit.distance) * m_Speed * 0.2f;
+                                    m_Chassis.AddForceAtPosition(chassisRight * sidePush, bCenter, ForceMode.Acceleration);
                                     OnWallContacted(2);
                                 }
                                 else
@@ -1913,12 +1913,12 @@ public class CarPhysics : MonoBehaviour
             Vector3 p0 = m_Chassis.worldCenterOfMass - velocity * 2f;
             if (Physics.Raycast(p0, velocity, out hit, 5f, wallLayer))
             {
-                float e = -Vector3.Dot(hit.normal, m_Chassis.velocity);
+                float intoWallSpeed = -Vector3.Dot(hit.normal, m_Chassis.velocity);
 
                 if (hit.collider.CompareTag("Wall"))
                 {
                     m_Chassis.position -= velocity * (5f - hit.distance);
-                    m_Chassis.velocity += hit.normal * e;
+                    m_Chassis.velocity += hit.normal * intoWallSpeed;
                 }
                 else if (hit.collider.CompareTag("Ground"))
                 {
@@ -1930,7 +1930,7 @@ public class CarPhysics : MonoBehaviour
                 // A fast enough head-on impact wrecks the car. In team play it sends a wall-state
                 // packet and resets instead. The unbreakable layer never wrecks.
                 if (transform.gameObject.layer != LayerMask.NameToLayer("unbreakable")
-                    && (e * -Vector3.Dot(hit.normal, velocity)) > op.cur_CrashVelocityToWall / 3.6f)
+                    && (intoWallSpeed * -Vector3.Dot(hit.normal, velocity)) > op.cur_CrashVelocityToWall / 3.6f)
                 {
                     if (IsPVPMode)
                     {
@@ -2070,12 +2070,12 @@ public class CarPhysics : MonoBehaviour
                 param.IsDestroyed = false;
             }
 
-            GALSATIX.GALSATIXUtilityCarCharacter c = otherTrans.GetComponent<GALSATIX.GALSATIXUtilityCarCharacter>();
+            GALSATIX.GALSATIXUtilityCarCharacter trafficCar = otherTrans.GetComponent<GALSATIX.GALSATIXUtilityCarCharacter>();
             if (NitroState == 4)        // 完美喷气的时候
             {
-                if (c != null)
+                if (trafficCar != null)
                 {
-                    m_carControl.OnTrafficParalysis(c.IndexId);
+                    m_carControl.OnTrafficParalysis(trafficCar.IndexId);
                 }
 
                 GALSATIX.GALSATIXLogs.ErrorFormat("{0} 民用车撞毁", otherTrans.name);
@@ -2665,9 +2665,9 @@ public class CarPhysics : MonoBehaviour
     /// </summary>
     IEnumerator TryStartPerfectNitro(bool isPerfect, float dt, float delay, bool minumNitro)
     {
-        float temp = minumNitro ? 0 : TableInit.ConstantData.GetIntConstantById(EConstant_ID.ConstantID_DefaultNitrogenMax);
+        float fillAmount = minumNitro ? 0 : TableInit.ConstantData.GetIntConstantById(EConstant_ID.ConstantID_DefaultNitrogenMax);
 
-        FillFullNitro(temp);
+        FillFullNitro(fillAmount);
         if (minumNitro)
         {
             BoostBurnScale = 0;
