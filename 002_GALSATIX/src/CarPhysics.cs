@@ -836,7 +836,7 @@ public class CarPhysics : MonoBehaviour
     void AddCapsuleItem(GameObject obj, Vector3 pos, float radium, float height, int dir)
     {
         obj.layer = LayerMask.NameToLayer("cars");
-        CapsuleCollider col = obj.AddComponent<CapsuleCollider>() as CapsuleCollider;    
+        CapsuleCollider col = obj.AddComponent<CapsuleCollider>();    
         col.transform.localPosition = pos;
         col.transform.localEulerAngles = Vector3.zero;
         col.radius = radium;
@@ -853,7 +853,7 @@ public class CarPhysics : MonoBehaviour
         obj.layer = LayerMask.NameToLayer("cars");
         //增加碰撞 
         obj.AddComponent<SideCheck>();
-        BoxCollider col = obj.AddComponent<BoxCollider>() as BoxCollider;
+        BoxCollider col = obj.AddComponent<BoxCollider>();
         col.isTrigger = true;
         col.transform.localPosition = pos;
         col.transform.localEulerAngles = Vector3.zero;

@@ -76,7 +76,7 @@ public class Character : ObjectBase
 
         // Prints the object type enum name under the label IsAi, so it names the kind of racer,
         // not a yes/no.
-        info.AppendFormat("---CarNum:{0} IsAi:{1}---", GetCarNum(), ((ECharacterBaseType)Get_ObjectType()).ToString());
+        info.AppendFormat("---CarNum:{0} IsAi:{1}---", GetCarNum(), Get_ObjectType().ToString());
 
         return info.ToString();
     }
@@ -240,7 +240,7 @@ public class Character : ObjectBase
             return;
         bEndGame = true;
 
-        _currentCharacterData._fTotal_FinishMathTime = (float)totalTime;
+        _currentCharacterData._fTotal_FinishMathTime = totalTime;
         
         if (_currentCharacterData._racerData != null)
             _currentCharacterData._racerData.IsFinished = true;
@@ -618,7 +618,7 @@ public class Character : ObjectBase
         // handles a null table entry.
         if (GetCarTable() != null)
         {
-            return (float)GetCarTable().MaxN2O;
+            return GetCarTable().MaxN2O;
         }
         else
         {

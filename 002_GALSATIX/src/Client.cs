@@ -188,8 +188,8 @@ public class Client
         Initialization();
 
         //游戏永远不删除的物体
-        if (null == ((Component)main).gameObject.GetComponent<DontDestoryGameObject>()){
-            ((Component)main).gameObject.AddComponent<DontDestoryGameObject>();
+        if (null == main.gameObject.GetComponent<DontDestoryGameObject>()){
+            main.gameObject.AddComponent<DontDestoryGameObject>();
         }
 
         GameObject camObj = GameObject.Find("Camera");

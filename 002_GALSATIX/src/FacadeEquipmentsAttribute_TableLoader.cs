@@ -31,14 +31,14 @@ public class FacadeEquipmentsAttribute_TableLoader : CTextBaseProcessor
         // skipped silently.
         for (int i = 0; i < 8; ++i)
         {
-            string value = pair.Value[(int)i].ToString();
+            string value = pair.Value[i].ToString();
             PropertyInfo info = type.GetProperty(((EFacadeEquipmentsAttribute)i).ToString());
             if (info != null)
             {
                 info.SetValue(table, Utils.Parse(value, info.PropertyType), null);
             }
         }
-        Table_FacadeEquipmentsAttribute FacadeEquipments = (Table_FacadeEquipmentsAttribute)table;
+        Table_FacadeEquipmentsAttribute FacadeEquipments = table;
         // The key is the parsed _iId property, not pair.Key, so the ID column must map onto _iId.
         m_data.Add(FacadeEquipments._iId, FacadeEquipments);
         return table;

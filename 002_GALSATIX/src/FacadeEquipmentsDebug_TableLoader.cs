@@ -28,14 +28,14 @@ public class FacadeEquipmentsDebug_TableLoader : CTextBaseProcessor
         Type type = typeof(Table_FacadeEquipmentsDebug);
         for (int i = 0; i < 5; ++i)
         {
-            string value = pair.Value[(int)i].ToString();
+            string value = pair.Value[i].ToString();
             PropertyInfo info = type.GetProperty(((EFacadeEquipmentsDebug)i).ToString());
             if (info != null)
             {
                 info.SetValue(table, Utils.Parse(value, info.PropertyType), null);
             }
         }
-        Table_FacadeEquipmentsDebug FacadeEquipments = (Table_FacadeEquipmentsDebug)table;
+        Table_FacadeEquipmentsDebug FacadeEquipments = table;
         // Relies on one of the 5 columns setting _iId; a repeated ID throws from Add.
         m_data.Add(FacadeEquipments._iId, FacadeEquipments);
         return table;
