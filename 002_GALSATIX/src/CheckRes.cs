@@ -409,12 +409,12 @@ public class CheckRes : Singleton<CheckRes>, UpdateComponent
                 {
                     if (loadFileVerList.Count > 0)
                     {
-                        string f = loadFileVerList[0];
+                        string fileName = loadFileVerList[0];
                         loadFileVerList.RemoveAt(0);
-                        if (f.EndsWith(CUrlManager.FileName7z__Suffix))
-                            downloadList.Add(f, new DownloadFile(f, string.Empty, OnDownloadUnityFileFinshed, true, true));
+                        if (fileName.EndsWith(CUrlManager.FileName7z__Suffix))
+                            downloadList.Add(fileName, new DownloadFile(fileName, string.Empty, OnDownloadUnityFileFinshed, true, true));
                         else
-                            downloadList.Add(f, new DownloadFile(f, string.Empty, OnDownloadUnityFileFinshed, true));
+                            downloadList.Add(fileName, new DownloadFile(fileName, string.Empty, OnDownloadUnityFileFinshed, true));
                         _iDownfileCount++;
                         // Every third download started sets Client.ClearMem.
                         if (_iDownfileCount % 3 == 0)

@@ -2300,8 +2300,8 @@ public class CheckUpdateRes : UpdateComponent
             CAppLogPrint.InfoFormat("__________________________________un7z begin");
             if (stopWatch != null)
             {
-                System.Diagnostics.StackTrace t = new System.Diagnostics.StackTrace();
-                CAppLogPrint.InfoFormat("___________________________________{0},{1}", stopWatch.Elapsed.ToString(), t.ToString());
+                System.Diagnostics.StackTrace stackTrace = new System.Diagnostics.StackTrace();
+                CAppLogPrint.InfoFormat("___________________________________{0},{1}", stopWatch.Elapsed.ToString(), stackTrace.ToString());
                 stopWatch = null;
             }
             stopWatch = new System.Diagnostics.Stopwatch();
@@ -2660,14 +2660,14 @@ public class CheckUpdateRes : UpdateComponent
 
         string streamingZipBinFilePath = Resource.ResourceManager.GetStreamingAssetsRoot() + ABHelp.GetPlatformFolderForAssetBundles(Application.platform) + "/" + CUrlManager.ZipFileName;
 
-        byte[] b = Resource.ResourceManager.GetStreamingAssets_FileBytes(streamingZipBinFilePath);
-        if (b == null)
+        byte[] zipBinBytes = Resource.ResourceManager.GetStreamingAssets_FileBytes(streamingZipBinFilePath);
+        if (zipBinBytes == null)
         {
             CAppLogPrint.ErrorFormat("---------> 加载本地zipbin列表内容为空...");
         }
         else
         {
-            MemoryStream ms = new MemoryStream(b);
+            MemoryStream ms = new MemoryStream(zipBinBytes);
             StreamReader sr = new StreamReader(ms);
 
             _zipBinFileVerList.Clear();
@@ -3277,9 +3277,9 @@ public class CheckUpdateRes : UpdateComponent
         string strFileName = Path.GetFileName(binFilePath);
         if (strFileName.CompareTo(CUrlManager.VersionFileName) == 0)
         {
-            byte[] b = Resource.ResourceManager.GetStreamingAssets_FileBytes(binFilePath);
-            FileUtils.CreateFile(FileUtils.LocalDataDir + CUrlManager.VersionFileName, b);
-            b = null;
+            byte[] versionBytes = Resource.ResourceManager.GetStreamingAssets_FileBytes(binFilePath);
+            FileUtils.CreateFile(FileUtils.LocalDataDir + CUrlManager.VersionFileName, versionBytes);
+            versionBytes = null;
             Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_CopyLocalVersion_End_11, "拷贝APP版本文件");
 
             RecordCostTime("拷贝version.txt花费时间");
@@ -3497,10 +3497,10 @@ public class CheckUpdateRes : UpdateComponent
         CAppLogPrint.InfoFormat("localZipBinPath :{0}, isFileExist:{1}", localZipBinPath, FileUtils.IsFileExist_All(localZipBinPath));
         if (FileUtils.IsFileExist_All(localZipBinPath))
         {
-            byte[] b = Resource.ResourceManager.GetStreamingAssets_FileBytes(localZipBinPath);
+            byte[] zipBinBytes = Resource.ResourceManager.GetStreamingAssets_FileBytes(localZipBinPath);
             FileVerInfoList zipBinFileVerList = new FileVerInfoList();
 
-            MemoryStream ms = new MemoryStream(b);
+            MemoryStream ms = new MemoryStream(zipBinBytes);
             StreamReader sr = new StreamReader(ms);
 
             zipBinFileVerList.Clear();
@@ -3569,15 +3569,15 @@ public class CheckUpdateRes : UpdateComponent
             MemoryStream ms = new MemoryStream(buffer);
             StreamReader sr = new StreamReader(ms);
 
-            MemoryStream bbb = new MemoryStream(buffer);
-            StreamReader cc = new StreamReader(bbb);
+            MemoryStream ms7z = new MemoryStream(buffer);
+            StreamReader sr7z = new StreamReader(ms7z);
 
             _ServerFileVerList.Clear();
             Resource.ResourceManager._ServerFileVerList7z.Clear();
             _ServerFileVerList.Load(sr);
-            Resource.ResourceManager._ServerFileVerList7z.Load(cc);
+            Resource.ResourceManager._ServerFileVerList7z.Load(sr7z);
             sr.Close();
-            cc.Close();
+            sr7z.Close();
 
             foreach (FileVerInfo fi in _ServerFileVerList)
             {
@@ -3981,8 +3981,8 @@ public class CheckUpdateRes : UpdateComponent
             CAppLogPrint.InfoFormat("__________________________________un7z begin");
             if (stopWatch != null)
             {
-                System.Diagnostics.StackTrace t = new System.Diagnostics.StackTrace();
-                CAppLogPrint.InfoFormat("___________________________________{0},{1}", stopWatch.Elapsed.ToString(), t.ToString());
+                System.Diagnostics.StackTrace stackTrace = new System.Diagnostics.StackTrace();
+                CAppLogPrint.InfoFormat("___________________________________{0},{1}", stopWatch.Elapsed.ToString(), stackTrace.ToString());
                 stopWatch = null;
             }
             stopWatch = new System.Diagnostics.Stopwatch();

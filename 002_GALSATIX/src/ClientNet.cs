@@ -361,7 +361,7 @@ public class ClientNet : Player
             m_recvBuffer.DeleteData((uint)PacketDefine.PACKET_HEADER_SIZE);
 
             //解析出packet
-            bool ret = pPacket.Read(m_recvBuffer);
+            bool readOk = pPacket.Read(m_recvBuffer);
 
 
             uint dcsLne = m_recvBuffer.GetAvailableDataSize();
@@ -388,9 +388,9 @@ public class ClientNet : Player
                 break;
             }
 
-            if (!ret)
+            if (!readOk)
             {
-                CAppLogPrint.InfoFormat("结果错误 ret {0}", ret);
+                CAppLogPrint.InfoFormat("结果错误 ret {0}", readOk);
                 // A failed Read still consumed exactly its bytes, so decoding continues with the
                 // next packet.
                 continue;

@@ -76,7 +76,7 @@ public class DownloadFile : UpdateComponent {
     /// Takes a complete URL and reads the whole response on a worker thread. Name stays empty, so
     /// pathfileName is just LocalDataDir.
     /// </summary>
-    public DownloadFile(string url1, DownloadCallback c)
+    public DownloadFile(string fullUrl, DownloadCallback callback)
     {
         Singleton<UpdateComponentManager>.Instance.AddUpdateComponent(this, eUpdateSpace.UpdateTime_None);
         bFinshed = false;
@@ -85,7 +85,7 @@ public class DownloadFile : UpdateComponent {
         breakpoint = false;
         version = 0;
         localVersion = 0;
-        url.AppendFormat(url1);
+        url.AppendFormat(fullUrl);
         // Collapsing doubled separators also shortens the pair after the scheme. Index 6 is just
         // past "https:" and 5 just past "http:", so the insert restores it.
         url.Replace(FileUtils.DoubleDirectorySeparatorString, FileUtils.DirectorySeparatorString);
@@ -100,7 +100,7 @@ public class DownloadFile : UpdateComponent {
         }
         pathfileName = FileUtils.LocalDataDir + name;
         CAppLogPrint.InfoFormat("downFileURL ------ {0}----- pathfileName--------{1}", url, pathfileName);
-        callBack = c;
+        callBack = callback;
         // The result is stored by Finshed on this thread and delivered to the callback by update
         // on the main thread.
         thread = ThreadManager.GetInstance().StartThread(OnStartDownload);
@@ -109,39 +109,39 @@ public class DownloadFile : UpdateComponent {
     /// <summary>
     /// 构造函数[使用完以后自动销毁]
     /// </summary>
-    /// <param name="n">文件名</param>
+    /// <param name="fileName">文件名</param>
     /// <param name="dir">文件下载路径</param>
-    /// <param name="save">是否保存</param>
-    /// <param name="c">回调函数</param>
-    public DownloadFile(string n, string dir, DownloadCallback c, bool s)
+    /// <param name="saveFile">是否保存</param>
+    /// <param name="callback">回调函数</param>
+    public DownloadFile(string fileName, string dir, DownloadCallback callback, bool saveFile)
     {
-        Initialize(n, dir, c, s, false, 0, 0);
+        Initialize(fileName, dir, callback, saveFile, false, 0, 0);
     }
 
     /// <summary>
     /// 构造函数[使用完以后自动销毁]
     /// </summary>
-    /// <param name="n">文件名</param>
+    /// <param name="fileName">文件名</param>
     /// <param name="dir">文件下载路径</param>
-    /// <param name="save">是否保存</param>
-    /// <param name="breakpoint">是否断点续传</param>
-    /// <param name="c">回调函数</param>
-    public DownloadFile(string n, string dir, DownloadCallback c, bool s, bool b)
+    /// <param name="saveFile">是否保存</param>
+    /// <param name="resume">是否断点续传</param>
+    /// <param name="callback">回调函数</param>
+    public DownloadFile(string fileName, string dir, DownloadCallback callback, bool saveFile, bool resume)
     {
-        Initialize(n, dir, c, s, b, 0, 0);
+        Initialize(fileName, dir, callback, saveFile, resume, 0, 0);
     }
 
     /// <summary>
     /// 构造函数[使用完以后自动销毁]
     /// </summary>
-    /// <param name="n">文件名</param>
+    /// <param name="fileName">文件名</param>
     /// <param name="dir">文件下载路径</param>
-    /// <param name="c">回调函数</param>
-    /// <param name="v">文件版本[用于断点续传]</param>
-    public DownloadFile(string n, string dir, DownloadCallback c, long v, long lv)
+    /// <param name="callback">回调函数</param>
+    /// <param name="fileVersion">文件版本[用于断点续传]</param>
+    public DownloadFile(string fileName, string dir, DownloadCallback callback, long fileVersion, long localFileVersion)
     {
         // Resume variant: never saves, breakpoint on, and it stores the remote and local versions.
-        Initialize(n, dir, c, false, true, v, lv);
+        Initialize(fileName, dir, callback, false, true, fileVersion, localFileVersion);
     }
 
     /// <summary>
@@ -469,15 +469,15 @@ public class DownloadFile : UpdateComponent {
         }
     }
 
-    private void Initialize(string n, string dir, DownloadCallback c, bool s, bool b, long v, long lv)
+    private void Initialize(string fileName, string dir, DownloadCallback callback, bool saveFile, bool resume, long fileVersion, long localFileVersion)
     {
         Singleton<UpdateComponentManager>.Instance.AddUpdateComponent(this, eUpdateSpace.UpdateTime_None);
         bFinshed = false;
-        name = n;
-        save = s;
-        breakpoint = b;
-        version = v;
-        localVersion = lv;
+        name = fileName;
+        save = saveFile;
+        breakpoint = resume;
+        version = fileVersion;
+        localVersion = localFileVersion;
         // URL is res_downurl + platform folder + dir + name, with separators normalised below.
         url.AppendFormat(CUrlManager.res_downurl + ABHelp.GetPlatformFolderForAssetBundles(Application.platform) + FileUtils.DirectorySeparatorString + dir + FileUtils.DirectorySeparatorString + name);
         url.Replace(FileUtils.DoubleDirectorySeparatorString, FileUtils.DirectorySeparatorString);
@@ -492,7 +492,7 @@ public class DownloadFile : UpdateComponent {
         }
         pathfileName = FileUtils.LocalDataDir + name;
         CAppLogPrint.InfoFormat("downFileURL ------ {0}----- pathfileName--------{1}", url, pathfileName);
-        callBack = c;
+        callBack = callback;
         // The streamed path needs no worker thread. BestHTTP drives it, and results arrive through
         // the request callback.
         StreamLargeFileStartOrResume();
@@ -646,17 +646,17 @@ public class DownloadFile : UpdateComponent {
                 stream.Dispose();
                 stream.Close();
 
-                byte[] array = null;
-                array = memoryStream.ToArray();
+                byte[] fileBytes = null;
+                fileBytes = memoryStream.ToArray();
                 if (save)
                 {
                     // Written only when saving; the bytes go to the callback either way.
-                    FileUtils.CreateFile(pathfileName, array);
+                    FileUtils.CreateFile(pathfileName, fileBytes);
                     memoryStream.Dispose();
                     memoryStream.Close();
                 }
-                Finshed(true, array);
-                array = null;
+                Finshed(true, fileBytes);
+                fileBytes = null;
             }
             else
             {
