@@ -31,12 +31,12 @@ public class Colour_TableLoader : CTextBaseProcessor
 		}
 		// The colour cell must be exactly four '|'-separated bytes in R, G, B, A order, for
 		// example "255|0|0|255". Any value outside 0 to 255 makes Convert.ToByte throw.
-		string[] temp = colourStr.SplitByChar('|');
-		if (temp.Length != 4)
+		string[] rgba = colourStr.SplitByChar('|');
+		if (rgba.Length != 4)
 		{
 			return null;
 		}
-		t._stColor = new Color32(Convert.ToByte(temp[0]), Convert.ToByte(temp[1]), Convert.ToByte(temp[2]), Convert.ToByte(temp[3]));
+		t._stColor = new Color32(Convert.ToByte(rgba[0]), Convert.ToByte(rgba[1]), Convert.ToByte(rgba[2]), Convert.ToByte(rgba[3]));
 		t._strConfigkey = pair.Value[4].ToString();
 
 		m_data.Add(t._iId, t);

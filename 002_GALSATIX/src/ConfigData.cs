@@ -193,10 +193,10 @@ public class ConfigData
                 continue;
             // A value that does not parse to the property type is skipped, so the property keeps
             // its previous value.
-            object o = Utils.Parse(item.Value.Trim(), property.PropertyType);
-            if (o == null)
+            object parsedValue = Utils.Parse(item.Value.Trim(), property.PropertyType);
+            if (parsedValue == null)
                 continue;
-            property.SetValue(CD, o, null);
+            property.SetValue(CD, parsedValue, null);
         }
         // Runs after the loop so the log switches follow the gameLog value read from the file.
         CAppLogPrint.m_EnableDebugLog = gameLog;

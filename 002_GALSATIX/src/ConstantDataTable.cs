@@ -99,7 +99,7 @@ public class ConstantData_TableLoader : CTextBaseProcessor
 
     public List<int> GetListIntConstantById(EConstant_ID eid)
     {
-        List<int> re = new List<int>();
+        List<int> emptyList = new List<int>();
         TableConstantData t = null;
         if (m_data.TryGetValue((int)eid, out t))
         {
@@ -108,7 +108,7 @@ public class ConstantData_TableLoader : CTextBaseProcessor
             return Utils.ToList<int>(t._strValue, '|');
         }
         CAppLogPrint.ErrorFormat("T_Constant 不存在Id {0}", (int)eid);
-        return re;
+        return emptyList;
     }
 
     public Dictionary<T, U> GetMapById<T, U>(EConstant_ID eid)
@@ -134,11 +134,11 @@ public class ConstantData_TableLoader : CTextBaseProcessor
     {
         // Goes through TableInit.ConstantData rather than this instance. Each call re-splits the
         // string, and a level id matches if it equals any '|'-separated entry.
-        string al = TableInit.ConstantData.GetStringConstantById(EConstant_ID.LoadingTexByTableId);
-        string[] als = al.Split('|');
-        for (int i = 0; i < als.Length; i++)
+        string levelIdsText = TableInit.ConstantData.GetStringConstantById(EConstant_ID.LoadingTexByTableId);
+        string[] levelIds = levelIdsText.Split('|');
+        for (int i = 0; i < levelIds.Length; i++)
         {
-            if (Utils.ToInt32(als[i]) == levelId)
+            if (Utils.ToInt32(levelIds[i]) == levelId)
             {
                 return true;
             }

@@ -27,15 +27,15 @@ public class ContaineRcountDown_TableLoader : CTextBaseProcessor
     /// </summary>
     public int GetNum()
     {
-        int num = 0;
+        int count = 0;
         foreach(Table_ContaineRcountDown item in m_data.Values)
         {
             if (Check(item))
-                num++;
+                count++;
         }
         ContainerModel containerMd = ModelManager.GetModel<ContainerModel>();
-        num += containerMd.GetUnlockedContainerNum();
-        return num;
+        count += containerMd.GetUnlockedContainerNum();
+        return count;
     }
 
     private bool Check(Table_ContaineRcountDown info)

@@ -261,15 +261,15 @@ public class ContainerModel : ModelBase
     /// </summary>
     public int GetTotalNum()
     {
-        int num = 0;
+        int count = 0;
         foreach (var container in m_data)
         {
             if (container.Value.status != 1)
             {
-                num += 1;
+                count += 1;
             }
         }
-        return num;
+        return count;
     }
 
     /// <summary>

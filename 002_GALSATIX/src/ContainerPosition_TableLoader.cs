@@ -28,13 +28,13 @@ public class ContainerPosition_TableLoader : CTextBaseProcessor
         string goodsStr = pair.Value[4].ToString();
         // Cost is read as "itemId-count", for example "1001-5". Only the first pair is used, and a
         // cell without a '-' leaves listCost empty.
-        string[] tmpStr = goodsStr.SplitByChar('-');
-        if (tmpStr.Length >= 2)
+        string[] costParts = goodsStr.SplitByChar('-');
+        if (costParts.Length >= 2)
         {
-            stItemInfo temp = new stItemInfo();
-            temp._iItemId = Convert.ToInt32(tmpStr[0]);
-            temp._iItemNum = Convert.ToInt32(tmpStr[1]);
-            t.listCost.Add(temp);
+            stItemInfo cost = new stItemInfo();
+            cost._iItemId = Convert.ToInt32(costParts[0]);
+            cost._iItemNum = Convert.ToInt32(costParts[1]);
+            t.listCost.Add(cost);
         }
 
         t.iExistTime = Utils.ToInt32(pair.Value[5].ToString());

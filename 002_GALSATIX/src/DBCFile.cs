@@ -240,8 +240,8 @@ public class DBCFile
 					// cells keep only the first fieldscount.
 					if(strVector.Count <fieldscount)
 					{
-						int num = fieldscount -strVector.Count;
-						for (int i = 0; i < num; i++)
+						int missingCount = fieldscount -strVector.Count;
+						for (int i = 0; i < missingCount; i++)
 						{
 							strVector.Add(" ");
 						}
@@ -329,13 +329,13 @@ public class DBCFile
 	/// Returns -1 for an unknown id and 0 if the lookup throws. Otherwise it returns the record
 	/// number counting from 1.
 	/// </summary>
-	private int GetRecords(int num  )
+	private int GetRecords(int id  )
 	{
 		try
 		{
-				if(ColumIndex_Hash.Count == 0 || !ColumIndex_Hash.ContainsKey(num))
+				if(ColumIndex_Hash.Count == 0 || !ColumIndex_Hash.ContainsKey(id))
 					return -1;
-				return (int)ColumIndex_Hash[num];
+				return (int)ColumIndex_Hash[id];
 		}
 		catch(Exception ex)
 		{
@@ -520,7 +520,7 @@ public class DBCFile
 				return null;
 			}
             string s = Encoding.GetEncoding(28591).GetString(strStrINTgSource);
-            byte[] newbtye = new byte[s.Length];
+            byte[] rawBytes = new byte[s.Length];
 
             int sum = 0;
             // The scan stops at the first 0 byte. If none is found, sum stays 0 and the line comes
@@ -533,11 +533,11 @@ public class DBCFile
                     sum = i;
                     break;
                 }
-                newbtye[i] = Convert.ToByte(s[i]);
+                rawBytes[i] = Convert.ToByte(s[i]);
             }
-            byte[] newbtye2 = new byte[sum];
-            memcpy(newbtye2, 0, newbtye, 0, sum);
-            s = Encoding.UTF8.GetString(newbtye2);
+            byte[] trimmedBytes = new byte[sum];
+            memcpy(trimmedBytes, 0, rawBytes, 0, sum);
+            s = Encoding.UTF8.GetString(trimmedBytes);
             string[] szSplitStr = s.Split(new char[] { '\t' });
             for (int i = 0; i < szSplitStr.Length; i++)
             {

@@ -55,21 +55,21 @@ public class DBManger : Singleton<DBManger>
     {
         Dictionary<string, string> table = new Dictionary<string, string>();
 
-        string[] tmpArry = data.Split('^');
+        string[] entries = data.Split('^');
 
-        foreach (string s in tmpArry)
+        foreach (string entry in entries)
         {
-            int i = s.IndexOf(':');
+            int colonIndex = entry.IndexOf(':');
             // A segment with no key, or no colon at all, discards the whole record by returning an
             // empty table. A trailing "^" produces such an empty segment.
-            if (i <= 0)
+            if (colonIndex <= 0)
             {
                 table.Clear();
                 return table;
             }
 
-            string dbkey = s.Substring(0, i);
-            string dbvalue = s.Substring(i + 1);
+            string dbkey = entry.Substring(0, colonIndex);
+            string dbvalue = entry.Substring(colonIndex + 1);
 
             // A duplicate field name makes Add throw.
             table.Add(dbkey, dbvalue);
@@ -84,14 +84,14 @@ public class DBManger : Singleton<DBManger>
     private string makingstring(Dictionary<string, string> table)
     {
         string result = string.Empty;
-        foreach (KeyValuePair<string, string> i in table)
+        foreach (KeyValuePair<string, string> pair in table)
         {
-            string s = i.Key + ":" + i.Value;
+            string entry = pair.Key + ":" + pair.Value;
             if (result != string.Empty)
             {
                 result += "^";
             }
-            result += s;
+            result += entry;
         }
         return result;
     }
@@ -167,33 +167,33 @@ public class DBManger : Singleton<DBManger>
                 return string.Empty;
             }
 
-            Dictionary<string, string> temp = m_data[strkey];
+            Dictionary<string, string> record = m_data[strkey];
 
             // add the id key and its value
-            temp.Add("Id", id.ToString());
-            temp = Utils.SortDictionary(temp);
+            record.Add("Id", id.ToString());
+            record = Utils.SortDictionary(record);
 
             if (listRemove != null)
             {
                 foreach (string key in listRemove)
                 {
-                    if (temp.ContainsKey(key))
+                    if (record.ContainsKey(key))
                     {
-                        temp.Remove(key);
+                        record.Remove(key);
                     }
                 }
             }
 
-            string s = JsonMapper.ToJson(temp);
+            string recordJson = JsonMapper.ToJson(record);
             // remove the id key and its value
             m_data[strkey].Remove("Id");
             if (result == string.Empty)
             {
-                result = "[" + s;
+                result = "[" + recordJson;
             }
             else
             {
-                result = result + "," + s;
+                result = result + "," + recordJson;
             }
         }
         result += "]";

@@ -43,8 +43,8 @@ public class DropList_TableLoader : CTextBaseProcessor
             }
             // The count range is written as "low|high", for example "1|3". Any other shape skips
             // the slot.
-            List<string> tem = new List<string>(loadstr.Split(new char[] { '|' }));
-            if (tem.Count != 2)
+            List<string> countRange = new List<string>(loadstr.Split(new char[] { '|' }));
+            if (countRange.Count != 2)
             {
                 continue;
             }
@@ -52,8 +52,8 @@ public class DropList_TableLoader : CTextBaseProcessor
 
             info = new stListInfo();
             info._iItemId = System.Convert.ToInt32(itemid);
-            info._iLowCount = System.Convert.ToInt32(tem[0]); 
-            info._iHightCount = System.Convert.ToInt32(tem[1]);
+            info._iLowCount = System.Convert.ToInt32(countRange[0]); 
+            info._iHightCount = System.Convert.ToInt32(countRange[1]);
             info._iRate = System.Convert.ToInt32(rate);
             info._strObjectName = itemname.ToString();
             if (string.IsNullOrEmpty(totalize))
