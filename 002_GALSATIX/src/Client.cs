@@ -447,26 +447,26 @@ public class Client
         {
             _pushInfo.pushId = _TpushInfo._iTableId.ToString();
             _pushInfo.pushType = _TpushInfo._iTimeType.ToString();
-            string tempH = string.Empty;
-            string tempM = string.Empty;
+            string hourText = string.Empty;
+            string minuteText = string.Empty;
             if (_TpushInfo._iHour == 0)
             {
-                tempH = "00";
+                hourText = "00";
             }
             else
             {
-                tempH = _TpushInfo._iHour.ToString();
+                hourText = _TpushInfo._iHour.ToString();
             }
             if (_TpushInfo._iMin == 0)
             {
-                tempM = "00";
+                minuteText = "00";
             }
             else
             {
-                tempM = _TpushInfo._iMin.ToString();
+                minuteText = _TpushInfo._iMin.ToString();
             }
 
-            _pushInfo.pushTime = tempH + ":" + tempM;
+            _pushInfo.pushTime = hourText + ":" + minuteText;
             CAppLogPrint.InfoFormat("push info repeat :{0}", _pushInfo.pushTime);
             _pushInfo.pushTitle = _TpushInfo._sTitle;
             _pushInfo.pushContext = _TpushInfo._sContext;

@@ -160,15 +160,15 @@ public class CommonControl : ControlBase
         if (recv != null)
         {
             int iKey = 0;
-            int iValud = 0;
+            int iValue = 0;
             Dictionary<String, String> dicRed = recv.GetDataA();
             foreach (var data in dicRed)
             {
                 // Keys and values must be integer strings, otherwise Convert.ToInt32 throws and
                 // the remaining entries are skipped.
                 iKey = Convert.ToInt32(data.Key);
-                iValud = Convert.ToInt32(data.Value);
-                model.AddRedHot(iKey, iValud);
+                iValue = Convert.ToInt32(data.Value);
+                model.AddRedHot(iKey, iValue);
             }
         }
     }

@@ -156,14 +156,14 @@ public class LearnPVPLogic : PVPLogicBase
 
     protected override ulong GetUlong()
     {
-        List<ulong> ls = TableInit.pvpSummary.Get(this.eGameType);
-        if (ls == null)
+        List<ulong> summaryIds = TableInit.pvpSummary.Get(this.eGameType);
+        if (summaryIds == null)
             return 0;
         // A random id is picked from the summaries for this match type: with 3 ids, 500001 % 3 = 0
         // picks the first one.
-        int ra = Utils.Random(0, 1000000);
-        int ni = ra % ls.Count;
-        return ls[ni];
+        int randomValue = Utils.Random(0, 1000000);
+        int index = randomValue % summaryIds.Count;
+        return summaryIds[index];
     }
 
     protected override void OnRecv_Balacne()

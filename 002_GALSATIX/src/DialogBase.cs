@@ -66,14 +66,14 @@ public class DialogBase : ComponentBase
         {
             return null;
         }
-        object[] serachs = argsParam[id] as object[];
+        object[] args = argsParam[id] as object[];
         // If argsParam[id] is not an object[], the cast gives null and this line throws.
-        if (serachs.Length < (index + 1))
+        if (args.Length < (index + 1))
         {
             return null;
         }
 
-        return serachs[index];
+        return args[index];
     }
 
     protected virtual void OnUpdate()

@@ -97,12 +97,12 @@ public class EffectManager {
 
     public void SetNitrogenColor( int level)
     {
-        XEffect_Nitrogen l = Get<XEffect_Nitrogen>(ECarEffect.Car_Nitrogen_L);
-        if (l != null)
-            l.SetNitrogenColor(level);
-        l = Get<XEffect_Nitrogen>(ECarEffect.Car_Nitrogen_R);
-        if (l != null)
-            l.SetNitrogenColor(level);
+        XEffect_Nitrogen nitrogenEffect = Get<XEffect_Nitrogen>(ECarEffect.Car_Nitrogen_L);
+        if (nitrogenEffect != null)
+            nitrogenEffect.SetNitrogenColor(level);
+        nitrogenEffect = Get<XEffect_Nitrogen>(ECarEffect.Car_Nitrogen_R);
+        if (nitrogenEffect != null)
+            nitrogenEffect.SetNitrogenColor(level);
     }
 	public void PlayWrecked()
 	{

@@ -125,11 +125,11 @@ public static class ExtendString
         }
         int i = 0;
         string result = string.Empty;
-        foreach (KeyValuePair<string, string> obj in dic)
+        foreach (KeyValuePair<string, string> pair in dic)
         {
-            result += obj.Key;
+            result += pair.Key;
             result += "=";
-            result += obj.Value;
+            result += pair.Value;
             if (i < dic.Count - 1)
             {
                 result += "\n";
@@ -167,12 +167,12 @@ public static class ExtendString
     {
         for (int i = 0; i < count; ++i)
         {
-            int temp = primary.IndexOf(splitString);
-            if (temp != -1)
+            int splitIndex = primary.IndexOf(splitString);
+            if (splitIndex != -1)
             {
                 // Skips only one character past each match, so this works as intended only for a
                 // single-character separator. A missing separator leaves the string unchanged.
-                primary = primary.Substring(temp + 1);
+                primary = primary.Substring(splitIndex + 1);
             }
         }
         return primary;
@@ -180,29 +180,29 @@ public static class ExtendString
 
     public static string MakeListStr<T>(List<T> list)
     {
-        string tmp = "null";
+        string result = "null";
 
         if (list == null)
         {
-            return tmp;
+            return result;
         }
 
-        tmp = string.Empty;
+        result = string.Empty;
         for (int i = 0; i < list.Count; ++i)
         {
             // Every item is followed by "|", including the last; for example, [1,2] gives "1|2|".
-            tmp += list[i].ToString() + "|";
+            result += list[i].ToString() + "|";
         }
 
-        return tmp;
+        return result;
     }
 
     public static List<int> SplitToIntList(string primaryString, char splitChar)
     {
-        List<int> __strings = new List<int>();
+        List<int> intList = new List<int>();
         if (string.IsNullOrEmpty(primaryString))
         {
-            return __strings;
+            return intList;
         }
         string[] retStrings = ExtendString.SplitByChar(primaryString, splitChar);
         if (!Utils.IsArrayNullOrEmpty(retStrings))
@@ -210,23 +210,23 @@ public static class ExtendString
             foreach (string varStr in retStrings)
             {
                 // Every piece is converted, including empty ones from adjacent separators.
-                __strings.Add(Utils.ToInt32(varStr));
+                intList.Add(Utils.ToInt32(varStr));
             }
         }
 
-        return __strings;
+        return intList;
     }
 
     public static List<string> SplitToStringList(string primaryString, char splitChar)
     {
-        List<string> __strings = new List<string>();
+        List<string> stringList = new List<string>();
         if (string.IsNullOrEmpty(primaryString))
         {
-            return __strings;
+            return stringList;
         }
         string[] retStrings = ExtendString.SplitByChar(primaryString, splitChar);
-        __strings.AddRange(retStrings);
+        stringList.AddRange(retStrings);
 
-        return __strings;
+        return stringList;
     }
 }

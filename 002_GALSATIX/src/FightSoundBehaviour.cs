@@ -69,9 +69,9 @@ internal class SoundState
             if (_value >= _values[i])
             {
                 _values.RemoveAt(i);
-                string s = _sounds[i];
+                string sound = _sounds[i];
                 _sounds.RemoveAt(i);
-                Play(s);
+                Play(sound);
             }
         }
 
@@ -140,11 +140,11 @@ internal class SoundStates
         // kept.
         if (exist(type)) { return;  }
 
-        Table_CarControlSound n = _table.GetData(type);
+        Table_CarControlSound soundData = _table.GetData(type);
         // Action types with no sound table row are not tracked.
-        if (n == null) { return; }
+        if (soundData == null) { return; }
 
-        SoundState state = new SoundState(n);
+        SoundState state = new SoundState(soundData);
         _list.Add(state);
         state.Enter();
     }
@@ -153,26 +153,26 @@ internal class SoundStates
     {
         ECarControlType type = v._eType;
 
-        Table_CarControlSound n = _table.GetData(type);
-        if (n == null) { return; }
+        Table_CarControlSound soundData = _table.GetData(type);
+        if (soundData == null) { return; }
 
-        int veryI = _list.Count;
-        while (veryI-- > 0)
+        int index = _list.Count;
+        while (index-- > 0)
         {
-            SoundState state = _list[veryI];
+            SoundState state = _list[index];
             if (type == state.data.carControlType)
             {
-                _list.RemoveAt(veryI);
+                _list.RemoveAt(index);
             }
         }
     }
 
     bool exist(ECarControlType type)
     {
-        int veryI = _list.Count;
-        while (veryI-- > 0)
+        int index = _list.Count;
+        while (index-- > 0)
         {
-            SoundState state = _list[veryI];
+            SoundState state = _list[index];
             if (state.data.carControlType == type) { return true; }
         }
 
