@@ -1012,8 +1012,7 @@ public class CarItem : GameItem
     /// </summary>
     /// <returns></returns>
     public EEquipFacade_Slot[] GetOpenFacadeSlot() {
-        EEquipFacade_Slot[] key = _dicCarFacadeEquipment.Keys.ToArray<EEquipFacade_Slot>();
-        return key;
+        return _dicCarFacadeEquipment.Keys.ToArray<EEquipFacade_Slot>();
     }
 
     public bool CheckOpenFacadeSlot(EEquipFacade_Slot efacadeSlot)

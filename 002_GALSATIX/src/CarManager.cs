@@ -549,8 +549,7 @@ public class CarManager : MonoBehaviour, EventManager.EventProcessInterface
         GameObject carGo = Resource.ResourceManager.LoadResource<GameObject>(m_sCarURL, LoadedAssetType.AssetType_CommonCar);
         if (null != carGo)
         {
-            GameObject Obj = Utils.InstantiateGameObject(carGo);
-            JointCar(Obj);
+            JointCar(Utils.InstantiateGameObject(carGo));
         }
         else
         {

@@ -112,7 +112,6 @@ public class CarPhysicsLimit : MonoBehaviour
         {
             return false;
         }
-        bool isTureValue = trans.CompareTag("AI") || trans.CompareTag("Player") || trans.CompareTag("UtilityCar");
-        return isTureValue;
+        return trans.CompareTag("AI") || trans.CompareTag("Player") || trans.CompareTag("UtilityCar");
     }
 }

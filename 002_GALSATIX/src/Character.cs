@@ -679,8 +679,7 @@ public class Character : ObjectBase
         // read the statistics counters.
         if (param == (int)EParamType.AchieveConditionType)
         {
-            bool isBool = this.GetBool(type);
-            if (isBool)
+            if (this.GetBool(type))
                 return 1;
             else
                 return 0;

@@ -71,8 +71,7 @@ public class CheckRes : Singleton<CheckRes>, UpdateComponent
             {
                 foreach (var d in downloadList)
                 {
-                    DownloadFile newdonw = d.Value;
-                    curLenth += newdonw.Current;
+                    curLenth += d.Value.Current;
                 }
             }
             _fLastTime += Time.deltaTime;

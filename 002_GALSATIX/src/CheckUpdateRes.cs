@@ -672,8 +672,7 @@ public class CheckUpdateRes : UpdateComponent
         {
             foreach (KeyValuePair<string, DownloadFile> pair in downloadList)
             {
-                var info = pair.Value;
-                cur += info.Current;
+                cur += pair.Value.Current;
             }
         }
 

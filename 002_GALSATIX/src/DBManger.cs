@@ -495,8 +495,7 @@ public class DBManger : Singleton<DBManger>
     public bool RemoveDBData(EModuleDB_Type eType)
     {
         List<ulong> Playerlist = null;
-        bool bResult = m_modulelist.TryGetValue(eType, out Playerlist);
-        if (bResult == false)
+        if (m_modulelist.TryGetValue(eType, out Playerlist) == false)
         {
             return true;
         }
