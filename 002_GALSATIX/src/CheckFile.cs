@@ -21,18 +21,18 @@ public class CheckFile : UpdateComponent {
     FileVerInfoList _FileVerList = new FileVerInfoList();
     string datadir = FileUtils.LocalDataDir;
 
-    public CheckFile(FileVerInfoList n, CheckCallback c){
-        Initialize(n,c);
+    public CheckFile(FileVerInfoList fileList, CheckCallback callback){
+        Initialize(fileList,callback);
     }
 
-    private void Initialize(FileVerInfoList n, CheckCallback c){
+    private void Initialize(FileVerInfoList fileList, CheckCallback callback){
         Singleton<UpdateComponentManager>.Instance.AddUpdateComponent(this, eUpdateSpace.UpdateTime_None);
         bFinshed = false;
         bOver=false;
-        callBack = c;
+        callBack = callback;
         _FileVerList.Clear();
         // Copies into its own list, so RemoveAll below never changes the caller's list.
-        _FileVerList.AddRange(n);
+        _FileVerList.AddRange(fileList);
         thread = ThreadManager.GetInstance().StartThread(OnStartDownload);
     }
 

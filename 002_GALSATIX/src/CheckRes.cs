@@ -216,7 +216,7 @@ public class CheckRes : Singleton<CheckRes>, UpdateComponent
 			CheckFileCallback(true, _LocalFileVerList, string.Empty);
 		}
 	}
-	public void CheckFileCallback(bool succeed, FileVerInfoList fl, string error)
+	public void CheckFileCallback(bool succeed, FileVerInfoList fileList, string error)
 	{
 		// Callbacks that arrive after the state has moved on are ignored.
 		if (state != Enum_CheckRes.CheckRes_LocalFILELIST)
@@ -232,7 +232,7 @@ public class CheckRes : Singleton<CheckRes>, UpdateComponent
 		}
 		// 检查缺失的文件
 		_LocalFileVerList.Clear();
-		_LocalFileVerList.AddRange(fl);
+		_LocalFileVerList.AddRange(fileList);
 		CAppLogPrint.InfoFormat(" 对比资源列表文件，进行更新！！！");
 		StartDownloadFileList();
 	}

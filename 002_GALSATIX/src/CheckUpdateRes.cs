@@ -317,9 +317,9 @@ public class CheckUpdateRes : UpdateComponent
     private float __fStart = 0;
     private const bool AssetBundleFile2Zip = false;
 
-    public CheckUpdateRes(ProgressChangeCallback pc, ProgressCallback c)
+    public CheckUpdateRes(ProgressChangeCallback changeCallback, ProgressCallback progressCallback)
     {
-        Initialize(pc, c);
+        Initialize(changeCallback, progressCallback);
     }
     ~CheckUpdateRes()
     {
@@ -333,12 +333,12 @@ public class CheckUpdateRes : UpdateComponent
 
 
 
-    private void Initialize(ProgressChangeCallback pc, ProgressCallback c)
+    private void Initialize(ProgressChangeCallback changeCallback, ProgressCallback progressCallback)
     {
         Singleton<UpdateComponentManager>.Instance.AddUpdateComponent(this, eUpdateSpace.UpdateTime_None);
 
-        changeCallBack = pc;
-        callBack = c;
+        changeCallBack = changeCallback;
+        callBack = progressCallback;
     }
 
     public void SetAddressDownloadedAction(Action action)
@@ -909,14 +909,14 @@ public class CheckUpdateRes : UpdateComponent
     /// <summary>
     /// 保存版本
     /// </summary>
-    private void SaveVersion(string v)
+    private void SaveVersion(string version)
     {
-        if (string.IsNullOrEmpty(v))
+        if (string.IsNullOrEmpty(version))
             return;
 
         //保存到本地资源目录
-        ConfigData.CurrentVersion = v;
-        FileUtils.CreateFile(FileUtils.LocalDataDir + CUrlManager.VersionFileName, Encoding.UTF8.GetBytes(v));
+        ConfigData.CurrentVersion = version;
+        FileUtils.CreateFile(FileUtils.LocalDataDir + CUrlManager.VersionFileName, Encoding.UTF8.GetBytes(version));
 
         SetVersionInfo();
     }
@@ -2502,7 +2502,7 @@ public class CheckUpdateRes : UpdateComponent
         }
     }
 
-    public void CheckCacheCarBinCallback(bool succeed, FileVerInfoList fl, string error)
+    public void CheckCacheCarBinCallback(bool succeed, FileVerInfoList fileList, string error)
     {
         if (succeed == false)
         {
@@ -2511,7 +2511,7 @@ public class CheckUpdateRes : UpdateComponent
         }
 
         _LocalFileVerList.Clear();
-        _LocalFileVerList.AddRange(fl);
+        _LocalFileVerList.AddRange(fileList);
 
         if (_filecc != null)
         {
@@ -3624,7 +3624,7 @@ public class CheckUpdateRes : UpdateComponent
         }
     }
 
-    public void CheckFileCallback(bool succeed, FileVerInfoList fl, string error)
+    public void CheckFileCallback(bool succeed, FileVerInfoList fileList, string error)
     {
         if (succeed == false)
         {
@@ -3633,7 +3633,7 @@ public class CheckUpdateRes : UpdateComponent
         }
 
         _LocalFileVerList.Clear();
-        _LocalFileVerList.AddRange(fl);
+        _LocalFileVerList.AddRange(fileList);
 
         Clean();
 

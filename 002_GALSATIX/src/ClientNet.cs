@@ -78,7 +78,7 @@ public class ClientNet : Player
 
     private CSocket m_Socket;
 
-    public void Init(Action success, Action fail,ServerType t) {
+    public void Init(Action success, Action fail,ServerType serverType) {
         m_success = success;
         m_fail = fail;
 
@@ -93,7 +93,7 @@ public class ClientNet : Player
         m_sendBuffer = new SocketOutputStream();
         m_sendBuffer.Init(32 * 1024);
 
-        m_serverType = t;
+        m_serverType = serverType;
         if (m_serverType == ServerType.ProxyServer) {
             // Only proxy connections get a packet cache; a received packet goes to the cache first
             // if it accepts it.

@@ -112,13 +112,13 @@ public class CommonControl : ControlBase
     /// <summary>
     /// 接收数据校验
     /// </summary>
-    /// <param name="rmg1"></param>
-    public void Recv_SyncData(RecvMessage rmg1)
+    /// <param name="rmg"></param>
+    public void Recv_SyncData(RecvMessage rmg)
     {
-        LogInfo("接收数据校验 {0}", rmg1.LogInfo());
+        LogInfo("接收数据校验 {0}", rmg.LogInfo());
         int resAction = 0;
         // One reply can carry several results. Each is matched to its request by the "action" id.
-        foreach (RecvMessage recv in rmg1.GetDataO())
+        foreach (RecvMessage recv in rmg.GetDataO())
         {
             resAction = recv.GetDataI("action");
             EErrorCode ret = (EErrorCode)recv.GetDataI("ret");

@@ -19,14 +19,14 @@ public static class CoroutineManager
     private static CoroutineBehaviour _private = null;
     private static readonly ConditionalWeakTable<Coroutine, MonoBehaviour> _hosts = new ConditionalWeakTable<Coroutine, MonoBehaviour>();
 
-    private static Coroutine Track(Coroutine c, MonoBehaviour host)
+    private static Coroutine Track(Coroutine coroutine, MonoBehaviour host)
     {
-        if (c != null)
+        if (coroutine != null)
         {
-            _hosts.Remove(c);
-            _hosts.Add(c, host);
+            _hosts.Remove(coroutine);
+            _hosts.Add(coroutine, host);
         }
-        return c;
+        return coroutine;
     }
     /// <summary>
     /// Must be called before any StartCoroutine overload that falls back to this object, otherwise

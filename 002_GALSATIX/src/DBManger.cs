@@ -26,9 +26,9 @@ public class DBManger : Singleton<DBManger>
     /// <summary>
     /// For example, module 3 and id 42 give "3|42"; GetModuleTypeByKey reverses this split.
     /// </summary>
-    private string makingkey(EModuleDB_Type t, ulong key)
+    private string makingkey(EModuleDB_Type moduleType, ulong key)
     {
-        int i = (int)t;
+        int i = (int)moduleType;
         string strkey = i.ToString() + "|" + key.ToString();
         return strkey;
     }
@@ -110,29 +110,29 @@ public class DBManger : Singleton<DBManger>
             }
 
             ulong key = 0;
-            EModuleDB_Type t = GetModuleTypeByKey(i.Key, ref key);
+            EModuleDB_Type moduleType = GetModuleTypeByKey(i.Key, ref key);
 
             // Only Chat records with no parseable fields are skipped; other modules keep an empty
             // table.
-            if (t == EModuleDB_Type.Chat && table.Count == 0)
+            if (moduleType == EModuleDB_Type.Chat && table.Count == 0)
             {
                 CAppLogPrint.ErrorFormat("ERROR----{0}", i.Value);
                 continue;
             }
 
             m_data.Add(i.Key, table);
-            if (m_modulelist.ContainsKey(t))
+            if (m_modulelist.ContainsKey(moduleType))
             {
-                if (!m_modulelist[t].Contains(key))
+                if (!m_modulelist[moduleType].Contains(key))
                 {
-                    m_modulelist[t].Add(key);
+                    m_modulelist[moduleType].Add(key);
                 }
             }
             else
             {
                 List<ulong> list = new List<ulong>();
                 list.Add(key);
-                m_modulelist.Add(t, list);
+                m_modulelist.Add(moduleType, list);
             }
         }
 
@@ -144,11 +144,11 @@ public class DBManger : Singleton<DBManger>
     /// so the output is the same each time for signing. For a module with no list the result is "",
     /// and for an empty list it is "]".
     /// </summary>
-    public string GetNetData(EModuleDB_Type t, List<string> listRemove)
+    public string GetNetData(EModuleDB_Type moduleType, List<string> listRemove)
     {
         string result = string.Empty;
 
-        List<ulong> list = GetModuleList(t);
+        List<ulong> list = GetModuleList(moduleType);
         if (list == null)
         {
             return string.Empty;
@@ -160,7 +160,7 @@ public class DBManger : Singleton<DBManger>
 
         foreach (ulong id in list)
         {
-            string strkey = makingkey(t, id);
+            string strkey = makingkey(moduleType, id);
             // One id whose record is missing makes the whole module return "".
             if (!m_data.ContainsKey(strkey))
             {
@@ -205,19 +205,19 @@ public class DBManger : Singleton<DBManger>
     /// Replaces the module with the server list. Every received record is marked Add or Mod, so the
     /// next TimingDB writes all of them.
     /// </summary>
-    public bool UpdateNetData(EModuleDB_Type t, String tmp, int iFrom)
+    public bool UpdateNetData(EModuleDB_Type moduleType, String netData, int iFrom)
     {
-        RecvMessage recvmessage = new RecvMessage(tmp);
+        RecvMessage recvmessage = new RecvMessage(netData);
 
         List<Dictionary<string, string>> list = recvmessage.GetDBObject();
 
-        List<ulong> moduleModelList = GetModuleList(t);
+        List<ulong> moduleModelList = GetModuleList(moduleType);
         if (moduleModelList != null)
         {
             string strKey = string.Empty;
             foreach (ulong id in moduleModelList)
             {
-                strKey = makingkey(t, id);
+                strKey = makingkey(moduleType, id);
                 if (m_data.ContainsKey(strKey))
                 {
                     m_data.Remove(strKey);
@@ -230,9 +230,9 @@ public class DBManger : Singleton<DBManger>
             }
         }
 
-        if (m_modulelist.ContainsKey(t))
+        if (m_modulelist.ContainsKey(moduleType))
         {
-            m_modulelist.Remove(t);
+            m_modulelist.Remove(moduleType);
         }
 
         List<ulong> newIdList = new List<ulong>();
@@ -249,24 +249,24 @@ public class DBManger : Singleton<DBManger>
             newIdList.Add(id);
             target.Remove("Id");
 
-            string strkey = makingkey(t, id);
+            string strkey = makingkey(moduleType, id);
 
             if (!m_data.ContainsKey(strkey))
             {
                 m_data.Add(strkey, target);
                 m_operate[strkey] = DBOperateType.DBOperateType_Add;
-                if (m_modulelist.ContainsKey(t))
+                if (m_modulelist.ContainsKey(moduleType))
                 {
-                    if (!m_modulelist[t].Contains(id))
+                    if (!m_modulelist[moduleType].Contains(id))
                     {
-                        m_modulelist[t].Add(id);
+                        m_modulelist[moduleType].Add(id);
                     }
                 }
                 else
                 {
                     List<ulong> _list = new List<ulong>();
                     _list.Add(id);
-                    m_modulelist.Add(t, _list);
+                    m_modulelist.Add(moduleType, _list);
                 }
             }
             else
@@ -289,22 +289,22 @@ public class DBManger : Singleton<DBManger>
         }
 
         // Ids listed before this sync but missing from the server list are queued for deletion.
-        if (CheckNetData(t) && moduleModelList != null)
+        if (CheckNetData(moduleType) && moduleModelList != null)
         {
             // 获得oldIdList和newIdList的差集
             IEnumerable<ulong> exceptList = moduleModelList.Except(newIdList);
             foreach (ulong exceptId in exceptList)
             {
-                m_operate[makingkey(t, exceptId)] = DBOperateType.DBOperateType_Del;
+                m_operate[makingkey(moduleType, exceptId)] = DBOperateType.DBOperateType_Del;
             }
         }
 
         return true;
     }
 
-    public bool CheckNetData(EModuleDB_Type t)
+    public bool CheckNetData(EModuleDB_Type moduleType)
     {
-        switch (t)
+        switch (moduleType)
         {
             case EModuleDB_Type.Item:
                 return true;
@@ -371,11 +371,11 @@ public class DBManger : Singleton<DBManger>
         return true;
     }
 
-    public List<ulong> GetModuleList(EModuleDB_Type t)
+    public List<ulong> GetModuleList(EModuleDB_Type moduleType)
     {
-        if (m_modulelist.ContainsKey(t))
+        if (m_modulelist.ContainsKey(moduleType))
         {
-            return m_modulelist[t];
+            return m_modulelist[moduleType];
         }
 
         return null;
@@ -384,9 +384,9 @@ public class DBManger : Singleton<DBManger>
     /// <summary>
     /// The caller receives the stored table itself, not a copy, so edits to it change the store.
     /// </summary>
-    public bool GetDBdata(EModuleDB_Type t, ulong key, ref Dictionary<string, string> db)
+    public bool GetDBdata(EModuleDB_Type moduleType, ulong key, ref Dictionary<string, string> db)
     {
-        string strkey = makingkey(t, key);
+        string strkey = makingkey(moduleType, key);
         if (!m_data.ContainsKey(strkey))
         {
             return false;
@@ -399,9 +399,9 @@ public class DBManger : Singleton<DBManger>
     /// <summary>
     /// 获取根据dbkey来区分的字符串数据
     /// </summary>
-    public string GetDBdataByDBkey(EModuleDB_Type t, ulong key, string strDBKey)
+    public string GetDBdataByDBkey(EModuleDB_Type moduleType, ulong key, string strDBKey)
     {
-        string strkey = makingkey(t, key);
+        string strkey = makingkey(moduleType, key);
 
         return (m_data.ContainsKey(strkey)) && (m_data[strkey].ContainsKey(strDBKey)) ? m_data[strkey][strDBKey] : string.Empty;
     }
@@ -409,9 +409,9 @@ public class DBManger : Singleton<DBManger>
     /// <summary>
     /// Returns false when the record is absent, and in that case no Del entry is queued.
     /// </summary>
-    public bool RemoveDB(EModuleDB_Type t, ulong key)
+    public bool RemoveDB(EModuleDB_Type moduleType, ulong key)
     {
-        string strkey = makingkey(t, key);
+        string strkey = makingkey(moduleType, key);
         if (!m_data.ContainsKey(strkey))
         {
             return false;
@@ -419,9 +419,9 @@ public class DBManger : Singleton<DBManger>
 
         m_data.Remove(strkey);
 
-        if (m_modulelist.ContainsKey(t))
+        if (m_modulelist.ContainsKey(moduleType))
         {
-            m_modulelist[t].Remove(key);
+            m_modulelist[moduleType].Remove(key);
         }
 
         if (m_operate.ContainsKey(strkey))
@@ -436,9 +436,9 @@ public class DBManger : Singleton<DBManger>
         return true;
     }
 
-    public bool CreateDB(EModuleDB_Type t, ulong key, ref Dictionary<string, string> db)
+    public bool CreateDB(EModuleDB_Type moduleType, ulong key, ref Dictionary<string, string> db)
     {
-        string strkey = makingkey(t, key);
+        string strkey = makingkey(moduleType, key);
         if (m_data.ContainsKey(strkey))
         {
             return false;
@@ -450,18 +450,18 @@ public class DBManger : Singleton<DBManger>
         m_operate[strkey] = DBOperateType.DBOperateType_Add;
         db = data;
 
-        if (m_modulelist.ContainsKey(t))
+        if (m_modulelist.ContainsKey(moduleType))
         {
-            if (!m_modulelist[t].Contains(key))
+            if (!m_modulelist[moduleType].Contains(key))
             {
-                m_modulelist[t].Add(key);
+                m_modulelist[moduleType].Add(key);
             }
         }
         else
         {
             List<ulong> list = new List<ulong>();
             list.Add(key);
-            m_modulelist.Add(t, list);
+            m_modulelist.Add(moduleType, list);
         }
 
         return true;
@@ -470,9 +470,9 @@ public class DBManger : Singleton<DBManger>
     /// <summary>
     /// A pending Add or Del is kept rather than turned into Mod.
     /// </summary>
-    public bool UpdateModule(EModuleDB_Type t, ulong key)
+    public bool UpdateModule(EModuleDB_Type moduleType, ulong key)
     {
-        string strkey = makingkey(t, key);
+        string strkey = makingkey(moduleType, key);
         if (!m_data.ContainsKey(strkey))
         {
             return false;
@@ -566,9 +566,9 @@ public class DBManger : Singleton<DBManger>
         m_operateMod.Clear();
     }
 
-    private bool isNeedUpdate(EModuleDB_Type t)
+    private bool isNeedUpdate(EModuleDB_Type moduleType)
     {
-        switch (t)
+        switch (moduleType)
         {
             case EModuleDB_Type.CupMatch:
             case EModuleDB_Type.CupRank:

@@ -133,9 +133,9 @@ internal class SoundStates
         }
     }
 
-    public void Start(CarControlParam v)
+    public void Start(CarControlParam param)
     {
-        ECarControlType type = v._eType;
+        ECarControlType type = param._eType;
         // A repeated begin for an action already tracked is ignored, so its threshold progress is
         // kept.
         if (exist(type)) { return;  }
@@ -149,9 +149,9 @@ internal class SoundStates
         state.Enter();
     }
 
-    public void End(CarControlParam v)
+    public void End(CarControlParam param)
     {
-        ECarControlType type = v._eType;
+        ECarControlType type = param._eType;
 
         Table_CarControlSound soundData = _table.GetData(type);
         if (soundData == null) { return; }
