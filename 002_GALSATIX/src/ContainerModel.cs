@@ -77,7 +77,7 @@ public class ContainerModel : ModelBase
         int iCount = 0;
         foreach (var item in m_data)
         {
-            if (item.Value.status > 2 && (long)NetTime.uNetTime >= item.Value.status)
+            if (item.Value.status > (int)EContainerStatus.EContainerStatus_Ready && (long)NetTime.uNetTime >= item.Value.status)
             {
                 iCount++;
             }
@@ -185,7 +185,7 @@ public class ContainerModel : ModelBase
         int iCount = 0;
         foreach (var item in m_data)
         {
-            if (item.Value.status > 2 && item.Value.status > (long)NetTime.uNetTime)
+            if (item.Value.status > (int)EContainerStatus.EContainerStatus_Ready && item.Value.status > (long)NetTime.uNetTime)
             {
                 iCount++;
             }
@@ -238,7 +238,7 @@ public class ContainerModel : ModelBase
         foreach (var container in m_data)
         {
             //有箱子位正在空可用
-            if (container.Value.status == 0)
+            if (container.Value.status == (int)EContainerStatus.EContainerStatus_Empty)
             {
                 hasHide = true;
                 break;
@@ -264,7 +264,7 @@ public class ContainerModel : ModelBase
         int count = 0;
         foreach (var container in m_data)
         {
-            if (container.Value.status != 1)
+            if (container.Value.status != (int)EContainerStatus.EContainerStatus_Locked)
             {
                 count += 1;
             }
@@ -280,7 +280,7 @@ public class ContainerModel : ModelBase
         int qty = 0;
         foreach (var container in m_data)
         {
-            if (container.Value.status > 1)
+            if (container.Value.status > (int)EContainerStatus.EContainerStatus_Locked)
             {
                 qty += 1;
             }
