@@ -82,8 +82,8 @@ public class CarEquipSlotsClickListener : MonoBehaviour ,EventManager.EventParam
 
             // Atan2 gives the angle in radians; it is turned into degrees for the Z rotation so
             // the line points toward the button.
-            float tan = ((180 / Mathf.PI) * Mathf.Atan2(endPos.y - startPos.y, endPos.x - startPos.x));
-            lineSprite.transform.localEulerAngles = new Vector3(lineSprite.transform.localEulerAngles.x, lineSprite.transform.localEulerAngles.y, tan);
+            float angle = ((180 / Mathf.PI) * Mathf.Atan2(endPos.y - startPos.y, endPos.x - startPos.x));
+            lineSprite.transform.localEulerAngles = new Vector3(lineSprite.transform.localEulerAngles.x, lineSprite.transform.localEulerAngles.y, angle);
         }
     }
 

@@ -118,7 +118,7 @@ public class CarItem : GameItem
             List<CarSecondProperty> deputyValue = new List<CarSecondProperty>();
             // The number of distinct secondary properties to draw is the table's _iCountMax. The
             // loop below draws at least one, even when the count is zero.
-            int random = data._iCountMax;
+            int drawsLeft = data._iCountMax;
              Dictionary<ECarSecondProperty, float> deputyDictionary = new Dictionary<ECarSecondProperty, float>();
              foreach (var item in data._dicDeputyAttr)
              {
@@ -140,7 +140,7 @@ public class CarItem : GameItem
                          infoItem.eCarSecondProperty = item.Key;
                          infoItem.fValue = item.Value;
                          deputyValue.Add(infoItem);
-                         random--;
+                         drawsLeft--;
                          // Removing inside the foreach is fine only because the break follows at
                          // once. Without the break, the enumerator would throw on its next step.
                          deputyDictionary.Remove(item.Key);
@@ -150,7 +150,7 @@ public class CarItem : GameItem
                          index++;
                  }
              }
-             while (random > 0 && deputyDictionary.Count > 0 ? true :false);
+             while (drawsLeft > 0 && deputyDictionary.Count > 0 ? true :false);
             _dicFacadeSoltDeputyAttribute.Add(solt, deputyValue);
         }
 

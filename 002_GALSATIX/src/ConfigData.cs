@@ -300,44 +300,44 @@ public class ConfigData
     {
         get
         {
-            string sTemp = string.Empty;
+            string serverLabel = string.Empty;
             switch (bAddressType)
             {
                 case eAddressType.eAddress_Res_NeiWang:
-                    sTemp = "NW ";
+                    serverLabel = "NW ";
                     break;
                 case eAddressType.eAddress_Res_Self:
-                    sTemp = "S ";
+                    serverLabel = "S ";
                     break;
                 case eAddressType.eAddress_Res_Week:
-                    sTemp = "W ";
+                    serverLabel = "W ";
                     break;
                 case eAddressType.eAddress_Res_Online:
-                    sTemp = "O ";
+                    serverLabel = "O ";
                     break;
                 case eAddressType.eAddress_Res_MITest:
-                    sTemp = "MT ";
+                    serverLabel = "MT ";
                     break;
                 case eAddressType.eAddress_Res_MIOnline:
-                    sTemp = "MO ";
+                    serverLabel = "MO ";
                     break;
                 case eAddressType.eAddress_Res_MIOnline_TiYan:
-                    sTemp = "MO_TY ";
+                    serverLabel = "MO_TY ";
                     break;
                 case eAddressType.eAddress_Res_MI_TestBird:
-                    sTemp = "MO_TB ";
+                    serverLabel = "MO_TB ";
                     break;
                 default:
-                    sTemp = string.Empty;
+                    serverLabel = string.Empty;
                     break;
             }
             if (eACSType == AltaRix.eAppChannelSourceType.None)
             {
                 // The prefix marks builds with no app channel, the same case where
                 // isOpenPlatformFlow is false.
-                sTemp = "DEF_" + sTemp;
+                serverLabel = "DEF_" + serverLabel;
             }
-            return sTemp;
+            return serverLabel;
         }
     }
 

@@ -154,8 +154,8 @@ public class Exp_TableLoader : CTextBaseProcessor
             {
                 continue;
             }
-            Table_ExpData tmp = m_data[i];
-            totalexp += tmp.mExp;
+            Table_ExpData expData = m_data[i];
+            totalexp += expData.mExp;
         }
         return totalexp;
     }

@@ -348,25 +348,25 @@ public static class FileUtils
 			return string.Empty;
 
 		StreamReader reader = new StreamReader(fullFileName);
-		string str = string.Empty;
+		string line = string.Empty;
 		ArrayList lines = new ArrayList();
 		long curLines = 0;
 		// Stops at end of file or after readMaxLines lines. A read that throws is logged and ends
 		// the read with an empty result.
-		while ((str != null) && (curLines < readMaxLines))
+		while ((line != null) && (curLines < readMaxLines))
 		{
 			try
 			{
-				str = reader.ReadLine();
-				if (str != null)
-					lines.Add(str);
+				line = reader.ReadLine();
+				if (line != null)
+					lines.Add(line);
 				curLines++;
 			}
 			catch (SystemException e)
 			{
 				CAppLogPrint.ExceptionFormat(e);
 				lines.Clear();
-				str = null;
+				line = null;
 			}
 		}
 		reader.Close();
@@ -669,8 +669,8 @@ public static class FileUtils
     {
         // Only the text after the last "." is replaced. A path with no dot gets "." + ext added.
         int lastPos = filePath.LastIndexOf(".");
-        string str = lastPos != -1 ? filePath.Substring(0, lastPos) : filePath;
-        return str + "." + ext;
+        string pathWithoutExtension = lastPos != -1 ? filePath.Substring(0, lastPos) : filePath;
+        return pathWithoutExtension + "." + ext;
     }
 
     /// <summary>
