@@ -54,22 +54,22 @@ public class CommonControl : ControlBase
         JsonData resInfo = new JsonData();
         // The loop has no null guard, so listModel must be non-null here; the later null check on
         // it does not protect this loop.
-        foreach (ModelBase res in listModel)
+        foreach (ModelBase syncModel in listModel)
         {
             //已校验的 忽略
-            if (res.isSyncData)
+            if (syncModel.isSyncData)
             {
                 continue;
             }
 
             //获取模型发送数据的类型
-            EModuleDB_Type[] types = res.GetLocalNet();
+            EModuleDB_Type[] types = syncModel.GetLocalNet();
             if (types != null && types.Length > 0)
             {
                 foreach (EModuleDB_Type type in types)
                 {
                     //获取数据再导致
-                    resInfo[type.ToString()] = res.GetModuleType(type, GetRemoveModule(type));
+                    resInfo[type.ToString()] = syncModel.GetModuleType(type, GetRemoveModule(type));
                 }
             }
             // This is set even when a model returns no module types, so such a model still causes
@@ -132,9 +132,9 @@ public class CommonControl : ControlBase
             if (ret == EErrorCode.ErrorCode_Success && models.Key != null)
             {
                 //重新加载数据
-                foreach (ModelBase res in models.Key)
+                foreach (ModelBase syncModel in models.Key)
                 {
-                    res.InitServerData(recv);
+                    syncModel.InitServerData(recv);
                 }
             }
             //重新初始化数据库

@@ -230,7 +230,7 @@ public class ContainerModel : ModelBase
     /// </summary>
     public bool CheckContainerFull()
     {
-        bool hasHide = false;
+        bool hasEmptySlot = false;
         if (!bRemindContainerFull)
         {
             return true;
@@ -240,11 +240,11 @@ public class ContainerModel : ModelBase
             //有箱子位正在空可用
             if (container.Value.status == (int)EContainerStatus.EContainerStatus_Empty)
             {
-                hasHide = true;
+                hasEmptySlot = true;
                 break;
             }
         }
-        return hasHide;
+        return hasEmptySlot;
     }
 
     private void AddGameContainer(GameContainer container)

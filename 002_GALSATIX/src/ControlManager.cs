@@ -43,9 +43,9 @@ public static class ControlManager
     /// </summary>
     public static void InitDataInfo()
     {
-        foreach (KeyValuePair<string, ControlBase> pare in _controlHashTable)
+        foreach (KeyValuePair<string, ControlBase> pair in _controlHashTable)
         {
-            pare.Value.InitDataInfo();
+            pair.Value.InitDataInfo();
         }
     }
     /// <summary>
@@ -54,30 +54,30 @@ public static class ControlManager
     public static void PostInit()
     {
         // Each control runs PostInit and then InitDataInfo, one control at a time.
-        foreach (KeyValuePair<string, ControlBase> pare in _controlHashTable)
+        foreach (KeyValuePair<string, ControlBase> pair in _controlHashTable)
         {
-            pare.Value.PostInit();
-            pare.Value.InitDataInfo();
+            pair.Value.PostInit();
+            pair.Value.InitDataInfo();
         }
     }
 
     /// <summary>
     /// 业务控制类的注册
     /// </summary>
-    /// <param name="obj"></param>
-    public static void Register(ControlBase obj)
+    /// <param name="control"></param>
+    public static void Register(ControlBase control)
     {
         // Dictionary.Add throws if a control with the same type name is already registered.
-        _controlHashTable.Add(obj.GetType().Name, obj);
+        _controlHashTable.Add(control.GetType().Name, control);
     }
 
 
     /// <summary>
     /// 取消业务逻辑控制类的注册
     /// </summary>
-    public static void UnRegister(ControlBase obj)
+    public static void UnRegister(ControlBase control)
     {
-        _controlHashTable.Remove(obj.GetType().Name);
+        _controlHashTable.Remove(control.GetType().Name);
     }
 
     /// <summary>
@@ -85,9 +85,9 @@ public static class ControlManager
     /// </summary>
     public static void Update()
     {
-        foreach (KeyValuePair<string, ControlBase> pare in _controlHashTable)
+        foreach (KeyValuePair<string, ControlBase> pair in _controlHashTable)
         {
-            pare.Value.Update();
+            pair.Value.Update();
         }
     }
 
@@ -99,9 +99,9 @@ public static class ControlManager
         {
             CUrlManager.HttpUploadLogLoadPath = CUrlManager._dicUrl["LogPath"];
         }
-        foreach (KeyValuePair<string, ControlBase> pare in _controlHashTable)
+        foreach (KeyValuePair<string, ControlBase> pair in _controlHashTable)
         {
-            pare.Value.InitServerUrl();
+            pair.Value.InitServerUrl();
         }
     }
 }

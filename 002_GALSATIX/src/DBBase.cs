@@ -116,10 +116,10 @@ public class DBBase : Singleton<DBBase>
 
         // 压缩文件，只保留最终数据
         lines = new string[info.Count];
-        int n = 0;
-        foreach (KeyValuePair<string, string> i in info)
+        int lineIndex = 0;
+        foreach (KeyValuePair<string, string> pair in info)
         {
-            lines[n++] = i.Key + "," + i.Value;
+            lines[lineIndex++] = pair.Key + "," + pair.Value;
         }
         File.WriteAllLines(m_file, lines);
 

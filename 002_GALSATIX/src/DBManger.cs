@@ -99,28 +99,28 @@ public class DBManger : Singleton<DBManger>
     // key,dbkey:dbvalue^dbkey:dbvalue^dbkey:dbvalue^
     public bool InitDB(Dictionary<string, string> info)
     {
-        foreach (KeyValuePair<string, string> i in info)
+        foreach (KeyValuePair<string, string> pair in info)
         {
-            Dictionary<string, string> table = splitString(i.Value);
+            Dictionary<string, string> table = splitString(pair.Value);
             // A key that is already loaded stops the import at that point and returns false;
             // entries after it are skipped.
-            if (m_data.ContainsKey(i.Key))
+            if (m_data.ContainsKey(pair.Key))
             {
                 return false;
             }
 
             ulong key = 0;
-            EModuleDB_Type moduleType = GetModuleTypeByKey(i.Key, ref key);
+            EModuleDB_Type moduleType = GetModuleTypeByKey(pair.Key, ref key);
 
             // Only Chat records with no parseable fields are skipped; other modules keep an empty
             // table.
             if (moduleType == EModuleDB_Type.Chat && table.Count == 0)
             {
-                CAppLogPrint.ErrorFormat("ERROR----{0}", i.Value);
+                CAppLogPrint.ErrorFormat("ERROR----{0}", pair.Value);
                 continue;
             }
 
-            m_data.Add(i.Key, table);
+            m_data.Add(pair.Key, table);
             if (m_modulelist.ContainsKey(moduleType))
             {
                 if (!m_modulelist[moduleType].Contains(key))
@@ -272,9 +272,9 @@ public class DBManger : Singleton<DBManger>
             else
             {
                 Dictionary<string, string> listKeyValue = m_data[strkey];
-                foreach (KeyValuePair<string, string> i in target)
+                foreach (KeyValuePair<string, string> pair in target)
                 {
-                    listKeyValue[i.Key] = i.Value;
+                    listKeyValue[pair.Key] = pair.Value;
                 }
 
                 if (m_operate.ContainsKey(strkey))
@@ -350,18 +350,18 @@ public class DBManger : Singleton<DBManger>
     // 落盘 存储数据到本地
     public bool TimingDB()
     {
-        foreach (KeyValuePair<string, DBOperateType> i in m_operate)
+        foreach (KeyValuePair<string, DBOperateType> operation in m_operate)
         {
-            switch (i.Value)
+            switch (operation.Value)
             {
                 case DBOperateType.DBOperateType_Add:
                 case DBOperateType.DBOperateType_Mod:
                     // modDB indexes m_data directly, so an entry marked Add or Mod must still
                     // exist in m_data.
-                    modDB(i.Key);
+                    modDB(operation.Key);
                     break;
                 case DBOperateType.DBOperateType_Del:
-                    delDB(i.Key);
+                    delDB(operation.Key);
                     break;
             }
         }

@@ -108,9 +108,9 @@ public class EffectManager {
 	{
         // Every effect is stopped before the wreck effect so nothing keeps playing on the wrecked
         // car.
-        foreach(KeyValuePair<ECarEffect,XEffectObject> vv in dicEffect)
+        foreach(KeyValuePair<ECarEffect,XEffectObject> pair in dicEffect)
         {
-            vv.Value.Stop();
+            pair.Value.Stop();
         }
         Play(ECarEffect.Car_Wrecked);
     }
@@ -165,9 +165,9 @@ public class EffectManager {
 	/// </summary>
 	public void StopAllEffect()
 	{
-		foreach (KeyValuePair<ECarEffect,XEffectObject> var in dicEffect) {
-			if(var.Value!=null)
-				var.Value.destory ();
+		foreach (KeyValuePair<ECarEffect,XEffectObject> pair in dicEffect) {
+			if(pair.Value!=null)
+				pair.Value.destory ();
 		}
 
 		dicEffect.Clear ();
