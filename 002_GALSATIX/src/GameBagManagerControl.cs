@@ -268,14 +268,14 @@ public class GameBagManagerControl : ControlBase, EventManager.EventProcessInter
         m_packet.AddPacket("itemId", itemId);
         // Only the first listInfo entry is sent, and an empty list throws here. The param value is
         // a JSON string built by hand, for example {"item":1001,"num":3}.
-        int itemid = param.listInfo[0]._iItemId;
-        int num = param.listInfo[0]._iItemNum;
-        string str = "{" + "\"item\"" + ":" + itemid.ToString() + "," + "\"num\"" + ":" + num.ToString() + "}";
-        m_packet.AddPacket("param", str);
+        int materialId = param.listInfo[0]._iItemId;
+        int materialNum = param.listInfo[0]._iItemNum;
+        string paramJson = "{" + "\"item\"" + ":" + materialId.ToString() + "," + "\"num\"" + ":" + materialNum.ToString() + "}";
+        m_packet.AddPacket("param", paramJson);
         m_packet.SendPacket("EquipStrengthen", false);
         // This lookup only feeds the log line. The packet has already been sent.
         var item = ModelManager.GetModel<GameBagManagerModel>().GetItemByUniqueID(itemId);
-        CAppLogPrint.InfoFormat("itemId: " + itemId + " 模板Id: " + item.GetItemTableId(), "装备强化: " + str);
+        CAppLogPrint.InfoFormat("itemId: " + itemId + " 模板Id: " + item.GetItemTableId(), "装备强化: " + paramJson);
     }
 
     public void SendEquipAdvanced(ulong itemId)
@@ -388,14 +388,14 @@ public class GameBagManagerControl : ControlBase, EventManager.EventProcessInter
     {
         LogInfo("接收-添加新道具 {0}", mes.LogInfo());
 
-		foreach(var tmp in mes.GetDataO())
+		foreach(var itemMes in mes.GetDataO())
         {
-            ulong id = tmp.GetDataUL("Id");
+            ulong id = itemMes.GetDataUL("Id");
             GameItem item = _model.GetItemByUniqueID(id);
             //如果客户端没保存,则创建新实例
 			if (item == null)
 			{
-				int itemId = tmp.GetDataI(EItemDBKey.ItemDBKey_TableId.ToString());
+				int itemId = itemMes.GetDataI(EItemDBKey.ItemDBKey_TableId.ToString());
                 item = Singleton<ItemManager>.Instance.CreateNewItemFromNet(itemId, id);
 			}
             // If the item cannot be built from its table id, the entry is skipped so the rest of
@@ -407,14 +407,14 @@ public class GameBagManagerControl : ControlBase, EventManager.EventProcessInter
             }
 
 
-            string key = tmp.GetDataS("PointOrReason");
+            string key = itemMes.GetDataS("PointOrReason");
 
             // addNewCar and DCItem_Operate read item.OwnAmount, so they must run before
             // UpdateItemFromWeb overwrites it. The difference between the stored amount and the
             // server amount is what gets logged.
             addNewCar(item, item.OwnAmount, key);
-            DCItem_Operate(tmp, item);
-            item.UpdateItemFromWeb(tmp);
+            DCItem_Operate(itemMes, item);
+            item.UpdateItemFromWeb(itemMes);
             // The item is stored in the bag only after it has been updated. An existing item is
             // stored again.
             _model.SetBagGameItem(item);
@@ -502,18 +502,18 @@ public class GameBagManagerControl : ControlBase, EventManager.EventProcessInter
     public void UpdateItemFromWeb(RecvMessage mes)
     {
         LogInfo("接收-更新道具 {0}", mes.LogInfo());
-        foreach (var tmp in mes.GetDataO())
+        foreach (var itemMes in mes.GetDataO())
         {
-            ulong id = tmp.GetDataUL("Id");
+            ulong id = itemMes.GetDataUL("Id");
             GameItem item = _model.GetItemByUniqueID(id);
 
-            // num stays 0 for items created here, so the whole new amount counts as the change
+            // oldAmount stays 0 for items created here, so the whole new amount counts as the change
             // below.
-            int num = 0;
+            int oldAmount = 0;
             //如果客户端没保存,则创建新实例
             if (item  == null)
 			{
-				int itemId = tmp.GetDataI(EItemDBKey.ItemDBKey_TableId.ToString());
+				int itemId = itemMes.GetDataI(EItemDBKey.ItemDBKey_TableId.ToString());
                 item = Singleton<ItemManager>.Instance.CreateNewItemFromNet(itemId, id);
 				if (item == null)
 				{
@@ -522,15 +522,15 @@ public class GameBagManagerControl : ControlBase, EventManager.EventProcessInter
 				}
                 // Analytics must run before UpdateItemFromWeb, because they compare the server
                 // amount with the amount held before the update.
-                DCItem_Operate(tmp, item);
-                item.UpdateItemFromWeb(tmp);
+                DCItem_Operate(itemMes, item);
+                item.UpdateItemFromWeb(itemMes);
                 _model.SetBagGameItem(item);
             }
             else
             {
-                num = item.OwnAmount;
-                DCItem_Operate(tmp, item);
-                item.UpdateItemFromWeb(tmp);
+                oldAmount = item.OwnAmount;
+                DCItem_Operate(itemMes, item);
+                item.UpdateItemFromWeb(itemMes);
             }
             
 
@@ -538,10 +538,10 @@ public class GameBagManagerControl : ControlBase, EventManager.EventProcessInter
 			GameItem cacheItem = _model.GetItemByUniqueID(id);
             // This is the gain over the previous amount. For example, holding 2 and receiving 5
             // gives 3. Losses and no change are ignored.
-            int currentChange = cacheItem.OwnAmount - num;
+            int currentChange = cacheItem.OwnAmount - oldAmount;
 			if (currentChange > 0)
 			{
-				string key = tmp.GetDataS("PointOrReason");
+				string key = itemMes.GetDataS("PointOrReason");
 
                 // Only gains tagged "turn_debris" are recorded as new cars here. Other reasons are
                 // recorded only through AddNewItemFromWeb.
@@ -696,10 +696,10 @@ public class GameBagManagerControl : ControlBase, EventManager.EventProcessInter
 			if(value != null)
 			{
 				Dictionary<string, string> attrValue = value.GetDataA();
-				foreach (var tmp in attrValue)
+				foreach (var attrEntry in attrValue)
 				{
-					ECarAttributeType attr = (ECarAttributeType)Utils.ToInt32(tmp.Key);
-					float val = Utils.ToFloat(tmp.Value);
+					ECarAttributeType attr = (ECarAttributeType)Utils.ToInt32(attrEntry.Key);
+					float val = Utils.ToFloat(attrEntry.Value);
 					// Dictionary.Add throws if _ChangeValue already holds the same attribute.
 					makeParam._ChangeValue.Add(attr, val);
 				}
@@ -826,10 +826,10 @@ public class GameBagManagerControl : ControlBase, EventManager.EventProcessInter
                 // first is true only for the first secondary attribute written, which lets the car
                 // handle that slot's secondary list as a new set.
                 bool first = true;
-                foreach (var item1 in attrDic)
+                foreach (var attrEntry in attrDic)
                 {
-                    int attrId = Utils.ToInt32(item1.Key);
-                    float val = Utils.ToFloat(item1.Value);
+                    int attrId = Utils.ToInt32(attrEntry.Key);
+                    float val = Utils.ToFloat(attrEntry.Value);
                     if (attrId >= 1000)
                     {
                         makeParam.carMainInfo.eCarAttri = (ECarAttributeType)(attrId - 1000);
@@ -995,18 +995,18 @@ public class GameBagManagerControl : ControlBase, EventManager.EventProcessInter
             return;
         }
         UIPublicManager.CloseDialogLoading(false);
-        foreach (var tmp in mes.GetDataO())
+        foreach (var entryMes in mes.GetDataO())
         {
-            foreach (var item in tmp.GetDataA())
+            foreach (var item in entryMes.GetDataA())
             {
                 // Each key is an item unique id and each value is the amount sold. One sell event
                 // is posted per entry.
                 ulong itemId = Convert.ToUInt64(item.Key.ToString());
-                int num = Utils.ToInt32(item.Value);
+                int soldAmount = Utils.ToInt32(item.Value);
                 MarkItemParam makeParam = new MarkItemParam();
                 makeParam.iRecipeTableid = TableRecipeData.Recipe_INSTALL_SellItem;
                 makeParam.ulMakeItem = itemId;
-                makeParam.iUseAmount = num;
+                makeParam.iUseAmount = soldAmount;
                 // Every entry carries the one top-level ret, so all entries share a single result.
                 makeParam.iRetCode = (EErrorCode)mes.GetDataI("ret");
                 EventManager.PostEvent(eEventDefine.EventType_ItemMakeGameItem, makeParam);
@@ -1055,8 +1055,7 @@ public class GameBagManagerControl : ControlBase, EventManager.EventProcessInter
                 {
                     case 1:
                         {
-                            string str = mes.GetDataS("Attribute");
-                            carOperate.listAdjustResult = Utils.ToList<int>(str, '|');
+                            carOperate.listAdjustResult = Utils.ToList<int>(mes.GetDataS("Attribute"), '|');
                             adjustInfo.Adjust(carOperate.listAdjustResult);
                         }
                         break;
@@ -1117,9 +1116,9 @@ public class GameBagManagerControl : ControlBase, EventManager.EventProcessInter
     }
     #endregion
 
-    public void DCItem_Operate(RecvMessage tmp, GameItem item)
+    public void DCItem_Operate(RecvMessage itemMes, GameItem item)
     {
-        ENUM_ItemOpetate type = (ENUM_ItemOpetate)tmp.GetDataI("OperateType");
+        ENUM_ItemOpetate type = (ENUM_ItemOpetate)itemMes.GetDataI("OperateType");
         // Only operation types 0 to 3 are logged. Anything else is ignored.
         if((int)type > 3 || (int)type<0)
         {
@@ -1129,34 +1128,34 @@ public class GameBagManagerControl : ControlBase, EventManager.EventProcessInter
         switch (type)
         {
             case ENUM_ItemOpetate.Updata:
-                DCItem_Update(tmp, item);
+                DCItem_Update(itemMes, item);
                 break;
             case ENUM_ItemOpetate.Get:
-                DCItem_BuyOrGet(tmp, item, type);
+                DCItem_BuyOrGet(itemMes, item, type);
                 break;
             case ENUM_ItemOpetate.Buy:
-                DCItem_BuyOrGet(tmp, item, type);
+                DCItem_BuyOrGet(itemMes, item, type);
                 break;
             case ENUM_ItemOpetate.Consume:
-                DCItem_Delete(tmp, item);
+                DCItem_Delete(itemMes, item);
                 break;
         }
     }
 
-    private void DCItem_Update(RecvMessage tmp, GameItem item)
+    private void DCItem_Update(RecvMessage itemMes, GameItem item)
     {
     }
 
-    private void DCItem_BuyOrGet(RecvMessage tmp, GameItem item, ENUM_ItemOpetate type)
+    private void DCItem_BuyOrGet(RecvMessage itemMes, GameItem item, ENUM_ItemOpetate type)
     {
-        int today = tmp.GetDataI(EItemDBKey.ItemDBKey_Amount.ToString());   //增加或减少后的余额
+        int newAmount = itemMes.GetDataI(EItemDBKey.ItemDBKey_Amount.ToString());   //增加或减少后的余额
         // The gain is the server's new balance minus the amount held before the update. For
         // example, holding 3 with a new balance of 5 gives 2. This only holds if it runs before
         // UpdateItemFromWeb.
-        int num = today - item.OwnAmount;               //所获取的数额
+        int gainAmount = newAmount - item.OwnAmount;               //所获取的数额
         string des = GetItemDes(item.GetItemBaseData());
         string itemId = item.GetItemTableId().ToString();
-        string key = tmp.GetDataS("PointOrReason");                         //产出点
+        string key = itemMes.GetDataS("PointOrReason");                         //产出点
         string item_type = GlobalUI.GetItemSortName(item.GetItemSort());    //分类
         if(string.IsNullOrEmpty(item_type))
         {
@@ -1169,7 +1168,7 @@ public class GameBagManagerControl : ControlBase, EventManager.EventProcessInter
             return;
         }
         // A zero gain is skipped, which covers updates that did not change the amount.
-        if(num == 0)
+        if(gainAmount == 0)
         {
             CAppLogPrint.ErrorFormat("道具打点BuyOrGet获得物品数量为0!:---{0}", des);
             return;
@@ -1177,33 +1176,33 @@ public class GameBagManagerControl : ControlBase, EventManager.EventProcessInter
         if (type == ENUM_ItemOpetate.Get)
         {
             
-            string info_get = "Get道具描述：" + des + ",道具类型：" + item_type + ",Get数量" + num + ",产出点：" + key;
-            StatisticsAnalysisManager.getInstance().ItemBonus(itemId, des, item_type, num, key);
+            string info_get = "Get道具描述：" + des + ",道具类型：" + item_type + ",Get数量" + gainAmount + ",产出点：" + key;
+            StatisticsAnalysisManager.getInstance().ItemBonus(itemId, des, item_type, gainAmount, key);
             CAppLogPrint.DCInfoFormat("DCItem.Get--{0}", info_get);
         }
         else if (type == ENUM_ItemOpetate.Buy)
         {
-            int cost = tmp.GetDataI("Cost");                                //消耗
+            int cost = itemMes.GetDataI("Cost");                                //消耗
             // Buys with an unknown currency type are skipped.
-            string money_type = GlobalUI.GetEconomicName((EEconomic_Type)tmp.GetDataI("MoneyType"));
+            string money_type = GlobalUI.GetEconomicName((EEconomic_Type)itemMes.GetDataI("MoneyType"));
             if(string.IsNullOrEmpty(money_type))
             {
                 CAppLogPrint.ErrorFormat("道具打点Buy花费经济类型出错!---{0}",des);
                 return;
             }
-            string info_buy = string.Format("Buy道具ID：{0},道具类型：{1},道具数量:{2},花费:{3},经济类型:{4},产出点:{5}", des, item_type, num, cost, money_type, key);
-            StatisticsAnalysisManager.getInstance().ItemBuy(itemId, des, item_type, num, cost, money_type, key);
+            string info_buy = string.Format("Buy道具ID：{0},道具类型：{1},道具数量:{2},花费:{3},经济类型:{4},产出点:{5}", des, item_type, gainAmount, cost, money_type, key);
+            StatisticsAnalysisManager.getInstance().ItemBuy(itemId, des, item_type, gainAmount, cost, money_type, key);
             CAppLogPrint.DCInfoFormat("DCItem.buy--{0}", info_buy);
         }
     }
 
-    private void DCItem_Delete(RecvMessage tmp, GameItem item)
+    private void DCItem_Delete(RecvMessage itemMes, GameItem item)
     {
-        string key = tmp.GetDataS("PointOrReason");
-        int today = tmp.GetDataI(EItemDBKey.ItemDBKey_Amount.ToString());
+        string key = itemMes.GetDataS("PointOrReason");
+        int newAmount = itemMes.GetDataI(EItemDBKey.ItemDBKey_Amount.ToString());
         // The amount consumed is the held amount minus the new balance. For example, holding 5
         // with a new balance of 2 gives 3. DeleteItemFromWeb passes the item before removing it.
-        int change_amount = item.OwnAmount - today;
+        int change_amount = item.OwnAmount - newAmount;
         string itemId = item.GetItemTableId().ToString();
         string des = GetItemDes(item.GetItemBaseData());
         string item_type = GlobalUI.GetItemSortName(item.GetItemSort());//Type
@@ -1223,11 +1222,11 @@ public class GameBagManagerControl : ControlBase, EventManager.EventProcessInter
         CAppLogPrint.DCInfoFormat("DCItem.Consume--{0}", info);
     }
 
-    private void DCItem_deleteMaterial(RecvMessage tmp, ItemBaseData itemData)
+    private void DCItem_deleteMaterial(RecvMessage itemMes, ItemBaseData itemData)
     {
-        string key = tmp.GetDataS("PointOrReason");
+        string key = itemMes.GetDataS("PointOrReason");
         // Items the client does not hold are always logged as one unit.
-        int num = 1;
+        int useAmount = 1;
         string des = GetItemDes(itemData);
         string type = GlobalUI.GetItemSortName(itemData._ItemSort);
         string itemId = itemData._ItemId.ToString();
@@ -1237,8 +1236,8 @@ public class GameBagManagerControl : ControlBase, EventManager.EventProcessInter
             return;
         }
         
-        StatisticsAnalysisManager.getInstance().ItemUse(itemId, des, type, num, key);
-        string info = string.Format("消耗道具模板ID:{0},道具类型:{1},道具数量:{2},消耗原因:{3}", des, type, num, key);
+        StatisticsAnalysisManager.getInstance().ItemUse(itemId, des, type, useAmount, key);
+        string info = string.Format("消耗道具模板ID:{0},道具类型:{1},道具数量:{2},消耗原因:{3}", des, type, useAmount, key);
         CAppLogPrint.DCInfoFormat("DCItem.Consume--{0}", info);
     }
 

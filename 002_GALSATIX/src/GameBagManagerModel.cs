@@ -328,7 +328,7 @@ public class GameBagManagerModel : ModelBase
         if (Singleton<SceneManager>.Instance.InHallScene)
         {
             Dictionary<ulong, GameItem> items = GetItemWarpByBagCategory(EGameBag_Category.EGameBag_Debris);
-            int num = 0;
+            int readyDebrisCount = 0;
             foreach (KeyValuePair<ulong, GameItem> item in items)
             {
                 if (item.Value != null)
@@ -337,23 +337,23 @@ public class GameBagManagerModel : ModelBase
                     // A debris stack counts toward the Storage red dot once the owned amount
                     // reaches the amount its definition needs.
                     if (debris != null && debris != null && debris.OwnAmount >= debris.DebrisDefineData._iNeedNum)
-                        num++;
+                        readyDebrisCount++;
                 }
             }
             checkCarAdvanced();
-            GlobalUI.ResetFuncNews(EFuncOpen.Storage, num, false);
+            GlobalUI.ResetFuncNews(EFuncOpen.Storage, readyDebrisCount, false);
         }
     }
 
     /// <summary>
-    /// count is for equipment upgrades. count2 is for cars that can be advanced, or built from
+    /// upgradeCount is for equipment upgrades. advanceCount is for cars that can be advanced, or built from
     /// debris. TotalChange shows the sum. Example: 2 upgrades and 3 advances give 2, 3 and 5.
     /// </summary>
     private void checkCarAdvanced()
     {
-        int count = 0;
-        int count2 = 0;
-        for (int i = 0, count1 = TableInit.CarDataInfo.GetCarCount(); i < count1; ++i)
+        int upgradeCount = 0;
+        int advanceCount = 0;
+        for (int i = 0, carCount = TableInit.CarDataInfo.GetCarCount(); i < carCount; ++i)
         {
             int iTableId = TableInit.CarDataInfo.GetOriCarIdByIndex(i);
             CarItem item = null;
@@ -362,7 +362,7 @@ public class GameBagManagerModel : ModelBase
                 // A car the player does not own counts once enough of its debris is in the
                 // warehouse. This check does not depend on whether a function is open.
                 if (checkIsCanAdvanced(iTableId))
-                    count2++;
+                    advanceCount++;
             }
             else
             {
@@ -372,14 +372,14 @@ public class GameBagManagerModel : ModelBase
                 {
                     EPlayerCarStatus status = item.CheckPlayerCarStatus();
                     if (status == EPlayerCarStatus.CarAdvanced && GlobalUI.CheckIsFuncOpen(EFuncOpen.CarAdvanced, false))
-                        count2++;
+                        advanceCount++;
                     if (status == EPlayerCarStatus.EquipUpgrade && GlobalUI.CheckIsFuncOpen(EFuncOpen.EquipStrengthen, false))
-                        count++;
+                        upgradeCount++;
                 }
             }
         }
-        GlobalUI.ResetFuncNews(EFuncOpen.EquipStrengthen, count, false);
-        GlobalUI.ResetFuncNews(EFuncOpen.TotalChange, count + count2, false);
+        GlobalUI.ResetFuncNews(EFuncOpen.EquipStrengthen, upgradeCount, false);
+        GlobalUI.ResetFuncNews(EFuncOpen.TotalChange, upgradeCount + advanceCount, false);
     }
 
     /// <summary>
@@ -498,7 +498,7 @@ public class GameBagManagerModel : ModelBase
 
         Dictionary<ulong, GameItem> bag = _bagList[(int)ebagType].GetBag();
         int tmpMaxNum = _bagList[(int)ebagType].CurrentNum;
-        int tmpIndex = 0;
+        int newSlotCount = 0;
 
         List<KeyValuePair<int, GameItem>> tmpListItem = new List<KeyValuePair<int, GameItem>>();
 
@@ -529,11 +529,11 @@ public class GameBagManagerModel : ModelBase
             }
             else
             {
-                // tmpIndex counts the new slots needed so far. Example: with CurrentNum 999 and
+                // newSlotCount counts the new slots needed so far. Example: with CurrentNum 999 and
                 // 997 stacks held, the third new kind gives 999 < 997 + 3, so the whole list is
                 // refused.
-                tmpIndex++;
-                if (tmpMaxNum < bag.Count + tmpIndex)
+                newSlotCount++;
+                if (tmpMaxNum < bag.Count + newSlotCount)
                 {
                     bIsCanAdd = false;
                     break;
@@ -642,8 +642,8 @@ public class GameBagManagerModel : ModelBase
         if (gameItem.GetItemBaseData()._ItemSort == EItem_Sort.EItem_Sort_Car)
         {
             CarItem item = gameItem as CarItem;
-            int tmpindex = (gameItem as CarItem).CarDefineData._iOrder;
-            int tmpTableID = TableInit.CarDataInfo.GetCarIdByIndex(tmpindex);
+            int carOrder = (gameItem as CarItem).CarDefineData._iOrder;
+            int tmpTableID = TableInit.CarDataInfo.GetCarIdByIndex(carOrder);
             if (!_dicPlayerCar.ContainsKey(tmpTableID))
             {
                 _dicPlayerCar.Add(tmpTableID, gameItem as CarItem);
@@ -1007,11 +1007,11 @@ public class GameBagManagerModel : ModelBase
         int sameTableId = Singleton<ItemManager>.Instance.GetSameItemIdByTableID(iTableId);
         // false limits the search to the warehouse.
         Dictionary<ulong, GameItem> tmpwarehouseList = GetItemDicByItemSolt(itemSort, false);
-        int tempId = 0;
+        int itemSameId = 0;
         foreach (KeyValuePair<ulong, GameItem> pair in tmpwarehouseList)
         {
-            tempId = Singleton<ItemManager>.Instance.GetSameItemIdByTableID(pair.Value.GetItemTableId());
-            if (tempId == sameTableId)
+            itemSameId = Singleton<ItemManager>.Instance.GetSameItemIdByTableID(pair.Value.GetItemTableId());
+            if (itemSameId == sameTableId)
                 return true;
         }
         return false;
@@ -1154,12 +1154,12 @@ public class GameBagManagerModel : ModelBase
     {
         if (_dicPlayerCar == null || _dicPlayerCar.Count < 1)
             return null;
-        List<CarItem> temp = _dicPlayerCar.Values.ToList();
+        List<CarItem> playerCars = _dicPlayerCar.Values.ToList();
         // A draw from 0 to 1000 reduced by modulo over the car count. Example: 5 cars and a draw
         // of 737 give index 2.
         int index = Utils.Random(0, 1000);
-        index = index % temp.Count;
-        return temp[index];
+        index = index % playerCars.Count;
+        return playerCars[index];
     }
 
     public bool CheckItemIsCanApply(int iTableId)
@@ -1214,10 +1214,10 @@ public class GameBagManagerModel : ModelBase
             }
             else if (shopType == EShopType.WharfPoint && baseData._ItemSort == EItem_Sort.EItem_Sort_VipGift)
             {
-                foreach (sKeyValueInt tmp in _dic_materials[playerCarUniqueId])
+                foreach (sKeyValueInt material in _dic_materials[playerCarUniqueId])
                 {
-                    ItemBaseData temp = TableInit.ItemsInfo[tmp.key];
-                    if (temp != null && temp._Quality == baseData._Quality)
+                    ItemBaseData materialData = TableInit.ItemsInfo[material.key];
+                    if (materialData != null && materialData._Quality == baseData._Quality)
                     {
                         return 1;
                     }
@@ -1639,11 +1639,11 @@ public class GameBagManagerModel : ModelBase
 
         if (carItem.DicEquipSlot.ContainsKey(eslot))
         {
-            ulong temp = 0;
-            carItem.DicEquipSlot.TryGetValue(eslot, out temp);
+            ulong equipUniqueId = 0;
+            carItem.DicEquipSlot.TryGetValue(eslot, out equipUniqueId);
             // 0 in a slot means empty, so it is not listed.
-            if (temp > 0)
-                dic.Add(temp, GetItemByBagTypeAndUniqueID(EGameBag_Type.EGameBagType_Equip, temp));
+            if (equipUniqueId > 0)
+                dic.Add(equipUniqueId, GetItemByBagTypeAndUniqueID(EGameBag_Type.EGameBagType_Equip, equipUniqueId));
         }
         if (!bisOnlyEquip)
         {
@@ -1785,11 +1785,11 @@ public class GameBagManagerModel : ModelBase
         _listHaveCar.Sort(SortHaveCar);
         listNoHaveMaterial.Sort(SortHaveMaterial);
         listNotOpenYet.Sort(TableInit.CarDataInfo.SortByOrder);
-        int count2 = 0;
-        count2 = AddCarId(listNoHave, count2);
-        count2 = AddCarId(_listHaveCar, count2);
-        count2 = AddCarId(listNoHaveMaterial, count2);
-        count2 = AddCarId(listNotOpenYet, count2);
+        int nextPosition = 0;
+        nextPosition = AddCarId(listNoHave, nextPosition);
+        nextPosition = AddCarId(_listHaveCar, nextPosition);
+        nextPosition = AddCarId(listNoHaveMaterial, nextPosition);
+        nextPosition = AddCarId(listNotOpenYet, nextPosition);
         return true;
     }
 
@@ -1857,10 +1857,10 @@ public class GameBagManagerModel : ModelBase
     /// <summary>
     /// 进行结果排序
     /// </summary>
-    public int SortHaveCar(int index1, int index2)
+    public int SortHaveCar(int tableId1, int tableId2)
     {
-        ItemBaseData baseInfo1 = TableInit.ItemsInfo[index1];
-        ItemBaseData baseInfo2 = TableInit.ItemsInfo[index2];
+        ItemBaseData baseInfo1 = TableInit.ItemsInfo[tableId1];
+        ItemBaseData baseInfo2 = TableInit.ItemsInfo[tableId2];
         // Sorts by _iTire descending, then by score descending, then by _iOrder descending. Both
         // IDs must be owned cars, because the scores are read from them.
         if (baseInfo1._iTire > baseInfo2._iTire)
@@ -1870,8 +1870,8 @@ public class GameBagManagerModel : ModelBase
 
         CarItem item1 = null;
         CarItem item2 = null;
-        TryGetPlayerByTableId(index1, out item1);
-        TryGetPlayerByTableId(index2, out item2);
+        TryGetPlayerByTableId(tableId1, out item1);
+        TryGetPlayerByTableId(tableId2, out item2);
         int item1PRNum = item1.GetZHScorePoint();
         int item2PRNum = item2.GetZHScorePoint();
         if (item1PRNum > item2PRNum)
@@ -1879,18 +1879,18 @@ public class GameBagManagerModel : ModelBase
         if (item1PRNum < item2PRNum)
             return 1;
 
-        TableCarData data1 = TableInit.CarDataInfo[index1];
-        TableCarData data2 = TableInit.CarDataInfo[index2];
+        TableCarData data1 = TableInit.CarDataInfo[tableId1];
+        TableCarData data2 = TableInit.CarDataInfo[tableId2];
         return data2._iOrder.CompareTo(data1._iOrder);
     }
 
     /// <summary>
     /// 先按材料大小排序 根据材料排序品阶
     /// </summary>
-    public int SortHaveMaterial(int index1, int index2)
+    public int SortHaveMaterial(int tableId1, int tableId2)
     {
-        TableCarData data1 = TableInit.CarDataInfo[index1];
-        TableCarData data2 = TableInit.CarDataInfo[index2];
+        TableCarData data1 = TableInit.CarDataInfo[tableId1];
+        TableCarData data2 = TableInit.CarDataInfo[tableId2];
         GameItem item1 = GetItemByTableId(EGameBag_Type.EGameBagType_Warehouse, data1._iDebirsId);
         GameItem item2 = GetItemByTableId(EGameBag_Type.EGameBagType_Warehouse, data2._iDebirsId);
         // Sorts by owned debris descending, then by _iOrder descending. Both cars need debris in

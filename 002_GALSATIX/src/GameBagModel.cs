@@ -198,22 +198,22 @@ public class GameBagModel
                     }
                     else
                     {
-                        stItemInfo item1;
-                        item1= new stItemInfo();
-                        item1._iItemId = item.Value.GetItemTableId();
-                        item1._iItemNum = delInfo[i]._iItemNum - item.Value.OwnAmount;
-                        lackNum.Add(item1);
+                        stItemInfo shortItem;
+                        shortItem= new stItemInfo();
+                        shortItem._iItemId = item.Value.GetItemTableId();
+                        shortItem._iItemNum = delInfo[i]._iItemNum - item.Value.OwnAmount;
+                        lackNum.Add(shortItem);
                     }
                     break;
                 }
             }
             if (!bHaveItem)
             {
-                stItemInfo item2;
-                item2 = new stItemInfo();
-                item2._iItemId = delInfo[i]._iItemId;
-                item2._iItemNum = delInfo[i]._iItemNum;
-                lackNum.Add(item2);
+                stItemInfo missingItem;
+                missingItem = new stItemInfo();
+                missingItem._iItemId = delInfo[i]._iItemId;
+                missingItem._iItemNum = delInfo[i]._iItemNum;
+                lackNum.Add(missingItem);
             }
         }
         if (lackNum.Count != 0)
@@ -279,16 +279,16 @@ public class GameBagModel
         }
         foreach (var single in delInfoList)
         {
-            GameItem tmp = null;
-            _dicItemById.TryGetValue(single.Key, out tmp);
+            GameItem gameItem = null;
+            _dicItemById.TryGetValue(single.Key, out gameItem);
 
             // Example: 5 held minus 5 requested is 0, so the entry is removed and its id is
             // reported in delList.
-            tmp.OwnAmount -= single.Value;
-            if (tmp.OwnAmount <= 0)
+            gameItem.OwnAmount -= single.Value;
+            if (gameItem.OwnAmount <= 0)
             {
                 delList.Add(single.Key);
-                RemoveItem(tmp);
+                RemoveItem(gameItem);
             }
         }
         return EErrorCode.ErrorCode_Success;
@@ -314,13 +314,13 @@ public class GameBagModel
             return EErrorCode.ErrorCode_GameItemNotEnough;
         }
 
-        GameItem tmp = null;
-        _dicItemById.TryGetValue(ulItemId, out tmp);
+        GameItem gameItem = null;
+        _dicItemById.TryGetValue(ulItemId, out gameItem);
 
-        tmp.OwnAmount -= iNum;
-        if (tmp.OwnAmount <= 0)
+        gameItem.OwnAmount -= iNum;
+        if (gameItem.OwnAmount <= 0)
         {
-            RemoveItem(tmp);
+            RemoveItem(gameItem);
         }
         else
         {
