@@ -18,26 +18,26 @@ public class GameFinishTrigger : MonoBehaviour
 		{
 			return;
 		}
-		CarPhysics componentInParent = other.transform.GetComponentInParent<CarPhysics>();
-		if (componentInParent == null)
+		CarPhysics carPhysics = other.transform.GetComponentInParent<CarPhysics>();
+		if (carPhysics == null)
 		{
 			return;
 		}
-		if (!componentInParent.GetCarCharacter().IsMyself())
+		if (!carPhysics.GetCarCharacter().IsMyself())
 		{
 			return;
 		}
 		// Latched before the path check, so any later entries are ignored even when the path is
 		// missing.
 		isTrigger = true;
-		GALSATIXWayPointPath componentInParent2 = other.transform.GetComponentInParent<GALSATIXWayPointPath>();
-		if (componentInParent2 != null)
+		GALSATIXWayPointPath wayPointPath = other.transform.GetComponentInParent<GALSATIXWayPointPath>();
+		if (wayPointPath != null)
 		{
-			if (componentInParent2.IsFinish())
+			if (wayPointPath.IsFinish())
 			{
 				return;
 			}
-			componentInParent2.FinishGameFinish();
+			wayPointPath.FinishGameFinish();
 		}
 	}
 }

@@ -110,10 +110,10 @@ public class GameRoomHost : GameRoom
                 this.isHostMatser = false;
             }
 
-            PlayerInfoRoom tmp = this.GetPlayerById(hostId);
-            if (tmp != null)
+            PlayerInfoRoom hostPlayer = this.GetPlayerById(hostId);
+            if (hostPlayer != null)
             {
-                tmp.SetHost(true);
+                hostPlayer.SetHost(true);
             }
         }
 
@@ -229,9 +229,9 @@ public class GameRoomHost : GameRoom
             return null;
         if (this.listChatInfo.Count > index)
         {
-            int num2 = this.listChatInfo.Count - 1 - index;
-            num2 = num2 < 0 ? 0 : num2;
-            return this.listChatInfo[num2];
+            int chatIndex = this.listChatInfo.Count - 1 - index;
+            chatIndex = chatIndex < 0 ? 0 : chatIndex;
+            return this.listChatInfo[chatIndex];
         }
 
         return null;
@@ -263,16 +263,16 @@ public class GameRoomHost : GameRoom
             this.listChatInfo.RemoveAt(0);
         }
 
-        ChatInfo tmp = new ChatInfo();
-        tmp.playerId = playerId;
-        PlayerInfoRoom tmpInfo = GetPlayerById(playerId);
-        if (tmpInfo != null)
+        ChatInfo chatInfo = new ChatInfo();
+        chatInfo.playerId = playerId;
+        PlayerInfoRoom sender = GetPlayerById(playerId);
+        if (sender != null)
         {
-            tmp.playerName = tmpInfo.sPlayerName;
+            chatInfo.playerName = sender.sPlayerName;
         }
 
-        tmp.content = content;
-        this.listChatInfo.Add(tmp);
+        chatInfo.content = content;
+        this.listChatInfo.Add(chatInfo);
     }
 
     public void ResetStartTimer()

@@ -30,12 +30,12 @@ public class SurfaceTextureDedector{
         float[,,] cellMix = mTerData.GetAlphamaps(mapX, mapZ, 1, 1);
 
         // The third dimension holds one weight per terrain layer.
-        float[] cellMix2 =new float[cellMix.GetUpperBound(2) + 1];
-        for (int n = 0; n < cellMix2.Length; ++n)
+        float[] layerWeights =new float[cellMix.GetUpperBound(2) + 1];
+        for (int n = 0; n < layerWeights.Length; ++n)
         {
-            cellMix2[n] = cellMix[0, 0, n];
+            layerWeights[n] = cellMix[0, 0, n];
         }
-        return cellMix2;
+        return layerWeights;
     }
     /// <summary>
     /// On equal weights the lowest index wins; an all-zero mix returns 0.
