@@ -186,9 +186,9 @@ public class GameCarItem
     {
         // Atlas cell counts depend on whether this is the player's own car: 1 base cell and 2 mask
         // cells for self, 4 and 8 for other cars. The mask count is always twice the base count.
-        int w = IsSelf ? 1 : 4; int h = IsSelf ? 2 : w * 2;
-        base_tp = new TexturePacker(1024, 1024, w, CarData._strHOMName + "_Body"); 
-        mask_tp = new TexturePacker(1024, 1024, h, CarData._strHOMName + "_Mask"); 
+        int baseScale = IsSelf ? 1 : 4; int maskScale = IsSelf ? 2 : baseScale * 2;
+        base_tp = new TexturePacker(1024, 1024, baseScale, CarData._strHOMName + "_Body"); 
+        mask_tp = new TexturePacker(1024, 1024, maskScale, CarData._strHOMName + "_Mask"); 
         
         //copy textures
         foreach (var carPartItem in CarPartItems)
@@ -591,25 +591,25 @@ public class GameCarItem
             this.PartTreeList.Clear();
             var tAsset = ResourceManager.LoadResource<TextAsset>(assetPath, LoadedAssetType.AssetType_CarText);
             string[] partStrs = tAsset.text.SplitByChar('\n');
-            foreach (var str in partStrs)
+            foreach (var treeLine in partStrs)
             {
                 //body part
-                if (str.StartsWith(CarDataConfig.CarBodyStartString))
+                if (treeLine.StartsWith(CarDataConfig.CarBodyStartString))
                 {
-                    this.PartTreeList.Add(str);
+                    this.PartTreeList.Add(treeLine);
                 }
                 //wheel part
-                else if (str.StartsWith(CarDataConfig.CarWheelStartString))
+                else if (treeLine.StartsWith(CarDataConfig.CarWheelStartString))
                 {
                     // Each wheel line in the tree data is expanded once per wheel position by
                     // inserting the position after the first slash. A wheel line with no slash
                     // adds nothing.
                     foreach (var positionStr in CarDataConfig.CarWheelPositionKey)
                     {
-                        int firstSlashIndex = str.IndexOf("/");
+                        int firstSlashIndex = treeLine.IndexOf("/");
                         if (firstSlashIndex != -1)
                         {
-                            string newStr = str.Insert(firstSlashIndex + 1, positionStr + "/");
+                            string newStr = treeLine.Insert(firstSlashIndex + 1, positionStr + "/");
                             this.PartTreeList.Add(newStr);
                         }
                     }

@@ -228,15 +228,15 @@ public class GameCup : DBObject
         {
             return 0;
         }
-        int num = playerModel.m_baseInfo.CupMatchNum;
-        if (num <= consume.iTimes1)
+        int cupMatchNum = playerModel.m_baseInfo.CupMatchNum;
+        if (cupMatchNum <= consume.iTimes1)
         {
             foreach (var item in consume.dicConsume1)
             {
                 return item.Value;
             }
         }
-        if (num <= consume.iTimes2)
+        if (cupMatchNum <= consume.iTimes2)
         {
             foreach (var item in consume.dicConsume2)
             {

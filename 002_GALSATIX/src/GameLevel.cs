@@ -297,9 +297,9 @@ public class GameLevel : DBObject
     }
 
     /// <summary> 设置进入关卡次数(刷新关卡使用) </summary>
-    public void ResetEnterTimes(int num)
+    public void ResetEnterTimes(int resetTimes)
     {
-        _iResetTimes = num;
+        _iResetTimes = resetTimes;
         UpdateData(EDBKey_GameLevel.ResetTimes.ToString(), _iResetTimes);
         // The zero is staged here; SaveData then writes it with the new reset count.
         SetEnterTimes(0);
@@ -334,15 +334,15 @@ public class GameLevel : DBObject
                 listStar[i] = 1;
         }
 
-        int num = 0;
+        int starCount = 0;
         for (int i = 0, count = listStar.Count; i < count;++i )
         {
             if (listStar[i] > 0)
-                ++num;
+                ++starCount;
         }
 
         // The count is recounted from the flags, so it always matches them.
-        _iCurStarNum = num;
+        _iCurStarNum = starCount;
 
         SaveNewStar();
     }
@@ -461,7 +461,7 @@ public class GameLevel : DBObject
                 listStar.Add(0);
             }
         }
-        string s = string.Format("{0}|{1}|{2}", listStar[0], listStar[1], listStar[2]);
-        UpdateData(EDBKey_GameLevel.newStar.ToString(), s);
+        string starText = string.Format("{0}|{1}|{2}", listStar[0], listStar[1], listStar[2]);
+        UpdateData(EDBKey_GameLevel.newStar.ToString(), starText);
     }
 }

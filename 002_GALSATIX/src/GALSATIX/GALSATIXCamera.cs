@@ -991,15 +991,15 @@ namespace GALSATIX
                 // Sign follows whether the car moves along the camera's forward: forward gives
                 // +distance for a right wall, reversing flips it; the left side uses the opposite
                 // signs.
-                float tempFactor = Vector3.Dot(ActiveCarPhysics.VelocityVector, transform.forward) > 0.01f ? 1 : -1;
-                return tempFactor * hitInfo.distance;
+                float distanceSign = Vector3.Dot(ActiveCarPhysics.VelocityVector, transform.forward) > 0.01f ? 1 : -1;
+                return distanceSign * hitInfo.distance;
             }
 
             // Second in the left direction of the camera(left-to-right sense).
             if (Physics.Raycast(transform.position, -transform.right, out hitInfo, GALSATIXCameraConfigData.CameraAvoidWallDistance.x, DetectionLayerMask) && DetectionTagList.Contains(hitInfo.collider.tag))
             {
-                float tempFactor = Vector3.Dot(ActiveCarPhysics.VelocityVector, transform.forward) > 0.01f ? -1 : 1;
-                return tempFactor * hitInfo.distance;
+                float distanceSign = Vector3.Dot(ActiveCarPhysics.VelocityVector, transform.forward) > 0.01f ? -1 : 1;
+                return distanceSign * hitInfo.distance;
             }
 
             // No wall in range on either side gives 0.
