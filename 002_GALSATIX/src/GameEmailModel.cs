@@ -41,11 +41,11 @@ public class GameEmailModel : ModelBase
     {
         // Each mail saves its own record. Null values are skipped so one missing entry does not
         // stop the rest from saving.
-        foreach(KeyValuePair<UInt64, GameEmail> temp in _dicEmails)
+        foreach(KeyValuePair<UInt64, GameEmail> emailPair in _dicEmails)
         {
-            if(temp.Value != null)
+            if(emailPair.Value != null)
             {
-                temp.Value.SaveData();
+                emailPair.Value.SaveData();
             }
         }
     }
@@ -210,10 +210,9 @@ public class GameEmailModel : ModelBase
 
         foreach (KeyValuePair<UInt64, GameEmail> game in _dicEmails)
         {
-            GameEmail temp = game.Value;
             // The dictionary keys are already unique, so the Contains check never filters
             // anything. The result is in dictionary order, not display order.
-            if (temp.CheckCanReward() && !ulTempEmails.Contains(game.Key))
+            if (game.Value.CheckCanReward() && !ulTempEmails.Contains(game.Key))
             {
                 ulTempEmails.Add(game.Key);
             }
@@ -227,8 +226,7 @@ public class GameEmailModel : ModelBase
 
         foreach (KeyValuePair<UInt64, GameEmail> game in _dicEmails)
         {
-            GameEmail temp = game.Value;
-            if (temp.CheckCanDelete() && !ulTempEmails.Contains(game.Key))
+            if (game.Value.CheckCanDelete() && !ulTempEmails.Contains(game.Key))
             {
                 ulTempEmails.Add(game.Key);
             }
@@ -279,8 +277,7 @@ public class GameEmailModel : ModelBase
         // stays at 100.
         if(CheckEmainNum())
         {
-            UInt64 ulTemp = _listEmails[_listEmails.Count - 1];
-            DeleteGameEmail(ulTemp);
+            DeleteGameEmail(_listEmails[_listEmails.Count - 1]);
         }
 
         _dicEmails.Add(email.m_uId, email);

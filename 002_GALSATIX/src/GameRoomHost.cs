@@ -54,8 +54,7 @@ public class GameRoomHost : GameRoom
         this.iStartTimer = rmg.GetDataI("startTimer");
         UpdateTimerState();
         PlayerInfoRoom tmpInfo = null;
-        RecvMessage tmpRes = rmg.GetDataR("playerList");
-        foreach (RecvMessage item in tmpRes.GetDataO())
+        foreach (RecvMessage item in rmg.GetDataR("playerList").GetDataO())
         {
             tmpInfo = new PlayerInfoRoom();
             tmpInfo.InitData_S(item);

@@ -63,9 +63,7 @@ namespace GALSATIX
                 SampleData[cnt - 1] = Mathf.Clamp(t, -MaxAmplitude, MaxAmplitude);
                 sum += SampleData[cnt - 1];
             }
-            float retVal = (cnt <= 0) ? 0f : sum / cnt;
-
-            return retVal;
+            return (cnt <= 0) ? 0f : sum / cnt;
         }
     }
 }

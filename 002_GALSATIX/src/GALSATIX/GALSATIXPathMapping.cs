@@ -118,8 +118,7 @@ namespace GALSATIX
 
                 // Raycasting down from each waypoint keeps only points whose road below is roadGo;
                 // a waypoint missing WayPointItem would throw here.
-                bool hitFlag = Physics.Raycast(wpi.transform.position, _raycastDirection, out outHit, RaycastMaxLength,_roadLayerMask);
-                if (hitFlag
+                if (Physics.Raycast(wpi.transform.position, _raycastDirection, out outHit, RaycastMaxLength,_roadLayerMask)
                     && outHit.collider.gameObject == roadGo
                     && sqrMagnitude < nearestSqrDist
                     //至少与当前物体在同一条路上还不够，还有:
