@@ -1120,7 +1120,7 @@ public class GameBagManagerControl : ControlBase, EventManager.EventProcessInter
     {
         ENUM_ItemOpetate type = (ENUM_ItemOpetate)itemMes.GetDataI("OperateType");
         // Only operation types 0 to 3 are logged. Anything else is ignored.
-        if((int)type > 3 || (int)type<0)
+        if((int)type > (int)ENUM_ItemOpetate.Consume || (int)type<0)
         {
             CAppLogPrint.DebugFormat("道具打点操作类型出错，类型---{0}",type);
             return;

@@ -1581,7 +1581,7 @@ public class GameBagManagerModel : ModelBase
     public Dictionary<ulong, GameItem> GetItemWarpByBagCategory(EGameBag_Category eCategoryType)
     {
         // Index 0 is the warehouse, so fitted equipment is never included.
-        Dictionary<ulong, GameItem> dic = _bagList[0].GetItemWarpByBagCategory(eCategoryType);
+        Dictionary<ulong, GameItem> dic = _bagList[(int)EGameBag_Type.EGameBagType_Warehouse].GetItemWarpByBagCategory(eCategoryType);
 
         //排序
         List<KeyValuePair<ulong, GameItem>> list = new List<KeyValuePair<ulong, GameItem>>(dic);
@@ -1621,7 +1621,7 @@ public class GameBagManagerModel : ModelBase
         }
         else
         {
-            dic = _bagList[0].GetItemWarpByItemSort(eItemSort);
+            dic = _bagList[(int)EGameBag_Type.EGameBagType_Warehouse].GetItemWarpByItemSort(eItemSort);
         }
 
         return dic;
@@ -1647,7 +1647,7 @@ public class GameBagManagerModel : ModelBase
         }
         if (!bisOnlyEquip)
         {
-            Dictionary<ulong, GameItem> tmpDic = _bagList[0].GetItemWarpByItemSort(eItemSort);
+            Dictionary<ulong, GameItem> tmpDic = _bagList[(int)EGameBag_Type.EGameBagType_Warehouse].GetItemWarpByItemSort(eItemSort);
             foreach (KeyValuePair<ulong, GameItem> item in tmpDic)
             {
                 if (item.Value.GetItemSort() == eItemSort)
@@ -1685,7 +1685,7 @@ public class GameBagManagerModel : ModelBase
         }
         if (!bisOnlyEquip)
         {
-            Dictionary<ulong, GameItem> tmpDic = _bagList[0].GetItemWarpByItemSort(eItemSort);
+            Dictionary<ulong, GameItem> tmpDic = _bagList[(int)EGameBag_Type.EGameBagType_Warehouse].GetItemWarpByItemSort(eItemSort);
             foreach (KeyValuePair<ulong, GameItem> item in tmpDic)
             {
                 if (item.Value.GetItemSort() == eItemSort)

@@ -639,7 +639,7 @@ public class GameCarItem
 					if (null != facadeEquip)
 					{
 						//sur,tail,inline
-						if (eGameCarPartSubType.Surrounding == subType && 0 == (int)(facadeEquip._Slot) )
+						if (eGameCarPartSubType.Surrounding == subType && EEquipFacade_Slot.EFacadeSlot_BodyKit == facadeEquip._Slot )
 						{
 							return itemID;
 						}

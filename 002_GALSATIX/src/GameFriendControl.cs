@@ -566,7 +566,7 @@ public class GameFriendControl : ControlBase
         {
             // Code 119 is shown as a friend-list-full dialog. Any other code shows the enum name
             // as a warning.
-            if(iRes == 119)
+            if(iRes == (int)EErrorCode.eid_selfFriendMore)
             {
                 UIPublicManager.OpenDialogOKAndCancel(null, null, EDialog2.AddFriend, "UIAchievementPanel_tip_FriendFull", "UIAchievementPanel_tip_FriendFull_text");
             }

@@ -6,9 +6,9 @@ using UnityEngine;
 public class GameMoney : DBObject
 {
     /// <summary>
-    /// Size 11 must match the type count used by the loops and the range check.
+    /// One slot per type below EconomicType_Max, the count the loops and the range check use.
     /// </summary>
-    private int[] m_iMoney = new int[11];
+    private int[] m_iMoney = new int[(int)EEconomic_Type.EconomicType_Max];
 	public GameMoney()
 	{
         
@@ -36,7 +36,7 @@ public class GameMoney : DBObject
     {
         // Assumes EconomicType_Diamond is the lowest stored type; types below it are never loaded
         // or saved.
-        for (EEconomic_Type eType = EEconomic_Type.EconomicType_Diamond; (int)eType < 11; eType++)
+        for (EEconomic_Type eType = EEconomic_Type.EconomicType_Diamond; (int)eType < (int)EEconomic_Type.EconomicType_Max; eType++)
         {
             m_iMoney[(int)eType] = GetDataI(eType.ToString());
         }
@@ -45,7 +45,7 @@ public class GameMoney : DBObject
 
     public override bool InjectDBData()
     {
-        for (EEconomic_Type eType = EEconomic_Type.EconomicType_Diamond; (int)eType < 11; eType++)
+        for (EEconomic_Type eType = EEconomic_Type.EconomicType_Diamond; (int)eType < (int)EEconomic_Type.EconomicType_Max; eType++)
         {
             UpdateData(eType.ToString(), m_iMoney[(int)eType]);
         }
@@ -117,7 +117,7 @@ public class GameMoney : DBObject
 
     private bool checkEconomicType(EEconomic_Type id)
     {
-        if ((int)id <= -1 || (int)id >= 11)
+        if ((int)id <= (int)EEconomic_Type.EconomicType_Start || (int)id >= (int)EEconomic_Type.EconomicType_Max)
         {
             return false;
         }

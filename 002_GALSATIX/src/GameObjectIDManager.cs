@@ -9,7 +9,7 @@ public class GameObjectIDManager : Singleton<GameObjectIDManager>
 
     public GameObjectIDManager()
     {
-        m_sequence = new ushort[7];
+        m_sequence = new ushort[(int)EGameObject_Type.GameObjectType_Max];
     }
 
     public void Init()
@@ -25,7 +25,7 @@ public class GameObjectIDManager : Singleton<GameObjectIDManager>
         if (curTimestamp > m_timestamp)
         {
             m_timestamp = curTimestamp;
-            for (int i = 0; i < 7; i++)
+            for (int i = 0; i < (int)EGameObject_Type.GameObjectType_Max; i++)
             {
                 m_sequence[i] = 0;
             }
@@ -36,7 +36,7 @@ public class GameObjectIDManager : Singleton<GameObjectIDManager>
     {
         // Out-of-range types fall back to the None slot so the sequence array index stays within
         // 0..6.
-        if ((int)type < 0 || (int)type >= 7)
+        if ((int)type < 0 || (int)type >= (int)EGameObject_Type.GameObjectType_Max)
         {
             type = EGameObject_Type.GameObjectType_None;
         }

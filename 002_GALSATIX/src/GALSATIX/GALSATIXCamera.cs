@@ -796,7 +796,7 @@ namespace GALSATIX
 
             // Cycles only the first three styles; the virtual style is never reached from here and
             // 3 wraps to the first style.
-            if ((int)CameraViewStyle >= 3)
+            if ((int)CameraViewStyle >= (int)eGALSATIXCameraViewStyle.MaxValue)
             {
                 CameraViewStyle = eGALSATIXCameraViewStyle.ActionStyle;
             }
