@@ -22,7 +22,7 @@ namespace GALSATIX
         protected float                                 _relaxedRoadLaneFineTuringTimer = 0.0f;             /// 当做车道平滑计时器
 		protected Transform 							_cacheTransform = null;
 		
-        // JIRA 5044.更换NOS后，在当前Nitro消失前拾取将会导致当前Nitro的计量被中断。周围如果没有Nitro且玩家为最前车辆时，NPC会进入停滞状态。
+        // 更换NOS后，在当前Nitro消失前拾取将会导致当前Nitro的计量被中断。周围如果没有Nitro且玩家为最前车辆时，NPC会进入停滞状态。
         // 现象修复：保证任意时刻最多只会有一辆车会接近一个nitro，不然有其他车检测到了已经被接近的nitro，也会去头铁（原来的做法是检测到nitro就去吃，可以修改为满足吃nitro条件但是nitro没被其他车靠近后方能去吃nitro）
         private GameObject                              _targetNitroGameObject; 
         
