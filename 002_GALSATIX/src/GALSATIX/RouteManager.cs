@@ -269,7 +269,7 @@ namespace GALSATIX{
 						// building the graph costs O(n³).
 						if (IsIConnectToJ(i, j) > 0)
 						{
-							graph.EdgeData.Add(new KeyValuePair<int, int>(i, j), (int)IsIConnectToJ(i, j));
+							graph.EdgeData.Add(new KeyValuePair<int, int>(i, j), IsIConnectToJ(i, j));
 						}
 					}
 				}
