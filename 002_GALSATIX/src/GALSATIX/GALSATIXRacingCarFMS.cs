@@ -52,56 +52,56 @@ namespace GALSATIX
 		/// </summary>
 		virtual protected void MakeFMS() {
 			// 正常驾驶状态
-			GALSATIXNormalDrivingState state0 = new GALSATIXNormalDrivingState () ;
+			GALSATIXNormalDrivingState normalDrivingState = new GALSATIXNormalDrivingState () ;
 			// Each AddTransition maps a trigger to a target state ID; a trigger not registered for
 			// the current state is handled by PerformTransition.
-			state0.AddTransition (eTransition.ForwardRangeHaveCar, eFMSStateID.OvertakeCar) ;
-			state0.AddTransition (eTransition.ForwardRangeHaveNitro, eFMSStateID.Nitro) ;
-			state0.AddTransition (eTransition.SideCollision, eFMSStateID.SideCollision) ;
-			state0.AddTransition (eTransition.Jumping, eFMSStateID.Jumping) ;
+			normalDrivingState.AddTransition (eTransition.ForwardRangeHaveCar, eFMSStateID.OvertakeCar) ;
+			normalDrivingState.AddTransition (eTransition.ForwardRangeHaveNitro, eFMSStateID.Nitro) ;
+			normalDrivingState.AddTransition (eTransition.SideCollision, eFMSStateID.SideCollision) ;
+			normalDrivingState.AddTransition (eTransition.Jumping, eFMSStateID.Jumping) ;
 			// The target ID is spelled Destoyed, the enum name as it stands.
-			state0.AddTransition (eTransition.Destroyed, eFMSStateID.Destoyed) ;
-			state0.AddTransition (eTransition.OvertakeTestingFailed, eFMSStateID.DecelerationWaiting) ;
+			normalDrivingState.AddTransition (eTransition.Destroyed, eFMSStateID.Destoyed) ;
+			normalDrivingState.AddTransition (eTransition.OvertakeTestingFailed, eFMSStateID.DecelerationWaiting) ;
 
 			// 超车状态
-			GALSATIXOvertakeState state1 = new GALSATIXOvertakeState () ;
-			state1.AddTransition(eTransition.OvertakeFinish, eFMSStateID.NormalDriving) ;
-			state1.AddTransition (eTransition.Jumping, eFMSStateID.Jumping) ;
-			state1.AddTransition (eTransition.Destroyed, eFMSStateID.Destoyed) ;
-			state1.AddTransition (eTransition.OvertakeTestingFailed, eFMSStateID.DecelerationWaiting) ;
+			GALSATIXOvertakeState overtakeState = new GALSATIXOvertakeState () ;
+			overtakeState.AddTransition(eTransition.OvertakeFinish, eFMSStateID.NormalDriving) ;
+			overtakeState.AddTransition (eTransition.Jumping, eFMSStateID.Jumping) ;
+			overtakeState.AddTransition (eTransition.Destroyed, eFMSStateID.Destoyed) ;
+			overtakeState.AddTransition (eTransition.OvertakeTestingFailed, eFMSStateID.DecelerationWaiting) ;
 
 			// 车辆碰撞状态
-			GALSATIXSideCollsionState state2 = new GALSATIXSideCollsionState () ;
-			state2.AddTransition(eTransition.SideSepration, eFMSStateID.NormalDriving) ;
-			state2.AddTransition (eTransition.Destroyed, eFMSStateID.Destoyed) ;
-			state2.AddTransition (eTransition.Jumping, eFMSStateID.Jumping) ;
+			GALSATIXSideCollsionState sideCollisionState = new GALSATIXSideCollsionState () ;
+			sideCollisionState.AddTransition(eTransition.SideSepration, eFMSStateID.NormalDriving) ;
+			sideCollisionState.AddTransition (eTransition.Destroyed, eFMSStateID.Destoyed) ;
+			sideCollisionState.AddTransition (eTransition.Jumping, eFMSStateID.Jumping) ;
 
 			// 氮气状态
-			GALSATIXNitroState state3 = new GALSATIXNitroState () ;
-			state3.AddTransition (eTransition.ForwardRangeDisapperanceNitro, eFMSStateID.NormalDriving);
-			state3.AddTransition (eTransition.Destroyed, eFMSStateID.Destoyed) ;
-			state3.AddTransition (eTransition.Jumping, eFMSStateID.Jumping) ;
+			GALSATIXNitroState nitroState = new GALSATIXNitroState () ;
+			nitroState.AddTransition (eTransition.ForwardRangeDisapperanceNitro, eFMSStateID.NormalDriving);
+			nitroState.AddTransition (eTransition.Destroyed, eFMSStateID.Destoyed) ;
+			nitroState.AddTransition (eTransition.Jumping, eFMSStateID.Jumping) ;
 
 			// 跳跃状态
-			GALSATIXJumpingState state4 = new GALSATIXJumpingState () ;
-			state4.AddTransition(eTransition.OnFloor, eFMSStateID.NormalDriving) ;
-			state4.AddTransition (eTransition.Destroyed, eFMSStateID.Destoyed) ;
+			GALSATIXJumpingState jumpingState = new GALSATIXJumpingState () ;
+			jumpingState.AddTransition(eTransition.OnFloor, eFMSStateID.NormalDriving) ;
+			jumpingState.AddTransition (eTransition.Destroyed, eFMSStateID.Destoyed) ;
 
 			// 破损状态
-			GALSATIXDestroyedState state5 = new GALSATIXDestroyedState () ;
-			state5.AddTransition (eTransition.ResetFinish, eFMSStateID.NormalDriving) ;
+			GALSATIXDestroyedState destroyedState = new GALSATIXDestroyedState () ;
+			destroyedState.AddTransition (eTransition.ResetFinish, eFMSStateID.NormalDriving) ;
 
 			// 减速等待状态
-			GALSATIXDecelerationWaitingState state6 = new GALSATIXDecelerationWaitingState () ;
-			state6.AddTransition (eTransition.OvertakeTestingSuccess, eFMSStateID.NormalDriving) ;
+			GALSATIXDecelerationWaitingState decelerationWaitingState = new GALSATIXDecelerationWaitingState () ;
+			decelerationWaitingState.AddTransition (eTransition.OvertakeTestingSuccess, eFMSStateID.NormalDriving) ;
 
-			AddState (state0) ;
-			AddState (state1) ;
-			AddState (state2) ;
-			AddState (state3) ;
-			AddState (state4) ;
-			AddState (state5) ;
-			AddState (state6) ;
+			AddState (normalDrivingState) ;
+			AddState (overtakeState) ;
+			AddState (sideCollisionState) ;
+			AddState (nitroState) ;
+			AddState (jumpingState) ;
+			AddState (destroyedState) ;
+			AddState (decelerationWaitingState) ;
 		}
 
 		public void SetTransition(eTransition trans) {

@@ -50,7 +50,7 @@ namespace GALSATIX{
          * @param routeDataFileName the route data file, or empty to calculate all the paths
          */
         public static void InitRouteManager(Transform RootWPManager, string routeDataFileName) {
-            float time1 = Time.realtimeSinceStartup;
+            float startTime = Time.realtimeSinceStartup;
 			
 			WayNodeDic = new Dictionary<string, WayPointItem>();
 			AllFullPaths = new List<RouteItem>();
@@ -104,7 +104,7 @@ namespace GALSATIX{
 			//Calculate all the path from start to end!
 			SetAllFullPaths(routeDataFileName);
 			
-			CAppLogPrint.InfoFormat("此次全路径规划花费的时间为:{0}s", Time.realtimeSinceStartup - time1);
+			CAppLogPrint.InfoFormat("此次全路径规划花费的时间为:{0}s", Time.realtimeSinceStartup - startTime);
 			// Logged estimate only, Count² × 32 bytes / 1024; for example 100 routes gives 312.5k.
 			CAppLogPrint.InfoFormat("此次全路径规划占用内存为:{0}k", (AllFullPaths.Count*AllFullPaths.Count*4.0f*8.0f)/1024.0f);
         }
@@ -519,9 +519,9 @@ namespace GALSATIX{
                 {
                     curRatio = curLength / kv.Value.totalLength;
                 }
-                foreach (var item2 in kv.Value.listIds)
+                foreach (var branchPoint in kv.Value.listIds)
                 {
-                    item2.SetRouteLengthRatio(curRatio);
+                    branchPoint.SetRouteLengthRatio(curRatio);
                 }
             }
         }

@@ -366,20 +366,20 @@ namespace GALSATIX
             List<GALSATIXWayPointData> oneWaypointData = new List<GALSATIXWayPointData>();
 
 
-            WayPointItem wpItem2 = _wayPointList[preIndex].GetComponent<WayPointItem>();
+            WayPointItem currentWp = _wayPointList[preIndex].GetComponent<WayPointItem>();
 
             if (preIndex < _wayPointList.Count - 1)
             {
                 WayPointItem nextWp = _wayPointList[preIndex + 1].GetComponent<WayPointItem>();
 
-                if (!wpItem2.InterpolationDataDic.ContainsKey(nextWp))
+                if (!currentWp.InterpolationDataDic.ContainsKey(nextWp))
                 {
-                    wpItem2.InterpolationDataDic.Add(nextWp, new List<GALSATIXWayPointData>());
+                    currentWp.InterpolationDataDic.Add(nextWp, new List<GALSATIXWayPointData>());
                 }
 
-                var keyPointData = GetOneInterpolationData(true, toalSegIndex, 0, wpItem2, nextWp, ePathDirection.Positive);
+                var keyPointData = GetOneInterpolationData(true, toalSegIndex, 0, currentWp, nextWp, ePathDirection.Positive);
 
-                wpItem2.WayPointData = keyPointData;
+                currentWp.WayPointData = keyPointData;
 
                 oneWaypointData.Add(keyPointData);
 
@@ -390,11 +390,11 @@ namespace GALSATIX
                         // In-between data is cached per neighbour, so a repeat call before
                         // ClearInterpolationData finds the list filled and returns key segments
                         // only.
-                        if (wpItem2.InterpolationDataDic[nextWp].Count < s)
+                        if (currentWp.InterpolationDataDic[nextWp].Count < s)
                         {
-                            var normalData = GetOneInterpolationData(false, toalSegIndex + s, s, wpItem2, nextWp, ePathDirection.Positive);
+                            var normalData = GetOneInterpolationData(false, toalSegIndex + s, s, currentWp, nextWp, ePathDirection.Positive);
 
-                            wpItem2.InterpolationDataDic[nextWp].Add(normalData);
+                            currentWp.InterpolationDataDic[nextWp].Add(normalData);
 
                             oneWaypointData.Add(normalData);
                         }
@@ -426,20 +426,20 @@ namespace GALSATIX
             int biggerListIndex = _wayPointList.Count - 1 - preIndex;
 
 
-            WayPointItem wpItem2 = _wayPointList[biggerListIndex].GetComponent<WayPointItem>();
+            WayPointItem currentWp = _wayPointList[biggerListIndex].GetComponent<WayPointItem>();
 
             if (biggerListIndex > 0)
             {
                 WayPointItem lastWp = _wayPointList[biggerListIndex - 1].GetComponent<WayPointItem>();
 
-                if (!wpItem2.InterpolationDataDic.ContainsKey(lastWp))
+                if (!currentWp.InterpolationDataDic.ContainsKey(lastWp))
                 {
-                    wpItem2.InterpolationDataDic.Add(lastWp, new List<GALSATIXWayPointData>());
+                    currentWp.InterpolationDataDic.Add(lastWp, new List<GALSATIXWayPointData>());
                 }
 
-                var keyPointData = GetOneInterpolationData(true, toalSegIndex, 0, wpItem2, lastWp, ePathDirection.Opposite);
+                var keyPointData = GetOneInterpolationData(true, toalSegIndex, 0, currentWp, lastWp, ePathDirection.Opposite);
 
-                wpItem2.WayPointData = keyPointData;
+                currentWp.WayPointData = keyPointData;
 
                 oneWaypointData.Add(keyPointData);
 
@@ -447,11 +447,11 @@ namespace GALSATIX
                 {
                     for (int s = 1; s < SoftMarkedCount; s++)
                     {
-                        if (wpItem2.InterpolationDataDic[lastWp].Count < s)
+                        if (currentWp.InterpolationDataDic[lastWp].Count < s)
                         {
-                            var normalData = GetOneInterpolationData(false, toalSegIndex + s, s, wpItem2, lastWp, ePathDirection.Opposite);
+                            var normalData = GetOneInterpolationData(false, toalSegIndex + s, s, currentWp, lastWp, ePathDirection.Opposite);
 
-                            wpItem2.InterpolationDataDic[lastWp].Add(normalData);
+                            currentWp.InterpolationDataDic[lastWp].Add(normalData);
 
                             oneWaypointData.Add(normalData);
                         }
