@@ -310,31 +310,31 @@ public class GameFriendControl : ControlBase
     /// <summary>
     /// 请求-领取好友赠送的汽油
     /// </summary>
-    public void OnGasOP(ERequestGas eGas, List<ulong> listTmp, System.Action<ResponseBase> action)
+    public void OnGasOP(ERequestGas eGas, List<ulong> friendIds, System.Action<ResponseBase> action)
     {
         _NetClientCall = action;
         UIPublicManager.OpenDialogLoading(string.Empty);
         // Only CanLingQu falls back to the model's claimable list when none is given. Other types
-        // with a null list throw at listTmp.Count.
-        if (listTmp == null && (eGas == ERequestGas.CanLingQu))
+        // with a null list throw at friendIds.Count.
+        if (friendIds == null && (eGas == ERequestGas.CanLingQu))
         {
-            listTmp = friendModel.GetCanLingQuList();
+            friendIds = friendModel.GetCanLingQuList();
         }
-        LogInfo("领取好友赠送的汽油 好友状态：{0}，汽油数量：{1}，好友数量：{2}", eGas, 1, listTmp.Count);
+        LogInfo("领取好友赠送的汽油 好友状态：{0}，汽油数量：{1}，好友数量：{2}", eGas, 1, friendIds.Count);
 
         _ListTemp.Clear();
         // The request list is copied, so the reply handler can mark these same friends even if the
         // caller's list changes.
-        _ListTemp.AddRange(listTmp);
+        _ListTemp.AddRange(friendIds);
         m_packet.AddPacket("iType", (int)eGas);
         m_packet.AddPacket("gascount", 1);
-        m_packet.AddPacket("count", listTmp.Count);
-        for (int i = 0; i < listTmp.Count; ++i)
+        m_packet.AddPacket("count", friendIds.Count);
+        for (int i = 0; i < friendIds.Count; ++i)
         {
             // Ids are sent as numbered keys friendId0, friendId1 and so on, with "count" giving
             // how many there are.
-            m_packet.AddPacket("friendId" + i, listTmp[i]);
-            LogInfo("领取好友赠送的汽油 好友id :{0}", listTmp[i]);
+            m_packet.AddPacket("friendId" + i, friendIds[i]);
+            LogInfo("领取好友赠送的汽油 好友id :{0}", friendIds[i]);
         }
         m_packet.SendPacket("AskGas");
     }
@@ -342,26 +342,26 @@ public class GameFriendControl : ControlBase
     /// <summary>
     /// 请求-支援好友汽油
     /// </summary>
-    public void OnHelpFriend(List<ulong> listGF, System.Action<ResponseBase> action)
+    public void OnHelpFriend(List<ulong> friendIds, System.Action<ResponseBase> action)
     {
         _NetClientCall = action;
         UIPublicManager.OpenDialogLoading(string.Empty);
-        if (listGF == null)
+        if (friendIds == null)
         {
             // A null list means helping every friend the model currently marks as helpable.
-            listGF = friendModel.GetCanHelpList();
+            friendIds = friendModel.GetCanHelpList();
         }
 
-        LogInfo("支援好友汽油 支援好友数量：{0}", listGF.Count);
+        LogInfo("支援好友汽油 支援好友数量：{0}", friendIds.Count);
         _ListTemp.Clear();
-        _ListTemp.AddRange(listGF);
+        _ListTemp.AddRange(friendIds);
         m_packet.AddPacket("iType", (int)ERequestGas.Help);
         m_packet.AddPacket("gascount", 1);
-        m_packet.AddPacket("count", listGF.Count);
-        for (int i = 0; i < listGF.Count; ++i)
+        m_packet.AddPacket("count", friendIds.Count);
+        for (int i = 0; i < friendIds.Count; ++i)
         {
-            m_packet.AddPacket("friendId" + i, listGF[i]);
-            LogInfo("支援好友汽油 支援好友id：{0}", listGF[i]);
+            m_packet.AddPacket("friendId" + i, friendIds[i]);
+            LogInfo("支援好友汽油 支援好友id：{0}", friendIds[i]);
         }
         m_packet.SendPacket("AskGas");
     }
@@ -479,9 +479,9 @@ public class GameFriendControl : ControlBase
     public void OtherApplayAddFriendFromWeb(RecvMessage mes)
     {
         LogInfo("GameFriendControl  别人申请加好友:" + mes.LogInfo());
-        foreach (RecvMessage temp in mes.GetDataO())
+        foreach (RecvMessage applyMes in mes.GetDataO())
         {
-            UInt64 ulId = temp.GetDataUL("Id");
+            UInt64 ulId = applyMes.GetDataUL("Id");
             if (ulId == 0)
             {
                 continue;
@@ -593,15 +593,15 @@ public class GameFriendControl : ControlBase
     public void DeleteFriendRetFromWeb(RecvMessage info)
     {
         LogInfo("GameFriendControl  删除好友得到的服务器返回:" + info.LogInfo());
-        foreach (RecvMessage temp in info.GetDataO())
+        foreach (RecvMessage entryMes in info.GetDataO())
         {
-            int iRes2 = temp.GetDataI("ret");
-            UInt64 playerId2 = temp.GetDataUL("playerId");
+            int iRes2 = entryMes.GetDataI("ret");
+            UInt64 entryPlayerId = entryMes.GetDataUL("playerId");
             // Handles a batch of removals, and then a single playerId at the top level. Either
             // form may be present.
-            friendModel.DeleteFriend(EFriendType.MyFriend, playerId2);
+            friendModel.DeleteFriend(EFriendType.MyFriend, entryPlayerId);
 
-            if (otherModel._ulId.Equals(playerId2.ToString()))
+            if (otherModel._ulId.Equals(entryPlayerId.ToString()))
             {
                 otherModel._eRelationType = EPlayerType.EPlayer_Other;
             }
@@ -638,11 +638,11 @@ public class GameFriendControl : ControlBase
     {
         LogInfo("GameFriendControl  添加黑名单得到的服务器返回:" + mes.LogInfo());
         int iRes = 0;
-        foreach (RecvMessage temp in mes.GetDataO())
+        foreach (RecvMessage entryMes in mes.GetDataO())
         {
-            int iType = temp.GetDataI("type");
-            UInt64 playerId = temp.GetDataUL("friendId");
-            iRes = temp.GetDataI("retCode");
+            int iType = entryMes.GetDataI("type");
+            UInt64 playerId = entryMes.GetDataUL("friendId");
+            iRes = entryMes.GetDataI("retCode");
             if(iRes != 0)
             {
                 // Code 119 on a blacklist entry is handled like a removal: the player is dropped
@@ -697,9 +697,9 @@ public class GameFriendControl : ControlBase
                 GameFriend _friend = friendModel.GetFriendPlayerInfo(playerId);
                 if(_friend != null)
                 {
-                    int iData = temp.GetDataI("eGasStatus");
+                    int iData = entryMes.GetDataI("eGasStatus");
                     _friend.SetGasStatus((ERequestGas)iData);
-                    iData = temp.GetDataI("eFriendHelp");
+                    iData = entryMes.GetDataI("eFriendHelp");
                     _friend.SetfriendHelp((EFriendHelp)iData);
                 }
             }
@@ -826,15 +826,15 @@ public class GameFriendControl : ControlBase
             {
                 otherModel.ReceiveWebBaseInfo(owner);
 
-                EPlayerType eTemp = EPlayerType.EPlayer_Max;
+                EPlayerType playerType = EPlayerType.EPlayer_Max;
                 foreach (RecvMessage searchFriend in owner.GetDataO())
                 {
-                    eTemp = (EPlayerType)searchFriend.GetDataI("PlayerType");
+                    playerType = (EPlayerType)searchFriend.GetDataI("PlayerType");
                     break;
                 }
                 // Only strangers are also put into the search list, so they can be offered an
                 // add-friend action.
-                if(eTemp == EPlayerType.EPlayer_Other)
+                if(playerType == EPlayerType.EPlayer_Other)
                 {
                     friendModel.ReceiveWebInfo(EFriendType.Search, owner, true);
                 }
@@ -870,11 +870,11 @@ public class GameFriendControl : ControlBase
             {
                 return;
             }
-            UInt64 other = rec.GetDataUL("Id");
-            List<UInt64> listTemp = new List<ulong>();
-            listTemp.Add(other);
+            UInt64 friendId = rec.GetDataUL("Id");
+            List<UInt64> friendIds = new List<ulong>();
+            friendIds.Add(friendId);
 
-            friendModel.SetGasState(ERequestGas.CanLingQu, listTemp, 1);
+            friendModel.SetGasState(ERequestGas.CanLingQu, friendIds, 1);
 
             // Each gift sets both badges to 1 rather than counting them up.
             GlobalUI.ResetFuncNews(EFuncOpen.FriendGetGas, 1);

@@ -582,22 +582,22 @@ public class GameFriendModel : ModelBase
     /// 设置赠送体力状态
     /// </summary>
     /// <param name="eGas"></param>
-    /// <param name="listF"></param>
-    public void SetGasState(ERequestGas eGas, List<ulong> listF, int num)
+    /// <param name="friendIds"></param>
+    public void SetGasState(ERequestGas eGas, List<ulong> friendIds, int maxCount)
     {
-        // A num of -1 means no limit; otherwise the first num ids are walked, counting ids without
-        // a record too. For example, num 3 over 5 ids touches at most the first 3.
+        // A maxCount of -1 means no limit; otherwise the first maxCount ids are walked, counting
+        // ids without a record too. For example, maxCount 3 over 5 ids touches at most the first 3.
         int count = 0;
-        foreach (ulong id in listF)
+        foreach (ulong id in friendIds)
         {
-            GameFriend f = GetFriendPlayerInfo(id);
-            if (f != null)
+            GameFriend friend = GetFriendPlayerInfo(id);
+            if (friend != null)
             {
-                f.SetGasStatus(eGas);
+                friend.SetGasStatus(eGas);
             }
-            if (num != -1)
+            if (maxCount != -1)
             {
-                if (++count >= num)
+                if (++count >= maxCount)
                 {
                     break;
                 }
@@ -610,21 +610,21 @@ public class GameFriendModel : ModelBase
     /// 设置帮助状态
     /// </summary>
     /// <param name="eHelp"></param>
-    /// <param name="listF"></param>
-    /// <param name="num"></param>
-    public void SetHelpState(EFriendHelp eHelp, List<ulong> listF, int num)
+    /// <param name="friendIds"></param>
+    /// <param name="maxCount"></param>
+    public void SetHelpState(EFriendHelp eHelp, List<ulong> friendIds, int maxCount)
     {
         int count = 0;
-        foreach (ulong id in listF)
+        foreach (ulong id in friendIds)
         {
-            GameFriend f = GetFriendPlayerInfo(id);
-            if (f != null)
+            GameFriend friend = GetFriendPlayerInfo(id);
+            if (friend != null)
             {
-                f.SetfriendHelp(eHelp);
+                friend.SetfriendHelp(eHelp);
             }
-            if (num != -1)
+            if (maxCount != -1)
             {
-                if (++count >= num)
+                if (++count >= maxCount)
                 {
                     break;
                 }

@@ -60,10 +60,10 @@ namespace GALSATIX
                 return;
             }
 
-            var or = col.gameObject.GetComponent<GALSATIXRoadMappingItem>();
-            if (null != or)
+            var roadMapping = col.gameObject.GetComponent<GALSATIXRoadMappingItem>();
+            if (null != roadMapping)
             {
-                WayPointItem point = or.SelectNearestPoint(transform.position);
+                WayPointItem point = roadMapping.SelectNearestPoint(transform.position);
                 if (point == null)
                 {
                     return;
@@ -71,11 +71,11 @@ namespace GALSATIX
                 // On a road whose manager name contains "_branch", a previous node whose NodeID
                 // contains that manager's name is preferred, so the racer stays mapped onto the
                 // branch instead of the main road.
-                if (point.LastWayNodeList != null && or.WPManager.name.Contains("_branch"))
+                if (point.LastWayNodeList != null && roadMapping.WPManager.name.Contains("_branch"))
                 {
                     foreach (var node in point.LastWayNodeList)
                     {
-                        if (node.NodeID.Contains(or.WPManager.name))
+                        if (node.NodeID.Contains(roadMapping.WPManager.name))
                         {
                             _wpPath.RoadMapping(point, node);
                             return;

@@ -192,9 +192,9 @@ namespace GALSATIX
 						dicBranch[name].startId = WayPointList[i-1].NodeID;
 						for(int j=0; j< 4; j++)
 						{
-							GALSATIXWayPointData id = PointDataList[(PointDataList.Count - 1 - j)];
-							dicBranch[name].listIds.Add(id);
-							dicBranch[name].totalLength += id.SegmentLength;
+							GALSATIXWayPointData pointData = PointDataList[(PointDataList.Count - 1 - j)];
+							dicBranch[name].listIds.Add(pointData);
+							dicBranch[name].totalLength += pointData.SegmentLength;
 						}
 					}
                     isCreate = true;
