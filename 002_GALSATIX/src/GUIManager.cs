@@ -844,7 +844,7 @@ public class GUIManager : Singleton<GUIManager>
 
     void ShowViewUI(UIBase frame, params object[] args)
     {
-        bool uiFlag = false;
+        bool viewUIFound = false;
 
         RemoveStack(frame.name);
         // This walks from the top down; the first full view found is stacked and hidden with
@@ -853,9 +853,9 @@ public class GUIManager : Singleton<GUIManager>
         {
             UIBase uiBase = listHistory[i];
 
-            if (uiBase.eViewType == EUIViewType.ViewUI && uiFlag == false)
+            if (uiBase.eViewType == EUIViewType.ViewUI && viewUIFound == false)
             {
-                uiFlag = true;
+                viewUIFound = true;
                 PushStack(uiBase, uiBase.argsParam);
                 HideTipUI(uiBase.name, true, () =>
                 {
@@ -875,7 +875,7 @@ public class GUIManager : Singleton<GUIManager>
             }
         }
 
-        if (uiFlag == false)
+        if (viewUIFound == false)
         {
             ShowTipUI(frame, false, args);
         }

@@ -49,9 +49,9 @@ namespace GALSATIX
 
             if (null != go)
             {
-                GameObject obj = Utils.InstantiateGameObjectToParentNode(go, transform);
-                obj.name = InGamingCurveGroupName;
-                InGamingCurveGroup = obj.GetComponent<GALSATIXCurveGroup>();
+                GameObject curveGroupGo = Utils.InstantiateGameObjectToParentNode(go, transform);
+                curveGroupGo.name = InGamingCurveGroupName;
+                InGamingCurveGroup = curveGroupGo.GetComponent<GALSATIXCurveGroup>();
             }
         }
 

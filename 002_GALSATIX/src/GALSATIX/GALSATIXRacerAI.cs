@@ -838,16 +838,16 @@ namespace GALSATIX
 				for (int i = 0; i < 4; ++i)
 				{
 					float candidateRLIndex = i-1.5f;
-					bool addFlag = true;
+					bool isFreeLane = true;
 					for (int j = 0; j < _busyRoadLaneIndex.Count / 2; ++j)
 					{
 						if (_busyRoadLaneIndex[j * 2] < candidateRLIndex && candidateRLIndex < _busyRoadLaneIndex[j * 2 + 1])
 						{
-							addFlag = false;
+							isFreeLane = false;
 						}
 					}
 					
-					if (addFlag)
+					if (isFreeLane)
 					{
 						_emptyRoadLaneIndex.Add(candidateRLIndex);
 					}
