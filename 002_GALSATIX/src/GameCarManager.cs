@@ -58,7 +58,7 @@ public static class GameCarManager
     {
         try
         {
-            InGamingControl inGamingControl = ControlManager.GetControl<InGamingControl>() as InGamingControl;
+            InGamingControl inGamingControl = ControlManager.GetControl<InGamingControl>();
             string strEnvTexName = inGamingControl._initMatch.levelInfoData._strCarEnvTexture;
             Character character = inGamingControl.GetCarByIndex(characterIndex);
             if (!character.IsObserver())
@@ -130,7 +130,7 @@ public static class GameCarManager
     /// </summary>
     public static bool CreateCars()
     {
-        InGamingControl inGamingControl = ControlManager.GetControl<InGamingControl>() as InGamingControl;
+        InGamingControl inGamingControl = ControlManager.GetControl<InGamingControl>();
         int count = inGamingControl.GetCharacterCount();
         if (SystemInfo.systemMemorySize >= 1800)
         {

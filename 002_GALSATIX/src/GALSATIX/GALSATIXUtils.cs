@@ -62,7 +62,7 @@ namespace GALSATIX
 
             // Includes rootTransform itself; its hierarchy name is empty and is filtered out by
             // callers.
-            return rootTransform.GetComponentsInChildren<Transform>() as Transform[];
+            return rootTransform.GetComponentsInChildren<Transform>();
         }
 
         public static Dictionary<string, Transform> GetAllChildrenHierarchyDictionary(Transform rootTransform)
