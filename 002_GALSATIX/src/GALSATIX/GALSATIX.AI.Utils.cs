@@ -365,12 +365,12 @@ namespace GALSATIX
             for (int i = 1; i < PRKAIConstData.FollowPathPredictionMaxPointCount; ++i)
             {
                 targetIndex = (currentPosIndex + i) % totalCount;
-                GALSATIXWayPointData tempWPData = pathList[targetIndex];
-                if (tempWPData.IsSeperatedToNextPoint)
+                GALSATIXWayPointData targetWPData = pathList[targetIndex];
+                if (targetWPData.IsSeperatedToNextPoint)
                 {
                     break;
                 }
-                if (!tempWPData.IsForwardSide(prePos))
+                if (!targetWPData.IsForwardSide(prePos))
                 {
                     // prePos is behind this waypoint, so step back to the previous one; the clamp
                     // keeps the index inside the list.

@@ -309,8 +309,8 @@ namespace GALSATIX
 		{
 			if (evt == eEventDefine.EventType_GamingProgressState)
 			{
-				RacingGameProgressState gps = param as RacingGameProgressState;
-				if (gps != null && gps.GamingState == eGamingState.Going)
+				RacingGameProgressState progressState = param as RacingGameProgressState;
+				if (progressState != null && progressState.GamingState == eGamingState.Going)
 				{
 					if (null != _racerSetup && null != _racerSetup.WayPointPath)
 					{

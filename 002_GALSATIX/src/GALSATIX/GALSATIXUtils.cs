@@ -67,16 +67,16 @@ namespace GALSATIX
 
         public static Dictionary<string, Transform> GetAllChildrenHierarchyDictionary(Transform rootTransform)
         {
-            Transform[] tempList = GetAllChidren(rootTransform);
+            Transform[] children = GetAllChidren(rootTransform);
 
-            if (IsArrayNullOrEmpty(tempList))
+            if (IsArrayNullOrEmpty(children))
             {
                 return null;
             }
             Dictionary<string, Transform> dic = new Dictionary<string, Transform>();
-            foreach (Transform temp in tempList)
+            foreach (Transform child in children)
             {
-                string hierarchyName = GetHierarchyName(rootTransform, temp);
+                string hierarchyName = GetHierarchyName(rootTransform, child);
                 if (!string.IsNullOrEmpty(hierarchyName))
                 {
                     if (dic.ContainsKey(hierarchyName))
@@ -85,7 +85,7 @@ namespace GALSATIX
                     }
                     else
                     {
-                        dic.Add(hierarchyName, temp);
+                        dic.Add(hierarchyName, child);
                     }
                 }
             }
@@ -94,16 +94,16 @@ namespace GALSATIX
 
         public static List<string> GetAllChildrenHierarchyName(Transform rootTransform)
         {
-            Transform[] tempList = GetAllChidren(rootTransform);
-            if (IsArrayNullOrEmpty(tempList))
+            Transform[] children = GetAllChidren(rootTransform);
+            if (IsArrayNullOrEmpty(children))
             {
                 return null;
             }
 
             List<string> ret = new List<string>();
-            foreach (Transform temp in tempList)
+            foreach (Transform child in children)
             {
-                string hierarchyName = GetHierarchyName(rootTransform, temp);
+                string hierarchyName = GetHierarchyName(rootTransform, child);
                 if (!string.IsNullOrEmpty(hierarchyName))
                 {
                     ret.Add(hierarchyName);

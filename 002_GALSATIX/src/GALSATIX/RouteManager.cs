@@ -281,14 +281,14 @@ namespace GALSATIX{
 					RouteItem rItem = new RouteItem();
 					foreach(int wayID in path) 
 					{
-						WayPointItem itemTemp = GetWayPointItemWithIntegerID(wayID);
-						if(null == itemTemp)
+						WayPointItem wayPoint = GetWayPointItemWithIntegerID(wayID);
+						if(null == wayPoint)
 						{
 							// Graph node numbers are the IntegerIDs assigned in InitRouteManager.
 							CAppLogPrint.ThrowExceptionFormat("WayPointItem with integer id {0} is null!", wayID);
 						}
 						
-						rItem.WayPointList.Add(itemTemp);
+						rItem.WayPointList.Add(wayPoint);
 					}
 					AllFullPaths.Add(rItem);
 				}
@@ -310,10 +310,10 @@ namespace GALSATIX{
                         string[] ids = GALSATIXUtils.SplitByChar(one, '>');
                         foreach(var id in ids)
                         {
-                            WayPointItem itemTemp = GetWayPointItemWithStringID(id);
-                            if(null != itemTemp)
+                            WayPointItem wayPoint = GetWayPointItemWithStringID(id);
+                            if(null != wayPoint)
                             {
-                                rItem.WayPointList.Add(itemTemp);
+                                rItem.WayPointList.Add(wayPoint);
                             }
                         }
                         
@@ -363,18 +363,18 @@ namespace GALSATIX{
          */
         public static int IsIConnectToJ(int i, int j) 
         {
-            WayPointItem iii = null, jjj = null;
+            WayPointItem nodeI = null, nodeJ = null;
             foreach (var item in WayNodeDic)
             {
                 if (item.Value.IntegerID == i) {
-                    iii = item.Value;
+                    nodeI = item.Value;
                 }    
                 if (item.Value.IntegerID == j) {
-                    jjj = item.Value;
+                    nodeJ = item.Value;
                 }
             }
 
-            if(iii != null && jjj != null && iii.NextWayNodeList.Contains(jjj)) {
+            if(nodeI != null && nodeJ != null && nodeI.NextWayNodeList.Contains(nodeJ)) {
                 return 1;
             }
 
