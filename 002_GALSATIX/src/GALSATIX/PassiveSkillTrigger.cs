@@ -212,9 +212,8 @@ namespace GALSATIX
         
         private void UpdateBrakePassiveSkill()
         {
-            // 6400, 5200 and 5900 are row keys into SkillBaseData. A missing row throws here every
-            // frame.
-            float thresholdVal = TableInit.SkillBaseData[6400].fThresholdValue;
+            // Skill ids are row keys into SkillBaseData. A missing row throws here every frame.
+            float thresholdVal = TableInit.SkillBaseData[(int)eGALSATIXPassiveSkill.NO_BRAKING_MORE_THAN_XX_SECOND].fThresholdValue;
             if ((float)(carCharacter.RacerSetup.TheCarPhysics.NoBrakingTime) > thresholdVal &&
                 TriggerCountDic[eGALSATIXPassiveSkill.NO_BRAKING_MORE_THAN_XX_SECOND] <= 0)
             {
@@ -229,7 +228,7 @@ namespace GALSATIX
         private void CheckSecondToEndPassiveSkill()
         {
             //距离终点
-            float secondsThresholdVal = TableInit.SkillBaseData[5200].fThresholdValue;
+            float secondsThresholdVal = TableInit.SkillBaseData[(int)eGALSATIXPassiveSkill.RACING_END_LESS_THAN_XX_METER].fThresholdValue;
             float leftDistance = carCharacter.RacerSetup.RacerRegister.RacerData.TotalLapLeftDistance;
             // Compared with the leftover race distance even though the variable is named in
             // seconds. The skill fires when inside the threshold and expires when outside it
@@ -257,7 +256,7 @@ namespace GALSATIX
         private void CheckRissingPassiveSkill(float dt)
         {
             //进入飞跃状态
-            float risingThresholdVal = TableInit.SkillBaseData[5900].fThresholdValue;
+            float risingThresholdVal = TableInit.SkillBaseData[(int)eGALSATIXPassiveSkill.CAR_FLYING_MORE_THAN_XX_SECOND].fThresholdValue;
 
             if (carCharacter.RacerSetup.TheCarPhysics.getCarControl().bRiseSky)
             {
