@@ -228,23 +228,22 @@ namespace GALSATIX
         private void CheckSecondToEndPassiveSkill()
         {
             //距离终点
-            float secondsThresholdVal = TableInit.SkillBaseData[(int)eGALSATIXPassiveSkill.RACING_END_LESS_THAN_XX_METER].fThresholdValue;
+            float distanceThresholdVal = TableInit.SkillBaseData[(int)eGALSATIXPassiveSkill.RACING_END_LESS_THAN_XX_METER].fThresholdValue;
             float leftDistance = carCharacter.RacerSetup.RacerRegister.RacerData.TotalLapLeftDistance;
-            // Compared with the leftover race distance even though the variable is named in
-            // seconds. The skill fires when inside the threshold and expires when outside it
-            // again.
-            if (_toEndThresholdValReleased&& secondsThresholdVal < leftDistance &&
+            // Compared with the leftover race distance. The skill fires when inside the threshold
+            // and expires when outside it again.
+            if (_toEndThresholdValReleased&& distanceThresholdVal < leftDistance &&
                 TriggerCountDic[eGALSATIXPassiveSkill.RACING_END_LESS_THAN_XX_METER] > 0)
             {
-                GALSATIXLogs.SkillLog("退出距离终点{0}米", secondsThresholdVal);
+                GALSATIXLogs.SkillLog("退出距离终点{0}米", distanceThresholdVal);
                 TriggerCountDic[eGALSATIXPassiveSkill.RACING_END_LESS_THAN_XX_METER] = 0;
                 TrySetSkillExpired(eGALSATIXPassiveSkill.RACING_END_LESS_THAN_XX_METER);
                 carCharacter.StartCoroutine(DelayRelease(_toEndThresholdValReleased, 0.5f));
             }
-            else if (_toEndThresholdValReleased&& secondsThresholdVal > leftDistance &&
+            else if (_toEndThresholdValReleased&& distanceThresholdVal > leftDistance &&
                 TriggerCountDic[eGALSATIXPassiveSkill.RACING_END_LESS_THAN_XX_METER] <= 0)
             {
-                GALSATIXLogs.SkillLog("进入距离终点{0}米", secondsThresholdVal);
+                GALSATIXLogs.SkillLog("进入距离终点{0}米", distanceThresholdVal);
                 TryUseOneTimeSkill(eGALSATIXPassiveSkill.RACING_END_LESS_THAN_XX_METER);
                 carCharacter.StartCoroutine(DelayRelease(_toEndThresholdValReleased, 0.5f));
             }
