@@ -417,17 +417,17 @@ public class GuideStatic
     /// <summary>
     /// 保存本地相关引导信息
     /// </summary>
-    /// <param name="num"></param>
-    public static void SetGuideNoDirect(int num, string strPath)
+    /// <param name="guideNo"></param>
+    public static void SetGuideNoDirect(int guideNo, string strPath)
     {
-        CAppLogPrint.InfoFormat("操作{0},直接设置引导号为 ---- wantsaveid:{1}", strPath, num);
-        _playerModel.m_baseInfo.SetGuideNo(num);
+        CAppLogPrint.InfoFormat("操作{0},直接设置引导号为 ---- wantsaveid:{1}", strPath, guideNo);
+        _playerModel.m_baseInfo.SetGuideNo(guideNo);
     }
     /// <summary>
     /// 保存本地相关引导信息
     /// </summary>
-    /// <param name="num"></param>
-    public static void SetGuideNo(int num, string strLogFrom)
+    /// <param name="guideNo"></param>
+    public static void SetGuideNo(int guideNo, string strLogFrom)
     {
         // Saved progress is never written for players who are not new.
         if (!IsNewPlayer())
@@ -439,16 +439,16 @@ public class GuideStatic
         {
             _playerModel = ModelManager.GetModel<PlayerAttriModel>();
         }
-        CAppLogPrint.InfoFormat(" playerGuideid:{0} ------- wantsaveId:{1},原因：{2} ", _playerModel.m_baseInfo._iGuideNo, num,strLogFrom);
-        // This is the same as num == 0: a save of 0 is logged and dropped, while negative values
+        CAppLogPrint.InfoFormat(" playerGuideid:{0} ------- wantsaveId:{1},原因：{2} ", _playerModel.m_baseInfo._iGuideNo, guideNo,strLogFrom);
+        // This is the same as guideNo == 0: a save of 0 is logged and dropped, while negative values
         // such as -1 are stored.
-        if (num >= 0 && num == 0)
+        if (guideNo >= 0 && guideNo == 0)
         {
-            CAppLogPrint.InfoFormat(" playerGuideid:{0}  >= wantsaveId:{1} ", _playerModel.m_baseInfo._iGuideNo, num);
+            CAppLogPrint.InfoFormat(" playerGuideid:{0}  >= wantsaveId:{1} ", _playerModel.m_baseInfo._iGuideNo, guideNo);
             return;
         }
 
-        _playerModel.m_baseInfo.SetGuideNo(num);
+        _playerModel.m_baseInfo.SetGuideNo(guideNo);
     }
 
     /// <summary>
@@ -1193,8 +1193,8 @@ public class GuideStatic
 
     public static void SetLockDrifting(bool isLock)
     {
-        CarPhysics C = GetMeCarPhysics();
-        C.DriftingIsLock = isLock;
+        CarPhysics carPhysics = GetMeCarPhysics();
+        carPhysics.DriftingIsLock = isLock;
     }
 
     public static void SetBoostLock(bool isLock)
@@ -1211,8 +1211,8 @@ public class GuideStatic
     public static void WaitingRotationDeviceCallback(bool isAutoStep)
     {
         _isWaitingRotationDevice = false;
-        CarPhysics C = GetMeCarPhysics();
-        C.StopCheckRotationDevice();
+        CarPhysics carPhysics = GetMeCarPhysics();
+        carPhysics.StopCheckRotationDevice();
 
         UIGuidePanel panel = Singleton<GUIManager>.Instance.GetPanel<UIGuidePanel>();
         if (panel != null)
@@ -1248,19 +1248,19 @@ public class GuideStatic
     public static void SetDecSpeed()
     {
         ControlManager.GetControl<InGamingControl>().CancelGamePause();
-        CarPhysics C = GetMeCarPhysics();
-        C.DecForGuide();
+        CarPhysics carPhysics = GetMeCarPhysics();
+        carPhysics.DecForGuide();
     }
 
     public static void UnLockGuideSpeedLimit()
     {
-        CarPhysics C = GetMeCarPhysics();
-        C.UnLockDecForGuide();
+        CarPhysics carPhysics = GetMeCarPhysics();
+        carPhysics.UnLockDecForGuide();
     }
 
     public static void SetCarMaxSpeed()
     {
-        CarPhysics C = GetMeCarPhysics();
+        CarPhysics carPhysics = GetMeCarPhysics();
 
         // Falls back to 10 when Teach_Speed is missing or not positive. Only the direction of the
         // current velocity is kept.
@@ -1274,7 +1274,7 @@ public class GuideStatic
             }
         }
 
-        C.m_Chassis.velocity = C.m_Chassis.velocity.normalized * fSpeed;
+        carPhysics.m_Chassis.velocity = carPhysics.m_Chassis.velocity.normalized * fSpeed;
     }
 
     public static float GetGuideDriftSpeed()

@@ -79,25 +79,25 @@ public class Guide_TextAndTexture :ComponentBase {
         else
         {
             // Key mode, or a wheel guide that is neither 17 nor 22, uses the thumb pointer.
-            GameObject o = _obj_Key_Thrumb;
+            GameObject thumb = _obj_Key_Thrumb;
             if (emode == EOperationMode.Wheel)
             {
                 if (_curGuide.iExtraMark == 17)
                 {
-                    o = _obj_wheel_Thrumb_left;
+                    thumb = _obj_wheel_Thrumb_left;
                 }
                 else if (_curGuide.iExtraMark == 22)
                 {
-                    o = _obj_wheel_Thrumb_right;
+                    thumb = _obj_wheel_Thrumb_right;
                 }
             }
             
 
-            UIUtils.SetActive(o, true);
+            UIUtils.SetActive(thumb, true);
 
             Quaternion qua = new Quaternion();
             qua.eulerAngles = new Vector3(0, 0, (int)_curGuide.fThrumbRotation);
-            o.transform.localRotation = qua;
+            thumb.transform.localRotation = qua;
 
             // The pointer is already visible when a missing target makes this return, and the text
             // and timer below are then skipped.
@@ -114,7 +114,7 @@ public class Guide_TextAndTexture :ComponentBase {
                 return;
             }
 
-            o.transform.position = go.transform.position;
+            thumb.transform.position = go.transform.position;
 
             if (_curGuide.iExtraMark == 17)
             {

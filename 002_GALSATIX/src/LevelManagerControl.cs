@@ -435,11 +435,11 @@ public class LevelManagerControl : ControlBase
         if (errCode == EErrorCode.ErrorCode_Success)
         {
             int levelId = mes.GetDataI("levelId");
-            int num = mes.GetDataI("num");
+            int resetTimes = mes.GetDataI("num");
             GameLevel level = levelModel.GetGameLevelByTableId(levelId);
             // The model level is assumed to exist here; an unknown levelId from the server would
             // throw before the callback runs.
-            level.ResetEnterTimes(num);
+            level.ResetEnterTimes(resetTimes);
         }
         OnNetActionCall(new ResponseBase(errCode));
     }

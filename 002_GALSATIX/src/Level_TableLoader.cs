@@ -105,10 +105,10 @@ public class Level_TableLoader : CTextBaseProcessor
         // Only the first pair is read; anything after the second '|' is ignored.
         if (null != hangUpCost && hangUpCost.Length >= 2)
         {
-            HangUpCost tmp = new HangUpCost();
-            tmp.eMoneyType = (EEconomic_Type)Utils.ToInt32(hangUpCost[0]);
-            tmp.iCount = Utils.ToInt32(hangUpCost[1]);
-            tmpData._listHangUpCost.Add(tmp);            
+            HangUpCost cost = new HangUpCost();
+            cost.eMoneyType = (EEconomic_Type)Utils.ToInt32(hangUpCost[0]);
+            cost.iCount = Utils.ToInt32(hangUpCost[1]);
+            tmpData._listHangUpCost.Add(cost);            
         }
         
         //座位对应点
@@ -275,27 +275,27 @@ public class Level_TableLoader : CTextBaseProcessor
     /// <returns></returns>
     public Dictionary<int, int> ToLimit(string limit)
     {
-        string[] tmp = limit.Split('-');
+        string[] parts = limit.Split('-');
         Dictionary<int, int> resLimit = new Dictionary<int, int>();
         // Split always returns at least one element, so this branch is never taken; an empty
         // string yields one empty part and is handled by the check below.
-        if (tmp.Length < 1)
+        if (parts.Length < 1)
         {
             return resLimit;
         }
 
-        for (int i = 0; i < tmp.Length; i++)
+        for (int i = 0; i < parts.Length; i++)
         {
-            string[] tmp1 = tmp[i].Split('|');
+            string[] pair = parts[i].Split('|');
             // The first part without a '|' stops parsing and returns what has been read so far, so
             // an empty column gives an empty dictionary and later pairs are dropped.
-            if (tmp1.Length <= 1)
+            if (pair.Length <= 1)
             {
                 return resLimit;
             }
 
             // int.Parse throws on non-numeric text, and Add throws on a repeated limit type.
-            resLimit.Add(int.Parse(tmp1[0]), int.Parse(tmp1[1]));
+            resLimit.Add(int.Parse(pair[0]), int.Parse(pair[1]));
         }
         return resLimit;
     }
@@ -306,23 +306,23 @@ public class Level_TableLoader : CTextBaseProcessor
     /// <returns></returns>
     public Dictionary<EEconomic_Type, int> ToEconomic(string cost)
     {
-        string[] tmp = cost.Split('|');
+        string[] parts = cost.Split('|');
         Dictionary<EEconomic_Type, int> resEconomic = new Dictionary<EEconomic_Type, int>();
-        if (tmp.Length < 1)
+        if (parts.Length < 1)
         {
             return resEconomic;
         }
-        for (int i = 0; i < tmp.Length; i++)
+        for (int i = 0; i < parts.Length; i++)
         {
-            string[] tmp1 = tmp[i].Split('-');
+            string[] pair = parts[i].Split('-');
             // As in ToLimit, the first malformed part ends parsing and returns the pairs read so
             // far.
-            if (tmp1.Length <= 1)
+            if (pair.Length <= 1)
             {
                 return resEconomic;
             }
 
-            resEconomic.Add((EEconomic_Type)int.Parse(tmp1[0]), int.Parse(tmp1[1]));
+            resEconomic.Add((EEconomic_Type)int.Parse(pair[0]), int.Parse(pair[1]));
         }
 
         return resEconomic;
@@ -339,11 +339,11 @@ public class Level_TableLoader : CTextBaseProcessor
         {
             return res;
         }
-        string[] tmp = date.Split('|');
-        for (int i = 0; i < tmp.Length; i++)
+        string[] days = date.Split('|');
+        for (int i = 0; i < days.Length; i++)
         {
             // Convert.ToInt32 throws on non-numeric parts, so "1||3" fails.
-            res.Add(System.Convert.ToInt32(tmp[i]));
+            res.Add(System.Convert.ToInt32(days[i]));
         }
         return res;
     }
@@ -384,68 +384,68 @@ public class Level_TableLoader : CTextBaseProcessor
         TableCarData cardata = TableInit.CarDataInfo[item.GetItemTableId()];
         foreach (var iter in dicLimit)
         {
-            LevelLimit tmpLL = new LevelLimit();
-            tmpLL.iValue = iter.Value;
+            LevelLimit levelLimit = new LevelLimit();
+            levelLimit.iValue = iter.Value;
             //可接受任意车
             if (iter.Key == 1)
             {
-                tmpLL.type = ELevelLimitType.QulityLimit;
+                levelLimit.type = ELevelLimitType.QulityLimit;
                 // The display value is one higher than the stored value, for example a stored 2
                 // shows as "3".
-                tmpLL.name = Convert.ToString((iter.Value + 1));
+                levelLimit.name = Convert.ToString((iter.Value + 1));
                 // Passes when the car's quality is at least the required value.
                 if (iter.Value > (int)(item.GetItemBaseData()._Quality))
                 {
-                    tmpLL.bCan = false;
+                    levelLimit.bCan = false;
                 }
                 else
                 {
-                    tmpLL.bCan = true;
+                    levelLimit.bCan = true;
                 }
 
-                limitList.Insert(0, tmpLL);
+                limitList.Insert(0, levelLimit);
                 continue;
             }
             //车企
             else if (iter.Key == 2)
             {
-                tmpLL.type = ELevelLimitType.BrandLimit;
-                tmpLL.name = Language.ValueForKey(((ECarSort_Brand)iter.Value).ToString());
+                levelLimit.type = ELevelLimitType.BrandLimit;
+                levelLimit.name = Language.ValueForKey(((ECarSort_Brand)iter.Value).ToString());
                 if (iter.Value != (int)cardata._eCarBrand)
                 {
-                    tmpLL.bCan = false;
+                    levelLimit.bCan = false;
                 }
                 else
                 {
-                    tmpLL.bCan = true;
+                    levelLimit.bCan = true;
                 }
-                limitList.Add(tmpLL);
+                limitList.Add(levelLimit);
                 continue;
             }
             //国家
             else if (iter.Key == 3)
             {
-                tmpLL.type = ELevelLimitType.CountryLimit;
-                tmpLL.name = Language.ValueForKey(((ECarCountry_Type)iter.Value).ToString());
+                levelLimit.type = ELevelLimitType.CountryLimit;
+                levelLimit.name = Language.ValueForKey(((ECarCountry_Type)iter.Value).ToString());
                 if (iter.Value != (int)cardata._eCarCountry)
                 {
-                    tmpLL.bCan = false;
+                    levelLimit.bCan = false;
                 }
                 else
                 {
-                    tmpLL.bCan = true;
+                    levelLimit.bCan = true;
                 }
-                limitList.Add(tmpLL);
+                limitList.Add(levelLimit);
                 continue;
             }
             // 车名-用于计算 是否是同一辆车
             else if (iter.Key == 4)
             {
-                tmpLL.type = ELevelLimitType.CarLimit;
+                levelLimit.type = ELevelLimitType.CarLimit;
                 ItemBaseData limitItemData = TableInit.ItemsInfo[iter.Value];
                 if (limitItemData != null)
                 {
-                    tmpLL.name = Language.ValueForKey(limitItemData._NameKey);
+                    levelLimit.name = Language.ValueForKey(limitItemData._NameKey);
                 }
                 else
                 {
@@ -459,7 +459,7 @@ public class Level_TableLoader : CTextBaseProcessor
                 {
                     // This continue skips the Add, so the failed entry never reaches the result
                     // and CheckLevelLimitBool does not see it.
-                    tmpLL.bCan = false; 
+                    levelLimit.bCan = false; 
                     continue;
                 }
                 int carMinId = minCarData._iCarTableId;
@@ -467,46 +467,46 @@ public class Level_TableLoader : CTextBaseProcessor
                 // The limit stores the base car id, so any variant sharing that base id passes.
                 if (iter.Value != carMinId)
                 {
-                    tmpLL.bCan = false;
+                    levelLimit.bCan = false;
                 }
                 else
                 {
-                    tmpLL.bCan = true;
+                    levelLimit.bCan = true;
                 }
 
-                limitList.Add(tmpLL);
+                limitList.Add(levelLimit);
                 continue;
             }
             else if (iter.Key == 5)
             {
-                tmpLL.type = ELevelLimitType.GradeLimit;
-                tmpLL.name = GlobalArtResName.GetCarTireIcon( iter.Value);
+                levelLimit.type = ELevelLimitType.GradeLimit;
+                levelLimit.name = GlobalArtResName.GetCarTireIcon( iter.Value);
                 if (item.GetItemBaseData()._iTire == iter.Value)
                 {
-                    tmpLL.bCan = true;
+                    levelLimit.bCan = true;
                 }
                 else
                 {
-                    tmpLL.bCan = false;
+                    levelLimit.bCan = false;
                 }
-                limitList.Add(tmpLL);
+                limitList.Add(levelLimit);
                 continue;
             }
             else if (iter.Key == 6)
             {
-                tmpLL.type = ELevelLimitType.GradeLimit2;
-                tmpLL.name = GlobalArtResName.GetCarTireIcon( iter.Value);                
+                levelLimit.type = ELevelLimitType.GradeLimit2;
+                levelLimit.name = GlobalArtResName.GetCarTireIcon( iter.Value);                
                 // Key 6 is an upper bound: any tire value at or below the limit passes, while key
                 // 5 needs an exact match.
                 if (item.GetItemBaseData()._iTire <= iter.Value)
                 {
-                    tmpLL.bCan = true;
+                    levelLimit.bCan = true;
                 }
                 else
                 {
-                    tmpLL.bCan = false;
+                    levelLimit.bCan = false;
                 }
-                limitList.Add(tmpLL);
+                limitList.Add(levelLimit);
                 continue;
             }
 

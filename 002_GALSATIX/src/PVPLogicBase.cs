@@ -750,31 +750,31 @@ public abstract class PVPLogicBase : LevelLogicBase {
     /// skipped.
     /// </summary>
     private void setPlayerRank(ulong playerId, int irank, float time, bool bPassLength, Dictionary<int, int> dic, int score, int drift, int nitroTime, int hit, Dictionary<int, int> taskReward) {
-        Character temp = sceneModel.GetCharacter(playerId);
-        if (temp == null) {
+        Character character = sceneModel.GetCharacter(playerId);
+        if (character == null) {
             CAppLogPrint.ErrorFormat("该角色不存在：" + playerId);
             return;
         }
-        if (temp.InitRoleData == null) {
+        if (character.InitRoleData == null) {
             CAppLogPrint.ErrorFormat("character.InitRoleData is null" + playerId);
             return;
         }
         //观察者没有实际数据，无需解析
-        if (temp.InitRoleData.isObserver) {
+        if (character.InitRoleData.isObserver) {
             return;
         }
-        rulesBase.SetCharacterScore(temp, time);
-        temp.SetRank(irank, time, bPassLength);
-        temp.dicReward = dic;
-        temp.curScore = score;
+        rulesBase.SetCharacterScore(character, time);
+        character.SetRank(irank, time, bPassLength);
+        character.dicReward = dic;
+        character.curScore = score;
         //任务获取到的奖励
-        temp.taskReward = taskReward;
-        temp._currentCharacterData._fTotal_DriftDistance = drift;
+        character.taskReward = taskReward;
+        character._currentCharacterData._fTotal_DriftDistance = drift;
         // nitroTime arrives in tenths, so 23 becomes 2.3 s.
-        temp._currentCharacterData.nitroUseTime = nitroTime / 10.0f;
-        temp._currentCharacterData._iTotal_HitWall = hit;
+        character._currentCharacterData.nitroUseTime = nitroTime / 10.0f;
+        character._currentCharacterData._iTotal_HitWall = hit;
         // The end-of-race sound plays only for this player.
-        if (ModelManager.GetModel<PlayerAttriModel>().GetPlayerId() == temp.InitRoleData.ulPlayerId) {
+        if (ModelManager.GetModel<PlayerAttriModel>().GetPlayerId() == character.InitRoleData.ulPlayerId) {
             if (irank == 1) {
                 EventManager.PostEvent(eEventDefine.EventType_TriggerSoundEffect, new SoundTriggerParam("比赛结束获得第一", 3, true));
             } else {

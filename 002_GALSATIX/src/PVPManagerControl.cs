@@ -439,14 +439,14 @@ public class PVPManagerControl : ControlBase
         try
         {
             mHostGlobalID = playerId;
-            bool flag = false;
-            // flag is true only when this client has just become host. A repeat notice that names
+            bool becameHost = false;
+            // becameHost is true only when this client has just become host. A repeat notice that names
             // the current host must not send the network AI cars again.
             if (playerId == playerModel.GetPlayerId())
             {
                 if (!mbHostMaster)
                 {
-                    flag = true;
+                    becameHost = true;
                 }
                 mbHostMaster = true;
             }
@@ -458,7 +458,7 @@ public class PVPManagerControl : ControlBase
             // SendGameEndRequest and Send_EliminationRole read during OnChangeHost.
             disConnect(disPlayerId);
             LogInfo("Info-新房主：{0}", mbHostMaster);
-            OnChangeHost(flag);
+            OnChangeHost(becameHost);
         }
         catch (System.Exception e)
         {
@@ -600,8 +600,8 @@ public class PVPManagerControl : ControlBase
     /// <summary>
     /// 房主改变需要做相应处理
     /// </summary>
-    /// <param name="flag"></param>
-    private void OnChangeHost(bool flag)
+    /// <param name="becameHost"></param>
+    private void OnChangeHost(bool becameHost)
     {
         LogInfo("接收-更改房主, netProto: {0}", netProto);
         // What the new host must redo depends on the phase this client had reached. In early
@@ -613,7 +613,7 @@ public class PVPManagerControl : ControlBase
             case NetProto.T_SceneLoadOK:
                 break;
             case NetProto.T_AddNetAICar:
-                if (flag)
+                if (becameHost)
                 {
                     mHostGlobalID = playerModel.GetPlayerId();
                     Send_AddNetAICar();
