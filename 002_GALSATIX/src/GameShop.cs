@@ -44,13 +44,13 @@ public class GameShop : DBObject
 
         for (int i = 0; i < _listItem.Count; i++)
         {
-            Table_GoodsShop tmp = TableInit.goodsShop.GetByOrder(shopId, i + 1);
-            if (tmp == null)
+            Table_GoodsShop shopGoods = TableInit.goodsShop.GetByOrder(shopId, i + 1);
+            if (shopGoods == null)
             {
                 continue;
             }
 
-            if (tmp._bShowLimit && tmp._iShowLimit > vip)
+            if (shopGoods._bShowLimit && shopGoods._iShowLimit > vip)
             {
                 continue;
             }
@@ -113,8 +113,8 @@ public class GameShop : DBObject
         _eShopType     = (EShopType)GetDataUL(EDBKey_Shop.ulId.ToString());
         _uRefreshTime  = GetDataUI(EDBKey_Shop.RefreshTime.ToString());
         _iHaveRefreshTimes = GetDataI(EDBKey_Shop.RefreshNum.ToString());
-        string tmpList = GetDataS(EDBKey_Shop.dicCommodity.ToString());
-        LoadDicData(tmpList);
+        string commodityJson = GetDataS(EDBKey_Shop.dicCommodity.ToString());
+        LoadDicData(commodityJson);
         _nextRefreshTime = GetDataUI(EDBKey_Shop.nextRefreshTime.ToString());
         _eBlackShopState = (EBlackShopState)(GetDataI(EDBKey_Shop.Status.ToString()) % 100);
         SetNextRefreshTime();
@@ -352,16 +352,16 @@ public class GameShop : DBObject
     #endregion
 
     #region 字符处理
-    private void LoadDicData(string tmpList)
+    private void LoadDicData(string commodityJson)
     {
         _listItem = new List<stItemInfo>();
         vip = -1;
-        if (string.IsNullOrEmpty(tmpList) || tmpList == "0")
+        if (string.IsNullOrEmpty(commodityJson) || commodityJson == "0")
         {
             return;
         }
 
-        RecvMessage tmpRes = new RecvMessage(tmpList);
+        RecvMessage tmpRes = new RecvMessage(commodityJson);
         Dictionary<string, string> dict = tmpRes.GetDataA();
         foreach (KeyValuePair<string, string> keyValue in dict)
         {
@@ -375,7 +375,7 @@ public class GameShop : DBObject
 
     private void SaveDicData()
     {
-        string tmpRes = string.Empty;
+        string commodityJson = string.Empty;
         if (_listItem != null && _listItem.Count > 0)
         {
             LitJson.JsonData data = new LitJson.JsonData();
@@ -388,9 +388,9 @@ public class GameShop : DBObject
                 KeyValuePair<string, LitJson.JsonData> keyValue = new KeyValuePair<string, LitJson.JsonData>(info._iItemId.ToString(), new LitJson.JsonData(info._iItemNum));
                 data[keyValue.Key] = keyValue.Value;
             }
-            tmpRes = data.ToJson();
+            commodityJson = data.ToJson();
         }
-        UpdateData(EDBKey_Shop.dicCommodity.ToString(), tmpRes);
+        UpdateData(EDBKey_Shop.dicCommodity.ToString(), commodityJson);
     }
     #endregion
 

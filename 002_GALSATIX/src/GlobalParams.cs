@@ -53,12 +53,12 @@ public class GlobalParams {
     /// </summary>
     public static Color GetColor(int R, int G, int B, int A = 255)
     {
-        float a = R / 255.0f;
-        float b = G / 255.0f;
-        float c = B / 255.0f;
-        float d = A / 255.0f;
+        float red = R / 255.0f;
+        float green = G / 255.0f;
+        float blue = B / 255.0f;
+        float alpha = A / 255.0f;
 
-        return new Color(a, b, c, d);
+        return new Color(red, green, blue, alpha);
     }
 
     /// <summary>

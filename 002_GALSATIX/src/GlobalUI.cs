@@ -304,12 +304,12 @@ public static class GlobalUI
     /// </summary>
     public static int CalResetLevelCostDiamond(int iResetTimes)
     {
-        string str = TableInit.ConstantData.GetStringConstantById(EConstant_ID.ResetLevelCostDiamond);
-        if (string.IsNullOrEmpty(str))
+        string costList = TableInit.ConstantData.GetStringConstantById(EConstant_ID.ResetLevelCostDiamond);
+        if (string.IsNullOrEmpty(costList))
         {
             return 0;
         }
-        string[] costs = str.Split('|');
+        string[] costs = costList.Split('|');
         int index = Mathf.Clamp(iResetTimes, 0, costs.Length - 1);
         return Utils.ToInt32(costs[index]);
     }

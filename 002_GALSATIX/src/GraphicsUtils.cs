@@ -18,9 +18,9 @@ public class GraphicsUtils
         Bounds bounds;
         bounds = new Bounds();
 
-        Transform temp = target.GetTransform();
-        bounds.center = temp.position;
-        Collider collider_characterTarget = temp.GetComponent<Collider>();
+        Transform targetTransform = target.GetTransform();
+        bounds.center = targetTransform.position;
+        Collider collider_characterTarget = targetTransform.GetComponent<Collider>();
         bounds.extents = collider_characterTarget.bounds.extents;
         bounds.size = collider_characterTarget.bounds.size;
         bool isIn = GeometryUtility.TestPlanesAABB(planes, bounds);

@@ -107,7 +107,7 @@ public class ItemAdvanced : BaseLogic_ItemForge
 
             List<stItemInfo> listAllNeedItem = new List<stItemInfo>();
             List<stItemInfo> listNotEnough = new List<stItemInfo>();
-            stItemInfo tmp = new stItemInfo();// 进阶
+            stItemInfo extraAdvanceItem = new stItemInfo();// 进阶
             int needGold = 0;//基础进阶需要金币
             int needDiamond = 0;//钻石功能
 
@@ -133,9 +133,9 @@ public class ItemAdvanced : BaseLogic_ItemForge
             // ExtraValue then raises the success roll.
             if (pEquipment._iAdvancedUseItemId != 0 && BagModel.CheckSingleItemIsEnough(pEquipment._iAdvancedUseItemId, 1))
             {
-                tmp._iItemId = pEquipment._iAdvancedUseItemId;
-                tmp._iItemNum = 1;
-                listAllNeedItem.Add(tmp);
+                extraAdvanceItem._iItemId = pEquipment._iAdvancedUseItemId;
+                extraAdvanceItem._iItemNum = 1;
+                listAllNeedItem.Add(extraAdvanceItem);
 
                 if (TableInit.ItemsInfo[pEquipment._iAdvancedUseItemId] != null)
                 {

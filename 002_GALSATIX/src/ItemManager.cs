@@ -502,9 +502,9 @@ public class ItemManager : Singleton<ItemManager>
 				{
 					continue;
 				}
-				List<stListInfo> temp = TableInit.DropList[tempTable._iDropListID]._DropList;
+				List<stListInfo> dropList = TableInit.DropList[tempTable._iDropListID]._DropList;
 				IEnumerable<stListInfo> sortTemp = null;
-				sortTemp = temp.OrderByDescending(items => items._iRate);
+				sortTemp = dropList.OrderByDescending(items => items._iRate);
 				// Rates are out of 10000 and summed from the highest rate down. If the rates sum
 				// to less than the roll, the list drops nothing.
 				int iRand = Utils.GetRandom(0,10000);

@@ -91,9 +91,9 @@ public class ItemSophistication : BaseLogic_ItemForge
 
             //附加属性
             Dictionary<ECarSecondProperty, float> dict = new Dictionary<ECarSecondProperty, float>();
-            foreach (KeyValuePair<ECarSecondProperty, float> item1 in stTableFacade._dicDeputyAttr)
+            foreach (KeyValuePair<ECarSecondProperty, float> deputyAttr in stTableFacade._dicDeputyAttr)
             {
-                dict.Add(item1.Key, item1.Value);
+                dict.Add(deputyAttr.Key, deputyAttr.Value);
             }
             int ilChangeCount = stTableFacade._iCountMax;
             int ilQuality = tableXiLian._iFirstQuality;//赋予
@@ -108,16 +108,16 @@ public class ItemSophistication : BaseLogic_ItemForge
                 int nIndex = RandList[ilIndex];//产生随机下标
                 ilIndex++;
                 int ilCount = 0;
-                foreach (KeyValuePair<ECarSecondProperty, float> item2 in dict)
+                foreach (KeyValuePair<ECarSecondProperty, float> deputyAttr in dict)
                 {
                     if (ilCount == nIndex)
                     {
                         // Each deputy gain is a percentage of the distance from the table base to
                         // the table max, not from the car's current value.
-                        fSub = stTableFacade._dicAttrValue_Max[item2.Key] - stTableFacade._dicDeputyAttr[item2.Key];
+                        fSub = stTableFacade._dicAttrValue_Max[deputyAttr.Key] - stTableFacade._dicDeputyAttr[deputyAttr.Key];
                         float fTo = (Utils.GetRandom(tableXiLian._iMinPercent, tableXiLian._iMaxPercent) / 10000.0f);
                         CarSecondProperty oItemCarSecondProperty = new CarSecondProperty();
-                        oItemCarSecondProperty.eCarSecondProperty = item2.Key;
+                        oItemCarSecondProperty.eCarSecondProperty = deputyAttr.Key;
                         oItemCarSecondProperty.fValue = fSub * fTo;
                         stParam.DecuChangeValue.Add(oItemCarSecondProperty);
                         break;

@@ -91,13 +91,13 @@ public static class Language
         return string.Empty;
     }
     /// <summary> 初始化参数,当前语言所有相关的文件二进制码 </summary>
-    /// <param name="obj"></param>
+    /// <param name="assets"></param>
     /// <param name="usedSysLanguage"></param>
-    public static void InitCreateByBytes(object[] obj, bool usedSysLanguage = false)
+    public static void InitCreateByBytes(object[] assets, bool usedSysLanguage = false)
     {
-        for (int i = 0; i < obj.Length; i++)
+        for (int i = 0; i < assets.Length; i++)
         {
-            TextAsset asset = obj[i] as TextAsset;
+            TextAsset asset = assets[i] as TextAsset;
             // Only the asset whose name equals the current language key is loaded; if none
             // matches, kvDic keeps its old contents.
             if (mstrLanguage.CompareTo(asset.name) == 0)
@@ -134,9 +134,9 @@ public static class Language
     /// <param name="key"> 文字对应的ID </param>
     public static bool Exist(string key)
     {
-        string str = string.Empty;
-        kvDic.TryGetValue(key, out str);
-        if (string.IsNullOrEmpty(str))
+        string text = string.Empty;
+        kvDic.TryGetValue(key, out text);
+        if (string.IsNullOrEmpty(text))
         {
             return false;
         }
@@ -151,22 +151,22 @@ public static class Language
             return key;
         }
         #region 取值
-        string str = string.Empty;
-        kvDic.TryGetValue(key, out str);
+        string text = string.Empty;
+        kvDic.TryGetValue(key, out text);
         // A missing or empty entry returns the key itself so the gap is visible on screen.
-        if (string.IsNullOrEmpty(str))
+        if (string.IsNullOrEmpty(text))
         {
             return key;
         }
         // empty对应空
-        if (str.Equals("NULL"))
+        if (text.Equals("NULL"))
         {
             return string.Empty;
         }
         // & 直接替换成换行
-        str = str.Replace('&', '\n');
+        text = text.Replace('&', '\n');
         #endregion
-        return str;
+        return text;
     }
 
     /// <summary> 处理共版本表格 </summary>
@@ -274,24 +274,24 @@ public static class Language
 
     private static string GetLanguageName()
     {
-        string temp = string.Empty;
+        string languageName = string.Empty;
         switch (ConfigData.defaultLan)
         {
             case (SystemLanguage.ChineseSimplified):
             case (SystemLanguage.Chinese):
-                temp = "SimplifiedChinese";
+                languageName = "SimplifiedChinese";
                 break;
             case SystemLanguage.Japanese:
             case SystemLanguage.Korean:
             case SystemLanguage.ChineseTraditional:
             case (SystemLanguage.English):
-                temp = ConfigData.defaultLan.ToString();
+                languageName = ConfigData.defaultLan.ToString();
                 break;
             default:
-                temp = SystemLanguage.English.ToString();
+                languageName = SystemLanguage.English.ToString();
                 break;
         }
-        return temp;
+        return languageName;
     }
     /// <summary>
     /// 根据不同语言特殊处理一些文字显示

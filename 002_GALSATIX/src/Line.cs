@@ -21,11 +21,11 @@ public class Line : MonoBehaviour
 
         // With down set, the last tile wraps to slot 0 and the rest shift down. With totalCell 8
         // the order becomes items[7], items[0..6].
-        int l = PayData.totalCell - 1;
+        int lastCell = PayData.totalCell - 1;
 
         if (PayData.down)
         {
-            for (var i = l; i < PayData.totalCell; i++)
+            for (var i = lastCell; i < PayData.totalCell; i++)
             {
                 rollToEnd.Add(items[i]);
 
@@ -39,7 +39,7 @@ public class Line : MonoBehaviour
                 }
             }
 
-            for (int i = 0; i < l; i++)
+            for (int i = 0; i < lastCell; i++)
             {
                 rollToEnd.Add(items[i]);
                 items[i].idx = count++;

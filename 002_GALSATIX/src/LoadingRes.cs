@@ -272,24 +272,24 @@ public class LoadingRes
 
 
                 // The asset inside the bundle is named by the last segment of the local path.
-                string aa = picDicName.Key.Substring(picDicName.Key.LastIndexOf('/') + 1);
+                string assetName = picDicName.Key.Substring(picDicName.Key.LastIndexOf('/') + 1);
                 if (config.AssetType == LoadedAssetType.AssetType_CarTexture)
                 {
-                    Texture2D tCar = lAB.m_AssetBundle.LoadAsset<Texture2D>(aa);
+                    Texture2D tCar = lAB.m_AssetBundle.LoadAsset<Texture2D>(assetName);
                     if (tCar != null)
                         ResourceManager.AddHaveObj(picDicName, tCar, config.AssetType);
 
                 }
                 else if (config.AssetType == LoadedAssetType.AssetType_CarAsset)
                 {
-                    Mesh mCar = lAB.m_AssetBundle.LoadAsset<Mesh>(aa);
+                    Mesh mCar = lAB.m_AssetBundle.LoadAsset<Mesh>(assetName);
 
                     if (mCar != null)
                         ResourceManager.AddHaveObj(picDicName, mCar, config.AssetType);
                 }
                 else
                 {
-                    GameObject go = lAB.m_AssetBundle.LoadAsset<GameObject>(aa);
+                    GameObject go = lAB.m_AssetBundle.LoadAsset<GameObject>(assetName);
                     if (go != null)
                     {
                         // Atlas, shader and font references are fixed up before the object is

@@ -86,15 +86,15 @@ public static class ModelManager
     }
 
 
-    public static void Register(ModelBase obj)
+    public static void Register(ModelBase model)
     {
         // Dictionary.Add throws if a model with the same type name is already registered.
-        _modelHashTable.Add(obj.GetType().Name, obj);
+        _modelHashTable.Add(model.GetType().Name, model);
     }
 
-    public static void UnRegister(ModelBase obj)
+    public static void UnRegister(ModelBase model)
     {
-        _modelHashTable.Remove(obj.GetType().Name);
+        _modelHashTable.Remove(model.GetType().Name);
     }
 
     public static void ResetCheckNews()

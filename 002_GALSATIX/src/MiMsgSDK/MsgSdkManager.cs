@@ -173,12 +173,12 @@ namespace MiMsgSDK
                     List<Speaker> list = new List<Speaker>();
                     for (int i = 0; i < size; i++)
                     {
-                        AndroidJavaObject tmp = speakers.Call<AndroidJavaObject>("get", i);
+                        AndroidJavaObject javaSpeaker = speakers.Call<AndroidJavaObject>("get", i);
                         Speaker speaker = new Speaker();
-                        speaker.setSpeakerUid(tmp.Call<string>("getSpeakerUid"));
+                        speaker.setSpeakerUid(javaSpeaker.Call<string>("getSpeakerUid"));
                         // The volume is read as a long and must match the Java getter's return
                         // type.
-                        speaker.setVolume(tmp.Call<long>("getVolume"));
+                        speaker.setVolume(javaSpeaker.Call<long>("getVolume"));
                         list.Add(speaker);
                     }
                     CAppLogPrint.ErrorFormat("MiMsgSDK---> onSpeakers:: size:{0}", size);
