@@ -124,7 +124,7 @@ public class GameShop : DBObject
     public override bool InjectDBData()
     {
         UpdateData(EDBKey_Shop.ulId.ToString(), (int)_eShopType);
-        UpdateData(EDBKey_Shop.RefreshTime.ToString(), (uint)_uRefreshTime);
+        UpdateData(EDBKey_Shop.RefreshTime.ToString(), _uRefreshTime);
         UpdateData(EDBKey_Shop.RefreshNum.ToString(), _iHaveRefreshTimes);
         SaveDicData();
         UpdateData(EDBKey_Shop.nextRefreshTime.ToString(), _nextRefreshTime);
@@ -361,8 +361,7 @@ public class GameShop : DBObject
             return;
         }
 
-        RecvMessage tmpRes = new RecvMessage(commodityJson);
-        Dictionary<string, string> dict = tmpRes.GetDataA();
+        Dictionary<string, string> dict = new RecvMessage(commodityJson).GetDataA();
         foreach (KeyValuePair<string, string> keyValue in dict)
         {
             stItemInfo goodsInfo;

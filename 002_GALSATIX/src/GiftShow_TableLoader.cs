@@ -28,7 +28,7 @@ public class GiftShow_TableLoader : CTextBaseProcessor
         Type type = typeof(Table_GiftShow);
         for (int i = 0; i < 4; ++i)
         {
-            string value = pair.Value[(int)i].ToString();
+            string value = pair.Value[i].ToString();
             PropertyInfo info = type.GetProperty(((EGiftShow)i).ToString());
             if (info != null)
             {

@@ -22,8 +22,8 @@ public class GoldExchangeInfo : HistoryBaseInfo
     public override void InitData_S(RecvMessage rmg)
     {
         eHistoryType = EHistoryType.GoldExchange;
-        iUseDiamond = (int)rmg.GetDataI("EconomicType_Diamond");
-        iGetGold = (int)rmg.GetDataI("EconomicType_GoldCoin");
+        iUseDiamond = rmg.GetDataI("EconomicType_Diamond");
+        iGetGold = rmg.GetDataI("EconomicType_GoldCoin");
     }
 
     /// <summary>

@@ -445,7 +445,7 @@ class HttpDownload : MonoBehaviour
             
             // Set current state
             requestState = new RequestState(Url, myHttpWebRequest);
-            IAsyncResult r = (IAsyncResult)myHttpWebRequest.BeginGetResponse(new AsyncCallback(ResponseCallback), requestState);
+            IAsyncResult r = myHttpWebRequest.BeginGetResponse(new AsyncCallback(ResponseCallback), requestState);
         }
         catch (Exception e)
         {

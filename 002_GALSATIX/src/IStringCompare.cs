@@ -13,10 +13,8 @@ public class IStringCompare : System.Collections.Generic.IComparer<string>
         {
             throw new ArgumentException("Parameters can't be null");
         }
-        string str1 = (string)x;
-        string str2 = (string)y;
-        char[] arr1 = str1.ToCharArray();
-        char[] arr2 = str2.ToCharArray();
+        char[] arr1 = x.ToCharArray();
+        char[] arr2 = y.ToCharArray();
         int i = 0, j = 0;
 
         while (i < arr1.Length && j < arr2.Length)

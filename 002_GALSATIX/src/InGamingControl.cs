@@ -798,17 +798,16 @@ public class InGamingControl : ControlBase, EventManager.EventProcessInterface
         {
             return null;
         }
-        List<string> tempList = new List<string>();
-        List<int> temp = data._aiCarIdList;
-        foreach (int id in temp)
+        List<string> carNames = new List<string>();
+        foreach (int id in data._aiCarIdList)
         {
             TableAILevels levelData = TableInit.AILevels[id];
             if (levelData != null)
             {
-                tempList.Add(TableInit.CarDataInfo[levelData._CarDataID]._strHOMName);
+                carNames.Add(TableInit.CarDataInfo[levelData._CarDataID]._strHOMName);
             }
         }
-        return tempList;
+        return carNames;
     }
 
     /// <summary>

@@ -176,8 +176,7 @@ public static class Language
         {
             // A format mismatch between the text and argv falls back to the raw key rather than
             // throwing.
-            string str = string.Format(ValueForKey(key), argv);            
-            return str;
+            return string.Format(ValueForKey(key), argv);
         }
         catch
         {

@@ -515,10 +515,9 @@ public class MiChatControl:ControlBase,EventManager.EventProcessInterface
     {
         if (!string.IsNullOrEmpty(oriStr))
         {
-            string str = oriStr;   
             string retval = string.Empty; 
             MD5 md5 = MD5.Create(); 
-            byte[] byteArray = System.Text.Encoding.UTF8.GetBytes(str); 
+            byte[] byteArray = System.Text.Encoding.UTF8.GetBytes(oriStr); 
 
             byte[] md5Val = md5.ComputeHash(byteArray); 
             for (int i = 0; i < md5Val.Length; i++) 
