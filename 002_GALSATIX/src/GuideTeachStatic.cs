@@ -103,7 +103,7 @@ public class GuideTeachStatic
         //隐藏当前引导
         if (curGuide.iHide == 1)
         {
-            if (curGuide.iExtraMark == 46)
+            if (curGuide.iExtraMark == (int)EExtraMarkType.Close_Panel)
             {
                 Singleton<GUIManager>.Instance.RemovePanel<UIGuidePanel>();
             }
@@ -115,18 +115,18 @@ public class GuideTeachStatic
             || curGuide.iExtraMark == 6 || curGuide.iExtraMark == 20)
         {
             GuideStatic.SetBoostLock(false);
-            if (curGuide.iExtraMark == 20)
+            if (curGuide.iExtraMark == (int)EExtraMarkType.Pause_N2O_Prefact)
             {
                 GlobalUI.IsOpenTurn = true;
                 GlobalUI.IsOpenBrake = true;
                 GlobalUI.OpenNitro4 = true;
             }
         }
-        if (curGuide.iExtraMark == 17 || curGuide.iExtraMark == 22)
+        if (curGuide.iExtraMark == (int)EExtraMarkType.Pause_Turn_Left || curGuide.iExtraMark == (int)EExtraMarkType.Pause_Turn_Right)
         {
             GuideStatic.SetDecSpeed();
         }
-        if (curGuide.iExtraMark == 25 || curGuide.iExtraMark == 28)
+        if (curGuide.iExtraMark == (int)EExtraMarkType.Pause_Drift_Right || curGuide.iExtraMark == (int)EExtraMarkType.Pause_Drift_Left)
         {
             // Drift steps slow the car, allow drifting and lock boost; a running continuous nitro
             // is stopped so the drift starts from the limited speed.
@@ -145,12 +145,12 @@ public class GuideTeachStatic
         StartGuide();
         // The steering check is attached only for the two drift steps; calNextTipGuideNo removes
         // it again.
-        if (curGuide.iExtraMark == 25)
+        if (curGuide.iExtraMark == (int)EExtraMarkType.Pause_Drift_Right)
         {
             CarPhysics carP = GetMeCarPhysics();
             carP._checkSteeringAction = GuideStatic.SteeringCheckUpdate;
         }
-        else if (curGuide.iExtraMark == 28)
+        else if (curGuide.iExtraMark == (int)EExtraMarkType.Pause_Drift_Left)
         {
             CarPhysics carP = GetMeCarPhysics();
             carP._checkSteeringAction = GuideStatic.SteeringCheckUpdateLeft;
@@ -165,7 +165,7 @@ public class GuideTeachStatic
     public static void calNextTipGuideNo()
     {
         Table_Guide curGuide = _listGuide[iCurIndex];
-        if (curGuide.iExtraMark == 25 || curGuide.iExtraMark == 28)
+        if (curGuide.iExtraMark == (int)EExtraMarkType.Pause_Drift_Right || curGuide.iExtraMark == (int)EExtraMarkType.Pause_Drift_Left)
         {
             CarPhysics carP = GetMeCarPhysics();
             carP._checkSteeringAction = null;
@@ -176,7 +176,7 @@ public class GuideTeachStatic
             carP.m_Chassis.velocity = carP.m_Chassis.velocity.normalized * GuideStatic.GetGuideDriftSpeed();
             // Mark 25 steers right with a positive value, mark 28 left with the negated left
             // value.
-            carP.SteeringValue = curGuide.iExtraMark == 25
+            carP.SteeringValue = curGuide.iExtraMark == (int)EExtraMarkType.Pause_Drift_Right
                     ? ControlManager.GetControl<InGamingControl>()._OperatingParameter.cur_RightGuideStartDriftingSteeringValue
                     : -ControlManager.GetControl<InGamingControl>()._OperatingParameter.cur_LeftGuideStartDriftingSteeringValue;
             carP.SetDriveState(eDriveState.Drifting);
@@ -201,7 +201,7 @@ public class GuideTeachStatic
                 GlobalUI.IsOpenTurn = false;
                 GlobalUI.IsOpenBrake = false;
             }
-            if (curGuide.iExtraMark == 20)
+            if (curGuide.iExtraMark == (int)EExtraMarkType.Pause_N2O_Prefact)
             {
                 GlobalUI.OpenNitro4 = false;
             }

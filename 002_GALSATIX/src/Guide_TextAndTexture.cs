@@ -65,13 +65,13 @@ public class Guide_TextAndTexture :ComponentBase {
 
         // Mode 0 shows only the static left or right image; other modes show a pointer placed over
         // the target control.
-        if ((int)emode == 0)
+        if (emode == EOperationMode.AutoAcceNoUI)
         {
-            if (_curGuide.iExtraMark == 17)
+            if (_curGuide.iExtraMark == (int)EExtraMarkType.Pause_Turn_Left)
             {
                 UIUtils.SetActive(_obj_left, true);
             }
-            else if (_curGuide.iExtraMark == 22)
+            else if (_curGuide.iExtraMark == (int)EExtraMarkType.Pause_Turn_Right)
             {
                 UIUtils.SetActive(_obj_right, true);
             }
@@ -82,11 +82,11 @@ public class Guide_TextAndTexture :ComponentBase {
             GameObject thumb = _obj_Key_Thrumb;
             if (emode == EOperationMode.Wheel)
             {
-                if (_curGuide.iExtraMark == 17)
+                if (_curGuide.iExtraMark == (int)EExtraMarkType.Pause_Turn_Left)
                 {
                     thumb = _obj_wheel_Thrumb_left;
                 }
-                else if (_curGuide.iExtraMark == 22)
+                else if (_curGuide.iExtraMark == (int)EExtraMarkType.Pause_Turn_Right)
                 {
                     thumb = _obj_wheel_Thrumb_right;
                 }
@@ -116,11 +116,11 @@ public class Guide_TextAndTexture :ComponentBase {
 
             thumb.transform.position = go.transform.position;
 
-            if (_curGuide.iExtraMark == 17)
+            if (_curGuide.iExtraMark == (int)EExtraMarkType.Pause_Turn_Left)
             {
                 EventManager.PostEvent(eEventDefine.EventType_Guide_BeginLeftTurn, null);
             }
-            else if (_curGuide.iExtraMark == 22)
+            else if (_curGuide.iExtraMark == (int)EExtraMarkType.Pause_Turn_Right)
             {
                 EventManager.PostEvent(eEventDefine.EventType_Guide_BeginRightTurn, null);
             }

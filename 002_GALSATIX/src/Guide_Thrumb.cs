@@ -189,7 +189,7 @@ public class Guide_Thrumb : ComponentBase
             Table_Guide tg = _curGuide;
             _action(_obj_target);
             // Mark 59 keeps the overlay and callback, so further taps call it again.
-            if (tg.iExtraMark == 59)
+            if (tg.iExtraMark == (int)EExtraMarkType.SamePanel)
             {
                 return;
             }

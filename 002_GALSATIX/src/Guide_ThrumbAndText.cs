@@ -107,11 +107,11 @@ public class Guide_ThrumbAndText : ComponentBase
         }
 
         // Mark 24 shows the nitro hint and mark 20 the perfect-nitro hint.
-        if (guide.iExtraMark == 24)
+        if (guide.iExtraMark == (int)EExtraMarkType.Pause_N2O_Release)
         {
             UIUtils.SetActive(_obj_N2o, true);
         }
-        else if (guide.iExtraMark == 20)
+        else if (guide.iExtraMark == (int)EExtraMarkType.Pause_N2O_Prefact)
         {
             UIUtils.SetActive(_obj_N2oPerfect, true);
         }

@@ -119,7 +119,7 @@ public class Guide_ThrumbTextAndTex : ComponentBase
             _obj_thrumb.transform.localRotation = _quaternion;
             // 28 means left drift and 25 right drift; other marks show only the thumb with no key
             // pointer and post no event.
-            if (_guide.iExtraMark == 28)
+            if (_guide.iExtraMark == (int)EExtraMarkType.Pause_Drift_Left)
             {
                 GameObject goLeftKey = GameObject.Find("UI Root/UIFightPanel/bottom/mode/Mode_2/Left/Left/Btn_Left");
                 if (goLeftKey == null)
@@ -130,7 +130,7 @@ public class Guide_ThrumbTextAndTex : ComponentBase
                 _obj_key_thrumb.transform.position = goLeftKey.transform.position;
                 EventManager.PostEvent(eEventDefine.EventType_Guide_BeginLeftDrift);
             }
-            else if (_guide.iExtraMark == 25)
+            else if (_guide.iExtraMark == (int)EExtraMarkType.Pause_Drift_Right)
             {
                 GameObject goRightKey = GameObject.Find("UI Root/UIFightPanel/bottom/mode/Mode_2/Left/Left/Btn_Right");
                 if (goRightKey == null)
@@ -150,7 +150,7 @@ public class Guide_ThrumbTextAndTex : ComponentBase
             Quaternion _quaternion = new Quaternion();
             _quaternion.eulerAngles = new Vector3(0f, 0f, (int)guide.fThrumbRotation);
             _obj_thrumb.transform.localRotation = _quaternion;
-            if (_guide.iExtraMark == 28)
+            if (_guide.iExtraMark == (int)EExtraMarkType.Pause_Drift_Left)
             {
                 UIUtils.SetActive(_obj_wheel_thrumb_left, true);
                 // Both drift directions point at the same Steer object; only the effect shown
@@ -164,7 +164,7 @@ public class Guide_ThrumbTextAndTex : ComponentBase
                 _obj_wheel_thrumb_left.transform.position = goLeftKey.transform.position;
                 EventManager.PostEvent(eEventDefine.EventType_Guide_BeginLeftDrift);
             }
-            else if (_guide.iExtraMark == 25)
+            else if (_guide.iExtraMark == (int)EExtraMarkType.Pause_Drift_Right)
             {
                 UIUtils.SetActive(_obj_wheel_thrumb_right, true);
                 GameObject goRightKey = GameObject.Find("UI Root/UIFightPanel/bottom/mode/Mode_3/Left/Left/Steer");
@@ -188,11 +188,11 @@ public class Guide_ThrumbTextAndTex : ComponentBase
             Quaternion _quaternion = new Quaternion();
             _quaternion.eulerAngles = new Vector3(0f, 0f, (int)guide.fThrumbRotation);
             _obj_thrumb.transform.localRotation = _quaternion;
-            if (_guide.iExtraMark == 28)
+            if (_guide.iExtraMark == (int)EExtraMarkType.Pause_Drift_Left)
             {
                 UIUtils.SetActive(_obj_one_left, true);
             }
-            else if (_guide.iExtraMark == 25)
+            else if (_guide.iExtraMark == (int)EExtraMarkType.Pause_Drift_Right)
             {
                 UIUtils.SetActive(_obj_one_right, true);
             }

@@ -34,11 +34,11 @@ public class Guide_Turn : ComponentBase
         UIUtils.SetActive(_obj_left, false);
         UIUtils.SetActive(_obj_right, false);
         // 33 shows left and 34 right; any other mark shows neither.
-        if (_curGuide.iExtraMark == 33)
+        if (_curGuide.iExtraMark == (int)EExtraMarkType.Turn_Left)
         {
             UIUtils.SetActive(_obj_left, true);
         }
-        else if (_curGuide.iExtraMark == 34)
+        else if (_curGuide.iExtraMark == (int)EExtraMarkType.Turn_Right)
         {
             UIUtils.SetActive(_obj_right, true);
         }

@@ -37,11 +37,11 @@ public class Guide_Wheel_N2O : ComponentBase
         UIUtils.SetActive(_obj_N2o, false);
         UIUtils.SetActive(_obj_N2oPerfect, false);
         // 57 shows normal nitro, 58 perfect nitro, anything else neither.
-        if (guide.iExtraMark == 57)
+        if (guide.iExtraMark == (int)EExtraMarkType.Wheel_N2O_Relese)
         {
             UIUtils.SetActive(_obj_N2o, true);
         }
-        else if (guide.iExtraMark == 58)
+        else if (guide.iExtraMark == (int)EExtraMarkType.Wheel_N2O_Prefact)
         {
             UIUtils.SetActive(_obj_N2oPerfect, true);
         }

@@ -32,11 +32,11 @@ public class Guide_Wheel_Turn : ComponentBase
         UIUtils.SetActive(_obj_left, false);
         UIUtils.SetActive(_obj_right, false);
         // 53 shows left and 54 right; other marks show neither.
-        if (_curGuide.iExtraMark == 53)
+        if (_curGuide.iExtraMark == (int)EExtraMarkType.Wheel_Turn_Left)
         {
             UIUtils.SetActive(_obj_left, true);
         }
-        else if (_curGuide.iExtraMark == 54)
+        else if (_curGuide.iExtraMark == (int)EExtraMarkType.Wheel_Turn_Right)
         {
             UIUtils.SetActive(_obj_right, true);
         }
