@@ -223,7 +223,7 @@ public class MiLinkManager : MonoBehaviour, EventManager.EventProcessInterface
         MiMsgSDK.MiMessage item = receiveMsgItem.message;
 
         CAppLogPrint.InfoFormat("收到来自SDK消息：类型-{0}，id-{1}，from-{2}，to-{3}", item.bodyType, item.msgId, item.@from, item.to);
-        if (item.bodyType == 1)
+        if (item.bodyType == (int)MiMsgBody.BodyType.TEXT)
         {
             // This is a direct cast, so a body of the wrong type throws instead of reaching the
             // null check below, and that check only catches a null body.
@@ -248,7 +248,7 @@ public class MiLinkManager : MonoBehaviour, EventManager.EventProcessInterface
                 RefreshChatData((eMsgChannelType)receiveMsgItem.channel, receiveMsgItem.message, oriGinMsg);
             }
         }
-        else if (item.bodyType == 2)
+        else if (item.bodyType == (int)MiMsgBody.BodyType.AUDIO)
         {
             AudioBody bodypat = (AudioBody)item.body;
             if (bodypat == null || bodypat.getContent() == null)

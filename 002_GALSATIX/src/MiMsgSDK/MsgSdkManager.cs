@@ -265,14 +265,14 @@ namespace MiMsgSDK
                     // The body type selects the wrapper: 0 is custom, 1 is text, 2 is audio and 3
                     // is video. Any other value falls through to DefaultBody, which is read
                     // through getTips/getContent.
-                    if (msg.bodyType == 1)
+                    if (msg.bodyType == (int)MiMsgBody.BodyType.TEXT)
                     {
                         TextBody body = new TextBody();
                         body.setText(tmpBody.Call<string>("getText"));
                         body.setContent(tmpBody.Call<byte[]>("getContent"));
                         msg.body = body;
                     }
-                    else if (msg.bodyType == 2)
+                    else if (msg.bodyType == (int)MiMsgBody.BodyType.AUDIO)
                     {
                         AudioBody body = new AudioBody();
                         body.setUrl(tmpBody.Call<string>("getUrl"));
@@ -280,13 +280,13 @@ namespace MiMsgSDK
                         body.setContent(tmpBody.Call<byte[]>("getContent"));
                         msg.body = body;
                     }
-                    else if (msg.bodyType == 0)
+                    else if (msg.bodyType == (int)MiMsgBody.BodyType.CUSTOM)
                     {
                         CustomBody body = new CustomBody();
                         body.setData(tmpBody.Call<byte[]>("getData"));
                         msg.body = body;
                     }
-                    else if (msg.bodyType == 3)
+                    else if (msg.bodyType == (int)MiMsgBody.BodyType.VIDEO)
                     {
                         VideoBody body = new VideoBody();
                         body.setUrl(tmpBody.Call<string>("getUrl"));
@@ -350,14 +350,14 @@ namespace MiMsgSDK
                         tempMsg.to = tmpMsg.Get<string>("to");
 
                         AndroidJavaObject tmpBody = tmpMsg.Get<AndroidJavaObject>("body");
-                        if (tempMsg.bodyType == 1)
+                        if (tempMsg.bodyType == (int)MiMsgBody.BodyType.TEXT)
                         {
                             TextBody body = new TextBody();
                             body.setText(tmpBody.Call<string>("getText"));
                             body.setContent(tmpBody.Call<byte[]>("getContent"));
                             tempMsg.body = body;
                         }
-                        else if (tempMsg.bodyType == 2)
+                        else if (tempMsg.bodyType == (int)MiMsgBody.BodyType.AUDIO)
                         {
                             AudioBody body = new AudioBody();
                             body.setUrl(tmpBody.Call<string>("getUrl"));
@@ -365,13 +365,13 @@ namespace MiMsgSDK
                             body.setContent(tmpBody.Call<byte[]>("getContent"));
                             tempMsg.body = body;
                         }
-                        else if (tempMsg.bodyType == 0)
+                        else if (tempMsg.bodyType == (int)MiMsgBody.BodyType.CUSTOM)
                         {
                             CustomBody body = new CustomBody();
                             body.setData(tmpBody.Call<byte[]>("getData"));
                             tempMsg.body = body;
                         }
-                        else if (tempMsg.bodyType == 3)
+                        else if (tempMsg.bodyType == (int)MiMsgBody.BodyType.VIDEO)
                         {
                             VideoBody body = new VideoBody();
                             body.setUrl(tmpBody.Call<string>("getUrl"));
@@ -427,14 +427,14 @@ namespace MiMsgSDK
                         tempMsg.to = tmpMsg.Get<string>("to");
 
                         AndroidJavaObject tmpBody = tmpMsg.Get<AndroidJavaObject>("body");
-                        if (tempMsg.bodyType == 1)
+                        if (tempMsg.bodyType == (int)MiMsgBody.BodyType.TEXT)
                         {
                             TextBody body = new TextBody();
                             body.setText(tmpBody.Call<string>("getText"));
                             body.setContent(tmpBody.Call<byte[]>("getContent"));
                             tempMsg.body = body;
                         }
-                        else if (tempMsg.bodyType == 2)
+                        else if (tempMsg.bodyType == (int)MiMsgBody.BodyType.AUDIO)
                         {
                             AudioBody body = new AudioBody();
                             body.setUrl(tmpBody.Call<string>("getUrl"));
@@ -442,13 +442,13 @@ namespace MiMsgSDK
                             body.setContent(tmpBody.Call<byte[]>("getContent"));
                             tempMsg.body = body;
                         }
-                        else if (tempMsg.bodyType == 0)
+                        else if (tempMsg.bodyType == (int)MiMsgBody.BodyType.CUSTOM)
                         {
                             CustomBody body = new CustomBody();
                             body.setData(tmpBody.Call<byte[]>("getData"));
                             tempMsg.body = body;
                         }
-                        else if (tempMsg.bodyType == 3)
+                        else if (tempMsg.bodyType == (int)MiMsgBody.BodyType.VIDEO)
                         {
                             VideoBody body = new VideoBody();
                             body.setUrl(tmpBody.Call<string>("getUrl"));
@@ -497,26 +497,26 @@ namespace MiMsgSDK
                     msg.to = message.Get<string>("to");
 
                     AndroidJavaObject tmpBody = message.Get<AndroidJavaObject>("body");
-                    if (msg.bodyType == 1)
+                    if (msg.bodyType == (int)MiMsgBody.BodyType.TEXT)
                     {
                         TextBody body = new TextBody();
                         body.setText(tmpBody.Call<string>("getText"));
                         msg.body = body;
                     }
-                    else if (msg.bodyType == 2)
+                    else if (msg.bodyType == (int)MiMsgBody.BodyType.AUDIO)
                     {
                         AudioBody body = new AudioBody();
                         body.setUrl(tmpBody.Call<string>("getUrl"));
                         body.setLength(tmpBody.Call<long>("getLength"));
                         msg.body = body;
                     }
-                    else if (msg.bodyType == 0)
+                    else if (msg.bodyType == (int)MiMsgBody.BodyType.CUSTOM)
                     {
                         CustomBody body = new CustomBody();
                         body.setData(tmpBody.Call<byte[]>("getData"));
                         msg.body = body;
                     }
-                    else if (msg.bodyType == 3)
+                    else if (msg.bodyType == (int)MiMsgBody.BodyType.VIDEO)
                     {
                         VideoBody body = new VideoBody();
                         body.setUrl(tmpBody.Call<string>("getUrl"));
@@ -882,14 +882,14 @@ namespace MiMsgSDK
             tmmsg.Set<string>("to", message.to);
 
             // Only body types 0, 1 and 2 are built here.
-            if (message.bodyType == 1)
+            if (message.bodyType == (int)MiMsgBody.BodyType.TEXT)
             {
                 AndroidJavaObject body = new AndroidJavaObject("com.mi.mimsgsdk.message.TextBody", new object[] { });
                 body.Call("setText", ((TextBody)message.body).getText());
                 body.Call("setContent", ((TextBody)message.body).getContent());
                 tmmsg.Call("setBody", body);
             }
-            else if (message.bodyType == 2)
+            else if (message.bodyType == (int)MiMsgBody.BodyType.AUDIO)
             {
                 AndroidJavaObject body = new AndroidJavaObject("com.mi.mimsgsdk.message.AudioBody", new object[] { });
                 body.Call("setUrl", ((AudioBody)message.body).getUrl());
@@ -897,7 +897,7 @@ namespace MiMsgSDK
                 body.Call("setContent", ((AudioBody)message.body).getContent());
                 tmmsg.Call("setBody", body);
             }
-            else if (message.bodyType == 0)
+            else if (message.bodyType == (int)MiMsgBody.BodyType.CUSTOM)
             {
                 AndroidJavaObject body = new AndroidJavaObject("com.mi.mimsgsdk.message.CustomBody", new object[] { });
                 body.Call("setData", ((CustomBody)message.body).getData());
