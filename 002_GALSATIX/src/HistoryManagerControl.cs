@@ -40,7 +40,7 @@ public class HistoryManagerControl : ControlBase
         _NetClientCall = action;
         // With no network, or when the first page was already requested, the callback is answered
         // at once with success and nothing is sent.
-        if (checkIsNeedNet(type) == false || ConfigData.NetStatus == 0)
+        if (checkIsNeedNet(type) == false || ConfigData.NetStatus == ENetStatus.SingleGame)
         {
             OnNetActionCall(new ResponseBase(EErrorCode.ErrorCode_Success));
             return;
@@ -54,7 +54,7 @@ public class HistoryManagerControl : ControlBase
     }
     public void CheckSendNetHistory(EHistoryType type, int index, Action<ResponseBase> action)
     {
-        if (ConfigData.NetStatus == 0)
+        if (ConfigData.NetStatus == ENetStatus.SingleGame)
         {
             return;
         }
