@@ -387,7 +387,7 @@ public class Level_TableLoader : CTextBaseProcessor
             LevelLimit levelLimit = new LevelLimit();
             levelLimit.iValue = iter.Value;
             //可接受任意车
-            if (iter.Key == 1)
+            if (iter.Key == (int)ELevelLimitType.QulityLimit)
             {
                 levelLimit.type = ELevelLimitType.QulityLimit;
                 // The display value is one higher than the stored value, for example a stored 2
@@ -407,7 +407,7 @@ public class Level_TableLoader : CTextBaseProcessor
                 continue;
             }
             //车企
-            else if (iter.Key == 2)
+            else if (iter.Key == (int)ELevelLimitType.BrandLimit)
             {
                 levelLimit.type = ELevelLimitType.BrandLimit;
                 levelLimit.name = Language.ValueForKey(((ECarSort_Brand)iter.Value).ToString());
@@ -423,7 +423,7 @@ public class Level_TableLoader : CTextBaseProcessor
                 continue;
             }
             //国家
-            else if (iter.Key == 3)
+            else if (iter.Key == (int)ELevelLimitType.CountryLimit)
             {
                 levelLimit.type = ELevelLimitType.CountryLimit;
                 levelLimit.name = Language.ValueForKey(((ECarCountry_Type)iter.Value).ToString());
@@ -439,7 +439,7 @@ public class Level_TableLoader : CTextBaseProcessor
                 continue;
             }
             // 车名-用于计算 是否是同一辆车
-            else if (iter.Key == 4)
+            else if (iter.Key == (int)ELevelLimitType.CarLimit)
             {
                 levelLimit.type = ELevelLimitType.CarLimit;
                 ItemBaseData limitItemData = TableInit.ItemsInfo[iter.Value];
@@ -477,7 +477,7 @@ public class Level_TableLoader : CTextBaseProcessor
                 limitList.Add(levelLimit);
                 continue;
             }
-            else if (iter.Key == 5)
+            else if (iter.Key == (int)ELevelLimitType.GradeLimit)
             {
                 levelLimit.type = ELevelLimitType.GradeLimit;
                 levelLimit.name = GlobalArtResName.GetCarTireIcon( iter.Value);
@@ -492,7 +492,7 @@ public class Level_TableLoader : CTextBaseProcessor
                 limitList.Add(levelLimit);
                 continue;
             }
-            else if (iter.Key == 6)
+            else if (iter.Key == (int)ELevelLimitType.GradeLimit2)
             {
                 levelLimit.type = ELevelLimitType.GradeLimit2;
                 levelLimit.name = GlobalArtResName.GetCarTireIcon( iter.Value);                
@@ -562,37 +562,37 @@ public class Level_TableLoader : CTextBaseProcessor
         //CarLimit = 4,
         //GradeLimit = 5,   //驾驶证 精确等级
         //GradeLimit2 = 6,  //驾驶证 最低等级
-        if (dicLimit.ContainsKey(1))
+        if (dicLimit.ContainsKey((int)ELevelLimitType.QulityLimit))
         {
-            int QulityLimit = dicLimit[1];
+            int QulityLimit = dicLimit[(int)ELevelLimitType.QulityLimit];
             if (QulityLimit > (int)(item.GetItemBaseData()._Quality))
             {
                 return 1;
             }
         }
 
-        if (dicLimit.ContainsKey(2))
+        if (dicLimit.ContainsKey((int)ELevelLimitType.BrandLimit))
         {
-            int BrandLimit = dicLimit[2];
+            int BrandLimit = dicLimit[(int)ELevelLimitType.BrandLimit];
             if (BrandLimit != (int)(item.CarDefineData._eCarBrand))
             {
                 return 1;
             }
         }
 
-        if (dicLimit.ContainsKey(3))
+        if (dicLimit.ContainsKey((int)ELevelLimitType.CountryLimit))
         {
-            int CountryLimit = dicLimit[3];
+            int CountryLimit = dicLimit[(int)ELevelLimitType.CountryLimit];
             if (CountryLimit != (int)(item.CarDefineData._eCarCountry))
             {
                 return 1;
             }
         }
 
-        if (dicLimit.ContainsKey(4))
+        if (dicLimit.ContainsKey((int)ELevelLimitType.CarLimit))
         {
             //车辆限制有bug，导致用+2倍起步车关卡可以通过
-            int CarLimit = dicLimit[4];
+            int CarLimit = dicLimit[(int)ELevelLimitType.CarLimit];
             // Compares against the car's base id, as CheckLevelLimit does.
             if (CarLimit != item.GetCarMinTableId())
             {
@@ -600,18 +600,18 @@ public class Level_TableLoader : CTextBaseProcessor
             }
         }
 
-        if (dicLimit.ContainsKey(5))
+        if (dicLimit.ContainsKey((int)ELevelLimitType.GradeLimit))
         {
-            int GradeLimit = dicLimit[5];
+            int GradeLimit = dicLimit[(int)ELevelLimitType.GradeLimit];
             if (GradeLimit != item.GetItemBaseData()._iTire)
             {
                 return 2;
             }
         }
 
-        if (dicLimit.ContainsKey(6))
+        if (dicLimit.ContainsKey((int)ELevelLimitType.GradeLimit2))
         {
-            int GradeLimit2 = dicLimit[6];
+            int GradeLimit2 = dicLimit[(int)ELevelLimitType.GradeLimit2];
             if (GradeLimit2 < item.GetItemBaseData()._iTire)
             {
                 return 2;
