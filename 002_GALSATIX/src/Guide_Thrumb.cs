@@ -216,12 +216,12 @@ public class Guide_Thrumb : ComponentBase
         {
             XRenderQueueBase elem = elements[i];
 
-            int sqon = elem.renderQueue%1000;
-            if (sqon>100)
+            int queueOffset = elem.renderQueue%1000;
+            if (queueOffset>100)
             {
-                sqon = sqon%100;
+                queueOffset = queueOffset%100;
             }
-            int newReenderqueue = queue+ sqon;
+            int newReenderqueue = queue+ queueOffset;
 
             elements[i].renderQueue = newReenderqueue;
             elem.Reset(newReenderqueue);

@@ -173,12 +173,12 @@ public class Hand_Hint : ComponentBase
         for (int i = 0; i < rqbs.Length; i++)
         {
             XRenderQueueBase rqb = rqbs[i];
-            int iTemp = rqb.renderQueue % 1000 ;
-            if (iTemp > 100)
+            int iQueueOffset = rqb.renderQueue % 1000 ;
+            if (iQueueOffset > 100)
             {
-                iTemp %= 100;
+                iQueueOffset %= 100;
             }
-            int index = queue + iTemp;
+            int index = queue + iQueueOffset;
             rqbs[i].renderQueue = index;
             rqb.Reset(index);
         }

@@ -657,11 +657,11 @@ public class ItemManager : Singleton<ItemManager>
 			int iRateAdd = 0;
 			// Uses a single roll against the running total, so when the rates sum to 10000 or
 			// more, exactly one row fires.
-			int iRand2 = Utils.GetRandom(0, 10000);
+			int iGroupRand = Utils.GetRandom(0, 10000);
 			foreach(DropGroupData tempRandInfo in infoRand)
 			{
 				iRateAdd += tempRandInfo._iOutPutListRate;
-				if(iRand2 <= iRateAdd)
+				if(iGroupRand <= iRateAdd)
 				{
 					DropListInfo dropRandInfo = GetRandListInfo(tempRandInfo._DropListInfo);
 					if(dropRandInfo != null)
@@ -685,11 +685,11 @@ public class ItemManager : Singleton<ItemManager>
 		sortTemp = infoList.OrderByDescending(items => items._iDropListRate);
 
 		int iRateAdd = 0;
-		int iRand3 = Utils.GetRandom(0, 10000);
+		int iRand = Utils.GetRandom(0, 10000);
 		foreach(DropListInfo tempDropInfo in sortTemp)
 		{
 			iRateAdd += tempDropInfo._iDropListRate;
-			if(iRateAdd >= iRand3)
+			if(iRateAdd >= iRand)
 			{
 				return tempDropInfo;
 			}

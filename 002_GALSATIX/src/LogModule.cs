@@ -58,18 +58,18 @@ public class LogModule : AbsAsynchModule
     /// General log output
     /// </summary>
     public static void Log(string logInfo) {
-        string logInfo4 = AddLogTime(logInfo);
+        string timedLogInfo = AddLogTime(logInfo);
         // Only writes to the file; LogOnConsole is never called from here.
-        Log2File(logInfo4, false);
+        Log2File(timedLogInfo, false);
     }
 
     /// <summary>
     /// 截获程序异常
     /// </summary>
     public static void LogException(string logInfo) {
-        string logInfo4 = AddLogTime(logInfo);
+        string timedLogInfo = AddLogTime(logInfo);
 
-        Log2File(logInfo4, true);
+        Log2File(timedLogInfo, true);
     }
 
     private static void LogOnConsole(string logInfo) {

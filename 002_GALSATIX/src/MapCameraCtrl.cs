@@ -39,12 +39,12 @@ public class MapCameraCtrl : MonoBehaviour {
 				// A move is undone when the camera is already past the limit and moving farther
 				// out. The check uses the position before this frame's step, so the camera can end
 				// one step past the limit.
-				bool bCheck1 = (sp < 0f && dis > BackwardMaxDis && mMainCam.transform.position.z < mInitPos.z);
-				bool bCheck2 = (sp > 0f && dis > ForwardMaxDis && mMainCam.transform.position.z > mInitPos.z);
+				bool bPastBackLimit = (sp < 0f && dis > BackwardMaxDis && mMainCam.transform.position.z < mInitPos.z);
+				bool bPastFrontLimit = (sp > 0f && dis > ForwardMaxDis && mMainCam.transform.position.z > mInitPos.z);
 				// Position saved so a step that breaks a limit can be undone.
 				Vector3 bakPos = mMainCam.transform.position;
 				mMainCam.transform.Translate (0, 0, sp, Space.World);
-				if(bCheck1 || bCheck2) {
+				if(bPastBackLimit || bPastFrontLimit) {
 					mMainCam.transform.position = bakPos; 		
 				}
 			}

@@ -24,19 +24,19 @@ public class MathsUtils
         {
             throw new Exception("MaxIndex is less than RandomCount");
         }
-        List<int> listTmp = new List<int>();
+        List<int> listRemaining = new List<int>();
         for (int i = 0; i < maxIndex; ++i)
         {
-            listTmp.Add(i);
+            listRemaining.Add(i);
         }
 
         int[] result = new int[randomCount];
         SetRandomSeed();
         for (int i = 0; i < result.Length; ++i)
         {
-            int itmp = UnityEngine.Random.Range(0, listTmp.Count);
-            result[i] = listTmp[itmp];
-            listTmp.RemoveAt(itmp);
+            int pickIndex = UnityEngine.Random.Range(0, listRemaining.Count);
+            result[i] = listRemaining[pickIndex];
+            listRemaining.RemoveAt(pickIndex);
         }
 
         return result;
@@ -62,16 +62,16 @@ public class MathsUtils
         }
 
         var result = new List<T>();
-        List<T> listTemp = new List<T>(listLib);//临时使用，每次把使用过的列表元素移除
+        List<T> listRemaining = new List<T>(listLib);//临时使用，每次把使用过的列表元素移除
 
         SetRandomSeed();
         for (int i = 0; i < randomCount; i++)
         {
-            int itmp = UnityEngine.Random.Range(0, listTemp.Count);
-            result.Add(listTemp[itmp]);
+            int pickIndex = UnityEngine.Random.Range(0, listRemaining.Count);
+            result.Add(listRemaining[pickIndex]);
             if (!canRepeat)
             {
-                listTemp.RemoveAt(itmp);
+                listRemaining.RemoveAt(pickIndex);
             }
         }
 

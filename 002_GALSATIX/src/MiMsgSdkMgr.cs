@@ -1155,7 +1155,7 @@ public class MiMsgSdkMgr : Singleton<MiMsgSdkMgr>
             AndroidJavaObject javaObject = json.Call<AndroidJavaObject>("getJSONArray", JSON_NBEST);
             // The hid value is read but not used; getString throws on the Java side if the key is
             // absent.
-            String sd = json.Call<String>("getString", JSON_HID);
+            String hid = json.Call<String>("getString", JSON_HID);
 
             // An empty nbest array or a null first element returns null, which onResults and
             // onPartialResults log as an empty result.

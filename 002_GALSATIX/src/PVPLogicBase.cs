@@ -511,7 +511,7 @@ public abstract class PVPLogicBase : LevelLogicBase {
             return AICount;
         }
         int iLvlId = 0;
-        int iTempIndex = 0;
+        int iAIIndex = 0;
         PlayerInfoS playerInfo = null;
         int iRandNum = Utils.Random(0, 10000);
         // This fills the race up to partake, leaving one slot for this player. For example,
@@ -523,8 +523,8 @@ public abstract class PVPLogicBase : LevelLogicBase {
         for (int i = 0; i < iAddNum; ++i) {
             playerInfo = new PlayerInfoS();
             AICount = i;
-            iTempIndex = (iIndex + i) % sceneParam.listAI.Count;
-            iLvlId = sceneParam.listAI[iTempIndex];
+            iAIIndex = (iIndex + i) % sceneParam.listAI.Count;
+            iLvlId = sceneParam.listAI[iAIIndex];
             playerInfo.SetCharacterType(ECharacterBaseType.Character_Type_Npc);
             playerInfo.InitDataC(TableInit.AILevels[iLvlId], AICount, true);
             sceneModel.AddPlayerInfo(playerInfo);
@@ -545,7 +545,7 @@ public abstract class PVPLogicBase : LevelLogicBase {
             return string.Empty;
         }
         int iLvlId = 0;
-        int iTempIndex = 0;
+        int iAIIndex = 0;
         PlayerInfoS playerInfo = null;
         int iRandNum = Utils.Random(0, 10000);
         int iAddNum = roomList.partake - AICount - 1;
@@ -557,8 +557,8 @@ public abstract class PVPLogicBase : LevelLogicBase {
             // players.
             AICount++;
             playerInfo.IsNetAI = true;
-            iTempIndex = (iIndex + i) % sceneParam.listAI.Count;
-            iLvlId = sceneParam.listAI[iTempIndex];
+            iAIIndex = (iIndex + i) % sceneParam.listAI.Count;
+            iLvlId = sceneParam.listAI[iAIIndex];
             playerInfo.SetCharacterType(ECharacterBaseType.Character_Type_Npc);
             playerInfo.InitDataC(TableInit.AILevels[iLvlId], AICount, true);
             listInfoS.Add(playerInfo);
