@@ -43,12 +43,12 @@ public class TaskLogic_PVPGetFirst : BaseLogic_Task
     public override void ProcessEvent(eEventDefine evt, EventManager.EventParamInterface param, GameTask task)
     {
         if (evt != eEventDefine.EventType_PVPGetFirst) return;
-        TaskItemParam p = param as TaskItemParam;
-        if (p != null)
+        TaskItemParam item = param as TaskItemParam;
+        if (item != null)
         {
             // Progress is added, not set, so each event's iAddParam accumulates onto the current
             // count.
-            task.UpdateTask(p.iAddParam);
+            task.UpdateTask(item.iAddParam);
         }
     }
 }

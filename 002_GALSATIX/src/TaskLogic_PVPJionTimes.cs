@@ -44,12 +44,12 @@ public class TaskLogic_PVPJionTimes : BaseLogic_Task
     {
         if (evt != eEventDefine.EventType_PVPJoinTimes)
             return;
-        TaskItemParam p = param as TaskItemParam;
-        if (p != null)
+        TaskItemParam item = param as TaskItemParam;
+        if (item != null)
         {
             // UpdateTask adds iAddParam to the running total, so one event may count more than one
             // entry.
-            task.UpdateTask(p.iAddParam);
+            task.UpdateTask(item.iAddParam);
         }
     }
 }

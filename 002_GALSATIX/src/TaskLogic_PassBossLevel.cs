@@ -42,11 +42,11 @@ public class TaskLogic_PassBossLevel : BaseLogic_Task
     {
         if (evt != eEventDefine.EventType_PassBossLevel)
             return;
-        TaskItemParam p2 = param as TaskItemParam;
-        if (p2 == null)
+        TaskItemParam item = param as TaskItemParam;
+        if (item == null)
             return;
         // Adds the event's iAddParam to progress; a param of another type is ignored rather than
         // counted.
-        task.UpdateTask(p2.iAddParam);
+        task.UpdateTask(item.iAddParam);
     }
 }

@@ -51,12 +51,12 @@ public class TaskLogic_PlayerLevel : BaseLogic_Task
     {
         if (evt != eEventDefine.EventType_AccountLevel)
             return;
-        TaskItemParam p = param as TaskItemParam;
-        if (p == null)
+        TaskItemParam item = param as TaskItemParam;
+        if (item == null)
             return;
         // Sets progress to the reported level instead of adding to it, since level is an absolute
         // value.
-        task.UpdataTrueNumTask(p.iAddParam);
+        task.UpdataTrueNumTask(item.iAddParam);
     }
 
     /// <summary>

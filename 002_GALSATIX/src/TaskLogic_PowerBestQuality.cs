@@ -51,11 +51,11 @@ public class TaskLogic_PowerBestQuality : BaseLogic_Task
     {
         if (evt != eEventDefine.EventType_PowerBestQuality)
             return;
-        TaskItemParam p = param as TaskItemParam;
-        if (p == null)
+        TaskItemParam item = param as TaskItemParam;
+        if (item == null)
             return;
         // The event carries an absolute quality, so progress is set to it rather than accumulated.
-        task.UpdataTrueNumTask(p.iAddParam);
+        task.UpdataTrueNumTask(item.iAddParam);
     }
 
     /// <summary>

@@ -44,10 +44,10 @@ public class TaskLogic_RiseSkyDistance : BaseLogic_Task
     {
         if (evt != eEventDefine.EventType_RiseSkyDistance)
             return;
-        TaskItemParam p = param as TaskItemParam;
-        if (p == null)
+        TaskItemParam item = param as TaskItemParam;
+        if (item == null)
             return;
         // Distance accumulates: each event adds its iAddParam to the total.
-        task.UpdateTask(p.iAddParam);
+        task.UpdateTask(item.iAddParam);
     }
 }

@@ -42,10 +42,10 @@ public class TaskLogic_RollTimes : BaseLogic_Task
         if (evt != eEventDefine.EventType_RollTimes)
             return;
 
-        TaskItemParam p2 = param as TaskItemParam;
-        if (p2 == null)
+        TaskItemParam item = param as TaskItemParam;
+        if (item == null)
             return;
         // Each draw event adds its iAddParam to the count; a param of another type adds nothing.
-        task.UpdateTask(p2.iAddParam);
+        task.UpdateTask(item.iAddParam);
     }
 }

@@ -51,11 +51,11 @@ public class TaskLogic_T1CarNum : BaseLogic_Task
     {
         if (evt != eEventDefine.EventType_T1CarNum)
             return;
-        TaskItemParam p = param as TaskItemParam;
-        if (p == null)
+        TaskItemParam item = param as TaskItemParam;
+        if (item == null)
             return;
         // Sets progress to the reported count rather than adding, since the event carries a total.
-        task.UpdataTrueNumTask(p.iAddParam);
+        task.UpdataTrueNumTask(item.iAddParam);
     }
 
     /// <summary>

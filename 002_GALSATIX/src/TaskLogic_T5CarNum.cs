@@ -44,11 +44,11 @@ public class TaskLogic_T5CarNum : BaseLogic_Task
     {
         if (evt != eEventDefine.EventType_T5CarNum)
             return;
-        TaskItemParam p = param as TaskItemParam;
-        if (p == null)
+        TaskItemParam item = param as TaskItemParam;
+        if (item == null)
             return;
         // Progress is set to the reported total, not incremented.
-        task.UpdataTrueNumTask(p.iAddParam);
+        task.UpdataTrueNumTask(item.iAddParam);
     }
 
     /// <summary>

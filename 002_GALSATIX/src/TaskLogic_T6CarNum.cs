@@ -44,11 +44,11 @@ public class TaskLogic_T6CarNum : BaseLogic_Task
     {
         if (evt != eEventDefine.EventType_T6CarNum)
             return;
-        TaskItemParam p = param as TaskItemParam;
-        if (p == null)
+        TaskItemParam item = param as TaskItemParam;
+        if (item == null)
             return;
         // Progress is set to the reported total, not incremented.
-        task.UpdataTrueNumTask(p.iAddParam);
+        task.UpdataTrueNumTask(item.iAddParam);
     }
 
     /// <summary>

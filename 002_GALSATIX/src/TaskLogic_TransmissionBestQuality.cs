@@ -51,11 +51,11 @@ public class TaskLogic_TransmissionBestQuality : BaseLogic_Task
     {
         if (evt != eEventDefine.EventType_TransmissionBestQuality)
             return;
-        TaskItemParam p = param as TaskItemParam;
-        if (p == null)
+        TaskItemParam item = param as TaskItemParam;
+        if (item == null)
             return;
         // The event gives an absolute quality value, so progress is replaced, not added to.
-        task.UpdataTrueNumTask(p.iAddParam);
+        task.UpdataTrueNumTask(item.iAddParam);
     }
 
     private void InitTask(GameTask task)
