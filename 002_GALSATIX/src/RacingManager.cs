@@ -1008,7 +1008,7 @@ public class RacingManager : GALSATIXBaseItem, EventManager.EventProcessInterfac
         if (GamingState == eGamingState.Going)
         {
             TimeTotal = Time.time - TimeTotalFix;
-            TimeCurrent = (float)(TimeTotal) - CurrentTimeFixForPlayer;
+            TimeCurrent = TimeTotal - CurrentTimeFixForPlayer;
         }
         else
         {

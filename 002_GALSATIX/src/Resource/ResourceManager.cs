@@ -1542,7 +1542,7 @@ namespace Resource
         public static IEnumerator AsyncLoadResource<T>(string resName, LoadedAssetType resType, Action<T> action) where T : Object
         {
             var name = GetLocalResMD5Path(resName, resType);
-            var res = (T)GetHaveObj<T>(name.Value);//先看之前是否已经加载过
+            var res = GetHaveObj<T>(name.Value);//先看之前是否已经加载过
             if (res != null)
             {
                 _dicHaveObj[name.Value]._AssetType = resType;
@@ -1592,7 +1592,7 @@ namespace Resource
                 if (string.IsNullOrEmpty(error) && loadAB != null)
                 {
                     loadAB.assetType = resType;
-                    res = (T)loadAB.m_AssetBundle.LoadAsset<T>(fileName);//这个地方后缀名要剔除！
+                    res = loadAB.m_AssetBundle.LoadAsset<T>(fileName);//这个地方后缀名要剔除！
 
                     if (res != null)
                     {
@@ -1817,7 +1817,7 @@ namespace Resource
                         }
                         else if (AssetType == LoadedAssetType.AssetType_CarAsset)
                         {
-                            Mesh temp = (Mesh)loadAB.m_AssetBundle.LoadAsset<Mesh>(name.Key);//这个地方后缀名要剔除！
+                            Mesh temp = loadAB.m_AssetBundle.LoadAsset<Mesh>(name.Key);//这个地方后缀名要剔除！
                             if (temp != null)
                             {
                                 AddHaveObj(name, temp, AssetType);
