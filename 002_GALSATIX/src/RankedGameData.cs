@@ -466,21 +466,21 @@ public class RankedGameData
     //获取增加获得值
     public int GetBadgeInc()
     {
-        int val1 = curScore - rankedGrade.gradingPointMin;
-        if (val1 <= 0)
+        int curOffset = curScore - rankedGrade.gradingPointMin;
+        if (curOffset <= 0)
         {
-            val1 = 0;
+            curOffset = 0;
         }
 
         // The gain is measured from each grade's own minimum, so across a tier change this is the
         // difference of two offsets rather than a score difference.
-        int val2 = lateScore - lateRankedGrade.gradingPointMin;
-        if (val2 <= 0)
+        int lateOffset = lateScore - lateRankedGrade.gradingPointMin;
+        if (lateOffset <= 0)
         {
-            val2 = 0;
+            lateOffset = 0;
         }
 
-        return val1 - val2;
+        return curOffset - lateOffset;
     }
 
     /// <summary>

@@ -89,13 +89,13 @@ public class ShopManagerModel : ModelBase
         base.CheckFuncNews();
         if (Singleton<SceneManager>.Instance.InHallScene)
         {
-            int num = 0;
+            int totalCount = 0;
 
-            // num is still 0 here, so the Normal shop badge is always reset to zero.
-            GlobalUI.ResetFuncNews(EFuncOpen.NormalShop, num, true);
+            // totalCount is still 0 here, so the Normal shop badge is always reset to zero.
+            GlobalUI.ResetFuncNews(EFuncOpen.NormalShop, totalCount, true);
             ChouJiangModel _model = ModelManager.GetModel<ChouJiangModel>();
-            num += _model.CheckFuncNewsNum();
-            GlobalUI.ResetFuncNews(EFuncOpen.TotalDrow, num, true);
+            totalCount += _model.CheckFuncNewsNum();
+            GlobalUI.ResetFuncNews(EFuncOpen.TotalDrow, totalCount, true);
         }
     }
 
@@ -107,7 +107,7 @@ public class ShopManagerModel : ModelBase
             return 0;
         }
 
-        int num = 0;
+        int freeCount = 0;
         Table_GoodsShop shopTable = null;
         List<stItemInfo> itemSList = shop._listItem;
         CGoodsData itemTable = null;
@@ -131,11 +131,11 @@ public class ShopManagerModel : ModelBase
             // free-item hint.
             if (shopTable.GetPriceAfterDiscount(itemTable._iPrice) == 0 && item._iItemNum>0)
             {
-                num++;
+                freeCount++;
             }
         }
 
-        return num;
+        return freeCount;
     }
 
     private EFuncOpen getFuncType(EShopType shopType)

@@ -169,19 +169,19 @@ public class SoundEventEmitter : MonoBehaviour
 			{
 				Lookup();
 			}
-			bool flag;
+			bool isOneshot;
 			// Names beginning with "snapshot" are treated as not one-shot, so the instance is
 			// reused.
 			if (!Event.StartsWith(new string(new char[]{'s', 'n', 'a', 'p', 's', 'h', 'o', 't'}), StringComparison.CurrentCultureIgnoreCase))
 			{
-				eventDescription.isOneshot(out flag);
+				eventDescription.isOneshot(out isOneshot);
 			}
 			else
 			{
-				flag = false;
+				isOneshot = false;
 			}
-			bool flag2;
-			eventDescription.is3D(out flag2);
+			bool is3D;
+			eventDescription.is3D(out is3D);
 			// An instance that is no longer valid is dropped, so a new one gets created.
 			if (this.instance != null && !this.instance.isValid())
 			{
@@ -189,7 +189,7 @@ public class SoundEventEmitter : MonoBehaviour
 			}
 			// A one-shot event is released and recreated on every play, so overlapping plays are
 			// never restarted.
-			if (flag && this.instance != null)
+			if (isOneshot && this.instance != null)
 			{
 				this.instance.release();
 				this.instance = null;
@@ -197,7 +197,7 @@ public class SoundEventEmitter : MonoBehaviour
 			if (this.instance == null)
 			{
 				eventDescription.createInstance(out this.instance);
-				if (flag2)
+				if (is3D)
 				{
 					var rigidbody = GetComponent<Rigidbody>();
 					var transform = GetComponent<Transform>();

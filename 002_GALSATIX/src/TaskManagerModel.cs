@@ -99,15 +99,15 @@ public class TaskManagerModel : ModelBase
             }
         }
 
-        List<ulong> conIDListData2 = Singleton<DBManger>.Instance.GetModuleList(EModuleDB_Type.Task);
-        if (conIDListData2 != null)
+        List<ulong> taskIdList = Singleton<DBManger>.Instance.GetModuleList(EModuleDB_Type.Task);
+        if (taskIdList != null)
         {
-            for (int i = 0; i < conIDListData2.Count; i++)
+            for (int i = 0; i < taskIdList.Count; i++)
             {
                 GameTask task = new GameTask();
                 // Tasks whose row has bIsShow false are skipped entirely, so they are never
                 // indexed, saved by TimingSave or reset at midnight.
-                if (task.LoadFromDB((int)conIDListData2[i]))
+                if (task.LoadFromDB((int)taskIdList[i]))
                 {
                     //如果不展示
                     if (!task._tableData.bIsShow)
@@ -160,9 +160,9 @@ public class TaskManagerModel : ModelBase
             return;
         }
 
-        // num totals every badge below and becomes the TotalTask badge. Example: 2 main, 3 daily
+        // iTotalCount totals every badge below and becomes the TotalTask badge. Example: 2 main, 3 daily
         // and 1 level reward gives 6.
-        int num = 0;//汇总红点，主界面保存
+        int iTotalCount = 0;//汇总红点，主界面保存
         // Count is never negative, so these blocks always run; an empty list just yields a zero
         // badge.
         if (_listMainIndex.Count >= 0)
@@ -181,7 +181,7 @@ public class TaskManagerModel : ModelBase
                     }
                 }
             }
-            num += iMainCount;
+            iTotalCount += iMainCount;
             GlobalUI.ResetFuncNews(EFuncOpen.Task, iMainCount, true);
         }
 
@@ -212,8 +212,8 @@ public class TaskManagerModel : ModelBase
                 //取活跃度满足领取条件并且未领取的道具数量
                 for (int i = 0; i < allId.Count; i++)
                 {
-                    Table_ActivityGift temp = TableInit.activeGift[allId[i]];
-                    if (temp == null)
+                    Table_ActivityGift gift = TableInit.activeGift[allId[i]];
+                    if (gift == null)
                     {
                         //错误提示
                         CAppLogPrint.DebugFormat("活跃度礼包表错误");
@@ -222,17 +222,17 @@ public class TaskManagerModel : ModelBase
                     // A gift counts once its point threshold is met and its id is not yet in
                     // taskActive.listActive. Example: 60 points with gifts at 30, 60, 90, 30
                     // claimed, adds 1.
-                    if (taskActive.activeValue >= temp.iActivePoint)
+                    if (taskActive.activeValue >= gift.iActivePoint)
                     {
-                        if (!CheckActiveGift(temp.iTableId))
+                        if (!CheckActiveGift(gift.iTableId))
                         {
-                            CAppLogPrint.InfoFormat("活跃度{0}可领取", temp.iTableId);
+                            CAppLogPrint.InfoFormat("活跃度{0}可领取", gift.iTableId);
                             iDailyCount++;
                         }
                     }
                 }
             }
-            num += iDailyCount;
+            iTotalCount += iDailyCount;
             GlobalUI.ResetFuncNews(EFuncOpen.DailyTask, iDailyCount, true);
         }
 
@@ -249,14 +249,14 @@ public class TaskManagerModel : ModelBase
             }
             // containerModel.CheckFuncNews is called twice, once for the total and once for the
             // badge; both use its current return value.
-            num = num + iContainerCount + containerModel.CheckFuncNews();
+            iTotalCount = iTotalCount + iContainerCount + containerModel.CheckFuncNews();
             GlobalUI.ResetFuncNews(EFuncOpen.ContainerReward, iContainerCount + containerModel.CheckFuncNews(), true);
         }
         //关卡任务
         GlobalUI.ResetFuncNews(EFuncOpen.TaskLevelMain, levelMainModel.rewardCount, true);
-        num += levelMainModel.rewardCount;
+        iTotalCount += levelMainModel.rewardCount;
 
-        GlobalUI.ResetFuncNews(EFuncOpen.TotalTask, num, true);
+        GlobalUI.ResetFuncNews(EFuncOpen.TotalTask, iTotalCount, true);
 
     }
 
@@ -677,40 +677,40 @@ public class TaskManagerModel : ModelBase
         List<Table_TaskData> all = new List<Table_TaskData>(TableInit.TaskData.GetTaskData());
         for (int i = 0; i < all.Count; ++i)
         {
-            Table_TaskData temp = all[i];
-            if (temp._ETaskType == ETaskType.Main)
+            Table_TaskData taskData = all[i];
+            if (taskData._ETaskType == ETaskType.Main)
             {
                 //主线任务数据存到前置任务id的map里
-                int frontId = temp._iFrontTask;
+                int frontId = taskData._iFrontTask;
                 if (_dicTableMain.ContainsKey(frontId))
                 {
-                    _dicTableMain[frontId].Add(temp);
+                    _dicTableMain[frontId].Add(taskData);
                 }
                 else
                 {
                     List<Table_TaskData> list = new List<Table_TaskData>();
-                    list.Add(temp);
+                    list.Add(taskData);
 
                     _dicTableMain.Add(frontId, list);
                 }
             }
-            else if (temp._ETaskType == ETaskType.Daily)
+            else if (taskData._ETaskType == ETaskType.Daily)
             {
                 //每日任务存到集合里
-                _listTableDaily.Add(temp);
+                _listTableDaily.Add(taskData);
             }
-            else if (temp._ETaskType == ETaskType.LevelMain)
+            else if (taskData._ETaskType == ETaskType.LevelMain)
             {
-                levelMainModel.AddTask(temp);
+                levelMainModel.AddTask(taskData);
             }
-            else if (temp._ETaskType == ETaskType.Container)
+            else if (taskData._ETaskType == ETaskType.Container)
             {
                 
             }
             else
             {
                 // Any unknown type aborts parsing, leaving the maps partly filled.
-                CAppLogPrint.ErrorFormat("任务表数据出错！--id：{0}" ,temp._iTaskId);
+                CAppLogPrint.ErrorFormat("任务表数据出错！--id：{0}" ,taskData._iTaskId);
                 return false;
             }
         }
