@@ -206,8 +206,8 @@ public class RenderCar
         {
             return;
         }
-        GameObject obj = _carHandle.transform.Find("HangPoint").gameObject;
-        _carWheelTrace = UIUtils.GetCustomComponent<VehicleTireEffects>(obj);
+        GameObject hangPoint = _carHandle.transform.Find("HangPoint").gameObject;
+        _carWheelTrace = UIUtils.GetCustomComponent<VehicleTireEffects>(hangPoint);
         _carWheelTrace.Init(_carPhysics.GetWheelsInfo(), _ObjCharacterRef._carControl);
     }
 
@@ -258,11 +258,11 @@ public class RenderCar
         {
             if (item.Value.IsWheel())
             {
-                foreach (var item1 in item.Value.LODItems)
+                foreach (var lodItem in item.Value.LODItems)
                 {
-                    if (null != item1.TheMaterial)
+                    if (null != lodItem.TheMaterial)
                     {
-                        item1.TheMaterial.SetVector("camPos", cameraPos);
+                        lodItem.TheMaterial.SetVector("camPos", cameraPos);
                     }
                 }
             }
@@ -272,11 +272,11 @@ public class RenderCar
         {
             if (item.Key == eGameCarPartSubType.Glass)
             {
-                foreach (var item1 in item.Value.LODItems)
+                foreach (var lodItem in item.Value.LODItems)
                 {
-                    if (null != item1.TheMaterial)
+                    if (null != lodItem.TheMaterial)
                     {
-                        item1.TheMaterial.SetVector("camPos", cameraPos);
+                        lodItem.TheMaterial.SetVector("camPos", cameraPos);
                     }
                 }
             }
@@ -298,11 +298,11 @@ public class RenderCar
         {
             if (item.Value.IsWheel())
             {
-                foreach (var item1 in item.Value.LODItems)
+                foreach (var lodItem in item.Value.LODItems)
                 {
-                    if (null != item1.TheMaterial)
+                    if (null != lodItem.TheMaterial)
                     {
-                        item1.TheMaterial.SetTexture("reflectionMap", tex);
+                        lodItem.TheMaterial.SetTexture("reflectionMap", tex);
                     }
                 }
             }
@@ -311,11 +311,11 @@ public class RenderCar
         {
             if (item.Key == eGameCarPartSubType.Glass)
             {
-                foreach (var item1 in item.Value.LODItems)
+                foreach (var lodItem in item.Value.LODItems)
                 {
-                    if (null != item1.TheMaterial)
+                    if (null != lodItem.TheMaterial)
                     {
-                        item1.TheMaterial.SetTexture("reflectionMap", tex);
+                        lodItem.TheMaterial.SetTexture("reflectionMap", tex);
                     }
                 }
             }
@@ -345,11 +345,11 @@ public class RenderCar
         {
             if (item.Value.IsWheel())
             {
-                foreach (var item1 in item.Value.LODItems)
+                foreach (var lodItem in item.Value.LODItems)
                 {
-                    if (null != item1.TheMaterial)
+                    if (null != lodItem.TheMaterial)
                     {
-                        item1.TheMaterial.SetFloat("dirtAmount", fvalue);
+                        lodItem.TheMaterial.SetFloat("dirtAmount", fvalue);
                     }
                 }
             }
@@ -372,8 +372,7 @@ public class RenderCar
                 {
                     carBodyDefaultGiAreaColor = item.TheMaterial.GetVector("AreaColor");
                 }
-                Vector4 val = carBodyDefaultGiAreaColor * fvalue;
-                item.TheMaterial.SetVector("AreaColor", val);
+                item.TheMaterial.SetVector("AreaColor", carBodyDefaultGiAreaColor * fvalue);
             }
             // Only the first combined LOD item is read and written; the loop always stops after
             // one pass.
@@ -385,16 +384,15 @@ public class RenderCar
         {
             if (item.Value.IsWheel())
             {
-                foreach (var item1 in item.Value.LODItems)
+                foreach (var lodItem in item.Value.LODItems)
                 {
-                    if (null != item1.TheMaterial)
+                    if (null != lodItem.TheMaterial)
                     {
                         if (!bSaveOnceAreaColor)
                         {
-                            carTireDefaultGiAreaColor = item1.TheMaterial.GetVector("AreaColor");
+                            carTireDefaultGiAreaColor = lodItem.TheMaterial.GetVector("AreaColor");
                         }
-                        Vector4 val = carTireDefaultGiAreaColor * fvalue;
-                        item1.TheMaterial.SetVector("AreaColor", val);
+                        lodItem.TheMaterial.SetVector("AreaColor", carTireDefaultGiAreaColor * fvalue);
                     }
                 }
             }
@@ -404,16 +402,15 @@ public class RenderCar
         {
             if (item.Key == eGameCarPartSubType.Glass )
             {
-                foreach (var item1 in item.Value.LODItems)
+                foreach (var lodItem in item.Value.LODItems)
                 {
-                    if (null != item1.TheMaterial)
+                    if (null != lodItem.TheMaterial)
                     {
                         if (!bSaveOnceAreaColor)
                         {
-                            carGlassDefaultGiAreaColor = item1.TheMaterial.GetVector("AreaColor");
+                            carGlassDefaultGiAreaColor = lodItem.TheMaterial.GetVector("AreaColor");
                         }
-                        Vector4 val = carGlassDefaultGiAreaColor * fvalue;
-                        item1.TheMaterial.SetVector("AreaColor", val);
+                        lodItem.TheMaterial.SetVector("AreaColor", carGlassDefaultGiAreaColor * fvalue);
                     }
                 }
             }
@@ -527,9 +524,9 @@ public class RenderCar
         // Body LODs are numbered in order across all combined items; each wheel and glass part
         // restarts its own numbering at 0.
         int index = 0;
-        foreach (var item3 in mcCar.CombinedLODItems)
+        foreach (var lodItem in mcCar.CombinedLODItems)
         {
-            mcarLOD.AddCarPartIntoLOD(eGameCarPartSubType.MainBody, item3.TheMeshRender.transform, item3.TheMeshRender, index++);
+            mcarLOD.AddCarPartIntoLOD(eGameCarPartSubType.MainBody, lodItem.TheMeshRender.transform, lodItem.TheMeshRender, index++);
         }
 
         foreach (var item in mcCar.CarPartItems)
@@ -537,9 +534,9 @@ public class RenderCar
             index = 0;
             if (item.Value.IsWheel())
             {
-                foreach (var item1 in item.Value.LODItems)
+                foreach (var lodItem in item.Value.LODItems)
                 {
-                    mcarLOD.AddCarPartIntoLOD(item.Key, item1.TheMeshRender.transform, item1.TheMeshRender, index++);
+                    mcarLOD.AddCarPartIntoLOD(item.Key, lodItem.TheMeshRender.transform, lodItem.TheMeshRender, index++);
                 }
             }
         }
@@ -548,9 +545,9 @@ public class RenderCar
             index = 0;
             if (item.Key == eGameCarPartSubType.Glass)
             {
-                foreach (var item1 in item.Value.LODItems)
+                foreach (var lodItem in item.Value.LODItems)
                 {
-                    mcarLOD.AddCarPartIntoLOD(item.Key, item1.TheMeshRender.transform, item1.TheMeshRender, index++);
+                    mcarLOD.AddCarPartIntoLOD(item.Key, lodItem.TheMeshRender.transform, lodItem.TheMeshRender, index++);
                 }
             }
         }
