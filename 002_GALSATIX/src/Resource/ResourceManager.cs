@@ -440,49 +440,49 @@ namespace Resource
                     _dicSceneObj.TryGetValue(value.Key, out tempList);
                     if (tempList != null)
                     {
-                        foreach (string strTemp in tempList)
+                        foreach (string objName in tempList)
                         {
-                            Object tempobj = GetHaveObj<Object>(strTemp);
-                            if (tempobj != null)
+                            Object cachedObj = GetHaveObj<Object>(objName);
+                            if (cachedObj != null)
                             {
                                 if (ConfigData.eResSource == EResSource.Res_Ab)
                                 {
                                     // Loading pictures are still shown while the next scene loads,
                                     // so they are not destroyed here. They move to listImageTemp
                                     // and are handled by ClearLoadingUI.
-                                    if (GetHaveObjAssetType(strTemp) == LoadedAssetType.AssetType_LoadPicture)
+                                    if (GetHaveObjAssetType(objName) == LoadedAssetType.AssetType_LoadPicture)
                                     {
-                                        _dicHaveObj.Remove(strTemp);
-                                        if (!listImageTemp.ContainsKey(strTemp))
+                                        _dicHaveObj.Remove(objName);
+                                        if (!listImageTemp.ContainsKey(objName))
                                         {
-                                            listImageTemp.Add(strTemp, tempobj);
+                                            listImageTemp.Add(objName, cachedObj);
                                         }
                                         continue; //不能卸载贴图
                                     }
                                     // Fonts are kept across scenes and are neither destroyed nor
                                     // unloaded. Their cache entry and bundle stay untouched.
-                                    if (GetHaveObjAssetType(strTemp) == LoadedAssetType.AssetType_Font)
+                                    if (GetHaveObjAssetType(objName) == LoadedAssetType.AssetType_Font)
                                         continue;
                                     // Only bundle-sourced assets are destroyed. DestroyImmediate
                                     // with allowDestroyingAssets true is required for objects that
                                     // are assets rather than scene instances.
-                                    if (GetResLoad_Type(GetHaveObjAssetType(strTemp)) == EResSource.Res_Ab)
+                                    if (GetResLoad_Type(GetHaveObjAssetType(objName)) == EResSource.Res_Ab)
                                     {
-                                        Object.DestroyImmediate(tempobj, true);
+                                        Object.DestroyImmediate(cachedObj, true);
                                     }
 
 
                                 }
-                                tempobj = null;
+                                cachedObj = null;
                             }
 
                             // The bundle is unloaded even when the cached object was already gone,
                             // so a bundle left without a cache entry is still released.
                             if (ConfigData.eResSource == EResSource.Res_Ab)
                             {
-                                AssetBundleManager.UnloadAssetBundle(strTemp, false);
+                                AssetBundleManager.UnloadAssetBundle(objName, false);
                             }
-                            _dicHaveObj.Remove(strTemp);
+                            _dicHaveObj.Remove(objName);
 
                         }
                         // The list is emptied rather than removed, because removing a key during
@@ -499,11 +499,11 @@ namespace Resource
         /// </summary>
         public static void ClearLoadingUI()
         {
-            foreach (KeyValuePair<string, Object> list in listImageTemp)
+            foreach (KeyValuePair<string, Object> image in listImageTemp)
             {
                 if (ConfigData.eResSource == EResSource.Res_Ab)
                 {
-                    AssetBundleManager.UnloadAssetBundle(list.Key, false);
+                    AssetBundleManager.UnloadAssetBundle(image.Key, false);
                 }
 
             }
@@ -518,8 +518,8 @@ namespace Resource
         public static void ClearRes(string strResName, LoadedAssetType assetType)
         {
             var loadData = GetLocalResMD5Path(strResName, assetType);
-            Object tempobj = GetHaveObj<Object>(loadData.Value);
-            if (tempobj != null)
+            Object cachedObj = GetHaveObj<Object>(loadData.Value);
+            if (cachedObj != null)
             {
                 if (ConfigData.eResSource == EResSource.Res_Ab)
                 {
@@ -529,12 +529,12 @@ namespace Resource
                         // overwrites _AssetType with the type of the most recent request.
                         if (GetResLoad_Type(GetHaveObjAssetType(loadData.Value)) == EResSource.Res_Ab)
                         {
-                            Object.DestroyImmediate(tempobj, true);
+                            Object.DestroyImmediate(cachedObj, true);
                         }
 
                     }
                 }
-                tempobj = null;
+                cachedObj = null;
 
                 _dicHaveObj.Remove(loadData.Value);
 
@@ -563,18 +563,18 @@ namespace Resource
             {
                 LoadingAssetConfig config = listInfo[i];
                 var loadData = GetLocalResMD5Path(config.AssetPath, config.AssetType);
-                Object tempobj = GetHaveObj<Object>(loadData.Value);
-                if (tempobj != null)
+                Object cachedObj = GetHaveObj<Object>(loadData.Value);
+                if (cachedObj != null)
                 {
                     if (ConfigData.eResSource == EResSource.Res_Ab)
                     {
                         if (GetResLoad_Type(GetHaveObjAssetType(loadData.Value)) == EResSource.Res_Ab)
                         {
                             AssetBundleManager.UnloadAssetBundle(loadData.Value, false);
-                            Object.DestroyImmediate(tempobj, true);
+                            Object.DestroyImmediate(cachedObj, true);
                         }
                     }
-                    tempobj = null;
+                    cachedObj = null;
 
                     _dicHaveObj.Remove(loadData.Value);
                 }
@@ -588,13 +588,13 @@ namespace Resource
         {
             // The delay is in milliseconds, the same unit as BeginTime and GetTimeNowInMS. For
             // example, an entry queued at 12000 is released on any call at 17000 or later.
-            float fT = 5000f;
+            float fDelay = 5000f;
             float fNowT = Utils.GetTimeNowInMS();
             int iCount = _waitReleasAb.Count;
             CAppLogPrint.InfoFormat("ReleaseAB ----------- fNowT:{0} iCount:{1} ", fNowT, iCount);
             for (int i = 0; i < iCount; i++)
             {
-                if ((_waitReleasAb[i].BeginTime + fT) <= fNowT)
+                if ((_waitReleasAb[i].BeginTime + fDelay) <= fNowT)
                 {
                     AssetBundleManager.UnloadAssetBundle(_waitReleasAb[i].name.Value, false);
                     _waitReleasAb[i].bisdel = true;
@@ -1403,19 +1403,19 @@ namespace Resource
                             GameObject go = returnRes as GameObject;
                             if (go != null)
                             {
-                                Trail tra = go.GetComponent<Trail>();
-                                if (tra != null && tra.TrailData.TrailMaterial != null)
+                                Trail trail = go.GetComponent<Trail>();
+                                if (trail != null && trail.TrailData.TrailMaterial != null)
                                 {
                                     // A trail material without a main texture is replaced by the
                                     // copy loaded as a common trail material. This goes back into
                                     // LoadResource with AssetType_CommonCarFxTrail.
-                                    if (tra.TrailData.TrailMaterial.mainTexture == null)
+                                    if (trail.TrailData.TrailMaterial.mainTexture == null)
                                     {
-                                        tra.TrailData.TrailMaterial =
-                                            LoadResource<Material>(tra.TrailData.TrailMaterial.name,
+                                        trail.TrailData.TrailMaterial =
+                                            LoadResource<Material>(trail.TrailData.TrailMaterial.name,
                                                 LoadedAssetType.AssetType_CommonCarFxTrail);
                                     }
-                                    RefMaterialShader(tra.TrailData.TrailMaterial);
+                                    RefMaterialShader(trail.TrailData.TrailMaterial);
                                 }
                                 // Shaders stored in bundles are swapped for the ones found at
                                 // runtime, and the same is done for the trail material above.
@@ -1692,14 +1692,14 @@ namespace Resource
                 AssetBundleManager.SetSourceAssetBundleURL(rootPath);
                 // The type passed to the bundle loader is Mesh for car assets, Texture2D for car
                 // textures, and GameObject for everything else.
-                System.Type sT = typeof(GameObject);
+                System.Type loadType = typeof(GameObject);
                 if (AssetType == LoadedAssetType.AssetType_CarAsset)
                 {
-                    sT = typeof(Mesh);
+                    loadType = typeof(Mesh);
                 }
                 else if (AssetType == LoadedAssetType.AssetType_CarTexture)
                 {
-                    sT = typeof(Texture2D);
+                    loadType = typeof(Texture2D);
                 }
                 if (AssetType == LoadedAssetType.AssetType_Scene)
                 {
@@ -1709,26 +1709,26 @@ namespace Resource
                 }
                 else
                 {
-                    yield return AssetBundleManager.LoadAssetAsync(res_name, res_AssetName, AssetType, sT); //这里filename带后缀
+                    yield return AssetBundleManager.LoadAssetAsync(res_name, res_AssetName, AssetType, loadType); //这里filename带后缀
 
                 }
 
             }
             else
             {
-                Object tempobj = GetHaveObj<Object>(res_name);
-                if (tempobj == null)
+                Object cachedObj = GetHaveObj<Object>(res_name);
+                if (cachedObj == null)
                 {
                     string nameres = res_AssetName;
                     string fileName = System.IO.Path.GetFileNameWithoutExtension(nameres);
                     string pathtemp = res_AssetName.Substring(0, nameres.LastIndexOf('/') + 1);
                     pathtemp = pathtemp.Replace("Assets/Resources/", string.Empty);
-                    ResourceRequest resvvv = Resources.LoadAsync(pathtemp + fileName);
+                    ResourceRequest request = Resources.LoadAsync(pathtemp + fileName);
                     // The request is polled each frame until finished, which ends the same way as
                     // yielding the request itself.
-                    while (!resvvv.isDone)
+                    while (!request.isDone)
                         yield return null;
-                    if (resvvv.asset == null)
+                    if (request.asset == null)
                     {
                         CAppLogPrint.ErrorFormat("res_AssetName: {0} fileName: {1} pathtemp: {2}", res_name, fileName, pathtemp);
                     }
@@ -1736,13 +1736,13 @@ namespace Resource
                     Object tempIn = null;
                     if (AssetType == LoadedAssetType.AssetType_CarTexture)
                     {
-                        tempIn = resvvv.asset as Texture2D;
+                        tempIn = request.asset as Texture2D;
                     }
                     else
                     {
 
 
-                        tempIn = resvvv.asset;
+                        tempIn = request.asset;
                     }
 
                     if (tempIn != null && isCache)
@@ -1782,14 +1782,14 @@ namespace Resource
                     }
                     string rootPath = GetAssetBundleDirectory(AssetType);
                     AssetBundleManager.SetSourceAssetBundleURL(rootPath);
-                    System.Type sT = typeof(GameObject);
+                    System.Type loadType = typeof(GameObject);
                     if (AssetType == LoadedAssetType.AssetType_CarAsset)
                     {
-                        sT = typeof(Mesh);
+                        loadType = typeof(Mesh);
                     }
                     else if (AssetType == LoadedAssetType.AssetType_CarTexture)
                     {
-                        sT = typeof(Texture2D);
+                        loadType = typeof(Texture2D);
                     }
                     if (AssetType == LoadedAssetType.AssetType_Scene)
                     {
@@ -1799,7 +1799,7 @@ namespace Resource
                     }
                     else
                     {
-                        yield return AssetBundleManager.LoadAssetAsync(res_name, name.Key, AssetType, sT); //这里filename带后缀
+                        yield return AssetBundleManager.LoadAssetAsync(res_name, name.Key, AssetType, loadType); //这里filename带后缀
 
                     }
                     string error;
@@ -1828,13 +1828,13 @@ namespace Resource
                             // Objects that are not GameObjects fail this cast and throw
                             // InvalidCastException instead of being skipped.
                             res = (GameObject)loadAB.m_AssetBundle.LoadAsset<GameObject>(name.Key);//这个地方后缀名要剔除！
-                            GameObject gores = res as GameObject;
-                            if (gores != null)
+                            GameObject go = res as GameObject;
+                            if (go != null)
                             {
-                                RefAtlas(gores);
-                                RefShader(gores);
-                                RefFont(gores);
-                                AddHaveObj(name, gores, AssetType);
+                                RefAtlas(go);
+                                RefShader(go);
+                                RefFont(go);
+                                AddHaveObj(name, go, AssetType);
                             }
                         }
                     }
@@ -1847,10 +1847,10 @@ namespace Resource
                         string fileName = System.IO.Path.GetFileNameWithoutExtension(nameres);
                         string pathtemp = name.Key.Substring(0, nameres.LastIndexOf('/') + 1);
                         pathtemp = pathtemp.Replace("Assets/Resources/", string.Empty);
-                        ResourceRequest resvvv = Resources.LoadAsync(pathtemp + fileName);
-                        while (!resvvv.isDone)
+                        ResourceRequest request = Resources.LoadAsync(pathtemp + fileName);
+                        while (!request.isDone)
                             yield return null;
-                        if (resvvv.asset == null)
+                        if (request.asset == null)
                         {
                             CAppLogPrint.ErrorFormat("res_AssetName: {0} fileName: {1} pathtemp: {2}", res_name, fileName, pathtemp);
                         }
@@ -1858,11 +1858,11 @@ namespace Resource
                         Object tempIn = null;
                         if (AssetType == LoadedAssetType.AssetType_CarTexture)
                         {
-                            tempIn = resvvv.asset as Texture2D;
+                            tempIn = request.asset as Texture2D;
                         }
                         else
                         {
-                            tempIn = resvvv.asset;
+                            tempIn = request.asset;
                         }
 
                         if (tempIn != null)
