@@ -815,18 +815,15 @@ public class SceneManager : Singleton<SceneManager>, EventManager.EventProcessIn
                     {
                         if (it.Value == eGameCarLoaderType.Mesh)
                         {
-                            var lac = GetMemoryGoLAC(it.Key, LoadedAssetType.AssetType_CarAsset);
-                            uiList.Add(lac);
+                            uiList.Add(GetMemoryGoLAC(it.Key, LoadedAssetType.AssetType_CarAsset));
                         }
                         else if (it.Value == eGameCarLoaderType.Texture2d)
                         {
-                            var lac = GetMemoryGoLAC(it.Key, LoadedAssetType.AssetType_CarTexture);
-                            uiList.Add(lac);
+                            uiList.Add(GetMemoryGoLAC(it.Key, LoadedAssetType.AssetType_CarTexture));
                         }
                         else
                         {
-                            var lac = GetMemoryGoLAC(it.Key, LoadedAssetType.AssetType_CommonCar);
-                            uiList.Add(lac);
+                            uiList.Add(GetMemoryGoLAC(it.Key, LoadedAssetType.AssetType_CommonCar));
                         }
                     }
                 }
@@ -970,18 +967,16 @@ public class SceneManager : Singleton<SceneManager>, EventManager.EventProcessIn
         }
 
         // 雇佣车
-        TableAILevels gdata = GuideStatic.GetGuideAiCar();
-        if (gdata != null)
+        TableAILevels guideAiCar = GuideStatic.GetGuideAiCar();
+        if (guideAiCar != null)
         {
-            TableCarData carData = TableInit.CarDataInfo[gdata._CarDataID];
+            TableCarData carData = TableInit.CarDataInfo[guideAiCar._CarDataID];
             AddPreloadOneCar(carData, listLoadAsset);
         }
 
         //默认相机加载
-        LoadingAssetConfig tmpLAC = GetMemoryGoLAC(CarManager.GetCommonCameraPath(eCarSubStateInGarage.Main), LoadedAssetType.AssetType_CommonCar);
-        listLoadAsset.Add(tmpLAC);
-        LoadingAssetConfig tmpLAC2 = GetMemoryGoLAC(CarManager.GetCommonCameraPath(eCarSubStateInGarage.Modify2Main), LoadedAssetType.AssetType_CommonCar);
-        listLoadAsset.Add(tmpLAC2);
+        listLoadAsset.Add(GetMemoryGoLAC(CarManager.GetCommonCameraPath(eCarSubStateInGarage.Main), LoadedAssetType.AssetType_CommonCar));
+        listLoadAsset.Add(GetMemoryGoLAC(CarManager.GetCommonCameraPath(eCarSubStateInGarage.Modify2Main), LoadedAssetType.AssetType_CommonCar));
         return listLoadAsset;
     }
     public void AddPreloadOneCar(TableCarData cardataInfo, List<LoadingAssetConfig> list)
@@ -990,8 +985,7 @@ public class SceneManager : Singleton<SceneManager>, EventManager.EventProcessIn
         {
             return;
         }
-        TableCarData carD = cardataInfo;
-        LoadingAssetConfig cameraLoadAsset = GetMemoryGoLAC(CarManager.GetCarCameraPath(carD, eCarSubStateInGarage.Main), LoadedAssetType.AssetType_CommonCar);
+        LoadingAssetConfig cameraLoadAsset = GetMemoryGoLAC(CarManager.GetCarCameraPath(cardataInfo, eCarSubStateInGarage.Main), LoadedAssetType.AssetType_CommonCar);
         list.Add(cameraLoadAsset);
 
         List<int> partId = new List<int>();
@@ -1009,12 +1003,12 @@ public class SceneManager : Singleton<SceneManager>, EventManager.EventProcessIn
         {
             return;
         }
-        TableCarData carD = cardataInfo;
+        TableCarData carData = cardataInfo;
         if (cardataInfo == null)
         {
-            carD = cItem.CarDefineData;
+            carData = cItem.CarDefineData;
         }
-        LoadingAssetConfig cameraLoadAsset = GetMemoryGoLAC(CarManager.GetCarCameraPath(carD, eCarSubStateInGarage.Main), LoadedAssetType.AssetType_CommonCar);
+        LoadingAssetConfig cameraLoadAsset = GetMemoryGoLAC(CarManager.GetCarCameraPath(carData, eCarSubStateInGarage.Main), LoadedAssetType.AssetType_CommonCar);
         list.Add(cameraLoadAsset);
 
         List<int> partId = new List<int>();
@@ -1038,18 +1032,15 @@ public class SceneManager : Singleton<SceneManager>, EventManager.EventProcessIn
             {
                 if (it.Value == eGameCarLoaderType.Texture2d)
                 {
-                    LoadingAssetConfig tmpLAC2 = GetMemoryGoLAC(it.Key, LoadedAssetType.AssetType_CarTexture);
-                    list.Add(tmpLAC2);
+                    list.Add(GetMemoryGoLAC(it.Key, LoadedAssetType.AssetType_CarTexture));
                 }
                 else if(it.Value == eGameCarLoaderType.CubeMap)
                 {
-                    LoadingAssetConfig tmpLAC2 = GetMemoryGoLAC(it.Key, LoadedAssetType.AssetType_Cubemap);
-                    list.Add(tmpLAC2);
+                    list.Add(GetMemoryGoLAC(it.Key, LoadedAssetType.AssetType_Cubemap));
                 }
                 else
                 {
-                    LoadingAssetConfig tmpLAC2 = GetMemoryGoLAC(it.Key, LoadedAssetType.AssetType_CommonCar);
-                    list.Add(tmpLAC2);
+                    list.Add(GetMemoryGoLAC(it.Key, LoadedAssetType.AssetType_CommonCar));
                 }
             }
         }
@@ -1063,23 +1054,19 @@ public class SceneManager : Singleton<SceneManager>, EventManager.EventProcessIn
     {
         if (it.Value == eGameCarLoaderType.Texture2d)
         {
-            LoadingAssetConfig tmpLAC = GetMemoryGoLAC(it.Key, LoadedAssetType.AssetType_CarTexture);
-            list.Add(tmpLAC);
+            list.Add(GetMemoryGoLAC(it.Key, LoadedAssetType.AssetType_CarTexture));
         }
         else if (it.Value == eGameCarLoaderType.CubeMap)
         {
-            LoadingAssetConfig tmpLAC = GetMemoryGoLAC(it.Key, LoadedAssetType.AssetType_Cubemap);
-            list.Add(tmpLAC);
+            list.Add(GetMemoryGoLAC(it.Key, LoadedAssetType.AssetType_Cubemap));
         }
         else if (it.Value == eGameCarLoaderType.ConfigTxt)
         {
-            LoadingAssetConfig tmpLAC = GetMemoryGoLAC(it.Key, LoadedAssetType.AssetType_CarText);
-            list.Add(tmpLAC);
+            list.Add(GetMemoryGoLAC(it.Key, LoadedAssetType.AssetType_CarText));
         }
         else
         {
-            LoadingAssetConfig tmpLAC = GetMemoryGoLAC(it.Key, LoadedAssetType.AssetType_CommonCar);
-            list.Add(tmpLAC);
+            list.Add(GetMemoryGoLAC(it.Key, LoadedAssetType.AssetType_CommonCar));
         }
     }
 
