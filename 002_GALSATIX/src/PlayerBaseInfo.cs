@@ -124,10 +124,10 @@ public class PlayerBaseInfo : DBObject
 	/// </summary>
 	public void InitPlayerOperateMode()
 	{
-		string str = GetDataS(EBaseInfoDBKey.OperationMode.ToString());
-		if(!string.IsNullOrEmpty(str))
+		string strMode = GetDataS(EBaseInfoDBKey.OperationMode.ToString());
+		if(!string.IsNullOrEmpty(strMode))
 		{
-			Singleton<PlayerPrefsData>.Instance.SetPlayerPrefs(ePlayerPrefs.OperationMode,Utils.ToInt32(str));
+			Singleton<PlayerPrefsData>.Instance.SetPlayerPrefs(ePlayerPrefs.OperationMode,Utils.ToInt32(strMode));
 		}
 	}
 

@@ -413,25 +413,25 @@ public class PlayerPrefsData : Singleton<PlayerPrefsData>
     {
         List<AccountPwd> list = new List<AccountPwd>();
 
-        string tmp = GetPlayerAccountString();
-        if (!string.IsNullOrEmpty(tmp))
+        string strAccounts = GetPlayerAccountString();
+        if (!string.IsNullOrEmpty(strAccounts))
         {
-            string[] acountArray = tmp.Split('|');
+            string[] acountArray = strAccounts.Split('|');
             AccountPwd account = null;
             for (int i = 0, imax = acountArray.Length; i < imax; ++i)
             {
                 if (string.IsNullOrEmpty(acountArray[i]))
                     continue;
-                string[] arr = acountArray[i].Split('&');
-                if (arr.Length < 5)
+                string[] fields = acountArray[i].Split('&');
+                if (fields.Length < 5)
                     break;
 
                 account = new AccountPwd();
-                account.sAccount = arr[0];
-                account.sPwd = arr[1];
-                account.sPlayerType = arr[2];
-                account.sChannel = arr[3];
-                account.ulID = Utils.ToULong(arr[4]);
+                account.sAccount = fields[0];
+                account.sPwd = fields[1];
+                account.sPlayerType = fields[2];
+                account.sChannel = fields[3];
+                account.ulID = Utils.ToULong(fields[4]);
                 list.Add(account);
             }
         }
@@ -442,17 +442,17 @@ public class PlayerPrefsData : Singleton<PlayerPrefsData>
     public AccountPwd GetLatestAccount()
     {
         AccountPwd tmpAccount = new AccountPwd();
-        string tmp = GetLatestAccountString();
-        if (!string.IsNullOrEmpty(tmp))
+        string strLatest = GetLatestAccountString();
+        if (!string.IsNullOrEmpty(strLatest))
         {
-            string[] arr = tmp.Split('&');
-            if (arr.Length >= 5)
+            string[] fields = strLatest.Split('&');
+            if (fields.Length >= 5)
             {
-                tmpAccount.sAccount = arr[0];
-                tmpAccount.sPwd = arr[1];
-                tmpAccount.sPlayerType = arr[2];
-                tmpAccount.sChannel = arr[3];
-                tmpAccount.ulID = Utils.ToULong(arr[4]);
+                tmpAccount.sAccount = fields[0];
+                tmpAccount.sPwd = fields[1];
+                tmpAccount.sPlayerType = fields[2];
+                tmpAccount.sChannel = fields[3];
+                tmpAccount.ulID = Utils.ToULong(fields[4]);
             }
             else
                 tmpAccount = null;
