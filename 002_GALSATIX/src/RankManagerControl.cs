@@ -231,31 +231,31 @@ public class RankManagerControl : ControlBase
 
 	public RankBaseInfo GetRankByType(ERankType eType)
 	{
-		RankBaseInfo ii = null;
+		RankBaseInfo rankInfo = null;
 		switch (eType)
 		{
 			case ERankType.LevelRank:
-				ii = new RankLevelInfo();
+				rankInfo = new RankLevelInfo();
 				break;
 			case ERankType.CarRank:
-				ii = new RankCarInfo();
+				rankInfo = new RankCarInfo();
 				break;
 			case ERankType.ERankedGameLocalS:
 			case ERankType.ERankedGameFriend:
-				ii = new RankedGameInfo();
+				rankInfo = new RankedGameInfo();
 				break;
 			case ERankType.ERankType_CarPerformance:
-				ii = new RankGarageInfo();
+				rankInfo = new RankGarageInfo();
 				break;
 			case ERankType.ERankType_Normal_Star:
 			case ERankType.ERankType_High_Star:
 			case ERankType.ERankType_Star:
-				ii = new RankChapterInfo();
+				rankInfo = new RankChapterInfo();
 				break;
 			default:
 			break;
 		}
-		return ii;
+		return rankInfo;
 	}
 	#endregion
 }

@@ -77,8 +77,7 @@ public class RoomManagerModel : ModelBase
                 {
                     return 100;
                 }
-                int x = model.requestMaxIndex % 2;
-                if (x == 0)
+                if (model.requestMaxIndex % 2 == 0)
                 {
                     return model.requestMaxIndex / 2 + 2;
                 }
@@ -172,41 +171,41 @@ public class RoomManagerModel : ModelBase
 
         // Each page holds two rooms, stored at keys index*2 and index*2+1. For example, page 3
         // covers rooms 6 and 7.
-        int x = 0;
+        int roomIndex = 0;
         if (model.ContainsKey(index * 2) && model.ContainsKey(index * 2 + 1))
         {
             return false;
         }
         if (!model.ContainsKey(index * 2))
         {
-            x = index * 2;
+            roomIndex = index * 2;
         }
         else
         {
-            x = index * 2 + 1;
+            roomIndex = index * 2 + 1;
         }
         //需要网络加载列表
-        if (x > model.maxIndex || model.maxIndex == 0)
+        if (roomIndex > model.maxIndex || model.maxIndex == 0)
         {
             //当需要网络请求的时候,首先比较是向前还是向后请求,但是向后请求最多一次请求20个，但是向前不固定
-            int end = x + iMax - 1;
+            int end = roomIndex + iMax - 1;
             if (end > dicCustom[eType].requestMaxIndex)
             {
                 dicCustom[eType].requestMaxIndex = end;
             }
-            model.ResetMinIndex(x);
-            roomControl.SendRoomList(eType, playerModel.GetCurrentCarUniqueID(), x, end);
+            model.ResetMinIndex(roomIndex);
+            roomControl.SendRoomList(eType, playerModel.GetCurrentCarUniqueID(), roomIndex, end);
         }
         else
         {
             //向前请求
-            int start = x - iMax + 1;
+            int start = roomIndex - iMax + 1;
             start = start < 0 ? 0 : start;
-            if (x < iMax)
+            if (roomIndex < iMax)
             {
-                x = iMax;
+                roomIndex = iMax;
             }
-            model.ResetMaxIndex(x);
+            model.ResetMaxIndex(roomIndex);
             roomControl.SendRoomList(eType, playerModel.GetCurrentCarUniqueID(), start, model.minIndex + 1);
         }
         return true;
@@ -391,14 +390,14 @@ public class RoomManagerModel : ModelBase
         }
         // When the page is already cached but the one before it is not, index is moved back one
         // page so the caller loads that earlier page.
-        int x = index - 1;
-        if (x < 0)
+        int prevPage = index - 1;
+        if (prevPage < 0)
         {
             return true;
         }
-        if (!(modelBase.ContainsKey(x * 2) && modelBase.ContainsKey(x * 2 + 1)))
+        if (!(modelBase.ContainsKey(prevPage * 2) && modelBase.ContainsKey(prevPage * 2 + 1)))
         {
-            index = x;
+            index = prevPage;
             return false;
         }
         return true;
