@@ -44,9 +44,9 @@ public class SetParam : DBObject
 
         UpdateData(EDBKey_SetParam.Name.ToString(), setName);
 
-        string str = GlobalUI.EncodeDic(dic_Current);
+        string strParam = GlobalUI.EncodeDic(dic_Current);
 
-        UpdateData(EDBKey_SetParam.Param.ToString(), str);
+        UpdateData(EDBKey_SetParam.Param.ToString(), strParam);
         return true;
     }
 

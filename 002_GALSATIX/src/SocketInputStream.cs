@@ -219,8 +219,7 @@ public class SocketInputStream : CSocketRingBuffer
         byte[] valBuf = new byte[4];
         ReadData(valBuf, 4);
         DeleteData(4);
-        int n = BitConverter.ToInt32(valBuf, 0);
-        return n;
+        return BitConverter.ToInt32(valBuf, 0);
     }
 
     float _readFloat()

@@ -33,14 +33,14 @@ public class SocketOutputStream : CSocketRingBuffer
             // order.
             if (sendLen == firstLen)
             {
-                int sendLen2 = RealSendData(pSocket, m_pBuffer, 0, len - firstLen);
-                if (sendLen2 < 0)
+                int headSendLen = RealSendData(pSocket, m_pBuffer, 0, len - firstLen);
+                if (headSendLen < 0)
                 {
                     return false;
                 }
-                else if (sendLen2 > 0)
+                else if (headSendLen > 0)
                 {
-                    sendLen += sendLen2;
+                    sendLen += headSendLen;
                 }
             }
         }

@@ -72,18 +72,18 @@ public class BusVolume
         }
         float now = 0;
         _bus.getFaderLevel(out now);
-        float rv = 0;
+        float nextLevel = 0;
         // The step is a fraction per frame, not per second, so the fade speed follows the frame
         // rate.
-        rv = Mathf.Lerp(now, _target, _dir);
+        nextLevel = Mathf.Lerp(now, _target, _dir);
         // Once a step moves the level by less than 0.01, it snaps to the target and stops updating
         // until the next SetTarget.
-        if (Mathf.Abs(rv - now) < 0.01f)
+        if (Mathf.Abs(nextLevel - now) < 0.01f)
         {
             finish = true;
-            rv = _target;
+            nextLevel = _target;
         }
-        _bus.setFaderLevel(rv);
+        _bus.setFaderLevel(nextLevel);
     }
 }
 
@@ -166,26 +166,26 @@ public class SoundInfo
             _currentLevels.Add(0);
             _currentLevels.Add(0);
             _currentLevels.Add(0);
-            string str = "CarEngine:2|CarSFX:2|Music:3|NewUI:1|UISFX:1";
+            string levelConfig = "CarEngine:2|CarSFX:2|Music:3|NewUI:1|UISFX:1";
             if (TableInit.ConstantData.Exist(EConstant_ID.sound_type))
             {
                 string LevelStr = ConstantData.GetStringConstantById(EConstant_ID.sound_type);
                 if (!string.IsNullOrEmpty(LevelStr))
                 {
-                    str = LevelStr;
+                    levelConfig = LevelStr;
                 }
             }
             _volumeLevelMap = new Dictionary<string, int>();
             _cacheLevel = new Dictionary<string, int>();
-            string[] ss = str.Split("|".ToCharArray());
-            int pos = ss.Length;
+            string[] entries = levelConfig.Split("|".ToCharArray());
+            int pos = entries.Length;
             // Entries are read from last to first and the first key stored is kept, so a later
             // duplicate key in the string overrides an earlier one.
             while (pos-- > 0)
             {
                 
-                string s = ss[pos];
-                string[] pair = s.Split(":".ToCharArray());
+                string entry = entries[pos];
+                string[] pair = entry.Split(":".ToCharArray());
                 string eventStr = pair[0];
                 int vol = Utils.ToInt32(pair[1]);
                 
@@ -225,7 +225,7 @@ public class SoundInfo
             return _cacheLevel[path];
         }
         int bestLen = -1;
-        int rv = 0;
+        int bestLevel = 0;
         // The longest matching prefix wins. With "Car:1" and "CarEngine:2", "CarEngine/Idle" gets
         // level 2.
         foreach (var item in _volumeLevelMap)
@@ -240,17 +240,17 @@ public class SoundInfo
                     bestLen = thisLen;
                     // Config levels start at 1 and are stored from 0, so "CarEngine:2" gives 1. A
                     // path with no matching prefix gets 0.
-                    rv = level - 1;
+                    bestLevel = level - 1;
                 }
             }
         }
-        if (rv < 0) rv = 0;
+        if (bestLevel < 0) bestLevel = 0;
 
         if (!_cacheLevel.ContainsKey(path))
         {
-            _cacheLevel[path] = rv;
+            _cacheLevel[path] = bestLevel;
         }
-        return rv;
+        return bestLevel;
     }
 
     private static List<int> _currentLevels;

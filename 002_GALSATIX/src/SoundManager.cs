@@ -473,8 +473,8 @@ public class SoundManager : Singleton<SoundManager>, EventManager.EventProcessIn
     {                                                                               //背景音乐
         // The ambient event name comes from the current level data and is played as a car sound,
         // so it is released together with the car sounds.
-        InGamingControl ctr = ControlManager.GetControl<InGamingControl>();
-        string strBankName = ctr._initMatch.levelInfoData._strSceneAmbientSFX;
+        InGamingControl inGamingControl = ControlManager.GetControl<InGamingControl>();
+        string strBankName = inGamingControl._initMatch.levelInfoData._strSceneAmbientSFX;
         PlayAmbientSFX(strBankName);
     }
 

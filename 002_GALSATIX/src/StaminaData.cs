@@ -179,12 +179,12 @@ public class StaminaData : DBObject
         performanceValue = 0;
         if (CarPR != string.Empty)
         {
-            string[] ss = CarPR.Split("|".ToCharArray());
-            int count = ss.Length;
+            string[] carEntries = CarPR.Split("|".ToCharArray());
+            int count = carEntries.Length;
             for (int i = 0; i < count; i++)
             {
-                string s = ss[i];
-                string[] carAndVal = s.Split("-".ToCharArray());
+                string entry = carEntries[i];
+                string[] carAndVal = entry.Split("-".ToCharArray());
                 if (carAndVal.Length != 2)
                 {
                     continue;

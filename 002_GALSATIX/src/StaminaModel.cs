@@ -33,12 +33,12 @@ public class StaminaModel : ModelBase
     /// </summary>
     public override void CheckFuncNews()
     {
-        int d = 0;
+        int finishCount = 0;
         foreach (KeyValuePair<int, StaminaData> kv in _data)
         {
             if (kv.Value.status == EStaminaStatus.Finish)
             {
-                ++d;
+                ++finishCount;
             }
         }
     }
@@ -325,17 +325,17 @@ public class StaminaModel : ModelBase
         // The same list instance is reused, so callers must not keep it between calls.
         _other.Clear();
 
-        List<StaminaData> il = GetListByType(1);
-        if (il == null)
+        List<StaminaData> typeOneList = GetListByType(1);
+        if (typeOneList == null)
         {
             return _other;
         }
 
-        if (il.Count > 0)
+        if (typeOneList.Count > 0)
         {
             // The level of the first type 1 race is the reference. Type 3 table entries with a
             // higher Level are returned.
-            int playerLevel = il[0].tableData.Level;
+            int playerLevel = typeOneList[0].tableData.Level;
 
             List<Table_StaminaMatch> tableList = TableInit.stainaMatch.GetListByType(3);
             if (tableList == null)
