@@ -118,10 +118,10 @@ public class RenderReflectionObjects : MonoBehaviour
 		if (src.clearFlags == CameraClearFlags.Skybox)
 		{
 			Skybox skybox = src.GetComponent(typeof(Skybox)) as Skybox;
-			Skybox skybox2 = dest.GetComponent(typeof(Skybox)) as Skybox;
+			Skybox destSkybox = dest.GetComponent(typeof(Skybox)) as Skybox;
 			if (skybox && skybox.material)
 			{
-				skybox2.enabled = false;
+				destSkybox.enabled = false;
 			}
 		}
 		// Reflections cover only 1 to 500 units, whatever the source camera's clip planes are.

@@ -25,8 +25,7 @@ public class ResDecryptItem : MonoBehaviour
                         pDetail.width = width;
                         pDetail.height = height;
                         pDetail.format = format;
-                        string str = name + " More than one property name: " + pName + " for material " + matName;
-                        Debug.LogError(str);
+                        Debug.LogError(name + " More than one property name: " + pName + " for material " + matName);
                     }
                 }
                 item.propertyList.Add(new PropertyDetail(pName, pPath, ext, width, height, format));

@@ -249,10 +249,10 @@ public class ResourcesLoadManager : MonoBehaviour
         {
             return null;
         }
-        AsynResourceLoadItem it = null;
-        if (mSucceedRequestsDic.TryGetValue(ffn, out it) && it.ResReq != null)
+        AsynResourceLoadItem loadItem = null;
+        if (mSucceedRequestsDic.TryGetValue(ffn, out loadItem) && loadItem.ResReq != null)
         {
-            return it.ResReq.asset as T;
+            return loadItem.ResReq.asset as T;
         }
         return null;
     }

@@ -39,28 +39,28 @@ public class TimeData
         int length = strArray.Length;
         while (length-- > 0)
         {
-            string str = strArray[length];
+            string item = strArray[length];
             if (this._type == TimeCheckType.dayOfWeek)
             {
                 //时间类型为 周
-                this.start.Add(int.Parse(str));
+                this.start.Add(int.Parse(item));
             }
             else
             {
-                string[] strArray2 = str.Split("-".ToCharArray());
-                if (strArray2.Length != 2)
+                string[] bounds = item.Split("-".ToCharArray());
+                if (bounds.Length != 2)
                 {
                     continue;
                 }
                 if (type == TimeCheckType.date)
                 {
-                    this.startDate.Add(DateTime.Parse(strArray2[0]));//时间类型为 时间
-                    this.endDate.Add(DateTime.Parse(strArray2[1]));
+                    this.startDate.Add(DateTime.Parse(bounds[0]));//时间类型为 时间
+                    this.endDate.Add(DateTime.Parse(bounds[1]));
                 }
                 else
                 {
-                    this.start.Add(int.Parse(strArray2[0]));//时间类型为 秒
-                    this.end.Add(int.Parse(strArray2[1]));
+                    this.start.Add(int.Parse(bounds[0]));//时间类型为 秒
+                    this.end.Add(int.Parse(bounds[1]));
                 }
             }
         }

@@ -48,16 +48,16 @@ public class Task_TableLoader : CTextBaseProcessor
 
         // Column 14 is "goType|param|param...". For example, "2|5|abc" gives goType 2 and the
         // parameters {"5","abc"}. An empty cell gives goType from "" and an empty parameter array.
-        string g = pair.Value[14].ToString();
-        string[] t = g.Split("|".ToCharArray());
-        int goType = Utils.ToInt32(t[0]);
+        string goCell = pair.Value[14].ToString();
+        string[] goParts = goCell.Split("|".ToCharArray());
+        int goType = Utils.ToInt32(goParts[0]);
         tmpdata._eGoType = (ETaskGoType)goType;
 
-        int pgLenth = t.Length;
+        int pgLenth = goParts.Length;
         object[] pg = new object[pgLenth - 1];
         for (int i = 1; i < pgLenth; i++)
         {
-            pg[i - 1] = t[i];
+            pg[i - 1] = goParts[i];
         }
         tmpdata.goTypeParams = pg;
 

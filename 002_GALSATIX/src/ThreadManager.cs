@@ -22,9 +22,9 @@ public class ThreadManager
 
     public Thread StartThread(ThreadStart start)
     {
-        Thread t = new Thread(start);
-        t.Start();
-        return t;
+        Thread thread = new Thread(start);
+        thread.Start();
+        return thread;
     }
 
     public void StopThread(Thread thread)
