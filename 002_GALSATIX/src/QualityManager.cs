@@ -204,7 +204,7 @@ public static class QualityManager
             int gpulevel = TableInit.mobileType.GetFrameLevel(Client.GPUName);
             switch (gpulevel)
             {
-                case 3:
+                case (int)eFramesLevel.High:
                     {
                         PixelLevel = ePixelLevel.For_1080p;
                     }
@@ -361,12 +361,12 @@ public static class QualityManager
     {
         // This compares the enum's integer value, as do the checks below. Reordering eEffectLevel
         // changes which levels turn these effects on.
-        return (int)EffectLevel >= 3;
+        return (int)EffectLevel >= (int)eEffectLevel.Fantastic;
     }
 
     public static bool OpenAmplifyColor()
     {
-        return (int)EffectLevel >= 3;
+        return (int)EffectLevel >= (int)eEffectLevel.Fantastic;
     }
 
     /// <summary>
@@ -374,7 +374,7 @@ public static class QualityManager
     /// </summary>
     public static bool OpenBrokenGlassEffect()
     {
-        return (int)EffectLevel >= 3;
+        return (int)EffectLevel >= (int)eEffectLevel.Fantastic;
     }
 
     /// <summary>
@@ -382,12 +382,12 @@ public static class QualityManager
     /// </summary>
     public static bool OpenMotionBlurEffect()
     {
-        return (int)EffectLevel >= 3;
+        return (int)EffectLevel >= (int)eEffectLevel.Fantastic;
     }
 
     public static bool OpenRealtimeShadow()
     {
-        return (int)EffectLevel >= 3;
+        return (int)EffectLevel >= (int)eEffectLevel.Fantastic;
     }
 
     /// <summary>

@@ -325,17 +325,17 @@ public class StaminaModel : ModelBase
         // The same list instance is reused, so callers must not keep it between calls.
         _other.Clear();
 
-        List<StaminaData> typeOneList = GetListByType(1);
-        if (typeOneList == null)
+        List<StaminaData> matchList = GetListByType((int)EStaminType.eMatch);
+        if (matchList == null)
         {
             return _other;
         }
 
-        if (typeOneList.Count > 0)
+        if (matchList.Count > 0)
         {
             // The level of the first type 1 race is the reference. Type 3 table entries with a
             // higher Level are returned.
-            int playerLevel = typeOneList[0].tableData.Level;
+            int playerLevel = matchList[0].tableData.Level;
 
             List<Table_StaminaMatch> tableList = TableInit.stainaMatch.GetListByType(3);
             if (tableList == null)
