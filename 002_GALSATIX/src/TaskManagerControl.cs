@@ -180,9 +180,9 @@ public class TaskManagerControl : ControlBase
     {
 
         LogInfo("GameTaskControl 接受服务器新任务:{0}", mes.LogInfo());
-        foreach (RecvMessage it in mes.GetDataO())
+        foreach (RecvMessage taskMsg in mes.GetDataO())
         {
-            _model.GetNewTaskFromWeb(it);
+            _model.GetNewTaskFromWeb(taskMsg);
         }
         _model.levelMainModel.Update();
         _model.CheckFuncNews();
@@ -260,14 +260,14 @@ public class TaskManagerControl : ControlBase
         }
 
         // The first missing or failed task stops the whole loop, leaving later ids unapplied.
-        foreach (RecvMessage it in mes.GetDataO())
+        foreach (RecvMessage taskMsg in mes.GetDataO())
         {
             if (ret != EErrorCode.ErrorCode_Success)
                 break;
-            foreach (KeyValuePair<string, string> itt in it.GetDataA())
+            foreach (KeyValuePair<string, string> taskEntry in taskMsg.GetDataA())
             {
                 // Each key of the reply data is read as a task id; a non-numeric key throws.
-                int taskId = System.Convert.ToInt32(itt.Key.ToString());
+                int taskId = System.Convert.ToInt32(taskEntry.Key.ToString());
                 GameTask task = _model.GetGameTask(taskId);
                 if (task == null)
                 {
@@ -305,9 +305,9 @@ public class TaskManagerControl : ControlBase
     public void UpdateTaskFromWeb(RecvMessage mes)
     {
         LogInfo("GameTaskControl 接收任务更新:" + mes.LogInfo());
-        foreach (RecvMessage it in mes.GetDataO())
+        foreach (RecvMessage taskMsg in mes.GetDataO())
         {
-            _model.UpdateTask(it);
+            _model.UpdateTask(taskMsg);
         }
 
         _model.levelMainModel.Update();

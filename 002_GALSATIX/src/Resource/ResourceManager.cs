@@ -2058,12 +2058,12 @@ namespace Resource
                         Renderer tempRen = ps.GetComponent<Renderer>();
                         if (tempRen != null && tempRen.sharedMaterials != null)
                         {
-                            foreach (Material temp in tempRen.sharedMaterials)
+                            foreach (Material mat in tempRen.sharedMaterials)
                             {
 
-                                if (temp != null && Shader.Find(temp.shader.name) != null)
+                                if (mat != null && Shader.Find(mat.shader.name) != null)
                                 {
-                                    temp.shader = Shader.Find(temp.shader.name);
+                                    mat.shader = Shader.Find(mat.shader.name);
                                 }
                             }
                         }
@@ -2102,15 +2102,15 @@ namespace Resource
             {
                 foreach (Renderer rendererTemp in arr)
                 {
-                    foreach (Material temp in rendererTemp.sharedMaterials)
+                    foreach (Material mat in rendererTemp.sharedMaterials)
                     {
 
-                        if (temp != null && temp.shader != null)
+                        if (mat != null && mat.shader != null)
                         {
 
-                            if (Shader.Find(temp.shader.name) != null)
+                            if (Shader.Find(mat.shader.name) != null)
                             {
-                                temp.shader = Shader.Find(temp.shader.name);
+                                mat.shader = Shader.Find(mat.shader.name);
                             }
                         }
                         else
