@@ -1808,19 +1808,19 @@ namespace Resource
                     {
                         if (AssetType == LoadedAssetType.AssetType_CarTexture)
                         {
-                            Texture2D temp = loadAB.m_AssetBundle.LoadAsset<Texture2D>(name.Key);
-                            if (temp != null)
+                            Texture2D tex = loadAB.m_AssetBundle.LoadAsset<Texture2D>(name.Key);
+                            if (tex != null)
                             {
 
-                                AddHaveObj(name, temp, AssetType);
+                                AddHaveObj(name, tex, AssetType);
                             }
                         }
                         else if (AssetType == LoadedAssetType.AssetType_CarAsset)
                         {
-                            Mesh temp = loadAB.m_AssetBundle.LoadAsset<Mesh>(name.Key);//这个地方后缀名要剔除！
-                            if (temp != null)
+                            Mesh mesh = loadAB.m_AssetBundle.LoadAsset<Mesh>(name.Key);//这个地方后缀名要剔除！
+                            if (mesh != null)
                             {
-                                AddHaveObj(name, temp, AssetType);
+                                AddHaveObj(name, mesh, AssetType);
                             }
                         }
                         else
@@ -1920,26 +1920,26 @@ namespace Resource
                     CAppLogPrint.InfoFormat("Finish:{0}", res_name);
                     if (config.AssetType == LoadedAssetType.AssetType_CarTexture)
                     {
-                        Texture2D temp = lAB.m_AssetBundle.LoadAsset<Texture2D>(res_name);
-                        if (temp != null)
-                            AddHaveObj(name, temp, config.AssetType);
+                        Texture2D tex = lAB.m_AssetBundle.LoadAsset<Texture2D>(res_name);
+                        if (tex != null)
+                            AddHaveObj(name, tex, config.AssetType);
                     }
                     else if (config.AssetType == LoadedAssetType.AssetType_CarAsset)
                     {
-                        Mesh temp = lAB.m_AssetBundle.LoadAsset<Mesh>(res_name);
-                        if (temp != null)
-                            AddHaveObj(name, temp, config.AssetType);
+                        Mesh mesh = lAB.m_AssetBundle.LoadAsset<Mesh>(res_name);
+                        if (mesh != null)
+                            AddHaveObj(name, mesh, config.AssetType);
                     }
                     else
                     {
-                        GameObject temp = lAB.m_AssetBundle.LoadAsset<GameObject>(res_name);
-                        if (temp != null)
+                        GameObject go = lAB.m_AssetBundle.LoadAsset<GameObject>(res_name);
+                        if (go != null)
                         {
-                            AddHaveObj(name, temp, config.AssetType);
+                            AddHaveObj(name, go, config.AssetType);
 
-                            RefAtlas(temp);
-                            RefShader(temp);
-                            RefFont(temp);
+                            RefAtlas(go);
+                            RefShader(go);
+                            RefFont(go);
                         }
                     }
                 }
