@@ -186,19 +186,19 @@ public class SignInModel : ModelBase
     /// </summary>
     public List<int> GetHistory()
     {
-        List<int> List = new List<int>();
+        List<int> signedDays = new List<int>();
         int iHistory = _signData._iSignInHistory;
         if (iHistory == 0)
-            return List;
+            return signedDays;
 
         // Bit i stands for day i+1, so bit 0 is day 1 and bit 30 is day 31; an all-zero mask gives
         // an empty list.
         for (int i = 0; i < 31; ++i)
         {
             if (Utils.GetBitOfValue(iHistory, i))
-                List.Add(i + 1);     
+                signedDays.Add(i + 1);     
         }
-        return List;
+        return signedDays;
     }
 
     public int GetBuQianCost()
@@ -222,8 +222,8 @@ public class SignInModel : ModelBase
         if (iCurDay + 1 == days)
             return Language.ValueForKey("Activity_tip_signTorrow");
 
-        int iData = days - iCurDay;
-        return Language.ValueForKey("Activity_tip_lastDay", iData);
+        int iDaysLeft = days - iCurDay;
+        return Language.ValueForKey("Activity_tip_lastDay", iDaysLeft);
     }
 
     /// <summary>
@@ -308,14 +308,14 @@ public class SignInModel : ModelBase
                 return ret;
             }
 
-            TableSignIn Table_SignIn = TableInit.SignIn.GetSignInLiXuJiangLi(iLeiJiCount);
-            if (Table_SignIn == null)
+            TableSignIn table_SignIn = TableInit.SignIn.GetSignInLiXuJiangLi(iLeiJiCount);
+            if (table_SignIn == null)
             {
                 ret = EErrorCode.ErrorCode_TplNull;
                 return ret;
             }
 
-            ret = gameBagMgrModel.AddItemListToBag(EGameBag_Type.EGameBagType_Warehouse,Table_SignIn._iListJiangLi);
+            ret = gameBagMgrModel.AddItemListToBag(EGameBag_Type.EGameBagType_Warehouse,table_SignIn._iListJiangLi);
             if (ret != EErrorCode.ErrorCode_Success)
                 return ret;
         }
