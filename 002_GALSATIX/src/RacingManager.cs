@@ -304,17 +304,17 @@ public class RacingManager : GALSATIXBaseItem, EventManager.EventProcessInterfac
             Table_SceneData tableData = TableInit.SceneData[nSceneId];
             if (tableData != null)
             {
-                SpawnPointManager[] spanwPArr =
+                SpawnPointManager[] spawnManagers =
                     transform.GetComponentsInChildren<SpawnPointManager>();
-                if (!Utils.IsArrayNullOrEmpty(spanwPArr))
+                if (!Utils.IsArrayNullOrEmpty(spawnManagers))
                 {
-                    foreach (var spw in spanwPArr)
+                    foreach (var spawnManager in spawnManagers)
                     {
                         // Only the spawn manager whose name matches the scene table stays, and all
                         // others are destroyed.
-                        if (spw.name != tableData._strSpwanPoints)
+                        if (spawnManager.name != tableData._strSpwanPoints)
                         {
-                            Utils.SafeDestroyGameObject(spw.gameObject);
+                            Utils.SafeDestroyGameObject(spawnManager.gameObject);
                         }
                     }
                 }

@@ -290,7 +290,7 @@ public class RankedGameData
         }
         listRank.Clear();
         RankedGameInfo rankInfo = null;
-        bool find = false;
+        bool foundMyself = false;
         foreach (var info in data.GetDataO())
         {
             rankInfo = new RankedGameInfo();
@@ -298,14 +298,14 @@ public class RankedGameData
             listRank.Add(rankInfo);
             if (rankInfo.ulPlayerId == playerModel.GetPlayerId())
             {
-                find = true;
+                foundMyself = true;
                 myself = rankInfo;
                 playerModel.SetCurrentRankLevelId(myself.iRankLevelId);
             }
         }
         // When the local player is not in the list, their row is built from the profile with rank
         // -1.
-        if (!find)
+        if (!foundMyself)
         {
             if (myself == null)
             {
