@@ -67,18 +67,18 @@ internal class UIActivityRight_12Item : UIActivityRight_List_Item
         }
         UIUtils.SetData(this.label_price, this.activityControl.getBuyLabelText(dataBase.tableData.iTableId));
         int key = 0;
-        int num2 = 0;
-        // This loop leaves key and num2 set to the last prize entry, unlike the description that
+        int prizeCount = 0;
+        // This loop leaves key and prizeCount set to the last prize entry, unlike the description that
         // uses the first one; with no entries both stay 0.
-        using (IEnumerator<KeyValuePair<int, int>> iterator2 = dataBase.tableData.prizeItem.GetEnumerator())
+        using (IEnumerator<KeyValuePair<int, int>> prizeIterator = dataBase.tableData.prizeItem.GetEnumerator())
         {
-            while (iterator2.MoveNext())
+            while (prizeIterator.MoveNext())
             {
-                key = iterator2.Current.Key;
-                num2 = iterator2.Current.Value;
+                key = prizeIterator.Current.Key;
+                prizeCount = prizeIterator.Current.Value;
             }
         }
-        this.iconBase.ShowSmallIcon(key, num2, 0x10, false);
+        this.iconBase.ShowSmallIcon(key, prizeCount, 0x10, false);
         this.iconBase.SetShowDetails(true);
         string strName = Language.ValueForKey(dataBase.tableData.sName);
         // A name such as "A|B" is split into a prefix label and the scrolling name; without a
@@ -94,20 +94,20 @@ internal class UIActivityRight_12Item : UIActivityRight_List_Item
             UIUtils.SetData(this.label_name, string.Empty);
             UIUtils.SetData(this.label_name1, strName);
         }
-        ItemBaseData data2 = TableInit.ItemsInfo[key];
-        string str3 = string.Empty;
-        if (data2 != null)
+        ItemBaseData prizeItemData = TableInit.ItemsInfo[key];
+        string qualityName = string.Empty;
+        if (prizeItemData != null)
         {
             // Quality background children are matched by name, e.g. quality 3 selects the child
             // named "q (3)"; with no item data none is active.
-            str3 = string.Format("q ({0})", (int) data2._Quality);
+            qualityName = string.Format("q ({0})", (int) prizeItemData._Quality);
         }
         int childCount = this.qbg.childCount;
         // Counts down so every child is visited once, each set active only if its name matches.
         while (childCount-- > 0)
         {
             Transform child = this.qbg.GetChild(childCount);
-            UIUtils.SetActive(child.gameObject, child.name == str3);
+            UIUtils.SetActive(child.gameObject, child.name == qualityName);
         }
         strArray = dataBase.tableData.activityPic.Split(separator);
         // A picture value of "0" hides the tip; otherwise the text after the first separator, if
@@ -142,12 +142,12 @@ internal class UIActivityRight_12Item : UIActivityRight_List_Item
             {
                 // A prizeTimes of zero or less hides the counter; e.g. 5 times with 2 claimed
                 // shows "(3/5)".
-                int num = this.dataBase.tableData.prizeTimes;
-                if (num > 0)
+                int prizeTimes = this.dataBase.tableData.prizeTimes;
+                if (prizeTimes > 0)
                 {
                     UIUtils.SetActive(this.label_count, true);
-                    int num2 = num - this.dataBase.rewardCount;
-                    UIUtils.SetText(this.label_count, "({0}/{1})", num2, num);
+                    int timesLeft = prizeTimes - this.dataBase.rewardCount;
+                    UIUtils.SetText(this.label_count, "({0}/{1})", timesLeft, prizeTimes);
                 }
                 return;
             }

@@ -67,7 +67,7 @@ public class UIActivityRight_13 : UIActivityRight_Base
         this.list.Show(this.styleBase, false);
         // listChildId must be non-empty; the last child id is looked up here.
         int key = this.styleBase.listChildId[this.styleBase.listChildId.Count - 1];
-        ActivityDataBase base3 = this.afy.GetData(key);
+        ActivityDataBase lastChildActivity = this.afy.GetData(key);
         // The accumulated value extendValue is formatted into the description; an ampersand
         // becomes a line break.
         UIUtils.SetText(this.label_des, string.Format(Language.ValueForKey(this.styleBase.activityData.accuDes).Replace("&", "\n"), this.styleBase.extendValue));
@@ -134,8 +134,8 @@ public class UIActivityRight_13 : UIActivityRight_Base
     private void onItemUpdate(UIActivityRight_List_Item item)
     {
         int index = item.id;
-        UIActivityRight_13RightItem item2 = item as UIActivityRight_13RightItem;
-        item2.Show(this.itemIdList[index], this.itemcountList[index]);
+        UIActivityRight_13RightItem rightItem = item as UIActivityRight_13RightItem;
+        rightItem.Show(this.itemIdList[index], this.itemcountList[index]);
     }
 
     private void OnBtnClick(GameObject target)

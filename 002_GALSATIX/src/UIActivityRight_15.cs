@@ -131,7 +131,7 @@ class UIActivityRight_15Item : UIActivityRight_List_Item {
         ActivityDataBase activity = dataBase;
         // The first iLogicnum2 value is read as seconds and turned into whole days, e.g. 259200 /
         // 86400 = 3, which becomes the claim total.
-        int num = (int)activity.tableData.iLogicnum2[0] / (24 * 60 * 60);
+        int totalDays = (int)activity.tableData.iLogicnum2[0] / (24 * 60 * 60);
         string str = string.Empty;
         if (activity.status == ActivityStatus.UnOpen || activity.status == ActivityStatus.TimesOut) {
 			UIUtils.SetActive(buyBtn, true);
@@ -150,17 +150,17 @@ class UIActivityRight_15Item : UIActivityRight_List_Item {
             UIUtils.SetData(label_btn, str);
             // The remaining/total count shows only when more than one day is claimable, e.g. 3
             // days with 1 claimed shows 2 and 3.
-            if (num > 1) {
+            if (totalDays > 1) {
                 UIUtils.SetActive(label_count, true);
-                UIUtils.SetText(label_count, "activity_81", num - activity.rewardCount,num);
+                UIUtils.SetText(label_count, "activity_81", totalDays - activity.rewardCount,totalDays);
             }
         } else if (activity.status == ActivityStatus.Finish) {
             UIUtils.SetActive(exchangeBtn, true);
             UIUtils.SetData(label_btn, Language.ValueForKey("activity_09"));
             UIUtils.SetData(exchangeBtn, false);
-            if (num > 1) {
+            if (totalDays > 1) {
                 UIUtils.SetActive(label_count, true);
-                UIUtils.SetText(label_count, "activity_81", num - activity.rewardCount, num);
+                UIUtils.SetText(label_count, "activity_81", totalDays - activity.rewardCount, totalDays);
             }
         } else if (activity.status == ActivityStatus.TimesOut) {
             UIUtils.SetActive(buyBtn, true);

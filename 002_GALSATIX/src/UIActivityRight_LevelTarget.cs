@@ -55,7 +55,7 @@ public class UIActivityRight_LevelTarget : UIActivityRight_Mulite
         string strdiamond = Language.ValueForKey("Task_tip_openBuyDiamond", GlobalUI.MoneyIconAndColor(EEconomic_Type.EconomicType_Diamond, (object)styleBase.extendValue));
         UIUtils.SetData(label_money, (object)strdiamond);
         int iLen = styleBase.listChildId.Count;
-        int index2 = 0;
+        int unOpenCount = 0;
         // Counts children still UnOpen; the buy button is shown only when every child is UnOpen,
         // otherwise the accumulated description is shown.
         while (iLen-- > 0)
@@ -64,10 +64,10 @@ public class UIActivityRight_LevelTarget : UIActivityRight_Mulite
             ActivityDataBase dataBase = afy.GetData(childId);
             if (dataBase.status == ActivityStatus.UnOpen)
             {
-                index2++;
+                unOpenCount++;
             }
         }
-        if (index2 == styleBase.listChildId.Count)
+        if (unOpenCount == styleBase.listChildId.Count)
         {
             UIUtils.SetActive(buyBtn, true);
             UIUtils.SetActive(label_des, false);
