@@ -146,8 +146,8 @@ public class TrackModel : ModelBase
 		int intConstantById = TableInit.ConstantData.GetIntConstantById(EConstant_ID.TrackBuyCount);
 		// The integer division happens before FloorToInt: buy counts 0 to 0 cost 1 unit, 1 to 3
 		// cost 2 units, 4 costs 3 units of the constant.
-		int num = Mathf.FloorToInt((float)((this._trackDB.iEnterBuyCount + 5) / 3)) * intConstantById;
-		return GlobalUI.MoneyIconAndColor(EEconomic_Type.EconomicType_Diamond, num, true);
+		int diamondCost = Mathf.FloorToInt((float)((this._trackDB.iEnterBuyCount + 5) / 3)) * intConstantById;
+		return GlobalUI.MoneyIconAndColor(EEconomic_Type.EconomicType_Diamond, diamondCost, true);
 	}
 
 	public int GetDiamondCost()
@@ -198,16 +198,16 @@ public class TrackModel : ModelBase
 		base.CheckFuncNews();
 		if (Singleton<SceneManager>.Instance.InHallScene)
 		{
-			int num = 0;
+			int scoredTrackCount = 0;
 			foreach (KeyValuePair<int, TrackData> current in this.dicTrack)
 			{
 				// The badge counts tracks that have opened and have a current score above zero.
 				if (current.Value.startTime < NetTime.GetCurTime() && (double)current.Value.curScrce > 0.0)
 				{
-					num++;
+					scoredTrackCount++;
 				}
 			}
-			GlobalUI.ResetFuncNews(EFuncOpen.Challenge, num, true);
+			GlobalUI.ResetFuncNews(EFuncOpen.Challenge, scoredTrackCount, true);
 		}
 	}
 }

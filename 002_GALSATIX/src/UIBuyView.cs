@@ -555,10 +555,10 @@ public class UIBuyView : UIEquipDetailBase
        
                 // Cost rounds up per started unlock unit: 3700 s left with a 3600 s unit costs 2
                 // diamonds.
-                int num =  Mathf.CeilToInt((float)timeInterval / (float)this.tableData.iBuyUnlockTime);
+                int diamondCost =  Mathf.CeilToInt((float)timeInterval / (float)this.tableData.iBuyUnlockTime);
                 
                 UIUtils.SetText(this.label_time , "Task_tip_dialogOpenContainer" , Utils.ToTimeFormat2(timeInterval));
-                UIUtils.SetText(this.rich_cost ,"Task_tip_dialog_cost" , GlobalUI.MoneyIconAndColor(EEconomic_Type.EconomicType_Diamond, num));
+                UIUtils.SetText(this.rich_cost ,"Task_tip_dialog_cost" , GlobalUI.MoneyIconAndColor(EEconomic_Type.EconomicType_Diamond, diamondCost));
 
             }
             else
@@ -566,10 +566,10 @@ public class UIBuyView : UIEquipDetailBase
                 // Not counting down: the full duration from startTime to status is shown and
                 // priced with the same rounding.
                 float interval = this.curContainer.status - this.curContainer.startTime;
-                int num = Mathf.CeilToInt(interval / tableData.iBuyUnlockTime);
+                int diamondCost = Mathf.CeilToInt(interval / tableData.iBuyUnlockTime);
                 UIUtils.SetText(this.label_time, "Task_tip_dialogOpenContainer", Utils.ToTimeFormat2(interval));
            
-                UIUtils.SetText(this.rich_cost, "Task_tip_dialog_cost", GlobalUI.MoneyIconAndColor(EEconomic_Type.EconomicType_Diamond, num));
+                UIUtils.SetText(this.rich_cost, "Task_tip_dialog_cost", GlobalUI.MoneyIconAndColor(EEconomic_Type.EconomicType_Diamond, diamondCost));
 
             }
         }

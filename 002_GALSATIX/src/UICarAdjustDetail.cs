@@ -213,19 +213,19 @@ public class UICarAdjustDetail : ComponentBase
     public void ShowMoney()
     {
         unLock.Clear();
-        int num = 0;
+        int lockedCount = 0;
         for (int i = 0; i < arrLock.Length; i++)
         {
             if (arrLock[i])
             {
                 unLock.Add(i);
-                num++;
+                lockedCount++;
             }
         }
         Table_FacadeEquipmentsDebug dataPoint = TableInit.FacadeEquipmentsDebug[(int)EEquipFacadeAdjustType.EEquipFacadeAdjustType_Adjust];
         Table_FacadeEquipmentsDebug dataDia = TableInit.FacadeEquipmentsDebug[(int)EEquipFacadeAdjustType.EEquipFacadeAdjustType_Adjust_Super];
-        this.pointNum = dataPoint.GetNum(num);
-        this.diaNum = dataDia.GetNum(num);
+        this.pointNum = dataPoint.GetNum(lockedCount);
+        this.diaNum = dataDia.GetNum(lockedCount);
         UIUtils.SetData(text_adjust, GlobalUI.MoneyIconAndColor(dataPoint._eUseType, pointNum));
         UIUtils.SetData(text_advance, GlobalUI.MoneyIconAndColor(dataDia._eUseType, diaNum));
     }

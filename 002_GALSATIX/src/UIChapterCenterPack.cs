@@ -250,7 +250,7 @@ public class UIChapterCenterPack : ComponentBase
     /// <summary>
     /// 拖动视图改变界面
     /// </summary>
-    private void OnDragFinish(UIScrollViewExtend.MoveDriection move, int num)
+    private void OnDragFinish(UIScrollViewExtend.MoveDriection move, int pageCount)
     {
         // With a single page there is nowhere to drag to.
         if (maxIndex < 1)
@@ -258,7 +258,7 @@ public class UIChapterCenterPack : ComponentBase
         int index = 0;
         if (move == UIScrollViewExtend.MoveDriection.Left)
         {
-            index = Mathf.Clamp(curIndex + num, 0, maxIndex);
+            index = Mathf.Clamp(curIndex + pageCount, 0, maxIndex);
             // A left drag can never land on the locked chapter, so it steps back one page.
             if (_bIsLock && curIndex == maxIndex)
             {
@@ -267,7 +267,7 @@ public class UIChapterCenterPack : ComponentBase
         }
         else if (move == UIScrollViewExtend.MoveDriection.Right)
         {
-            index = Mathf.Clamp(curIndex - num, 0, maxIndex);
+            index = Mathf.Clamp(curIndex - pageCount, 0, maxIndex);
         }
         SetToggle(index);
     }

@@ -45,7 +45,7 @@ public class UIEquipDetailBase : UIPopBase
 		// args[0] and args[1] must be boxed ints; other numeric types make the unboxing cast
 		// throw.
 		iTableId = (int)args[0];
-		int num = (int)args[1];
+		int itemCount = (int)args[1];
 
 		//-------界面显示
 		if (text_name != null)
@@ -66,6 +66,6 @@ public class UIEquipDetailBase : UIPopBase
 		_tmpDes = _tmpDes.Replace('&', '\n');
 		UIUtils.SetData(label_des, "[7db2cd]" + _tmpDes + "[-]");
 
-		iconBase.ShowBigBK(iTableId, num);
+		iconBase.ShowBigBK(iTableId, itemCount);
 	}
 }
