@@ -256,12 +256,12 @@ public class UIActivityPanel : UIPanelBase {
             return dicStyle[style];
         }
 
-        int temp = (int)style;
+        int styleNumber = (int)style;
 
         Transform tranf = null;
         // The prefab name uses the numeric style value, for example style 3 loads
         // "UIActivityRight_3".
-        GameObject res = Resource.ResourceManager.InstantiateGameObjectFromResource(string.Format("UIActivityRight_{0}", temp), LoadedAssetType.AssetType_SceneUI);
+        GameObject res = Resource.ResourceManager.InstantiateGameObjectFromResource(string.Format("UIActivityRight_{0}", styleNumber), LoadedAssetType.AssetType_SceneUI);
         if (res == null)
         {
             return null;

@@ -229,9 +229,9 @@ public class UIAddGoldView : UIPopBase
             uiwrap.SortAlphabetically();
             scroll_view.ResetPosition();
             HistoryBaseInfo newHis = historyModel.GetHistory<HistoryBaseInfo>(EHistoryType.GoldExchange, 0);
-            List<HistoryBaseInfo> temp = new List<HistoryBaseInfo>();
-            temp.Add(newHis); 
-            ShowGoldExchangeInfo(temp);
+            List<HistoryBaseInfo> latestHisList = new List<HistoryBaseInfo>();
+            latestHisList.Add(newHis); 
+            ShowGoldExchangeInfo(latestHisList);
             bEnterShow = true;
         }
     }

@@ -173,10 +173,10 @@ public class UIAppearBaptizeBottomPack : UIGarageBottomBase
     private List<FacadeWeapon> GetSlotEquipByType(EEquipFacade_Slot slot)
     {
         List<FacadeWeapon> _list = new List<FacadeWeapon>();
-        FacadeWeapon _temp = new FacadeWeapon();
-        _temp.iFacadeId = 0;
-        _temp.iEconomicValue = 0;
-        _list.Add(_temp);
+        FacadeWeapon _unequipEntry = new FacadeWeapon();
+        _unequipEntry.iFacadeId = 0;
+        _unequipEntry.iEconomicValue = 0;
+        _list.Add(_unequipEntry);
 
         List<FacadeWeapon> _facadeEquipmentList = carItem.GetFacadeEquipmentList(slot) ;
         if (_facadeEquipmentList != null)

@@ -410,16 +410,16 @@ public class UIAppearCarBaptize : UIPopBase
         // leaves the marker text empty.
         if (bChange && mainAttr3.eCarAttri == mainAttr.eCarAttri && mainAttr3.fValue != mainAttr.fValue)
         {
-            int mm = GlobalUI.GetEquipAttrInt(mainAttr3.fValue, mainAttr3.eCarAttri) - GlobalUI.GetEquipAttrInt(mainAttr.fValue, mainAttr.eCarAttri);
-            if (mm > 0)
+            int mainAttrDiff = GlobalUI.GetEquipAttrInt(mainAttr3.fValue, mainAttr3.eCarAttri) - GlobalUI.GetEquipAttrInt(mainAttr.fValue, mainAttr.eCarAttri);
+            if (mainAttrDiff > 0)
             {
                 icon_tag = "gear_modify_icon14";
-                values = Language.ValueForKey("[c1e3f0]+{0}[-]", mm);
+                values = Language.ValueForKey("[c1e3f0]+{0}[-]", mainAttrDiff);
             }
-            else if (mm < 0)
+            else if (mainAttrDiff < 0)
             {
                 icon_tag = "gear_modify_icon15";
-                values = Language.ValueForKey("[ff0000]{0}[-]", mm);
+                values = Language.ValueForKey("[ff0000]{0}[-]", mainAttrDiff);
             }
             else
             {
@@ -458,8 +458,8 @@ public class UIAppearCarBaptize : UIPopBase
                     // The difference is taken on rounded thousandths and then divided by ten, so
                     // float noise cannot produce a marker. Example: 0.1234 minus 0.1 gives 123
                     // minus 100, which is 23, shown as 2.3%.
-                    int nn = Mathf.RoundToInt(listSecond3[i].fValue * 1000) - Mathf.RoundToInt(csp.fValue * 1000);
-                    fAddValue = ((float)nn) / 10.0f;
+                    int secondAttrDiff = Mathf.RoundToInt(listSecond3[i].fValue * 1000) - Mathf.RoundToInt(csp.fValue * 1000);
+                    fAddValue = ((float)secondAttrDiff) / 10.0f;
                 }
 
                 if (fAddValue != 0)

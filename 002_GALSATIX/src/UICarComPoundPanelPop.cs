@@ -92,16 +92,16 @@ public class UICarComPoundPanelPop : UIPopBase
         // args[0] must be the car table id as an int.
         iCurCarTableId = (int)args[0];
 
-        CarItem  temp=null;
-        bagModel.TryGetPlayerByTableId(iCurCarTableId,out temp);
+        CarItem  ownedCar=null;
+        bagModel.TryGetPlayerByTableId(iCurCarTableId,out ownedCar);
         // For an owned car below top level, asks for an advance preview. The answer arrives as an
         // event with iType 0 and fills the bonus values.
-        if (temp != null && (!temp.IsTopLevel))
+        if (ownedCar != null && (!ownedCar.IsTopLevel))
         {
             AdvancedParam _param = new AdvancedParam();
             _param.bisAddRate = false;
             _param.bisOnlyDiamondOperation = false;
-            bagControl.MakeGameItemPreview(700002, temp.UniqueID, _param);
+            bagControl.MakeGameItemPreview(700002, ownedCar.UniqueID, _param);
         }
 
         refresh();
@@ -227,8 +227,8 @@ public class UICarComPoundPanelPop : UIPopBase
             {
                 // For a car below top level, the shown data is the next quality row of the same
                 // car. For example, a quality 2 car shows the row for quality 3.
-                int  _car = TableInit.CarDataInfo.GetTableIdByTableIdAndQulity(iCurCarTableId, (int)(curCarItem.GetItemBaseData()._Quality + 1));
-                curCarData = TableInit.CarDataInfo[_car];
+                int  nextCarTableId = TableInit.CarDataInfo.GetTableIdByTableIdAndQulity(iCurCarTableId, (int)(curCarItem.GetItemBaseData()._Quality + 1));
+                curCarData = TableInit.CarDataInfo[nextCarTableId];
             }
             else
             {

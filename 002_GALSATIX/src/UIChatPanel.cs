@@ -784,19 +784,19 @@ public class UIChatPanel : UIPopBase
                     UIPublicManager.OpenDialogWarnText(Language.ValueForKey("ChatPanel_tip_haventSelectFriend"));
                     return;
                 }
-                MiMessage m1 = Singleton<MiMsgSdkMgr>.Instance.genMessage(model.m_baseInfo._playerId.ToString(), GetID().ToString()
+                MiMessage singleMessage = Singleton<MiMsgSdkMgr>.Instance.genMessage(model.m_baseInfo._playerId.ToString(), GetID().ToString()
                                , body, (int)EMiMessageType.MSG_TYPE_TEXT);
-                Singleton<MiMsgSdkMgr>.Instance.SendMessage(MiMsgSDK.eMsgChannelType.CHANNEL_USER, m1);
+                Singleton<MiMsgSdkMgr>.Instance.SendMessage(MiMsgSDK.eMsgChannelType.CHANNEL_USER, singleMessage);
                 break;
             case EChatType.Room:
-                MiMessage m2 = Singleton<MiMsgSdkMgr>.Instance.genMessage(model.m_baseInfo._playerId.ToString(), GetID().ToString()
+                MiMessage roomMessage = Singleton<MiMsgSdkMgr>.Instance.genMessage(model.m_baseInfo._playerId.ToString(), GetID().ToString()
                                , body, (int)EMiMessageType.MSG_TYPE_TEXT);
-                Singleton<MiMsgSdkMgr>.Instance.SendMessage(MiMsgSDK.eMsgChannelType.CHANNEL_GROUP, m2);
+                Singleton<MiMsgSdkMgr>.Instance.SendMessage(MiMsgSDK.eMsgChannelType.CHANNEL_GROUP, roomMessage);
                 break;
             case EChatType.World:
-                MiMessage m3 = Singleton<MiMsgSdkMgr>.Instance.genMessage(model.m_baseInfo._playerId.ToString(), GetID().ToString()
+                MiMessage worldMessage = Singleton<MiMsgSdkMgr>.Instance.genMessage(model.m_baseInfo._playerId.ToString(), GetID().ToString()
                        , body, (int)EMiMessageType.MSG_TYPE_TEXT);
-                Singleton<MiMsgSdkMgr>.Instance.SendMessage(MiMsgSDK.eMsgChannelType.CHANNEL_ROOM, m3);
+                Singleton<MiMsgSdkMgr>.Instance.SendMessage(MiMsgSDK.eMsgChannelType.CHANNEL_ROOM, worldMessage);
                 break;
             default:
                 break;
@@ -938,8 +938,8 @@ public class UIChatPanel : UIPopBase
                 }
                 else if (r.BroadCastType == eMiLinkBroadCastType.MILINK_AudioOnPlayEnd)
                 {
-                    MiLinkAudioOnPlayEndItem malpei = r.CallBackData as MiLinkAudioOnPlayEndItem;
-                    if (malpei.isSuccess)
+                    MiLinkAudioOnPlayEndItem playEndItem = r.CallBackData as MiLinkAudioOnPlayEndItem;
+                    if (playEndItem.isSuccess)
                     {
                         CAppLogPrint.InfoFormat("MiMsgSDK---> 录音播放完成...恢复按钮状态...");
                         // Removes the clip that just finished from the head of the queue. This

@@ -209,8 +209,8 @@ public class UICtrlFrame : ComponentBase
     #region Toggle事件操作
     private void Btn_Toggle_Click()
     {
-        bool sss = toggle_05.value;
-        Singleton<PlayerPrefsData>.Instance.SetPlayerPrefs(ePlayerPrefs.LeftHandMode, sss);
+        bool isLeftHand = toggle_05.value;
+        Singleton<PlayerPrefsData>.Instance.SetPlayerPrefs(ePlayerPrefs.LeftHandMode, isLeftHand);
         // The live operation mode changes only when the previous scene was the race. The mode
         // passed is the current one, re-applied with the new hand setting.
         if (Singleton<SceneManager>.Instance._ePrevScene == ESceneType.GameScene)
@@ -219,8 +219,8 @@ public class UICtrlFrame : ComponentBase
 
     private void Btn_Toggle_r_Click()
     {
-        bool sss = toggle_05_r.value;
-        Singleton<PlayerPrefsData>.Instance.SetPlayerPrefs(ePlayerPrefs.LeftHandMode, sss);
+        bool isLeftHand = toggle_05_r.value;
+        Singleton<PlayerPrefsData>.Instance.SetPlayerPrefs(ePlayerPrefs.LeftHandMode, isLeftHand);
         if(Singleton<SceneManager>.Instance._ePrevScene == ESceneType.GameScene)
             Singleton<GUIManager>.Instance.GetPanel<UIFightPanel>().OperationMode.ChangeOperation(eOperationMode);
     }
