@@ -207,7 +207,7 @@ public class UIAdapterScreen : MonoBehaviour
     {
         // Visible width over design width, clamped to at most 1, also published to
         // GlobalUI.screenScale. A 1280 x 720 design on a 4:3 screen gives 960 / 1280 = 0.75.
-        float screenScale = (float)realWidth * scaleRatio / customScreen.x;
+        float screenScale = realWidth * scaleRatio / customScreen.x;
         float ret = Normalize(screenScale);
         GlobalUI.screenScale = ret;
         return ret;
