@@ -116,7 +116,7 @@ public class TrackPVELogic : PVELogicBase
     /// <param name="response">ResponseBase</param>
     private void OnResult_Enter(ResponseBase response)
     {
-        if (response.errorCode == 0)
+        if (response.errorCode == EErrorCode.ErrorCode_Success)
         {
             this.trackModel.selectTrack = this.trackData;
             this.LoadScene();
@@ -133,7 +133,7 @@ public class TrackPVELogic : PVELogicBase
     /// <param name="response">ResponseBase</param>
     private void OnResult_Balance(ResponseBase response)
     {
-        if (response.errorCode == 0)
+        if (response.errorCode == EErrorCode.ErrorCode_Success)
         {
             // Zero refresh time makes the track data reload when next shown.
             this.trackData.lateRefreshTime = 0;

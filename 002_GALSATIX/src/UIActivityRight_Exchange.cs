@@ -71,7 +71,7 @@ public class UIActivityRight_Exchange : UIActivityRight_Mulite
 
     private void OnResult_Reward(ResponseBase response)
     {
-        if (response.errorCode != 0)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
             return;

@@ -201,7 +201,7 @@ public class UIActivityRight_Gas : UIActivityRight_Base
 
         private void OnAction(ResponseBase response)
         {
-            if (response.errorCode != 0)
+            if (response.errorCode != EErrorCode.ErrorCode_Success)
             {
                 UIPublicManager.OpenDialogOK(response.errorCode.ToString());
                 return;

@@ -227,7 +227,7 @@ class LevelTargetItem : ComponentBase
 
     private void OnResult_Reward(ResponseBase response)
     {
-        if (response.errorCode != 0)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());
             return;

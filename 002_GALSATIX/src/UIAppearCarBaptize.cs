@@ -281,7 +281,7 @@ public class UIAppearCarBaptize : UIPopBase
             }
 
             //记录修改的数值
-            if (p.iRecipeTableid == 700005 && p.iType == 1)
+            if (p.iRecipeTableid == TableRecipeData.Recipe_INSTALL_Sophistication && p.iType == 1)
             {
                 sParam = p;
                 hideSlotMachineLabel();
@@ -295,7 +295,7 @@ public class UIAppearCarBaptize : UIPopBase
 
 
             //保存数值
-            if (p.iRecipeTableid == 700005 && p.iType == 2)
+            if (p.iRecipeTableid == TableRecipeData.Recipe_INSTALL_Sophistication && p.iType == 2)
             {
                 // Clearing the baseline makes getCarSecondAttr return null until the next roll
                 // finishes.
@@ -344,7 +344,7 @@ public class UIAppearCarBaptize : UIPopBase
         SophisticationParam param = new SophisticationParam();
         param.eSlot = _eFacade_Slot;
 
-        ControlManager.GetControl<GameBagManagerControl>().MakeGameItemConfirm(700005, _curCarItem.UniqueID, param);
+        ControlManager.GetControl<GameBagManagerControl>().MakeGameItemConfirm(TableRecipeData.Recipe_INSTALL_Sophistication, _curCarItem.UniqueID, param);
     }
 
     void onClick_Baptize()
@@ -363,7 +363,7 @@ public class UIAppearCarBaptize : UIPopBase
         param.ilCostDiamond = 0;
         param.ilCostGoldCoin = xiLian._iCostGoldCoin;
 
-        ControlManager.GetControl<GameBagManagerControl>().MakeGameItem(700005, _curCarItem.UniqueID, param, "NetConnect_18");
+        ControlManager.GetControl<GameBagManagerControl>().MakeGameItem(TableRecipeData.Recipe_INSTALL_Sophistication, _curCarItem.UniqueID, param, "NetConnect_18");
     }
     /// <summary>
     /// 设置init的属性

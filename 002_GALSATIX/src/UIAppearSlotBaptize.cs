@@ -176,11 +176,11 @@ public class UIAppearSlotBaptize : UICarDisplayBase
                 return;
             }
             // 装备槽位打造开启
-            if (eq.iRecipeTableid == 700005 && eq.iType == 1)
+            if (eq.iRecipeTableid == TableRecipeData.Recipe_INSTALL_Sophistication && eq.iType == 1)
             {
                 refreshView();
             }
-            if (eq.iRecipeTableid == 700005 && eq.iType == 2)
+            if (eq.iRecipeTableid == TableRecipeData.Recipe_INSTALL_Sophistication && eq.iType == 2)
             {
                 // 领取了奖励
                 _curCarItem.CalculateAttribute();

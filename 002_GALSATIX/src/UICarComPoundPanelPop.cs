@@ -101,7 +101,7 @@ public class UICarComPoundPanelPop : UIPopBase
             AdvancedParam _param = new AdvancedParam();
             _param.bisAddRate = false;
             _param.bisOnlyDiamondOperation = false;
-            bagControl.MakeGameItemPreview(700002, ownedCar.UniqueID, _param);
+            bagControl.MakeGameItemPreview(TableRecipeData.Recipe_INSTALL_EquipAdvanced, ownedCar.UniqueID, _param);
         }
 
         refresh();
@@ -173,14 +173,14 @@ public class UICarComPoundPanelPop : UIPopBase
         // Turns the view collider back on for any result of this event type, error or not.
         Singleton<GUIManager>.Instance.SetCurViewCollider(true);
         MarkItemParam sParam = param as MarkItemParam;
-        if (sParam.iRetCode != 0)
+        if (sParam.iRetCode != EErrorCode.ErrorCode_Success)
         {
             // 开启错误
             UIPublicManager.OpenDialogOK(sParam.iRetCode.ToString());
         }
         else
         {
-            if (sParam.iRecipeTableid == 700002)                //进阶配方
+            if (sParam.iRecipeTableid == TableRecipeData.Recipe_INSTALL_EquipAdvanced)                //进阶配方
             {
                 // iType 0 is the preview reply, which shows bonus values. Any other value is a
                 // real advance, which opens the result panel.
@@ -194,7 +194,7 @@ public class UICarComPoundPanelPop : UIPopBase
                     SetAddValue(sParam);
                 }
             }
-            else if (sParam.iRecipeTableid == 700006)
+            else if (sParam.iRecipeTableid == TableRecipeData.Recipe_INSTALL_UseItem)
             {
                 _eState = EState.Comb;
                 if (bagModel.TryGetPlayerByTableId(iCurCarTableId, out curCarItem))
@@ -370,7 +370,7 @@ public class UICarComPoundPanelPop : UIPopBase
 
         _iPreCarPref = curCarItem.GetZHScorePoint();
         
-        ControlManager.GetControl<GameBagManagerControl>().MakeGameItem(700002, uCurCarId, new AdvancedParam(),"NetConnect_02");
+        ControlManager.GetControl<GameBagManagerControl>().MakeGameItem(TableRecipeData.Recipe_INSTALL_EquipAdvanced, uCurCarId, new AdvancedParam(),"NetConnect_02");
     }
 
     /// <summary>

@@ -233,7 +233,7 @@ public class UICarDisplay : UIBase
         }
 
         MarkItemParam sParam = param as MarkItemParam;
-        if (sParam.iRetCode != 0)
+        if (sParam.iRetCode != EErrorCode.ErrorCode_Success)
         {
             // 开启错误
             UIPublicManager.OpenDialogOK(sParam.iRetCode.ToString());
@@ -242,7 +242,7 @@ public class UICarDisplay : UIBase
         {
             // Only the build result is handled here. The new car is looked up by _iCarId in the
             // warehouse before it becomes current.
-            if (sParam.iRecipeTableid == 700006)
+            if (sParam.iRecipeTableid == TableRecipeData.Recipe_INSTALL_UseItem)
             {
                 CarItem carItem = bagModel.GetItemByTableId(EGameBag_Type.EGameBagType_Warehouse, _iCarId) as CarItem;
                 if (carItem != null)

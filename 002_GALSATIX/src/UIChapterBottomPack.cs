@@ -270,7 +270,7 @@ public class UIChapterBottomPack : ComponentBase
     {
         // A nonzero error code is shown through its localized text, and nothing on screen is
         // refreshed.
-        if ((int)response.errorCode != 0)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(Language.ValueForKey(response.errorCode.ToString()));
         }

@@ -78,11 +78,11 @@ public class UIEquipInstanll : UIPopBase
 				MarkItemParam markParam = param as MarkItemParam;
 				// The event is handled only for recipe 700004, the recipe the request below sends.
 				// Type 0 is an attribute preview, and type 1 is the result of the install.
-				if(markParam.iType == 0 && markParam.iRecipeTableid == 700004)
+				if(markParam.iType == 0 && markParam.iRecipeTableid == TableRecipeData.Recipe_INSTALL_EquipStrengthen)
                 {
                     _putOnTop.PreviewAttribute(markParam);
                 }
-                else if(markParam.iType == 1 && markParam.iRecipeTableid == 700004)
+                else if(markParam.iType == 1 && markParam.iRecipeTableid == TableRecipeData.Recipe_INSTALL_EquipStrengthen)
 				{
 					OnResponse_Strengthen(markParam);
 					// The guide only advances after a successful install, and is not reopened at
@@ -129,7 +129,7 @@ public class UIEquipInstanll : UIPopBase
         info._iItemNum = _itemMaterial.iCount;
         infoParameter.listInfo.Add(info);
 
-        ControlManager.GetControl<GameBagManagerControl>().MakeGameItem(700004, _itemMaterial.ulEquipId, infoParameter,"NetConnect_03");
+        ControlManager.GetControl<GameBagManagerControl>().MakeGameItem(TableRecipeData.Recipe_INSTALL_EquipStrengthen, _itemMaterial.ulEquipId, infoParameter,"NetConnect_03");
     }
 
     private void OnResponse_Strengthen(MarkItemParam param)
