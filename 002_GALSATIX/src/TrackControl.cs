@@ -33,8 +33,7 @@ public class TrackControl : ControlBase
 
     private void OnResponse(ResponseBase response)
     {
-        EErrorCode errorCode = response.errorCode;
-        if (errorCode != EErrorCode.ErrorCode_Success)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogWarnText(response.errorCode.ToString());
         }
@@ -74,11 +73,11 @@ public class TrackControl : ControlBase
         EErrorCode eErrorCode = (EErrorCode)rmg.GetDataI("ret");
         if (EErrorCode.ErrorCode_Success == eErrorCode)
         {
-            int dataI = rmg.GetDataI("id");
-            TrackData byId = this.trackModel.GetById(dataI);
-            if (null != byId)
+            int trackId = rmg.GetDataI("id");
+            TrackData trackData = this.trackModel.GetById(trackId);
+            if (null != trackData)
             {
-                byId.InitRank_S(rmg);
+                trackData.InitRank_S(rmg);
             }
         }
         // The callback is called on failure too, with the server's error code.
@@ -162,11 +161,11 @@ public class TrackControl : ControlBase
         EErrorCode eErrorCode = (EErrorCode)rmg.GetDataI("retCode");
         if (EErrorCode.ErrorCode_Success == eErrorCode)
         {
-            int dataI = rmg.GetDataI("id");
-            TrackData byId = this.trackModel.GetById(dataI);
-            if (null != byId)
+            int trackId = rmg.GetDataI("id");
+            TrackData trackData = this.trackModel.GetById(trackId);
+            if (null != trackData)
             {
-                byId.InitReward(rmg);
+                trackData.InitReward(rmg);
             }
         }
         this.OnNetActionCall(new ResponseBase(eErrorCode, rmg));

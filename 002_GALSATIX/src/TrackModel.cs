@@ -121,14 +121,14 @@ public class TrackModel : ModelBase
 		if (null != rmg)
 		{
 			int trackId = 0;
-			TrackData byId = null;
+			TrackData trackData = null;
 			foreach (RecvMessage current in rmg.GetDataO())
 			{
 				trackId = current.GetDataI("Id");
-				byId = this.GetById(trackId);
-				if (null != byId)
+				trackData = this.GetById(trackId);
+				if (null != trackData)
 				{
-					byId.InitData_S(current);
+					trackData.InitData_S(current);
 				}
 			}
 			// Server data can change a track's state, so the visible list is rebuilt.

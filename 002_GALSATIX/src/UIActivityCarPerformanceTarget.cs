@@ -152,10 +152,10 @@ public class UIActivityCarPerformanceTarget : UIPopBase
             for (int i = carlist.Length; i-- > 0; )
             {
                 var item = carlist[i];
-                var v = item.GetZHScorePoint();
-                if (v > pref)
+                var carScore = item.GetZHScorePoint();
+                if (carScore > pref)
                 {
-                    pref = v;
+                    pref = carScore;
                 }
             }
 

@@ -213,24 +213,24 @@ public class CarnivalDay {
         tabtmp = new Dictionary<int, int>();
     }
 
-    public void Add(ActivityDataBase v) 
+    public void Add(ActivityDataBase activity) 
     {
         int tabIndex = 0;
-        if (tabtmp.ContainsKey(v.tableData.logicId))
+        if (tabtmp.ContainsKey(activity.tableData.logicId))
         {
-            tabIndex = tabtmp[v.tableData.logicId];
+            tabIndex = tabtmp[activity.tableData.logicId];
         }
         else
         {
             // A new logicId opens a new tab whose name is taken from the first entry with that id.
             tabIndex = tabName.Count;
-            tabtmp[v.tableData.logicId] = tabIndex;
-            tabName.Add(v.tableData.sName);
+            tabtmp[activity.tableData.logicId] = tabIndex;
+            tabName.Add(activity.tableData.sName);
             tabData.Add(new List<ActivityDataBase>());
         }
 
         List<ActivityDataBase> tabDataList = tabData[tabIndex];
-        tabDataList.Add(v);
+        tabDataList.Add(activity);
     }
 
     public void Init() 
