@@ -29,16 +29,16 @@ public static class TraverseChildren
         Dictionary<string, Transform> dictionary = new Dictionary<string, Transform>();
         foreach (Transform child in tempTransforms)
         {
-            string tempGo = GetHierarchyName(rootTransform, child);
-            if (!string.IsNullOrEmpty(tempGo))            
+            string hierarchyName = GetHierarchyName(rootTransform, child);
+            if (!string.IsNullOrEmpty(hierarchyName))            
             {
-                if (dictionary.ContainsKey(tempGo))
+                if (dictionary.ContainsKey(hierarchyName))
                 {
-                    CAppLogPrint.ErrorFormat("key has exists = {0}", tempGo);
+                    CAppLogPrint.ErrorFormat("key has exists = {0}", hierarchyName);
                 }
                 else
                 {
-                    dictionary.Add(tempGo, child);
+                    dictionary.Add(hierarchyName, child);
                 }
             }
         }
@@ -58,10 +58,10 @@ public static class TraverseChildren
         List<string> allHierarchyName = new List<string>();
         foreach (Transform child in tempTransforms)
         {
-            string tempGo = GetHierarchyName(rootTransform, child);
-            if (!string.IsNullOrEmpty(tempGo))
+            string hierarchyName = GetHierarchyName(rootTransform, child);
+            if (!string.IsNullOrEmpty(hierarchyName))
             {
-                allHierarchyName.Add(tempGo);
+                allHierarchyName.Add(hierarchyName);
             }
         }
 

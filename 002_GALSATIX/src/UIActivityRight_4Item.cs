@@ -72,9 +72,8 @@ class UIActivityRight_4Item : UIActivityRight_List_Item
         // The text before "|" goes to the first label and the text after it, if present, to the
         // second; anything past a second "|" is dropped.
         string[] desArr = Language.ValueForKey(dataBase.tableData.describe).Split('|');
-        string s1 = desArr[0];
 
-        UIUtils.SetText(label_des, s1);
+        UIUtils.SetText(label_des, desArr[0]);
         if (desArr.Length > 1)
         {
             UIUtils.SetText(label_des1, desArr[1]);

@@ -42,9 +42,9 @@ public class UIActivityRight_List : UIActivityWrapList
     private void updateItem(UIActivityRight_List_Item item)
     {
         // item.id indexes listChildId, so ids must stay below the count passed to Config.
-        int totayid = styleBase.listChildId[item.id];
-        var dashData = activityModel.GetData(totayid);
-        item.Show(dashData, styleBase);
+        int childId = styleBase.listChildId[item.id];
+        var childData = activityModel.GetData(childId);
+        item.Show(childData, styleBase);
     }
 }
 

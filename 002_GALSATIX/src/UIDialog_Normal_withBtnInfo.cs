@@ -39,16 +39,16 @@ public class UIDialog_Normal_withBtnInfo : DialogBase
         }
         // Index 0 is the OK text and index 1 the cancel text; a null value leaves that label
         // unchanged.
-        object para = GetArgs(5, 0);
-        if (para != null)
+        object okText = GetArgs(5, 0);
+        if (okText != null)
         {
-            UIUtils.SetText(label_ok, para);
+            UIUtils.SetText(label_ok, okText);
         }
-        object para1 = GetArgs(5, 1);
+        object cancelText = GetArgs(5, 1);
 
-        if (para1 != null)
+        if (cancelText != null)
         {
-            UIUtils.SetText(label_cancel, para1);
+            UIUtils.SetText(label_cancel, cancelText);
         }
     }
 
