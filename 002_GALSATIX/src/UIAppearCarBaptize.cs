@@ -148,7 +148,7 @@ public class UIAppearCarBaptize : UIPopBase
             ui.icon_tag = UIUtils.FindComponentByChild<UISprite>(mTransform, "adapter/frame/right/item_" + i + "/state");
             _listCarAttr.Add(ui);
         }
-        // Three slot machine labels; initSecondAttr indexes listSecond3 by this count, so a slot
+        // Three slot machine labels; initSecondAttr indexes shownSecondList by this count, so a slot
         // must always supply at least three secondary stats.
         for (int j = 0; j < 3; ++j)
         {
@@ -206,18 +206,18 @@ public class UIAppearCarBaptize : UIPopBase
         // start after sParam is set.
         _slotMachine.actionCall = onAnimCall;
 
-        CarAttriInfo mainAttr3 = _curCarItem.GetMainAttriByFacadeSolt(_eFacade_Slot);
-        List<CarSecondProperty> listSecond3 = _curCarItem.GetDeputAttriByFacadeSolt(_eFacade_Slot);
+        CarAttriInfo slotMainAttr = _curCarItem.GetMainAttriByFacadeSolt(_eFacade_Slot);
+        List<CarSecondProperty> slotSecondList = _curCarItem.GetDeputAttriByFacadeSolt(_eFacade_Slot);
 
-        initSecondAttr(mainAttr3, listSecond3, false);
+        initSecondAttr(slotMainAttr, slotSecondList, false);
 
         calXILianCost();
 
         // Keep the values shown on open as the baseline that the next roll is compared against.
-        mainAttr2 = mainAttr3;
-        listSecond2 = listSecond3;
+        mainAttr2 = slotMainAttr;
+        listSecond2 = slotSecondList;
 
-        _slotMachine.Init(listSecond3);
+        _slotMachine.Init(slotSecondList);
 
         UIUtils.SetActive(_obj_btn_save, false);//开始隐藏保存按钮
         UIUtils.SetData(_icon_equipSlot, GlobalArtResName.GetCarSlotEquipIcon(_eFacade_Slot));
@@ -368,13 +368,13 @@ public class UIAppearCarBaptize : UIPopBase
     /// <summary>
     /// 设置init的属性
     /// </summary>
-    /// <param name="mainAttr3"></param>
-    /// <param name="listSecond3"></param>
-    void initSecondAttr(CarAttriInfo mainAttr3, List<CarSecondProperty> listSecond3,bool bChange)
+    /// <param name="shownMainAttr"></param>
+    /// <param name="shownSecondList"></param>
+    void initSecondAttr(CarAttriInfo shownMainAttr, List<CarSecondProperty> shownSecondList,bool bChange)
     {
         // Returns with nothing drawn if either set is missing, leaving the rows hidden by
         // hideCarAttr.
-        if (mainAttr3 == null || listSecond3 == null)
+        if (shownMainAttr == null || shownSecondList == null)
         {
             CAppLogPrint.ErrorFormat("主属性或者副属性出现错误");
             return;
@@ -385,14 +385,14 @@ public class UIAppearCarBaptize : UIPopBase
         string values = string.Empty;
         string icon_tag = string.Empty;
 
-        icon = GlobalArtResName.GetCarAttrIcon(mainAttr3.eCarAttri);
-        desc = Language.ValueForKey(mainAttr3.eCarAttri.ToString());
+        icon = GlobalArtResName.GetCarAttrIcon(shownMainAttr.eCarAttri);
+        desc = Language.ValueForKey(shownMainAttr.eCarAttri.ToString());
 
         if (bChange)
         {
             // A main stat of a different type has no comparable old value, so the old value is
             // shown as 0.
-            if (mainAttr3.eCarAttri != mainAttr.eCarAttri)//说明是新的属性
+            if (shownMainAttr.eCarAttri != mainAttr.eCarAttri)//说明是新的属性
             {
                 value = "0";
             }
@@ -403,14 +403,14 @@ public class UIAppearCarBaptize : UIPopBase
         }
         else
         {
-            value = GlobalUI.GetEquipAttrInt(mainAttr3.fValue, mainAttr3.eCarAttri).ToString();
+            value = GlobalUI.GetEquipAttrInt(shownMainAttr.fValue, shownMainAttr.eCarAttri).ToString();
         }
 
         // Only the same stat type with a changed value gets a signed difference; a new stat type
         // leaves the marker text empty.
-        if (bChange && mainAttr3.eCarAttri == mainAttr.eCarAttri && mainAttr3.fValue != mainAttr.fValue)
+        if (bChange && shownMainAttr.eCarAttri == mainAttr.eCarAttri && shownMainAttr.fValue != mainAttr.fValue)
         {
-            int mainAttrDiff = GlobalUI.GetEquipAttrInt(mainAttr3.fValue, mainAttr3.eCarAttri) - GlobalUI.GetEquipAttrInt(mainAttr.fValue, mainAttr.eCarAttri);
+            int mainAttrDiff = GlobalUI.GetEquipAttrInt(shownMainAttr.fValue, shownMainAttr.eCarAttri) - GlobalUI.GetEquipAttrInt(mainAttr.fValue, mainAttr.eCarAttri);
             if (mainAttrDiff > 0)
             {
                 icon_tag = "gear_modify_icon14";
@@ -427,8 +427,8 @@ public class UIAppearCarBaptize : UIPopBase
             }
         }
 
-        UIUtils.SetData(_icon_main_attr, GlobalArtResName.GetCarAttrIcon(mainAttr3.eCarAttri));
-        _label_main_add.text = Language.ValueForKey("[b4ff00]+{0}[-]", GlobalUI.GetEquipAttrInt(mainAttr3.fValue, mainAttr3.eCarAttri));
+        UIUtils.SetData(_icon_main_attr, GlobalArtResName.GetCarAttrIcon(shownMainAttr.eCarAttri));
+        _label_main_add.text = Language.ValueForKey("[b4ff00]+{0}[-]", GlobalUI.GetEquipAttrInt(shownMainAttr.fValue, shownMainAttr.eCarAttri));
         _rich_maxSpeed.text = Language.ValueForKey("[add6e4]{0}[-]", desc);
 
         initItemAttr(0, icon, desc, value, values, icon_tag);
@@ -439,18 +439,18 @@ public class UIAppearCarBaptize : UIPopBase
             icon_tag = string.Empty;
             float fAddValue = 0.0f;
 
-            icon = GlobalArtResName.GetCarProperty(listSecond3[i].eCarSecondProperty);
-            desc = Language.ValueForKey("CarBaptize_SecondProperty_" + (int)listSecond3[i].eCarSecondProperty);
+            icon = GlobalArtResName.GetCarProperty(shownSecondList[i].eCarSecondProperty);
+            desc = Language.ValueForKey("CarBaptize_SecondProperty_" + (int)shownSecondList[i].eCarSecondProperty);
 
             if (bChange)
             {
-                CarSecondProperty csp = getCarSecondAttr(listSecond3[i].eCarSecondProperty);
+                CarSecondProperty csp = getCarSecondAttr(shownSecondList[i].eCarSecondProperty);
                 // A stat that was not there before counts from 0, so its whole value is shown as
                 // the gain.
                 if (csp == null)//新属性
                 {
                     value = Language.ValueForKey("0%");
-                    fAddValue = getIntToFloat(listSecond3[i].fValue);
+                    fAddValue = getIntToFloat(shownSecondList[i].fValue);
                 }
                 else
                 {
@@ -458,7 +458,7 @@ public class UIAppearCarBaptize : UIPopBase
                     // The difference is taken on rounded thousandths and then divided by ten, so
                     // float noise cannot produce a marker. Example: 0.1234 minus 0.1 gives 123
                     // minus 100, which is 23, shown as 2.3%.
-                    int secondAttrDiff = Mathf.RoundToInt(listSecond3[i].fValue * 1000) - Mathf.RoundToInt(csp.fValue * 1000);
+                    int secondAttrDiff = Mathf.RoundToInt(shownSecondList[i].fValue * 1000) - Mathf.RoundToInt(csp.fValue * 1000);
                     fAddValue = ((float)secondAttrDiff) / 10.0f;
                 }
 
@@ -482,11 +482,11 @@ public class UIAppearCarBaptize : UIPopBase
             }
             else
             {
-                value = Language.ValueForKey("{0}%", getIntToFloat(listSecond3[i].fValue));
+                value = Language.ValueForKey("{0}%", getIntToFloat(shownSecondList[i].fValue));
             }
             initItemAttr(i + 1, icon, desc, value, values, icon_tag);
 
-            _listLabel[i].text = Language.ValueForKey("[00f6ff]{0}%[-]", getIntToFloat(listSecond3[i].fValue));
+            _listLabel[i].text = Language.ValueForKey("[00f6ff]{0}%[-]", getIntToFloat(shownSecondList[i].fValue));
         }
     }
 
