@@ -363,10 +363,10 @@ public class UIMainView : UICarDisplayBase
 		else
 		{
 			ulong currentCarUniqueID = CarManager.Instance.CurrentCarUniqueID;
-			ulong currentCarUniqueID2 = _playerModel.GetCurrentCarUniqueID();
-			if (currentCarUniqueID != currentCarUniqueID2)
+			ulong playerCarUniqueID = _playerModel.GetCurrentCarUniqueID();
+			if (currentCarUniqueID != playerCarUniqueID)
 			{
-				CarManager.Instance.SwitchingCarWithULongID(currentCarUniqueID2, 0, null);
+				CarManager.Instance.SwitchingCarWithULongID(playerCarUniqueID, 0, null);
 			}
 		}
 		UIUtils.SetActive(btn_newPlayer_days, false);
@@ -455,8 +455,7 @@ public class UIMainView : UICarDisplayBase
 		if (!soundInit && Language.isChinese && ConfigData.defaultLan != SystemLanguage.ChineseTraditional)
 		{
 			soundInit = true;
-			SoundEventParam value = new SoundEventParam("event:/UISFX/Walcome", true, false);
-			EventManager.PostEvent(eEventDefine.EventType_SoundEvent, value);
+			EventManager.PostEvent(eEventDefine.EventType_SoundEvent, new SoundEventParam("event:/UISFX/Walcome", true, false));
 		}
 
 		// This runs after the first recharge refresh above so it overrides that result.
@@ -654,12 +653,12 @@ public class UIMainView : UICarDisplayBase
 			ShowActivity(ViewStyle.NewPlayer);
 			break;
 		case "Btn_2":
-			string url1 = TableInit.ConstantData.GetStringConstantById(EConstant_ID.ShowGuide_WenQuanURL);
+			string surveyUrl = TableInit.ConstantData.GetStringConstantById(EConstant_ID.ShowGuide_WenQuanURL);
 			// The player id is appended directly to the configured survey URL.
-			url1 += _playerModel.GetPlayerId().ToString();
+			surveyUrl += _playerModel.GetPlayerId().ToString();
 			Singleton<GUIManager>.Instance.ShowPanel<UIUniWebViewPanel>(new object[]
 			{
-				url1
+				surveyUrl
 			});
 			break;
 		case "Btn_3":
@@ -896,8 +895,8 @@ public class UIMainView : UICarDisplayBase
 
 	public void SetRequestBtnState()
 	{
-		bool playerBoolPrefs = Singleton<PlayerPrefsData>.Instance.GetPlayerBoolPrefs(ePlayerPrefs.BHasRequest);
-		UIUtils.SetActive(obj_btn_question, !playerBoolPrefs);
+		bool hasRequested = Singleton<PlayerPrefsData>.Instance.GetPlayerBoolPrefs(ePlayerPrefs.BHasRequest);
+		UIUtils.SetActive(obj_btn_question, !hasRequested);
 	}
 
 	public void CheckLevelUpGuide()
@@ -1141,8 +1140,8 @@ public class UIMainView : UICarDisplayBase
 		ModelManager.ResetCheckNews();
 		// Min guards against the two lists drifting in length. Any extra entries in either list
 		// are silently ignored.
-		int num = Mathf.Min(arrRedHot.Length, listRedDot.Count);
-		for (int i = 0; i < num; i++)
+		int count = Mathf.Min(arrRedHot.Length, listRedDot.Count);
+		for (int i = 0; i < count; i++)
 		{
 			commonModel.CheckRedHot(arrRedHot[i], listRedDot[i]);
 		}
@@ -1155,27 +1154,27 @@ public class UIMainView : UICarDisplayBase
 	/// </summary>
 	private int CampareFormatTime(string from, string to)
 	{
-		string[] array = from.Split(new char[]
+		string[] fromFields = from.Split(new char[]
 		{
 			'-',
 			' ',
 			':'
 		});
-		string[] array2 = to.Split(new char[]
+		string[] toFields = to.Split(new char[]
 		{
 			'-',
 			' ',
 			':'
 		});
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < fromFields.Length; i++)
 		{
-			uint num = Utils.ToUInt32(array[i]);
-			uint num2 = Utils.ToUInt32(array2[i]);
-			if (num < num2)
+			uint fromValue = Utils.ToUInt32(fromFields[i]);
+			uint toValue = Utils.ToUInt32(toFields[i]);
+			if (fromValue < toValue)
 			{
 				return -1;
 			}
-			if (num > num2)
+			if (fromValue > toValue)
 			{
 				return 1;
 			}
@@ -1198,8 +1197,7 @@ public class UIMainView : UICarDisplayBase
 		string chatInfo = chat.GetChatInfo(EChatInfoType.Time);
 		// Only a line strictly newer than the last previewed one is shown. Equal or older times
 		// return here, so replayed history does not re-trigger the preview.
-		int num = CampareFormatTime(chatInfo, this._preChatTime);
-		if (num != 1)
+		if (CampareFormatTime(chatInfo, this._preChatTime) != 1)
 		{
 			return;
 		}
@@ -1266,12 +1264,12 @@ public class UIMainView : UICarDisplayBase
 			}
 			return;
 		}
-		Func<bool>[] array = arrActon;
+		Func<bool>[] actions = arrActon;
 		int i = 0;
-		int num = array.Length;
-		while (i < num)
+		int actionCount = actions.Length;
+		while (i < actionCount)
 		{
-			Func<bool> func = array[i];
+			Func<bool> func = actions[i];
 			if (func())
 			{
 				break;
@@ -1305,8 +1303,8 @@ public class UIMainView : UICarDisplayBase
 							// The stored value is a day of the year (1 to 366), so the popup shows
 							// at most once per calendar day. The same day number in a later year
 							// also counts as already shown.
-							int playerIntPrefs = Singleton<PlayerPrefsData>.Instance.GetPlayerIntPrefs(ePlayerPrefs.UIQuickPopNewGift, 0);
-							if (curTime.DayOfYear == playerIntPrefs)
+							int lastShownDay = Singleton<PlayerPrefsData>.Instance.GetPlayerIntPrefs(ePlayerPrefs.UIQuickPopNewGift, 0);
+							if (curTime.DayOfYear == lastShownDay)
 							{
 								return false;
 							}
@@ -1371,8 +1369,8 @@ public class UIMainView : UICarDisplayBase
 			return false;
 		}
 		DateTime curTime = NetTime.GetCurTime();
-		int playerIntPrefs = Singleton<PlayerPrefsData>.Instance.GetPlayerIntPrefs(ePlayerPrefs.UIQuickPopFirstRecharge, 0);
-		if (curTime.DayOfYear == playerIntPrefs)
+		int lastShownDay = Singleton<PlayerPrefsData>.Instance.GetPlayerIntPrefs(ePlayerPrefs.UIQuickPopFirstRecharge, 0);
+		if (curTime.DayOfYear == lastShownDay)
 		{
 			return false;
 		}
@@ -1402,8 +1400,8 @@ public class UIMainView : UICarDisplayBase
 				// skipped today.
 				GlobalUI.isShowActivity = true;
 				DateTime curTime = NetTime.GetCurTime();
-				int playerIntPrefs = Singleton<PlayerPrefsData>.Instance.GetPlayerIntPrefs(ePlayerPrefs.UIQuickPopActivity, 0);
-				if (curTime.DayOfYear == playerIntPrefs)
+				int lastShownDay = Singleton<PlayerPrefsData>.Instance.GetPlayerIntPrefs(ePlayerPrefs.UIQuickPopActivity, 0);
+				if (curTime.DayOfYear == lastShownDay)
 				{
 					return false;
 				}
@@ -1500,8 +1498,8 @@ public class UIMainView : UICarDisplayBase
 
 	public void CheckLock()
 	{
-		int num = Mathf.Min(arrLock.Length, listLock.Count);
-		for (int i = 0; i < num; i++)
+		int count = Mathf.Min(arrLock.Length, listLock.Count);
+		for (int i = 0; i < count; i++)
 		{
 			if (GlobalUI.CheckIsFuncOpen(arrLock[i], false) || i <= 4)
 			{
