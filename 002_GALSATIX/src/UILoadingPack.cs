@@ -48,20 +48,20 @@ public class UILoadingPack : UILogoPackBase
             // The tip text falls back from a localisation key, to the server's generic
             // "appDownTips", to the language-specific "appDownTips_<lang>"; the most specific one
             // found wins.
-            string ss = "NewVersion_app";
+            string tipText = "NewVersion_app";
             if (CUrlManager._dicUrl.ContainsKey("appDownTips"))
             {
-                ss = CUrlManager._dicUrl["appDownTips"];
+                tipText = CUrlManager._dicUrl["appDownTips"];
             }
-            string ss_lan = "appDownTips_" + ConfigData.defaultLan.ToString();
-            if (CUrlManager._dicUrl.ContainsKey(ss_lan))
+            string langTipKey = "appDownTips_" + ConfigData.defaultLan.ToString();
+            if (CUrlManager._dicUrl.ContainsKey(langTipKey))
             {
-                ss = CUrlManager._dicUrl[ss_lan];
+                tipText = CUrlManager._dicUrl[langTipKey];
             }
             
              // Confirm and cancel both start the app download, so the player cannot go on without
              // updating.
-             UIPublicManager.OpenDialogOK(OnConfirmDownApp, OnConfirmDownApp, EDialogOK.Version, string.Empty, ss);
+             UIPublicManager.OpenDialogOK(OnConfirmDownApp, OnConfirmDownApp, EDialogOK.Version, string.Empty, tipText);
 
         }
         else if (eCheckState == CheckUpdateRes.Enum_CheckState.DOWNLOAD_DLL)

@@ -494,16 +494,16 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
     /// <summary>
     /// 登陆
     /// </summary>
-    /// <param name="account2"></param>
+    /// <param name="userAccount"></param>
     /// <param name="pwd"></param>
-    public void Login(string account2, string pwd, LoginControl.PlayerType playerType, eAppChannelSourceType channel,Action<int> action = null)
+    public void Login(string userAccount, string pwd, LoginControl.PlayerType playerType, eAppChannelSourceType channel,Action<int> action = null)
     {
-        CAppLogPrint.InfoFormat("游戏登录account2:{0}", account2);
-        Singleton<PlayerPrefsData>.Instance.SaveAccountPwd(account2, pwd, playerType.ToString(), channel.ToString(), ControlManager.GetControl<LoginControl>().PlayerId);
-        ControlManager.GetControl<LoginControl>().Send_ServerState(account2, (response) =>
+        CAppLogPrint.InfoFormat("游戏登录account2:{0}", userAccount);
+        Singleton<PlayerPrefsData>.Instance.SaveAccountPwd(userAccount, pwd, playerType.ToString(), channel.ToString(), ControlManager.GetControl<LoginControl>().PlayerId);
+        ControlManager.GetControl<LoginControl>().Send_ServerState(userAccount, (response) =>
         {
             loginCall = action;
-            account = account2;
+            account = userAccount;
             password = pwd;
             CAppLogPrint.InfoFormat("Send_ServerState-----> account:{0}, channel:{1}", account, (int)channel);
             ControlManager.GetControl<LoginControl>().OnLogin(account, pwd, playerType, channel);
@@ -513,14 +513,14 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
     /// 注册
     /// </summary>
     /// <param name="code"></param>
-    /// <param name="account2"></param>
+    /// <param name="userAccount"></param>
     /// <param name="pwd"></param>
-    public void Register(string code, string account2, string pwd, Action<int> action = null)
+    public void Register(string code, string userAccount, string pwd, Action<int> action = null)
     {
-        ControlManager.GetControl<LoginControl>().Send_ServerState(account2, (response) =>
+        ControlManager.GetControl<LoginControl>().Send_ServerState(userAccount, (response) =>
         {
             loginCall = action;
-            account = account2;
+            account = userAccount;
             password = pwd;
 
             ControlManager.GetControl<LoginControl>().OnRegister(code, account, pwd);
@@ -576,10 +576,10 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
             logo2Show = new UILogo2Show(UIUtils.FindComponentByChild<Transform>(transform, "logoPanel/logo2"));
             _dicLogo = new Dictionary<ELogoState, UILogoPackBase>();
             _dicLogo.Add(ELogoState.Logo, new UILogoShow(UIUtils.FindComponentByChild<Transform>(transform, "logoPanel/logo")));
-            GameObject go1 = UIUtils.FindGameObectByChild(transform, "logoPanel/load");
-            GameObject go2 = UIUtils.FindGameObectByChild(transform, "logoPanel/load43");
+            GameObject loadObject = UIUtils.FindGameObectByChild(transform, "logoPanel/load");
+            GameObject load43Object = UIUtils.FindGameObectByChild(transform, "logoPanel/load43");
 
-            _dicLogo.Add(ELogoState.Loading, new UILoadingPack(go1.transform));
+            _dicLogo.Add(ELogoState.Loading, new UILoadingPack(loadObject.transform));
 
 
             _dicLogo.Add(ELogoState.EnterHall, new UIEnterHall(UIUtils.FindComponentByChild<Transform>(transform, "logoPanel/open")));
@@ -664,11 +664,11 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
 
         Instance = null;
 
-        ELogoState[] ls = _dicLogo.Keys.ToArray();
-        for (int i = 0, max = ls.Length; i < max; i++)
+        ELogoState[] logoStates = _dicLogo.Keys.ToArray();
+        for (int i = 0, max = logoStates.Length; i < max; i++)
         {
-            _dicLogo[ls[i]].ClearDataComponent();
-            _dicLogo[ls[i]] = null;
+            _dicLogo[logoStates[i]].ClearDataComponent();
+            _dicLogo[logoStates[i]] = null;
         }
 
         _dicLogo.Clear();
@@ -1058,8 +1058,7 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
     /// </summary>
     void onEnterGame()
     {
-        CommonControl cc = ControlManager.GetControl<CommonControl>();
-        cc.Send_SyncData((response) =>
+        ControlManager.GetControl<CommonControl>().Send_SyncData((response) =>
         {
             ControlManager.GetControl<LoginControl>().LoginInitDataFinish();
 
@@ -1125,10 +1124,10 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
     IEnumerator StartLoadSceneAsset(List<LoadingAssetConfig> _loadData)
     {
         ShowState(ELogoState.Loading);
-        string s1;
+        string assetPath;
         foreach (LoadingAssetConfig config in _loadData)
         {
-            s1 = config.AssetPath;
+            assetPath = config.AssetPath;
             ResourceManager.LoadResource<GameObject>(config.AssetPath, config.AssetType);
         }
 
