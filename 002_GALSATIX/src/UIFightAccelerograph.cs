@@ -255,13 +255,13 @@ public class UIFightAccelerograph : ComponentBase
     /// </summary>
     private void FillBackGround(float iStart, float iEnd, int iFree)
     {
-        float iSum = Mathf.Abs(iEnd - iStart) / 22.5f;
-        if (iSum <= 0)
+        float fStepCount = Mathf.Abs(iEnd - iStart) / 22.5f;
+        if (fStepCount <= 0)
         {
             return;
         }
         UISprite uiSprite = null;
-        for (int i = 0; i < (int)iSum; i++)
+        for (int i = 0; i < (int)fStepCount; i++)
         {
             GameObject go = NGUITools.AddChild(icon_backGround.gameObject, icon_filler.gameObject);
             lstFiller.Add(go);

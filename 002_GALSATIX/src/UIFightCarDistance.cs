@@ -70,9 +70,9 @@ public class UIFightCarDistance : ComponentBase {
 
             // The distance is truncated, not rounded, to one decimal. For example, 12.37 shows as
             // "12.3m".
-            int temp = ((int)(distance * 10));
-            float t = temp / 10f;
-            UIUtils.SetData(label_distance, string.Format("{0}m", t));
+            int distanceTenths = ((int)(distance * 10));
+            float shownDistance = distanceTenths / 10f;
+            UIUtils.SetData(label_distance, string.Format("{0}m", shownDistance));
         }
 
         // posX is a fraction of half the screen width, so -1 to 1 spans the screen from edge to

@@ -105,8 +105,8 @@ public class UIFightCarRank : ComponentBase
 
         // Each groupId shifts all parts by 10 depth steps. The boss icon shares the rank label's
         // depth. The method returns early when the depth is unchanged or the marker is inactive.
-        int a = _ibgDepth + groupId * 10;
-        if (_icon_bg.depth == a) { return;  }
+        int bgDepth = _ibgDepth + groupId * 10;
+        if (_icon_bg.depth == bgDepth) { return;  }
         _icon_bg.depth = _ibgDepth + groupId * 10;
         _icon_head.depth = _iheadDepth + groupId * 10;
         _label_rank.depth = _irankDepth + groupId * 10;

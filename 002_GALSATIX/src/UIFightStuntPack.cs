@@ -157,20 +157,20 @@ public class UIFightStuntPack : ComponentBase
         if (_dicNews.Count <= 0) return;
         foreach (var item in _dicNews)
         {
-            float t_value = _Me.GetStateValue(item.Key);
+            float stateValue = _Me.GetStateValue(item.Key);
             // -1 means the state has no value, and the label keeps its last text.
-            if (t_value == -1) continue;
+            if (stateValue == -1) continue;
             string strText = null;
             switch (item.Key)
             {
                 case ECarControlType.eCarControl_Drifting:
-                    strText = t_value.ToString("0.0");
+                    strText = stateValue.ToString("0.0");
                     break;
                 case ECarControlType.eCarControl_RiseSky:
-                    strText = t_value.ToString("0.0");
+                    strText = stateValue.ToString("0.0");
                     break;
                 default:
-                    strText = t_value.ToString();
+                    strText = stateValue.ToString();
                     break;
             }
             // The type name plus "_D" is the language key, with the number filled in.
@@ -321,8 +321,7 @@ public class UIFightStuntPack : ComponentBase
         }
         else
         {
-            GameObject t_Obj = NGUITools.AddChild(gameObject, _obj_prefab);
-            pack = new UIFightStuntAnimPack(t_Obj.transform, this);
+            pack = new UIFightStuntAnimPack(NGUITools.AddChild(gameObject, _obj_prefab).transform, this);
         }
         return pack;
     }

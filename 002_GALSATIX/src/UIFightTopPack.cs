@@ -184,10 +184,10 @@ public class UIFightTopPack : UIFightPackBase
         UIUtils.SetData(label_lap_total, Language.ValueForKey("{0}", inControl.GetAllLapNum()));
         if (!mySelf.IsObserver())
         {
-            float ncost = mySelf.GetCarPhysics().GetNitroCost(1);
+            float nitroCost = mySelf.GetCarPhysics().GetNitroCost(1);
             // This is the share of a full tank that one nitro use costs. UpdateRedMask uses it to
             // size the warning band. For example, a cost of 25 with a max of 100 gives 0.25.
-            fRedMaskCache = ncost / fMaxNitrogen;
+            fRedMaskCache = nitroCost / fMaxNitrogen;
         }
 
         // Resetting to -1 makes the first Update_Rank only record the rank, so no rank sound plays
