@@ -52,12 +52,12 @@ public class UILoadPlayerInfo : ComponentBase
         // the prefab.
         for (int i = 0, max = 6; i < max; ++i)
         {
-            Transform temp = UIUtils.FindComponentByChild<Transform>(transform, "item_{0}", i);
-            if (temp == null)
+            Transform row = UIUtils.FindComponentByChild<Transform>(transform, "item_{0}", i);
+            if (row == null)
             {
                 break;
             }
-            listPlayer.Add(new UILoadCarItem(temp));
+            listPlayer.Add(new UILoadCarItem(row));
         }
 
         SetState(false);
@@ -146,20 +146,20 @@ public class UILoadPlayerInfo : ComponentBase
             return;
         }
         UIUtils.SetText(label_sceneName, sceneData._sNameId);
-        string str = string.Empty;
+        string matchTypeName = string.Empty;
         if (inGameControl._eGameMatchType == EGameMatchType.RankedGame)
         {
             RankedGameModel model = ModelManager.GetModel<RankedGameModel>();
             if (model != null && model.rankedGame != null)
             {
-                str = Language.ValueForKey(model.rankedGame.rankedType.ToString());
+                matchTypeName = Language.ValueForKey(model.rankedGame.rankedType.ToString());
             }
         }
         else
         {
-            str = Language.ValueForKey(inGameControl._initMatch.GetLevelMatchType().ToString());
+            matchTypeName = Language.ValueForKey(inGameControl._initMatch.GetLevelMatchType().ToString());
         }
        
-        UIUtils.SetText(label_matchType, "[00e3fe]{0}[-]", str);
+        UIUtils.SetText(label_matchType, "[00e3fe]{0}[-]", matchTypeName);
     }
 }

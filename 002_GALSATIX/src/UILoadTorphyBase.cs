@@ -342,11 +342,11 @@ public class UILoadTorphyBase : ComponentBase
         float x = UnityEngine.Random.Range(-300, 300);
         float y = UnityEngine.Random.Range(-300, 300);
 
-        Vector3 v = new Vector3(x, y, 1);
-        go.transform.localPosition = v;
+        Vector3 spawnPos = new Vector3(x, y, 1);
+        go.transform.localPosition = spawnPos;
         TweenPosition tp = go.GetComponent<TweenPosition>();
         // Tween starts at the random spawn point, so each icon begins where it was placed.
-        tp.from = v;
+        tp.from = spawnPos;
 
         tp.AddOnFinished(new EventDelegate(destory));
 

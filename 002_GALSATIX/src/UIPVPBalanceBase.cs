@@ -138,8 +138,7 @@ public class UIPVPBalanceBase : UIBase
                 // matches, _tableContainer stays null when its name is read.
                 foreach (stItemInfo item in boxItem)
                 {
-                    int _temp = item._iItemId;
-                    _tableContainer = TableInit.container[_temp];
+                    _tableContainer = TableInit.container[item._iItemId];
                     if (_tableContainer != null)
                         break;   //取匹配宝箱名称
                 }
@@ -258,8 +257,8 @@ public class UIPVPBalanceBase : UIBase
         }
         List<PlayerRankInfo> arrBalanceInfo = inControl._initMatch.GetAll();
         // Only min(6, number of ranked players) rows are shown; extra players are dropped.
-        int _temp = Mathf.Min(listBalance.Count, arrBalanceInfo.Count);
-        for (int i = 0; i < _temp; i++)
+        int shownCount = Mathf.Min(listBalance.Count, arrBalanceInfo.Count);
+        for (int i = 0; i < shownCount; i++)
         {
             listBalance[i].SetState(true);
             listBalance[i].Show(arrBalanceInfo[i]);

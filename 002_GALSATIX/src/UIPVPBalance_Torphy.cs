@@ -244,20 +244,20 @@ public class UIPVPBalance_Torphy : UIBase
 
             UIUtils.SetText(arrLabelTitle[_tempRewardIds], _tempTitleStr);       //名称
             UIUtils.SetText(arrLabelDesc[_tempRewardIds], _tempDescStr);        //描述
-            int _temp = 0;
+            int _itemIndex = 0;
             // Only the first two items of a reward get icons; later entries are counted but not
             // shown.
             foreach (KeyValuePair<int, int> _pair in _tableTorphyReward.dicReward) //道具
             {
-                if (_temp == 0)
+                if (_itemIndex == 0)
                 {
                     arrEquip[_tempRewardIds].ShowSmallIcon(_pair.Key, _pair.Value, 24);
                 }
-                if (_temp == 1)
+                if (_itemIndex == 1)
                 {
                     arrEquip2[_tempRewardIds].ShowSmallIcon(_pair.Key, _pair.Value, 24);
                 }
-                _temp++;
+                _itemIndex++;
             }
             SetToggle(_tempRewardIds, _ids.Status);
             _tempRewardIds++;

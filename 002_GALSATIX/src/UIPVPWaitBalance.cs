@@ -134,9 +134,9 @@ public class UIPVPWaitBalance : UIBase {
         if (inControl._eGameMatchType == EGameMatchType.TorphyPVP) {
             GameCup cup = cupModel.curTorphy;
             if (cup != null) {
-                string strTemp = Language.ValueForKey("pvp_wait_history");
-                strTemp = strTemp.Replace('&', '\n');
-                UIUtils.SetText(label_winer, string.Format(strTemp, Utils.ToTimeFormat(cup.historyBestScore)));
+                string historyFormat = Language.ValueForKey("pvp_wait_history");
+                historyFormat = historyFormat.Replace('&', '\n');
+                UIUtils.SetText(label_winer, string.Format(historyFormat, Utils.ToTimeFormat(cup.historyBestScore)));
                 UIUtils.SetActive(label_winer, true);
             }
         } else if (inControl._eGameMatchType == EGameMatchType.RankedGame) {

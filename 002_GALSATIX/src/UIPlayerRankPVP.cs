@@ -128,13 +128,13 @@ public class UIPlayerRankPVP:UIPlayerRankBase
             int count = icon_background.transform.childCount;
             while (index < count)
             {
-                Transform t = icon_background.transform.GetChild(index);
-                if (t == null)
+                Transform child = icon_background.transform.GetChild(index);
+                if (child == null)
                 {
                     ++index;
                     continue;
                 }
-                UISprite t_icon = t.GetComponent<UISprite>();
+                UISprite t_icon = child.GetComponent<UISprite>();
                 if (t_icon != null)
                 {
                     t_icon.color = new Color(0.145f, 0.561f, 0.714f);
@@ -146,8 +146,8 @@ public class UIPlayerRankPVP:UIPlayerRankBase
 
             // Reward keys below 100 are currency amounts and go to the text line; keys of 100 and
             // above are container ids shown as a box.
-            Dictionary<int, int> dic_sort = new Dictionary<int, int>();
-            Dictionary<int, int> dic_sort2 = new Dictionary<int, int>();
+            Dictionary<int, int> dic_money = new Dictionary<int, int>();
+            Dictionary<int, int> dic_box = new Dictionary<int, int>();
 
             if (ch.dicReward != null)
             {
@@ -157,31 +157,31 @@ public class UIPlayerRankPVP:UIPlayerRankBase
                     // duplicate.
                     if (ms.Key < 100)
                     {
-                        dic_sort.Add(ms.Key, ms.Value);
+                        dic_money.Add(ms.Key, ms.Value);
                     }
                     else
                     {
-                        dic_sort2.Add(ms.Key, ms.Value);
+                        dic_box.Add(ms.Key, ms.Value);
                     }
                 }
             }
 
             int i = 0;
-            string itemString = string.Empty;
-            string itemString2 = string.Empty;
+            string firstMoney = string.Empty;
+            string secondMoney = string.Empty;
             // Only the first two currencies are shown; any more are counted but dropped.
-            foreach (KeyValuePair<int, int> kv in dic_sort)
+            foreach (KeyValuePair<int, int> kv in dic_money)
             {
                 string sMoneySType = GlobalArtResName.GetMoneySpriteName((EEconomic_Type)kv.Key,true);
                 string sMoneyValue = GlobalUI.MoneyColorControl((EEconomic_Type)kv.Key, kv.Value);
 
                 if (i == 0)
                 {
-                    itemString = Language.ValueForKey("#{0}# {1}", sMoneySType, sMoneyValue);
+                    firstMoney = Language.ValueForKey("#{0}# {1}", sMoneySType, sMoneyValue);
                 }
                 if (i == 1)
                 {
-                    itemString2 = Language.ValueForKey("#{0}# {1}", sMoneySType, sMoneyValue);
+                    secondMoney = Language.ValueForKey("#{0}# {1}", sMoneySType, sMoneyValue);
                 }
 
                 i++;
@@ -189,11 +189,11 @@ public class UIPlayerRankPVP:UIPlayerRankBase
 
             // The second currency is written before the first, so with two entries the text reads
             // second then first.
-            UIUtils.SetText(label_m_0, itemString2 + itemString);
-            if (dic_sort2.Count > 0)
+            UIUtils.SetText(label_m_0, secondMoney + firstMoney);
+            if (dic_box.Count > 0)
             {
                 UIUtils.SetActive(btn_box, true);
-                foreach (KeyValuePair<int, int> kv in dic_sort2)
+                foreach (KeyValuePair<int, int> kv in dic_box)
                 {
                     // Only the first container reward is shown; the loop always breaks after one
                     // entry, found or not.

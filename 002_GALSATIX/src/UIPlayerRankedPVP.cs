@@ -131,10 +131,10 @@ public class UIPlayerRankedPVP : UIPlayerRankBase
               }
         }
 
-        int num= bglist.Count;
-        while (num-->0)
+        int index= bglist.Count;
+        while (index-->0)
         {
-            bglist[num].color = itemColor;
+            bglist[index].color = itemColor;
         }
     }
 }

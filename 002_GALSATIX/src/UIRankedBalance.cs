@@ -280,7 +280,7 @@ public class UIRankedBalance : UIBase
                 // 展示结果列表
                 ShowArrPlay();
                 //第几次晋级
-                int val1 = rankedModel.rankedGame.RankedTimes();
+                int rankedTimes = rankedModel.rankedGame.RankedTimes();
                 bool isSuc = rankedModel.rankedGame.IsSuccess(rankedModel.rankedGame.oldType);
                 bool isFail = rankedModel.rankedGame.IsFailed(rankedModel.rankedGame.oldType);
                 break;
@@ -290,7 +290,7 @@ public class UIRankedBalance : UIBase
                 limit = rankedModel.rankedGame.rankedGrade.declineRanking;
                 // 展示结果列表
                 ShowArrPlay();
-                val1 = rankedModel.rankedGame.RankedTimes();
+                rankedTimes = rankedModel.rankedGame.RankedTimes();
                 isSuc = rankedModel.rankedGame.IsSuccess(rankedModel.rankedGame.oldType);
                 isFail = rankedModel.rankedGame.IsFailed(rankedModel.rankedGame.oldType);
                 break;
@@ -374,11 +374,11 @@ public class UIRankedBalance : UIBase
     void PlayAnim(bool play = false)
     {
         float fLate = rankedModel.rankedGame.GetLateBadgeProgress();
-        float f1 = rankedModel.rankedGame.GetBadgeProgress();
+        float fCur = rankedModel.rankedGame.GetBadgeProgress();
         // When progress has risen, the front bar (depth 13, green) grows from the late value while
         // the back bar stays at the old value. Otherwise the front bar is held at the late value
         // in red, and the back bar shrinks toward the new value.
-        if (f1 > fLate)
+        if (fCur > fLate)
         {
             //进度条1做动画
             icon_progress1.depth = 13; 
@@ -386,7 +386,7 @@ public class UIRankedBalance : UIBase
             icon_progress.fillAmount = fLate;
             icon_progress1.fillAmount = fLate;
             // The tween only starts when play is true, which means after the open animation.
-            if (play) StartCoroutine(UIAnimUtils.IconTweenAnim(icon_progress1, f1, null));
+            if (play) StartCoroutine(UIAnimUtils.IconTweenAnim(icon_progress1, fCur, null));
         }
         else
         {
@@ -395,7 +395,7 @@ public class UIRankedBalance : UIBase
             icon_progress1.color = new Color(192 / 255f, 75 / 255f, 106 / 255f);
             icon_progress1.fillAmount = fLate;
             icon_progress.fillAmount = fLate;
-            if (play) StartCoroutine(UIAnimUtils.IconTweenAnim(icon_progress, f1, null));
+            if (play) StartCoroutine(UIAnimUtils.IconTweenAnim(icon_progress, fCur, null));
         }
     }
 

@@ -306,24 +306,24 @@ public class UIRankedGameMain : ComponentBase
     {
 
         // An ampersand in the localized text marks a line break.
-        string s1 = Language.ValueForKey(rankedModel.rankedGame.rankedSeason.desc).Replace('&', '\n');
-        UIUtils.SetText(label_reward_desc, s1);
+        string rewardDesc = Language.ValueForKey(rankedModel.rankedGame.rankedSeason.desc).Replace('&', '\n');
+        UIUtils.SetText(label_reward_desc, rewardDesc);
 
-        string s2 = Language.ValueForKey(rankedModel.rankedGame.rankedSeason.desc2).Replace('&', '\n');
-        UIUtils.SetText(label_reward_desc2, s2);
+        string rewardDesc2 = Language.ValueForKey(rankedModel.rankedGame.rankedSeason.desc2).Replace('&', '\n');
+        UIUtils.SetText(label_reward_desc2, rewardDesc2);
 
-        Table_ItemGift table1 = null;
+        Table_ItemGift giftTable = null;
         var gifDic = rankedModel.rankedGame.rankedSeason.dicRewardGift;
-        // Only the first gift key in the dictionary is used. An empty dictionary leaves table1
+        // Only the first gift key in the dictionary is used. An empty dictionary leaves giftTable
         // null, which hides the slot.
-        foreach (var a in gifDic)
+        foreach (var gift in gifDic)
         {
-            table1 = TableInit.Gift[a.Key];
+            giftTable = TableInit.Gift[gift.Key];
             break;
         }
-        if (table1 != null && table1.listItem.Count > 0)
+        if (giftTable != null && giftTable.listItem.Count > 0)
         {
-            arrEquip[0].ShowSmallIcon(table1.listItem[0]._iItemId, table1.listItem[0]._iItemNum);
+            arrEquip[0].ShowSmallIcon(giftTable.listItem[0]._iItemId, giftTable.listItem[0]._iItemNum);
             // The reward state shows only when the score is strictly above rewardParam and at
             // least one match has been played.
             if (rankedModel.rankedGame.curScore > rankedModel.rankedGame.rankedSeason.rewardParam && rankedModel.rankedGame.playTimes > 0)
@@ -344,16 +344,16 @@ public class UIRankedGameMain : ComponentBase
             UIUtils.SetActive(label_reward_state, false);
         }
 
-        table1 = null;
+        giftTable = null;
         gifDic = rankedModel.rankedGame.rankedGrade.riseGift;
-        foreach (var a in gifDic)
+        foreach (var gift in gifDic)
         {
-            table1 = TableInit.Gift[a.Key];
+            giftTable = TableInit.Gift[gift.Key];
             break;
         }
-        if (table1 != null && table1.listItem.Count > 0)
+        if (giftTable != null && giftTable.listItem.Count > 0)
         {
-            arrEquip[1].ShowSmallIcon(table1.listItem[0]._iItemId, table1.listItem[0]._iItemNum);
+            arrEquip[1].ShowSmallIcon(giftTable.listItem[0]._iItemId, giftTable.listItem[0]._iItemNum);
         }
         else
         {
@@ -363,9 +363,9 @@ public class UIRankedGameMain : ComponentBase
         }
         // The third slot shows the second item of the rise gift, so a gift with a single item
         // hides it.
-        if (table1 != null && table1.listItem.Count > 1)
+        if (giftTable != null && giftTable.listItem.Count > 1)
         {
-            arrEquip[2].ShowSmallIcon(table1.listItem[1]._iItemId, table1.listItem[1]._iItemNum);
+            arrEquip[2].ShowSmallIcon(giftTable.listItem[1]._iItemId, giftTable.listItem[1]._iItemNum);
         }
         else
         {
