@@ -251,29 +251,29 @@ public static class UIRedirect
                 {
                     if ((param != null) && (param.Length > 0))
                     {
-                        object obj = param[0];
-                        if (obj is int)
+                        object activityParam = param[0];
+                        if (activityParam is int)
                         {
                             int activityId = (int)param[0];
                             // Indexing the table is assumed to give null for an unknown id; any
                             // other value leaves the if and reaches the plain activity panel
                             // below.
-                            var temp = TableInit.activityLimitOpen[activityId];
-                            if (temp != null)
+                            var limitOpen = TableInit.activityLimitOpen[activityId];
+                            if (limitOpen != null)
                             {
-                                ViewStyle wangyou = temp.viewStyle;
+                                ViewStyle viewStyle = limitOpen.viewStyle;
                                 // The panel is removed first so that it is rebuilt with the new
                                 // view style and id.
                                 Singleton<GUIManager>.Instance.RemovePanel<UIActivityPanel>();
-                                Singleton<GUIManager>.Instance.ShowPanel<UIActivityPanel>(new object[] { wangyou, null, activityId });
+                                Singleton<GUIManager>.Instance.ShowPanel<UIActivityPanel>(new object[] { viewStyle, null, activityId });
                                 return;
                             }
                         }
-                        else if (obj is ViewStyle)
+                        else if (activityParam is ViewStyle)
                         {
-                            ViewStyle wangyou = (ViewStyle)obj;
+                            ViewStyle viewStyle = (ViewStyle)activityParam;
                             Singleton<GUIManager>.Instance.RemovePanel<UIActivityPanel>();
-                            Singleton<GUIManager>.Instance.ShowPanel<UIActivityPanel>(new object[] { wangyou });
+                            Singleton<GUIManager>.Instance.ShowPanel<UIActivityPanel>(new object[] { viewStyle });
                             return;
                         }
                     }
@@ -473,10 +473,10 @@ public static class UIRedirect
                                                        {
                                                            // When the task panel is already on top, it only
                                                            // switches tab and is not opened again.
-                                                           UITaskPanel getImp = Singleton<GUIManager>.Instance.GetCurPanel() as UITaskPanel;
-                                                           if (getImp != null)
+                                                           UITaskPanel taskPanel = Singleton<GUIManager>.Instance.GetCurPanel() as UITaskPanel;
+                                                           if (taskPanel != null)
                                                            {
-                                                               getImp.SetTaskPanelState(ETaskPanelState.Day);
+                                                               taskPanel.SetTaskPanelState(ETaskPanelState.Day);
                                                            }
                                                            else
                                                            {
@@ -790,8 +790,7 @@ public static class UIRedirect
                 Singleton<GUIManager>.Instance.ShowPanel<UIChallengePanel>();
                 break;
             case EFuncOpen.RankedGame:
-                RankedGameControl c = ControlManager.GetControl<RankedGameControl>();
-                c.EnterRanked(null);
+                ControlManager.GetControl<RankedGameControl>().EnterRanked(null);
                 break;
             case EFuncOpen.NormalActivity:
                 Singleton<GUIManager>.Instance.ShowPanel<UIActivityPanel>(new object[] { });
