@@ -61,15 +61,15 @@ public class UIPlayerCareerInfo : UIPlayerInfoRightBase {
 		// Row n covers statistics 2n and 2n+1; realIndex is zero or negative here, so its sign is
 		// dropped.
 		int index = Mathf.Abs(realIndex);
-		PlayerCareerItem remer = itemList[go.GetInstanceID()];
+		PlayerCareerItem careerItem = itemList[go.GetInstanceID()];
 		index *=2;
 
 		// A padding Start entry (value 0) or the end of the list leaves the row's right half
 		// blank.
 		if((index+1) >= statisticsList.Count || statisticsList[index+1] == 0){
-			remer.Show(statisticsList[index],curStatistics[statisticsList[index]]);
+			careerItem.Show(statisticsList[index],curStatistics[statisticsList[index]]);
 		}else{
-			remer.Show(statisticsList[index],curStatistics[statisticsList[index]],
+			careerItem.Show(statisticsList[index],curStatistics[statisticsList[index]],
 			           statisticsList[index+1],curStatistics[statisticsList[index+1]]);
 		}
 	}
@@ -96,16 +96,16 @@ public class UIPlayerCareerInfo : UIPlayerInfoRightBase {
 			curStatistics = info.statiistics;
 		}
 		if(curStatistics!=null){
-			List<ENUM_GameStatisticsType> templist = new List<ENUM_GameStatisticsType>();
+			List<ENUM_GameStatisticsType> statisticTypes = new List<ENUM_GameStatisticsType>();
 			// Each classify group is padded to an even count so the next group starts in a new
 			// row's left half.
-			for(ENUM_GameStatisticsClassify type = ENUM_GameStatisticsClassify.Global;(int)type < 4 ; type ++){
-				templist.AddRange(curStatistics.GetAllDataByType(type));
-				if(templist.Count%2 == 1)		//为单数则需要补充
-					templist.Add(ENUM_GameStatisticsType.Start);
+			for(ENUM_GameStatisticsClassify type = ENUM_GameStatisticsClassify.Global;type < ENUM_GameStatisticsClassify.Max ; type ++){
+				statisticTypes.AddRange(curStatistics.GetAllDataByType(type));
+				if(statisticTypes.Count%2 == 1)		//为单数则需要补充
+					statisticTypes.Add(ENUM_GameStatisticsType.Start);
 			}
 
-			statisticsList.AddRange(templist);
+			statisticsList.AddRange(statisticTypes);
 		}
 		wrap.maxIndex = 0;
 		// Rows run from 0 down to negative indices; 10 statistics give minIndex -4, that is five
