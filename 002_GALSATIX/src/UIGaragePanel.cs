@@ -586,13 +586,13 @@ public class UIGaragePanel : UICarDisplayBase
             if (tableCarData == null)
                 return;
             GameItem item = bagModel.GetItemByTableId(EGameBag_Type.EGameBagType_Warehouse, tableCarData._iDebirsId);
-            int onwNum = 0;
+            int ownNum = 0;
             if (item != null)
             {
-                onwNum = item.OwnAmount;
+                ownNum = item.OwnAmount;
             }
 
-            if (onwNum >= tableCarData._iNeedDebirsCount)
+            if (ownNum >= tableCarData._iNeedDebirsCount)
             {
                 // Clicks are disabled until the server replies. ProcessEvent restores them.
                 UICamera.onClick = null;
@@ -655,17 +655,17 @@ public class UIGaragePanel : UICarDisplayBase
         }
         curCarInfo.Show(iTableId);
         GameItem item = bagModel.GetItemByTableId(EGameBag_Type.EGameBagType_Warehouse, daTableCarData._iDebirsId);
-        int onwNum = 0;
+        int ownNum = 0;
         if (item != null)
         {
-            onwNum = item.OwnAmount;
+            ownNum = item.OwnAmount;
         }
         // With none owned, the count is red, for example "0/30". With any owned it is gold, for
         // example "12/30".
-        if (onwNum <= 0)
-            UIUtils.SetText(label_debirsNum, "#icon_debirs#[ec5a3e]{0}[-][ecc73e]/{1}[-]", onwNum, daTableCarData._iNeedDebirsCount);
+        if (ownNum <= 0)
+            UIUtils.SetText(label_debirsNum, "#icon_debirs#[ec5a3e]{0}[-][ecc73e]/{1}[-]", ownNum, daTableCarData._iNeedDebirsCount);
         else
-            UIUtils.SetText(label_debirsNum, "#icon_debirs#[ecc73e]{0}/{1}[-]", onwNum, daTableCarData._iNeedDebirsCount);
+            UIUtils.SetText(label_debirsNum, "#icon_debirs#[ecc73e]{0}/{1}[-]", ownNum, daTableCarData._iNeedDebirsCount);
 
         Dictionary<ECarAttributeType, float> dicAttriValue = TableInit.CarDataInfo.GetCarAttriFloatValue(daTableCarData);
         if (dicAttriValue != null)

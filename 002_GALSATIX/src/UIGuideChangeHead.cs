@@ -332,11 +332,11 @@ public class UIGuideChangeHead : UITipBase {
 
 	//player input change
 	public void OnInputChange() {
-		string str = _input_name.value;
-		// Removes every disallowed character; each pass replaces from the unchanged str, so with
+		string inputName = _input_name.value;
+		// Removes every disallowed character; each pass replaces from the unchanged inputName, so with
 		// several bad characters only the last one's removal is kept.
-		if (!string.IsNullOrEmpty(str) && (!RegexUtils.CheckLetterNumChinese(str))) {
-			char[] values = str.ToCharArray();
+		if (!string.IsNullOrEmpty(inputName) && (!RegexUtils.CheckLetterNumChinese(inputName))) {
+			char[] values = inputName.ToCharArray();
 			List<char> listbad = new List<char>();
 			for (int i = 0; i < values.Length; i++) {
 				if (!RegexUtils.CheckLetterNumChinese(values[i].ToString())) {
@@ -345,7 +345,7 @@ public class UIGuideChangeHead : UITipBase {
 			}
 			if (listbad.Count > 0) {
 				for (int i = 0; i < listbad.Count; i++) {
-					_input_name.value = str.Replace(listbad[i].ToString(), string.Empty);
+					_input_name.value = inputName.Replace(listbad[i].ToString(), string.Empty);
 				}
 			}
 		}

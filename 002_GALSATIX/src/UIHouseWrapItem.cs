@@ -62,14 +62,14 @@ public class UIHouseWrapItem : ComponentBase
 
     public void Refresh()
     {
-        int tmpIndex = 0;
+        int itemIndex = 0;
         GameItem item = null;
         for (int i = 0, max = listPack.Count; i < max; ++i)
         {
             // Item index is row * slots + slot; with 5 slots, row 2 slot 3 is item 13.
-            tmpIndex = index * ichildCount + i;
+            itemIndex = index * ichildCount + i;
 
-            item = centerPack.GetGameItemByIndex(tmpIndex);
+            item = centerPack.GetGameItemByIndex(itemIndex);
 
             listPack[i].OnSetCall(centerPack.OnClick);
             listPack[i].Show(item);

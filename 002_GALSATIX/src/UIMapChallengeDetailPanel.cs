@@ -336,10 +336,10 @@ public class UIMapChallengeDetailPanel : UIPanelBase
     {
         // Scale of 1 gives 0; each 0.15 less scale moves the buttons down by 90, 60 and 30 units.
         // At scale 0.85 the start button drops 90.
-        var temp = (1f - tranf_center.localScale.x) / 0.15f;
-        obj_start.transform.localPosition = new Vector3(cacheStartPos.x, cacheStartPos.y - 90 * temp, cacheStartPos.z);
-        obj_add.transform.localPosition = new Vector3(cacheAddPos.x, cacheAddPos.y - 60 * temp, cacheAddPos.z);
-        obj_selectCar.transform.localPosition = new Vector3(cacheSelectCar.x, cacheSelectCar.y - 30 * temp, cacheSelectCar.z);
+        var shrinkSteps = (1f - tranf_center.localScale.x) / 0.15f;
+        obj_start.transform.localPosition = new Vector3(cacheStartPos.x, cacheStartPos.y - 90 * shrinkSteps, cacheStartPos.z);
+        obj_add.transform.localPosition = new Vector3(cacheAddPos.x, cacheAddPos.y - 60 * shrinkSteps, cacheAddPos.z);
+        obj_selectCar.transform.localPosition = new Vector3(cacheSelectCar.x, cacheSelectCar.y - 30 * shrinkSteps, cacheSelectCar.z);
     }
 }
 /// <summary>

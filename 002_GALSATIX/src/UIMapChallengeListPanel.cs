@@ -128,16 +128,16 @@ public class UIMapChallengeListPanel : UIBase
             return;
         }
 
-        TrackData value = trackModel.GetById(trackModel.listTrackId[index]);
+        TrackData track = trackModel.GetById(trackModel.listTrackId[index]);
         // Missing tracks and tracks not flagged to show leave a hidden slot rather than shifting
         // the list up.
-        if (value == null || !value.IsShow())
+        if (track == null || !track.IsShow())
         {
             UIUtils.SetActive(go, false);
             return;
         }
 
         UIUtils.SetActive(go, true);
-        listItem[wrapIndex].Show(value, OnAction);
+        listItem[wrapIndex].Show(track, OnAction);
     }
 }

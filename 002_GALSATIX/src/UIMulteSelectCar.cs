@@ -141,7 +141,7 @@ public class UIMulteSelectCar : UIPopBase
         {
             return;
         }
-        int n = centerPack.listPrevCar.Count;
+        int pickedCount = centerPack.listPrevCar.Count;
         if (centerPack.allPref >= targetPref)
         {
             UIUtils.SetText(label_Pref, "multeCarPref2", centerPack.allPref, targetPref);
@@ -150,15 +150,15 @@ public class UIMulteSelectCar : UIPopBase
         {
             UIUtils.SetText(label_Pref, "multeCarPref", centerPack.allPref, targetPref);
         }
-        if (n >= maxCount)
+        if (pickedCount >= maxCount)
         {
-            UIUtils.SetText(label_title, "multeSwitchCar_tip_title2", n, maxCount);
+            UIUtils.SetText(label_title, "multeSwitchCar_tip_title2", pickedCount, maxCount);
         }
         else
         {
-            UIUtils.SetText(label_title, "multeSwitchCar_tip_title", n, maxCount);
+            UIUtils.SetText(label_title, "multeSwitchCar_tip_title", pickedCount, maxCount);
         }
-        if (centerPack.allPref < targetPref || n < maxCount)
+        if (centerPack.allPref < targetPref || pickedCount < maxCount)
         {
             btn_start.isEnabled = false;
         }

@@ -339,9 +339,9 @@ public class UINoticeMsg : UIBase
             return;
         }
 
-        UIPlayTween uip = UIUtils.GetCustomComponent<UIPlayTween>(go);
+        UIPlayTween tween = UIUtils.GetCustomComponent<UIPlayTween>(go);
         // The finish callback ties each copy's tween end to one DestorySelf call.
-        uip.AddFinish(DestorySelf);
-        uip.Play(5, true);
+        tween.AddFinish(DestorySelf);
+        tween.Play(5, true);
     }
 }

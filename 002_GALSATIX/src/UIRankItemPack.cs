@@ -439,19 +439,19 @@ public class UIRankItemPack : ComponentBase
             // clip region widens by the same amount.
             if (this.icon_logo.GetAtlasSprite() == null)
             {
-                // Shift amount scales with the logo. For example, at logo scale 0.5 delectX is 72,
+                // Shift amount scales with the logo. For example, at logo scale 0.5 deltaX is 72,
                 // so the labels move 144 left.
-                float delectX = (144f) * icon_logo.transform.localScale.x;
+                float deltaX = (144f) * icon_logo.transform.localScale.x;
 
-                this.label_carName.transform.localPosition = this.cacheCarNamePos - new Vector3(delectX * 2, 0f, 0f);
+                this.label_carName.transform.localPosition = this.cacheCarNamePos - new Vector3(deltaX * 2, 0f, 0f);
 
-                this.label_carNick.transform.localPosition = this.cacheCarNickPos - new Vector3(delectX * 2, 0f, 0f);
+                this.label_carNick.transform.localPosition = this.cacheCarNickPos - new Vector3(deltaX * 2, 0f, 0f);
 
-                // The region grows by delectX in x and by twice delectX in the third component,
+                // The region grows by deltaX in x and by twice deltaX in the third component,
                 // always starting from the cached region so repeated calls do not add up.
-                this.label_carName.SetUIPanelRegion(this.cacheCarNameRegion + new Vector4(delectX, 0f, delectX * 2, 0f));
+                this.label_carName.SetUIPanelRegion(this.cacheCarNameRegion + new Vector4(deltaX, 0f, deltaX * 2, 0f));
 
-                this.label_carNick.SetUIPanelRegion(this.cacheCarNickRegion + new Vector4(delectX, 0f, delectX * 2, 0f));
+                this.label_carNick.SetUIPanelRegion(this.cacheCarNickRegion + new Vector4(deltaX, 0f, deltaX * 2, 0f));
             }
             else
             {
