@@ -65,7 +65,7 @@ public class UIFixedBar : MonoBehaviour, EventManager.EventProcessInterface
             if (curIndex == targetIndex)
             {
                 bStartAnim = false;
-                curIndex = (int)curIndex % maxIndex;
+                curIndex = curIndex % maxIndex;
                 targetIndex = curIndex;
             }
           

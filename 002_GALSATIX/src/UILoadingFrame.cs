@@ -44,7 +44,7 @@ public class UILoadingFrame : UIBase
         CAppLogPrint.DebugFormat("已经下载：{0}，总下载数目{1}", ihavecount, iallcount);
         // If iallcount is zero this float division gives NaN or infinity, and the clamp at the end
         // lets NaN through into sliderValue.
-        float progress = (float)((float)ihavecount / (float)iallcount);
+        float progress = (float)ihavecount / (float)iallcount;
 
         if (loadingState == LoadingRes.Enum_LoadingState.Loading_Ing)
         {

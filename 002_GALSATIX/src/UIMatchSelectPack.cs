@@ -59,7 +59,7 @@ public class UIMatchSelectPack:ComponentBase
             {
                 UIUtils.SetActive(arrToggle[i], true);
                 // A table value of -1 maps to match type 0.
-                int type = pvpData.listMatch[i] == -1 ? 0 : (int)pvpData.listMatch[i];
+                int type = pvpData.listMatch[i] == -1 ? 0 : pvpData.listMatch[i];
                 EMatchType match = (EMatchType)type;
                 listMatch.Add(match);
                 UIUtils.SetData(arrToggle_label[i], match.ToString(),true);

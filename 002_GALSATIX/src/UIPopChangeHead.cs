@@ -306,7 +306,7 @@ public class UIPopChangeHead : UITipBase
         SortAvatar(listId);
 
         uiwrap.maxIndex = 0;
-        int index = (int)(listId.Count / 5);
+        int index = listId.Count / 5;
         uiwrap.minIndex = listId.Count % 5 > 0 ? -index : 1 - index;
 
         uiwrap.SortAlphabetically();
