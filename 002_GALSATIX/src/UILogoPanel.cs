@@ -91,7 +91,7 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
             GameObject go = ResourceManager.LoadResource<GameObject>("UILogoPanel", LoadedAssetType.AssetType_SceneUI);
             if (null != go)
             {
-                go = (GameObject)UnityEngine.Object.Instantiate(go);
+                go = UnityEngine.Object.Instantiate(go);
                 Utils.AddChild(GUIManager.Instance.UIRoot, go);
                 Utils.AddComponent<UILogoPanel>(go);
             }
