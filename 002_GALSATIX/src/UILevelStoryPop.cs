@@ -168,7 +168,7 @@ public class UILevelStoryPop : UIBase
                 return;
 
             // iCharacterPos 0 means the left side; every other value means the right side.
-            if (dialog.iCharacterPos == 0)//0-left 其他数值-right
+            if (dialog.iCharacterPos == (int)eTalkPos.Left)//0-left 其他数值-right
             {
                 // Tweens only run when the speaker changes side; consecutive lines on the same
                 // side just replace the text and portrait.
