@@ -162,13 +162,13 @@ public class UIGarageRightPack : ComponentBase {
                 TableCarData tableData = TableInit.CarDataInfo[iTableId];
                 _iNeedTotal = tableData._iNeedDebirsCount;
 
-                GameItem tempItem = bagModel.GetItemByTableId(EGameBag_Type.EGameBagType_Warehouse, tableData._iDebirsId);
+                GameItem debrisItem = bagModel.GetItemByTableId(EGameBag_Type.EGameBagType_Warehouse, tableData._iDebirsId);
 
                 // Reset first so an empty warehouse slot shows 0 rather than the last car's count.
                 _iHasCount = 0;
 
-                if (tempItem != null) {
-                    _iHasCount = tempItem.OwnAmount;
+                if (debrisItem != null) {
+                    _iHasCount = debrisItem.OwnAmount;
                 }
 
                 UIUtils.SetData(_label_debirsNum, Language.ValueForKey("CommonText_devide", _iHasCount, _iNeedTotal));
