@@ -172,47 +172,46 @@ public class UIRichText : MonoBehaviour {
             calNextLinePos();
         }
 
-        UILabel mp3 = NGUITools.AddLabel(label.gameObject, label.ambigiousFont, label.fontSize);
-        mp3.spacingX = label.spacingX;
-        mp3.spacingY = label.spacingY;
+        UILabel partLabel = NGUITools.AddLabel(label.gameObject, label.ambigiousFont, label.fontSize);
+        partLabel.spacingX = label.spacingX;
+        partLabel.spacingY = label.spacingY;
 
         // Limiting width to the space left on this line makes processedText hold only the part
         // that fits. That prefix is then removed and the rest recurses onto a new line.
-        mp3.width = (int)(iWidth - lastXX);
-        mp3.height = iHeight;
+        partLabel.width = (int)(iWidth - lastXX);
+        partLabel.height = iHeight;
 
         // 必须先设置宽度才改
-        UIUtils.SetText(mp3, str);
-        string mp3Text = mp3.processedText;
+        UIUtils.SetText(partLabel, str);
+        string fittedText = partLabel.processedText;
 
-        mp3.text = mp3Text;
+        partLabel.text = fittedText;
         
-        mp3.width = Mathf.FloorToInt(mp3.printedSize.x) + 2;
-        mp3.overflowMethod = UILabel.Overflow.ShrinkContent;
+        partLabel.width = Mathf.FloorToInt(partLabel.printedSize.x) + 2;
+        partLabel.overflowMethod = UILabel.Overflow.ShrinkContent;
 
         // x is the label's centre. For example, with lastXX 40 and width 60, x is 70 and lastXX
         // becomes 100. width/2 uses integer division.
-        Vector3 vector = new Vector3(lastXX + mp3.width / 2, lastYY);
-        mp3.transform.localPosition = vector;
-        lastXX = mp3.transform.localPosition.x + mp3.width / 2;
-        mp3.fontStyle = label.fontStyle;
+        partLabel.transform.localPosition = new Vector3(lastXX + partLabel.width / 2, lastYY);
+        lastXX = partLabel.transform.localPosition.x + partLabel.width / 2;
+        partLabel.fontStyle = label.fontStyle;
 
-        str = str.Remove(0, mp3Text.Length);
+        str = str.Remove(0, fittedText.Length);
         if (str.Length >= 1)
         {
             // The fitted text is passed as lastStr, so an unclosed colour tag is repeated at the
             // start of the wrapped continuation.
-            createLabel(str, mp3.text, true,label);
+            createLabel(str, partLabel.text, true,label);
         }
 
         if(rendererQueue!=null)
         {
-            XUIRenererQueue controller = UIUtils.GetCustomComponent<XUIRenererQueue>(mp3.gameObject);
+            XUIRenererQueue controller = UIUtils.GetCustomComponent<XUIRenererQueue>(partLabel.gameObject);
             controller.renderQueue = rendererQueue.renderQueue;
             controller.Reset(rendererQueue.renderQueue);
         }
 
-        list_widget.Add(mp3);
+        list_widget.Add(partLabel);
     }
 
     void createSprite(GameObject parent,UIAtlas atlas,string icon)
@@ -221,78 +220,78 @@ public class UIRichText : MonoBehaviour {
         {
             return;
         }
-        UISprite mp3 = NGUITools.AddSprite(parent, atlas, icon);
-        mp3.MakePixelPerfect();
+        UISprite sprite = NGUITools.AddSprite(parent, atlas, icon);
+        sprite.MakePixelPerfect();
         // When iconDepth is 0 or less, icons are drawn just above the template label.
         if (iconDepth <= 0)
         {
-            mp3.depth = labeltmp.depth + 1;
+            sprite.depth = labeltmp.depth + 1;
         }
         else
         {
-            mp3.depth = iconDepth;
+            sprite.depth = iconDepth;
         }
 
-        Vector3 v = new Vector3(lastXX + mp3.width / 2, lastYY + fOffsetY);
-        mp3.gameObject.SetActive(true);
+        Vector3 v = new Vector3(lastXX + sprite.width / 2, lastYY + fOffsetY);
+        sprite.gameObject.SetActive(true);
         // MakePixelPerfect has already set the native size, so width is known here. An icon that
         // would pass the right edge moves to a new line.
-        if (v.x + mp3.width / 2 > rightPosX())
+        if (v.x + sprite.width / 2 > rightPosX())
         {
             if (isUp)
             {
-                v = new Vector3(leftPosX() + mp3.width / 2, lastYY + iHeight + lineSpacing + fOffsetY);
+                v = new Vector3(leftPosX() + sprite.width / 2, lastYY + iHeight + lineSpacing + fOffsetY);
             }
             else
             {
-                v = new Vector3(leftPosX() + mp3.width / 2, lastYY - iHeight - lineSpacing + fOffsetY);
+                v = new Vector3(leftPosX() + sprite.width / 2, lastYY - iHeight - lineSpacing + fOffsetY);
             }
             calNextLinePos();
         }
         // After a wrap, calNextLinePos has reset lastXX to the left edge, so this leaves it at the
         // icon's right edge.
-        lastXX = lastXX + mp3.width;
-        mp3.transform.localPosition = v;
+        lastXX = lastXX + sprite.width;
+        sprite.transform.localPosition = v;
 
         if (rendererQueue != null)
         {
-            XUIRenererQueue controller = UIUtils.GetCustomComponent<XUIRenererQueue>(mp3.gameObject);
+            XUIRenererQueue controller = UIUtils.GetCustomComponent<XUIRenererQueue>(sprite.gameObject);
             controller.renderQueue = rendererQueue.renderQueue;
             controller.Reset(rendererQueue.renderQueue);
         }
 
-        list_widget.Add(mp3);
+        list_widget.Add(sprite);
     }
 
     void FindFace(string str)
     {
         findItemTypes.Clear();
         findItems.Clear();
-        string[] array = str.Split(new char[]
+        string[] parts = str.Split(new char[]
         {
             '#' 
         });
-        for (int i = 0,length = array.Length; i < length; i++)
+        for (int i = 0,length = parts.Length; i < length; i++)
         {
-            if (string.IsNullOrEmpty(array[i]))
+            if (string.IsNullOrEmpty(parts[i]))
             {
                 continue;
             }
             // The type codes are: 0 means a sprite name, 1 means text on the current line, and 2
             // means text that begins after a newline.
             int count = findItems.Count - 1;
-            if (isHasIcon(array[i]))
+            if (isHasIcon(parts[i]))
             {
-                findItems.Add(array[i]);
+                findItems.Add(parts[i]);
                 findItemTypes.Add(0);
             }
             else if (count > 0 && findItemTypes[count] == 1)
             {
-                findItems[count] += "#" + array[i];
+                findItems[count] += "#" + parts[i];
             }
             else
             {
-                splitStr(array[i]);
+                splitStr(parts[i]);
             }
         }
     }
@@ -313,15 +312,15 @@ public class UIRichText : MonoBehaviour {
     //根据换行符分割字符决议换行
     void splitStr(string str)
     {
-        string[] array = str.Split(new char[]
+        string[] lines = str.Split(new char[]
         {
             '\n'
         });
-        findItems.Add(array[0]);
+        findItems.Add(lines[0]);
         findItemTypes.Add(1);
-        for (int j = 1; j < array.Length; j++)
+        for (int j = 1; j < lines.Length; j++)
         {
-            findItems.Add(array[j]);
+            findItems.Add(lines[j]);
             findItemTypes.Add(2);
         }
     }
@@ -408,8 +407,8 @@ public class UIRichText : MonoBehaviour {
     string GetLastBBcode(string str)
     {
         string result = string.Empty;
-        int num = -1;
-        int num2 = -1;
+        int tagEnd = -1;
+        int resetIndex = -1;
         // Scans backward for an 8-character block that opens with '[' and closes with ']' and has
         // bbcodeChars inside. The tag is returned only when the string contains no "[-]" at all.
         for (int i = str.Length - 8; i > -1; i--)
@@ -429,16 +428,16 @@ public class UIRichText : MonoBehaviour {
                     if (j - i == 5)
                     {
                         result = str.Substring(i, 8);
-                        num = i + 7;
+                        tagEnd = i + 7;
                         break;
                     }
                 }
             }
         }
-        if (num != -1)
+        if (tagEnd != -1)
         {
-            num2 = str.LastIndexOf("[-]");
-            if (num2 == -1)
+            resetIndex = str.LastIndexOf("[-]");
+            if (resetIndex == -1)
             {
                 return result;
             }
