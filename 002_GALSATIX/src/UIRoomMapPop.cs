@@ -131,20 +131,20 @@ public class UIRoomMapPop : UITipBase
     #region 初始化
     private void initGrid()
     {
-        GameObject temp = null;
-        UIRoomItemBase temp2 = null;
+        GameObject itemObject = null;
+        UIRoomItemBase item = null;
         UIUtils.SetActive(item_prefab, false);
 
         // The pool has a fixed size of 40; OnShow hides the items it does not use.
         for (int i = 0; i < 40; i++)
         {
-            temp = NGUITools.AddChild(uiGrid.gameObject, item_prefab);
-            temp.name = "item_" + i.ToString("0");
+            itemObject = NGUITools.AddChild(uiGrid.gameObject, item_prefab);
+            itemObject.name = "item_" + i.ToString("0");
 
-            temp2 = new UIRoomItemBase(temp.transform, 0.89f);
-            temp2.SetAction(OnSelect);
+            item = new UIRoomItemBase(itemObject.transform, 0.89f);
+            item.SetAction(OnSelect);
 
-            listItem.Add(temp2);
+            listItem.Add(item);
         }
     }
     #endregion

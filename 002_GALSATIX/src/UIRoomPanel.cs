@@ -757,9 +757,9 @@ public class UIRoomPanel : UIPanelBase
         {
             // Only room chat reaches the preview. Other chat types and non-chat params are
             // ignored.
-            ChatParam kk = param as ChatParam;
-            if (kk != null && kk.type == EChatType.Room)
-                ShowNewMessage(kk.chat);
+            ChatParam chatParam = param as ChatParam;
+            if (chatParam != null && chatParam.type == EChatType.Room)
+                ShowNewMessage(chatParam.chat);
         }
     }
 }

@@ -87,14 +87,14 @@ class UIStaminaItemPack : ComponentBase
 
         items = new List<UIEquipIconBase>();
 
-        GameObject tmp = UIUtils.FindGameObectByChild(transform, "info/items/item_0");
+        GameObject firstItem = UIUtils.FindGameObectByChild(transform, "info/items/item_0");
 
-        items.Add(new UIEquipIconBase(tmp.transform));
+        items.Add(new UIEquipIconBase(firstItem.transform));
 
         // Three clones beside item_0 give four reward slots spaced 80 units apart.
         for (int i = 0; i < 3; i++)
         {
-            GameObject obj = MonoBehaviour.Instantiate(tmp, tmp.transform.parent) as GameObject;
+            GameObject obj = MonoBehaviour.Instantiate(firstItem, firstItem.transform.parent) as GameObject;
             obj.transform.localPosition = new Vector3((i + 1) * 80, 0, 0);
             obj.name = "item_" + (i + 1);
 
@@ -159,7 +159,7 @@ class UIStaminaItemPack : ComponentBase
                     while (count-- > 0)
                     {
                         CarItem item = list[count];
-                        pr += (int)item._iCarPrefPoint;
+                        pr += item._iCarPrefPoint;
                         carList.Add(item.UniqueID);
                     }
 

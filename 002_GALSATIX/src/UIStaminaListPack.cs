@@ -125,8 +125,8 @@ public class UIStaminaListPack : ComponentBase, EventManager.EventProcessInterfa
             itemX += itemDiff;
             allBranchObj.Add(obj);
         }
-        int n1 = allBranchObj.Count;
-        for (int i = 0; i < n1; i++)
+        int branchCount = allBranchObj.Count;
+        for (int i = 0; i < branchCount; i++)
         {
             listItem.Add(new UIStaminBranchItemPack(allBranchObj[i].transform));
             

@@ -53,13 +53,13 @@ public class UIStaminaMatchPanel : UIPanelBase
 
         items = new List<UIEquipIconBase>();
 
-        GameObject tmp = UIUtils.FindGameObectByChild(right, "items/item_0");
+        GameObject firstItem = UIUtils.FindGameObectByChild(right, "items/item_0");
 
-        items.Add(new UIEquipIconBase(tmp.transform));
+        items.Add(new UIEquipIconBase(firstItem.transform));
 
         for (int i = 0; i < 3; i++)
         {
-            GameObject obj = MonoBehaviour.Instantiate(tmp, tmp.transform.parent) as GameObject;
+            GameObject obj = MonoBehaviour.Instantiate(firstItem, firstItem.transform.parent) as GameObject;
             obj.transform.localPosition = new Vector3((i + 1) * 80, 0, 0);
             obj.name = "item_" + (i + 1);
 
@@ -221,11 +221,11 @@ public class UIStaminaMatchPanel : UIPanelBase
         List<ulong> carList = data.GetCarList();
         int length = carList.Count;
         string listStr = string.Empty;
-        GameBagManagerModel gb = ModelManager.GetModel<GameBagManagerModel>();
+        GameBagManagerModel bagModel = ModelManager.GetModel<GameBagManagerModel>();
         for (int i = 0; i < length; i++)
         {
             // Each car is looked up in the bag by its unique ID and listed by title, one per line.
-            GameItem item = gb.GetItemByUniqueID(carList[i]);
+            GameItem item = bagModel.GetItemByUniqueID(carList[i]);
             listStr += Language.ValueForKey(item.GetItemBaseData()._sTitleKey);
             if (i < length - 1)
             {
