@@ -180,16 +180,16 @@ public class UITaskContainer : ComponentBase
             var listItem = curTask._tableData.GetItems();
             if (listItem != null)
             {
-                Table_Container TableContainer = null;
+                Table_Container containerData = null;
                 foreach (var item in listItem)
                 {
                     var item_id = item._iItemId;
-                    TableContainer = TableInit.container[item_id];
-                    if (TableContainer != null)
+                    containerData = TableInit.container[item_id];
+                    if (containerData != null)
                         break;
                 }
-                if (TableContainer != null)
-                    strTitle = TableContainer.sName;
+                if (containerData != null)
+                    strTitle = containerData.sName;
             }
 
             Singleton<GUIManager>.Instance.ShowPanel<UIContainerPop>(strTitle, proto.listItem, UIContainerPop.ContainerType.Yellow);

@@ -66,12 +66,12 @@ public class UITaskDayPop : UITaskPopBase {
 	/// </summary>
 	public override void Show() {
 		ShowActive();
-		int num = taskModel.GetTaskCountByType(false);
+		int taskCount = taskModel.GetTaskCountByType(false);
 		uiWrap.maxIndex = 0;
 		// Wrap indices run downward from 0. With 5 tasks, minIndex is -4, giving rows 0 to -4. The
 		// Min with -1 keeps at least two slots, so 0 or 1 task still gives -1. OnInitializeItem
 		// hides any slot with no data.
-		uiWrap.minIndex = Mathf.Min(-1, 1 - num); ;
+		uiWrap.minIndex = Mathf.Min(-1, 1 - taskCount); ;
 		uiWrap.SortAlphabetically();
 		scroll_view.ResetPosition();
 

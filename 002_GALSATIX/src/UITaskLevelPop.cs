@@ -210,11 +210,11 @@ public class UITaskLevelPop : ComponentBase {
 		int lCount = Mathf.CeilToInt(model.levelMainModel.levels.Count / 4.0f);
 		// Scroll position is normalised to 0..1. For example, with 3 pages and a view 994 wide,
 		// the range is 2982 - 994 = 1988. Level 6 lies at 6 * 248.5 - 497 = 994, giving 0.5.
-		float width1 = lCount * 994;
-		width1 -= topList.scroll_view.panel.GetViewSize().x;
-		float width1item = 994 / 4f;
-		float width2 = id * width1item - topList.scroll_view.panel.GetViewSize().x * 0.5f;
-		float movePos = width2 / width1;
+		float scrollRange = lCount * 994;
+		scrollRange -= topList.scroll_view.panel.GetViewSize().x;
+		float itemWidth = 994 / 4f;
+		float targetOffset = id * itemWidth - topList.scroll_view.panel.GetViewSize().x * 0.5f;
+		float movePos = targetOffset / scrollRange;
 		topList.MoveTo(movePos, -1f, 6);
 	}
 
@@ -339,8 +339,7 @@ public class UITaskLevelPop : ComponentBase {
 	private void onGoToRewardLevel(GameObject target) {
 		// The search starts after the selected level, so repeated taps step on to the next level
 		// with rewards.
-		int fLv = model.levelMainModel.GetCanRewardTaskLevel(UITaskLevelPopTopItem.selectId + 1);
-		int lvl = fLv;
+		int lvl = model.levelMainModel.GetCanRewardTaskLevel(UITaskLevelPopTopItem.selectId + 1);
 		if (lvl < 0) lvl = 0;
 		float f_row = lvl / 4.0f;
 		if (f_row < 0) f_row = 0;

@@ -43,32 +43,32 @@ public class UITextAuto : MonoBehaviour
             selectedTextIOS = selectedTextL;
         }
 
-        string tmp = string.Empty;
-        tmp = Language.ValueForKey(textL.Trim()).Replace("&", "\n");
+        string shownText = string.Empty;
+        shownText = Language.ValueForKey(textL.Trim()).Replace("&", "\n");
 
         if (label_text != null)
         {
-            UIUtils.SetText(label_text, tmp);
+            UIUtils.SetText(label_text, shownText);
         }
         else
         {
             // With no UILabel, the UIScrollText is used. One of the two is expected to be on the
             // same object.
-            UIUtils.SetText(scrollText, tmp);
+            UIUtils.SetText(scrollText, shownText);
         }
     }
 
     public void OnSelected(bool bSelected)
     {
-        string tmp = string.Empty;
-        tmp = Language.ValueForKey(bSelected ? selectedTextL.Trim() : textL.Trim()).Replace("&", "\n");
+        string shownText = string.Empty;
+        shownText = Language.ValueForKey(bSelected ? selectedTextL.Trim() : textL.Trim()).Replace("&", "\n");
         if (label_text != null)
         {
-            UIUtils.SetText(label_text, tmp);
+            UIUtils.SetText(label_text, shownText);
         }
         else
         {
-            UIUtils.SetText(scrollText, tmp);
+            UIUtils.SetText(scrollText, shownText);
         }
     }
 }
