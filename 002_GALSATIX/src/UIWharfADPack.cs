@@ -105,11 +105,11 @@ public class UIWharfADPack : ComponentBase
     }
 
     //拖动结束
-    void OnDragFinished(UIScrollViewExtend.MoveDriection dir, int num)
+    void OnDragFinished(UIScrollViewExtend.MoveDriection dir, int pageCount)
     {
         // A drag to the left moves forward by the number of pages dragged, and a drag to the right
         // moves back.
-        currentNo += (dir == UIScrollViewExtend.MoveDriection.Left ? 1 : -1) * num;
+        currentNo += (dir == UIScrollViewExtend.MoveDriection.Left ? 1 : -1) * pageCount;
         ResetCheckState();
     }
     #region function
@@ -134,11 +134,11 @@ public class UIWharfADPack : ComponentBase
         // or none.
         if (wrap.maxIndex <= 1)
             return;
-        int item = bLeft ? 1 : -1;
+        int step = bLeft ? 1 : -1;
 
 
-        SpringPanel.Begin(scrollview.gameObject, springPanel.target + (int)item * Vector3.left * wrap.itemSize * wrap.transform.localScale.x, extend.Speed);
-        currentNo += item;
+        SpringPanel.Begin(scrollview.gameObject, springPanel.target + step * Vector3.left * wrap.itemSize * wrap.transform.localScale.x, extend.Speed);
+        currentNo += step;
         ResetCheckState();
 
         // Dragging is turned off while the spring moves, and the handler turns it back on once and

@@ -200,22 +200,22 @@ public class UIWharfDetails : UIPanelBase
 
         // The ten-draw id is taken to be two below the single-draw id, for example 1801006 ->
         // 1801004; the switch only spells out the three known pairs.
-        int tempId = id - 2;
+        int tenDrawId = id - 2;
         switch (id)
         {
             case 1801006:
-                tempId = 1801004;
+                tenDrawId = 1801004;
                 break;
             case 1801005:
-                tempId = 1801003;
+                tenDrawId = 1801003;
                 break;
             case 1801002:
-                tempId = 1801001;
+                tenDrawId = 1801001;
                 break;
         }
         // tenChouJiang is used without a null check, so every single-draw id needs a matching
         // ten-draw entry.
-        tenChouJiang = chouJiangModel.GetChouJiangById(tempId);
+        tenChouJiang = chouJiangModel.GetChouJiangById(tenDrawId);
 
         // The preview lists the ten-draw drops; sorting in place also changes the list the model
         // returned.
@@ -454,7 +454,7 @@ public class UIWharfDetails : UIPanelBase
     /// <param name="response"></param>
     private void OnDrawResponse(ResponseBase response)
     {
-        if (response.errorCode != 0)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             UIPublicManager.OpenDialogOK(response.errorCode);
             return;
@@ -462,8 +462,8 @@ public class UIWharfDetails : UIPanelBase
 
         // The result type is decided from the single-draw currency even when the ten-draw button
         // started it.
-        ChouJiangProto temp = response as ChouJiangProto;
-        if (temp != null)
+        ChouJiangProto drawProto = response as ChouJiangProto;
+        if (drawProto != null)
         {
             EChouJiangType type = EChouJiangType.Normal;
             if (goodData._eMoneyType == EEconomic_Type.EconomicType_Diamond)
@@ -472,7 +472,7 @@ public class UIWharfDetails : UIPanelBase
             }
             UIUtils.SetActive(obj_mask, false);
             UIUtils.SetActive(obj_bg, true);
-            GUIManager.Instance.ShowPanel<UIWharfResultTen>(temp.listItem, type);
+            GUIManager.Instance.ShowPanel<UIWharfResultTen>(drawProto.listItem, type);
         }
     }
 
@@ -486,7 +486,7 @@ public class UIWharfDetails : UIPanelBase
     {
         // UIWrapContent can pass negative indexes when scrolling in both directions, so the
         // absolute value is wrapped over the list; with 7 items, -9 becomes 9 % 7 = 2.
-        int realIndex1 = Mathf.Abs(realIndex);
+        int dropIndex = Mathf.Abs(realIndex);
 
         if (listDropPreview == null || listDropPreview.Count <= 0)
         {
@@ -496,8 +496,8 @@ public class UIWharfDetails : UIPanelBase
         else
             UIUtils.SetActive(go, true);
 
-        realIndex1 %= listDropPreview.Count;
-        int dropId = listDropPreview[realIndex1];
+        dropIndex %= listDropPreview.Count;
+        int dropId = listDropPreview[dropIndex];
         arrEquipIcon[wrapIndex].ShowBigBK(dropId);
     }
 

@@ -47,7 +47,7 @@ public class UIWharfResultSingle : UIWharfResultBase
         _equipBigIcon  = new UIEquipIconBase(UIUtils.FindComponentByChild<Transform>(mTransform, "frame/item/item"));
         _icon_bg       = UIUtils.FindComponentByChild<UISprite>(mTransform, "frame/icon_bg");
         _tranf_icon    = UIUtils.FindComponentByChild<Transform>(mTransform, "frame/item");
-        _panel         = mTransform.GetComponent<UIPanel>() as UIPanel;
+        _panel         = mTransform.GetComponent<UIPanel>();
     }
 
     /// <summary>
@@ -248,7 +248,7 @@ public class UIWharfResultSingle : UIWharfResultBase
     private void PlayChangeEffect(int id)
     {
         int debrisId = TableInit.CarDataInfo[id]._iDebirsId;
-        int num      = TableInit.ItemsInfo[id]._ExtraValue;
+        int debrisCount = TableInit.ItemsInfo[id]._ExtraValue;
 
         _obj_cg_ef = GlobalUI.LoadUIFX(_equipBigIcon.gameObject, "fx_choujiang-zhuanhuan02");
         _obj_cg_ef.SetActive(true);
@@ -268,7 +268,7 @@ public class UIWharfResultSingle : UIWharfResultBase
         PlayChangeTween(_equipBigIcon.gameObject, action);
         AddTimer(1f, () =>
         {
-            _equipBigIcon.ShowBigBK(debrisId, num);
+            _equipBigIcon.ShowBigBK(debrisId, debrisCount);
         });
 
     }

@@ -48,13 +48,11 @@ public class UIWharfResultTen : UIWharfResultBase
         arrEquip = new UIEquipIconBase[10];
         arrTranf = new Transform[10];
         arrWhite = new GameObject[10];
-        UIEquipIconBase Icon = null;
         for (int i = 0; i < 10; i++)
         {
-            Icon = new UIEquipIconBase(UIUtils.FindComponentByChild<Transform>(mTransform, "frame/grid/item_" + i + "/item"));
-            arrEquip[i] = Icon;
+            arrEquip[i] = new UIEquipIconBase(UIUtils.FindComponentByChild<Transform>(mTransform, "frame/grid/item_" + i + "/item"));
             arrEquip[i].SetStyle(EEquipStyle.Normal, 3000, 0.68f, false);
-            arrTranf[i] = UIUtils.FindComponentByChild<Transform>(mTransform, "frame/grid/item_" + i + "/icon_5") as Transform;
+            arrTranf[i] = UIUtils.FindComponentByChild<Transform>(mTransform, "frame/grid/item_" + i + "/icon_5");
             arrWhite[i] = UIUtils.FindGameObectByChild(mTransform, "frame/grid/item_{0}/icon_white", i);
         }
 
@@ -320,7 +318,7 @@ public class UIWharfResultTen : UIWharfResultBase
             Singleton<SoundManager>.Instance.PlaySoundSfx(SoundManager.sfx_menu_gacha);
         };
 
-        Action fun_2 = () =>
+        Action fun_flip = () =>
         {
             //遁入车辆盲盒打开 (音效)
             if (listId.Count > 1)
@@ -335,7 +333,7 @@ public class UIWharfResultTen : UIWharfResultBase
 
         GlobalUI.OpenTimer(0.5f, fun_begin);
         GlobalUI.OpenTimer(2.7f, fun_end);
-        GlobalUI.OpenTimer(4.2f, fun_2);
+        GlobalUI.OpenTimer(4.2f, fun_flip);
     }
 
     protected override void OnOpenAnimFinish()
@@ -484,7 +482,7 @@ public class UIWharfResultTen : UIWharfResultBase
         {
             int index = listIndex[i];
             int debrisId = TableInit.CarDataInfo[listId[index]._iItemTableId]._iDebirsId;
-            int num = TableInit.ItemsInfo[listId[index]._iItemTableId]._ExtraValue;
+            int debrisCount = TableInit.ItemsInfo[listId[index]._iItemTableId]._ExtraValue;
             gobj = GlobalUI.LoadUIFX(arrEquip[index].gameObject, "fx_choujiang-zhuanhuan01");
 
             UIUtils.SetActive(gobj, true);
@@ -500,7 +498,7 @@ public class UIWharfResultTen : UIWharfResultBase
             PlayChangeTween(arrEquip[index].gameObject, action);
             AddTimer(1f, () =>
             {
-                arrEquip[index].ShowMidBK(debrisId, num);
+                arrEquip[index].ShowMidBK(debrisId, debrisCount);
             });
         }
     }
@@ -515,10 +513,10 @@ public class UIWharfResultTen : UIWharfResultBase
         if (itemData.IsCar())
         {
             // Tier minus 3 picks the effect suffix, and only tiers above 3 get one.
-            int num = itemData._iTire - 3;
-            if (num > 0)
+            int iFx = itemData._iTire - 3;
+            if (iFx > 0)
             {
-                GameObject obj = GlobalUI.LoadUIFX(parent, "fx_choujiang-zika" + num);
+                GameObject obj = GlobalUI.LoadUIFX(parent, "fx_choujiang-zika" + iFx);
                 UIUtils.SetActive(obj, true);
                 list_choujiang_eff.Add(obj);
             }
@@ -534,8 +532,8 @@ public class UIWharfResultTen : UIWharfResultBase
         }
         if (itemData.IsCar())
         {
-            int num = itemData._iTire - 3;
-            if (num > 0)
+            int iFx = itemData._iTire - 3;
+            if (iFx > 0)
             {
                 // These effects start hidden and are only shown when the reveal tween starts.
                 GameObject obj = GlobalUI.LoadUIFX(parent.gameObject, "fx_choujiang-zika");
