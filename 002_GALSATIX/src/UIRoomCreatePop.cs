@@ -236,7 +236,7 @@ public class UIRoomCreatePop : UIPopBase
 
     void OnResult(ResponseBase response)
     {
-        if (response.errorCode != 0)
+        if (response.errorCode != EErrorCode.ErrorCode_Success)
         {
             // A non-zero error code is shown as its number.
             UIPublicManager.OpenDialogOK(response.errorCode.ToString());

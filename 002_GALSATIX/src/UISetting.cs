@@ -71,19 +71,19 @@ public class UISetting : UIPopBase {
         // Five reusable rows for the wrap content. OnInitItem indexes this list by wrapIndex, so
         // the count must match the item_0 to item_4 children.
         for (int i = 0; i < 5;i++ ) {
-            ItemInfo m_item = new ItemInfo();
-            m_item.Label1 = UIUtils.FindComponentByChild<UILabel>(mTransform, "adapter/Background/Scroll_View/UIWrap/item_" + i + "/Label");
-            m_item.Label2 = UIUtils.FindComponentByChild<UILabel>(mTransform, "adapter/Background/Scroll_View/UIWrap/item_" + i + "/Label2");
-            m_item.Slider = UIUtils.FindComponentByChild<UISlider>(mTransform, "adapter/Background/Scroll_View/UIWrap/item_" + i + "/Slider");
-            m_item.obj_Add = UIUtils.FindGameObectByChild(mTransform, "adapter/Background/Scroll_View/UIWrap/item_" + i+"/Add");
-            m_item.obj_Sign = UIUtils.FindGameObectByChild(mTransform, "adapter/Background/Scroll_View/UIWrap/item_" + i + "/Add2");
-            m_item.SliderAction = new Action<string, ItemInfo>(OnSliderChange);
-            m_item.actionAdd = new Action<ItemInfo>(OnAdd);
-            m_item.actionSign = new Action<ItemInfo>(OnSign);
-            UIEventListener.Get(m_item.obj_Add).onClick = m_item.OnEvent_Add;
-            UIEventListener.Get(m_item.obj_Sign).onClick = m_item.OnEvent_Sign;
-            m_item.Slider.onChange.Add(new EventDelegate(m_item.OnSliderChange));
-            mItemList.Add(m_item);
+            ItemInfo item = new ItemInfo();
+            item.Label1 = UIUtils.FindComponentByChild<UILabel>(mTransform, "adapter/Background/Scroll_View/UIWrap/item_" + i + "/Label");
+            item.Label2 = UIUtils.FindComponentByChild<UILabel>(mTransform, "adapter/Background/Scroll_View/UIWrap/item_" + i + "/Label2");
+            item.Slider = UIUtils.FindComponentByChild<UISlider>(mTransform, "adapter/Background/Scroll_View/UIWrap/item_" + i + "/Slider");
+            item.obj_Add = UIUtils.FindGameObectByChild(mTransform, "adapter/Background/Scroll_View/UIWrap/item_" + i+"/Add");
+            item.obj_Sign = UIUtils.FindGameObectByChild(mTransform, "adapter/Background/Scroll_View/UIWrap/item_" + i + "/Add2");
+            item.SliderAction = new Action<string, ItemInfo>(OnSliderChange);
+            item.actionAdd = new Action<ItemInfo>(OnAdd);
+            item.actionSign = new Action<ItemInfo>(OnSign);
+            UIEventListener.Get(item.obj_Add).onClick = item.OnEvent_Add;
+            UIEventListener.Get(item.obj_Sign).onClick = item.OnEvent_Sign;
+            item.Slider.onChange.Add(new EventDelegate(item.OnSliderChange));
+            mItemList.Add(item);
         }
         // The key and value labels are numbered 1 to 4 but stored from index 0.
         for (int i = 1; i < 5; i++) {
@@ -222,8 +222,8 @@ public class UISetting : UIPopBase {
         float max = GetMaxValue(name);
         // When min equals max, 1 is used as the divisor so the slider position does not become
         // NaN.
-        float Lap = max - min == 0 ? 1: max-min;
-        float number = (cur-min)/Lap;
+        float lap = max - min == 0 ? 1: max-min;
+        float number = (cur-min)/lap;
         item.Name = name;
         item.Label1.text = AttributeUtils.GetDescByProperties<PropertiesDesc>(typeof(CarOperatingParameter), "cur_" + name);
         item.Slider.value = number;

@@ -97,9 +97,9 @@ public class UIShopFrame : UIPanelBase
 
     void OnToggleClick()
     {
-        UIToggle ui = UIToggle.current;
+        UIToggle toggle = UIToggle.current;
         // 要激活的界面才刷新，防止复选界面状态乱掉
-        if (ui.value == false)
+        if (toggle.value == false)
         {
             return;
         }
@@ -108,7 +108,7 @@ public class UIShopFrame : UIPanelBase
 
         // The tab-name mapping must agree with GetIndexByShopType, or opening by shop type selects
         // one tab and shows another shop.
-        switch (ui.name)
+        switch (toggle.name)
         {
             case "Tab_1":
                 shopType = EShopType.WharfExchange;

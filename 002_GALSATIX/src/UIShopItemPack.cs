@@ -243,8 +243,7 @@ public class UIShopItemPack : ComponentBase
         // 若为经济类型，显示拥有数量
         if (_baseData._ItemSort == EItem_Sort.EItem_Sort_Economic && _baseData._ItemId < 11)
         {
-            var num = (int)playerModel.GetMoney((EEconomic_Type)(_baseData._ItemId));
-            UIUtils.SetText(_label_has, "buyview_hasCount", num);
+            UIUtils.SetText(_label_has, "buyview_hasCount", playerModel.GetMoney((EEconomic_Type)(_baseData._ItemId)));
             UIUtils.SetActive(_label_has, true);
             UIUtils.SetActive(_obj_apply, false);
             return;

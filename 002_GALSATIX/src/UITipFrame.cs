@@ -56,7 +56,7 @@ public class UITipFrame : UITipBase
 			string text = args[0] as string;
 			// args[1] must be an int, or the cast throws. 1 turns off the input blocker, 2 blocks
 			// input and adds a background, and any other value only blocks input.
-			int num = (int)args[1];
+			int colliderMode = (int)args[1];
 			if (!string.IsNullOrEmpty(text))
 			{
 				UIUtils.SetText(this.label_content, text, new object[0]);
@@ -69,7 +69,7 @@ public class UITipFrame : UITipBase
 			{
 				UIUtils.SetText(this.label_content, "CommonText_netConnecting", new object[0]);
 			}
-			switch (num)
+			switch (colliderMode)
 			{
 			case 1:
 				UIUtils.SetActive(this.objCollider, false);

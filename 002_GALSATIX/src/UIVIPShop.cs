@@ -50,9 +50,9 @@ public class UIVIPShop : ComponentBase
 
         // The slot count follows the prefab, so adding children under "wrap" adds views without
         // code changes, as long as they keep the "item{N}" naming.
-        int num = uiwrap.transform.childCount;
-        arrItem = new UIVIPShopItem[num];
-        for (int i = 0; i < num; i++)
+        int slotCount = uiwrap.transform.childCount;
+        arrItem = new UIVIPShopItem[slotCount];
+        for (int i = 0; i < slotCount; i++)
         {
             arrItem[i] = new UIVIPShopItem(UIUtils.FindComponentByChild<Transform>(transform, "shop/scrollview/wrap/item{0}", i));
         }

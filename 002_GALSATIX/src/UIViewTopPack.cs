@@ -240,7 +240,7 @@ public class UIViewTopPack : ComponentBase , EventManager.EventProcessInterface
 			{
 				return;
 			}
-			int num = playerModel.GetMoney( moneyType ) ;
+			int money = playerModel.GetMoney( moneyType ) ;
 			UIUtils.SetSprite(icon_money, GlobalArtResName.GetMoneySpriteName(moneyType,false), true);
 			
 			string str = string.Empty;
@@ -248,17 +248,17 @@ public class UIViewTopPack : ComponentBase , EventManager.EventProcessInterface
 			// /60". Other currencies go through Utils.MoneyFormat.
 			if (moneyType == EEconomic_Type.EconomicType_Gas)
 			{
-				int k = playerModel.GetMaxGas();
-				str = num + " /" + k;
+				int maxGas = playerModel.GetMaxGas();
+				str = money + " /" + maxGas;
 			}
 			else if (moneyType == EEconomic_Type.EconomicType_Ticket)
 			{
-				int Max = playerModel.GetMaxTicket();
-				str = num + " /" + Max;
+				int maxTicket = playerModel.GetMaxTicket();
+				str = money + " /" + maxTicket;
 			}
 			else
 			{
-				str = Utils.MoneyFormat(num);
+				str = Utils.MoneyFormat(money);
 			}
 			// The value goes to whichever text the prefab provides: label_money or scrollText.
 			if( label_money != null )

@@ -67,17 +67,16 @@ public class UIWarehouseCenterPack : ComponentBase
             int count = listGameItem.Count;
             // Rows hold five items each, so the row count rounds up: 12 items give 2 full rows
             // plus 1 partial, so 3 rows.
-            int num = count / 5;
-            int m = count % 5;
-            if (m > 0)
-                num += 1;
+            int rowCount = count / 5;
+            if (count % 5 > 0)
+                rowCount += 1;
             // Rows are indexed from 0 downward, so 3 rows give minIndex -2 and maxIndex 0. A
             // single row still uses -1, which leaves room for one extra row.
             uiwrap.maxIndex = 0;
-            if (num <= 1)
+            if (rowCount <= 1)
                 uiwrap.minIndex = -1;
             else
-                uiwrap.minIndex = 1 - num;
+                uiwrap.minIndex = 1 - rowCount;
         }
 
         // The wrap children are re-sorted and the view is reset on every call, so switching tabs
@@ -191,15 +190,15 @@ public class UIWarehouseCenterPack : ComponentBase
         // clone is copied from the previous one, which gives five row views that match the five
         // items per row.
         GameObject child = UIUtils.FindGameObectByChild(transform,"scroll_view/uiwrap/item_0/content");//child node
-        GameObject parant = null;
+        GameObject parent = null;
         UIHouseWrapItem item = new UIHouseWrapItem(child.transform);
         item.SetItemAction(this);
 
         listHouse.Add(item);
         for (int i = 1; i < 5; i++)
         {
-            parant = UIUtils.FindGameObectByChild(transform,"scroll_view/uiwrap/item_" + i.ToString());
-            child = NGUITools.AddChild(parant, child);
+            parent = UIUtils.FindGameObectByChild(transform,"scroll_view/uiwrap/item_" + i.ToString());
+            child = NGUITools.AddChild(parent, child);
             item = new UIHouseWrapItem(child.transform);
             item.SetItemAction(this);
             listHouse.Add(item);

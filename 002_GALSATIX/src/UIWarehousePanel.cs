@@ -114,7 +114,7 @@ public class UIWarehousePanel : UIPanelBase
 
                     // A nonzero return code means the make request failed. Only the combine action
                     // has its own failure text, and any other action shows the raw code.
-                    if (param_Cast.iRetCode != 0)
+                    if (param_Cast.iRetCode != EErrorCode.ErrorCode_Success)
                     {
                         if (eItemAction == EItemAction.Comb)
                             UIPublicManager.OpenDialogWarnText("WarehouseLook_tip_failedCom");

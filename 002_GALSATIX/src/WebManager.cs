@@ -379,14 +379,14 @@ public class WebManager : Singleton<WebManager>
     private string GetShowUI()
     {
         StringBuilder strBld = new StringBuilder();
-        int num = 0;
+        int count = 0;
         foreach (var ui in Singleton<GUIManager>.Instance.listHistory)
         {
-            if (num > 0)
+            if (count > 0)
             {
                 strBld.Append(",");
             }
-            num++;
+            count++;
             strBld.Append(ui.name);
         }
         return strBld.ToString();
