@@ -36,30 +36,30 @@ public class Un7zFile : UpdateComponent
   bool bSucceed;
   bool  bLarge;
 
-  public Un7zFile(string n, string dir, Un7zCallBack c, bool s, bool isLarge = true,bool createDir = true)
+  public Un7zFile(string archiveName, string dir, Un7zCallBack callback, bool s, bool isLarge = true,bool createDir = true)
   {
-    Initialize(n, dir, c,
+    Initialize(archiveName, dir, callback,
         s, false, 0, 0, isLarge,createDir);
   }
 
-  public Un7zFile(string n, string dir, Un7zCallBack c, long v, long lv)
+  public Un7zFile(string archiveName, string dir, Un7zCallBack callback, long v, long lv)
   {
-    Initialize(n, dir, c,
+    Initialize(archiveName, dir, callback,
         false, true, v, lv);
   }
 
   private void Initialize(
-      string n, string dir, Un7zCallBack c,
+      string archiveName, string dir, Un7zCallBack callback,
       bool s, bool b, long v, long lv,bool isLarge = true, bool createDir = true)
   {
     Singleton<UpdateComponentManager>.Instance.AddUpdateComponent(this, eUpdateSpace.UpdateTime_None);
     bFinshed = false;
     bLarge = isLarge;
     outPath = dir;
-    name = n;
+    name = archiveName;
     // The text after the last dot picks the decoder, so "res/a.zip" gives "zip". Any other
     // extension leaves type at its default, _7z.
-    switch (n.Substring(n.LastIndexOf('.') + 1))
+    switch (archiveName.Substring(archiveName.LastIndexOf('.') + 1))
     {
       case "7z":
         type = DeCompassType._7z;
@@ -86,7 +86,7 @@ public class Un7zFile : UpdateComponent
     }
     CAppLogPrint.InfoFormat("Un7zFile unzipdir------ {0}----- pathfileName--------{1}", unzipdir, pathfileName);
 
-    callBack = c;
+    callBack = callback;
     switch(type)
     {
       case DeCompassType._7z:

@@ -26,7 +26,7 @@ public class UploadLog
     {
         msg = string.Empty;
         string fileName = filePath.Substring(filePath.LastIndexOf('/') + 1);
-        int BufferSize = (1024 * 4);  
+        int bufferSize = (1024 * 4);  
         bool isSuccess = true;
 
         // Asks the server before the file is opened; if this call throws, it does so before the
@@ -64,15 +64,15 @@ public class UploadLog
                 byte[] buffer;
                 // The last chunk is cut to the bytes left, e.g. 10000 - 8192 = 1808, so the server
                 // gets no padding.
-                if (nPos + BufferSize > nLength)
+                if (nPos + bufferSize > nLength)
                 {
                     buffer = new byte[Convert.ToInt64(nLength - nPos)];
                     reader.Read(buffer, 0, Convert.ToInt32(nLength - nPos));
                 }
                 else
                 {
-                    buffer = new byte[BufferSize];
-                    reader.Read(buffer, 0, BufferSize);
+                    buffer = new byte[bufferSize];
+                    reader.Read(buffer, 0, bufferSize);
                 }
 
                 try
@@ -111,7 +111,7 @@ public class UploadLog
 
                 // Moves forward by the full chunk size even for a shorter last chunk, which ends
                 // the loop.
-                nPos = nPos + BufferSize;
+                nPos = nPos + bufferSize;
             }
         }
         catch (Exception e)
