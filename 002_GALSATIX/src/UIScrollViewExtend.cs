@@ -191,7 +191,6 @@ public class UIScrollViewExtend : MonoBehaviour
             // view finishes the page; otherwise it springs back. Example: size 300, offset 320
             // gives 20, so with MinOffset 50 it returns by 20.
             float fOffset = mPanel.clipOffset.x % mSize.x;
-            float fOffset2 = mSize.x - fOffset;
             if (fOffset > MinOffset)
             {
                 fOffset = mSize.x - fOffset;

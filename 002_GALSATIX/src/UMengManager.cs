@@ -252,13 +252,13 @@ public class UMengManager: MonoBehaviour {
             
         try
         {
-            string deviceId = ((AndroidJavaObject)jc).Call<string>("getLocalClassName");
-            CAppLogPrint.InfoFormat("页面跳转开始，页面名:{0}", deviceId);
+            string pageName = ((AndroidJavaObject)jc).Call<string>("getLocalClassName");
+            CAppLogPrint.InfoFormat("页面跳转开始，页面名:{0}", pageName);
             // An empty name is skipped so that no page is opened under a blank key; PageEnd
             // applies the same rule, keeping the two in step.
-            if (!string.IsNullOrEmpty(deviceId))
+            if (!string.IsNullOrEmpty(pageName))
             {
-                Analytics.PageBegin(deviceId);
+                Analytics.PageBegin(pageName);
             }
         }
         catch (Exception e)
@@ -276,11 +276,11 @@ public class UMengManager: MonoBehaviour {
         
         try
         {
-            string deviceId = ((AndroidJavaObject)jc).Call<string>("getLocalClassName");
-            CAppLogPrint.InfoFormat("页面跳转结束，页面名:{0}", deviceId);
-            if (!string.IsNullOrEmpty(deviceId))
+            string pageName = ((AndroidJavaObject)jc).Call<string>("getLocalClassName");
+            CAppLogPrint.InfoFormat("页面跳转结束，页面名:{0}", pageName);
+            if (!string.IsNullOrEmpty(pageName))
             {
-                Analytics.PageEnd(deviceId);
+                Analytics.PageEnd(pageName);
             }
         }
         catch (Exception e)

@@ -103,9 +103,9 @@ public class XEffect_Nitrogen : XEffectObject
         fcolorTime += Time.deltaTime * 1f;
 
         Color c = _flameMaterial.GetColor("TintColor");
-        Color tmp = Color.Lerp(c, targetColor, fcolorTime);
-        _flameMaterial.SetColor("TintColor", tmp);
-        _glowMateral.SetColor("TintColor", tmp);
+        Color fadeColor = Color.Lerp(c, targetColor, fcolorTime);
+        _flameMaterial.SetColor("TintColor", fadeColor);
+        _glowMateral.SetColor("TintColor", fadeColor);
         if (fcolorTime >= 1)
         {
             fcolorTime = 0f;
