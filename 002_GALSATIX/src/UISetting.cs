@@ -289,28 +289,28 @@ public class UISetting : UIPopBase {
             historyModel.SaveSetParamData(createTime, setParam.dic_Current);
         }
     }
-    private string Substring(int len,string tmp) {
-        return tmp.Substring(len, tmp.Length-len);
+    private string Substring(int len,string text) {
+        return text.Substring(len, text.Length-len);
     }
 
-    private float GetCurrentValue(string tmp) {
-        if (setParam.dic_Current.ContainsKey(tmp))
-           return setParam.dic_Current[tmp];
+    private float GetCurrentValue(string name) {
+        if (setParam.dic_Current.ContainsKey(name))
+           return setParam.dic_Current[name];
         return 0;
     }
-    private float GetMinValue(string tmp) {
-        if (dic_Min.ContainsKey(tmp))
-            return dic_Min[tmp];
+    private float GetMinValue(string name) {
+        if (dic_Min.ContainsKey(name))
+            return dic_Min[name];
         return 0;
     }
-    private float GetMaxValue(string tmp) {
-        if (dic_Max.ContainsKey(tmp))
-            return dic_Max[tmp];
+    private float GetMaxValue(string name) {
+        if (dic_Max.ContainsKey(name))
+            return dic_Max[name];
         return 0;
     }
-    private float GetLapValue(string tmp) {
-        if (dic_lap.ContainsKey(tmp))
-            return dic_lap[tmp];
+    private float GetLapValue(string name) {
+        if (dic_lap.ContainsKey(name))
+            return dic_lap[name];
         return 0;
     }
 
@@ -320,10 +320,10 @@ public class UISetting : UIPopBase {
         return dic_Field[name];
     }
 
-    private bool SetCurrentValue(string name,float tmp) {
+    private bool SetCurrentValue(string name,float value) {
         if(!setParam.dic_Current.ContainsKey(name))
             return false;
-        setParam.dic_Current[name] = tmp;
+        setParam.dic_Current[name] = value;
         return true;
     }
 

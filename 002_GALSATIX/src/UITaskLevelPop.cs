@@ -81,8 +81,8 @@ public class UITaskLevelPop : ComponentBase {
 		SpringPanel.Begin(topList.scroll_view.gameObject, targetPos, 65);
 	}
 
-	private void onTipPress(GameObject target, bool v) {
-		if (v) {
+	private void onTipPress(GameObject target, bool isPressed) {
+		if (isPressed) {
 			UIUtils.GetCustomComponent<UIPlayTween>(tipeffect).Play(true);
 		}
 	}
