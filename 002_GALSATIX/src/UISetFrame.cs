@@ -381,10 +381,10 @@ public class UISetFrame	: UIPanelBase
                 ControlManager.GetControl<PlayerAttriControl>().IOSComment("1");
                 break;
             case "Btn_Comment_Android":
-                string str = CUrlManager.GetUrlByLogicName("comment");
-                if (!string.IsNullOrEmpty(str))
+                string commentUrl = CUrlManager.GetUrlByLogicName("comment");
+                if (!string.IsNullOrEmpty(commentUrl))
                 {
-                    Application.OpenURL(str);
+                    Application.OpenURL(commentUrl);
                 }
                 break;
             case "Btn_TencentLogout":

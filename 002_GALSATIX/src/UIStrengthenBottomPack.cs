@@ -102,18 +102,18 @@ public class UIStrengthenBottomPack : UIGarageBottomBase
         TweenScale equipItemScale = equipItem.gameObject.GetComponent<TweenScale>();
 
         dicEquip.Clear();
-        foreach (UIStrengthenEquipItem i in listequipItem)
+        foreach (UIStrengthenEquipItem equip in listequipItem)
         {
             // Only rows with a non-negative, not yet seen equipment index take part; hidden or
             // duplicate rows are logged and skipped.
-            if (i.iEquipIndex >= 0 && !dicEquip.ContainsKey(i.iEquipIndex))
+            if (equip.iEquipIndex >= 0 && !dicEquip.ContainsKey(equip.iEquipIndex))
             {
-                dicEquip.Add(i.iEquipIndex, i);
+                dicEquip.Add(equip.iEquipIndex, equip);
 
             }
             else
             {
-                CAppLogPrint.ErrorFormat("词典内已保存该索引："+i.iEquipIndex+"  "+i.gameObject.name);
+                CAppLogPrint.ErrorFormat("词典内已保存该索引："+equip.iEquipIndex+"  "+equip.gameObject.name);
             }
         }
 
@@ -182,11 +182,11 @@ public class UIStrengthenBottomPack : UIGarageBottomBase
     {
         gameObject.SetActive(true);
 
-        foreach (UIStrengthenEquipItem i in listequipItem)
+        foreach (UIStrengthenEquipItem item in listequipItem)
         {
-            if (i.gameObject.activeSelf)
+            if (item.gameObject.activeSelf)
             {
-                TweenPosition posTween = i.gameObject.GetComponent<TweenPosition>();
+                TweenPosition posTween = item.gameObject.GetComponent<TweenPosition>();
 
                 if (posTween != null)
                 {
@@ -213,9 +213,9 @@ public class UIStrengthenBottomPack : UIGarageBottomBase
 
     public void OnRemovePosTween()
     {
-        foreach (UIStrengthenEquipItem i in listequipItem)
+        foreach (UIStrengthenEquipItem item in listequipItem)
         {
-            TweenPosition posTween = i.gameObject.GetComponent<TweenPosition>();
+            TweenPosition posTween = item.gameObject.GetComponent<TweenPosition>();
 
             if (posTween != null)
             {
@@ -228,9 +228,9 @@ public class UIStrengthenBottomPack : UIGarageBottomBase
 
     public void hideAndTween()
     {
-        foreach (UIStrengthenEquipItem i in listequipItem)
+        foreach (UIStrengthenEquipItem item in listequipItem)
         {
-            TweenPosition posTween = i.gameObject.GetComponent<TweenPosition>();
+            TweenPosition posTween = item.gameObject.GetComponent<TweenPosition>();
             if (posTween != null)
             {
                 posTween.enabled = false;

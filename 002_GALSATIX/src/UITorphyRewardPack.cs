@@ -111,24 +111,24 @@ public class UITorphyRewardItemPack : ComponentBase
     {
         UIUtils.SetText(label_title, title);
         UIUtils.SetText(label_desc, desc);
-        foreach (var i in listItem)
+        foreach (var item in listItem)
         {
-            i.Hide();
+            item.Hide();
         }
 
         // Only the first three reward entries in dictionary order are shown; any extra entries are
         // skipped.
         int count = Mathf.Min(listItem.Count, dic.Count);
 
-        int j = 0;
-        foreach (var i in dic)
+        int index = 0;
+        foreach (var reward in dic)
         {
-            if (j < count)
+            if (index < count)
             {
-                listItem[j].SetState(true);
-                listItem[j].ShowSmallIcon(i.Key, i.Value);
+                listItem[index].SetState(true);
+                listItem[index].ShowSmallIcon(reward.Key, reward.Value);
             }
-            j++;
+            index++;
         }
     }
 }
