@@ -1,6 +1,6 @@
 /// <summary>
 /// Column order of the time-limited activity table: value i names the field of Table_ActivityTimeLimitOpen that column i fills
-/// (CarXMLLoader4 reads the columns by these names; a name with no field is skipped).
+/// (ActivityTimeLimitOpen_TableLoader reads the columns by these names; a name with no field is skipped).
 /// </summary>
 public enum ETimeLimitActivityOpen
 {
