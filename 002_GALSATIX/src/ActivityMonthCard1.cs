@@ -8,7 +8,7 @@ public class ActivityMonthCard1 : TimeBuffEffect
     public override float GetScale(TimeBuffEffectTarget target)
     {
         // Only the first activity with logic 103 decides the bonus; any others are ignored.
-        var list = ModelManager.GetModel<ActivityModel>().GetActivityByLogicId((int)ActivityLogic.MonthCard1);
+        var list = ModelManager.GetModel<ActivityModel>().GetActivityByLogicId(103);
         if (list == null)
         {
             return 1;

@@ -8,7 +8,7 @@ public class ActivityMonthCard2 : TimeBuffEffect
     public override float GetScale(TimeBuffEffectTarget target)
     {
         // Mirrors ActivityMonthCard1 but reads logic 104 and its own constant map.
-        var list = ModelManager.GetModel<ActivityModel>().GetActivityByLogicId((int)ActivityLogic.MonthCard2);
+        var list = ModelManager.GetModel<ActivityModel>().GetActivityByLogicId(104);
         if (list == null)
         {
             return 1;
