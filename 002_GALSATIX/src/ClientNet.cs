@@ -190,7 +190,7 @@ public class ClientNet : Player
         m_sendBuffer.WritePacket(pPacket);
         // Sends immediately. Bytes the socket does not take stay queued until the next SendPacket,
         // since dealNet never flushes output.
-        dealNet2();
+        dealNetOutput();
         return true;
     }
 
@@ -278,7 +278,7 @@ public class ClientNet : Player
         }
     }
 
-    private void dealNet2()
+    private void dealNetOutput()
     {
         
         ProcessOutput();

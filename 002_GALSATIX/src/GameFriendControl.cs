@@ -25,7 +25,7 @@ public class GameFriendControl : ControlBase
     /// The friend ids from the last fuel request. The reply handler uses them, because the reply
     /// carries only a count.
     /// </summary>
-    private List<ulong> _ListTemp;
+    private List<ulong> _listRequestIds;
 
     public GameFriendControl()
         : base()
@@ -52,7 +52,7 @@ public class GameFriendControl : ControlBase
         // so paging any other type throws KeyNotFoundException.
         _dicMaxCount.Add(EFriendType.MyFriend, 100);
 
-        _ListTemp = new List<ulong>();
+        _listRequestIds = new List<ulong>();
     }
 
     /// <summary>
@@ -322,10 +322,10 @@ public class GameFriendControl : ControlBase
         }
         LogInfo("领取好友赠送的汽油 好友状态：{0}，汽油数量：{1}，好友数量：{2}", eGas, 1, friendIds.Count);
 
-        _ListTemp.Clear();
+        _listRequestIds.Clear();
         // The request list is copied, so the reply handler can mark these same friends even if the
         // caller's list changes.
-        _ListTemp.AddRange(friendIds);
+        _listRequestIds.AddRange(friendIds);
         m_packet.AddPacket("iType", (int)eGas);
         m_packet.AddPacket("gascount", 1);
         m_packet.AddPacket("count", friendIds.Count);
@@ -353,8 +353,8 @@ public class GameFriendControl : ControlBase
         }
 
         LogInfo("支援好友汽油 支援好友数量：{0}", friendIds.Count);
-        _ListTemp.Clear();
-        _ListTemp.AddRange(friendIds);
+        _listRequestIds.Clear();
+        _listRequestIds.AddRange(friendIds);
         m_packet.AddPacket("iType", (int)ERequestGas.Help);
         m_packet.AddPacket("gascount", 1);
         m_packet.AddPacket("count", friendIds.Count);
@@ -793,7 +793,7 @@ public class GameFriendControl : ControlBase
                 {
                     // Uses the ids saved when the request was sent, together with how many the
                     // server accepted.
-                    friendModel.SetGasState(ERequestGas.HaveLingQu, _ListTemp, Utils.ToInt32(strOkCount));
+                    friendModel.SetGasState(ERequestGas.HaveLingQu, _listRequestIds, Utils.ToInt32(strOkCount));
                     UIPublicManager.OpenDialogWarnText(NoticeMsgType.Reward,Language.ValueForKey("GetGasSuccess"));
                 }
             }
@@ -805,7 +805,7 @@ public class GameFriendControl : ControlBase
                 }
                 else
                 {
-                    friendModel.SetHelpState(EFriendHelp.HaveHelp, _ListTemp, Utils.ToInt32(strOkCount));
+                    friendModel.SetHelpState(EFriendHelp.HaveHelp, _listRequestIds, Utils.ToInt32(strOkCount));
                     UIPublicManager.OpenDialogWarnText(NoticeMsgType.Reward, Language.ValueForKey("GiveGasSuccess"));
                 }
             }

@@ -203,28 +203,28 @@ public class CarnivalDay {
     public List<string> tabName;
     public List<List<ActivityDataBase>>  tabData;
 
-    private Dictionary<int, int> tabtmp;
+    private Dictionary<int, int> tabIndexByLogicId;
 
     public CarnivalDay(int day) 
     {
         this.day = day;
         tabName = new List<string>();
         tabData = new List<List<ActivityDataBase>>();
-        tabtmp = new Dictionary<int, int>();
+        tabIndexByLogicId = new Dictionary<int, int>();
     }
 
     public void Add(ActivityDataBase activity) 
     {
         int tabIndex = 0;
-        if (tabtmp.ContainsKey(activity.tableData.logicId))
+        if (tabIndexByLogicId.ContainsKey(activity.tableData.logicId))
         {
-            tabIndex = tabtmp[activity.tableData.logicId];
+            tabIndex = tabIndexByLogicId[activity.tableData.logicId];
         }
         else
         {
             // A new logicId opens a new tab whose name is taken from the first entry with that id.
             tabIndex = tabName.Count;
-            tabtmp[activity.tableData.logicId] = tabIndex;
+            tabIndexByLogicId[activity.tableData.logicId] = tabIndex;
             tabName.Add(activity.tableData.sName);
             tabData.Add(new List<ActivityDataBase>());
         }

@@ -103,11 +103,11 @@ public class UIAppearCarBaptize : UIPopBase
     /// <summary>
     /// 主属性老的属性
     /// </summary>
-    CarAttriInfo mainAttr2;
+    CarAttriInfo oldMainAttr;
     /// <summary>
     /// 副属性老的属性
     /// </summary>
-    List<CarSecondProperty> listSecond2;
+    List<CarSecondProperty> oldSecondList;
 
     TableXiLian xiLian;
 
@@ -214,8 +214,8 @@ public class UIAppearCarBaptize : UIPopBase
         calXILianCost();
 
         // Keep the values shown on open as the baseline that the next roll is compared against.
-        mainAttr2 = slotMainAttr;
-        listSecond2 = slotSecondList;
+        oldMainAttr = slotMainAttr;
+        oldSecondList = slotSecondList;
 
         _slotMachine.Init(slotSecondList);
 
@@ -260,9 +260,9 @@ public class UIAppearCarBaptize : UIPopBase
         // Dropping the baselines and the pending roll means reopening the screen starts with no
         // unsaved result.
         mainAttr = null;
-        mainAttr2 = null;
+        oldMainAttr = null;
         listSecond = null;
-        listSecond2 = null;
+        oldSecondList = null;
         sParam = null;
     }
 
@@ -302,8 +302,8 @@ public class UIAppearCarBaptize : UIPopBase
                 mainAttr = null;
                 listSecond = null;
                 initSecondAttr(p.carMainInfo, p.listDecuChangeValue, false);
-                mainAttr2 = p.carMainInfo;
-                listSecond2 = p.listDecuChangeValue;
+                oldMainAttr = p.carMainInfo;
+                oldSecondList = p.listDecuChangeValue;
                 sParam = null;
                 bCanSaveData = false;//调试完成之后，不能继续保存了
                 UIPublicManager.OpenDialogWarnText("CarBaptize_002");
@@ -320,8 +320,8 @@ public class UIAppearCarBaptize : UIPopBase
     /// </summary>
     void onAnimCall()
     {
-        mainAttr = mainAttr2;
-        listSecond = listSecond2;
+        mainAttr = oldMainAttr;
+        listSecond = oldSecondList;
         initSecondAttr(sParam.carMainInfo, sParam.listDecuChangeValue, true);
         // Recalculated because the roll count for the slot, and with it the price, may have
         // changed.

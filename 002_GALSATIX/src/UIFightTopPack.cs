@@ -59,9 +59,9 @@ public class UIFightTopPack : UIFightPackBase
     int imaxRank = 0;
 
     float angle = 0f;
-    float tmp = 0f;
-    float xDis = 0f;
-    float xTmp = 0f;
+    float nitroAngleZ = 0f;
+    float nitroTargetX = 0f;
+    float nitroX = 0f;
     float fRedMaskCache;
     float fRedTimer;
 
@@ -225,12 +225,12 @@ public class UIFightTopPack : UIFightPackBase
             angle = mySelf.GetCarPhysics().GetRotationZ() * fRotationZAngle;
             // LerpAngle takes the short way around 0/360 degrees. A plain Lerp on localEulerAngles
             // would spin the gauge when the roll crosses zero.
-            tmp = Mathf.LerpAngle(tranf_nitro.localEulerAngles.z, angle, fTime);
-            tranf_nitro.localRotation = Quaternion.Euler(0f, 0f, tmp);
+            nitroAngleZ = Mathf.LerpAngle(tranf_nitro.localEulerAngles.z, angle, fTime);
+            tranf_nitro.localRotation = Quaternion.Euler(0f, 0f, nitroAngleZ);
 
-            xDis = mySelf.GetCarPhysics().GetRotationZ() * fMoveXPos;
-            xTmp = Mathf.Lerp(tranf_nitro.localPosition.x, xDis, fTime);
-            tranf_nitro.localPosition = new Vector3(xTmp, 0, 0);
+            nitroTargetX = mySelf.GetCarPhysics().GetRotationZ() * fMoveXPos;
+            nitroX = Mathf.Lerp(tranf_nitro.localPosition.x, nitroTargetX, fTime);
+            tranf_nitro.localPosition = new Vector3(nitroX, 0, 0);
         }
 
         int speed = Mathf.RoundToInt(mySelf.GetCurSpeed());

@@ -1143,7 +1143,7 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
 
         Get<UILoadingPack>(ELogoState.Loading).StartCheck();
     }
-    int iDDFFF = 0;
+    int manifestLoadCount = 0;
 
     InitLanggeAndWords langangeAndWords;
     /// <summary>
@@ -1152,12 +1152,12 @@ public class UILogoPanel : MonoBehaviour, EventManager.EventProcessInterface
     /// <returns></returns>
     IEnumerator InitGameConfig()
     {
-        iDDFFF++;
+        manifestLoadCount++;
         if (!ResourceManager.ManifestIsLoad())
         {
             CAppLogPrint.ErrorFormat("------------------------------Manifest not load-------------------------------------");
         }
-        CAppLogPrint.InfoFormat("--------------- ManifestLoad End {0} ----------------{1}",iDDFFF, Utils.GetNowTime());
+        CAppLogPrint.InfoFormat("--------------- ManifestLoad End {0} ----------------{1}",manifestLoadCount, Utils.GetNowTime());
 
         string languagePath = Language.InitLocal(true);
         string languageName = Path.GetFileNameWithoutExtension(languagePath);

@@ -9,7 +9,7 @@ public class UIRichText : MonoBehaviour {
     public int iMaxLength;
     float lineSpacing = 0;
     bool isUp = false;
-    UILabel labeltmp;
+    UILabel templateLabel;
     float lastYY = 0;
     int iWidth = 0,iHeight = 0;
     Vector3 oldPos;
@@ -62,8 +62,8 @@ public class UIRichText : MonoBehaviour {
 
     public void SetDepth(int depth)
     {
-        if(labeltmp!=null)
-            labeltmp.depth = depth;
+        if(templateLabel!=null)
+            templateLabel.depth = depth;
     }
 
     void SetText(string text)
@@ -77,14 +77,14 @@ public class UIRichText : MonoBehaviour {
         srcText = text;
         // The label on this object serves as the template for font, size, spacing, pivot and
         // depth. Its own text is cleared, so only the generated children display.
-        if (labeltmp == null)
+        if (templateLabel == null)
         {
-            labeltmp = UIUtils.GetCustomComponent<UILabel>(this.gameObject);
-            labeltmp.ChangeFont();
+            templateLabel = UIUtils.GetCustomComponent<UILabel>(this.gameObject);
+            templateLabel.ChangeFont();
 
             iWidth = getLabelWidth();
-            iHeight = labeltmp.height;
-            labeltmp.text = string.Empty;
+            iHeight = templateLabel.height;
+            templateLabel.text = string.Empty;
         }
 
         list_widget = new List<UIWidget>();
@@ -92,7 +92,7 @@ public class UIRichText : MonoBehaviour {
         //解析字符中的图片
         FindFace(text);
         //重新创新文字和图片
-        CreateStr(findItems, labeltmp, uiAtlas);
+        CreateStr(findItems, templateLabel, uiAtlas);
         if (iMaxLength > 0)
         {
             transform.localScale = Vector3.one;
@@ -225,7 +225,7 @@ public class UIRichText : MonoBehaviour {
         // When iconDepth is 0 or less, icons are drawn just above the template label.
         if (iconDepth <= 0)
         {
-            sprite.depth = labeltmp.depth + 1;
+            sprite.depth = templateLabel.depth + 1;
         }
         else
         {
@@ -328,12 +328,12 @@ public class UIRichText : MonoBehaviour {
     int getLabelWidth()
     {
         int length = 0;
-        switch (labeltmp.overflowMethod)
+        switch (templateLabel.overflowMethod)
         {
             case UILabel.Overflow.ShrinkContent:
             case UILabel.Overflow.ClampContent:
             case UILabel.Overflow.ResizeHeight:
-                length = labeltmp.width;
+                length = templateLabel.width;
                 break;
             case UILabel.Overflow.ResizeFreely:
                 // ResizeFreely effectively disables wrapping. Other overflow modes, or a
@@ -368,9 +368,9 @@ public class UIRichText : MonoBehaviour {
 
     bool isCenter()
     {
-        if (labeltmp.pivot == UIWidget.Pivot.Center ||
-            labeltmp.pivot == UIWidget.Pivot.Top ||
-            labeltmp.pivot == UIWidget.Pivot.Bottom)
+        if (templateLabel.pivot == UIWidget.Pivot.Center ||
+            templateLabel.pivot == UIWidget.Pivot.Top ||
+            templateLabel.pivot == UIWidget.Pivot.Bottom)
             return true;
 
         return false;
@@ -378,9 +378,9 @@ public class UIRichText : MonoBehaviour {
 
     bool isRight()
     {
-        if (labeltmp.pivot == UIWidget.Pivot.Right ||
-            labeltmp.pivot == UIWidget.Pivot.BottomRight ||
-            labeltmp.pivot == UIWidget.Pivot.TopRight)
+        if (templateLabel.pivot == UIWidget.Pivot.Right ||
+            templateLabel.pivot == UIWidget.Pivot.BottomRight ||
+            templateLabel.pivot == UIWidget.Pivot.TopRight)
             return true;
 
         return false;

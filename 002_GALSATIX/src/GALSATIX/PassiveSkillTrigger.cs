@@ -90,7 +90,7 @@ namespace GALSATIX
             CheckAndResetPassiveSkillRecord();
 
             //检查至终点时间
-            CheckSecondToEndPassiveSkill();
+            CheckDistanceToEndPassiveSkill();
             
             //检查处于飞跃状态的持续时间
             CheckRissingPassiveSkill(dt);
@@ -225,7 +225,7 @@ namespace GALSATIX
             }
         }
 
-        private void CheckSecondToEndPassiveSkill()
+        private void CheckDistanceToEndPassiveSkill()
         {
             //距离终点
             float distanceThresholdVal = TableInit.SkillBaseData[(int)eGALSATIXPassiveSkill.RACING_END_LESS_THAN_XX_METER].fThresholdValue;

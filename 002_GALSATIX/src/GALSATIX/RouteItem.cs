@@ -193,13 +193,13 @@ namespace GALSATIX
 						for(int j=0; j< 4; j++)
 						{
 							GALSATIXWayPointData pointData = PointDataList[(PointDataList.Count - 1 - j)];
-							dicBranch[name].listIds.Add(pointData);
+							dicBranch[name].listPoints.Add(pointData);
 							dicBranch[name].totalLength += pointData.SegmentLength;
 						}
 					}
                     isCreate = true;
 					wayPointData.SetIsBranchPoint(true);
-					dicBranch[name].listIds.Add(wayPointData);
+					dicBranch[name].listPoints.Add(wayPointData);
 					dicBranch[name].totalLength += wayPointData.SegmentLength;
 				}
 				// The first non-branch waypoint after a run of branch waypoints closes that
@@ -238,7 +238,7 @@ namespace GALSATIX
 						if(isBranck)
 						{
 							copy.SetIsBranchPoint(true);
-							dicBranch[name].listIds.Add(copy);
+							dicBranch[name].listPoints.Add(copy);
 							dicBranch[name].totalLength += copy.SegmentLength;
 						}
 						PointDataList.Add(copy);
@@ -461,7 +461,7 @@ namespace GALSATIX
 	{
 		public string startId;
 		public string endId;
-		public List<GALSATIXWayPointData> listIds =new List<GALSATIXWayPointData>();
+		public List<GALSATIXWayPointData> listPoints =new List<GALSATIXWayPointData>();
 		public float totalLength;
 	}
 }

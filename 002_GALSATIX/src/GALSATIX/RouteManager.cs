@@ -519,7 +519,7 @@ namespace GALSATIX{
                 {
                     curRatio = curLength / kv.Value.totalLength;
                 }
-                foreach (var branchPoint in kv.Value.listIds)
+                foreach (var branchPoint in kv.Value.listPoints)
                 {
                     branchPoint.SetRouteLengthRatio(curRatio);
                 }
