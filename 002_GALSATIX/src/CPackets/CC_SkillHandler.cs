@@ -19,8 +19,7 @@ namespace CPackets
                     // to oneself.
                     if ((character.EffectManager != null)&&( character.IsMyself() == false))
                     {
-                        // fSkillEffectLastTime is passed for both duration arguments.
-                        character.EffectManager.AddSkillEffect(character, pPacket.iSkillID, pPacket.fEffectValue, pPacket.fEffectValue1, pPacket.fSkillEffectLastTime, pPacket.fSkillEffectLastTime,true);
+                        character.EffectManager.AddSkillEffect(character, pPacket.iSkillID, pPacket.fEffectValue, pPacket.fEffectValue1, pPacket.fSkillEffectLastTime, pPacket.fEffectLastFixTime,true);
                     }
                 }
             }
