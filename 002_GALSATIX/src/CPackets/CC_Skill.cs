@@ -78,9 +78,6 @@ namespace CPackets
         public float fEffectValue;
         public float fEffectValue1;
         public float fSkillEffectLastTime;
-        /// <summary>
-        /// Serialized, but the handler never reads it.
-        /// </summary>
         public float fEffectLastFixTime;
     }
 }
