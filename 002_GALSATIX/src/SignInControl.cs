@@ -64,8 +64,12 @@ public class SignInControl : ControlBase
         int day = rms.GetDataI("day");
         int type = rms.GetDataI("type");
 
-        // A day or cumulative claim is applied locally whatever ret is. The callback always
-        // reports success, and the loading dialog opened in SignInHandle is not closed here.
+        // A failed ret goes to the callback and leaves the local model as it was.
+        if (ret != (int)EErrorCode.ErrorCode_Success)
+        {
+            OnNetActionCall(new ResponseBase((EErrorCode)ret));
+            return;
+        }
         switch (type)
         {
             case 0://签到
