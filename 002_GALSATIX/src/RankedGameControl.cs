@@ -107,7 +107,7 @@ public class RankedGameControl : ControlBase
     /// </summary>
     private void OnResult_RankedGame(ResponseBase response)
     {
-        if (response.errorCode != EErrorCode.ErrorCode_Success)
+        if (response.errorCode != EErrorCode.ErrorCode_Success && response.errorCode != EErrorCode.SynDataSame)
         {
             string time = TableInit.rankedSeason.GetNearRankedGame();
             UIPublicManager.OpenDialogWarnText(Language.ValueForKey("rankedGame_Next_Game", time));
