@@ -184,7 +184,7 @@ public class ItemAdvanced : BaseLogic_ItemForge
                 return EErrorCode.ErrorCode_GameItemNotEnough;
             }
 
-            // Diamonds and gold are only checked here; this method never subtracts either.
+            // Diamonds and gold are checked here and taken just before the materials are deleted.
             if (needDiamond > 0 && !PAModel.CheckMoney(EEconomic_Type.EconomicType_Diamond, needDiamond))
             {
                 return EErrorCode.ErrorCode_DiamondNotEnough;
@@ -203,6 +203,14 @@ public class ItemAdvanced : BaseLogic_ItemForge
                 listAllNeedItem.Add(tData._perfectItem);
             }
 
+            if (needDiamond > 0 && !PAModel.SubMoney(EEconomic_Type.EconomicType_Diamond, needDiamond))
+            {
+                return EErrorCode.ErrorCode_DiamondNotEnough;
+            }
+            if (needGold > 0 && !PAModel.SubMoney(EEconomic_Type.EconomicType_GoldCoin, needGold))
+            {
+                return EErrorCode.ErrorCode_GoldNotEnough;
+            }
             if (BagModel.DelItemListByTableId(listAllNeedItem) != EErrorCode.ErrorCode_Success)
             {
                 return EErrorCode.ErrorCode_DelItemFailed;
