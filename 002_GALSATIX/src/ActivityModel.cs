@@ -54,7 +54,8 @@ public class ActivityModel : ModelBase
                 }
             }
             // Group setup and red dots only run when at least one saved activity exists; with an
-            // empty save they wait for a later CheckFuncNews call.
+            // empty save every entry stays Delete, and ActivityControl.UpdateActivity sets the
+            // groups up when the server sends a status.
             InitActivityGroup();
             CheckFuncNews();
         }
