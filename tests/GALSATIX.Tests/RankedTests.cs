@@ -27,6 +27,36 @@ namespace GALSATIX.Tests
                 + "|scene_name_3101 Item_Name_100002", Player.Play(Run));
         }
 
+        // The season's 'data same' answer carries the season as a success does: the ranked screen
+        // opens with it.
+        [Fact]
+        public void TheSeasonAnsweredAsTheSameDataOpensTheRankedScreen()
+        {
+            Assert.Equal("badge_ranked_2", Player.Play(RunDataSame));
+        }
+
+        static void RunDataSame()
+        {
+            string reached = "start";
+            using (Player.Servers())
+            {
+                if (Player.LogIn("racer"))
+                {
+                    // The request goes nowhere: the server's answer is handed over here.
+                    ENetStatus netStatus = ConfigData.NetStatus;
+                    ConfigData.NetStatus = ENetStatus.SingleGame;
+                    RankedGameControl control = ControlManager.GetControl<RankedGameControl>();
+                    control.EnterRanked(null);
+                    ConfigData.NetStatus = netStatus;
+                    control.Recv_RankedGame(new RecvMessage("{\"ret\":" + (int)EErrorCode.SynDataSame + ",\"info\":{\"Id\":100001,\"Score\":1500,\"JoinNum\":12,"
+                        + "\"WinNum\":4,\"RankLevel\":3202,\"Status\":1,\"StatusVal\":{\"1\":2,\"2\":5,\"3\":-1}}}"));
+                    Player.RunUntil(() => GameObject.Find(Ranked + "main/left/badge/Btn_badge") != null, 300);
+                    reached = Player.Sprite(Ranked + "main/left/badge/Btn_badge") ?? "no ranked screen";
+                }
+                Player.Reached(reached);
+            }
+        }
+
         static void Back(string view)
         {
             Player.Click(view + "/fixedview(Clone)/lefttop/frame/Btn_back", "UI Root/nothing", 60);

@@ -19,6 +19,37 @@ namespace GALSATIX.Tests
                 + "day 4 True 626001 x1 diamonds 100, day 5 reSign True diamonds 100", Player.Play(Run));
         }
 
+        // A catch-up that the server refuses for too few diamonds answers with the refusal and
+        // leaves the day to catch up.
+        [Fact]
+        public void ARefusedCatchUpLeavesTheDayUnsigned()
+        {
+            Assert.Equal("ErrorCode_DiamondNotEnough Retroactive", Player.Play(RunRefused));
+        }
+
+        static void RunRefused()
+        {
+            string reached = "start";
+            using (Player.Servers())
+            {
+                if (Player.LogIn("signer"))
+                {
+                    DateTime now = DateTime.Now;
+                    DateTime day14 = new DateTime(now.Year, now.Month, 14, 12, 0, 0, DateTimeKind.Local);
+                    NetTime.InitTime((uint)(day14.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds);
+                    // The request goes nowhere: the server's refusal is handed over here.
+                    ENetStatus netStatus = ConfigData.NetStatus;
+                    ConfigData.NetStatus = ENetStatus.SingleGame;
+                    SignInControl control = ControlManager.GetControl<SignInControl>();
+                    control.SignInHandle(2, 5, 0, r => reached = r.errorCode.ToString());
+                    ConfigData.NetStatus = netStatus;
+                    control.SendSignInfoFromWeb(new RecvMessage("{\"ret\":" + (int)EErrorCode.ErrorCode_DiamondNotEnough + ",\"type\":2,\"day\":5}"));
+                    reached += " " + ModelManager.GetModel<SignInModel>().GetSignInState(5);
+                }
+                Player.Reached(reached);
+            }
+        }
+
         // The tile of a day of the month.
         static string Day(int day)
         {
