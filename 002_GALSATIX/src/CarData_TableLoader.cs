@@ -566,10 +566,13 @@ public class CarData_TableLoader : CTextBaseProcessor
                 }
             }
         }
-        // The list can be empty when no open car matches, and then the modulo divides by zero. A
-        // negative random can make the index negative.
+        // No car when no open car matches; a negative random still gives an index in the list.
+        if (randomlist.Count < 1)
+        {
+            return null;
+        }
         int seek = Utils.Random(0, 10000) + random;
-        int iRandom = seek % randomlist.Count;
+        int iRandom = Mathf.Abs(seek % randomlist.Count);
         return randomlist[iRandom];
     }
 
