@@ -267,9 +267,9 @@ public class BaseLogic_Level : ILevelLogic
 		
 		float allWrapTime = myself._currentCharacterData._fTotal_FinishMathTime;
 		
-		// The stored total is replaced only by a larger one, and the current car is recorded with
-		// it.
-		if(myself.bFinishGame && allWrapTime > 0 && gameLevel._fAllWrapTime < allWrapTime )
+		// A zero total never replaces the stored record; otherwise the lower total is kept, and the
+		// current car is recorded with it.
+		if(myself.bFinishGame && allWrapTime > 0 && (gameLevel._fAllWrapTime <= 0 || allWrapTime < gameLevel._fAllWrapTime))
 		{
 			response.fAllWrapTime = allWrapTime;
 			response.ulBestLapUseCarID = playerModel.GetCurrentCarUniqueID();
