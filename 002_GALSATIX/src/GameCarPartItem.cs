@@ -552,8 +552,8 @@ public class GameCarPartItem : IDisposable
     }
     
     /// <summary>
-    /// In prefab mode, body parts from Surrounding to Glass take the body shader, so the glass
-    /// shader set first is replaced. Combine mode changes only glass and wheels.
+    /// In prefab mode, glass takes the glass shader and the other body parts from Surrounding the
+    /// body shader. Combine mode changes only glass and wheels.
     /// </summary>
     public virtual void UpdateShaders()
     {
@@ -572,8 +572,7 @@ public class GameCarPartItem : IDisposable
                     {
                         lodItem.ShaderName = CarDataConfig.CarGarageShadorForGlass();
                     }
-
-                    if (IsCarBodyPart())
+                    else if (IsCarBodyPart())
                     {
                         lodItem.ShaderName = CarDataConfig.CarGarageShaderForBody();
                     }
