@@ -52,13 +52,12 @@ public class XEffectObject : MonoBehaviour {
     /// </summary>
     public virtual void Play()
     {
-        // If the references are not cached yet, this call only caches them and returns without
-        // playing.
+        // An effect inactive since its creation has not cached the references yet; they are cached
+        // here and it plays.
         if (mGameObject == null)
         {
             mGameObject = gameObject;
             mTransform = transform;
-            return;
         }
         if (mGameObject == null) return;
         // An already active effect is restarted instead of being activated again.
@@ -78,7 +77,8 @@ public class XEffectObject : MonoBehaviour {
     /// <param name="vPos"></param>
     public virtual void Play(Vector3 vPos)
     {
-        if (mGameObject == null) return;
+        // An effect inactive since its creation plays too; Awake caches the rest on activation.
+        if (mGameObject == null) mGameObject = gameObject;
         if (mGameObject.activeSelf)
         {
             mGameObject.transform.position = vPos;
