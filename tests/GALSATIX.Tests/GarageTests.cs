@@ -76,6 +76,37 @@ namespace GALSATIX.Tests
             }
         }
 
+        // A random car near a player's car: none where no open car is of the quality drawn (110501 has none above it), and
+        // one of the list for a negative random factor.
+        [Fact]
+        public void ARandomCarIsNoneWhereNoOpenCarMatchesAndFromTheListForANegativeFactor()
+        {
+            Assert.Equal("none, cars", Player.Play(RunRandomCar));
+        }
+
+        static void RunRandomCar()
+        {
+            using (Player.Servers())
+            {
+                string reached = "start";
+                if (Player.LogIn("garage"))
+                {
+                    CarItem mine = ModelManager.GetModel<GameBagManagerModel>().GetCarList()[0];
+                    CarItem rare = new CarItem();
+                    rare.InitItem(110501);
+                    string none = "cars", cars = "cars";
+                    // The quality is drawn among three, so sixty draws reach each.
+                    for (int i = 0; i < 60; i++)
+                    {
+                        none = TableInit.CarDataInfo.GetRandomCar(rare, 0) == null ? "none" : none;
+                        cars = TableInit.CarDataInfo.GetRandomCar(mine, -20000) == null ? "none" : cars;
+                    }
+                    reached = none + ", " + cars;
+                }
+                Player.Reached(reached);
+            }
+        }
+
         // The four attributes that a car's rows show, as "210 5.5 60 30".
         static string Figures(string frame)
         {

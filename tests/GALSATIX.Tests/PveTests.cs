@@ -137,5 +137,44 @@ namespace GALSATIX.Tests
                 Player.Reached(reached);
             }
         }
+
+        // Level 12's total time, first set by a won race in 95 s: a faster finish replaces it, a slower one does not.
+        [Fact]
+        public void AFasterFinishReplacesTheLevelsTotalTimeAndASlowerOneDoesNot()
+        {
+            Assert.Equal("95 90 90", Player.Play(RunTotalTime));
+        }
+
+        static void RunTotalTime()
+        {
+            using (Player.Servers())
+            {
+                string reached = "start";
+                if (Player.LogIn("racer"))
+                {
+                    Player.Click(Player.MainView + "/adapter/right/frame/Btn_mode_1", Levels + "item_03");
+                    Player.Click(Levels + "item_03", Ready + "Btn_open");
+                    Player.Click(Ready + "Btn_open", "UI Root/UILoadingFrame(Clone)/UILoading_0(Clone)/bottom2/bottom2/item_1", 600);
+                    SceneObjManagerModel scene = ModelManager.GetModel<SceneObjManagerModel>();
+                    Player.RunUntil(() => scene._MySelf != null && scene.GetPlayerSelf().isLoadFinish, 600);
+                    // The race scene's racer, joined to the player as its register joins it.
+                    new GameObject("Racer").AddComponent<GALSATIXRacerRegister>().Init(scene._MySelf, true);
+                    InGamingControl control = ControlManager.GetControl<InGamingControl>();
+                    GameLevel level = ModelManager.GetModel<LevelManagerModel>().GetGameLevelByTableId(10010012);
+                    reached = "";
+                    // Each race's end as the level's logic counts it, kept by the level as its reply keeps it.
+                    control.GameEnd(EGameEndState.SuccessEnd);
+                    foreach (float time in new float[] { 95f, 90f, 120f })
+                    {
+                        scene._MySelf.SetRank(1, time, false);
+                        ILevelResponse rsp = TableInit.LevelData[10010012]._ILogic.Balance(10010012) as ILevelResponse;
+                        level.UpdateLevelInfo(rsp);
+                        reached += (reached == "" ? "" : " ") + rsp.fAllWrapTime;
+                    }
+                    control.ForceGameEnd(EGameEndState.GameEndState_NULL);
+                }
+                Player.Reached(reached);
+            }
+        }
     }
 }

@@ -133,5 +133,38 @@ namespace GALSATIX.Tests
 
             Assert.False(body.enabled);
         }
+
+        [Fact]
+        public void AGlassPartBuiltFromItsPrefabKeepsTheGlassShader()
+        {
+            GameCarPartItem glass = new GameCarPartItem();
+            glass.CarPartMainType = eGameCarPartMainType.Body;
+            glass.CarPartSubType = eGameCarPartSubType.Glass;
+            glass.CarPartModeType = eGameCarPartModeType.PrefabMode;
+            GameLODItem lod = new GameLODItem();
+            glass.LODItems.Add(lod);
+
+            glass.UpdateShaders();
+
+            Assert.Equal(CarDataConfig.CarGarageShadorForGlass(), lod.ShaderName);
+        }
+
+        [Fact]
+        public void AnEffectInactiveSinceItsCreationPlaysOnTheFirstRequest()
+        {
+            EngineHost.Reset();
+            GameObject go = new GameObject("Effect");
+            go.SetActive(false);
+            XEffectObject effect = go.AddComponent<XEffectObject>();
+            GameObject placed = new GameObject("PlacedEffect");
+            placed.SetActive(false);
+            XEffectObject placedEffect = placed.AddComponent<XEffectObject>();
+
+            effect.Play();
+            placedEffect.Play(Vector3.one);
+
+            Assert.True(go.activeSelf);
+            Assert.True(placed.activeSelf && placed.transform.position == Vector3.one);
+        }
     }
 }
