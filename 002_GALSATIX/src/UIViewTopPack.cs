@@ -148,6 +148,8 @@ public class UIViewTopPack : ComponentBase , EventManager.EventProcessInterface
 		// 公告
 		obj_BG2		= UIUtils.FindGameObectByChild(transform, "lefttop/frame/leftBG2");
 		label_notice= UIUtils.FindComponentByChild<UILabel>(transform, "lefttop/frame/leftBG2/panel/label");
+		tweenPostion= UIUtils.FindComponentByChild<TweenPosition>(transform, "lefttop/frame/leftBG2/panel/label");
+		EventDelegate.Add(tweenPostion.onFinished, OnTweenFinish);
 		
 			
 		playerHead = new UIPlayerHead( UIUtils.FindComponentByChild<Transform>(transform, "lefttop/frame/Btn_player/obj_head" ), EPlayerHeadType.VIP );
