@@ -271,9 +271,6 @@ public class UIShopItemPack : ComponentBase
             UIUtils.SetActive(_label_has, true);
             UIUtils.SetActive(_obj_apply, false);
         }
-        // This hides the owned label again on every path that reaches here, so the texts set above
-        // never stay visible.
-        UIUtils.SetActive(_label_has, false);
     }
 
     public override void OnClick(GameObject go)
