@@ -69,6 +69,33 @@ namespace GALSATIX.Tests
             Player.Reached(reached);
         }
 
+        // The shop's goods show the count of each that the player owns.
+        [Fact]
+        public void TheShopsGoodsShowTheCountOwned()
+        {
+            Assert.Equal("擁有：0/Shop_tip_hasDebrisCountTop", Player.Play(RunOwned));
+        }
+
+        static void RunOwned()
+        {
+            string reached = "start";
+            using (Player.Servers())
+            {
+                if (Player.LogIn("shopper"))
+                {
+                    Click("UI Root/UIMainView/adapter/leftbottom/frame/Btn_bottom_4");
+                    Player.RunUntil(() => GameObject.Find("UI Root/UIWharfPanel") != null, 300);
+                    Click("UI Root/UIWharfPanel/adapter/frame/scrollview/left/item_2/btn_buy");
+                    if (Player.RunUntil(() => GameObject.Find(Goods + "item_0/content/slot_0") != null, 300))
+                    {
+                        GameObject owned = GameObject.Find(Goods + "item_0/content/slot_0/label_has");
+                        reached = owned == null ? "hidden" : owned.GetComponent<UILabel>().text;
+                    }
+                }
+            }
+            Player.Reached(reached);
+        }
+
         // The game is away past the shop's refresh time: on its return the refresh countdown runs
         // on to the next refresh instead of standing still.
         [Fact]
