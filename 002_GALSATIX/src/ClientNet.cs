@@ -129,10 +129,9 @@ public class ClientNet : Player
         m_hConnectThread = new Thread(_ConnectThread);
         m_timeConnectBegin = Time.time;
         m_hKillEvent = new AutoResetEvent(false);
-        m_hConnectThread.Start(this);
-        // Status is set after Start, so the thread's early ConnectSuccess can be overwritten by
-        // WaitConnect. The thread then keeps waiting until the 15-second timeout.
+        // Status is set before Start, so the thread's early ConnectSuccess is not overwritten.
         setNetStataus(NetStatus.WaitConnect);
+        m_hConnectThread.Start(this);
         return true;
     }
 
