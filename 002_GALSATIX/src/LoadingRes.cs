@@ -111,7 +111,7 @@ public class LoadingRes
     {
         //切换场景开始 elveRix_Start_SwitchSceneStart_58
         string strInfo = "切换场景开始打点:当前场景名:" + _mSceneSwitchingItem.CurrentSceneName + ",加载场景名:" + _mSceneSwitchingItem.LoadSceneName
-             + ",LoadResourceList:" + _mSceneSwitchingItem.PreAssetList.Count.ToString();
+             + ",LoadResourceList:" + (_mSceneSwitchingItem.PreAssetList?.Count ?? 0).ToString();
         Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_SwitchSceneStart_58, strInfo, Utils.GetGameRunningTime());
 
         //关闭当前场景
@@ -134,7 +134,7 @@ public class LoadingRes
         {
             //切换场景加载资源开始 elveRix_Start_SwitchSceneLoadResourceStart_59
             string strInfo1 = "切换场景加载场景资源开始打点:当前场景名:" + _mSceneSwitchingItem.CurrentSceneName + ",加载场景名:" + _mSceneSwitchingItem.LoadSceneName
-                 + ",LoadResourceList:" + _mSceneSwitchingItem.PreAssetList.Count.ToString();
+                 + ",LoadResourceList:" + (_mSceneSwitchingItem.PreAssetList?.Count ?? 0).ToString();
             Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_SwitchSceneLoadResourceStart_59, strInfo1, Utils.GetGameRunningTime());
 
             yield return CoroutineManager.StartCoroutine(StartLoadSceneAsset_impl(_mTmpLoadList, false));
@@ -323,7 +323,7 @@ public class LoadingRes
 
         //切换场景异步资源结束 elveRix_Start_SwitchSceneLoadResourceEnd_60
         string strInfo11 = "切换场景加载场景资源结束打点:当前场景名:" + _mSceneSwitchingItem.CurrentSceneName + ",加载场景名:" + _mSceneSwitchingItem.LoadSceneName 
-            + ",LoadResourceList:" + _mSceneSwitchingItem.PreAssetList.Count.ToString();
+            + ",LoadResourceList:" + (_mSceneSwitchingItem.PreAssetList?.Count ?? 0).ToString();
         Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_SwitchSceneLoadResourceEnd_60, strInfo11, Utils.GetGameRunningTime());
        
         // Both paths end in SceneLoadComplete: directly after a first scene, otherwise through
@@ -337,7 +337,7 @@ public class LoadingRes
     void StartLoadingScene()
     {
         string strInfo = "切换场景加载场景开始打点:当前场景名:" + _mSceneSwitchingItem.CurrentSceneName + ",加载场景名:" + _mSceneSwitchingItem.LoadSceneName
-         + ",LoadResourceList:" + _mSceneSwitchingItem.PreAssetList.Count.ToString();
+         + ",LoadResourceList:" + (_mSceneSwitchingItem.PreAssetList?.Count ?? 0).ToString();
         Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_SwitchSceneLoadSceneStart_61, strInfo, Utils.GetGameRunningTime());
 
         // An empty target scene name skips scene loading and goes straight to completion.
@@ -354,10 +354,10 @@ public class LoadingRes
         // Completion waits until car resources report ready, with no timeout.
         yield return new WaitUntil(() => GameCarManager.checkCarRes() == true);
         string strInfo = "切换场景加载场景结束打点:当前场景名:" + _mSceneSwitchingItem.CurrentSceneName + ",加载场景名:" + _mSceneSwitchingItem.LoadSceneName
-        + ",LoadResourceList:" + _mSceneSwitchingItem.PreAssetList.Count.ToString();
+        + ",LoadResourceList:" + (_mSceneSwitchingItem.PreAssetList?.Count ?? 0).ToString();
         Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_SwitchSceneLoadSceneEnd_62, strInfo, Utils.GetGameRunningTime());
       
-        string strInfo1 = "切换场景结束打点:当前场景名:" + _mSceneSwitchingItem.CurrentSceneName + ",加载场景名:" + _mSceneSwitchingItem.LoadSceneName + ",LoadResourceList:" + _mSceneSwitchingItem.PreAssetList.Count.ToString();
+        string strInfo1 = "切换场景结束打点:当前场景名:" + _mSceneSwitchingItem.CurrentSceneName + ",加载场景名:" + _mSceneSwitchingItem.LoadSceneName + ",LoadResourceList:" + (_mSceneSwitchingItem.PreAssetList?.Count ?? 0).ToString();
         Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_SwitchSceneEnd_63, strInfo1, Utils.GetGameRunningTime());
 
        Singleton<SoundManager>.Instance.SetMusicPaused(false);
@@ -487,7 +487,7 @@ public class LoadingRes
             {
                 //切换场景加载资源开始 elveRix_Start_SwitchSceneLoadResourceStart_59
                 string strInfo1 = "切换场景加载场景资源开始打点:当前场景名:" + _mSceneSwitchingItem.CurrentSceneName + ",加载场景名:" + _mSceneSwitchingItem.LoadSceneName
-                     + ",LoadResourceList:" + _mSceneSwitchingItem.PreAssetList.Count.ToString();
+                     + ",LoadResourceList:" + (_mSceneSwitchingItem.PreAssetList?.Count ?? 0).ToString();
                 Client.DCRecordInfo(Client.eLoginBefore.elveRix_Start_SwitchSceneLoadResourceStart_59, strInfo1, Utils.GetGameRunningTime());
 
                 yield return CoroutineManager.StartCoroutine(StartLoadSceneAsset_impl(_mTmpLoadList, false));
