@@ -352,6 +352,9 @@ class HttpDownload : MonoBehaviour
 
             Debug.Log("File Position:" + myHttpWebResponse.Headers);
 
+            // A server that ignores the range sends the whole file, which is written from the start.
+            if (myHttpWebResponse.StatusCode != HttpStatusCode.PartialContent)
+                Position = 0;
             // For a ranged request this is the remaining length, e.g. resuming at 1000 with 4000
             // bytes returned gives a total of 5000. It is -1 when the server sends no length.
             ContentLength = (int)myHttpWebResponse.ContentLength;
@@ -391,6 +394,8 @@ class HttpDownload : MonoBehaviour
     {
         if (_FileStream == null)
         {
+            // The state is saved before the file is opened, so a file being written always has one.
+            SaveFileState();
             _FileStream = new FileStream(_LocalFile, FileMode.OpenOrCreate, FileAccess.ReadWrite);
             // Truncates only a fresh download; on a resume the existing bytes up to Position are
             // kept and writing continues after them.
@@ -570,8 +575,8 @@ class HttpDownload : MonoBehaviour
         {
             _downloadCompleteAction(this);
         }
-        // The state file is deleted after the callback, so a later CheckDownLoadComplete on the
-        // same path returns false.
+        // The state file is deleted after the callback; CheckDownLoadComplete takes a file with no
+        // state as complete.
         _FileState.Remove();
         
         AutoDestroy();
@@ -589,14 +594,16 @@ class HttpDownload : MonoBehaviour
         _FileStream.Flush();
 	}
     /// <summary>
-    /// The path given is the data file; its ".cfg" state must show position equal to a nonzero
-    /// total.
+    /// The path given is the data file. Its ".cfg" state is removed when the download completes, so
+    /// a file with none is complete; otherwise the state must show position equal to a nonzero total.
     /// </summary>
     public static bool CheckDownLoadComplete(string file)
     {
         if(FileUtils.IsFileExist(file))
         {
             var statue = new FileState(file);
+            if (FileUtils.IsFileExist(statue.statefile) == false)
+                return true;
             statue.Load();
             return (statue.position == statue.totalLen && statue.totalLen > 0);
         }
