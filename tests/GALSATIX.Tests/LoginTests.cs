@@ -69,6 +69,33 @@ namespace GALSATIX.Tests
             Player.Reached(reached);
         }
 
+        // A switch to the hall with no preload list, which the switch allows, loads to its end.
+        [Fact]
+        public void ASwitchWithNoPreloadListLoadsToItsEnd()
+        {
+            Assert.Equal("Loading_Close", Player.Play(RunNoPreload));
+        }
+
+        static void RunNoPreload()
+        {
+            string reached = "start";
+            using (Player.Servers())
+            {
+                if (Player.LogIn("LoginTests.NoPreload"))
+                {
+                    LoadingRes loading = new LoadingRes();
+                    LoadingRes.Enum_LoadingState last = LoadingRes.Enum_LoadingState.Loading_None;
+                    loading.RegisterCallBack((state, progress, des, all, have, error) => { }, state => last = state);
+                    SceneSwitchingItem item = new SceneSwitchingItem();
+                    item.LoadSceneName = "03_Test_HallScene";
+                    loading.SetSceneSwitchingItem(item);
+                    Player.RunUntil(() => last == LoadingRes.Enum_LoadingState.Loading_Close, 600);
+                    reached = last.ToString();
+                }
+            }
+            Player.Reached(reached);
+        }
+
         const string Enter = "UI Root/UILogoPanel(Clone)/logoPanel/open/right/";
         const string Codes = "UI Root/UIPopPlayerInput/adapter/frame/";
         const string News = "UI Root/UINoticePanel/adapter/frame/center/content/right/news/scroll_view/table/item_0/";

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
 using CPackets;
@@ -270,6 +271,96 @@ public class NetTests
         finally
         {
             File.Delete(path);
+        }
+    }
+
+    [Fact]
+    public void FileDownloadedToItsEndChecksComplete()
+    {
+        string path = Path.Combine(Path.GetTempPath(), "nettests_" + Guid.NewGuid().ToString("N") + ".apk");
+        try
+        {
+            Assert.True(Download(path));
+            Assert.Equal("the new package", File.ReadAllText(path));
+        }
+        finally
+        {
+            File.Delete(path);
+            File.Delete(path + ".cfg");
+        }
+    }
+
+    [Fact]
+    public void ResumeThatTheServerAnswersWithTheWholeFileKeepsTheFileWhole()
+    {
+        string path = Path.Combine(Path.GetTempPath(), "nettests_" + Guid.NewGuid().ToString("N") + ".apk");
+        // Five bytes of fifteen came before the download stopped.
+        File.WriteAllText(path, "the n");
+        using (BinaryWriter state = new BinaryWriter(File.Create(path + ".cfg")))
+        {
+            state.Write(5);
+            state.Write(15L);
+        }
+        try
+        {
+            Download(path);
+            Assert.Equal("the new package", File.ReadAllText(path));
+        }
+        finally
+        {
+            File.Delete(path);
+            File.Delete(path + ".cfg");
+        }
+    }
+
+    // Downloads to path as a caller drives it, from a server that sends the whole file whatever
+    // range is asked, as a plain static server does; gives what CheckDownLoadComplete says then.
+    static bool Download(string path)
+    {
+        // The files are deleted through the phone's platform, as the game starts it.
+        if (Singleton<PlatformManager>.Instance.platform == null)
+        {
+            Singleton<PlatformManager>.Instance.InitPlatform();
+        }
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        string url = "http://localhost:" + port + "/";
+        HttpListener server = new HttpListener();
+        server.Prefixes.Add(url);
+        server.Start();
+        try
+        {
+            Task.Run(() =>
+            {
+                HttpListenerContext context = server.GetContext();
+                byte[] data = Encoding.UTF8.GetBytes("the new package");
+                context.Response.ContentLength64 = data.Length;
+                context.Response.OutputStream.Write(data, 0, data.Length);
+                context.Response.Close();
+            });
+            // The download goes on once the response has come.
+            Type type = typeof(ClientNet).Assembly.GetType("HttpDownload");
+            MonoBehaviour download = (MonoBehaviour)type.GetMethod("New").Invoke(null, null);
+            GameObject go = download.gameObject;
+            type.GetMethod("DownLoad").Invoke(download, new object[] { url + "package.apk", path, null, null, null, null });
+            FieldInfo waiting = type.GetField("_bWaitDownloading", BindingFlags.Instance | BindingFlags.NonPublic);
+            for (int i = 0; i < 500 && !(bool)waiting.GetValue(download); i++)
+            {
+                System.Threading.Thread.Sleep(5);
+            }
+            type.GetMethod("ContinueDownload").Invoke(download, null);
+            for (int i = 0; i < 500 && go != null; i++)
+            {
+                EngineHost.RunFrame();
+                System.Threading.Thread.Sleep(5);
+            }
+            return (bool)type.GetMethod("CheckDownLoadComplete").Invoke(null, new object[] { path });
+        }
+        finally
+        {
+            server.Close();
         }
     }
 }
