@@ -41,15 +41,8 @@ public class NetTests
     [Fact]
     public void WebRequestCarriesSessionAndReplyReachesTheControl()
     {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        string url = "http://localhost:" + port + "/";
-
-        HttpListener server = new HttpListener();
-        server.Prefixes.Add(url);
-        server.Start();
+        string url;
+        HttpListener server = StartServer(out url);
         NetTestControl control = new NetTestControl();
         try
         {
@@ -109,15 +102,8 @@ public class NetTests
     [Fact]
     public void ReplyToAnotherRequestTakesTheLinkOffLine()
     {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        string url = "http://localhost:" + port + "/";
-
-        HttpListener server = new HttpListener();
-        server.Prefixes.Add(url);
-        server.Start();
+        string url;
+        HttpListener server = StartServer(out url);
         NetTestControl control = new NetTestControl();
         try
         {
@@ -322,14 +308,8 @@ public class NetTests
         {
             Singleton<PlatformManager>.Instance.InitPlatform();
         }
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        string url = "http://localhost:" + port + "/";
-        HttpListener server = new HttpListener();
-        server.Prefixes.Add(url);
-        server.Start();
+        string url;
+        HttpListener server = StartServer(out url);
         try
         {
             Task.Run(() =>
@@ -362,5 +342,19 @@ public class NetTests
         {
             server.Close();
         }
+    }
+
+    // An HTTP server on a free port of this machine, at url.
+    static HttpListener StartServer(out string url)
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        url = "http://localhost:" + port + "/";
+        HttpListener server = new HttpListener();
+        server.Prefixes.Add(url);
+        server.Start();
+        return server;
     }
 }
