@@ -59,7 +59,6 @@ public class XEffectObject : MonoBehaviour {
             mGameObject = gameObject;
             mTransform = transform;
         }
-        if (mGameObject == null) return;
         // An already active effect is restarted instead of being activated again.
         if (mGameObject.activeSelf)
         {
