@@ -173,9 +173,8 @@ public class MapGroup_TableLoader : CTextBaseProcessor
         }
         else
         {
-            // The normal branch also passes the raw level id, not GetChapterByLevelId's result, so
-            // this lookup matches only if dicNormalMap is keyed by that same value.
-            tmpMapData = TableInit.MapGroup.GetTableDataById(EMapType.NormalLevel, levelId);
+            // Normal chapters are keyed by chapter number, so the level id is turned into its chapter.
+            tmpMapData = TableInit.MapGroup.GetTableDataById(EMapType.NormalLevel, TableInit.LevelData.GetChapterByLevelId(levelId));
         }
         return tmpMapData;
     }

@@ -44,6 +44,27 @@ namespace GALSATIX.Tests
             }
         }
 
+        // A normal level's map group is its chapter's: level 12 is in chapter 1.
+        [Fact]
+        public void ANormalLevelsMapGroupIsItsChapters()
+        {
+            Assert.Equal("1", Player.Play(RunMapGroup));
+        }
+
+        static void RunMapGroup()
+        {
+            using (Player.Servers())
+            {
+                string reached = "start";
+                if (Player.LogIn("racer"))
+                {
+                    Table_MapGroup map = TableInit.MapGroup.GetTableDataByLevelId(10010012);
+                    reached = map == null ? "none" : map.iChapterNo.ToString();
+                }
+                Player.Reached(reached);
+            }
+        }
+
         // The text of a rich text: its parts' labels joined.
         static string Rich(string path)
         {
