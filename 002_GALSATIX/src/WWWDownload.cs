@@ -111,15 +111,15 @@ public class WWWDownload : MonoBehaviour
 
         if (_www != null && _www.isDone == false)
         {
+            if (fCurrentPro != _www.progress)
+            {
+                fCurrentPro = _www.progress;
+                // Any progress change restarts the timeout window.
+                elapsedTime = 0.0f;
+            }
+
             if (_downloadIngAction != null)
             {
-                if (fCurrentPro != _www.progress)
-                {
-                    fCurrentPro = _www.progress;
-                    // Any progress change restarts the timeout window.
-                    elapsedTime = 0.0f;
-                }
-
                 _downloadIngAction(_www);
             }
         }
