@@ -149,7 +149,8 @@ public static class InputManager
                 return true;
             }
         }
-        if (Input.GetMouseButton(0))
+        // A held button counts as stationary only while the pointer does not move this frame.
+        if (Input.GetMouseButton(0) && Input.GetAxis("Mouse X") == 0f && Input.GetAxis("Mouse Y") == 0f)
         {
             return true;
         }
