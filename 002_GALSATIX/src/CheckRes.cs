@@ -569,8 +569,8 @@ public class CheckRes : Singleton<CheckRes>, UpdateComponent
     private void DoDecompression()
     {
         state = Enum_CheckRes.CheckRes_UNZIP;
-        // Archives unpack one at a time, always the first in the queue. The callback removes it
-        // and starts the next one.
+        // Archives unpack one at a time, always the first in the queue. Once it is unpacked, the
+        // callback removes it and starts the next one.
         string rel = listneedUnzipres[0];
         // The previous unpacker is destroyed under its lock, because update reads its progress
         // under that lock.
@@ -586,7 +586,13 @@ public class CheckRes : Singleton<CheckRes>, UpdateComponent
     }
     private void OnUn7zFileFinshed(bool succeed, string fileName, byte[] buffer, string error)
     {
-        // The archive is deleted and taken off the queue whether or not unpacking succeeded.
+        // A failed archive is kept at the front of the queue, so a retry unpacks it again. An
+        // unpacked one is deleted and taken off the queue.
+        if (!succeed)
+        {
+            DownLoadError(Enum_CheckRes.CheckRes_RESOURCE, fileName, error);
+            return;
+        }
         FileUtils.DeleteFile(FileUtils.LocalDataDir + fileName);
         listneedUnzipres.Remove(fileName);
         _lCurrentLength ++;

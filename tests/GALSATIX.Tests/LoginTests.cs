@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using GALSATIX.Host;
 using UnityEngine;
 using Xunit;
@@ -91,6 +92,42 @@ namespace GALSATIX.Tests
                     loading.SetSceneSwitchingItem(item);
                     Player.RunUntil(() => last == LoadingRes.Enum_LoadingState.Loading_Close, 600);
                     reached = last.ToString();
+                }
+            }
+            Player.Reached(reached);
+        }
+
+        // A car's archive that fails to unpack (its packed data is corrupt) stops the check with
+        // the retry dialog, and is kept for the retry.
+        [Fact]
+        public void AnArchiveThatFailsToUnpackShowsTheErrorAndIsKept()
+        {
+            Assert.Equal("资源下载失败，请检测网络环境后重试！ kept", Player.Play(RunBadArchive));
+        }
+
+        static void RunBadArchive()
+        {
+            string reached = "start";
+            using (Player.Servers())
+            {
+                if (Player.LogIn("LoginTests.BadArchive"))
+                {
+                    // A 7z archive of one file packed with LZMA, whose packed bytes are all 0xFF.
+                    byte[] archive = {
+                        0x37, 0x7A, 0xBC, 0xAF, 0x27, 0x1C, 0x00, 0x04, 0xAE, 0xB5, 0xB0, 0x97, 0x05, 0x00, 0x00, 0x00,
+                        0x00, 0x00, 0x00, 0x00, 0x28, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0xD2, 0x37, 0x2F, 0x59,
+                        0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0x01, 0x04, 0x06, 0x00, 0x01, 0x09, 0x05, 0x00, 0x07, 0x0B, 0x01,
+                        0x00, 0x01, 0x23, 0x03, 0x01, 0x01, 0x05, 0x5D, 0x00, 0x00, 0x01, 0x00, 0x0C, 0x01, 0x00, 0x08,
+                        0x00, 0x00, 0x05, 0x01, 0x11, 0x05, 0x00, 0x61, 0x00, 0x00, 0x00, 0x00, 0x00 };
+                    System.IO.File.WriteAllBytes(FileUtils.LocalDataDir + "car01.7z", archive);
+                    // Queued as the check queues a downloaded archive; with nothing left to fetch,
+                    // the download phase goes on to unpack it.
+                    FieldInfo queue = typeof(CheckRes).GetField("listneedUnzipres", BindingFlags.Instance | BindingFlags.NonPublic);
+                    ((List<string>)queue.GetValue(CheckRes.Instance)).Add("car01.7z");
+                    CheckRes.Instance.StartDownloadUnityFile();
+                    const string Content = "UI Root/UIDialogOkAndCancel/adapter/frame/normal/label_content/UILabel";
+                    Player.RunUntil(() => GameObject.Find(Content) != null, 300);
+                    reached = Player.Text(Content) + (System.IO.File.Exists(FileUtils.LocalDataDir + "car01.7z") ? " kept" : " deleted");
                 }
             }
             Player.Reached(reached);
