@@ -105,8 +105,8 @@ public class CarControl : EventManager.EventProcessInterface
     }
 
     /// <summary>
-    /// Events are unregistered in the finalizer, so the event manager keeps a reference to this
-    /// object until then.
+    /// Events are unregistered when the character is cleared (Character.Clear), which lets the
+    /// event manager drop this object; the finalizer unregisters them again.
     /// </summary>
     ~CarControl()
     {

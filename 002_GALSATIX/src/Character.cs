@@ -325,6 +325,8 @@ public class Character : ObjectBase
 
     virtual public void Clear()
     {
+        EventManager.UnRegisterEvent(eEventDefine.EventType_OneRacerReachingFinishPoint, _carControl);
+        EventManager.UnRegisterEvent(eEventDefine.EventType_PreAccelerate, _carControl);
         Transform _trans = GetTransform();
         // Returns when the car handle is missing, so it can be called before the car is built.
         if (_trans == null)

@@ -327,11 +327,12 @@ public class SceneObjManagerModel : Model
 
     public void DetachAllObject()
     {
-        // Only attached characters are cleared. The observer is just dropped.
+        // The observer is not attached, so it is cleared beside the attached characters.
         foreach (Character item in listAllCharacter)
         {
             item.Clear();
         }
+        if (Observer != null) Observer.Clear();
         dicAllPlayer.Clear();
         listAllCharacter.Clear();
         m_DestroyObjList.Clear();

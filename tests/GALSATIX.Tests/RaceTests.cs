@@ -92,6 +92,30 @@ namespace GALSATIX.Tests
         }
 
         [Fact]
+        public void ARacerClearedAtTheRacesEndCountsNoLapPostedForItsCar()
+        {
+            EngineHost.Reset();
+            SceneObjManagerModel scene = new SceneObjManagerModel();
+            scene.ClearModelData();
+            Character_NPC racer = scene.NewPlayerNPC(1);
+            GameObject car = new GameObject("Racer");
+            racer._carControl._renderCar._carHandle = car;
+            GALSATIXWayPointPath path = car.AddComponent<GALSATIXWayPointPath>();
+            GALSATIXRacerRegister register = car.AddComponent<GALSATIXRacerRegister>();
+            register.Init(racer, false);
+            register.RacerStart();
+
+            // The car's lap is posted in the race's last frame, and the race's characters are
+            // cleared before it is delivered.
+            path.FinishOneLap();
+            scene.DetachAllObject();
+            EngineHost.RunFrame();
+            EventManager.Update();
+
+            Assert.Equal(1, racer.GetLapIndex());
+        }
+
+        [Fact]
         public void ALapBeyondTheNumberMarkersShowsNoNumber()
         {
             EngineHost.Reset();
