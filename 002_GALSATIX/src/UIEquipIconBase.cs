@@ -57,10 +57,11 @@ public class UIEquipIconBase : ComponentBase
     UIAtlas cacheAtlas;
     bool keepColor;
     /// <summary>
-    /// Shared by every icon instance: one copied atlas with its own material. Any icon's
-    /// closeEffect destroys it and sets it back to null for all.
+    /// Shared by every icon instance: one copied atlas with its own material. oldAtlasUsers counts
+    /// the icons whose background draws from it; closeEffect destroys it when the last one gives it up.
     /// </summary>
     public static UIAtlas oldAtlas;
+    static int oldAtlasUsers;
     bool keepNamePos;
     #endregion
 
@@ -225,6 +226,10 @@ public class UIEquipIconBase : ComponentBase
         {
             if (oldAtlas != null)
             {
+                if (icon_background.atlas != oldAtlas)
+                {
+                    oldAtlasUsers++;
+                }
                 icon_background.atlas = oldAtlas;
             }
             else
@@ -233,6 +238,8 @@ public class UIEquipIconBase : ComponentBase
                 oldAtlas.spriteMaterial = new Material(oldAtlas.spriteMaterial);
                 GameObject.DontDestroyOnLoad(oldAtlas);
                 icon_background.atlas = oldAtlas;
+                // Users of a copy dropped at a scene load are not counted for the new one.
+                oldAtlasUsers = 1;
             }
             
         }
@@ -304,8 +311,9 @@ public class UIEquipIconBase : ComponentBase
  
     }
 /// <summary>
-/// Destroys every cached effect, puts the original atlas back and destroys the shared atlas copy.
-/// Call ShowBigBK again before showing effects.
+/// Destroys every cached effect and puts the original atlas back; an icon that drew from the shared
+/// atlas copy gives it up, and the last one to do so destroys it. Call ShowBigBK again before
+/// showing effects.
 /// </summary>
 public void closeEffect()
 {
@@ -320,8 +328,9 @@ public void closeEffect()
 
     dic_kapai_effect.Clear();
 
+    bool onCopy = oldAtlas != null && icon_background.atlas == oldAtlas;
     icon_background.atlas = cacheAtlas;
-    if (oldAtlas != null)
+    if (onCopy && --oldAtlasUsers == 0)
     {
         UIUtils.Destory(oldAtlas.gameObject);
         oldAtlas = null;

@@ -104,8 +104,8 @@ public class UIItemBasePop : UIPopBase
     {
         base.PlayCloseTween();
 
-        // Runs on both close paths; a second call finds the effects and the shared atlas already
-        // gone.
+        // Runs on both close paths; a second call finds the effects already gone. This icon does
+        // not draw from the shared atlas copy, so it leaves the copy to the icons that do.
         iconBase.closeEffect();
     }
 

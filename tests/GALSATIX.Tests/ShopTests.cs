@@ -96,6 +96,51 @@ namespace GALSATIX.Tests
             Player.Reached(reached);
         }
 
+        // The goods' frames draw from a copy of their atlas; an item's detail popup (whose icon
+        // draws from the atlas itself), opened over the shop and closed, leaves the goods' copy.
+        [Fact]
+        public void AnItemDetailPopupClosedOverTheShopLeavesTheGoodsFramesTheirAtlas()
+        {
+            Assert.Equal("copy, after the popup copy", Player.Play(RunDetailPopup));
+        }
+
+        static void RunDetailPopup()
+        {
+            string reached = "start";
+            const string Frame = Goods + "item_0/content/slot_0/icon_equip/background";
+            const string Back = "UI Root/UIWarehouseLook/adapter/frame/center/top/Btn_back";
+            using (Player.Servers())
+            {
+                if (Player.LogIn("shopper"))
+                {
+                    // The shop's art: its goods' frames on an atlas with its material.
+                    UIAtlas atlas = new GameObject("commonAtlas").AddComponent<UIAtlas>();
+                    atlas.spriteMaterial = new Material((Shader)null);
+                    foreach (UISprite sprite in Resources.Load<GameObject>("UI/Prefab/UIShopFrame").GetComponentsInChildren<UISprite>(true))
+                    {
+                        if (sprite.name == "background")
+                        {
+                            sprite.atlas = atlas;
+                        }
+                    }
+                    Click("UI Root/UIMainView/adapter/leftbottom/frame/Btn_bottom_4");
+                    Player.RunUntil(() => GameObject.Find("UI Root/UIWharfPanel") != null, 300);
+                    Click("UI Root/UIWharfPanel/adapter/frame/scrollview/left/item_2/btn_buy");
+                    if (Player.RunUntil(() => GameObject.Find(Frame) != null, 300))
+                    {
+                        UISprite frame = GameObject.Find(Frame).GetComponent<UISprite>();
+                        reached = frame.atlas == null ? "none" : frame.atlas == atlas ? "own" : "copy";
+                        // As the warehouse opens an item's details.
+                        Singleton<GUIManager>.Instance.ShowPanel<UIWarehouseLook>(623001, EItemLookType.WareHouse);
+                        Player.RunUntil(() => GameObject.Find(Back) != null, 120);
+                        Player.Click(Back);
+                        reached += ", after the popup " + (frame.atlas == null ? "none" : frame.atlas == atlas ? "own" : "copy");
+                    }
+                }
+            }
+            Player.Reached(reached);
+        }
+
         // The game is away past the shop's refresh time: on its return the refresh countdown runs
         // on to the next refresh instead of standing still.
         [Fact]
