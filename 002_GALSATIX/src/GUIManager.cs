@@ -1067,8 +1067,6 @@ public class GUIManager : Singleton<GUIManager>
     void ClearStack(UIBase uiBase)
     {
         listCacheUI.Clear();
-        listHistory.Clear();
-        AddHistory(uiBase);
     }
 
     void AddViewToDic(string key, GameObject value)

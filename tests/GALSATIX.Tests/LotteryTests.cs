@@ -23,6 +23,31 @@ namespace GALSATIX.Tests
             Assert.Equal("opened 2 items, ready [ebd980]02:00:00[-], started 7200 opened now for ui-money-00#[59c2ff]12[-] 2 items, diamonds 108, unlocked Task_tip_rentTime, refused WarnText_DiamondNotEnough", Player.Play(Containers));
         }
 
+        // From the draw's details, the buy-diamond button goes back to the hall and opens the first
+        // recharge popup on it: the details, hidden, are no longer among the screens shown.
+        [Fact]
+        public void BuyDiamondFromTheDetailsLeavesTheHallAndItsPopupAsTheScreensShown()
+        {
+            Assert.Equal("UIMainView UIFirstRechargePanel", Player.Play(BuyDiamond));
+        }
+
+        static void BuyDiamond()
+        {
+            string reached = "start";
+            using (Player.Servers())
+            {
+                if (Player.LogIn("signer"))
+                {
+                    Player.Click(Player.MainView + "/adapter/leftbottom/frame/Btn_bottom_4");
+                    Player.RunUntil(() => GameObject.Find(Wharf + "item_3/btn_buy") != null, 600);
+                    Player.Click(Wharf + "item_3/btn_buy", Details + "Btn_BuyDiamond");
+                    Player.Click(Details + "Btn_BuyDiamond", "UI Root/UIFirstRechargePanel/adapter");
+                    reached = string.Join(" ", GUIManager.Instance.listHistory.ConvertAll(ui => ui.name).ToArray());
+                }
+                Player.Reached(reached);
+            }
+        }
+
         static int Cards(string path = Result + "frame/grid/item_", string card = "/item")
         {
             int n = 0;
