@@ -30,9 +30,7 @@ namespace GALSATIX.Tests
             {
                 if (Player.LogIn("shopper"))
                 {
-                    Click("UI Root/UIMainView/adapter/leftbottom/frame/Btn_bottom_4");
-                    Player.RunUntil(() => GameObject.Find("UI Root/UIWharfPanel") != null, 300);
-                    Click("UI Root/UIWharfPanel/adapter/frame/scrollview/left/item_2/btn_buy");
+                    OpenShop();
                     if (Player.RunUntil(() => GameObject.Find(Goods + "item_1/content/slot_0") != null, 300))
                     {
                         reached = "listed " + Name("item_0/content/slot_0") + " " + Name("item_0/content/slot_1") + " " + Name("item_1/content/slot_0");
@@ -83,9 +81,7 @@ namespace GALSATIX.Tests
             {
                 if (Player.LogIn("shopper"))
                 {
-                    Click("UI Root/UIMainView/adapter/leftbottom/frame/Btn_bottom_4");
-                    Player.RunUntil(() => GameObject.Find("UI Root/UIWharfPanel") != null, 300);
-                    Click("UI Root/UIWharfPanel/adapter/frame/scrollview/left/item_2/btn_buy");
+                    OpenShop();
                     if (Player.RunUntil(() => GameObject.Find(Goods + "item_0/content/slot_0") != null, 300))
                     {
                         GameObject owned = GameObject.Find(Goods + "item_0/content/slot_0/label_has");
@@ -123,18 +119,17 @@ namespace GALSATIX.Tests
                             sprite.atlas = atlas;
                         }
                     }
-                    Click("UI Root/UIMainView/adapter/leftbottom/frame/Btn_bottom_4");
-                    Player.RunUntil(() => GameObject.Find("UI Root/UIWharfPanel") != null, 300);
-                    Click("UI Root/UIWharfPanel/adapter/frame/scrollview/left/item_2/btn_buy");
+                    OpenShop();
                     if (Player.RunUntil(() => GameObject.Find(Frame) != null, 300))
                     {
                         UISprite frame = GameObject.Find(Frame).GetComponent<UISprite>();
-                        reached = frame.atlas == null ? "none" : frame.atlas == atlas ? "own" : "copy";
+                        System.Func<string> drawnFrom = () => frame.atlas == null ? "none" : frame.atlas == atlas ? "own" : "copy";
+                        reached = drawnFrom();
                         // As the warehouse opens an item's details.
                         Singleton<GUIManager>.Instance.ShowPanel<UIWarehouseLook>(623001, EItemLookType.WareHouse);
                         Player.RunUntil(() => GameObject.Find(Back) != null, 120);
                         Player.Click(Back);
-                        reached += ", after the popup " + (frame.atlas == null ? "none" : frame.atlas == atlas ? "own" : "copy");
+                        reached += ", after the popup " + drawnFrom();
                     }
                 }
             }
@@ -157,9 +152,7 @@ namespace GALSATIX.Tests
             {
                 if (Player.LogIn("shopper"))
                 {
-                    Click("UI Root/UIMainView/adapter/leftbottom/frame/Btn_bottom_4");
-                    Player.RunUntil(() => GameObject.Find("UI Root/UIWharfPanel") != null, 300);
-                    Click("UI Root/UIWharfPanel/adapter/frame/scrollview/left/item_2/btn_buy");
+                    OpenShop();
                     Player.RunUntil(() => GameObject.Find(Goods + "item_0/content/slot_0") != null, 300);
                     reached = Counting(Countdown);
                     NetTime.InitTime(ModelManager.GetModel<ShopManagerModel>().GetShop(EShopType.Normal)._nextRefreshTime + 60);
@@ -279,6 +272,14 @@ namespace GALSATIX.Tests
         {
             GameItem item = ModelManager.GetModel<GameBagManagerModel>().GetItemByTableId(EGameBag_Type.EGameBagType_Warehouse, tableId);
             return item == null ? 0 : item.OwnAmount;
+        }
+
+        // From the hall through the Wharf to the shop of goods.
+        static void OpenShop()
+        {
+            Click("UI Root/UIMainView/adapter/leftbottom/frame/Btn_bottom_4");
+            Player.RunUntil(() => GameObject.Find("UI Root/UIWharfPanel") != null, 300);
+            Click("UI Root/UIWharfPanel/adapter/frame/scrollview/left/item_2/btn_buy");
         }
 
         static void Click(string path)

@@ -34,9 +34,7 @@ namespace GALSATIX.Tests
             {
                 if (Player.LogIn("signer"))
                 {
-                    DateTime now = DateTime.Now;
-                    DateTime day14 = new DateTime(now.Year, now.Month, 14, 12, 0, 0, DateTimeKind.Local);
-                    NetTime.InitTime((uint)(day14.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds);
+                    SetDay14();
                     // The request goes nowhere: the server's refusal is handed over here.
                     ENetStatus netStatus = ConfigData.NetStatus;
                     ConfigData.NetStatus = ENetStatus.SingleGame;
@@ -48,6 +46,14 @@ namespace GALSATIX.Tests
                 }
                 Player.Reached(reached);
             }
+        }
+
+        // The game's clock set to noon on the 14th of this month.
+        static void SetDay14()
+        {
+            DateTime now = DateTime.Now;
+            DateTime day14 = new DateTime(now.Year, now.Month, 14, 12, 0, 0, DateTimeKind.Local);
+            NetTime.InitTime((uint)(day14.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds);
         }
 
         // The tile of a day of the month.
@@ -74,9 +80,7 @@ namespace GALSATIX.Tests
             {
                 if (Player.LogIn("signer"))
                 {
-                    DateTime now = DateTime.Now;
-                    DateTime day14 = new DateTime(now.Year, now.Month, 14, 12, 0, 0, DateTimeKind.Local);
-                    NetTime.InitTime((uint)(day14.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds);
+                    SetDay14();
                     Player.Click(Player.MainView + "/adapter/top2/left/grid/Btn_0", Day(14) + "sign", 600);
                     Player.Click(Day(14) + "sign", Day(14) + "icon_signed");
                     reached = "today " + (GameObject.Find(Day(14) + "icon_signed") != null) + " " + Player.Text(Day(14) + "label_day") + " 626002 x" + Amount(626002);
